@@ -1,0 +1,10 @@
+namespace DataModel
+{
+    /// <summary>
+    /// Sound event by name.
+    /// </summary>
+    public interface IMotionStateSoundEventData
+    {
+        string EventName { get; }
+    }
+}

@@ -1,0 +1,14 @@
+namespace DataModel
+{
+    /// <summary>
+    /// Graphic names for drawing a technology's grid screen.
+    /// </summary>
+    public interface ITechnologyGridGraphics
+    {
+        string BackgroundGraphic { get; }
+
+        string ConfirmBackgroundGraphic { get; }
+
+        string ClassIconGraphic { get; }
+    }
+}

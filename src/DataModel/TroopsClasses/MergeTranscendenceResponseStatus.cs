@@ -1,0 +1,10 @@
+namespace DataModel.TroopsClasses
+{
+	/// <summary>
+	/// Only OK is defined for transcendence merges.
+	/// </summary>
+	public enum MergeTranscendenceResponseStatus
+	{
+		OK = 0,
+	}
+}

@@ -1,0 +1,6 @@
+using Sisters;
+using DataModelRemote;
+
+namespace DataModelRemote
+{
+}

@@ -1,0 +1,8 @@
+using Sisters;
+using DataModelRemote;
+using DataModelImplements;
+using MiniJSON;
+
+namespace DataModelRemoteImplements
+{
+}

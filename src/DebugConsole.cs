@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no fields or methods of its own.
+/// </summary>
+public class DebugConsole : MonoBehaviour {
+}
