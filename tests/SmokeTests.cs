@@ -1,0 +1,7 @@
+using Xunit;
+
+public class SmokeTests
+{
+    [Fact]
+    public void Placeholder() { Assert.True(true); }
+}
