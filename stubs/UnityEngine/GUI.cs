@@ -1,0 +1,129 @@
+// Stand-in for the Unity engine: the immediate-mode debug GUI. Nothing is drawn and nothing is ever clicked.
+namespace UnityEngine
+{
+    public class GUIStyleState
+    {
+        public GUIStyleState()
+        {
+            textColor = Color.black;
+        }
+
+        public Color textColor { get; set; }
+    }
+
+    public class GUIContent
+    {
+        public GUIContent()
+        {
+            text = string.Empty;
+        }
+
+        public GUIContent(string text)
+        {
+            this.text = text ?? string.Empty;
+        }
+
+        public string text { get; set; }
+    }
+
+    public class GUIStyle
+    {
+        /// <summary>The size used when fontSize is 0.</summary>
+        private const int DefaultFontSize = 13;
+
+        public GUIStyle()
+        {
+            normal = new GUIStyleState();
+        }
+
+        public int fontSize { get; set; }
+        public FontStyle fontStyle { get; set; }
+        public GUIStyleState normal { get; set; }
+
+        /// <summary>Size of the text in pixels, counting every character at 0.6 of the font size and each line at 1.2.</summary>
+        public Vector2 CalcSize(GUIContent content)
+        {
+            int size = fontSize > 0 ? fontSize : DefaultFontSize;
+            string[] lines = (content != null ? content.text : string.Empty).Split('\n');
+            int longest = 0;
+            foreach (string line in lines)
+            {
+                if (line.Length > longest)
+                {
+                    longest = line.Length;
+                }
+            }
+            return new Vector2(Mathf.Ceil(longest * size * 0.6f), Mathf.Ceil(lines.Length * size * 1.2f));
+        }
+    }
+
+    public sealed class GUILayoutOption
+    {
+        internal GUILayoutOption(string kind, float value)
+        {
+            this.kind = kind;
+            this.value = value;
+        }
+
+        internal string kind { get; private set; }
+        internal float value { get; private set; }
+    }
+
+    public static class GUI
+    {
+        public static void Box(Rect position, string text)
+        {
+        }
+
+        public static void Label(Rect position, string text)
+        {
+        }
+
+        public static void Label(Rect position, string text, GUIStyle style)
+        {
+        }
+
+        /// <summary>Not clicked: the value stays as it was.</summary>
+        public static bool Toggle(Rect position, bool value, string text)
+        {
+            return value;
+        }
+    }
+
+    public static class GUILayout
+    {
+        /// <summary>Not clicked.</summary>
+        public static bool Button(string text, params GUILayoutOption[] options)
+        {
+            return false;
+        }
+
+        public static GUILayoutOption Width(float width)
+        {
+            return new GUILayoutOption("Width", width);
+        }
+
+        public static GUILayoutOption Height(float height)
+        {
+            return new GUILayoutOption("Height", height);
+        }
+    }
+
+    /// <summary>Editor scene-view drawing: nothing is drawn.</summary>
+    public static class Gizmos
+    {
+        public static Color color { get; set; }
+
+        public static void DrawLine(Vector3 from, Vector3 to)
+        {
+        }
+
+        public static void DrawWireSphere(Vector3 center, float radius)
+        {
+        }
+
+        public static void DrawIcon(Vector3 center, string name)
+        {
+        }
+    }
+}

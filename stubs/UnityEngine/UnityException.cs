@@ -1,0 +1,20 @@
+// Stand-in for the Unity engine: the exception the engine throws.
+using System;
+
+namespace UnityEngine
+{
+    public class UnityException : Exception
+    {
+        public UnityException()
+        {
+        }
+
+        public UnityException(string message) : base(message)
+        {
+        }
+
+        public UnityException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+    }
+}
