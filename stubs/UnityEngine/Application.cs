@@ -1,0 +1,138 @@
+// Stand-in for the Unity engine: the application (scene loading, paths, platform, log callback).
+using System;
+using System.Globalization;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        static LogCallback logCallback;
+        static string dataPath;
+
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        public static int targetFrameRate { get; set; } = -1;
+
+        /// <summary>A folder kept between runs (the host may set it before the first scene).</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (dataPath == null)
+                {
+                    dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Client");
+                }
+                Directory.CreateDirectory(dataPath);
+                return dataPath;
+            }
+            internal set { dataPath = value; }
+        }
+
+        public static RuntimePlatform platform
+        {
+            get
+            {
+                switch (Environment.OSVersion.Platform)
+                {
+                    case PlatformID.Win32NT:
+                        return RuntimePlatform.WindowsPlayer;
+                    case PlatformID.MacOSX:
+                        return RuntimePlatform.OSXPlayer;
+                    default:
+                        return RuntimePlatform.LinuxPlayer;
+                }
+            }
+        }
+
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                switch (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName)
+                {
+                    case "ja":
+                        return SystemLanguage.Japanese;
+                    case "zh":
+                        return SystemLanguage.Chinese;
+                    case "ko":
+                        return SystemLanguage.Korean;
+                    default:
+                        return SystemLanguage.English;
+                }
+            }
+        }
+
+        public static string loadedLevelName
+        {
+            get { return Runtime.LoadedLevelName; }
+        }
+
+        public static int loadedLevel
+        {
+            get { return Runtime.LoadedLevel; }
+        }
+
+        /// <summary>Loads a scene at the end of this frame: the objects not kept by DontDestroyOnLoad go.</summary>
+        public static void LoadLevel(string name)
+        {
+            Runtime.RequestLoad(name, -1);
+        }
+
+        public static void LoadLevel(int index)
+        {
+            Runtime.RequestLoad(null, index);
+        }
+
+        public static AsyncOperation LoadLevelAsync(string name)
+        {
+            return Runtime.RequestLoad(name, -1);
+        }
+
+        public static AsyncOperation LoadLevelAsync(int index)
+        {
+            return Runtime.RequestLoad(null, index);
+        }
+
+        /// <summary>No browser here: the address is written to the log.</summary>
+        public static void OpenURL(string url)
+        {
+            Debug.Log("OpenURL: " + url);
+        }
+
+        /// <summary>No rendering: nothing is captured.</summary>
+        public static void CaptureScreenshot(string filename)
+        {
+            Debug.Log("CaptureScreenshot: " + filename + " (no rendering)");
+        }
+
+        public static void Quit()
+        {
+            Runtime.QuitRequested = true;
+        }
+
+        public static void RegisterLogCallback(LogCallback handler)
+        {
+            logCallback = handler;
+        }
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            var handler = logCallback;
+            if (handler != null)
+            {
+                handler(condition, stackTrace, type);
+            }
+        }
+    }
+}

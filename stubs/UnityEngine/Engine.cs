@@ -1,0 +1,71 @@
+// Stand-in for the Unity engine: the host interface, what the engine's player does around the game's code.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// The host interface of the engine stand-in. A host registers the scene table (each scene: its root objects and
+    /// the component classes each carries), loads the first scene, then calls <see cref="Frame"/> in a loop, feeding
+    /// key presses with <see cref="PressKey"/>; <see cref="RootObjects"/> lists what the scene holds.
+    /// </summary>
+    public static class Engine
+    {
+        /// <summary>Adds a scene to the table: its build index, its name and its root objects (name, component classes).</summary>
+        public static void RegisterScene(int index, string name, IEnumerable<KeyValuePair<string, Type[]>> roots)
+        {
+            Runtime.Scenes.RemoveAll(s => s.Name == name);
+            Runtime.Scenes.Add(new Runtime.Scene { Index = index, Name = name, Roots = new List<KeyValuePair<string, Type[]>>(roots) });
+        }
+
+        /// <summary>Loads a scene now (outside the frame loop), as the player does with the first scene.</summary>
+        public static bool LoadScene(string name)
+        {
+            var scene = Runtime.Scenes.Find(s => s.Name == name);
+            if (scene == null)
+            {
+                Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+                return false;
+            }
+            Runtime.SchedulePending(scene);
+            Runtime.LoadNow();
+            return true;
+        }
+
+        /// <summary>Runs one frame: Start, Update, coroutines, Invoke, LateUpdate, end of frame, destroys, scene loads.</summary>
+        public static void Frame()
+        {
+            Runtime.Frame();
+        }
+
+        /// <summary>A key press for the next frame (Escape is the back key).</summary>
+        public static void PressKey(KeyCode key)
+        {
+            Input.Press(key);
+        }
+
+        public static GameObject[] RootObjects()
+        {
+            return Runtime.SceneRoots().ToArray();
+        }
+
+        /// <summary>True once the game called Application.Quit.</summary>
+        public static bool QuitRequested
+        {
+            get { return Runtime.QuitRequested; }
+        }
+
+        /// <summary>Where Application.persistentDataPath (and so PlayerPrefs) points; set before the first scene.</summary>
+        public static string PersistentDataPath
+        {
+            get { return Application.persistentDataPath; }
+            set { Application.persistentDataPath = value; }
+        }
+
+        /// <summary>Ends the run: the scripts get OnApplicationQuit.</summary>
+        public static void Shutdown()
+        {
+            Runtime.Quit();
+        }
+    }
+}

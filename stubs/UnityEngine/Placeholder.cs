@@ -1,1 +1,0 @@
-namespace UnityEngine { public class MonoBehaviour {} }
