@@ -1,0 +1,16 @@
+// Stand-in for the UI toolkit: time that the game's time scale does not slow or stop.
+using UnityEngine;
+
+public static class RealTime
+{
+    public static float time
+    {
+        get { return Time.realtimeSinceStartup; }
+    }
+
+    /// <summary>Seconds of real time that the last frame took.</summary>
+    public static float deltaTime
+    {
+        get { return Time.unscaledDeltaTime; }
+    }
+}
