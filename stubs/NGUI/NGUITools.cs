@@ -49,9 +49,9 @@ public static class NGUITools
     public static Camera FindCameraForLayer(int layer)
     {
         int layerMask = 1 << layer;
-        foreach (Camera cam in Camera.allCameras)
+        foreach (Camera cam in Object.FindObjectsOfType<Camera>())
         {
-            if (cam != null && (cam.cullingMask & layerMask) != 0) return cam;
+            if (GetActive(cam) && (cam.cullingMask & layerMask) != 0) return cam;
         }
         return null;
     }

@@ -35,9 +35,6 @@ public abstract class UIBasicSprite : UIWidget
     [SerializeField] protected bool mInvert = false;
     [SerializeField] protected Flip mFlip = Flip.Nothing;
 
-    /// <summary>The part of the rectangle that is drawn, each edge from 0 to 1: left, bottom, right, top.</summary>
-    [System.NonSerialized] protected Vector4 mDrawRegion = new Vector4(0f, 0f, 1f, 1f);
-
     public virtual Type type
     {
         get { return mType; }

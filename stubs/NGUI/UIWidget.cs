@@ -37,6 +37,9 @@ public class UIWidget : UIRect
     public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
     public float aspectRatio = 1f;
 
+    /// <summary>The part of the rectangle that is drawn, each edge from 0 to 1: left, bottom, right, top.</summary>
+    [SerializeField] protected Vector4 mDrawRegion = new Vector4(0f, 0f, 1f, 1f);
+
     [System.NonSerialized] public bool mChanged = true;
     [System.NonSerialized] protected UIPanel mPanel;
     [System.NonSerialized] protected UIDrawCall mDrawCall;
@@ -132,6 +135,20 @@ public class UIWidget : UIRect
     public Vector2 pivotOffset
     {
         get { return NGUIMath.GetPivotOffset(mPivot); }
+    }
+
+    /// <summary>The part of the rectangle that is drawn, each edge from 0 to 1: left, bottom, right, top.</summary>
+    public Vector4 drawRegion
+    {
+        get { return mDrawRegion; }
+        set
+        {
+            if (mDrawRegion != value)
+            {
+                mDrawRegion = value;
+                mChanged = true;
+            }
+        }
     }
 
     public Vector2 localSize
