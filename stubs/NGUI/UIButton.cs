@@ -77,12 +77,6 @@ public class UIButton : MonoBehaviour
         }
     }
 
-    public State state
-    {
-        get { return mState; }
-        set { SetState(value); }
-    }
-
     public void SetState(State state)
     {
         if (mState == state) return;

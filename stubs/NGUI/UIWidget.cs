@@ -219,11 +219,6 @@ public class UIWidget : UIRect
         set { }
     }
 
-    public bool isVisible
-    {
-        get { return mIsVisibleByAlpha && mIsVisibleByPanel && finalAlpha > 0.001f && enabled && cachedGameObject.activeInHierarchy; }
-    }
-
     /// <summary>Records whether alpha and the panel let the widget show; true when that changed.</summary>
     public bool UpdateVisibility(bool visibleByAlpha, bool visibleByPanel)
     {
