@@ -1,7 +1,0 @@
-using Xunit;
-
-public class SmokeTests
-{
-    [Fact]
-    public void Placeholder() { Assert.True(true); }
-}
