@@ -103,7 +103,10 @@ public abstract class AbstractGoTween
         if (iterations < 0)
         {
             goTo((Math.Max(currentIteration, 0) + 1) * duration);
-            finish();
+            if (state != GoTweenState.Destroyed)
+            {
+                finish();
+            }
         }
         else
         {
@@ -181,6 +184,10 @@ public abstract class AbstractGoTween
                 Raise(onInitHandler);
             }
             Raise(onBeginHandler);
+            if (state == GoTweenState.Destroyed)
+            {
+                return;
+            }
             onBegin();
         }
         totalElapsedTime = time;
@@ -212,7 +219,7 @@ public abstract class AbstractGoTween
         apply(LocalTime(iteration, iterationTime));
         Raise(onUpdateHandler);
 
-        if (iterations >= 0 && time >= total)
+        if (iterations >= 0 && time >= total && state != GoTweenState.Destroyed)
         {
             finish();
         }
