@@ -1,0 +1,7 @@
+namespace Sisters
+{
+    public enum AchievementType
+    {
+        build_empire = 1
+    }
+}

@@ -1,0 +1,7 @@
+namespace Sisters
+{
+    public enum AllianceEmblemObtainType
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace Sisters
+{
+    public enum AlliancePlayStyle
+    {
+        active = 1,
+        semi_active = 2,
+        casual = 3
+    }
+}
