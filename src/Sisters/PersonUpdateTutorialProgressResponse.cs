@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace Sisters
+{
+    [Serializable]
+    public class PersonUpdateTutorialProgressResponse : IDLiteBase
+    {
+        public PersonUpdateTutorialProgressResponse(Dictionary<string, object> dict)
+        {
+        }
+    }
+}
