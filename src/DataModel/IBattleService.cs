@@ -172,13 +172,13 @@ namespace DataModel
             IList<int> techs,
             int civId,
             int age,
-            BattleBuildingSortType sortIndex = BattleBuildingSortType.Default,
-            BattleBuildingOrderType sortOrder = BattleBuildingOrderType.Desc);
+            BattleBuildingSortType sortIndex = BattleBuildingSortType.Sort,
+            BattleBuildingOrderType sortOrder = BattleBuildingOrderType.SortDesc);
 
         /// <summary>
         /// Same filter as GetAvailableWeaponSieges but sorted, descending by default.
         /// </summary>
-        IList<WeaponSiegeDeployable> GetSortedAvailableWeaponSieges(IList<int> techs, int civId, int age, WeaponSiegeSortType sortIndex = WeaponSiegeSortType.default_param, WeaponSiegeOrderType sortOrder = WeaponSiegeOrderType.Desc);
+        IList<WeaponSiegeDeployable> GetSortedAvailableWeaponSieges(IList<int> techs, int civId, int age, WeaponSiegeSortType sortIndex = WeaponSiegeSortType.Sort, WeaponSiegeOrderType sortOrder = WeaponSiegeOrderType.SortDesc);
 
         /// <summary>
         /// Settable flag; the display flag below is cleared only through

@@ -22,7 +22,7 @@ namespace DataModel
         /// <summary>
         /// キャンペーンステータス
         /// </summary>
-        Sisters.CampaignCategoryStatus Status { get; }
+        CampaignCategoryStatus Status { get; }
 
         /// <summary>
         /// 保持するキャンペーンを取得する

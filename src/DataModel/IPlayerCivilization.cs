@@ -11,7 +11,7 @@ namespace DataModel
     public interface IPlayerCivilization
     {
         ICivilization CurrentCivilization { get; }
-        IList<ICivilization> GetPlayerCivilizationList(CivilizationSortType t = CivilizationSortType.Id);
+        IList<ICivilization> GetPlayerCivilizationList(CivilizationSortType t = CivilizationSortType.SORT_BY_ID);
         int MaxAge { get; }
 
         long RemainingTimeCivilization { get; }

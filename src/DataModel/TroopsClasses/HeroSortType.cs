@@ -26,5 +26,6 @@ namespace DataModel.TroopsClasses
 		TotalBonusParameterRateDesc,		// 表示されているステータスの総和の降順
 		CreatedAtAsc,			// 生成日時の昇順
 		CreatedAtDesc,			// 生成日時の降順
+		Cost,
 	}
 }

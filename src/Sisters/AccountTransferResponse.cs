@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace Sisters
+{
+    [Serializable]
+    public class AccountTransferResponse : IDLiteBase
+    {
+        public AccountTransferResponse(Dictionary<string, object> dict)
+        {
+        }
+    }
+}
