@@ -1,20 +1,18 @@
 using System.Collections.Generic;
 using System.Data;
 using UnityEngine;
-using CommonLogic;
 using DataModel;
-using Master;
 
 namespace Sisters
 {
 	public class BuildingMarketplaceMaster 
 	{
 		private const string SELECT_STMT = "SELECT giving_type, taking_type, trade_rate FROM building_marketplace_m";
-		public readonly Master.ResourceType giving_type;
-		public readonly Master.ResourceType taking_type;
+		public readonly ResourceType giving_type;
+		public readonly ResourceType taking_type;
 		public readonly int trade_rate;
 		
-		public BuildingMarketplaceMaster(Master.ResourceType giving_type, Master.ResourceType taking_type, int trade_rate) {
+		public BuildingMarketplaceMaster(ResourceType giving_type, ResourceType taking_type, int trade_rate) {
 			this.giving_type = giving_type;
 			this.taking_type = taking_type;
 			this.trade_rate = trade_rate;
@@ -37,8 +35,8 @@ namespace Sisters
 						// check, so an unknown number becomes an undefined enum value instead of
 						// failing here.
 						yield return new BuildingMarketplaceMaster(
-							(Master.ResourceType)reader.GetInt32(0),
-							(Master.ResourceType)reader.GetInt32(1),
+							(ResourceType)reader.GetInt32(0),
+							(ResourceType)reader.GetInt32(1),
 							reader.GetInt32(2)
 						);
 					}

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using UnityEngine;
-using CommonLogic;
 using DataModel;
-using Master;
 
 namespace Sisters
 {
@@ -113,16 +111,16 @@ namespace Sisters
 					return DataModel.ResourceType.NONE;
 				} else {
 					switch (classMaster.gain_resource_type.Value) {
-					case Master.ResourceType.food:
+					case ResourceType.food:
 						return DataModel.ResourceType.FOOD;
-					case Master.ResourceType.gold:
+					case ResourceType.gold:
 						return DataModel.ResourceType.GOLD;
-					case Master.ResourceType.stone:
+					case ResourceType.stone:
 						return DataModel.ResourceType.STONE;
-					case Master.ResourceType.wood:
+					case ResourceType.wood:
 						return DataModel.ResourceType.WOOD;
 					default:
-						// Reached only for a Master.ResourceType other than the four handled
+						// Reached only for a ResourceType other than the four handled
 						// above, which gain_resource_type never returns.
 						throw new System.ArgumentOutOfRangeException();
 					}
@@ -133,17 +131,17 @@ namespace Sisters
 		/// Derived from building_category. It returns null for every category other than the four
 		/// produce_resource ones.
 		/// </summary>
-		public Master.ResourceType? gain_resource_type { get
+		public ResourceType? gain_resource_type { get
 			{
 				switch (building_category) {
 				case BuildingCategory.produce_resource_food:
-					return Master.ResourceType.food;
+					return ResourceType.food;
 				case BuildingCategory.produce_resource_gold:
-					return Master.ResourceType.gold;
+					return ResourceType.gold;
 				case BuildingCategory.produce_resource_stone:
-					return Master.ResourceType.stone;
+					return ResourceType.stone;
 				case BuildingCategory.produce_resource_wood:
-					return Master.ResourceType.wood;
+					return ResourceType.wood;
 				default:
 					return null;
 				}

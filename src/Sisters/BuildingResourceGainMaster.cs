@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using UnityEngine;
-using CommonLogic;
 using DataModel;
-using Master;
 
 namespace Sisters
 {
