@@ -1,0 +1,566 @@
+// Stand-in for the game's server: alliances, their members, join applications, board, scouting, ranking and revenge.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+    static class AllianceApi
+    {
+        static World World
+        {
+            get { return Program.World; }
+        }
+
+        public static void Register()
+        {
+            Program.Route("alliance/get_alliance_info", Info);
+            Program.Route("alliance/get_visitor_list", req => W.D(
+                "alliance_member_list", Mine(req, false) == null ? new List<object>() : Members(Mine(req, false)),
+                "person_visitors_info", Visitors(req.Player)));
+            Program.Route("alliance/treasure_request", req =>
+            {
+                Mine(req, true);
+                req.Player.LastTreasureRequestAt = req.Now;
+                var target = World.Require(req.Int("target_person_id"));
+                target.Footprints.Insert(0, W.D("person_id", req.Player.Id, "visited_at", req.Now, "treasure_requested", true));
+                return W.D("person_visitors_info", Visitors(req.Player));
+            });
+            Program.Route("alliance/receive_treasure", req =>
+            {
+                var p = req.Player;
+                var from = p.Footprints.Cast<Dictionary<string, object>>().FirstOrDefault(f => W.I(f["person_id"]) == req.Int("target_person_id") && f.ContainsKey("treasure_requested"));
+                if (from != null)
+                {
+                    from.Remove("treasure_requested");
+                    p.Gain("social_point", 1);
+                }
+                return W.D("person_visitors_info", Visitors(p), "possession", p.Possession);
+            });
+            Program.Route("alliance/get_other_alliance_info", req => W.D("alliance", Other(Find(req.Long("target_alliance_id")))));
+            Program.Route("alliance/get_other_alliance_member", req => W.D("member_list", Members(Find(req.Long("target_alliance_id")))));
+            Program.Route("alliance/establish_alliance", Establish);
+            Program.Route("alliance/dissolve_alliance", req =>
+            {
+                var a = Mine(req, true);
+                Master(req, a);
+                foreach (var m in MemberPlayers(a))
+                {
+                    m.AllianceId = null;
+                }
+                World.Alliances.Remove(a);
+                World.JoinApplications.RemoveAll(j => W.L(j["alliance_id"]) == W.L(a["id"]));
+                return null;
+            });
+            Program.Route("alliance/alliance_configuration", req =>
+            {
+                var a = Mine(req, true);
+                Master(req, a);
+                if (req.Form.ContainsKey("alliance_name") && req.Str("alliance_name") != (string)a["name"])
+                {
+                    a["name"] = req.Str("alliance_name");
+                    a["name_changed_at"] = req.Now;
+                }
+                Copy(req, a, "auto_join", "public_comment", "alliance_emblem_m_id", "country_m_id");
+                return W.D("alliance", Private(a));
+            });
+            Program.Route("alliance/send_join_application", SendApplication);
+            Program.Route("alliance/accept_join_application", req =>
+            {
+                var a = Mine(req, true);
+                var app = Application(a, req.Int("applicant_id"));
+                var applicant = World.Require(req.Int("applicant_id"));
+                Join(applicant, a, req.Now);
+                return W.D("new_member", Member(applicant));
+            });
+            Program.Route("alliance/reject_join_application", req =>
+            {
+                var a = Mine(req, true);
+                var app = Application(a, req.Int("applicant_id"));
+                World.JoinApplications.Remove(app);
+                World.Require(req.Int("applicant_id")).JoinApplicationAllianceId = null;
+                return null;
+            });
+            Program.Route("alliance/withdraw_join_application", req =>
+            {
+                World.JoinApplications.RemoveAll(j => W.I(j["person_id"]) == req.Player.Id);
+                req.Player.JoinApplicationAllianceId = null;
+                return null;
+            });
+            Program.Route("alliance/leave_alliance", req =>
+            {
+                var a = Mine(req, true);
+                if (W.I(a["master_person_id"]) == req.Player.Id)
+                {
+                    throw new ApiError(6114, "the master can not leave");
+                }
+                req.Player.AllianceId = null;
+                return null;
+            });
+            Program.Route("alliance/expel_alliance_member", req =>
+            {
+                var a = Mine(req, true);
+                Master(req, a);
+                var target = World.Require(req.Int("target_person_id"));
+                if (target.AllianceId != req.Player.AllianceId || target == req.Player)
+                {
+                    throw new ApiError(6120, "not a member");
+                }
+                target.AllianceId = null;
+                return W.D("member_list", Members(a));
+            });
+            Program.Route("alliance/get_alliance_join_application_list", req => W.D("join_application_list", Applications(Mine(req, true))));
+            Program.Route("alliance/transfer_leadership", req =>
+            {
+                var a = Mine(req, true);
+                Master(req, a);
+                var target = World.Require(req.Int("target_person_id"));
+                if (target.AllianceId != req.Player.AllianceId)
+                {
+                    throw new ApiError(6116, "not a member");
+                }
+                a["master_person_id"] = target.Id;
+                return W.D("new_master", Member(target));
+            });
+            Program.Route("alliance/contribute_to_alliance", Contribute);
+            Program.Route("alliance/alliance_scout_configuration", req =>
+            {
+                var a = Mine(req, true);
+                Master(req, a);
+                if (!req.Bool("is_scouting") && (bool)a["is_scouting"])
+                {
+                    a["last_scout_closed_at"] = req.Now;
+                }
+                Copy(req, a, "is_scouting", "play_style", "play_motivation", "scout_comment");
+                return W.D("alliance", Private(a));
+            });
+            Program.Route("alliance/get_next_alliance_scout_board", req =>
+            {
+                var list = World.Alliances.Where(a => (bool)a["is_scouting"] && W.L(a["id"]) > req.Long("scout_id"));
+                if (req.Int("play_style") != 0)
+                {
+                    list = list.Where(a => W.I(a["play_style"]) == req.Int("play_style"));
+                }
+                if (req.Int("play_motivation") != 0)
+                {
+                    list = list.Where(a => W.I(a["play_motivation"]) == req.Int("play_motivation"));
+                }
+                if (req.Bool("auto_join"))
+                {
+                    list = list.Where(a => (bool)a["auto_join"]);
+                }
+                return W.D("alliance_scout_board", list.Take(20).Select(a => (object)Scout(a)).ToList());
+            });
+            Program.Route("alliance/get_alliance_scout_by_alliance_name", req => W.D("alliance_scout_board",
+                World.Alliances.Where(a => ((string)a["name"]).Contains(req.Str("alliance_name")) && W.L(a["id"]) > req.Long("scout_id"))
+                    .Take(20).Select(a => (object)Scout(a)).ToList()));
+            Program.Route("alliance/get_next_bbs_message_list", req => Board(Mine(req, true), req.Long("message_id")));
+            Program.Route("alliance/send_bbs_message", req =>
+            {
+                var a = Mine(req, true);
+                var p = req.Player;
+                bool assist = req.Int("game_element_type") != 0 || req.Int("activity_id") != 0 && req.Str("message") == "";
+                World.BbsMessages.Add(W.D("id", World.NextId(), "alliance_id", a["id"], "person_id", p.Id, "message", req.Str("message"),
+                    "activity_id", req.Int("activity_id"), "game_element_type", req.Int("game_element_type"), "created_at", req.Now,
+                    "is_assist_request", assist, "assisted_person_ids", new List<object>()));
+                if (assist)
+                {
+                    p.LastTreasureRequestAt = req.Now;
+                }
+                MiscApi.Achieve(req, req.Ids("objective_ids"));
+                var reply = Board(a, 0);
+                reply["objective_statistics"] = p.ObjectiveStatistic;
+                return reply;
+            });
+            Program.Route("alliance/delete_bbs_message", req =>
+            {
+                var a = Mine(req, true);
+                var m = World.BbsMessages.FirstOrDefault(x => W.L(x["id"]) == req.Long("message_id") && W.L(x["alliance_id"]) == W.L(a["id"]));
+                if (m == null)
+                {
+                    throw new ApiError(6123, "no such message");
+                }
+                if (W.I(m["person_id"]) != req.Player.Id && W.I(a["master_person_id"]) != req.Player.Id)
+                {
+                    throw new ApiError(6102, "not yours to delete");
+                }
+                World.BbsMessages.Remove(m);
+                return Board(a, 0);
+            });
+            Program.Route("alliance/assist_alliance_member", Assist);
+            Program.Route("alliance/get_alliance_ranking_list", req =>
+            {
+                var ranked = Ranked();
+                return W.D("alliance_list", ranked.Skip(Math.Max(0, req.Int("start") - 1)).Take(Math.Max(1, req.Int("page_count", 20))).Select(a => (object)Other(a)).ToList(),
+                    "total_count", ranked.Count);
+            });
+            Program.Route("alliance/get_my_alliance_ranking_list", req =>
+            {
+                var ranked = Ranked();
+                var mine = Mine(req, false);
+                int at = mine == null ? 0 : ranked.IndexOf(mine);
+                int count = Math.Max(1, req.Int("page_count", 20));
+                int start = Math.Max(0, at - req.Int("padding_page") * count);
+                return W.D("alliance", mine == null ? null : Private(mine), "member_list", mine == null ? new List<object>() : Members(mine),
+                    "my_join_application", JoinApplicationWithAlliance(req.Player),
+                    "alliance_list", ranked.Skip(start).Take(count).Select(a => (object)Other(a)).ToList(), "total_count", ranked.Count);
+            });
+            Program.Route("alliance/get_revenge_list", req => W.D("revenge_list", Revenges(Mine(req, true)).Cast<object>().ToList()));
+            Program.Route("alliance/revenge_info", req => W.D("alliance_revenge", Revenge(req)));
+            Program.Route("alliance/revenge_start", req =>
+            {
+                var r = Revenge(req);
+                if ((bool)r["finished"])
+                {
+                    throw new ApiError(6130, "revenge is over");
+                }
+                req.Player.Battle = W.D("kind", "revenge", "revenge_id", r["id"], "started_at", req.Now);
+                return W.D("alliance_revenge", r, "decrease_soldiers", new List<object>());
+            });
+            Program.Route("alliance/revenge_finish", req =>
+            {
+                var r = Revenge(req);
+                var before = BattleApi.Snapshot(req.Player);
+                long ratio = Math.Max(0, Math.Min(100, req.Long("damage_ratio")));
+                if (ratio >= 50)
+                {
+                    r["finished"] = true;
+                    r["finished_by_person_id"] = req.Player.Id;
+                }
+                req.Player.Battle = null;
+                MiscApi.Achieve(req, req.Ids("objective_ids"));
+                return W.D("revenge_result", W.D("alliance_revenge", r, "is_win", ratio >= 50, "damage_ratio", ratio,
+                    "battle_result_rewards", BattleApi.Rewards(req.Player, before)));
+            });
+        }
+
+        static Dictionary<string, object> Find(long id)
+        {
+            var a = World.Alliance(id);
+            if (a == null)
+            {
+                throw new ApiError(6111, "no such alliance");
+            }
+            return a;
+        }
+
+        static Dictionary<string, object> Mine(Request req, bool required)
+        {
+            var a = World.Alliance(req.Player.AllianceId);
+            if (a == null && required)
+            {
+                throw new ApiError(6101, "not in an alliance");
+            }
+            return a;
+        }
+
+        static void Master(Request req, Dictionary<string, object> a)
+        {
+            if (W.I(a["master_person_id"]) != req.Player.Id)
+            {
+                throw new ApiError(6102, "not the master of the alliance");
+            }
+        }
+
+        static void Copy(Request req, Dictionary<string, object> a, params string[] keys)
+        {
+            foreach (var k in keys.Where(req.Form.ContainsKey))
+            {
+                object old = a.ContainsKey(k) ? a[k] : null;
+                a[k] = old is bool ? (object)req.Bool(k) : old is string ? (object)req.Str(k) : req.Int(k);
+            }
+        }
+
+        static IEnumerable<Player> MemberPlayers(Dictionary<string, object> a)
+        {
+            return World.Players.Where(p => p.AllianceId == W.L(a["id"]));
+        }
+
+        static int MaxMember(int level)
+        {
+            if (Program.Master.TableExists("alliance_level_m"))
+            {
+                object v = Program.Master.Scalar("SELECT max_member FROM alliance_level_m WHERE level = @p0", level);
+                if (v != null)
+                {
+                    return Convert.ToInt32(v);
+                }
+            }
+            return 30;
+        }
+
+        static List<Dictionary<string, object>> Ranked()
+        {
+            return World.Alliances.OrderByDescending(a => W.L(a["total_alliance_point"])).ThenBy(a => W.L(a["id"])).ToList();
+        }
+
+        static Dictionary<string, object> Rank(Dictionary<string, object> a)
+        {
+            return W.D("rank", Ranked().IndexOf(a) + 1, "alliance_id", a["id"], "total_alliance_point", a["total_alliance_point"]);
+        }
+
+        /// <summary>
+        /// The alliance as its own members see it.
+        /// </summary>
+        public static Dictionary<string, object> Private(Dictionary<string, object> a)
+        {
+            var d = Other(a);
+            foreach (var k in new[] { "emblems", "current_alliance_point", "last_scout_closed_at", "name_changed_at", "exp" })
+            {
+                d[k] = a[k];
+            }
+            return d;
+        }
+
+        /// <summary>
+        /// The alliance as anyone sees it.
+        /// </summary>
+        public static Dictionary<string, object> Other(Dictionary<string, object> a)
+        {
+            var master = World.Find(W.I(a["master_person_id"]));
+            int level = W.I(a["level"]);
+            return W.D(
+                "id", a["id"], "name", a["name"], "level", level, "max_member", MaxMember(level),
+                "master_person", master == null ? null : master.Other(), "alliance_emblem_m_id", a["alliance_emblem_m_id"],
+                "country_m_id", a["country_m_id"], "total_alliance_point", a["total_alliance_point"],
+                "public_comment", a["public_comment"], "auto_join", a["auto_join"], "ranking", Rank(a),
+                "member_count", MemberPlayers(a).Count(), "play_style", a["play_style"], "play_motivation", a["play_motivation"],
+                "scout_comment", a["scout_comment"], "is_scouting", a["is_scouting"]);
+        }
+
+        static Dictionary<string, object> Scout(Dictionary<string, object> a)
+        {
+            var d = Other(a);
+            d["scout_id"] = a["id"];
+            d["alliance"] = Other(a);
+            return d;
+        }
+
+        static Dictionary<string, object> Member(Player p)
+        {
+            return W.D("person", p.Other(), "person_id", p.Id, "alliance_id", p.AllianceId,
+                "joined_at", p.Person.ContainsKey("alliance_joined_at") ? p.Person["alliance_joined_at"] : 0L,
+                "last_assist_requested_at", p.LastTreasureRequestAt,
+                "member_assist_count", World.BbsMessages.Count(m => ((List<object>)m["assisted_person_ids"]).Any(x => W.I(x) == p.Id)),
+                "member_assisted_count", World.BbsMessages.Where(m => W.I(m["person_id"]) == p.Id).Sum(m => ((List<object>)m["assisted_person_ids"]).Count));
+        }
+
+        public static List<object> Members(Dictionary<string, object> a)
+        {
+            return MemberPlayers(a).Select(p => (object)Member(p)).ToList();
+        }
+
+        static void Join(Player p, Dictionary<string, object> a, long now)
+        {
+            if (MemberPlayers(a).Count() >= MaxMember(W.I(a["level"])))
+            {
+                throw new ApiError(6110, "the alliance is full");
+            }
+            p.AllianceId = W.L(a["id"]);
+            p.Person["alliance_joined_at"] = now;
+            p.JoinApplicationAllianceId = null;
+            World.JoinApplications.RemoveAll(j => W.I(j["person_id"]) == p.Id);
+        }
+
+        static Dictionary<string, object> Establish(Request req)
+        {
+            var p = req.Player;
+            if (p.AllianceId != null)
+            {
+                throw new ApiError(6124, "already in an alliance");
+            }
+            var a = W.D("id", World.NextId(), "name", req.Str("alliance_name"), "level", 1, "exp", 0, "master_person_id", p.Id,
+                "alliance_emblem_m_id", 0, "emblems", new List<object>(), "country_m_id", req.Int("country_m_id"),
+                "current_alliance_point", 0, "total_alliance_point", 0, "public_comment", req.Str("public_comment"),
+                "auto_join", req.Bool("auto_join"), "is_scouting", req.Bool("is_scouting"), "play_style", req.Int("play_style"),
+                "play_motivation", req.Int("play_motivation"), "scout_comment", req.Str("scout_comment"),
+                "last_scout_closed_at", 0L, "name_changed_at", 0L);
+            if (Program.Master.TableExists("alliance_emblem_m"))
+            {
+                var first = Program.Master.Scalar("SELECT id FROM alliance_emblem_m WHERE alliance_level <= 1 ORDER BY id LIMIT 1");
+                if (first != null)
+                {
+                    a["alliance_emblem_m_id"] = Convert.ToInt32(first);
+                    ((List<object>)a["emblems"]).Add(Convert.ToInt32(first));
+                }
+            }
+            World.Alliances.Add(a);
+            Join(p, a, req.Now);
+            MiscApi.Achieve(req, req.Ids("objective_ids"));
+            return W.D("alliance", Private(a), "member_list", Members(a), "objective_statistics", p.ObjectiveStatistic);
+        }
+
+        static Dictionary<string, object> SendApplication(Request req)
+        {
+            var p = req.Player;
+            var a = Find(req.Long("to_alliance_id"));
+            if (p.AllianceId != null)
+            {
+                throw new ApiError(6124, "already in an alliance");
+            }
+            if ((bool)a["auto_join"])
+            {
+                Join(p, a, req.Now);
+                return W.D("application", null, "alliance", Private(a), "member_list", Members(a));
+            }
+            World.JoinApplications.RemoveAll(j => W.I(j["person_id"]) == p.Id);
+            var app = W.D("id", World.NextId(), "alliance_id", a["id"], "person_id", p.Id, "created_at", req.Now);
+            World.JoinApplications.Add(app);
+            p.JoinApplicationAllianceId = W.L(a["id"]);
+            return W.D("application", JoinApplicationWithAlliance(p));
+        }
+
+        static Dictionary<string, object> Application(Dictionary<string, object> a, int applicant)
+        {
+            var app = World.JoinApplications.FirstOrDefault(j => W.L(j["alliance_id"]) == W.L(a["id"]) && W.I(j["person_id"]) == applicant);
+            if (app == null)
+            {
+                throw new ApiError(6122, "no such application");
+            }
+            return app;
+        }
+
+        static List<object> Applications(Dictionary<string, object> a)
+        {
+            return World.JoinApplications.Where(j => W.L(j["alliance_id"]) == W.L(a["id"]))
+                .Select(j =>
+                {
+                    var d = new Dictionary<string, object>(j);
+                    var applicant = World.Find(W.I(j["person_id"]));
+                    d["person"] = applicant == null ? null : applicant.Other();
+                    return (object)d;
+                }).ToList();
+        }
+
+        public static Dictionary<string, object> JoinApplicationWithAlliance(Player p)
+        {
+            var app = World.JoinApplications.FirstOrDefault(j => W.I(j["person_id"]) == p.Id);
+            var a = app == null ? null : World.Alliance(W.L(app["alliance_id"]));
+            if (a == null)
+            {
+                return null;
+            }
+            var d = new Dictionary<string, object>(app);
+            d["alliance"] = Other(a);
+            d["target_alliance"] = d["alliance"];
+            return d;
+        }
+
+        static Dictionary<string, object> Info(Request req)
+        {
+            var p = req.Player;
+            var a = Mine(req, false);
+            MiscApi.Achieve(req, req.Ids("objective_ids"));
+            long readId = req.Long("alliance_read_revenge_id");
+            return W.D(
+                "alliance", a == null ? null : Private(a),
+                "member_list", a == null ? new List<object>() : Members(a),
+                "join_application_list", a == null ? new List<object>() : Applications(a),
+                "my_join_application", JoinApplicationWithAlliance(p),
+                "alliance_new_revenge_count", a == null ? 0 : Revenges(a).Count(r => W.L(r["id"]) > readId),
+                "objective_statistics", p.ObjectiveStatistic);
+        }
+
+        static Dictionary<string, object> Contribute(Request req)
+        {
+            var p = req.Player;
+            var a = Mine(req, true);
+            long total = 0;
+            foreach (var r in new[] { "food", "wood", "gold", "stone" })
+            {
+                long amount = req.Long(r);
+                if (amount < 0 || !p.Pay(r, amount))
+                {
+                    throw new ApiError(1004, "not enough " + r);
+                }
+                total += amount;
+            }
+            a["exp"] = W.L(a["exp"]) + total;
+            a["current_alliance_point"] = W.L(a["current_alliance_point"]) + total;
+            a["total_alliance_point"] = W.L(a["total_alliance_point"]) + total;
+            if (Program.Master.TableExists("alliance_level_m"))
+            {
+                var next = Program.Master.Scalar("SELECT MAX(level) FROM alliance_level_m WHERE need_exp <= @p0", W.L(a["exp"]));
+                if (next != null && next != DBNull.Value && Convert.ToInt32(next) > W.I(a["level"]))
+                {
+                    a["level"] = Convert.ToInt32(next);
+                }
+            }
+            MiscApi.Achieve(req, req.Ids("objective_ids"));
+            return W.D("alliance", Private(a), "member_list", Members(a), "objective_statistics", p.ObjectiveStatistic, "possession", p.Possession);
+        }
+
+        static Dictionary<string, object> Board(Dictionary<string, object> a, long beforeId)
+        {
+            var messages = World.BbsMessages.Where(m => W.L(m["alliance_id"]) == W.L(a["id"]) && (beforeId == 0 || W.L(m["id"]) < beforeId))
+                .OrderByDescending(m => W.L(m["id"])).Take(30).Select(m =>
+                {
+                    var d = new Dictionary<string, object>(m);
+                    var author = World.Find(W.I(m["person_id"]));
+                    d["person"] = author == null ? null : author.Other();
+                    return d;
+                }).ToList();
+            return W.D("message_list", messages.Cast<object>().ToList(), "assist_list", messages.Where(m => (bool)m["is_assist_request"]).Cast<object>().ToList());
+        }
+
+        static Dictionary<string, object> Assist(Request req)
+        {
+            var a = Mine(req, true);
+            var p = req.Player;
+            var m = World.BbsMessages.FirstOrDefault(x => W.L(x["id"]) == req.Long("message_id") && W.L(x["alliance_id"]) == W.L(a["id"]));
+            if (m == null || !(bool)m["is_assist_request"])
+            {
+                throw new ApiError(6118, "no such assist request");
+            }
+            var assisted = (List<object>)m["assisted_person_ids"];
+            if (assisted.Any(x => W.I(x) == p.Id) || W.I(m["person_id"]) == p.Id)
+            {
+                throw new ApiError(6119, "already assisted");
+            }
+            assisted.Add(p.Id);
+            p.Gain("social_point", 1);
+            MiscApi.Achieve(req, req.Ids("objective_ids"));
+            var reply = Board(a, 0);
+            reply["objective_statistics"] = p.ObjectiveStatistic;
+            reply["possession"] = p.Possession;
+            return reply;
+        }
+
+        static Dictionary<string, object> Visitors(Player p)
+        {
+            return W.D("visitors", p.Footprints.Cast<Dictionary<string, object>>().Take(20).Select(f =>
+            {
+                var d = new Dictionary<string, object>(f);
+                var v = World.Find(W.I(f["person_id"]));
+                d["person"] = v == null ? null : v.Other();
+                return (object)d;
+            }).ToList(), "last_treasure_requested_at", p.LastTreasureRequestAt);
+        }
+
+        static IEnumerable<Dictionary<string, object>> Revenges(Dictionary<string, object> a)
+        {
+            return World.Revenges.Where(r => W.L(r["alliance_id"]) == W.L(a["id"])).Select(RevengeView);
+        }
+
+        static Dictionary<string, object> RevengeView(Dictionary<string, object> r)
+        {
+            var d = new Dictionary<string, object>(r);
+            var attacker = World.Find(W.I(r["attacker_person_id"]));
+            var victim = World.Find(W.I(r["victim_person_id"]));
+            d["attacker"] = attacker == null ? null : attacker.Other();
+            d["victim"] = victim == null ? null : victim.Other();
+            return d;
+        }
+
+        static Dictionary<string, object> Revenge(Request req)
+        {
+            var a = Mine(req, true);
+            var r = World.Revenges.FirstOrDefault(x => W.L(x["id"]) == req.Long("revenge_id") && W.L(x["alliance_id"]) == W.L(a["id"]));
+            if (r == null)
+            {
+                throw new ApiError(6130, "no such revenge");
+            }
+            return r;
+        }
+    }
+}

@@ -1,0 +1,249 @@
+// Stand-in for the game's server: the city, kept from the commands the client queues and sends with interior/save.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+    static class InteriorApi
+    {
+        static readonly string[] resourceKeys = { "food", "wood", "gold", "stone" };
+
+        public static void Register()
+        {
+            Program.Route("interior/save", Save);
+            Program.Route("interior/get_other_city_data", OtherCity);
+            Program.Route("interior/get_new_reward_and_info_count", req =>
+            {
+                var p = req.Player;
+                var alliance = Program.World.Alliance(p.AllianceId);
+                long readId = req.Long("alliance_bbs_id");
+                return W.D(
+                    "reward_count", p.Rewards.Cast<Dictionary<string, object>>().Count(r => r["opened_at"] == null),
+                    "information_count", MiscApi.Informations().Count(n => !p.ReadNews.Contains(W.L(n["id"]))),
+                    "alliance_bbs_count", alliance == null ? 0 : Program.World.BbsMessages.Count(m => W.L(m["alliance_id"]) == W.L(alliance["id"]) && W.L(m["id"]) > readId),
+                    "friend_request_count", Program.World.FriendRequests.Count(f => W.I(f["to_person_id"]) == p.Id));
+            });
+        }
+
+        /// <summary>
+        /// Applies the queued commands in order. A command is a dictionary with its id ("command_id" or "id"), its name
+        /// ("command", "type" or "command_type") and its arguments, under "params", "data" or "args", or beside the name.
+        /// </summary>
+        static Dictionary<string, object> Save(Request req)
+        {
+            var p = req.Player;
+            var commands = req.JsonField("commands") as List<object> ?? new List<object>();
+            foreach (var c in commands.OfType<Dictionary<string, object>>())
+            {
+                long id = W.L(Field(c, "command_id", "id"));
+                if (id != 0 && id <= W.L(p.Interior["last_command_id"]))
+                {
+                    continue;
+                }
+                string name = (Field(c, "command", "type", "command_type", "name") ?? "").ToString();
+                var args = (Field(c, "params", "data", "args") as Dictionary<string, object>) ?? c;
+                Apply(p, name, args, req.Now);
+                if (id != 0)
+                {
+                    p.Interior["last_command_id"] = id;
+                }
+            }
+            var stats = req.JsonField("objective_statistic") as Dictionary<string, object>;
+            p.AddStatistics(stats);
+            return W.D("last_command_id", p.Interior["last_command_id"], "possession", p.Possession);
+        }
+
+        static object Field(Dictionary<string, object> d, params string[] keys)
+        {
+            foreach (var k in keys)
+            {
+                object v;
+                if (d.TryGetValue(k, out v) && v != null)
+                {
+                    return v;
+                }
+            }
+            return null;
+        }
+
+        static void Apply(Player p, string name, Dictionary<string, object> a, long now)
+        {
+            name = name.ToLowerInvariant();
+            var interior = p.Interior;
+            var buildings = (List<object>)interior["buildings"];
+
+            ApplyResources(p, a);
+            if (a.ContainsKey("tutorial_progress"))
+            {
+                p.Person["tutorial_progress"] = W.I(a["tutorial_progress"]);
+            }
+            if (a.ContainsKey("changed_dict") || a.ContainsKey("removed_keys"))
+            {
+                var setting = (Dictionary<string, object>)interior["setting_data"];
+                foreach (var kv in (a["changed_dict"] as Dictionary<string, object>) ?? new Dictionary<string, object>())
+                {
+                    setting[kv.Key] = kv.Value;
+                }
+                foreach (var k in (a["removed_keys"] as List<object>) ?? new List<object>())
+                {
+                    setting.Remove(k.ToString());
+                }
+            }
+            if (a.ContainsKey("civilization_id") && name.Contains("change_civilization"))
+            {
+                int civ = W.I(a["civilization_id"]);
+                var civs = (List<object>)p.Civilization["civilizations"];
+                if (!civs.Cast<Dictionary<string, object>>().Any(c => W.I(c["civilization_m_id"]) == civ))
+                {
+                    civs.Add(AccountApi.NewCivilization(civ));
+                }
+                p.Civilization["main_civilization_id"] = civ;
+                p.Civilization["changed_civilization_at"] = now;
+            }
+            if (name.Contains("civilization") && (name.Contains("age") || name.Contains("shorten")))
+            {
+                var civ = p.MainCivilization;
+                if (civ != null)
+                {
+                    foreach (var key in new[] { "age", "level", "level_exp", "increase_age_time" })
+                    {
+                        if (a.ContainsKey(key))
+                        {
+                            civ[key] = a[key];
+                        }
+                    }
+                }
+            }
+            if (a.ContainsKey("added_civ_exp") && p.MainCivilization != null)
+            {
+                p.MainCivilization["level_exp"] = W.I(p.MainCivilization["level_exp"]) + W.I(a["added_civ_exp"]);
+            }
+            if (a.ContainsKey("added_soldiers_list"))
+            {
+                MergeSoldiers(p, (List<object>)a["added_soldiers_list"]);
+            }
+            if (name.Contains("produce_soldier") || name.Contains("training"))
+            {
+                UpsertBy((List<object>)interior["producing_soldiers"], a, "building_id", name.Contains("stop"));
+                return;
+            }
+            if (a.ContainsKey("building_id"))
+            {
+                int id = W.I(a["building_id"]);
+                bool removed = name.Contains("remove") && !name.Contains("cancel") && !name.Contains("shorten");
+                bool cancelledBuild = name.Contains("cancel_build");
+                UpsertBy(buildings, a, "building_id", removed || cancelledBuild);
+                if (id > W.I(interior["max_building_id"]))
+                {
+                    interior["max_building_id"] = id;
+                }
+            }
+            if (a.ContainsKey("technology_m_id") || a.ContainsKey("technology_id"))
+            {
+                var techs = (List<object>)interior["unlocked_technologies"];
+                int tech = W.I(Field(a, "technology_m_id", "technology_id"));
+                if (!techs.Any(t => W.I(t) == tech))
+                {
+                    techs.Add(tech);
+                }
+            }
+        }
+
+        static void ApplyResources(Player p, Dictionary<string, object> a)
+        {
+            foreach (var key in new[] { "added_resource", "used_resource" })
+            {
+                var set = a.ContainsKey(key) ? a[key] as Dictionary<string, object> : null;
+                if (set == null)
+                {
+                    continue;
+                }
+                int sign = key == "added_resource" ? 1 : -1;
+                foreach (var r in resourceKeys)
+                {
+                    if (set.ContainsKey(r))
+                    {
+                        p.Gain(r, sign * W.L(set[r]));
+                    }
+                }
+            }
+            if (a.ContainsKey("used_money"))
+            {
+                p.Gain("money", -W.L(a["used_money"]));
+            }
+        }
+
+        static void MergeSoldiers(Player p, List<object> added)
+        {
+            var soldiers = (List<object>)p.Interior["soldiers"];
+            foreach (var s in added.OfType<Dictionary<string, object>>())
+            {
+                string key = s.Keys.FirstOrDefault(k => k.EndsWith("_m_id") || k == "soldier_id");
+                var have = key == null ? null : soldiers.Cast<Dictionary<string, object>>().FirstOrDefault(x => x.ContainsKey(key) && W.L(x[key]) == W.L(s[key]));
+                if (have == null)
+                {
+                    soldiers.Add(new Dictionary<string, object>(s));
+                }
+                else
+                {
+                    foreach (var kv in s.Where(kv => kv.Key != key))
+                    {
+                        have[kv.Key] = kv.Value is long || kv.Value is int ? (object)(W.L(have.ContainsKey(kv.Key) ? have[kv.Key] : 0) + W.L(kv.Value)) : kv.Value;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Keeps one record per key value: the command's fields (other than resources and costs) are written onto it.
+        /// </summary>
+        static void UpsertBy(List<object> list, Dictionary<string, object> a, string key, bool remove)
+        {
+            var row = list.Cast<Dictionary<string, object>>().FirstOrDefault(x => x.ContainsKey(key) && W.L(x[key]) == W.L(a[key]));
+            if (remove)
+            {
+                if (row != null)
+                {
+                    list.Remove(row);
+                }
+                return;
+            }
+            if (row == null)
+            {
+                row = new Dictionary<string, object>();
+                list.Add(row);
+            }
+            foreach (var kv in a)
+            {
+                if (kv.Key == "added_resource" || kv.Key == "used_resource" || kv.Key == "used_money" || kv.Key == "command_id"
+                    || kv.Key == "command" || kv.Key == "type" || kv.Key == "command_type")
+                {
+                    continue;
+                }
+                row[kv.Key] = kv.Value;
+            }
+        }
+
+        static Dictionary<string, object> OtherCity(Request req)
+        {
+            var target = Program.World.Require(req.Int("target_person_id"));
+            var visitor = req.Player;
+            if (target != visitor)
+            {
+                target.Footprints.RemoveAll(f => W.I(((Dictionary<string, object>)f)["person_id"]) == visitor.Id);
+                target.Footprints.Insert(0, W.D("person_id", visitor.Id, "visited_at", req.Now));
+            }
+            var interior = target.Interior;
+            return W.D(
+                "person", target.Other(),
+                "city_data", W.D("buildings", interior["buildings"], "building_items", interior["building_items"],
+                    "soldiers", interior["soldiers"], "max_building_id", interior["max_building_id"],
+                    "resource_bonuses", interior["resource_bonuses"], "unlocked_technologies", interior["unlocked_technologies"],
+                    "one_x_one_expand_object_destroyed_count", target.ExpandDestroyed[0],
+                    "two_x_two_expand_object_destroyed_count", target.ExpandDestroyed[1],
+                    "four_x_four_expand_object_destroyed_count", target.ExpandDestroyed[2]),
+                "civilization_data", interior["civilization"]);
+        }
+    }
+}
