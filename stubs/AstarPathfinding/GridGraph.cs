@@ -156,6 +156,11 @@ namespace Pathfinding
             info.clampedPosition = ClampToNode(position, info.node);
 
             constraint = constraint ?? NNConstraint.None;
+            float limit = constraint.constrainDistance ? maxDistance * maxDistance : float.PositiveInfinity;
+            if ((info.clampedPosition - position).sqrMagnitude > limit)
+            {
+                return info;
+            }
             if (constraint.Suitable(info.node))
             {
                 info.constrainedNode = info.node;
@@ -171,7 +176,6 @@ namespace Pathfinding
                 maxRing = Mathf.Min(maxRing, Mathf.CeilToInt(maxDistance / nodeSize));
             }
             float best = float.PositiveInfinity;
-            float limit = constraint.constrainDistance ? maxDistance * maxDistance : float.PositiveInfinity;
             for (int ring = 1; ring <= maxRing; ring++)
             {
                 float inner = (ring - 1) * nodeSize;

@@ -1,6 +1,7 @@
 namespace BehaviorDesigner.AoE
 {
 	using UnityEngine;
+	using BehaviorDesigner.Runtime.Tasks;
 
     /// <summary>
     /// 味方AIのタスクのスーパークラスです

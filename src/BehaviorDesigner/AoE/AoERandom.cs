@@ -1,4 +1,5 @@
 using UnityEngine;
+using BehaviorDesigner.Runtime.Tasks;
 using System;
 
 namespace BehaviorDesigner.AoE

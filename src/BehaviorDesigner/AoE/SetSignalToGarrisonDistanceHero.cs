@@ -1,6 +1,7 @@
 namespace BehaviorDesigner.AoE
 {
 	using UnityEngine;
+	using BehaviorDesigner.Runtime.Tasks;
 	using System;
 	using System.Collections.Generic;
 

@@ -1,6 +1,7 @@
 namespace BehaviorDesigner.AoE
 {
 	using UnityEngine;
+	using BehaviorDesigner.Runtime.Tasks;
 
 	/// <summary>
 	/// 現在進行中の勝敗条件のうちPriorityが高いもののActionIdを満たしていると次へ

@@ -1,6 +1,7 @@
 namespace BehaviorDesigner.AoE
 {
 	using UnityEngine;
+	using BehaviorDesigner.Runtime.Tasks;
 
 	/// <summary>
 	/// Inspectorで指定したシグナルであれば、このComposite以下のタスクを処理する。
