@@ -92,15 +92,18 @@ public class Seeker : MonoBehaviour
     }
 }
 
-/// <summary>Which node tags a seeker's paths may enter (tagsChange, a bit mask).</summary>
-public class TagMask
+namespace Pathfinding
 {
-    public int tagsChange;
-    public int tagsSet;
-
-    public TagMask(int change, int set)
+    /// <summary>Which node tags a seeker's paths may enter (tagsChange, a bit mask).</summary>
+    public class TagMask
     {
-        tagsChange = change;
-        tagsSet = set;
+        public int tagsChange;
+        public int tagsSet;
+
+        public TagMask(int change, int set)
+        {
+            tagsChange = change;
+            tagsSet = set;
+        }
     }
 }
