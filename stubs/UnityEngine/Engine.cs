@@ -11,7 +11,10 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
-        /// <summary>Adds a scene to the table: its build index, its name and its root objects (name, component classes).</summary>
+        /// <summary>
+        /// Adds a scene to the table: its build index, its name and its root objects (name, component classes). The
+        /// objects are placeholders; one named "Main Camera" is tagged MainCamera, as in a new scene of the engine.
+        /// </summary>
         public static void RegisterScene(int index, string name, IEnumerable<KeyValuePair<string, Type[]>> roots)
         {
             Runtime.Scenes.RemoveAll(s => s.Name == name);

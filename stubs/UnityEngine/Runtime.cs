@@ -914,6 +914,10 @@ namespace UnityEngine
                 {
                     var go = new GameObject(root.Key);
                     go.placeholder = true;
+                    if (root.Key == "Main Camera")
+                    {
+                        go.tag = "MainCamera";
+                    }
                     foreach (var t in root.Value)
                     {
                         AddComponent(go, t);

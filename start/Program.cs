@@ -1,0 +1,383 @@
+// The start: does the engine's part around the game (scenes, frame loop, input) and no more.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+namespace Start
+{
+    /// <summary>
+    /// Plays the scenes of SceneName with the components their root objects carry, runs frames at about 30 a second,
+    /// and reads commands from standard input, one a line: click &lt;path&gt;, key &lt;KeyCode&gt;, type &lt;path&gt; &lt;text&gt;,
+    /// wait &lt;frames&gt;, screen, scene &lt;name&gt;, add &lt;ClassName&gt;, quit. The end of input quits.
+    /// </summary>
+    public static class Program
+    {
+        const int FramesPerSecond = 30;
+
+        /// <summary>Each scene: its root objects and the classes of the components each carries.</summary>
+        static readonly Dictionary<string, string[][]> SceneTable = new Dictionary<string, string[][]>
+        {
+            { "Opening", new[]
+                {
+                    new[] { "Game", "Game", "Model", "LoadDB", "LocalizationFont", "CoroutineLauncher" },
+                    new[] { "OpeningCtrl", "OpeningCtrl" },
+                    new[] { "OpeningTop", "OpeningTop" },
+                } },
+            { "Home", new[] { new[] { "HomeCtrl", "Home.HomeCtrl" } } },
+            { "Battle", new[] { new[] { "BattleCtrl", "Battle.BattleCtrl" } } },
+            { "RebootTrampoline", new[] { new[] { "RebootController", "RebootController" } } },
+            { "Cleanup", new[] { new[] { "CleanupCtrl", "CleanupCtrl" } } },
+            { "TestBattleSetting", new[] { new[] { "TestBattleSettingSceneNode", "TestBattleSettingSceneNode" } } },
+            { "Title", new string[0][] },
+            { "Simple", new[]
+                {
+                    new[] { "SceneSimple", "SceneSimple" },
+                    new[] { "SceneSimpleCtrl", "SceneSimpleCtrl" },
+                } },
+        };
+
+        static Assembly game;
+        static int waitFrames;
+
+        public static int Main(string[] args)
+        {
+            Console.OutputEncoding = new UTF8Encoding(false);
+            game = Assembly.Load("Assembly-CSharp");
+            SetLocalServer();
+            RegisterScenes();
+            var first = Enum.GetNames(SceneType()).First(n => Convert.ToInt32(Enum.Parse(SceneType(), n)) == 0);
+            Engine.LoadScene(first);
+
+            var lines = new Queue<string>();
+            bool inputEnded = false;
+            var reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.In.ReadLine()) != null)
+                {
+                    lock (lines)
+                    {
+                        lines.Enqueue(line);
+                    }
+                }
+                lock (lines)
+                {
+                    inputEnded = true;
+                }
+            });
+            reader.IsBackground = true;
+            reader.Start();
+
+            var clock = Stopwatch.StartNew();
+            long frame = 0;
+            bool quit = false;
+            while (!quit && !Engine.QuitRequested)
+            {
+                while (waitFrames == 0 && !quit)
+                {
+                    string line = null;
+                    bool ended;
+                    lock (lines)
+                    {
+                        if (lines.Count > 0)
+                        {
+                            line = lines.Dequeue();
+                        }
+                        ended = inputEnded && lines.Count == 0 && line == null;
+                    }
+                    if (ended)
+                    {
+                        quit = true;
+                    }
+                    else if (line == null)
+                    {
+                        break;
+                    }
+                    else
+                    {
+                        quit = Run(line.Trim());
+                    }
+                }
+                if (quit)
+                {
+                    break;
+                }
+                Engine.Frame();
+                if (waitFrames > 0)
+                {
+                    waitFrames--;
+                }
+                frame++;
+                long due = frame * 1000 / FramesPerSecond;
+                long now = clock.ElapsedMilliseconds;
+                if (due > now)
+                {
+                    Thread.Sleep((int)(due - now));
+                }
+            }
+            Engine.Shutdown();
+            Console.Out.Flush();
+            return 0;
+        }
+
+        static Type SceneType()
+        {
+            return game.GetType("SceneName", true);
+        }
+
+        /// <summary>Points the client at the server on this machine: ApiEndPoint.server = Server.Localhost.</summary>
+        static void SetLocalServer()
+        {
+            var endPoint = game.GetType("ApiEndPoint");
+            var field = endPoint == null ? null : endPoint.GetField("server", BindingFlags.Public | BindingFlags.Static);
+            if (field == null)
+            {
+                Report("ApiEndPoint.server is not built: the server address is left as it is");
+                return;
+            }
+            field.SetValue(null, Enum.Parse(field.FieldType, "Localhost"));
+        }
+
+        static void RegisterScenes()
+        {
+            foreach (var name in Enum.GetNames(SceneType()))
+            {
+                int index = Convert.ToInt32(Enum.Parse(SceneType(), name));
+                string[][] roots;
+                if (!SceneTable.TryGetValue(name, out roots))
+                {
+                    roots = new string[0][];
+                }
+                var objects = new List<KeyValuePair<string, Type[]>>();
+                foreach (var root in roots)
+                {
+                    var types = new List<Type>();
+                    foreach (var className in root.Skip(1))
+                    {
+                        var t = FindComponentType(className);
+                        if (t == null)
+                        {
+                            Report("scene " + name + ": class " + className + " is not built; the object " + root[0] + " goes without it");
+                        }
+                        else
+                        {
+                            types.Add(t);
+                        }
+                    }
+                    objects.Add(new KeyValuePair<string, Type[]>(root[0], types.ToArray()));
+                }
+                // Every scene has its camera, tagged as the main one.
+                objects.Add(new KeyValuePair<string, Type[]>("Main Camera", new[] { typeof(Camera) }));
+                Engine.RegisterScene(index, name, objects);
+            }
+        }
+
+        static Type FindComponentType(string className)
+        {
+            var t = game.GetType(className);
+            return t != null && typeof(Component).IsAssignableFrom(t) ? t : null;
+        }
+
+        static void Report(string message)
+        {
+            Console.WriteLine("! " + message);
+            Console.Out.Flush();
+        }
+
+        /// <summary>Runs one command; true to quit.</summary>
+        static bool Run(string line)
+        {
+            if (line.Length == 0 || line.StartsWith("#", StringComparison.Ordinal))
+            {
+                return false;
+            }
+            int space = line.IndexOf(' ');
+            string command = space < 0 ? line : line.Substring(0, space);
+            string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+            switch (command)
+            {
+                case "quit":
+                    return true;
+                case "click":
+                    Click(rest);
+                    break;
+                case "key":
+                    Key(rest);
+                    break;
+                case "type":
+                    TypeText(rest);
+                    break;
+                case "wait":
+                    int frames;
+                    if (int.TryParse(rest, out frames) && frames >= 0)
+                    {
+                        waitFrames = frames;
+                    }
+                    else
+                    {
+                        Report("wait needs a number of frames");
+                    }
+                    break;
+                case "screen":
+                    PrintScreen();
+                    break;
+                case "scene":
+                    Application.LoadLevel(rest);
+                    break;
+                case "add":
+                    Add(rest);
+                    break;
+                default:
+                    Report("unknown command: " + command);
+                    break;
+            }
+            Console.Out.Flush();
+            return false;
+        }
+
+        /// <summary>The active object at a path of names from a root, such as "UI Root/Camera/Button".</summary>
+        static GameObject Find(string path)
+        {
+            var parts = path.Trim('/').Split('/');
+            foreach (var root in Engine.RootObjects())
+            {
+                if (root.name == parts[0] && root.activeInHierarchy)
+                {
+                    var found = FindBelow(root.transform, parts, 1);
+                    if (found != null)
+                    {
+                        return found.gameObject;
+                    }
+                }
+            }
+            return null;
+        }
+
+        static Transform FindBelow(Transform t, string[] parts, int index)
+        {
+            if (index == parts.Length)
+            {
+                return t;
+            }
+            foreach (Transform child in t)
+            {
+                if (child.name == parts[index] && child.gameObject.activeInHierarchy)
+                {
+                    var found = FindBelow(child, parts, index + 1);
+                    if (found != null)
+                    {
+                        return found;
+                    }
+                }
+            }
+            return null;
+        }
+
+        static void Click(string path)
+        {
+            var go = Find(path);
+            if (go == null)
+            {
+                Report("no active object at " + path);
+                return;
+            }
+            UICamera.hoveredObject = go;
+            UICamera.selectedObject = go;
+            UICamera.Notify(go, "OnPress", true);
+            UICamera.Notify(go, "OnPress", false);
+            UICamera.Notify(go, "OnClick", null);
+        }
+
+        static void Key(string name)
+        {
+            KeyCode key;
+            try
+            {
+                key = (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+            }
+            catch (ArgumentException)
+            {
+                Report("no key named " + name);
+                return;
+            }
+            Engine.PressKey(key);
+        }
+
+        /// <summary>type &lt;path&gt; &lt;text&gt;: the path is the longest start of the line that names an active object.</summary>
+        static void TypeText(string rest)
+        {
+            for (int i = rest.Length; i > 0; i--)
+            {
+                if (i < rest.Length && rest[i] != ' ')
+                {
+                    continue;
+                }
+                var go = Find(rest.Substring(0, i));
+                if (go == null)
+                {
+                    continue;
+                }
+                var input = go.GetComponent<UIInput>();
+                if (input == null)
+                {
+                    Report("no input at " + rest.Substring(0, i));
+                    return;
+                }
+                input.value = i < rest.Length ? rest.Substring(i + 1) : "";
+                input.Submit();
+                return;
+            }
+            Report("no active object at the start of: " + rest);
+        }
+
+        /// <summary>Prints the active hierarchy, one object a line, indented, with the text of each visible label.</summary>
+        static void PrintScreen()
+        {
+            var text = new StringBuilder();
+            foreach (var root in Engine.RootObjects())
+            {
+                if (root.activeInHierarchy)
+                {
+                    Print(root.transform, 0, text);
+                }
+            }
+            text.Append("--");
+            Console.WriteLine(text.ToString());
+        }
+
+        static void Print(Transform t, int depth, StringBuilder text)
+        {
+            text.Append(' ', depth * 2).Append(t.name);
+            var label = t.gameObject.GetComponents<UILabel>().FirstOrDefault();
+            if (label != null && label.enabled && label.finalAlpha > 0f)
+            {
+                text.Append(" \"").Append((label.text ?? "").Replace("\n", "\\n")).Append('"');
+            }
+            text.Append('\n');
+            foreach (Transform child in t)
+            {
+                if (child.gameObject.activeInHierarchy)
+                {
+                    Print(child, depth + 1, text);
+                }
+            }
+        }
+
+        static void Add(string className)
+        {
+            var t = FindComponentType(className);
+            if (t == null)
+            {
+                Report("no component class named " + className);
+                return;
+            }
+            new GameObject(t.Name).AddComponent(t);
+        }
+    }
+}
