@@ -5,7 +5,7 @@ using Const;
 using Daughters;
 using DataModel;
 using Sisters;
-using Deb = Daughters.Debug;
+using Deb = Debug;
 
 public class SecretBoxScreen : UISceneNode
 {
