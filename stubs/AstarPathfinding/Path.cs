@@ -36,11 +36,14 @@ namespace Pathfinding
             LogError("Path ended by a call to Error");
         }
 
-        /// <summary>Clears the result so the object can be used for a new request.</summary>
+        /// <summary>
+        /// Clears the result so the object can be used for a new request. The lists are replaced,
+        /// not emptied, so whoever took the old points keeps them.
+        /// </summary>
         public virtual void Reset()
         {
-            vectorPath.Clear();
-            path.Clear();
+            vectorPath = new List<Vector3>();
+            path = new List<GraphNode>();
             error = false;
             errorLog = "";
             callback = null;
