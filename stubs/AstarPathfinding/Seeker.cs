@@ -1,5 +1,4 @@
 // Stand-in for the A* Pathfinding Project: the component that asks for paths and finishes them with its modifiers.
-using System.Collections.Generic;
 using Pathfinding;
 using UnityEngine;
 
