@@ -19,10 +19,7 @@ namespace UnityEngine
     {
         public ContextMenu(string itemName)
         {
-            menuItem = itemName;
         }
-
-        public string menuItem { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -30,10 +27,7 @@ namespace UnityEngine
     {
         public AddComponentMenu(string menuName)
         {
-            componentMenu = menuName;
         }
-
-        public string componentMenu { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -51,25 +45,10 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
 
         public RequireComponent(Type requiredComponent)
         {
             m_Type0 = requiredComponent;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
         }
     }
 }

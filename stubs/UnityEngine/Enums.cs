@@ -5,10 +5,8 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
         OSXPlayer = 1,
         WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
         LinuxPlayer = 13,
@@ -19,78 +17,52 @@ namespace UnityEngine
     {
         Chinese = 6,
         English = 10,
-        French = 14,
-        German = 15,
         Japanese = 22,
-        Korean = 23,
-        Spanish = 34,
-        Unknown = 42
+        Korean = 23
     }
 
     [Flags]
     public enum HideFlags
     {
         None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
+        HideInHierarchy = 1
     }
 
     public enum LightShadows
     {
         None = 0,
-        Hard = 1,
         Soft = 2
     }
 
     public enum TextureWrapMode
     {
-        Repeat = 0,
-        Clamp = 1
+        Repeat = 0
     }
 
     public enum CameraClearFlags
     {
-        Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
         Nothing = 4
     }
 
     public enum FontStyle
     {
         Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldAndItalic = 3
+        Bold = 1
     }
 
     public enum FullScreenMovieControlMode
     {
-        Full = 0,
-        Minimal = 1,
-        CancelOnInput = 2,
-        Hidden = 3
+        CancelOnInput = 2
     }
 
     public enum FullScreenMovieScalingMode
     {
-        None = 0,
-        AspectFit = 1,
-        AspectFill = 2,
-        Fill = 3
+        AspectFit = 1
     }
 
     public enum TouchPhase
     {
         Began = 0,
-        Moved = 1,
-        Stationary = 2,
         Ended = 3,
         Canceled = 4
     }

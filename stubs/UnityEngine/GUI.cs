@@ -57,16 +57,17 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A width or height asked of a layout call.</summary>
     public sealed class GUILayoutOption
     {
         internal GUILayoutOption(string kind, float value)
         {
-            this.kind = kind;
-            this.value = value;
+            Kind = kind;
+            Value = value;
         }
 
-        internal string kind { get; private set; }
-        internal float value { get; private set; }
+        internal string Kind { get; private set; }
+        internal float Value { get; private set; }
     }
 
     public static class GUI
