@@ -1,4 +1,4 @@
-// Stand-in for the UI toolkit: a clickable object that runs its onClick delegates and shows its state's sprite.
+// Stand-in for the UI toolkit: a clickable object that runs its onClick delegates and shows its state's sprite on its own sprite.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,9 +17,6 @@ public class UIButton : MonoBehaviour
 
     public List<EventDelegate> onClick = new List<EventDelegate>();
 
-    /// <summary>The object whose sprite shows the state; this object when not set.</summary>
-    public GameObject tweenTarget;
-
     public string hoverSprite;
     public string pressedSprite;
     public string disabledSprite;
@@ -30,11 +27,7 @@ public class UIButton : MonoBehaviour
 
     UISprite targetSprite
     {
-        get
-        {
-            GameObject go = tweenTarget != null ? tweenTarget : gameObject;
-            return go.GetComponent<UISprite>();
-        }
+        get { return GetComponent<UISprite>(); }
     }
 
     /// <summary>Whether the button reacts: it is enabled and its collider, when it has one, is too.</summary>

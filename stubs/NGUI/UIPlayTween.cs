@@ -1,12 +1,9 @@
-// Stand-in for the UI toolkit: plays the tweens of a group on a target object, when clicked or when asked.
+// Stand-in for the UI toolkit: plays the tweens of a group on its object (and its children), when clicked or when asked.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIPlayTween : MonoBehaviour
 {
-    /// <summary>The object whose tweens are played; this object when not set.</summary>
-    public GameObject tweenTarget;
-
     /// <summary>Only the tweens of this group are played.</summary>
     public int tweenGroup = 0;
 
@@ -32,7 +29,7 @@ public class UIPlayTween : MonoBehaviour
     /// <summary>Plays the group's tweens in playDirection (the opposite one when forward is false).</summary>
     public void Play(bool forward)
     {
-        GameObject go = tweenTarget != null ? tweenTarget : gameObject;
+        GameObject go = gameObject;
         if (!go.activeInHierarchy) return;
 
         int dir = (int)playDirection;

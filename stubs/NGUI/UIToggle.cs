@@ -15,9 +15,6 @@ public class UIToggle : MonoBehaviour
     /// <summary>Toggles with the same non-zero group are exclusive.</summary>
     public int group = 0;
 
-    /// <summary>Shown (alpha 1) when the toggle is on, hidden (alpha 0) when off.</summary>
-    public UIWidget activeSprite;
-
     public bool startsActive = false;
 
     /// <summary>Whether a grouped toggle may be switched off by a click, leaving none on.</summary>
@@ -46,7 +43,6 @@ public class UIToggle : MonoBehaviour
         if (mInitialized) return;
         mInitialized = true;
         mIsActive = startsActive;
-        if (activeSprite != null) activeSprite.alpha = mIsActive ? 1f : 0f;
     }
 
     void Set(bool state, bool notify)
@@ -64,7 +60,6 @@ public class UIToggle : MonoBehaviour
         }
 
         mIsActive = state;
-        if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
 
         if (notify)
         {
