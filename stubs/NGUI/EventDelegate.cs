@@ -141,11 +141,6 @@ public class EventDelegate
         return del;
     }
 
-    public static void Add(List<EventDelegate> list, EventDelegate ev)
-    {
-        Add(list, ev, ev != null && ev.oneShot);
-    }
-
     public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
     {
         if (list == null || ev == null) return;
@@ -167,20 +162,6 @@ public class EventDelegate
         for (int i = 0; i < list.Count; ++i)
         {
             if (list[i] != null && list[i].Equals(callback))
-            {
-                list.RemoveAt(i);
-                return true;
-            }
-        }
-        return false;
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list == null) return false;
-        for (int i = 0; i < list.Count; ++i)
-        {
-            if (list[i] != null && list[i].Equals(ev))
             {
                 list.RemoveAt(i);
                 return true;

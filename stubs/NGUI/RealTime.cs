@@ -5,7 +5,7 @@ public static class RealTime
 {
     public static float time
     {
-        get { return Time.realtimeSinceStartup; }
+        get { return Time.unscaledTime; }
     }
 
     /// <summary>Seconds of real time that the last frame took.</summary>

@@ -1,5 +1,4 @@
 // Stand-in for the UI toolkit: the UI's event source: which object is hovered and selected, and the messages sent to it.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -16,9 +15,6 @@ public class UICamera : MonoBehaviour
         public GameObject dragged;
         public float clickTime = 0f;
     }
-
-    /// <summary>The event cameras that are enabled.</summary>
-    public static List<UICamera> list = new List<UICamera>();
 
     /// <summary>Gets a copy of every event that is sent.</summary>
     public static GameObject genericEventHandler;
@@ -90,15 +86,13 @@ public class UICamera : MonoBehaviour
 
     protected virtual void OnEnable()
     {
-        if (!list.Contains(this)) list.Add(this);
         if (current == null) current = this;
         if (currentCamera == null) currentCamera = cachedCamera;
     }
 
     protected virtual void OnDisable()
     {
-        list.Remove(this);
-        if (current == this) current = list.Count > 0 ? list[0] : null;
-        if (currentCamera == cachedCamera) currentCamera = current != null ? current.cachedCamera : null;
+        if (current == this) current = null;
+        if (currentCamera != null && currentCamera == cachedCamera) currentCamera = null;
     }
 }

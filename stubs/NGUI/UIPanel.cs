@@ -1,5 +1,4 @@
 // Stand-in for the UI toolkit: the area the widgets under it are drawn in, with its alpha, depth and clipping.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIPanel : UIRect
@@ -10,9 +9,6 @@ public class UIPanel : UIRect
         StartAt,
         Explicit,
     }
-
-    /// <summary>The panels that are enabled.</summary>
-    public static List<UIPanel> list = new List<UIPanel>();
 
     public RenderQueue renderQueue = RenderQueue.Automatic;
     public int startingRenderQueue = 3000;
@@ -137,22 +133,6 @@ public class UIPanel : UIRect
             }
             return corners;
         }
-    }
-
-    /// <summary>The panel that draws objects under trans, or null.</summary>
-    public static UIPanel Find(Transform trans)
-    {
-        return NGUITools.FindInParents<UIPanel>(trans);
-    }
-
-    protected virtual void OnEnable()
-    {
-        if (!list.Contains(this)) list.Add(this);
-    }
-
-    protected virtual void OnDisable()
-    {
-        list.Remove(this);
     }
 
     /// <summary>A clipping panel's anchors move and size its clipped area.</summary>
