@@ -77,10 +77,17 @@ public static class NGUITools
         if (go == null) return null;
         for (Transform t = go.transform; t != null; t = t.parent)
         {
-            T comp = t.GetComponent<T>();
+            T comp = Own<T>(t.gameObject);
             if (comp != null) return comp;
         }
         return null;
+    }
+
+    /// <summary>The component that go has, looked up without the engine adding one that is missing.</summary>
+    internal static T Own<T>(GameObject go) where T : class
+    {
+        T[] all = go.GetComponents<T>();
+        return all.Length > 0 ? all[0] : null;
     }
 
     public static T FindInParents<T>(Transform trans) where T : Component

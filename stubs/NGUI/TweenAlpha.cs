@@ -14,8 +14,12 @@ public class TweenAlpha : UITweener
         {
             if (mRect == null)
             {
-                mRect = GetComponent<UIRect>();
-                if (mRect == null) mRect = GetComponentInChildren<UIRect>();
+                mRect = NGUITools.Own<UIRect>(gameObject);
+                if (mRect == null)
+                {
+                    UIRect[] rects = GetComponentsInChildren<UIRect>();
+                    if (rects.Length > 0) mRect = rects[0];
+                }
             }
             return mRect;
         }

@@ -12,7 +12,7 @@ public class TweenColor : UITweener
     {
         get
         {
-            if (mWidget == null) mWidget = GetComponent<UIWidget>();
+            if (mWidget == null) mWidget = NGUITools.Own<UIWidget>(gameObject);
             return mWidget;
         }
     }

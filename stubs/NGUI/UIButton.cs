@@ -27,7 +27,7 @@ public class UIButton : MonoBehaviour
 
     UISprite targetSprite
     {
-        get { return GetComponent<UISprite>(); }
+        get { return NGUITools.Own<UISprite>(gameObject); }
     }
 
     /// <summary>Whether the button reacts: it is enabled and its collider, when it has one, is too.</summary>
@@ -36,13 +36,13 @@ public class UIButton : MonoBehaviour
         get
         {
             if (!enabled) return false;
-            Collider col = GetComponent<Collider>();
+            Collider col = NGUITools.Own<Collider>(gameObject);
             return col == null || col.enabled;
         }
         set
         {
             if (isEnabled == value) return;
-            Collider col = GetComponent<Collider>();
+            Collider col = NGUITools.Own<Collider>(gameObject);
             if (col != null) col.enabled = value;
             else enabled = value;
             SetState(value ? State.Normal : State.Disabled);

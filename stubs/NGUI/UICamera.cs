@@ -1,6 +1,7 @@
 // Stand-in for the UI toolkit: the UI's event source: which object is hovered and selected, and the messages sent to it.
 using UnityEngine;
 
+[RequireComponent(typeof(Camera))]
 public class UICamera : MonoBehaviour
 {
     /// <summary>One pointer: where it is and what it is over, pressing and dragging.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the UI toolkit: content moved inside a clipping panel; the panel's clip offset follows it.
 using UnityEngine;
 
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
     public enum Movement
