@@ -59,10 +59,18 @@ public class Go : MonoBehaviour
         float deltaTime = Time.deltaTime;
         foreach (AbstractGoTween tween in tweens.ToArray())
         {
-            if (tween.state == GoTweenState.Running && tweens.Contains(tween))
+            if (tween.state != GoTweenState.Running || !tweens.Contains(tween))
             {
-                tween.update(deltaTime);
+                continue;
             }
+            var goTween = tween as GoTween;
+            if (goTween != null && goTween.isTargetDestroyed)
+            {
+                // Its object is gone (a scene change, say): the tween can't run any more.
+                goTween.destroy();
+                continue;
+            }
+            tween.update(deltaTime);
         }
     }
 }

@@ -38,8 +38,22 @@ public class GoTween : AbstractGoTween
         }
     }
 
+    /// <summary>True when the target is an engine object that has been destroyed.</summary>
+    internal bool isTargetDestroyed
+    {
+        get
+        {
+            var engineObject = target as UnityEngine.Object;
+            return !ReferenceEquals(engineObject, null) && engineObject == null;
+        }
+    }
+
     protected override void onBegin()
     {
+        if (isTargetDestroyed)
+        {
+            return;
+        }
         foreach (GoTweenProperty property in properties)
         {
             property.Prepare(target);
@@ -48,6 +62,10 @@ public class GoTween : AbstractGoTween
 
     protected override void apply(float localTime)
     {
+        if (isTargetDestroyed)
+        {
+            return;
+        }
         float progress = duration > 0f ? ease(localTime, 0f, 1f, duration) : 1f;
         foreach (GoTweenProperty property in properties)
         {
