@@ -49,6 +49,24 @@ public abstract class AbstractGoTweenCollection : AbstractGoTween
         }
     }
 
+    /// <summary>Destroys the tweens of this target on the timeline, and in the chains and flows it holds.</summary>
+    internal void destroyTweensWithTarget(object target)
+    {
+        foreach (Item item in items.ToArray())
+        {
+            var goTween = item.tween as GoTween;
+            if (goTween != null && Equals(goTween.target, target))
+            {
+                goTween.destroy();
+            }
+            var collection = item.tween as AbstractGoTweenCollection;
+            if (collection != null)
+            {
+                collection.destroyTweensWithTarget(target);
+            }
+        }
+    }
+
     internal override void reset()
     {
         base.reset();

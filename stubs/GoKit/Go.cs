@@ -41,7 +41,7 @@ public class Go : MonoBehaviour
         return tweens.FindAll(tween => tween.id == id);
     }
 
-    /// <summary>Destroys every listed tween whose target is this object.</summary>
+    /// <summary>Destroys every tween of this object, those inside chains and flows included.</summary>
     public static void killAllTweensWithTarget(object target)
     {
         foreach (AbstractGoTween tween in tweens.ToArray())
@@ -50,6 +50,11 @@ public class Go : MonoBehaviour
             if (goTween != null && Equals(goTween.target, target))
             {
                 goTween.destroy();
+            }
+            var collection = tween as AbstractGoTweenCollection;
+            if (collection != null)
+            {
+                collection.destroyTweensWithTarget(target);
             }
         }
     }
