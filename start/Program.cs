@@ -377,7 +377,7 @@ namespace Start
                 Report("no component class named " + className);
                 return;
             }
-            new GameObject(t.Name).AddComponent(t);
+            Engine.AddObject(t.Name, t);
         }
     }
 }

@@ -113,7 +113,6 @@ namespace UnityEngine
         /// <summary>No rendering: nothing is captured.</summary>
         public static void CaptureScreenshot(string filename)
         {
-            Debug.Log("CaptureScreenshot: " + filename + " (no rendering)");
         }
 
         public static void Quit()

@@ -47,6 +47,12 @@ namespace UnityEngine
             Input.Press(key);
         }
 
+        /// <summary>A new root object of the scene with the components, as one placed in the editor (a placeholder).</summary>
+        public static GameObject AddObject(string name, params Type[] components)
+        {
+            return Runtime.BuildObjects(new[] { new KeyValuePair<string, Type[]>(name, components) })[0];
+        }
+
         public static GameObject[] RootObjects()
         {
             return Runtime.SceneRoots().ToArray();

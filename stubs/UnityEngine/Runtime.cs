@@ -906,11 +906,21 @@ namespace UnityEngine
             LoadedLevelName = scene.Name;
             LoadedLevel = scene.Index;
             Time.levelLoadTime = Time.time;
+            BuildObjects(scene.Roots);
+            if (op != null)
+            {
+                op.Complete();
+            }
+        }
+
+        /// <summary>Builds scene objects (placeholders) with their components; they wake up once all are built.</summary>
+        internal static List<GameObject> BuildObjects(IEnumerable<KeyValuePair<string, Type[]>> roots)
+        {
             var made = new List<GameObject>();
             suspend++;
             try
             {
-                foreach (var root in scene.Roots)
+                foreach (var root in roots)
                 {
                     var go = new GameObject(root.Key);
                     go.placeholder = true;
@@ -936,10 +946,7 @@ namespace UnityEngine
                     Activate(go);
                 }
             }
-            if (op != null)
-            {
-                op.Complete();
-            }
+            return made;
         }
 
         internal static void SchedulePending(Scene scene)
