@@ -41,7 +41,7 @@ public class Go : MonoBehaviour
         return tweens.FindAll(tween => tween.id == id);
     }
 
-    /// <summary>Destroys every listed tween whose target is this object.</summary>
+    /// <summary>Destroys every tween of this object, those inside chains and flows included.</summary>
     public static void killAllTweensWithTarget(object target)
     {
         foreach (AbstractGoTween tween in tweens.ToArray())
@@ -51,6 +51,11 @@ public class Go : MonoBehaviour
             {
                 goTween.destroy();
             }
+            var collection = tween as AbstractGoTweenCollection;
+            if (collection != null)
+            {
+                collection.destroyTweensWithTarget(target);
+            }
         }
     }
 
@@ -59,10 +64,18 @@ public class Go : MonoBehaviour
         float deltaTime = Time.deltaTime;
         foreach (AbstractGoTween tween in tweens.ToArray())
         {
-            if (tween.state == GoTweenState.Running && tweens.Contains(tween))
+            if (tween.state != GoTweenState.Running || !tweens.Contains(tween))
             {
-                tween.update(deltaTime);
+                continue;
             }
+            var goTween = tween as GoTween;
+            if (goTween != null && goTween.isTargetDestroyed)
+            {
+                // Its object is gone (a scene change, say): the tween can't run any more.
+                goTween.destroy();
+                continue;
+            }
+            tween.update(deltaTime);
         }
     }
 }
