@@ -101,14 +101,28 @@ namespace Start
                     }
                     else
                     {
-                        quit = Run(line.Trim());
+                        try
+                        {
+                            quit = Run(line.Trim());
+                        }
+                        catch (Exception e)
+                        {
+                            Report(line + ": " + e);
+                        }
                     }
                 }
                 if (quit)
                 {
                     break;
                 }
-                Engine.Frame();
+                try
+                {
+                    Engine.Frame();
+                }
+                catch (Exception e)
+                {
+                    Report("frame " + Time.frameCount + ": " + e);
+                }
                 if (waitFrames > 0)
                 {
                     waitFrames--;
@@ -323,7 +337,7 @@ namespace Start
                 {
                     continue;
                 }
-                var input = go.GetComponent<UIInput>();
+                var input = go.GetComponents<UIInput>().FirstOrDefault();
                 if (input == null)
                 {
                     Report("no input at " + rest.Substring(0, i));
