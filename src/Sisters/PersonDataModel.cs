@@ -361,7 +361,7 @@ namespace Sisters
 		ItemMaster master
 		{
 			get
-			{ return DataModel.DataModelImplements.G.itemMRepos.GetItemMaster(ItemMID);
+			{ return DataModelImplements.G.itemMRepos.GetItemMaster(ItemMID);
 			}
 		}
 
@@ -736,7 +736,7 @@ namespace Sisters
 			{
 				// A missing show_end counts as 0, so an unlimited reward reports a Period of 0.
 				// Check IsIndefinitePeriod to tell that case apart from an expired one.
-				Int64 remainTime = (show_end ?? 0) - DataModel.DataModelImplements.G.Clock.Now;
+				Int64 remainTime = (show_end ?? 0) - DataModelImplements.G.Clock.Now;
 				// Negative remaining time is clamped to 0. For example, show_end 1000 with the
 				// clock at 1200 gives 0, not -200.
 				return remainTime < 0 ? 0 : remainTime;
@@ -763,7 +763,7 @@ namespace Sisters
 			get
 			{
 				//Some result messages are supported by JAPANESE only
-				return DataModel.DataModelImplements.G.itemMRepos.GetRewardReasonMaster(reward_reason).Description;
+				return DataModelImplements.G.itemMRepos.GetRewardReasonMaster(reward_reason).Description;
 			}
 		}
 
@@ -771,7 +771,7 @@ namespace Sisters
 		{
 			get
 			{
-				return DataModel.DataModelImplements.G.gameElementDictionary.GetGraphic(game_element_type, element_m_id);
+				return DataModelImplements.G.gameElementDictionary.GetGraphic(game_element_type, element_m_id);
 			}
 		}
 
@@ -779,7 +779,7 @@ namespace Sisters
 		{
 			get
 			{
-				return DataModel.DataModelImplements.G.gameElementDictionary.GetName(game_element_type, element_m_id);
+				return DataModelImplements.G.gameElementDictionary.GetName(game_element_type, element_m_id);
 			}
 		}
 
@@ -803,7 +803,7 @@ namespace Sisters
 				// call and used only by the four city resource cases. A reward counts as claimable
 				// only if its whole amount fits. For example, with capacity 1000 food and 900
 				// held, a 100 food reward can be claimed but a 101 food reward cannot.
-				DataModel.ResourceSet CapcityRemiand = DataModel.DataModelImplements.G.city.Capacity - DataModel.DataModelImplements.G.city.Resource;
+				DataModel.ResourceSet CapcityRemiand = DataModelImplements.G.city.Capacity - DataModelImplements.G.city.Resource;
 				switch (GameElementType)
 				{
 					// These element types have no capacity limit on this side, so they are always
@@ -830,7 +830,7 @@ namespace Sisters
 					case GameElementType.item:
 						// If the player holds none of this item, the claim is allowed without
 						// checking the cap against the reward amount.
-						DataModel.IMyItem MyItem = DataModel.DataModelImplements.G.itemService.GetItemById(element_m_id);
+						DataModel.IMyItem MyItem = DataModelImplements.G.itemService.GetItemById(element_m_id);
 						if (MyItem == null)
 						{
 							return true;
