@@ -109,7 +109,7 @@ namespace DataModel
             double rate = GetAnitUnitBaseRate(attacker, defender);
 
             // The extra anti-soldier multiplier applies only when both sides are soldiers.
-            if (attacker.ObjectType().GetGroupType() == BattleObjectGroup.Soldier && defender.ObjectType().GetGroupType() == BattleObjectGroup.Soldier)
+            if (attacker.ObjectType().GetGroupType() == BattleObjectGroupType.soldier && defender.ObjectType().GetGroupType() == BattleObjectGroupType.soldier)
             {
                 rate *= attacker.AttackAntiSoldierDamageRate();
             }

@@ -61,7 +61,7 @@ namespace DataModelRemoteImplements
 			},false);
 		}
 
-		public void MergeEnchant(MergeEnchantRequest request, Action<DataModel.TroopsClasses.MergeEnchantResponse> callback, Dictionary<ErrorCode, Action> errorCallback)
+		public void MergeEnchant(MergeEnchantRequest request, Action<Sisters.MergeEnchantResponse> callback, Dictionary<ErrorCode, Action> errorCallback)
 		{
 			// セーブ処理
 			G.interiorServiceRemote.Save(()=>{
@@ -81,7 +81,7 @@ namespace DataModelRemoteImplements
 					(data) => {
 						// The Sisters reply is wrapped again in the TroopsClasses response type
 						// that callers expect.
-						callback(new DataModel.TroopsClasses.MergeEnchantResponse(new Sisters.MergeEnchantResponse(data)));
+						callback(new Sisters.MergeEnchantResponse(data));
 					},errorCallback
 				);
 			},false);
