@@ -6,7 +6,7 @@ namespace Sisters
     /// <summary>
     /// One row of civilization_age_m.
     /// </summary>
-    public class CivilizationAgeMaster
+    public partial class CivilizationAgeMaster
     {
         private const string SELECT_STMT = "SELECT civilization_m_id, age, increase_age_level, increase_age_period, increase_age_food, increase_age_wood, increase_age_stone, increase_age_gold FROM civilization_age_m";
 
@@ -80,11 +80,6 @@ namespace Sisters
         public int IncreaseAgeLevel { get { return this.increase_age_level; } }
 
         public int IncreaseAgePeriod { get { return this.increase_age_period; } }
-
-        public DataModel.ResourceSet IncreaseAgeResource
-        {
-            get { return new DataModel.ResourceSet(this.increase_age_food, this.increase_age_wood, this.increase_age_stone, this.increase_age_gold); }
-        }
 
         public override string ToString()
         {

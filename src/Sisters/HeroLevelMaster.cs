@@ -6,15 +6,17 @@ namespace Sisters
     /// <summary>
     /// One row of hero_level_m.
     /// </summary>
-    public class HeroLevelMaster
+    public partial class HeroLevelMaster
     {
-        private const string SELECT_STMT = "SELECT hero_m_id, level, level_exp, soldier_type, soldier_category, bonus_parameter1, parameter1_rate, bonus_parameter2, parameter2_rate, bonus_parameter3, parameter3_rate, sortie_time, max_number_of_soldier FROM hero_level_m";
+        private const string SELECT_STMT = "SELECT hero_m_id, level, level_exp, next_level_exp, soldier_type, soldier_category, bonus_parameter1, parameter1_rate, bonus_parameter2, parameter2_rate, bonus_parameter3, parameter3_rate, sortie_time, max_number_of_soldier FROM hero_level_m";
 
         public readonly int hero_m_id;
 
         public readonly int level;
 
         public readonly int level_exp;
+
+        public readonly int next_level_exp;
 
         public readonly SoldierType soldier_type;
 
@@ -40,6 +42,7 @@ namespace Sisters
                 int hero_m_id,
                 int level,
                 int level_exp,
+                int next_level_exp,
                 SoldierType soldier_type,
                 SoldierCategory soldier_category,
                 HeroBonusParameterType bonus_parameter1,
@@ -54,6 +57,7 @@ namespace Sisters
             this.hero_m_id = hero_m_id;
             this.level = level;
             this.level_exp = level_exp;
+            this.next_level_exp = next_level_exp;
             this.soldier_type = soldier_type;
             this.soldier_category = soldier_category;
             this.bonus_parameter1 = bonus_parameter1;
@@ -87,42 +91,31 @@ namespace Sisters
                             reader.GetInt32(0),
                             reader.GetInt32(1),
                             reader.GetInt32(2),
-                            (SoldierType)reader.GetInt32(3),
-                            (SoldierCategory)reader.GetInt32(4),
-                            (HeroBonusParameterType)reader.GetInt32(5),
-                            reader.IsDBNull(6) ? (int?)null : reader.GetInt32(6),
-                            (HeroBonusParameterType)reader.GetInt32(7),
-                            reader.IsDBNull(8) ? (int?)null : reader.GetInt32(8),
-                            (HeroBonusParameterType)reader.GetInt32(9),
-                            reader.IsDBNull(10) ? (int?)null : reader.GetInt32(10),
-                            reader.GetInt32(11),
-                            reader.GetInt32(12));
+                            reader.GetInt32(3),
+                            (SoldierType)reader.GetInt32(4),
+                            (SoldierCategory)reader.GetInt32(5),
+                            (HeroBonusParameterType)reader.GetInt32(6),
+                            reader.IsDBNull(7) ? (int?)null : reader.GetInt32(7),
+                            (HeroBonusParameterType)reader.GetInt32(8),
+                            reader.IsDBNull(9) ? (int?)null : reader.GetInt32(9),
+                            (HeroBonusParameterType)reader.GetInt32(10),
+                            reader.IsDBNull(11) ? (int?)null : reader.GetInt32(11),
+                            reader.GetInt32(12),
+                            reader.GetInt32(13));
                     }
                 }
             }
         }
 
+        public int NextLevelExp { get { return this.next_level_exp; } }
+
         public int SortieTime { get { return this.sortie_time; } }
 
         public int MaxNumberOfSoldier { get { return this.max_number_of_soldier; } }
 
-        public HeroMaster HeroMaster { get { return DataModelImplements.G.unitMRepos.GetHeroMaster(this.hero_m_id); } }
-
-        /// <summary>
-        /// The experience at which the next level starts; at the highest level, this level's own.
-        /// </summary>
-        public int NextLevelExp
-        {
-            get
-            {
-                HeroLevelMaster next = DataModelImplements.G.unitMRepos.GetHeroLevelMaster(this.hero_m_id, this.level + 1);
-                return next != null ? next.level_exp : this.level_exp;
-            }
-        }
-
         public override string ToString()
         {
-            return "HeroLevelMaster(" + "hero_m_id=" + hero_m_id + ", " + "level=" + level + ", " + "level_exp=" + level_exp + ", " + "soldier_type=" + soldier_type + ", " + "soldier_category=" + soldier_category + ", " + "bonus_parameter1=" + bonus_parameter1 + ", " + "parameter1_rate=" + parameter1_rate + ", " + "bonus_parameter2=" + bonus_parameter2 + ", " + "parameter2_rate=" + parameter2_rate + ", " + "bonus_parameter3=" + bonus_parameter3 + ", " + "parameter3_rate=" + parameter3_rate + ", " + "sortie_time=" + sortie_time + ", " + "max_number_of_soldier=" + max_number_of_soldier + ")";
+            return "HeroLevelMaster(" + "hero_m_id=" + hero_m_id + ", " + "level=" + level + ", " + "level_exp=" + level_exp + ", " + "next_level_exp=" + next_level_exp + ", " + "soldier_type=" + soldier_type + ", " + "soldier_category=" + soldier_category + ", " + "bonus_parameter1=" + bonus_parameter1 + ", " + "parameter1_rate=" + parameter1_rate + ", " + "bonus_parameter2=" + bonus_parameter2 + ", " + "parameter2_rate=" + parameter2_rate + ", " + "bonus_parameter3=" + bonus_parameter3 + ", " + "parameter3_rate=" + parameter3_rate + ", " + "sortie_time=" + sortie_time + ", " + "max_number_of_soldier=" + max_number_of_soldier + ")";
         }
     }
 }

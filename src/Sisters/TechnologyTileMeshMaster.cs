@@ -18,14 +18,14 @@ namespace Sisters
 
         public readonly int y;
 
-        public readonly TechnologyTileType tile_type;
+        public readonly TechnologyTileMesh tile_type;
 
         public TechnologyTileMeshMaster(
                 TechnologyTileMeshCategory category_id,
                 int? technology_m_id,
                 int x,
                 int y,
-                TechnologyTileType tile_type)
+                TechnologyTileMesh tile_type)
         {
             this.category_id = category_id;
             this.technology_m_id = technology_m_id;
@@ -56,7 +56,7 @@ namespace Sisters
                             reader.IsDBNull(1) ? (int?)null : reader.GetInt32(1),
                             reader.GetInt32(2),
                             reader.GetInt32(3),
-                            (TechnologyTileType)reader.GetInt32(4));
+                            (TechnologyTileMesh)reader.GetInt32(4));
                     }
                 }
             }

@@ -1,0 +1,263 @@
+-- Plain rows for the master database: enough for the game to start, to create a player and to
+-- run its jobs. Text columns hold dictionary keys; the dictionary itself (dictionary_m) is empty.
+-- Times are Unix seconds; rates are in millionths.
+INSERT INTO masterdata_version (id, version) VALUES (1, 1);
+
+-- One civilization, its three ages and its first levels.
+INSERT INTO civilization_m (civilization_m_id, name, graphic, feature_description, details_description, startup_description, sort) VALUES
+(1, 'CIVILIZATION_NAME_1', 'civ1', 'CIVILIZATION_FEATURE_1', 'CIVILIZATION_DETAILS_1', 'CIVILIZATION_STARTUP_1', 1);
+INSERT INTO civilization_age_m (civilization_m_id, age, increase_age_level, increase_age_period, increase_age_food, increase_age_wood, increase_age_stone, increase_age_gold) VALUES
+(1, 1, 3, 600, 500, 500, 0, 0),
+(1, 2, 6, 3600, 2000, 2000, 500, 500),
+(1, 3, 0, 0, 0, 0, 0, 0);
+INSERT INTO civilization_level_m (civilization_m_id, level, level_exp, civilization_point) VALUES
+(1, 1, 0, 1), (1, 2, 100, 1), (1, 3, 300, 1), (1, 4, 600, 2), (1, 5, 1000, 2), (1, 6, 1500, 2);
+INSERT INTO person_level_m (level, level_exp, multi_build_limit, reward_civilization_point) VALUES
+(1, 0, 1, 0), (2, 100, 1, 1), (3, 300, 2, 1), (4, 600, 2, 1), (5, 1000, 3, 1);
+INSERT INTO person_title_m (id, name, grade, description) VALUES (1, 'TITLE_NAME_1', 1, 'TITLE_DESCRIPTION_1');
+INSERT INTO tier_classes_m (id, tier_type, class_number, title, promotion_point, demotion_point, resources_bonus, enemy_ai, battle_resource_get_base, battle_resource_add_interval, battle_resource_start_value) VALUES
+(1, 3, 1, 'TIER_TITLE_1', 100, 0, 0, 1, 10, 10, 100);
+INSERT INTO country_m (id, name, sort_id) VALUES (1, 'COUNTRY_NAME_1', 1);
+INSERT INTO alliance_level_m (level, max_member, need_exp) VALUES (1, 10, 0), (2, 20, 1000);
+
+-- Heroes: three of the first civilization, the ones a new player gets.
+INSERT INTO hero_skill_m (id, name, short_description, description, graphic, skill_type, skill_category, skill_effect_type, skill_target_id, skill_time, skill_charge_time, skill_count_limit, skill_add_status1, skill_add_status2, skill_add_status3) VALUES
+(1, 'SKILL_NAME_1', 'SKILL_SHORT_DESCRIPTION_1', 'SKILL_DESCRIPTION_1', 'skill-1', 1, 1, 3000, 1, 10, 30, 1, 1, 0, 0);
+INSERT INTO hero_skill_target_m (id, target_type) VALUES (1, 1);
+INSERT INTO skill_state_change_m (id, effect_target, effect_value, rate, effect_time) VALUES (1, 1, 100000, 1000000, 10);
+INSERT INTO hero_m (hero_m_id, name, civilization_m_id, rarity, graphic, hero_animation, horse_model_type, horse_texture_type, skill_id, description, voice_se) VALUES
+(1, 'HERO_NAME_1', 1, 1, 'hero-1', 'hero-1', 1, 1, 1, 'HERO_DESCRIPTION_1', 'hero_1'),
+(2, 'HERO_NAME_2', 1, 2, 'hero-2', 'hero-2', 1, 1, 1, 'HERO_DESCRIPTION_2', 'hero_2'),
+(3, 'HERO_NAME_3', 1, 3, 'hero-3', 'hero-3', 2, 2, NULL, 'HERO_DESCRIPTION_3', 'hero_3');
+INSERT INTO initial_heroes_m (civilization_m_id, sort_id, hero_m_id) VALUES (1, 1, 1), (1, 2, 2), (1, 3, 3);
+INSERT INTO hero_level_m (hero_m_id, level, level_exp, next_level_exp, soldier_type, soldier_category, bonus_parameter1, parameter1_rate, bonus_parameter2, parameter2_rate, bonus_parameter3, parameter3_rate, sortie_time, max_number_of_soldier) VALUES
+(1, 1, 0, 100, 10, 10, 1, 100000, 2, 100000, 0, NULL, 10, 5),
+(1, 2, 100, 300, 10, 10, 1, 110000, 2, 110000, 0, NULL, 10, 6),
+(1, 3, 300, 600, 10, 10, 1, 120000, 2, 120000, 0, NULL, 10, 7),
+(1, 4, 600, 1000, 10, 10, 1, 130000, 2, 130000, 0, NULL, 10, 8),
+(1, 5, 1000, 1000, 10, 10, 1, 140000, 2, 140000, 0, NULL, 10, 9),
+(2, 1, 0, 100, 20, 20, 1, 100000, 3, 100000, 0, NULL, 10, 5),
+(2, 2, 100, 300, 20, 20, 1, 110000, 3, 110000, 0, NULL, 10, 6),
+(2, 3, 300, 600, 20, 20, 1, 120000, 3, 120000, 0, NULL, 10, 7),
+(2, 4, 600, 1000, 20, 20, 1, 130000, 3, 130000, 0, NULL, 10, 8),
+(2, 5, 1000, 1000, 20, 20, 1, 140000, 3, 140000, 0, NULL, 10, 9),
+(3, 1, 0, 100, 50, 50, 2, 100000, 5, 100000, 0, NULL, 10, 5),
+(3, 2, 100, 300, 50, 50, 2, 110000, 5, 110000, 0, NULL, 10, 6),
+(3, 3, 300, 600, 50, 50, 2, 120000, 5, 120000, 0, NULL, 10, 7),
+(3, 4, 600, 1000, 50, 50, 2, 130000, 5, 130000, 0, NULL, 10, 8),
+(3, 5, 1000, 1000, 50, 50, 2, 140000, 5, 140000, 0, NULL, 10, 9);
+INSERT INTO hero_level_cap_m (rarity, level_cap_up_count, level_cap) VALUES
+(1, 0, 3), (1, 1, 4), (1, 2, 5), (2, 0, 3), (2, 1, 4), (2, 2, 5), (3, 0, 4), (3, 1, 5);
+INSERT INTO merge_cost_m (hero_rarity, cost_food, cost_wood, cost_stone, cost_gold) VALUES
+(1, 100, 100, 0, 0), (2, 200, 200, 0, 0), (3, 400, 400, 100, 100);
+INSERT INTO merge_cost_enchant_m (hero_level, rate) VALUES (1, 1000000), (2, 1000000), (3, 1000000), (4, 1000000), (5, 1000000);
+INSERT INTO deck_pack_m (deck_pack_m_id, order_id, hero_m_id, hero_level, soldier_id, soldier_quantity, enemy_ai) VALUES
+(1, 0, 1, 1, 1, 5, 1), (1, 1, 2, 1, 2, 5, 1);
+
+-- Soldiers: every soldier type has its category; two soldiers are trained.
+INSERT INTO battle_soldier_category_m (soldier_type, soldier_category) VALUES
+(10, 10), (20, 20), (30, 40), (40, 40), (50, 50), (100, 50), (110, 10), (120, 50), (130, 10), (140, 40), (150, 10), (160, 40), (170, 10);
+INSERT INTO battle_soldier_m (id, name, soldier_type, required_technology_m_id, hp, base_battle_power, attack_power, move_speed, max_attack_range, attack_speed, defense_power, range_defense_power, description, short_description, cost, period_produce_sec, sort, range_attack_flag) VALUES
+(1, 'SOLDIER_NAME_1', 10, 0, 100, 10, 10, 100, 1, 1000, 5, 5, 'SOLDIER_DESCRIPTION_1', 'SOLDIER_SHORT_DESCRIPTION_1', 10, 30, 1, 0),
+(2, 'SOLDIER_NAME_2', 20, 1, 120, 12, 12, 100, 1, 1000, 6, 4, 'SOLDIER_DESCRIPTION_2', 'SOLDIER_SHORT_DESCRIPTION_2', 12, 40, 2, 0);
+INSERT INTO battle_soldier_graphic_m (battle_soldier_m_id, civilization_m_id, graphic, soldier_texture, graphic_2d, horse_model_type, horse_texture_type) VALUES
+(1, 1, 'soldier-1', 'soldier-1', 'soldier-1', 1, 1),
+(2, 1, 'soldier-2', 'soldier-2', 'soldier-2', 1, 1);
+
+-- Technology: one that unlocks the second soldier, open to the first civilization.
+INSERT INTO technology_m (technology_m_id, name, age, level, graphic, effect_description, effect_rate, target_category, target_id, civilization_point, age_unlock, campaign_unlock, common_bundle) VALUES
+(1, 'TECHNOLOGY_NAME_1', 1, 1, 'tech-1', 'TECHNOLOGY_EFFECT_1', 0, 1, 2, 1, 0, 0, 0);
+INSERT INTO technology_civilization_m (technology_m_id, civilization_m_id) VALUES (1, 1);
+INSERT INTO technology_tile_mesh_m (category_id, technology_m_id, x, y, tile_type) VALUES (1, 1, 0, 0, 0);
+INSERT INTO technology_pack_m (technology_pack_id, technology_m_id) VALUES (1, 1);
+
+-- City buildings: town center, a farm, a barracks; three levels each.
+INSERT INTO building_m (building_m_id, name, civilization_m_id, age, graphic, size_x, size_y, destroy_enabled, storage_enabled, sort, release_start, release_end, building_category, select_se, ambient_se) VALUES
+(1, 'BUILDING_NAME_1', NULL, 1, 'towncenter', 4, 4, 0, 1, 1, 0, 2147483647, 1, 'building_select', 'building_ambient'),
+(2, 'BUILDING_NAME_2', NULL, 1, 'farm', 2, 2, 1, 0, 2, 0, 2147483647, 11, 'building_select', 'building_ambient'),
+(3, 'BUILDING_NAME_3', NULL, 1, 'barracks', 3, 3, 1, 0, 3, 0, 2147483647, 31, 'building_select', 'building_ambient');
+INSERT INTO building_level_m (building_m_id, building_level, cost_food, cost_wood, cost_stone, cost_gold, cost_money, period_build_sec, destroy_cost_sec, gain_civ_exp, short_description, description) VALUES
+(1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 'BUILDING_SHORT_DESCRIPTION_1', 'BUILDING_DESCRIPTION_1'),
+(1, 2, 500, 500, 0, 0, 0, 600, 0, 50, 'BUILDING_SHORT_DESCRIPTION_1', 'BUILDING_DESCRIPTION_1'),
+(1, 3, 1000, 1000, 200, 200, 0, 1800, 0, 100, 'BUILDING_SHORT_DESCRIPTION_1', 'BUILDING_DESCRIPTION_1'),
+(2, 1, 0, 50, 0, 0, 0, 10, 5, 10, 'BUILDING_SHORT_DESCRIPTION_2', 'BUILDING_DESCRIPTION_2'),
+(2, 2, 0, 100, 0, 0, 0, 60, 5, 20, 'BUILDING_SHORT_DESCRIPTION_2', 'BUILDING_DESCRIPTION_2'),
+(2, 3, 0, 200, 0, 0, 0, 300, 5, 30, 'BUILDING_SHORT_DESCRIPTION_2', 'BUILDING_DESCRIPTION_2'),
+(3, 1, 50, 100, 0, 0, 0, 30, 5, 10, 'BUILDING_SHORT_DESCRIPTION_3', 'BUILDING_DESCRIPTION_3'),
+(3, 2, 100, 200, 0, 0, 0, 120, 5, 20, 'BUILDING_SHORT_DESCRIPTION_3', 'BUILDING_DESCRIPTION_3'),
+(3, 3, 200, 400, 0, 0, 0, 600, 5, 30, 'BUILDING_SHORT_DESCRIPTION_3', 'BUILDING_DESCRIPTION_3');
+INSERT INTO building_graphic_m (building_m_id, age, grade, civilization_common) VALUES
+(1, 1, 1, 0), (2, 1, 0, 1), (3, 1, 0, 0);
+INSERT INTO building_limit_m (building_m_id, min_player_level, build_limit) VALUES
+(1, 1, 1), (2, 1, 2), (2, 3, 4), (3, 1, 1);
+INSERT INTO building_resource_gain_m (building_m_id, building_level, produce_per_hour, pool_amount) VALUES
+(2, 1, 100, 500), (2, 2, 200, 1000), (2, 3, 300, 1500);
+INSERT INTO building_resource_stock_m (building_m_id, building_level, food, wood, stone, gold) VALUES
+(1, 1, 1000, 1000, 500, 500), (1, 2, 2000, 2000, 1000, 1000), (1, 3, 4000, 4000, 2000, 2000);
+INSERT INTO building_soldier_training_type_m (building_m_id, battle_soldier_m_id, cost_food, cost_wood, cost_stone, cost_gold, period_produce_sec) VALUES
+(3, 1, 20, 10, 0, 0, 30), (3, 2, 30, 20, 0, 0, 40);
+INSERT INTO building_soldier_training_level_m (building_m_id, building_level, simultaneously_training_count, cost_resource_rate) VALUES
+(3, 1, 5, 1000000), (3, 2, 10, 1000000), (3, 3, 15, 1000000);
+INSERT INTO building_soldier_stock_m (building_m_id, building_level, capacity) VALUES
+(3, 1, 20), (3, 2, 40), (3, 3, 60);
+INSERT INTO building_technology_m (building_m_id, technology_m_id, building_level_limit) VALUES (3, 1, 2);
+
+-- Battle: a garrison, a map, an opponent.
+INSERT INTO battle_building_m (battle_building_m_id, name, size_x, size_y, building_type, sort) VALUES
+(1, 'BATTLE_BUILDING_NAME_1', 4, 4, 1, 1);
+INSERT INTO battle_building_level_m (battle_building_m_id, level, required_technology_m_id, battle_build_cost, build_time, hp, base_battle_power, attack_power, field_view, min_attack_range, max_attack_range, attack_speed, defense_power, range_defense_power, description, range_attack_flag, battle_cap) VALUES
+(1, 1, 0, 0, 0, 1000, 10, 10, 10, 0, 5, 1000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_1', 1, 0);
+INSERT INTO battle_building_graphic_m (battle_building_m_id, level, civilization_m_id, graphic, common_bundle) VALUES
+(1, 1, 1, 'garrison-1', 0);
+INSERT INTO battle_building_preparation_m (battle_building_age, preparation_rate) VALUES (1, 1000000), (2, 1000000), (3, 1000000);
+INSERT INTO battle_map_m (id, map_data, description, weather, map_object, effect, time_limit_sec, use_target, size_x, size_y) VALUES
+(1, 1, 'MAP_DESCRIPTION_1', 1, 1, 3, 300, 1, 64, 64);
+INSERT INTO battle_npc_m (battle_npc_id, campaign_category_id, name, level, icon_hero_m_id, title_m_id, civilization_m_id, civilization_level, civilization_age, tier_class_m_id, deck_pack_m_id, technology_pack_id) VALUES
+(1, 1, 'NPC_NAME_1', 1, 1, 1, 1, 1, 1, 1, 1, 1);
+INSERT INTO battle_tutorial_m (battle_tutorial_id, tutorial_id, player_civ, player_age, player_technology_pack_id, player_deck_id, player_garrison_hp, enemy_civ, enemy_age, enemy_technology_pack_id, enemy_deck_id, enemy_garrison_hp, time_limit_sec, battle_map_id, fog_enable, initial_battle_resource, battle_resource_add_interval) VALUES
+(1, 1, 1, 1, 1, 1, 1000, 1, 1, 1, 1, 500, 300, 1, 0, 100, 10);
+
+-- Campaign: one category, one scenario, its normal level, its conditions and reward.
+INSERT INTO world_map_campaign_category_m (campaign_category_id, name, sort) VALUES (1, 'CAMPAIGN_CATEGORY_NAME_1', 1);
+INSERT INTO world_map_campaign_category_position_m (id, campaign_category_id, position_type, x, y) VALUES (1, 1, 1, 0, 0);
+INSERT INTO world_map_campaign_scenario_m (id, campaign_scenario_id, campaign_category_id, name, sort) VALUES (1, 1, 1, 'CAMPAIGN_SCENARIO_NAME_1', 1);
+INSERT INTO campaign_condition_m (id, title, description, target_type, target_id, target_quantity, action_type, ai_priority, ai_action_id) VALUES
+(1, 'CAMPAIGN_CONDITION_TITLE_1', 'CAMPAIGN_CONDITION_DESCRIPTION_1', 101, -1, 1, 2, 0, 0),
+(2, 'CAMPAIGN_CONDITION_TITLE_2', 'CAMPAIGN_CONDITION_DESCRIPTION_2', 1, -1, 1, 2, 0, 0);
+INSERT INTO campaign_win_condition_pack_m (win_condition_pack_id, campaign_condition_id) VALUES (1, 1);
+INSERT INTO campaign_lose_condition_pack_m (lose_condition_pack_id, campaign_condition_id) VALUES (1, 2);
+INSERT INTO campaign_level_m (id, campaign_scenario_id, difficulty, battle_map_id, time_limit_sec, enemy_civilization_m_id, enemy_age, enemy_technology_pack_id, enemy_deck_id, reinforcement_deck_id, enemy_hero_name, enemy_hero_level, win_condition_pack_id, lose_condition_pack_id, victory_condition, victory_condition_detail, battle_tutorial_id, fog_enable) VALUES
+(1, 1, 2, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0);
+INSERT INTO campaign_reward_m (id, campaign_scenario_id, difficulty, is_first, game_element_type, element_m_id, amount, rate) VALUES
+(1, 1, 2, 1, 1, 0, 100, 1000000),
+(2, 1, 2, 0, 3, 0, 50, 1000000);
+
+-- Shop, items, secret box, objective, login bonus.
+INSERT INTO item_m (item_m_id, name, effect_type, effect_value, graphic, atlas, description, use_message) VALUES
+(1, 'ITEM_NAME_1', 1, 1, 'item-ticket-1', 1, 'ITEM_DESCRIPTION_1', 'ITEM_USE_MESSAGE_1');
+INSERT INTO shop_commodity_m (id, shop_type, shop_title, description, release_start, release_end, game_element_type, element_m_id, cost_type, default_cost, buying_limit, num_days_reset_limit, commodity_amount, newcomer_hours, graphic, atlas) VALUES
+(1, 2, 'SHOP_TITLE_1', 'SHOP_DESCRIPTION_1', 0, 2147483647, 10, 1, 1, 10, 0, 0, 1, 0, 'item-ticket-1', 1);
+INSERT INTO secret_box_m (secret_box_m_id, secret_box_type, name, sort, cost_amount, time_start, time_end, bonus_item_id, quantity, event_description, asset) VALUES
+(1, 1, 'SECRET_BOX_NAME_1', 1, 10, 0, 2147483647, NULL, 1, 'SECRET_BOX_EVENT_DESCRIPTION_1', 'secretbox-1');
+INSERT INTO secret_box_drop_group_m (secret_box_m_id, rarity, rate) VALUES (1, 1, 700000), (1, 2, 250000), (1, 3, 50000);
+INSERT INTO secret_box_drop_m (secret_box_m_id, hero_m_id, sort) VALUES (1, 1, 1), (1, 2, 2), (1, 3, 3);
+INSERT INTO secret_box_ticket_m (secret_box_m_id, item_m_id) VALUES (1, 1);
+INSERT INTO objective_m (id, name, objective_group, group_sort_id, description, visible, criterion, reward_pack_id, title_id, visible_progress) VALUES
+(1, 'OBJECTIVE_NAME_1', 1, 1, 'OBJECTIVE_DESCRIPTION_1', 1, 1, 1, NULL, 1);
+INSERT INTO objective_reward_pack_m (reward_pack_id, sort_id, game_element_type, element_m_id, amount, show_delay) VALUES (1, 1, 6, 0, 10, 0);
+INSERT INTO login_bonus_m (consecutive_day, chance_count, bonus_pack_id, bonus_start, bonus_end) VALUES (1, 1, 1, 0, 2147483647);
+INSERT INTO login_bonus_pack_m (pack_id, box_index, reward_type, reward_id, reward_amount) VALUES
+(1, 1, 1, 0, 100), (1, 2, 3, 0, 100), (1, 3, 6, 0, 5);
+
+-- Tutorials: the city tutorial and the technology tutorial each have one step.
+INSERT INTO tutorial_sequence_m (tutorial_id, sequence_no, command, target_value, message, message_position, waiting_time) VALUES
+(1, 1, 1, NULL, 'TUTORIAL_MESSAGE_1_1', 1, 0),
+(2, 1, 8, 1, 'TUTORIAL_MESSAGE_2_1', 1, 0);
+
+-- Constants and parameters that the client reads when it loads.
+INSERT INTO aoe_constant (constant_key, constant_value) VALUES
+('COST_DECK_ENABLE_PAGE', 100),
+('COST_PENALTY_COEFFICIENT_UNIQUE_SOLDIER', 1000000),
+('MAX_DECK_ENABLE_PAGE', 5),
+('EXPLORE_BASE_RATE', 500000),
+('EXPLORE_BE_FRIEND_AT_RATE', 100000),
+('EXPLORE_AMOUNT_RATE', 100000),
+('EXPLORED_AMOUNT_RATE', 100000),
+('MAX_EXPLORE_AMOUNT', 1000),
+('RESOURCE_CONTRIBUTION_WOOD_PROPORTION', 250000),
+('RESOURCE_CONTRIBUTION_FOOD_PROPORTION', 250000),
+('RESOURCE_CONTRIBUTION_GOLD_PROPORTION', 250000),
+('RESOURCE_CONTRIBUTION_STONE_PROPORTION', 250000),
+('RESOURCE_CONTRIBUTION_AMOUNT', 100),
+('RESOURCE_CONTRIBUTION_NEXT_AMOUNT', 100),
+('RESOURCE_CONTRIBUTION_PUSH_SECOND', 3600),
+('MARKETPLACE_GIVING_MIN_LOT', 100),
+('ALLIANCE_SCOUT_PER_PAGE', 10),
+('ALLIANCE_SCOUT_OPEN_INTERVAL', 3600),
+('ALLIANCE_MEMBER_ASSIST_INTERVAL', 3600),
+('ALLIANCE_MEMBER_ASSIST_RESOURCE', 100),
+('ALLIANCE_TRANSFER_LOCK_INTERVAL', 86400),
+('ALLIANCE_NAME_CHANGE_INTERVAL', 86400),
+('ALLIANCE_REVENGE_TIME_LIMIT', 86400),
+('ALLIANCE_REVENGE_LIST_LIMIT', 10),
+('ALLIANCE_PERSON_REVENGE_LIMIT', 3),
+('ALLIANCE_SCOUT_MAX_NUMBER', 10),
+('COUNTRY_M_ID_DEFAULT', 1),
+('ASYNC_UNLOCK_SCENARIO_NUMBER', 1),
+('TIRE_GOLD_WIN_CONSECUTIVE_AMOUNT', 3),
+('ASYNC_CHANGE_BASE_COST', 10),
+('BUILDING_APPEARANCE_CHANGE_RATE', 1000000),
+('BATTLE_BUILDING_AMOUNT', 5),
+('BATTLE_WEAPON_AMOUNT', 5),
+('BATTLE_RESOURCE_AMOUNT', 100),
+('BATTLE_RESOURCE_FIRST_AMOUNT', 100),
+('BATTLE_RESOURCE_SET_INTERVAL', 10),
+('BATTLE_RESOURCE_START_VALUE', 100),
+('BATTLE_RESOURCE_GET_LIMIT', 1000),
+('BATTLE_RESOURCE_GET_BASE', 10),
+('BATTLE_RESOURCE_GET_BASE_ADD_INTERVAL', 10),
+('BATTLE_RESOURCE_GET_WAIT_TIME', 10),
+('BATTLE_RECOVERY_BR_RATE', 500000),
+('BATTLE_RECOVERY_WEAPON_BR_RATE', 500000),
+('BATTLE_RECOVERY_TIME_RATE', 500000),
+('BATTLE_WORKER_MOVE_SPEED', 100),
+('BATTLE_WORKER_MOVE_SPEED_BUILD', 100),
+('BATTLE_WORKER_BATTLERESOURCE_AMOUNT', 10),
+('BATTLE_WORKER_INTERVAL', 10),
+('BATTLE_WORKER_FIRST_INTERVAL', 5),
+('BATTLE_BUILDING_HP_RATE', 1000000),
+('BATTLE_ROB_START_TIER', 1),
+('BATTLE_ROB_LIMIT_DAY', 3),
+('BATTLE_ROB_INTERVAL_MIN', 3600),
+('BATTLE_ROB_INTERVAL_MAX', 7200),
+('BATTLE_ROB_REQUEST_POLLING_INTERVAL', 60),
+('HERO_SELL_CALC_B', 1000000),
+('HERO_SELL_CALC_C', 1000000),
+('HERO_SELL_CALC_F', 1000000),
+('HERO_SELL_CALC_H', 1000000),
+('SHOP_RESOURCE_RATE', 1000000),
+('GEM_VALUE_SEGM_A', 60),
+('GEM_VALUE_SEGM_B', 3600),
+('GEM_VALUE_SEGM_C', 86400),
+('GEM_VALUE_SEGM_D', 604800),
+('GEM_VALUE_BASE_P', 1),
+('GEM_VALUE_BASE_Q', 20),
+('GEM_VALUE_BASE_R', 260),
+('GEM_VALUE_BASE_S', 1000),
+('RESOURCE_VALUE_SEGM_A', 100),
+('RESOURCE_VALUE_SEGM_B', 1000),
+('RESOURCE_VALUE_SEGM_C', 10000),
+('RESOURCE_VALUE_SEGM_D', 100000),
+('RESOURCE_VALUE_SEGM_E', 1000000),
+('RESOURCE_VALUE_SEGM_F', 10000000),
+('RESOURCE_VALUE_BASE_A', 1),
+('RESOURCE_VALUE_BASE_B', 5),
+('RESOURCE_VALUE_BASE_C', 25),
+('RESOURCE_VALUE_BASE_D', 125),
+('RESOURCE_VALUE_BASE_E', 600),
+('RESOURCE_VALUE_BASE_F', 3000),
+('TIPS_DISPLAY_TIME', 5),
+('CIVILIZATION_DISPLAY_TIME', 5),
+('HIGH_RARITY_HERO_LEVEL', 4),
+('TUTORIAL_FIRST_BUILD_POSITION_X', 10),
+('TUTORIAL_FIRST_BUILD_POSITION_Y', 10),
+('TUTORIAL_BATTLE_BUILDING_TIME_RATE', 1000000),
+('TUTORIAL_CITY_BUILDING_TIME_RATE', 1000000),
+('CITY_TUTORIAL_ID', 1),
+('TECHNOLOGY_TUTORIAL_ID', 2),
+('FIRST_BATTLE_TUTORIAL_ID', 1),
+('INITIAL_SOLDIER_ID', 1),
+('INFORMATION_SUMMARY_LOAD_NUMBER', 10),
+('SECRET_BOX_RARITY_SUPER_RARE', 5),
+('SECRET_BOX_RARITY_RARE_PLUS', 4),
+('SECRET_BOX_RARITY_RARE', 3),
+('SECRET_BOX_ANIMATION_HEROS_DEFAULT_NUM', 1),
+('CAMPAIGN_REWARD_RESOURCE_PENALTY_AGE_DIFFERENCE_01', 1000000),
+('CAMPAIGN_REWARD_RESOURCE_PENALTY_AGE_DIFFERENCE_02', 500000),
+('CAMPAIGN_REWARD_RESOURCE_PENALTY_AGE_DIFFERENCE_03', 250000);
+INSERT INTO aoe_parameter (parameter_key, parameter_value) VALUES
+('CAMP_REWARD_AMOUNT_RATE', 1000000),
+('MERGE_BONUS_PROBABILITY_GREAT', 100000),
+('MERGE_BONUS_PROBABILITY_ULTIMATE', 10000),
+('MERGE_COST_RATE', 1000000),
+('MERGE_EXP_RATE', 1000000);
