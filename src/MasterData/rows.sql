@@ -65,8 +65,8 @@ INSERT INTO battle_soldier_graphic_m (battle_soldier_m_id, civilization_m_id, gr
 (2, 1, 'soldier-2', 'soldier-2', 'soldier-2', 1, 1);
 
 -- Technology: one that unlocks the second soldier, open to the first civilization.
-INSERT INTO technology_m (technology_m_id, name, age, level, graphic, effect_description, effect_rate, target_category, target_id, civilization_point, age_unlock, campaign_unlock, common_bundle) VALUES
-(1, 'TECHNOLOGY_NAME_1', 1, 1, 'tech-1', 'TECHNOLOGY_EFFECT_1', 0, 1, 2, 1, 0, 0, 0);
+INSERT INTO technology_m (technology_m_id, name, age, level, graphic, effect_description, effect_rate, target_category, target_id, civilization_point, age_unlock, campaign_unlock, common_bundle, background_graphic, confirm_background_graphic, class_icon_graphic) VALUES
+(1, 'TECHNOLOGY_NAME_1', 1, 1, 'tech-1', 'TECHNOLOGY_EFFECT_1', 0, 1, 2, 1, 0, 0, 0, 'tech-bg-1', 'tech-bg-confirm-1', 'tech-class-1');
 INSERT INTO technology_civilization_m (technology_m_id, civilization_m_id) VALUES (1, 1);
 INSERT INTO technology_tile_mesh_m (category_id, technology_m_id, x, y, tile_type) VALUES (1, 1, 0, 0, 0);
 INSERT INTO technology_pack_m (technology_pack_id, technology_m_id) VALUES (1, 1);

@@ -105,7 +105,7 @@ CREATE TABLE technology_civilization_m (technology_m_id INTEGER NOT NULL, civili
 CREATE TABLE technology_interior_production_m (technology_m_id INTEGER NOT NULL, resource_type INTEGER NOT NULL, effect_rate INTEGER NOT NULL);
 CREATE TABLE technology_interior_soldier_cost_m (technology_m_id INTEGER NOT NULL, soldier_category INTEGER NOT NULL, effect_rate INTEGER NOT NULL);
 CREATE TABLE technology_interior_soldier_time_m (technology_m_id INTEGER NOT NULL, soldier_category INTEGER NOT NULL, effect_rate INTEGER NOT NULL);
-CREATE TABLE technology_m (technology_m_id INTEGER NOT NULL, name TEXT, age INTEGER NOT NULL, level INTEGER NOT NULL, graphic TEXT, effect_description TEXT, effect_rate INTEGER NOT NULL, target_category INTEGER NOT NULL, target_id INTEGER NOT NULL, civilization_point INTEGER NOT NULL, age_unlock INTEGER NOT NULL, campaign_unlock INTEGER NOT NULL, common_bundle INTEGER NOT NULL);
+CREATE TABLE technology_m (technology_m_id INTEGER NOT NULL, name TEXT, age INTEGER NOT NULL, level INTEGER NOT NULL, graphic TEXT, effect_description TEXT, effect_rate INTEGER NOT NULL, target_category INTEGER NOT NULL, target_id INTEGER NOT NULL, civilization_point INTEGER NOT NULL, age_unlock INTEGER NOT NULL, campaign_unlock INTEGER NOT NULL, common_bundle INTEGER NOT NULL, background_graphic TEXT, confirm_background_graphic TEXT, class_icon_graphic TEXT);
 CREATE TABLE technology_pack_m (technology_pack_id INTEGER NOT NULL, technology_m_id INTEGER NOT NULL);
 CREATE TABLE technology_precondition_m (technology_m_id INTEGER NOT NULL, required_technology_m_id INTEGER NOT NULL);
 CREATE TABLE technology_tile_mesh_m (category_id INTEGER NOT NULL, technology_m_id INTEGER, x INTEGER NOT NULL, y INTEGER NOT NULL, tile_type INTEGER NOT NULL);

@@ -54,7 +54,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "BuildingSoldierStockMaster(" + "building_m_id=" + building_m_id + ", " + "building_level=" + building_level + ", " + "capacity=" + capacity + ")";
+            return "BuildingSoldierStockMaster(building_m_id=" + building_m_id + ", building_level=" + building_level + ", capacity=" + capacity + ")";
         }
     }
 }

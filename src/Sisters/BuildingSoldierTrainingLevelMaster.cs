@@ -59,7 +59,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "BuildingSoldierTrainingLevelMaster(" + "building_m_id=" + building_m_id + ", " + "building_level=" + building_level + ", " + "simultaneously_training_count=" + simultaneously_training_count + ", " + "cost_resource_rate=" + cost_resource_rate + ")";
+            return "BuildingSoldierTrainingLevelMaster(building_m_id=" + building_m_id + ", building_level=" + building_level + ", simultaneously_training_count=" + simultaneously_training_count + ", cost_resource_rate=" + cost_resource_rate + ")";
         }
     }
 }

@@ -74,7 +74,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "BuildingSoldierTrainingTypeMaster(" + "building_m_id=" + building_m_id + ", " + "battle_soldier_m_id=" + battle_soldier_m_id + ", " + "cost_food=" + cost_food + ", " + "cost_wood=" + cost_wood + ", " + "cost_stone=" + cost_stone + ", " + "cost_gold=" + cost_gold + ", " + "period_produce_sec=" + period_produce_sec + ")";
+            return "BuildingSoldierTrainingTypeMaster(building_m_id=" + building_m_id + ", battle_soldier_m_id=" + battle_soldier_m_id + ", cost_food=" + cost_food + ", cost_wood=" + cost_wood + ", cost_stone=" + cost_stone + ", cost_gold=" + cost_gold + ", period_produce_sec=" + period_produce_sec + ")";
         }
     }
 }

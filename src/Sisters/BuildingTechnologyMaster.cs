@@ -54,7 +54,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "BuildingTechnologyMaster(" + "building_m_id=" + building_m_id + ", " + "technology_m_id=" + technology_m_id + ", " + "building_level_limit=" + building_level_limit + ")";
+            return "BuildingTechnologyMaster(building_m_id=" + building_m_id + ", technology_m_id=" + technology_m_id + ", building_level_limit=" + building_level_limit + ")";
         }
     }
 }

@@ -59,7 +59,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "BuildingUnderlayGraphicMaster(" + "building_m_id=" + building_m_id + ", " + "civilization_m_id=" + civilization_m_id + ", " + "age=" + age + ", " + "bundle_name=" + bundle_name + ")";
+            return "BuildingUnderlayGraphicMaster(building_m_id=" + building_m_id + ", civilization_m_id=" + civilization_m_id + ", age=" + age + ", bundle_name=" + bundle_name + ")";
         }
     }
 }

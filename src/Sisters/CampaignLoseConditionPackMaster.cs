@@ -49,7 +49,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "CampaignLoseConditionPackMaster(" + "lose_condition_pack_id=" + lose_condition_pack_id + ", " + "campaign_condition_id=" + campaign_condition_id + ")";
+            return "CampaignLoseConditionPackMaster(lose_condition_pack_id=" + lose_condition_pack_id + ", campaign_condition_id=" + campaign_condition_id + ")";
         }
     }
 }

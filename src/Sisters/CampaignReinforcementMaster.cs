@@ -64,7 +64,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "CampaignReinforcementMaster(" + "id=" + id + ", " + "reinforcement_id=" + reinforcement_id + ", " + "order_id=" + order_id + ", " + "time_sec=" + time_sec + ", " + "deck_pack_m_id=" + deck_pack_m_id + ")";
+            return "CampaignReinforcementMaster(id=" + id + ", reinforcement_id=" + reinforcement_id + ", order_id=" + order_id + ", time_sec=" + time_sec + ", deck_pack_m_id=" + deck_pack_m_id + ")";
         }
     }
 }

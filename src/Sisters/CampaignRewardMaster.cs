@@ -79,7 +79,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "CampaignRewardMaster(" + "id=" + id + ", " + "campaign_scenario_id=" + campaign_scenario_id + ", " + "difficulty=" + difficulty + ", " + "is_first=" + is_first + ", " + "game_element_type=" + game_element_type + ", " + "element_m_id=" + element_m_id + ", " + "amount=" + amount + ", " + "rate=" + rate + ")";
+            return "CampaignRewardMaster(id=" + id + ", campaign_scenario_id=" + campaign_scenario_id + ", difficulty=" + difficulty + ", is_first=" + is_first + ", game_element_type=" + game_element_type + ", element_m_id=" + element_m_id + ", amount=" + amount + ", rate=" + rate + ")";
         }
     }
 }

@@ -49,7 +49,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "CampaignWinConditionPackMaster(" + "win_condition_pack_id=" + win_condition_pack_id + ", " + "campaign_condition_id=" + campaign_condition_id + ")";
+            return "CampaignWinConditionPackMaster(win_condition_pack_id=" + win_condition_pack_id + ", campaign_condition_id=" + campaign_condition_id + ")";
         }
     }
 }

@@ -74,7 +74,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "CityExpandObjectCostMaster(" + "destroyed_count=" + destroyed_count + ", " + "size_x=" + size_x + ", " + "size_y=" + size_y + ", " + "cost_food=" + cost_food + ", " + "cost_wood=" + cost_wood + ", " + "cost_stone=" + cost_stone + ", " + "cost_gold=" + cost_gold + ")";
+            return "CityExpandObjectCostMaster(destroyed_count=" + destroyed_count + ", size_x=" + size_x + ", size_y=" + size_y + ", cost_food=" + cost_food + ", cost_wood=" + cost_wood + ", cost_stone=" + cost_stone + ", cost_gold=" + cost_gold + ")";
         }
     }
 }

@@ -83,7 +83,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "CivilizationAgeMaster(" + "civilization_m_id=" + civilization_m_id + ", " + "age=" + age + ", " + "increase_age_level=" + increase_age_level + ", " + "increase_age_period=" + increase_age_period + ", " + "increase_age_food=" + increase_age_food + ", " + "increase_age_wood=" + increase_age_wood + ", " + "increase_age_stone=" + increase_age_stone + ", " + "increase_age_gold=" + increase_age_gold + ")";
+            return "CivilizationAgeMaster(civilization_m_id=" + civilization_m_id + ", age=" + age + ", increase_age_level=" + increase_age_level + ", increase_age_period=" + increase_age_period + ", increase_age_food=" + increase_age_food + ", increase_age_wood=" + increase_age_wood + ", increase_age_stone=" + increase_age_stone + ", increase_age_gold=" + increase_age_gold + ")";
         }
     }
 }

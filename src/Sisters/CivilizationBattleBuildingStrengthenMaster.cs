@@ -61,7 +61,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "CivilizationBattleBuildingStrengthenMaster(" + "effect_id=" + effect_id + ", " + "battle_building_type=" + battle_building_type + ", " + "ability_type=" + ability_type + ", " + "effect_rate=" + effect_rate + ")";
+            return "CivilizationBattleBuildingStrengthenMaster(effect_id=" + effect_id + ", battle_building_type=" + battle_building_type + ", ability_type=" + ability_type + ", effect_rate=" + effect_rate + ")";
         }
     }
 }

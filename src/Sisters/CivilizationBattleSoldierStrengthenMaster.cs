@@ -61,7 +61,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "CivilizationBattleSoldierStrengthenMaster(" + "effect_id=" + effect_id + ", " + "soldier_category=" + soldier_category + ", " + "ability_type=" + ability_type + ", " + "effect_rate=" + effect_rate + ")";
+            return "CivilizationBattleSoldierStrengthenMaster(effect_id=" + effect_id + ", soldier_category=" + soldier_category + ", ability_type=" + ability_type + ", effect_rate=" + effect_rate + ")";
         }
     }
 }

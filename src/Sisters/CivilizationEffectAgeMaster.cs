@@ -59,7 +59,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "CivilizationEffectAgeMaster(" + "civilization_m_id=" + civilization_m_id + ", " + "age=" + age + ", " + "effect_id=" + effect_id + ", " + "effect_rate=" + effect_rate + ")";
+            return "CivilizationEffectAgeMaster(civilization_m_id=" + civilization_m_id + ", age=" + age + ", effect_id=" + effect_id + ", effect_rate=" + effect_rate + ")";
         }
     }
 }

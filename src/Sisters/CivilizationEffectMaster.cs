@@ -63,7 +63,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "CivilizationEffectMaster(" + "effect_id=" + effect_id + ", " + "effect_target=" + effect_target + ", " + "description=" + description + ", " + "effect_rate=" + effect_rate + ")";
+            return "CivilizationEffectMaster(effect_id=" + effect_id + ", effect_target=" + effect_target + ", description=" + description + ", effect_rate=" + effect_rate + ")";
         }
     }
 }

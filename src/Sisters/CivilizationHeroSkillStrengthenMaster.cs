@@ -56,7 +56,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "CivilizationHeroSkillStrengthenMaster(" + "effect_id=" + effect_id + ", " + "ability_type=" + ability_type + ", " + "effect_rate=" + effect_rate + ")";
+            return "CivilizationHeroSkillStrengthenMaster(effect_id=" + effect_id + ", ability_type=" + ability_type + ", effect_rate=" + effect_rate + ")";
         }
     }
 }

@@ -59,7 +59,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "CivilizationLevelMaster(" + "civilization_m_id=" + civilization_m_id + ", " + "level=" + level + ", " + "level_exp=" + level_exp + ", " + "civilization_point=" + civilization_point + ")";
+            return "CivilizationLevelMaster(civilization_m_id=" + civilization_m_id + ", level=" + level + ", level_exp=" + level_exp + ", civilization_point=" + civilization_point + ")";
         }
     }
 }

@@ -74,7 +74,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "DeckPackMaster(" + "deck_pack_m_id=" + deck_pack_m_id + ", " + "order_id=" + order_id + ", " + "hero_m_id=" + hero_m_id + ", " + "hero_level=" + hero_level + ", " + "soldier_id=" + soldier_id + ", " + "soldier_quantity=" + soldier_quantity + ", " + "enemy_ai=" + enemy_ai + ")";
+            return "DeckPackMaster(deck_pack_m_id=" + deck_pack_m_id + ", order_id=" + order_id + ", hero_m_id=" + hero_m_id + ", hero_level=" + hero_level + ", soldier_id=" + soldier_id + ", soldier_quantity=" + soldier_quantity + ", enemy_ai=" + enemy_ai + ")";
         }
     }
 }

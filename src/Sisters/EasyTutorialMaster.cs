@@ -61,7 +61,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "EasyTutorialMaster(" + "id=" + id + ", " + "tutorial_category=" + tutorial_category + ", " + "sequence_no=" + sequence_no + ", " + "message=" + message + ")";
+            return "EasyTutorialMaster(id=" + id + ", tutorial_category=" + tutorial_category + ", sequence_no=" + sequence_no + ", message=" + message + ")";
         }
     }
 }

@@ -76,7 +76,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "GoogleProductMaster(" + "product_id=" + product_id + ", " + "price=" + price + ", " + "amount=" + amount + ", " + "name=" + name + ", " + "start=" + start + ", " + "end=" + end + ", " + "graphic=" + graphic + ")";
+            return "GoogleProductMaster(product_id=" + product_id + ", price=" + price + ", amount=" + amount + ", name=" + name + ", start=" + start + ", end=" + end + ", graphic=" + graphic + ")";
         }
     }
 }

@@ -54,7 +54,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "HeroLevelCapMaster(" + "rarity=" + rarity + ", " + "level_cap_up_count=" + level_cap_up_count + ", " + "level_cap=" + level_cap + ")";
+            return "HeroLevelCapMaster(rarity=" + rarity + ", level_cap_up_count=" + level_cap_up_count + ", level_cap=" + level_cap + ")";
         }
     }
 }

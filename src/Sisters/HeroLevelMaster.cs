@@ -115,7 +115,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "HeroLevelMaster(" + "hero_m_id=" + hero_m_id + ", " + "level=" + level + ", " + "level_exp=" + level_exp + ", " + "next_level_exp=" + next_level_exp + ", " + "soldier_type=" + soldier_type + ", " + "soldier_category=" + soldier_category + ", " + "bonus_parameter1=" + bonus_parameter1 + ", " + "parameter1_rate=" + parameter1_rate + ", " + "bonus_parameter2=" + bonus_parameter2 + ", " + "parameter2_rate=" + parameter2_rate + ", " + "bonus_parameter3=" + bonus_parameter3 + ", " + "parameter3_rate=" + parameter3_rate + ", " + "sortie_time=" + sortie_time + ", " + "max_number_of_soldier=" + max_number_of_soldier + ")";
+            return "HeroLevelMaster(hero_m_id=" + hero_m_id + ", level=" + level + ", level_exp=" + level_exp + ", next_level_exp=" + next_level_exp + ", soldier_type=" + soldier_type + ", soldier_category=" + soldier_category + ", bonus_parameter1=" + bonus_parameter1 + ", parameter1_rate=" + parameter1_rate + ", bonus_parameter2=" + bonus_parameter2 + ", parameter2_rate=" + parameter2_rate + ", bonus_parameter3=" + bonus_parameter3 + ", parameter3_rate=" + parameter3_rate + ", sortie_time=" + sortie_time + ", max_number_of_soldier=" + max_number_of_soldier + ")";
         }
     }
 }

@@ -104,7 +104,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "HeroMaster(" + "hero_m_id=" + hero_m_id + ", " + "name=" + name + ", " + "civilization_m_id=" + civilization_m_id + ", " + "rarity=" + rarity + ", " + "graphic=" + graphic + ", " + "hero_animation=" + hero_animation + ", " + "horse_model_type=" + horse_model_type + ", " + "horse_texture_type=" + horse_texture_type + ", " + "skill_id=" + skill_id + ", " + "description=" + description + ", " + "voice_se=" + voice_se + ")";
+            return "HeroMaster(hero_m_id=" + hero_m_id + ", name=" + name + ", civilization_m_id=" + civilization_m_id + ", rarity=" + rarity + ", graphic=" + graphic + ", hero_animation=" + hero_animation + ", horse_model_type=" + horse_model_type + ", horse_texture_type=" + horse_texture_type + ", skill_id=" + skill_id + ", description=" + description + ", voice_se=" + voice_se + ")";
         }
     }
 }

@@ -54,7 +54,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "TechnologyBattleSoldierStrengthenAllMaster(" + "technology_m_id=" + technology_m_id + ", " + "ability_type=" + ability_type + ", " + "effect_rate=" + effect_rate + ")";
+            return "TechnologyBattleSoldierStrengthenAllMaster(technology_m_id=" + technology_m_id + ", ability_type=" + ability_type + ", effect_rate=" + effect_rate + ")";
         }
     }
 }

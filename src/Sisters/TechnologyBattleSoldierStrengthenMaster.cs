@@ -59,7 +59,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "TechnologyBattleSoldierStrengthenMaster(" + "technology_m_id=" + technology_m_id + ", " + "soldier_category=" + soldier_category + ", " + "ability_type=" + ability_type + ", " + "effect_rate=" + effect_rate + ")";
+            return "TechnologyBattleSoldierStrengthenMaster(technology_m_id=" + technology_m_id + ", soldier_category=" + soldier_category + ", ability_type=" + ability_type + ", effect_rate=" + effect_rate + ")";
         }
     }
 }

@@ -59,7 +59,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "TechnologyBattleWeaponStrengthenMaster(" + "technology_m_id=" + technology_m_id + ", " + "weapon_siege_category=" + weapon_siege_category + ", " + "ability_type=" + ability_type + ", " + "effect_rate=" + effect_rate + ")";
+            return "TechnologyBattleWeaponStrengthenMaster(technology_m_id=" + technology_m_id + ", weapon_siege_category=" + weapon_siege_category + ", ability_type=" + ability_type + ", effect_rate=" + effect_rate + ")";
         }
     }
 }

@@ -49,7 +49,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "TechnologyCivilizationMaster(" + "technology_m_id=" + technology_m_id + ", " + "civilization_m_id=" + civilization_m_id + ")";
+            return "TechnologyCivilizationMaster(technology_m_id=" + technology_m_id + ", civilization_m_id=" + civilization_m_id + ")";
         }
     }
 }

@@ -54,7 +54,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "TechnologyInteriorProductionMaster(" + "technology_m_id=" + technology_m_id + ", " + "resource_type=" + resource_type + ", " + "effect_rate=" + effect_rate + ")";
+            return "TechnologyInteriorProductionMaster(technology_m_id=" + technology_m_id + ", resource_type=" + resource_type + ", effect_rate=" + effect_rate + ")";
         }
     }
 }

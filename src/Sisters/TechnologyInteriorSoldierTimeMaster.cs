@@ -54,7 +54,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "TechnologyInteriorSoldierTimeMaster(" + "technology_m_id=" + technology_m_id + ", " + "soldier_category=" + soldier_category + ", " + "effect_rate=" + effect_rate + ")";
+            return "TechnologyInteriorSoldierTimeMaster(technology_m_id=" + technology_m_id + ", soldier_category=" + soldier_category + ", effect_rate=" + effect_rate + ")";
         }
     }
 }

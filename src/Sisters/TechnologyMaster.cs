@@ -6,9 +6,9 @@ namespace Sisters
     /// <summary>
     /// One row of technology_m.
     /// </summary>
-    public class TechnologyMaster
+    public partial class TechnologyMaster
     {
-        private const string SELECT_STMT = "SELECT technology_m_id, name, age, level, graphic, effect_description, effect_rate, target_category, target_id, civilization_point, age_unlock, campaign_unlock, common_bundle FROM technology_m";
+        private const string SELECT_STMT = "SELECT technology_m_id, name, age, level, graphic, effect_description, effect_rate, target_category, target_id, civilization_point, age_unlock, campaign_unlock, common_bundle, background_graphic, confirm_background_graphic, class_icon_graphic FROM technology_m";
 
         public readonly int technology_m_id;
 
@@ -36,6 +36,12 @@ namespace Sisters
 
         public readonly bool common_bundle;
 
+        public readonly string background_graphic;
+
+        public readonly string confirm_background_graphic;
+
+        public readonly string class_icon_graphic;
+
         public TechnologyMaster(
                 int technology_m_id,
                 string name,
@@ -49,7 +55,10 @@ namespace Sisters
                 int civilization_point,
                 bool age_unlock,
                 bool campaign_unlock,
-                bool common_bundle)
+                bool common_bundle,
+                string background_graphic,
+                string confirm_background_graphic,
+                string class_icon_graphic)
         {
             this.technology_m_id = technology_m_id;
             this.name = name;
@@ -64,6 +73,9 @@ namespace Sisters
             this.age_unlock = age_unlock;
             this.campaign_unlock = campaign_unlock;
             this.common_bundle = common_bundle;
+            this.background_graphic = background_graphic;
+            this.confirm_background_graphic = confirm_background_graphic;
+            this.class_icon_graphic = class_icon_graphic;
         }
 
         public static IEnumerable<TechnologyMaster> LoadAll(IDbConnection conn, string whereClause = "")
@@ -96,7 +108,10 @@ namespace Sisters
                             reader.GetInt32(9),
                             reader.GetBoolean(10),
                             reader.GetBoolean(11),
-                            reader.GetBoolean(12));
+                            reader.GetBoolean(12),
+                            reader.IsDBNull(13) ? null : reader.GetString(13),
+                            reader.IsDBNull(14) ? null : reader.GetString(14),
+                            reader.IsDBNull(15) ? null : reader.GetString(15));
                     }
                 }
             }
@@ -104,7 +119,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "TechnologyMaster(" + "technology_m_id=" + technology_m_id + ", " + "name=" + name + ", " + "age=" + age + ", " + "level=" + level + ", " + "graphic=" + graphic + ", " + "effect_description=" + effect_description + ", " + "effect_rate=" + effect_rate + ", " + "target_category=" + target_category + ", " + "target_id=" + target_id + ", " + "civilization_point=" + civilization_point + ", " + "age_unlock=" + age_unlock + ", " + "campaign_unlock=" + campaign_unlock + ", " + "common_bundle=" + common_bundle + ")";
+            return "TechnologyMaster(technology_m_id=" + technology_m_id + ", name=" + name + ", age=" + age + ", level=" + level + ", graphic=" + graphic + ", effect_description=" + effect_description + ", effect_rate=" + effect_rate + ", target_category=" + target_category + ", target_id=" + target_id + ", civilization_point=" + civilization_point + ", age_unlock=" + age_unlock + ", campaign_unlock=" + campaign_unlock + ", common_bundle=" + common_bundle + ", background_graphic=" + background_graphic + ", confirm_background_graphic=" + confirm_background_graphic + ", class_icon_graphic=" + class_icon_graphic + ")";
         }
     }
 }

@@ -49,7 +49,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "TechnologyPackMaster(" + "technology_pack_id=" + technology_pack_id + ", " + "technology_m_id=" + technology_m_id + ")";
+            return "TechnologyPackMaster(technology_pack_id=" + technology_pack_id + ", technology_m_id=" + technology_m_id + ")";
         }
     }
 }

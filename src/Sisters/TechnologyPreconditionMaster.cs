@@ -49,7 +49,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "TechnologyPreconditionMaster(" + "technology_m_id=" + technology_m_id + ", " + "required_technology_m_id=" + required_technology_m_id + ")";
+            return "TechnologyPreconditionMaster(technology_m_id=" + technology_m_id + ", required_technology_m_id=" + required_technology_m_id + ")";
         }
     }
 }

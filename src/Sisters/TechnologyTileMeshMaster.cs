@@ -64,7 +64,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "TechnologyTileMeshMaster(" + "category_id=" + category_id + ", " + "technology_m_id=" + technology_m_id + ", " + "x=" + x + ", " + "y=" + y + ", " + "tile_type=" + tile_type + ")";
+            return "TechnologyTileMeshMaster(category_id=" + category_id + ", technology_m_id=" + technology_m_id + ", x=" + x + ", y=" + y + ", tile_type=" + tile_type + ")";
         }
     }
 }

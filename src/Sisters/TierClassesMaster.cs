@@ -96,7 +96,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "TierClassesMaster(" + "id=" + id + ", " + "tier_type=" + tier_type + ", " + "class_number=" + class_number + ", " + "title=" + title + ", " + "promotion_point=" + promotion_point + ", " + "demotion_point=" + demotion_point + ", " + "resources_bonus=" + resources_bonus + ", " + "enemy_ai=" + enemy_ai + ", " + "battle_resource_get_base=" + battle_resource_get_base + ", " + "battle_resource_add_interval=" + battle_resource_add_interval + ", " + "battle_resource_start_value=" + battle_resource_start_value + ")";
+            return "TierClassesMaster(id=" + id + ", tier_type=" + tier_type + ", class_number=" + class_number + ", title=" + title + ", promotion_point=" + promotion_point + ", demotion_point=" + demotion_point + ", resources_bonus=" + resources_bonus + ", enemy_ai=" + enemy_ai + ", battle_resource_get_base=" + battle_resource_get_base + ", battle_resource_add_interval=" + battle_resource_add_interval + ", battle_resource_start_value=" + battle_resource_start_value + ")";
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "TopMessageMaster(" + "id=" + id + ", " + "message=" + message + ")";
+            return "TopMessageMaster(id=" + id + ", message=" + message + ")";
         }
     }
 }

@@ -76,7 +76,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "TutorialSequenceMaster(" + "tutorial_id=" + tutorial_id + ", " + "sequence_no=" + sequence_no + ", " + "command=" + command + ", " + "target_value=" + target_value + ", " + "message=" + message + ", " + "message_position=" + message_position + ", " + "waiting_time=" + waiting_time + ")";
+            return "TutorialSequenceMaster(tutorial_id=" + tutorial_id + ", sequence_no=" + sequence_no + ", command=" + command + ", target_value=" + target_value + ", message=" + message + ", message_position=" + message_position + ", waiting_time=" + waiting_time + ")";
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "UiDicMappingMaster(" + "ui_key=" + ui_key + ", " + "dic_key=" + dic_key + ")";
+            return "UiDicMappingMaster(ui_key=" + ui_key + ", dic_key=" + dic_key + ")";
         }
     }
 }

@@ -56,7 +56,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "WorldMapCampaignCategoryMaster(" + "campaign_category_id=" + campaign_category_id + ", " + "name=" + name + ", " + "sort=" + sort + ")";
+            return "WorldMapCampaignCategoryMaster(campaign_category_id=" + campaign_category_id + ", name=" + name + ", sort=" + sort + ")";
         }
     }
 }

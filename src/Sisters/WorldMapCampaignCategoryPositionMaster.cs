@@ -64,7 +64,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "WorldMapCampaignCategoryPositionMaster(" + "id=" + id + ", " + "campaign_category_id=" + campaign_category_id + ", " + "position_type=" + position_type + ", " + "x=" + x + ", " + "y=" + y + ")";
+            return "WorldMapCampaignCategoryPositionMaster(id=" + id + ", campaign_category_id=" + campaign_category_id + ", position_type=" + position_type + ", x=" + x + ", y=" + y + ")";
         }
     }
 }

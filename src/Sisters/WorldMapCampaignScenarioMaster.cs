@@ -66,7 +66,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "WorldMapCampaignScenarioMaster(" + "id=" + id + ", " + "campaign_scenario_id=" + campaign_scenario_id + ", " + "campaign_category_id=" + campaign_category_id + ", " + "name=" + name + ", " + "sort=" + sort + ")";
+            return "WorldMapCampaignScenarioMaster(id=" + id + ", campaign_scenario_id=" + campaign_scenario_id + ", campaign_category_id=" + campaign_category_id + ", name=" + name + ", sort=" + sort + ")";
         }
     }
 }

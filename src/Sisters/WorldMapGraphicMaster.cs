@@ -64,7 +64,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "WorldMapGraphicMaster(" + "id=" + id + ", " + "graphic_type=" + graphic_type + ", " + "graphic=" + graphic + ", " + "x=" + x + ", " + "y=" + y + ")";
+            return "WorldMapGraphicMaster(id=" + id + ", graphic_type=" + graphic_type + ", graphic=" + graphic + ", x=" + x + ", y=" + y + ")";
         }
     }
 }

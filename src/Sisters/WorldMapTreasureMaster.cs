@@ -49,7 +49,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "WorldMapTreasureMaster(" + "game_element_type=" + game_element_type + ", " + "graphic=" + graphic + ")";
+            return "WorldMapTreasureMaster(game_element_type=" + game_element_type + ", graphic=" + graphic + ")";
         }
     }
 }
