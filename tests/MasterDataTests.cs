@@ -57,7 +57,7 @@ public class MasterDataTests
             var technology = new TechnologyMasterDataSqlite(conn);
             var civilization = technology.GetCivilizationMaster((int)CivilizationType.BRITONS);
             Assert.Equal("CIVILIZATION_NAME_1", civilization.Name);
-            Assert.Equal(3, technology.GetCivilizationAgeMaster(civilization.civilization_m_id, 1).IncreaseAgeLevel);
+            Assert.Equal(3, technology.GetCivilizationAgeMaster(civilization.civilization_m_id, 2).IncreaseAgeLevel);
             Assert.Equal(6, technology.GetCivilizationMaxLevel(civilization.civilization_m_id));
             Assert.Equal(100, technology.GetCivilizationLevelMaster(civilization.civilization_m_id, 2).level_exp);
             var tech = technology.GetTechnologyMastersAvailable().Single();
