@@ -18,7 +18,8 @@ INSERT INTO person_level_m (level, level_exp, multi_build_limit, reward_civiliza
 INSERT INTO person_title_m (id, name, grade, description) VALUES (1, 'TITLE_NAME_1', 1, 'TITLE_DESCRIPTION_1');
 INSERT INTO tier_classes_m (id, tier_type, class_number, title, promotion_point, demotion_point, resources_bonus, enemy_ai, battle_resource_get_base, battle_resource_add_interval, battle_resource_start_value) VALUES
 (1, 3, 1, 'TIER_TITLE_1', 100, 0, 0, 1, 10, 10, 100);
-INSERT INTO country_m (id, name, sort_id) VALUES (1, 'COUNTRY_NAME_1', 1);
+INSERT INTO country_m (id, name, graphic, sort_id) VALUES (1, 'COUNTRY_NAME_1', 'country-1', 1);
+INSERT INTO message_loading_screen_m (id, dic_key) VALUES (1, 'LOADING_MESSAGE_1');
 INSERT INTO alliance_level_m (level, max_member, need_exp) VALUES (1, 10, 0), (2, 20, 1000);
 
 -- Heroes: three of the first civilization, the ones a new player gets.

@@ -53,7 +53,7 @@ CREATE TABLE civilization_effect_m (effect_id INTEGER NOT NULL, effect_target IN
 CREATE TABLE civilization_hero_skill_strengthen_m (effect_id INTEGER NOT NULL, ability_type INTEGER NOT NULL, effect_rate INTEGER NOT NULL);
 CREATE TABLE civilization_level_m (civilization_m_id INTEGER NOT NULL, level INTEGER NOT NULL, level_exp INTEGER NOT NULL, civilization_point INTEGER NOT NULL);
 CREATE TABLE civilization_m (civilization_m_id INTEGER NOT NULL, name TEXT, graphic TEXT, feature_description TEXT, details_description TEXT, startup_description TEXT, sort INTEGER NOT NULL);
-CREATE TABLE country_m (id INTEGER NOT NULL, name TEXT, sort_id INTEGER NOT NULL);
+CREATE TABLE country_m (id INTEGER NOT NULL, name TEXT, graphic TEXT, sort_id INTEGER NOT NULL);
 CREATE TABLE deck_pack_m (deck_pack_m_id INTEGER NOT NULL, order_id INTEGER NOT NULL, hero_m_id INTEGER NOT NULL, hero_level INTEGER NOT NULL, soldier_id INTEGER NOT NULL, soldier_quantity INTEGER NOT NULL, enemy_ai INTEGER NOT NULL);
 CREATE TABLE dictionary_m (language INTEGER NOT NULL, dic_key TEXT NOT NULL, text TEXT NOT NULL);
 CREATE TABLE easy_tutorial_m (id INTEGER NOT NULL, tutorial_category INTEGER NOT NULL, sequence_no INTEGER NOT NULL, message TEXT);
