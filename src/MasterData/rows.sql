@@ -17,7 +17,11 @@ INSERT INTO person_level_m (level, level_exp, multi_build_limit, reward_civiliza
 (1, 0, 1, 0), (2, 100, 1, 1), (3, 300, 2, 1), (4, 600, 2, 1), (5, 1000, 3, 1);
 INSERT INTO person_title_m (id, name, grade, description) VALUES (1, 'TITLE_NAME_1', 1, 'TITLE_DESCRIPTION_1');
 INSERT INTO tier_classes_m (id, tier_type, class_number, title, promotion_point, demotion_point, resources_bonus, enemy_ai, battle_resource_get_base, battle_resource_add_interval, battle_resource_start_value) VALUES
-(1, 3, 1, 'TIER_TITLE_1', 100, 0, 0, 1, 10, 10, 100);
+(1, 3, 1, 'TIER_TITLE_1', 100, 0, 0, 1, 10, 10, 100),
+(2, 2, 1, 'TIER_TITLE_2', 300, 50, 100000, 1, 10, 10, 100),
+(3, 1, 1, 'TIER_TITLE_3', 1000, 200, 200000, 1, 10, 10, 100);
+INSERT INTO battle_rob_reward_m (id, tier_class_m_id, game_element_type, element_m_id, amount, rate) VALUES
+(1, 1, 1, 0, 100, 1000000), (2, 2, 1, 0, 200, 1000000), (3, 3, 1, 0, 300, 1000000);
 INSERT INTO country_m (id, name, graphic, sort_id) VALUES (1, 'COUNTRY_NAME_1', 'country-1', 1);
 INSERT INTO message_loading_screen_m (id, dic_key) VALUES (1, 'LOADING_MESSAGE_1');
 INSERT INTO alliance_level_m (level, max_member, need_exp) VALUES (1, 10, 0), (2, 20, 1000);
@@ -146,6 +150,8 @@ INSERT INTO secret_box_drop_m (secret_box_m_id, hero_m_id, sort) VALUES (1, 1, 1
 INSERT INTO secret_box_ticket_m (secret_box_m_id, item_m_id) VALUES (1, 1);
 INSERT INTO objective_m (id, name, objective_group, group_sort_id, description, visible, criterion, reward_pack_id, title_id, visible_progress) VALUES
 (1, 'OBJECTIVE_NAME_1', 1, 1, 'OBJECTIVE_DESCRIPTION_1', 1, 1, 1, NULL, 1);
+INSERT INTO objective_guide_m (objective_m_id, requires_objective_id) VALUES (1, NULL);
+INSERT INTO objective_guide_sequence_m (objective_m_id, sequence_no, command, target_value) VALUES (1, 1, 1, 2);
 INSERT INTO objective_reward_pack_m (reward_pack_id, sort_id, game_element_type, element_m_id, amount, show_delay) VALUES (1, 1, 6, 0, 10, 0);
 INSERT INTO login_bonus_m (consecutive_day, chance_count, bonus_pack_id, bonus_start, bonus_end) VALUES (1, 1, 1, 0, 2147483647);
 INSERT INTO login_bonus_pack_m (pack_id, box_index, reward_type, reward_id, reward_amount) VALUES
