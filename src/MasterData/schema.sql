@@ -58,7 +58,7 @@ CREATE TABLE deck_pack_m (deck_pack_m_id INTEGER NOT NULL, order_id INTEGER NOT 
 CREATE TABLE dictionary_m (language INTEGER NOT NULL, dic_key TEXT NOT NULL, text TEXT NOT NULL);
 CREATE TABLE easy_tutorial_m (id INTEGER NOT NULL, tutorial_category INTEGER NOT NULL, sequence_no INTEGER NOT NULL, message TEXT);
 CREATE TABLE google_product_m (product_id TEXT, price INTEGER NOT NULL, amount INTEGER NOT NULL, name TEXT, start INTEGER NOT NULL, end INTEGER NOT NULL, graphic TEXT);
-CREATE TABLE help_m (id INTEGER NOT NULL, help_big_category TEXT, help_small_category TEXT, description TEXT, sort INTEGER NOT NULL);
+CREATE TABLE help_m (id INTEGER NOT NULL, help_big_category TEXT, help_small_category TEXT, description TEXT, image TEXT, sort INTEGER NOT NULL);
 CREATE TABLE hero_level_cap_m (rarity INTEGER NOT NULL, level_cap_up_count INTEGER NOT NULL, level_cap INTEGER NOT NULL);
 CREATE TABLE hero_level_m (hero_m_id INTEGER NOT NULL, level INTEGER NOT NULL, level_exp INTEGER NOT NULL, next_level_exp INTEGER NOT NULL, soldier_type INTEGER NOT NULL, soldier_category INTEGER NOT NULL, bonus_parameter1 INTEGER NOT NULL, parameter1_rate INTEGER, bonus_parameter2 INTEGER NOT NULL, parameter2_rate INTEGER, bonus_parameter3 INTEGER NOT NULL, parameter3_rate INTEGER, sortie_time INTEGER NOT NULL, max_number_of_soldier INTEGER NOT NULL);
 CREATE TABLE hero_m (hero_m_id INTEGER NOT NULL, name TEXT, civilization_m_id INTEGER NOT NULL, rarity INTEGER NOT NULL, graphic TEXT, hero_animation TEXT, horse_model_type INTEGER NOT NULL, horse_texture_type INTEGER NOT NULL, skill_id INTEGER, description TEXT, voice_se TEXT);
