@@ -212,9 +212,9 @@ public class Profile : UISceneNode
 			TitleButton.SetActive (false);
 		}
 
-		CivSprite.spriteName = DataModel.DMUtility.CivilizationToIconName (this.person.MainCivilizationID, 0);
+		CivSprite.spriteName = DMUtility.CivilizationToIconName (this.person.MainCivilizationID, 0);
 		CivNameLabel.text = this.person.Civilization.Name;
-		CivAgeValueLabel.text = DataModel.DMUtility.AgeToRomanNum (this.person.Age);
+		CivAgeValueLabel.text = DMUtility.AgeToRomanNum (this.person.Age);
 		CivLvValueLabel.text = this.person.main_civilization_level.ToString ();
 
 		TierSprite.spriteName = this.person.TierLargeSpriteName;
@@ -299,7 +299,7 @@ public class Profile : UISceneNode
 			break;
 		case Mode.REVENGE_WIN: 
 			revengeWinLabel.gameObject.SetActive (true);
-			var revengeSuccessTextKey = DataModel.DMUtility.GetDicMappedString ("REVENGE_PROFILE_REVENGE_SUCCESS_NAME");
+			var revengeSuccessTextKey = DMUtility.GetDicMappedString ("REVENGE_PROFILE_REVENGE_SUCCESS_NAME");
 			// Uses revengeInfo, which only ShowRevenge passes. A REVENGE_WIN mode given through
 			// Show or ShowNPC without it would dereference null here.
 			revengeWinLabel.text = string.Format(revengeSuccessTextKey, revengeInfo.ChallengePerson.Name);
@@ -610,7 +610,7 @@ public class Profile : UISceneNode
 	private void ShowAvatar()
 	{
 		var filename = person.IconGraphic;
-		var assetBundle = DataModel.DMUtility.HeroSpriteToAssetBundle(filename);
+		var assetBundle = DMUtility.HeroSpriteToAssetBundle(filename);
 		// The key is "bundle|graphic", the same form LoadCommand uses, so a texture it preloaded
 		// is found here.
 		var key = String.Format("{0}|{1}", assetBundle, person.IconGraphic);
@@ -655,9 +655,9 @@ public class Profile : UISceneNode
 
 	public void OnClickAllianceMemberDismiss()
 	{
-		var confirmText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_DELETE_MEMBER_DES");
-		var confirmNo = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_DELETE_MEMBER_NO");
-		var confirmYes = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_DELETE_MEMBER_OK");
+		var confirmText = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_DELETE_MEMBER_DES");
+		var confirmNo = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_DELETE_MEMBER_NO");
+		var confirmYes = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_DELETE_MEMBER_OK");
 
 		UICommonDialog.Show (
 			String.Format(confirmText, person.Name), 
@@ -672,13 +672,13 @@ public class Profile : UISceneNode
 					return;
 				}
 				Model.Instance.D.AllianceService.ExpelAllianceMember(person.ID, () => {
-					var completeText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_COMPLETE_DELETE_MEMBER_DES");
+					var completeText = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_COMPLETE_DELETE_MEMBER_DES");
 					NotificationBanner.Show (completeText, () => {
 						needCloseProfile = true;
 					});
 				}, () => {
-					var nolongerResignText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_DELETE_MEMBER_ALREADY_RESIGN_DES");
-					var nolongerResignOk = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_DELETE_MEMBER_ALREADY_RESIGN_OK");
+					var nolongerResignText = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_DELETE_MEMBER_ALREADY_RESIGN_DES");
+					var nolongerResignOk = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_DELETE_MEMBER_ALREADY_RESIGN_OK");
 					UICommonDialog.Show (
 						nolongerResignText, 
 						UICommonDialog.ButtonStyle.Positive,
@@ -698,9 +698,9 @@ public class Profile : UISceneNode
 
 	public void OnClickAllianceLeaderTransfer()
 	{
-		var confirmText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_LEADER_REQUEST_DES");
-		var confirmNo = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_LEADER_REQUEST_NO");
-		var confirmYes = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_LEADER_REQUEST_OK");
+		var confirmText = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_LEADER_REQUEST_DES");
+		var confirmNo = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_LEADER_REQUEST_NO");
+		var confirmYes = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_LEADER_REQUEST_OK");
 
 		UICommonDialog.Show (
 			String.Format(confirmText, person.Name), 
@@ -716,13 +716,13 @@ public class Profile : UISceneNode
 				// leader, the member already gone, not in an alliance, and not the leader. Only
 				// the already-gone case closes the profile.
 				Model.Instance.D.AllianceService.TransferLeadership(person.ID, () => {
-					var completeText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_COMPLETE_LEADER_REQUEST_DES");
+					var completeText = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_COMPLETE_LEADER_REQUEST_DES");
 					NotificationBanner.Show (completeText, () => {
 						needCloseProfile = true;
 					});
 				}, () => {
-					var betrayText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CANT_CHANGE_LEADER_BETRAY_DES");
-					var betrayOk = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CANT_CHANGE_LEADER_BETRAY_OK");
+					var betrayText = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CANT_CHANGE_LEADER_BETRAY_DES");
+					var betrayOk = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CANT_CHANGE_LEADER_BETRAY_OK");
 					UICommonDialog.Show (
 						betrayText, 
 						UICommonDialog.ButtonStyle.Positive,
@@ -731,8 +731,8 @@ public class Profile : UISceneNode
 						true
 					);
 				}, () => {
-					var cantChangeText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CHANGE_LEADER_BAN_DES");
-					var cantChangeOk = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CHANGE_LEADER_BAN_OK");
+					var cantChangeText = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CHANGE_LEADER_BAN_DES");
+					var cantChangeOk = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CHANGE_LEADER_BAN_OK");
 					UICommonDialog.Show (
 						cantChangeText, 
 						UICommonDialog.ButtonStyle.Positive,
@@ -741,8 +741,8 @@ public class Profile : UISceneNode
 						true
 					);
 				}, () => {
-					var alreadyResignText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CHANGE_LEADER_ALREADY_RESIGN_DES");
-					var alreadyResignOk = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CHANGE_LEADER_ALREADY_RESIGN_OK");
+					var alreadyResignText = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CHANGE_LEADER_ALREADY_RESIGN_DES");
+					var alreadyResignOk = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CHANGE_LEADER_ALREADY_RESIGN_OK");
 					UICommonDialog.Show (
 						alreadyResignText, 
 						UICommonDialog.ButtonStyle.Positive,
@@ -760,9 +760,9 @@ public class Profile : UISceneNode
 
 	public void OnClickAllianceRequestReject()
 	{
-		var confirmText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_REJECT_DES");
-		var confirmNo = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_REJECT_NO");
-		var confirmYes = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_REJECT_OK");
+		var confirmText = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_REJECT_DES");
+		var confirmNo = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_REJECT_NO");
+		var confirmYes = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_REJECT_OK");
 
 		UICommonDialog.Show (
 			String.Format(confirmText, person.Name), 
@@ -775,13 +775,13 @@ public class Profile : UISceneNode
 					return;
 				}
 				Model.Instance.D.AllianceService.RejectJoinApplication(person.ID, () => {
-					var completeText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_COMPLETE_REJECT_DES");
+					var completeText = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_COMPLETE_REJECT_DES");
 					NotificationBanner.Show (completeText, () => {
 						needCloseProfile = true;
 					});
 				}, () => {
-					var notFoundText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_REJECT_NOT_FOUND_APPLY_DES");
-					var notFoundOk = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_REJECT_NOT_FOUND_APPLY_OK");
+					var notFoundText = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_REJECT_NOT_FOUND_APPLY_DES");
+					var notFoundOk = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_REJECT_NOT_FOUND_APPLY_OK");
 					UICommonDialog.Show (
 						notFoundText, 
 						UICommonDialog.ButtonStyle.Positive,
@@ -799,9 +799,9 @@ public class Profile : UISceneNode
 		
 	public void OnClickAllianceRequestApprove()
 	{
-		var confirmText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_APPROVE_DES");
-		var confirmNo = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_APPROVE_NO");
-		var confirmYes = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_APPROVE_OK");
+		var confirmText = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_APPROVE_DES");
+		var confirmNo = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_APPROVE_NO");
+		var confirmYes = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_CONFIRM_APPROVE_OK");
 
 		UICommonDialog.Show (
 			String.Format(confirmText, person.Name),
@@ -816,13 +816,13 @@ public class Profile : UISceneNode
 				// The returned member list is not used. A full alliance only shows a dialog and
 				// keeps the profile open.
 				Model.Instance.D.AllianceService.AcceptJoinApplication(person.ID, (AllianceMemberWithPersonInfo newMenberList) => {
-					var completeText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_COMPLETE_DES");
+					var completeText = DMUtility.GetDicMappedString ("ALLIANCE_DIALOG_COMPLETE_DES");
 					NotificationBanner.Show (completeText, () => {
 						needCloseProfile = true;
 					});
 				}, () => {
-					var notFoundText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_APPROVE_NOT_FOUND_APPLY_DES");
-					var notFoundOk = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_APPROVE_NOT_FOUND_APPLY_OK");
+					var notFoundText = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_APPROVE_NOT_FOUND_APPLY_DES");
+					var notFoundOk = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_APPROVE_NOT_FOUND_APPLY_OK");
 					UICommonDialog.Show (
 						notFoundText, 
 						UICommonDialog.ButtonStyle.Positive,
@@ -833,8 +833,8 @@ public class Profile : UISceneNode
 						true
 					);
 				}, () => {
-					var maxText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CANT_APPROVE_MEMBER_MAX_DES");
-					var maxOk = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CANT_APPROVE_MEMBER_MAX_OK");
+					var maxText = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CANT_APPROVE_MEMBER_MAX_DES");
+					var maxOk = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_CANT_APPROVE_MEMBER_MAX_OK");
 					UICommonDialog.Show (
 						maxText, 
 						UICommonDialog.ButtonStyle.Positive,
@@ -854,8 +854,8 @@ public class Profile : UISceneNode
 	/// </summary>
 	void OnNotInAlliance()
 	{
-		var notFoundText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_ALLIANCE_NOT_FOUND_DES");
-		var notFoundOk = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_ALLIANCE_NOT_FOUND_OK");
+		var notFoundText = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_ALLIANCE_NOT_FOUND_DES");
+		var notFoundOk = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_ALLIANCE_NOT_FOUND_OK");
 		UICommonDialog.Show (
 				notFoundText, 
 				UICommonDialog.ButtonStyle.Positive,
@@ -874,8 +874,8 @@ public class Profile : UISceneNode
 	/// </summary>
 	void OnNotMasterOfAlliance()
 	{
-		var notLeaderText = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_NOT_LEADER_DES");
-		var notLeaderOk = DataModel.DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_NOT_LEADER_OK");
+		var notLeaderText = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_NOT_LEADER_DES");
+		var notLeaderOk = DMUtility.GetDicMappedString ("ALLIANCE_ERROR_DIALOG_NOT_LEADER_OK");
 		UICommonDialog.Show (
 				notLeaderText, 
 				UICommonDialog.ButtonStyle.Positive,

@@ -502,7 +502,7 @@ namespace BattleModel
 		public string SkillName { get { return slot.skill != null ? slot.skill.Name : "skill none."; } }
 		public string SkillDescription { get { return slot.skill != null ? slot.skill.Description : string.Empty; } }
 		public string SkillShortDescription { get { return slot.skill != null ? slot.skill.ShortDescription : string.Empty; } }
-        public string SkillGraphicName { get { return slot.skill != null ? DataModel.DMUtility.SkillIconName(slot.skill) : string.Empty; } }
+        public string SkillGraphicName { get { return slot.skill != null ? DMUtility.SkillIconName(slot.skill) : string.Empty; } }
 		public bool IsSkillTimeZero { get { return slot.skill != null ? slot.skill.SkillTime == 0 : false; } }
 		public int SkillID { get { return slot.skill != null ? (slot.skill_m_id.HasValue ? slot.skill_m_id.Value : -1) : -1; } }
 		public HeroSkillCategory SkillCategory { get { return slot.skill != null ? slot.skill.HeroSkillCategory : 0; } }

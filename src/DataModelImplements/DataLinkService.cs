@@ -31,7 +31,7 @@ namespace DataModelImplements
 		public static void Check(PersonDataLink data, Action OnLinkable, Action<LinkedPerson> OnTransferRequired)
 		{
 			// An empty error handler map is passed, so no error codes get special handling here.
-			DataModel.G.dataLinkServiceRemote.Check(data, OnLinkable, (DataLinkCheckResponse response) =>
+			DataModelImplements.G.dataLinkServiceRemote.Check(data, OnLinkable, (DataLinkCheckResponse response) =>
 			{
 				OnTransferRequired(response.linked_person);
 			}, new Dictionary<ErrorCode, Action>());
@@ -46,7 +46,7 @@ namespace DataModelImplements
 		/// <param name="OnOverwriteRequired">データの上書きが必要な場合に実行する処理</param>
 		public void Link(PersonDataLink data, bool isForce, Action OnLinked, Action<LinkedPerson> OnOverwriteRequired)
 		{
-			DataModel.G.dataLinkServiceRemote.Link(data, isForce, () =>
+			DataModelImplements.G.dataLinkServiceRemote.Link(data, isForce, () =>
 			{
 				// The local link flag is set before the caller's callback runs, and achievements
 				// are reported after linking succeeds.
@@ -66,7 +66,7 @@ namespace DataModelImplements
 		/// <param name="personId">ユーザーID</param>
 		public void Overwrite(PersonDataLink data, int personId, Action OnSuccess)
 		{
-			DataModel.G.dataLinkServiceRemote.Overwrite(data, personId, () =>
+			DataModelImplements.G.dataLinkServiceRemote.Overwrite(data, personId, () =>
 			{
 				OnSuccess();
 			}, new Dictionary<ErrorCode, Action>());
@@ -78,7 +78,7 @@ namespace DataModelImplements
 		/// <param name="serviceType">連携を解除するサービス</param>
 		public void Unlink(DataLinkServiceType serviceType, Action OnSuccess)
 		{
-			DataModel.G.dataLinkServiceRemote.Unlink(serviceType, () =>
+			DataModelImplements.G.dataLinkServiceRemote.Unlink(serviceType, () =>
 			{
 				UpdatePersonDataLink(serviceType, false);
 				OnSuccess();
@@ -133,7 +133,7 @@ namespace DataModelImplements
 			if (G.platformAchievementService == null) { return; }
 
 			// 現在所有している文明一覧と年代を解放
-			IList<ICivilization> list = DataModel.G.city.PlayerCivilization.GetPlayerCivilizationList();
+			IList<ICivilization> list = DataModelImplements.G.city.PlayerCivilization.GetPlayerCivilizationList();
 			for (int i = 0, count = list.Count; i < count; i++)
 			{
 				ICivilization civ = list[i];
@@ -153,7 +153,7 @@ namespace DataModelImplements
 		public void Achieve(AchievementType type, int customValue, int incrementalValue)
 		{
 			if (G.platformAchievementService == null) { return; }
-			IEnumerable<AchievementMaster> achievements = DataModel.G.achievementMRepos.GetUnlockAchievement(type, customValue, incrementalValue);
+			IEnumerable<AchievementMaster> achievements = DataModelImplements.G.achievementMRepos.GetUnlockAchievement(type, customValue, incrementalValue);
 			List<AchievementMaster> reportParams = new List<AchievementMaster>();
 			foreach (var achievement in achievements)
 			{
@@ -165,7 +165,7 @@ namespace DataModelImplements
 				}
 			}
 			// Called even when the filtered list is empty.
-			DataModel.G.platformAchievementService.UnlockAchievement(reportParams, (List<int> reportedIds) =>
+			DataModelImplements.G.platformAchievementService.UnlockAchievement(reportParams, (List<int> reportedIds) =>
 			{
 				OnPlatformAchieveSuccess(reportedIds);
 			});
@@ -181,7 +181,7 @@ namespace DataModelImplements
 			// The server is told only when the platform accepted at least one achievement.
 			if (reportedAchievementIds.Count > 0)
 			{
-				DataModel.G.dataLinkServiceRemote.AchievementReported(reportedAchievementIds, () =>
+				DataModelImplements.G.dataLinkServiceRemote.AchievementReported(reportedAchievementIds, () =>
 				{
 					foreach (int reportedAchievementId in reportedAchievementIds)
 					{

@@ -227,7 +227,8 @@ namespace DataModelImplements
 		                           Action<Dictionary<string, object>> callback,
 		                           Dictionary<ErrorCode, Action> errorCallback = null,
 		                           bool secure = false,
-		                           bool syncTime = false)
+		                           bool syncTime = false,
+		                           bool useHttpPost = true)
 		{
 			// Every call passes 3 and 10f as the last two arguments to the connection; callers
 			// cannot change them here.

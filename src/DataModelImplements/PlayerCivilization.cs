@@ -271,7 +271,7 @@ namespace DataModelImplements
 				}
 				// Counts down from the last change; for example, changed at 1000 with a 3600
 				// second cooldown and now 2000 gives 2600, and it never goes below 0.
-				return Math.Max(0, (long)changedCivilizationAt + Constants.CHANGE_CIVILIZATION_TIME - DataModel.G.Clock.Now);
+				return Math.Max(0, (long)changedCivilizationAt + Constants.CHANGE_CIVILIZATION_TIME - DataModelImplements.G.Clock.Now);
 			}
 		}
 
@@ -398,7 +398,7 @@ namespace DataModelImplements
 			}
 
 			// チェック
-			ChangeCivilizationStatus status = DataModel.G.playerCivilization.GetChangeCivilizationStatus(civilizationId);
+			ChangeCivilizationStatus status = DataModelImplements.G.playerCivilization.GetChangeCivilizationStatus(civilizationId);
 			if (status != ChangeCivilizationStatus.AVAILABLE && status != ChangeCivilizationStatus.CHARGED)
 			{
 				throw new Exception(status.ToString());
@@ -414,18 +414,18 @@ namespace DataModelImplements
 			{
 				int cost = G.playerCivilization.CostChangeCivilization;
 				// 消費
-				DataModel.G.playerService.VirtualMoney -= cost;
+				DataModelImplements.G.playerService.VirtualMoney -= cost;
 
 				// Reads the cost again after the currency deduction; the value comes only from the
 				// remaining time, so it equals the amount already taken.
-				DataModel.G.commandQueue.ChangeCivilizationCharged(civilizationId, G.playerCivilization.CostChangeCivilization);
+				DataModelImplements.G.commandQueue.ChangeCivilizationCharged(civilizationId, G.playerCivilization.CostChangeCivilization);
 			}
 			else
 			{
-				DataModel.G.commandQueue.ChangeCivilization(civilizationId);
+				DataModelImplements.G.commandQueue.ChangeCivilization(civilizationId);
 			}
 
-			DataModel.G.objectiveService.SetChangeCivilizationObjective(civilizationId);
+			DataModelImplements.G.objectiveService.SetChangeCivilizationObjective(civilizationId);
 
 			// The current id and time are updated only after the server command and objective are
 			// queued.
@@ -460,7 +460,7 @@ namespace DataModelImplements
 			// plus the period.
 			civilization.SetIncreaseAgeTime(G.Clock.Now + time);
 
-			DataModel.G.commandQueue.CivilizationIncreaseAge(civilization.CivilizationID, time, cost.GetData());
+			DataModelImplements.G.commandQueue.CivilizationIncreaseAge(civilization.CivilizationID, time, cost.GetData());
 		}
 
 		/// <summary>
@@ -473,13 +473,13 @@ namespace DataModelImplements
 			if (status == DataModel.IncreaseAgeStatus.AGE_INCREASING)
 			{
 				int cost = civilization.CostShortenTime;
-				DataModel.G.playerService.VirtualMoney -= cost;
+				DataModelImplements.G.playerService.VirtualMoney -= cost;
 				// The remaining time is read before the end time is moved to now, so the command
 				// reports the skipped seconds.
 				long remainingTime = civilization.RemainingTimeIncreaseAge;
 				civilization.SetIncreaseAgeTime(G.Clock.Now);
 
-				DataModel.G.commandQueue.CivilizationShortenTime(civilization.CivilizationID, remainingTime, cost);
+				DataModelImplements.G.commandQueue.CivilizationShortenTime(civilization.CivilizationID, remainingTime, cost);
 			}
 		}
 

@@ -5,6 +5,7 @@ namespace Sisters
     /// </summary>
     public enum ErrorCode
     {
+        SUCCESS = 0,
         /// <summary>
         /// 239アプリケーションのバージョンが古い (最新バージョンに更新してください).
         /// </summary>
