@@ -6,8 +6,11 @@ namespace Sisters
     [Serializable]
     public class FriendListResponse : IDLiteBase
     {
+        public List<FriendWithPersonInfo> friends;
+
         public FriendListResponse(Dictionary<string, object> dict)
         {
+            friends = GetList(dict, "friends", o => new FriendWithPersonInfo((Dictionary<string, object>)o));
         }
     }
 }
