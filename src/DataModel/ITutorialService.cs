@@ -34,7 +34,7 @@ namespace DataModel
         /// <summary>
         /// バトルシーンChange依存のチュートリアル用にゲーム情報をセットする
         /// </summary>
-		void BattlePreparation(int battleTutorialId, BattleSetting campaingSetting);
+		void BattlePreparation(int battleTutorialId, BattleSetting campaingSetting = null);
 
 		/// <summary>
 		/// シークレットボックスを触っていないかどうか
