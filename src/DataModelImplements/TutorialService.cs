@@ -42,9 +42,9 @@ namespace DataModelImplements
         {
             var master = G.tutorialMRepos.GetBattleTutorialMaster(battleTutorialId);
             var map = master.battle_map_id.HasValue ? G.battleMRepos.GetMap(master.battle_map_id.Value) : null;
-            var myArmy = Army(master.player_deck_id, master.player_civ, master.player_age, master.player_technology_pack_id, null);
+            var myArmy = Army(master.player_deck_id, master.player_civ, master.player_age, master.player_technology_pack_id, null, string.Empty, 1);
             var enemyAI = new Dictionary<int, int>();
-            var enemyArmy = Army(master.enemy_deck_id, master.enemy_civ, master.enemy_age, master.enemy_technology_pack_id, enemyAI);
+            var enemyArmy = Army(master.enemy_deck_id, master.enemy_civ, master.enemy_age, master.enemy_technology_pack_id, enemyAI, string.Empty, 1);
             if (campaingSetting == null)
             {
                 BattleCondition.SetSelectMap(map);
@@ -69,7 +69,10 @@ namespace DataModelImplements
             campaingSetting.EnemyAI = enemyAI;
         }
 
-        private static ActiveArmy Army(int? deckPackId, int? civId, int? age, int? technologyPackId, Dictionary<int, int> ai)
+        /// <summary>
+        /// An army of a deck pack and a technology pack; the enemy AI of each slot goes into ai when given.
+        /// </summary>
+        internal static ActiveArmy Army(int? deckPackId, int? civId, int? age, int? technologyPackId, Dictionary<int, int> ai, string name, int level)
         {
             var heroes = new IHero[Constants.DECK_MEMBER_COUNT];
             var soldiers = new int[Constants.DECK_MEMBER_COUNT];
@@ -97,7 +100,7 @@ namespace DataModelImplements
             var technologies = technologyPackId.HasValue
                 ? G.technologyMRepos.GetTechnologyPackMaster(technologyPackId.Value).Select(t => t.technology_m_id).ToList()
                 : new List<int>();
-            return new ActiveArmy(0, 0, civ, civAge, technologies, heroes, soldiers, counts, string.Empty, 1);
+            return new ActiveArmy(0, 0, civ, civAge, technologies, heroes, soldiers, counts, name, level);
         }
 
         public bool IsNotClearSecretBox { get { return IsNotClear(EasyTutorialType.GACHA); } }
