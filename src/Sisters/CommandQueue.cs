@@ -154,6 +154,14 @@ namespace Sisters
             });
         }
 
+        /// <summary>
+        /// A command of the town (a building's record or a trade), queued as it is given.
+        /// </summary>
+        public void CityCommand(CommandCode code, Dictionary<string, object> data)
+        {
+            Add(code, data);
+        }
+
         public void UpdateTutorialProgress(TutorialProgress tutorial_progress)
         {
             Add(CommandCode.update_tutorial_progress, new Dictionary<string, object>()
