@@ -5,10 +5,9 @@ using System.Collections.Generic;
 using Sisters;
 using DataModel;
 using DataModelRemote;
-using DataModel.Raintree;
 using DataModel.TroopsClasses;
-using DataModel.Items;
 using DataModel.MergeValidation;
+using ResourceSet = DataModel.ResourceSet;
 
 namespace DataModelImplements
 {
@@ -849,7 +848,7 @@ namespace DataModelImplements
         }
 
         [Obsolete("FIXME: omit")]
-        public MergeValidation.Cost ValidateMergeEnchantCost(IHero baseHero, IHero boosterHero)
+        public Cost ValidateMergeEnchantCost(IHero baseHero, IHero boosterHero)
         {
             return this.CheckResource(this.GetMergeEnchantCost(baseHero.Rarity, boosterHero.Rarity, baseHero.EnchantCount));
         }
@@ -1252,6 +1251,189 @@ namespace DataModelImplements
         Booster _validateAsMergeEnchantBooster(Hero baseHero)
         {
             return Booster.OKay;
+        }
+
+        [Obsolete("FIXME: omit")]
+        public float MergeSuccessBonusGauge
+        {
+            get { return (float)Permillion.ToRate(this.MergeSuccessBonus); }
+        }
+
+        /// <summary>
+        /// A base can take no more enchants once it has MaxEnchantCount of them.
+        /// </summary>
+        [Obsolete("FIXME: omit")]
+        public Base ValidateAsMergeEnchantBase(IHero baseHero)
+        {
+            return baseHero.EnchantCount >= baseHero.MaxEnchantCount ? Base.EnchantCountMax : Base.OKay;
+        }
+
+        /// <summary>
+        /// A booster is given up, so it may be neither in a deck nor the base itself.
+        /// </summary>
+        [Obsolete("FIXME: omit")]
+        public Booster ValidateAsMergeEnchantBooster(IHero boosterHero, IHero baseHero)
+        {
+            Booster ret = Booster.OKay;
+            if (boosterHero.IsInDeck)
+                ret |= Booster.DeckMember;
+            if (boosterHero.person_hero_id == baseHero.person_hero_id)
+                ret |= Booster.HeroDiscrepancy;
+            return ret;
+        }
+
+        [Obsolete("FIXME: omit")]
+        public IHero[] GetHeroesForLevelCapUp()
+        {
+            return this.GetOwnHeroes(HeroSortType.IDDesc);
+        }
+
+        [Obsolete("FIXME: omit")]
+        public Base ValidateAsLevelCapUpBase(IHero baseHero)
+        {
+            return baseHero.CurrentLevelCap >= baseHero.MaxLevelCap ? Base.NoMoreCapUp : Base.OKay;
+        }
+
+        /// <summary>
+        /// The level cap is raised by giving up another of the same hero.
+        /// </summary>
+        [Obsolete("FIXME: omit")]
+        public Booster ValidateAsLevelCapUpBooster(IHero boosterHero, IHero baseHero)
+        {
+            Booster ret = this.ValidateAsMergeEnchantBooster(boosterHero, baseHero);
+            if (boosterHero.levelMaster.hero_m_id != baseHero.levelMaster.hero_m_id)
+                ret |= Booster.HeroDiscrepancy;
+            return ret;
+        }
+
+        [Obsolete("FIXME: omit")]
+        public Cost ValidateLevelCapUpCost(IHero baseHero, IHero boosterHero)
+        {
+            return this.CheckResource(this.GetLevelCapUpCost(boosterHero, baseHero));
+        }
+
+        /// <summary>
+        /// No master prices this merge, so it costs nothing.
+        /// </summary>
+        [Obsolete("FIXME: omit")]
+        public ResourceSet GetLevelCapUpCost(IHero boosterHero, IHero baseHero)
+        {
+            return new ResourceSet(0, 0, 0, 0);
+        }
+
+        [Obsolete("FIXME: omit")]
+        public MergeLevelCapUpStatus GetStatusMergeLevelCapUp(long baseHeroId, long boosterHeroId)
+        {
+            if (heroes.ContainsKey(baseHeroId) == false)
+                return MergeLevelCapUpStatus.NO_BASE_HERO;
+            if (heroes.ContainsKey(boosterHeroId) == false || baseHeroId == boosterHeroId)
+                return MergeLevelCapUpStatus.NO_BOOSTER_HERO;
+            IHero baseHero = heroes[baseHeroId];
+            IHero boosterHero = heroes[boosterHeroId];
+            if (boosterHero.IsInDeck)
+                return MergeLevelCapUpStatus.BOOSTER_HERO_IN_DECK;
+            if (boosterHero.levelMaster.hero_m_id != baseHero.levelMaster.hero_m_id)
+                return MergeLevelCapUpStatus.NOT_SAME_HEROES;
+            if (this.ValidateAsLevelCapUpBase(baseHero) != Base.OKay)
+                return MergeLevelCapUpStatus.BASE_HERO_IS_ALREADY_MAX;
+            if (this.ValidateLevelCapUpCost(baseHero, boosterHero) != Cost.OKay)
+                return MergeLevelCapUpStatus.RESOURCE_NOT_ENOUGH;
+            return MergeLevelCapUpStatus.OK;
+        }
+
+        /// <summary>
+        /// The server offers no level cap merge on this version.
+        /// </summary>
+        [Obsolete("FIXME: omit")]
+        public void MergeLevelCapUp(long baseHeroId, long boosterHeroId)
+        {
+            throw new NotSupportedException("level cap up merge");
+        }
+
+        [Obsolete("FIXME: omit")]
+        public IHero[] GetHeroesForTranscendence()
+        {
+            return this.GetOwnHeroes(HeroSortType.IDDesc);
+        }
+
+        /// <summary>
+        /// A base transcends at its top level and enchant count, below the highest rarity.
+        /// </summary>
+        [Obsolete("FIXME: omit")]
+        public Base ValidateAsTranscendenceBase(IHero baseHero)
+        {
+            Base ret = Base.OKay;
+            if (baseHero.Rarity >= G.unitMRepos.MaxRarityDefined)
+                ret |= Base.MaxRarity;
+            if (baseHero.Level < baseHero.CurrentLevelCap)
+                ret |= Base.InsufficientLevel;
+            if (baseHero.EnchantCount < baseHero.MaxEnchantCount)
+                ret |= Base.InsufficientEnchantCount;
+            return ret;
+        }
+
+        [Obsolete("FIXME: omit")]
+        public Booster ValidateAsTranscendenceBooster(IHero boosterHero, IHero baseHero)
+        {
+            Booster ret = this.ValidateAsMergeEnchantBooster(boosterHero, baseHero);
+            if (boosterHero.Level < boosterHero.CurrentLevelCap)
+                ret |= Booster.InsufficientLevel;
+            if (boosterHero.EnchantCount < boosterHero.MaxEnchantCount)
+                ret |= Booster.InsufficientEnchantCount;
+            if (boosterHero.Rarity != baseHero.Rarity)
+                ret |= Booster.RarityMismatch;
+            return ret;
+        }
+
+        [Obsolete("FIXME: omit")]
+        public Cost ValidateTranscendenceCost(IHero baseHero, IHero boosterHero)
+        {
+            return this.CheckResource(this.GetTranscendenceCost(boosterHero, baseHero));
+        }
+
+        [Obsolete("FIXME: omit")]
+        public ResourceSet GetTranscendenceCost(IHero boosterHero, IHero baseHero)
+        {
+            return new ResourceSet(0, 0, 0, 0);
+        }
+
+        [Obsolete("FIXME: omit")]
+        public MergeTranscendenceStatus GetStatusMergeTranscendence(long baseHeroId, long boosterHeroId)
+        {
+            if (heroes.ContainsKey(baseHeroId) == false)
+                return MergeTranscendenceStatus.NO_BASE_HERO;
+            if (heroes.ContainsKey(boosterHeroId) == false || baseHeroId == boosterHeroId)
+                return MergeTranscendenceStatus.NO_BOOSTER_HERO;
+            IHero baseHero = heroes[baseHeroId];
+            IHero boosterHero = heroes[boosterHeroId];
+            if (boosterHero.IsInDeck)
+                return MergeTranscendenceStatus.BOOSTER_HERO_IN_DECK;
+            Base b = this.ValidateAsTranscendenceBase(baseHero);
+            if ((b & Base.MaxRarity) != 0)
+                return MergeTranscendenceStatus.BASE_HERO_IS_ALREADY_MAX_RARITY;
+            if ((b & Base.InsufficientLevel) != 0)
+                return MergeTranscendenceStatus.BASE_HERO_IS_NOT_MAX_LEVEL;
+            if ((b & Base.InsufficientEnchantCount) != 0)
+                return MergeTranscendenceStatus.BASE_HERO_IS_NOT_MAX_ENCHANT;
+            Booster booster = this.ValidateAsTranscendenceBooster(boosterHero, baseHero);
+            if ((booster & Booster.InsufficientLevel) != 0)
+                return MergeTranscendenceStatus.BOOSTER_HERO_IS_NOT_MAX_LEVEL;
+            if ((booster & Booster.InsufficientEnchantCount) != 0)
+                return MergeTranscendenceStatus.BOOSTER_HERO_IS_NOT_MAX_ENCHANT;
+            if ((booster & Booster.RarityMismatch) != 0)
+                return MergeTranscendenceStatus.NOT_SAME_RARITY;
+            if (this.ValidateTranscendenceCost(baseHero, boosterHero) != Cost.OKay)
+                return MergeTranscendenceStatus.RESOURCE_NOT_ENOUGH;
+            return MergeTranscendenceStatus.OK;
+        }
+
+        /// <summary>
+        /// The server offers no transcendence on this version.
+        /// </summary>
+        [Obsolete("FIXME: omit")]
+        public void MergeTranscendence(long baseHeroId, long boosterHeroId, Action<MergeTranscendenceResponse> callback)
+        {
+            throw new NotSupportedException("transcendence merge");
         }
 
         /// <summary>
