@@ -147,6 +147,18 @@ namespace DataModelImplements
             get { Update(); return (BuildingStatus)Int("status"); }
         }
 
+        /// <summary>
+        /// No work is in progress on the building.
+        /// </summary>
+        public bool IsStaticStatus
+        {
+            get
+            {
+                var status = Status;
+                return status != BuildingStatus.UNDER_CONSTRUCTION && status != BuildingStatus.RAISING_LEVEL && status != BuildingStatus.REMOVING;
+            }
+        }
+
         public int Level
         {
             get { Update(); return Int("level"); }
@@ -248,7 +260,8 @@ namespace DataModelImplements
         {
             get
             {
-                return GainType == DataModel.ResourceType.NONE ? 0 : BuildingUtil.GetStorageSpeedFactor(GainType, G.technologyTree.UnlockedTechnologies);
+                var type = Master.gain_resource_type;
+                return type == null ? 0 : BuildingUtil.GetStorageSpeedFactor(type.Value, G.technologyTree.UnlockedTechnologies);
             }
         }
 

@@ -1,5 +1,7 @@
 using Sisters;
 using DataModel;
+using ResourceSet = DataModel.ResourceSet;
+using ResourceType = Sisters.ResourceType;
 
 namespace DataModelImplements
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using DataModel;
 using Sisters;
+using ResourceType = Sisters.ResourceType;
 
 namespace DataModelImplements
 {

@@ -115,9 +115,14 @@ namespace DataModelImplements
             return bx <= x && x < bx + master.size_x && by <= y && y < by + master.size_y;
         }
 
-        public IList<IBuilding> GetBuildingsByBuildingClassId(int buildingClassId)
+        public List<IBuilding> GetBuildingsByBuildingClassId(int buildingClassId)
         {
             return InternalBuilding.Where(b => b.BuildingClassId == buildingClassId).Cast<IBuilding>().ToList();
+        }
+
+        IList<IBuilding> ICity.GetBuildingsByBuildingClassId(int buildingClassId)
+        {
+            return GetBuildingsByBuildingClassId(buildingClassId);
         }
 
         public bool IsExistBuilding(int x, int y, BuildingCategory category)
@@ -412,7 +417,7 @@ namespace DataModelImplements
             var discount = level == 0 ? Discount(buildingClassId) : null;
             if (discount != null)
             {
-                return discount.CostBuild;
+                return new DataModel.ResourceSet(discount.cost_food, discount.cost_wood, discount.cost_stone, discount.cost_gold);
             }
             var master = G.buildingMRepos.GetBuildingLevelMaster(buildingClassId, level + 1);
             return master == null ? DataModel.ResourceSet.Empty : master.CostBuild;

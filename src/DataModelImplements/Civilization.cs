@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Sisters;
 using DataModel;
+using ResourceSet = DataModel.ResourceSet;
 
 
 namespace DataModelImplements

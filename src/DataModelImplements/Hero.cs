@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Sisters;
-using Sisters.MasterRepository;
 using DataModel;
 
 

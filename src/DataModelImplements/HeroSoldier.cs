@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DataModel;
 using Sisters;
-using Sisters.MasterRepository;
 
 namespace DataModelImplements
 {

@@ -4,6 +4,7 @@ namespace DataModelImplements {
 	using System.Linq;
 	using DataModel;
 	using Sisters;
+	using ResourceType = DataModel.ResourceType;
 
 	public class ObjectiveService : IEventTriggerable, IObjectiveService {
 		/// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Sisters;
 using System.Linq;
 using DataModel;
+using ResourceSet = DataModel.ResourceSet;
 
 namespace DataModelImplements
 {

@@ -1,5 +1,6 @@
 using Sisters;
 using DataModel;
+using ResourceSet = DataModel.ResourceSet;
 
 namespace DataModelImplements
 {
