@@ -31,7 +31,7 @@ public class PreDataModel : DataModel.IPreDataModel
         var service = G.textService;
         var nameCheck = service.GetNamingStatus(name);
         // Invalid names throw, and nothing is stored.
-        if (nameCheck.Status != DataModel.ValidationResultCode.Success)
+        if (nameCheck.Status != DataModel.TextStatus.AVAILABLE)
         {
             throw new System.Exception(nameCheck.ToString());
         }
