@@ -88,7 +88,7 @@ namespace DataModel
         public DataStorage.IAssetBundleRepository AssetBundle { get { return G.assetbundleMRepos; } }
         public DataStorage.IParameterMasterRepository Parameter { get { return G.parameter; } }
         public DataStorage.IParameterOverrideMasterRepository ParameterOverride { get { return G.parameterOverride; } }
-        public IMotionService MotionEventService { get { return G.motionEventMRepos; } }
+        public IMotionService MotionEventService { get { return (IMotionService)G.motionEventMRepos; } }
         public IBattleRobService BattleRobService { get { return G.battleRobService; } }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using DataModel;
 using DataStorage;
 using Sisters;
+using ResourceSet = DataModel.ResourceSet;
 
 namespace DataModelImplements
 {
@@ -367,7 +368,7 @@ namespace DataModelImplements
 			OtherPerson person = new OtherPerson(0, battleNPCMaster.name, battleNPCMaster.level, battleNPCMaster.title_m_id, battleNPCMaster.civilization_m_id, battleNPCMaster.civilization_age, battleNPCMaster.civilization_level, 0, SnsType.no_sns, battleNPCMaster.icon_hero_m_id, 0, battleNPCMaster.tier_class_m_id);
 			// NPC rivals get a stub RivalInfo with no decks, heroes or technologies, and zero
 			// resources. Code reading RivalInfo after a tutorial load sees only the person.
-			this.RivalInfo = new RivalInfoResponse(person, null, null, null, new ResourceSet(0, 0, 0, 0));
+			this.RivalInfo = new RivalInfoResponse(person, null, null, null, new Sisters.ResourceSet(0, 0, 0, 0));
 
 			BattleCondition.SetEnemyAddBrInfo(person.TireClassMaster.battle_resource_get_base, person.TireClassMaster.battle_resource_add_interval, person.TireClassMaster.battle_resource_start_value);
 

@@ -10,6 +10,14 @@ namespace DataModelImplements
     /// </summary>
     class PackItem : DataModel.IPackItem
     {
+        public PackItem(ShopPackSetMaster pack)
+        {
+            CategoryId = pack.game_element_type;
+            CommodityId = pack.element_m_id;
+            CommodityAmount = pack.amount;
+            CommodityName = pack.element_m_id.HasValue ? G.gameElementDictionary.GetName(pack.game_element_type, pack.element_m_id.Value) : G.gameElementDictionary.GetName(pack.game_element_type);
+        }
+
         public GameElementType CategoryId { get; private set; }
 
         public int? CommodityId { get; private set; }
