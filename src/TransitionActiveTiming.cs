@@ -1,8 +1,8 @@
 public enum TransitionActiveTiming
 {
 	/// <summary>
-	/// Shares the names A and Forward with TransitionState, where they are also 0 and 1.
+	/// Forward shares its name and value with TransitionState.Forward.
 	/// </summary>
-	A			= 0,
+	Immediate	= 0,
 	Forward		= 1,
 }

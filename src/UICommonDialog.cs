@@ -341,7 +341,7 @@ public class UICommonDialog : UISceneNode
         label2.text = text2;
         SetButtonStyle(button2, button2Event, style2);
 
-        sceneAttributes = isFatalError ? UISceneAttributes.FatalError : UISceneAttributes.StrongDialog;
+        sceneAttributes = isFatalError ? UISceneAttributes.ErrorDialog : UISceneAttributes.StrongDialog;
 
         // Reposition after hiding buttons so the visible ones close up in the grid.
         grid.Reposition();

@@ -474,7 +474,7 @@ public class UISceneManager
     }
     
     public void ProcessLoadingIndicatorCommand(ILoadingIndicatorCommand command,
-                                               Action onProcessSuccess, bool isShowSheep = true)
+                                               Action completedCallback = null, bool showIndicator = true)
 	{
         if (command == null )
             throw new Exception("LoadingIndicatorCommand shouldn't be null");
@@ -486,10 +486,10 @@ public class UISceneManager
         if ( !ResourceManager.ReserveIfContains("Prefabs/Common/UI/LoadingIndicator") )
         { ResourceManager.AddLoadRequest("Prefabs/Common/UI/LoadingIndicator", Daughters.PriorityEnum.Synchronous, Daughters.LifeTimeEnum.OnLevelChange); }
 
-        kurukuru = LoadingIndicator.Show(isShowSheep);
+        kurukuru = LoadingIndicator.Show(showIndicator);
         command.Process();
 
-        Game.Instance.Launcher.Launch(WaitForLoadingIndicatorCommand(onProcessSuccess));
+        Game.Instance.Launcher.Launch(WaitForLoadingIndicatorCommand(completedCallback));
     }
 
     private class ApiIndicatorCommand : ILoadingIndicatorCommand
@@ -534,7 +534,7 @@ public class UISceneManager
     /// <summary>
     ///
 
-    public void RemoveScreen(bool sceneChange)
+    public void RemoveScreen(bool sceneChange = false)
 	{
         // Removing at root is treated as a caller error.
         if (current == root) { throw new UnityException("there is nothing to remove :)"); }
@@ -557,7 +557,7 @@ public class UISceneManager
         }
     }
 
-    public void RemoveUntilRoot(bool ignoreSubRoot, bool sceneChange)
+    public void RemoveUntilRoot(bool ignoreSubRoot = false, bool sceneChange = false)
 	{
         if (current == root) { throw new UnityException("there is nothing to remove :)"); }
         
@@ -664,7 +664,7 @@ public class UISceneManager
         // On the home root, the menu button does nothing before the home has started.
         if ( this.root.GetType() == (typeof(UIHomeScene)))
         {
-            if (Home.HomeCtrl.Instance == null || Home.HomeCtrl.Instance.CurrentStatus == HomeCtrl.Status.None ||
+            if (Home.HomeCtrl.Instance == null || Home.HomeCtrl.Instance.CurrentStatus == HomeCtrl.Status.LoadFiles ||
                 Home.HomeCtrl.Instance.CurrentStatus == HomeCtrl.Status.PreStart ||
                 Home.HomeCtrl.Instance.CurrentStatus == HomeCtrl.Status.StartHomeEvent)
             {
@@ -752,7 +752,7 @@ public class UISceneManager
         else
         {
             target.onStatusChanged -= OnNodeStatusChanged;
-            var categoryService = Daughters.AtlasManager.ReplaceAtlasTextureService.Instance;
+            var categoryService = AtlasManager.ReplaceAtlasTextureService.Instance;
             categoryService.UnloadMaterials(target.Category);
 
             if (Daughters.ResourceManager.IsPoolManaged(target.gameObject))

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Daughters;
-using RequestEntities;
 using System.Collections.Generic;
 
 namespace AtlasManager

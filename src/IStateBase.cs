@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks an object whose state can be watched through IState.
+/// </summary>
+public interface IStateBase
+{
+}
