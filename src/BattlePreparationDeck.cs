@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DMUtility = DataModel.DMUtility;
 
 /// <summary>
 /// Pre-battle lineup: main hero art, one item per deck slot, and an info panel whose layout depends

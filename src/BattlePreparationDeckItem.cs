@@ -1,5 +1,4 @@
 using UnityEngine;
-using DMUtility = DataModel.DMUtility;
 
 /// <summary>
 /// One lineup slot. An empty slot hides the level and type widgets instead of clearing their text.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DMUtility = DataModel.DMUtility;
 
 /// <summary>
 /// Info panel with two layouts: a person panel for async, rob and revenge, and a hero panel for

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using DataModelImplements;
-using Objectives;
 
 public class InteriorCommandManager {
   private static InteriorCommandManager instance;

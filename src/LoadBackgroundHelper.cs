@@ -2,7 +2,6 @@ using Daughters;
 using DataModel;
 using System;
 using UnityEngine;
-using uGUI;
 
 /// <summary>
 /// 背景テクスチャの読み込み

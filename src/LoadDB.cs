@@ -10,7 +10,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using UnityEngine;
 using Ionic.Zlib;
-using MiroNia.Common;
 
 /// <summary>
 /// マスターデータのロード

@@ -1,6 +1,5 @@
 using Daughters;
 using System;
-using uGUI;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using Daughters;
 using System;
 using System.Collections.Generic;
-using uGUI;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Sisters;
-using DMUtility = DataModel.DMUtility;
 
 /// <summary>
 /// Profile screen for an alliance picked from search or ranking, which may also be the player's own

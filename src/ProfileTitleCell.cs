@@ -1,5 +1,4 @@
 using UnityEngine;
-using DMUtility = DataModel.Utility;
 using Sisters;
 
 /// <summary>

@@ -3,7 +3,6 @@ using Daughters;
 using DataModel;
 using Sisters;
 using UnityEngine;
-using DMUtility = DataModel.Utility;
 
 /// <summary>
 /// プロフィール称号選択画面　称号リスト.

@@ -3,7 +3,6 @@ using System.Collections;
 using Daughters;
 using DataModel;
 using Jackpot;
-using SupportCoroutine;
 
 using Sisters;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using DataModel;
 using Sisters;
 using UnityEngine;
-using DMUtility = DataModel.Utility;
 using Daughters;
 
 /// <summary>

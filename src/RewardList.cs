@@ -5,7 +5,6 @@ using DataModel;
 using Daughters;
 using Sisters;
 using UnityEngine;
-using DMUtility = DataModel.Utility;
 
 /// <summary>
 /// 報酬リスト.

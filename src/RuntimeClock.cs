@@ -7,8 +7,6 @@ public interface IClock {
 	long Now { get; }
 
 	void SetTime ( long serverTime );
-
-	void SetDeviceTime ( );
 }
 
 /**

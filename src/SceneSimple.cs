@@ -1,5 +1,4 @@
 using Daughters;
-using SceneProtocol;
 using System;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using DataModel;
 using Sisters;
 using UnityEngine;
-using DMUtility = DataModel.Utility;
 
 /// <summary>
 /// プロフィール称号リボンビュー.

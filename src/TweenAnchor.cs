@@ -1,5 +1,5 @@
 using UnityEngine;
-using NGUIToolsAOE;
+using static NGUIToolsAOE;
 
 /// <summary>
 /// Tweener that modifies the absolute offset of one anchor of a rect.

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a piece of UI that the iTween helpers (UITweenSupport, UISlideSupport) animate.
+/// </summary>
+public interface IUITweenSupport
+{
+}
