@@ -1,18 +1,45 @@
 using System;
+using System.Collections.Generic;
 
 namespace Jackpot
 {
     /// <summary>
-    /// The main thread's object that work started on other threads reports back to.
+    /// Runs actions posted from any thread on the main thread, in the order posted, at the next frame.
     /// </summary>
     public class MainThreadDispatcher : MonoSingleton<MainThreadDispatcher>
     {
-        /// <summary>Makes the dispatcher, from the main thread, before other threads are started.</summary>
+        static readonly Queue<Action> pending = new Queue<Action>();
+
+        /// <summary>
+        /// Creates the dispatcher; called on the main thread before anything is posted.
+        /// </summary>
         public static void Initialize()
         {
-            if (Instance == null)
+            var dispatcher = Instance;
+        }
+
+        public static void Post(Action action)
+        {
+            lock (pending)
             {
-                throw new InvalidOperationException("the dispatcher could not be made");
+                pending.Enqueue(action);
+            }
+        }
+
+        void Update()
+        {
+            while (true)
+            {
+                Action action;
+                lock (pending)
+                {
+                    if (pending.Count == 0)
+                    {
+                        return;
+                    }
+                    action = pending.Dequeue();
+                }
+                action();
             }
         }
     }

@@ -3,11 +3,12 @@ using UnityEngine;
 namespace Jackpot
 {
     /// <summary>
-    /// A component of which there is one: the first use of Instance makes its object, which lives across scenes.
+    /// A component of which one instance lives for the whole run: Instance finds it or creates it
+    /// on a game object of its own that survives scene loads.
     /// </summary>
     public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
     {
-        private static T instance;
+        static T instance;
 
         public static T Instance
         {
@@ -15,28 +16,23 @@ namespace Jackpot
             {
                 if (instance == null)
                 {
-                    instance = FindObjectOfType(typeof(T)) as T;
-                    if (instance == null)
+                    var found = FindObjectOfType(typeof(T)) as T;
+                    if (found == null)
                     {
-                        var go = new GameObject(typeof(T).Name);
-                        DontDestroyOnLoad(go);
-                        instance = go.AddComponent<T>();
+                        found = new GameObject(typeof(T).Name).AddComponent<T>();
                     }
+                    found.Setup();
                 }
                 return instance;
             }
         }
 
-        void Awake()
+        protected virtual void Awake()
         {
-            if (instance == null)
-            {
-                instance = (T)this;
-            }
-            OnInitialize();
+            Setup();
         }
 
-        void OnDestroy()
+        protected virtual void OnDestroy()
         {
             if (instance == this)
             {
@@ -44,10 +40,32 @@ namespace Jackpot
             }
         }
 
-        /// <summary>Called once the component wakes; true when it is ready.</summary>
+        /// <summary>
+        /// Called once, when the instance is taken up; false discards it.
+        /// </summary>
         protected virtual bool OnInitialize()
         {
             return true;
+        }
+
+        void Setup()
+        {
+            if (instance == this)
+            {
+                return;
+            }
+            if (instance != null)
+            {
+                Destroy(gameObject);
+                return;
+            }
+            instance = (T)this;
+            DontDestroyOnLoad(gameObject);
+            if (!OnInitialize())
+            {
+                instance = null;
+                Destroy(gameObject);
+            }
         }
     }
 }
