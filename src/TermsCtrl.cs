@@ -1,0 +1,91 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The terms of use. From the help menu it only shows them; before a new player starts it asks for agreement.
+/// </summary>
+public class TermsCtrl : UISceneNode
+{
+    public enum Mode
+    {
+        Agreement,
+        HelpPage,
+    }
+
+    [SerializeField] private UIScrollView scroll;
+    [SerializeField] private UIButtonAOE agreeButton;
+    [SerializeField] private UIButtonAOE declineButton;
+
+    private Mode mode;
+    private Action onAgree;
+    private Action onDecline;
+
+    public override string Name { get { return "TermsUI"; } }
+
+    public override UISceneAttributes Attributes
+    {
+        get
+        {
+            return mode == Mode.HelpPage
+                ? UISceneAttributes.ButtonClose | UISceneAttributes.ResourcesUI | UISceneAttributes.WeakHeader | UISceneAttributes.WeakFrame
+                : UISceneAttributes.StrongDialog;
+        }
+    }
+
+    public static void Show(Mode mode, Action onAgree, Action onDecline)
+    {
+        Transition transition = mode == Mode.HelpPage ? (Transition)new TransitionBottom() : new TransitionDialog();
+        var category = mode == Mode.HelpPage ? Daughters.CategoryEnum.Help : Daughters.CategoryEnum.Opening;
+        UISceneManager.Instance.AddScreen(ResType.TERMS_UI_PREFAB, transition, category, go =>
+        {
+            go.GetComponent<TermsCtrl>().Setup(mode, onAgree, onDecline);
+        });
+    }
+
+    public void OnAgreeClicked()
+    {
+        Close(onAgree);
+    }
+
+    public void OnDeclineClicked()
+    {
+        Close(onDecline);
+    }
+
+    public override void OnBackKey()
+    {
+        if (mode == Mode.HelpPage)
+        {
+            base.OnBackKey();
+            return;
+        }
+        OnDeclineClicked();
+    }
+
+    private void Setup(Mode mode, Action onAgree, Action onDecline)
+    {
+        this.mode = mode;
+        this.onAgree = onAgree;
+        this.onDecline = onDecline;
+        bool asking = mode == Mode.Agreement;
+        agreeButton.gameObject.SetActive(asking);
+        declineButton.gameObject.SetActive(asking);
+        if (asking)
+        {
+            EventDelegate.Set(agreeButton.buttonEvent.onClick, OnAgreeClicked);
+            EventDelegate.Set(declineButton.buttonEvent.onClick, OnDeclineClicked);
+        }
+        scroll.ResetPosition();
+    }
+
+    private void Close(Action callback)
+    {
+        onAgree = null;
+        onDecline = null;
+        UISceneManager.Instance.RemoveScreen();
+        if (callback != null)
+        {
+            callback();
+        }
+    }
+}

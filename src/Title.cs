@@ -1,0 +1,114 @@
+using System.Linq;
+using UnityEngine;
+using Daughters;
+
+/// <summary>
+/// The title screen. It connects, checks the master version and loads the master data while the asset bundles
+/// predownload; a tap then logs a returning player in and goes Home, or takes a new player through the terms,
+/// the download and on to the battle tutorial.
+/// </summary>
+public class Title : UISceneNode
+{
+    [SerializeField] private GameObject tapToStart;
+    [SerializeField] private GameObject loading;
+
+    private bool isMasterReady;
+    private bool isPredownloaded;
+    private bool isStarted;
+
+    public override string Name { get { return "Title"; } }
+
+    public override UISceneAttributes Attributes { get { return UISceneAttributes.None; } }
+
+    public static void Show()
+    {
+        UISceneManager.Instance.AddScreen(ResType.TITLE, new TransitionFade(), CategoryEnum.Opening, go =>
+        {
+            go.GetComponent<Title>().Setup();
+        });
+    }
+
+    /// <summary>A tap anywhere on the title starts the game once the data is ready.</summary>
+    public void OnClick()
+    {
+        if (!IsReady || isStarted)
+        {
+            return;
+        }
+        isStarted = true;
+        tapToStart.SetActive(false);
+        loading.SetActive(true);
+
+        if (DeviceInfo.Instance.PersonId > 0)
+        {
+            Model.Instance.Login(() => Game.Instance.ChangeScene(SceneName.Home));
+        }
+        else if (Model.Instance.TutorialModel.Progress == TutorialModel.ProgressEnum.InputPlayerInfo)
+        {
+            // The battle tutorial is over but the name was never registered.
+            RegisterUI.Show();
+        }
+        else
+        {
+            TermsCtrl.Show(TermsCtrl.Mode.Agreement, DownloadAndStartTutorial, () =>
+            {
+                isStarted = false;
+                tapToStart.SetActive(true);
+                loading.SetActive(false);
+            });
+        }
+    }
+
+    private bool IsReady { get { return isMasterReady && isPredownloaded; } }
+
+    private void Setup()
+    {
+        tapToStart.SetActive(false);
+        loading.SetActive(true);
+        if (!SoundManager.Instance.IsPlayBGM("Play_BGM_TITLE"))
+        {
+            SoundManager.Instance.PlayBGM("Play_BGM_TITLE");
+        }
+
+        Model.Instance.InitConnection();
+        Model.Instance.PrepareMasterData(() =>
+        {
+            isMasterReady = true;
+            OnDataProgress();
+        }, () =>
+        {
+            isPredownloaded = true;
+            OnDataProgress();
+        });
+    }
+
+    private void OnDataProgress()
+    {
+        if (IsReady)
+        {
+            loading.SetActive(false);
+            tapToStart.SetActive(true);
+        }
+    }
+
+    /// <summary>The platform's bundles that are not yet downloaded are fetched behind the story screen first.</summary>
+    private void DownloadAndStartTutorial()
+    {
+        var bundles = Model.Instance.D.AssetBundle.GetByPlatform(BundleUrlManager.AbPlatformType);
+        var fileList = ResourceManager.CleanupDownloadList(bundles.Select(b => b.filename).ToArray());
+        if (fileList.Count > 0)
+        {
+            LoadingStoryScreen.Show(fileList, StartBattleTutorial);
+        }
+        else
+        {
+            StartBattleTutorial();
+        }
+    }
+
+    private void StartBattleTutorial()
+    {
+        Model.Instance.TutorialModel.Progress = TutorialModel.ProgressEnum.BattleTutorial;
+        Game.Instance.ChangeScene(SceneName.Battle);
+    }
+}
