@@ -356,13 +356,19 @@ namespace Start
             var text = new StringBuilder();
             foreach (var root in Engine.RootObjects())
             {
-                if (root.activeInHierarchy)
+                if (Shown(root))
                 {
                     Print(root.transform, 0, text);
                 }
             }
             text.Append("--");
             Console.WriteLine(text.ToString());
+        }
+
+        /// <summary>Active, and not hidden from the hierarchy.</summary>
+        static bool Shown(GameObject go)
+        {
+            return go.activeInHierarchy && (go.hideFlags & HideFlags.HideInHierarchy) == 0;
         }
 
         static void Print(Transform t, int depth, StringBuilder text)
@@ -376,7 +382,7 @@ namespace Start
             text.Append('\n');
             foreach (Transform child in t)
             {
-                if (child.gameObject.activeInHierarchy)
+                if (Shown(child.gameObject))
                 {
                     Print(child, depth + 1, text);
                 }

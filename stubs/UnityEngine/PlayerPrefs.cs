@@ -85,7 +85,7 @@ namespace UnityEngine
                 string text = pair.Value is float ? ((float)pair.Value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
                 lines.Add(kind + "\t" + Escape(pair.Key) + "\t" + Escape(text));
             }
-            File.WriteAllLines(FilePath, lines.ToArray(), Encoding.UTF8);
+            File.WriteAllLines(FilePath, lines.ToArray(), new UTF8Encoding(false));
         }
 
         static void Set(string key, object value)
