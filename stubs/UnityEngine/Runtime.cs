@@ -311,7 +311,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Fills the null serialised fields of a component added to a placeholder: objects with blank children, arrays, lists and strings empty, as a loaded prefab has them.</summary>
+        /// <summary>
+        /// Fills the null serialised fields of a component added to a placeholder as a loaded prefab has them: game
+        /// objects and components with blank children, other assets (materials, textures...) blank, arrays, lists and
+        /// strings empty.
+        /// </summary>
         static void FillPlaceholder(Component c, int depth)
         {
             if (c.GetType().Assembly == typeof(Object).Assembly)
@@ -345,6 +349,10 @@ namespace UnityEngine
                     child.placeholderDepth = depth + 1;
                     child.transform.SetParent(c.transform, false);
                     value = ft == typeof(GameObject) ? (object)child : child.GetComponent(ft);
+                }
+                else if (typeof(Object).IsAssignableFrom(ft) && ft != typeof(Object) && !ft.IsAbstract && !typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject))
+                {
+                    value = Resources.Blank(ft, f.Name);
                 }
                 if (value != null)
                 {
