@@ -482,7 +482,10 @@ namespace UnityEngine
                     {
                         foreach (var f in SerializedFields(from.GetType()))
                         {
-                            f.SetValue(pair.Value, Remap(f.GetValue(from), map, 0));
+                            if (!typeof(Delegate).IsAssignableFrom(f.FieldType))
+                            {
+                                f.SetValue(pair.Value, Remap(f.GetValue(from), map, 0));
+                            }
                         }
                     }
                 }
