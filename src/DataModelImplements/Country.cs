@@ -16,6 +16,6 @@ namespace DataModelImplements
 
         public int Id { get { return master.id; } }
 
-        public string SymbolGraphic { get { return "country_" + master.id; } }
+        public string SymbolGraphic { get { return "icon-flag-" + master.id; } }
     }
 }
