@@ -1,11 +1,12 @@
+using DataModel;
 using Sisters;
 
 namespace DataModelImplements
 {
     /// <summary>
-    /// A country an alliance can name as its own; its flag sprite is named after the country id.
+    /// A country an alliance can give as its own, from the country master.
     /// </summary>
-    public class Country : DataModel.ICountry
+    public class Country : ICountry
     {
         private readonly CountryMaster master;
 
@@ -16,6 +17,6 @@ namespace DataModelImplements
 
         public int Id { get { return master.id; } }
 
-        public string SymbolGraphic { get { return "icon-flag-" + master.id; } }
+        public string SymbolGraphic { get { return master.graphic; } }
     }
 }

@@ -11,7 +11,10 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
-        /// <summary>Adds a scene to the table: its build index, its name and its root objects (name, component classes).</summary>
+        /// <summary>
+        /// Adds a scene to the table: its build index, its name and its root objects (name, component classes). The
+        /// objects are placeholders; one named "Main Camera" is tagged MainCamera, as in a new scene of the engine.
+        /// </summary>
         public static void RegisterScene(int index, string name, IEnumerable<KeyValuePair<string, Type[]>> roots)
         {
             Runtime.Scenes.RemoveAll(s => s.Name == name);
@@ -42,6 +45,12 @@ namespace UnityEngine
         public static void PressKey(KeyCode key)
         {
             Input.Press(key);
+        }
+
+        /// <summary>A new root object of the scene with the components, as one placed in the editor (a placeholder).</summary>
+        public static GameObject AddObject(string name, params Type[] components)
+        {
+            return Runtime.BuildObjects(new[] { new KeyValuePair<string, Type[]>(name, components) })[0];
         }
 
         public static GameObject[] RootObjects()

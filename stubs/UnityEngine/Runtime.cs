@@ -906,14 +906,28 @@ namespace UnityEngine
             LoadedLevelName = scene.Name;
             LoadedLevel = scene.Index;
             Time.levelLoadTime = Time.time;
+            BuildObjects(scene.Roots);
+            if (op != null)
+            {
+                op.Complete();
+            }
+        }
+
+        /// <summary>Builds scene objects (placeholders) with their components; they wake up once all are built.</summary>
+        internal static List<GameObject> BuildObjects(IEnumerable<KeyValuePair<string, Type[]>> roots)
+        {
             var made = new List<GameObject>();
             suspend++;
             try
             {
-                foreach (var root in scene.Roots)
+                foreach (var root in roots)
                 {
                     var go = new GameObject(root.Key);
                     go.placeholder = true;
+                    if (root.Key == "Main Camera")
+                    {
+                        go.tag = "MainCamera";
+                    }
                     foreach (var t in root.Value)
                     {
                         AddComponent(go, t);
@@ -932,10 +946,7 @@ namespace UnityEngine
                     Activate(go);
                 }
             }
-            if (op != null)
-            {
-                op.Complete();
-            }
+            return made;
         }
 
         internal static void SchedulePending(Scene scene)
