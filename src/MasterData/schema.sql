@@ -56,7 +56,7 @@ CREATE TABLE civilization_m (civilization_m_id INTEGER NOT NULL, name TEXT, grap
 CREATE TABLE country_m (id INTEGER NOT NULL, name TEXT, graphic TEXT, sort_id INTEGER NOT NULL);
 CREATE TABLE deck_pack_m (deck_pack_m_id INTEGER NOT NULL, order_id INTEGER NOT NULL, hero_m_id INTEGER NOT NULL, hero_level INTEGER NOT NULL, soldier_id INTEGER NOT NULL, soldier_quantity INTEGER NOT NULL, enemy_ai INTEGER NOT NULL);
 CREATE TABLE dictionary_m (language INTEGER NOT NULL, dic_key TEXT NOT NULL, text TEXT NOT NULL);
-CREATE TABLE easy_tutorial_m (id INTEGER NOT NULL, tutorial_category INTEGER NOT NULL, sequence_no INTEGER NOT NULL, message TEXT);
+CREATE TABLE easy_tutorial_m (tutorial_category INTEGER NOT NULL, page_no INTEGER NOT NULL, asset_bundle TEXT, graphic TEXT, description TEXT);
 CREATE TABLE google_product_m (product_id TEXT, price INTEGER NOT NULL, amount INTEGER NOT NULL, name TEXT, start INTEGER NOT NULL, end INTEGER NOT NULL, graphic TEXT);
 CREATE TABLE help_m (id INTEGER NOT NULL, help_big_category TEXT, help_small_category TEXT, description TEXT, image TEXT, sort INTEGER NOT NULL);
 CREATE TABLE hero_level_cap_m (rarity INTEGER NOT NULL, level_cap_up_count INTEGER NOT NULL, level_cap INTEGER NOT NULL);

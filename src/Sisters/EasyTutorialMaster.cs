@@ -8,26 +8,30 @@ namespace Sisters
     /// </summary>
     public class EasyTutorialMaster
     {
-        private const string SELECT_STMT = "SELECT id, tutorial_category, sequence_no, message FROM easy_tutorial_m";
-
-        public readonly int id;
+        private const string SELECT_STMT = "SELECT tutorial_category, page_no, asset_bundle, graphic, description FROM easy_tutorial_m";
 
         public readonly EasyTutorialCategory tutorial_category;
 
-        public readonly int sequence_no;
+        public readonly int page_no;
 
-        public readonly string message;
+        public readonly string asset_bundle;
+
+        public readonly string graphic;
+
+        public readonly string description;
 
         public EasyTutorialMaster(
-                int id,
                 EasyTutorialCategory tutorial_category,
-                int sequence_no,
-                string message)
+                int page_no,
+                string asset_bundle,
+                string graphic,
+                string description)
         {
-            this.id = id;
             this.tutorial_category = tutorial_category;
-            this.sequence_no = sequence_no;
-            this.message = message;
+            this.page_no = page_no;
+            this.asset_bundle = asset_bundle;
+            this.graphic = graphic;
+            this.description = description;
         }
 
         public static IEnumerable<EasyTutorialMaster> LoadAll(IDbConnection conn, string whereClause = "")
@@ -48,20 +52,19 @@ namespace Sisters
                     while (reader.Read())
                     {
                         yield return new EasyTutorialMaster(
-                            reader.GetInt32(0),
-                            (EasyTutorialCategory)reader.GetInt32(1),
-                            reader.GetInt32(2),
-                            reader.IsDBNull(3) ? null : reader.GetString(3));
+                            (EasyTutorialCategory)reader.GetInt32(0),
+                            reader.GetInt32(1),
+                            reader.IsDBNull(2) ? null : reader.GetString(2),
+                            reader.IsDBNull(3) ? null : reader.GetString(3),
+                            reader.IsDBNull(4) ? null : reader.GetString(4));
                     }
                 }
             }
         }
 
-        public string Message { get { return Localizer.Translate(this.message); } }
-
         public override string ToString()
         {
-            return "EasyTutorialMaster(id=" + id + ", tutorial_category=" + tutorial_category + ", sequence_no=" + sequence_no + ", message=" + message + ")";
+            return "EasyTutorialMaster(tutorial_category=" + tutorial_category + ", page_no=" + page_no + ", asset_bundle=" + asset_bundle + ", graphic=" + graphic + ", description=" + description + ")";
         }
     }
 }
