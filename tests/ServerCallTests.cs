@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+using DataModelImplements;
+using DataModelRemoteImplements;
+using Sisters;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A call through G goes over HTTP to the server at ApiEndPoint (localhost:5000), signed with the
+/// player's common key as APIServerConnection signs it; its reply is applied only when the
+/// server's signature holds.
+/// </summary>
+public class ServerCallTests
+{
+    class Received
+    {
+        public string Path;
+        public Dictionary<string, string> Form = new Dictionary<string, string>();
+        public string Signature;
+    }
+
+    static string Hmac(string text, string key)
+    {
+        using (var hmac = new HMACSHA1(Encoding.UTF8.GetBytes(key)))
+        {
+            return string.Concat(hmac.ComputeHash(Encoding.UTF8.GetBytes(text)).Select(b => b.ToString("x2")));
+        }
+    }
+
+    /// <summary>
+    /// Answers one request on loopback port 5000 with the reply, signed with the key given.
+    /// </summary>
+    static Task<Received> ServeOnce(HttpListener listener, string reply, string signingKey)
+    {
+        return Task.Run(() =>
+        {
+            var ctx = listener.GetContext();
+            var got = new Received { Path = ctx.Request.Url.AbsolutePath, Signature = ctx.Request.Headers["X-AUTH-SIGNATURE"] };
+            string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+            foreach (var pair in body.Split('&'))
+            {
+                var kv = pair.Split('=');
+                got.Form[Uri.UnescapeDataString(kv[0])] = Uri.UnescapeDataString(kv[1]);
+            }
+            var data = Encoding.UTF8.GetBytes(reply);
+            ctx.Response.Headers["X-AUTH-SIGNATURE"] = Hmac(reply, signingKey);
+            ctx.Response.OutputStream.Write(data, 0, data.Length);
+            ctx.Response.Close();
+            return got;
+        });
+    }
+
+    static HttpListener Listen()
+    {
+        Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "client-tests-" + Guid.NewGuid().ToString("N"));
+        ApiEndPoint.server = ApiEndPoint.Server.Localhost;
+        if (LoadDB.Instance == null)
+        {
+            new GameObject("LoadDB").AddComponent<LoadDB>();
+        }
+        G.connection = new APIServerConnection(false);
+        G.accountServiceRemote = new AccountServiceRemote();
+        var listener = new HttpListener();
+        listener.Prefixes.Add("http://localhost:5000/");
+        listener.Start();
+        return listener;
+    }
+
+    static void RunFrames(Func<bool> until)
+    {
+        for (int i = 0; i < 500 && !until(); i++)
+        {
+            Engine.Frame();
+            System.Threading.Thread.Sleep(10);
+        }
+    }
+
+    [Fact]
+    public void MasterVersionCallIsSignedAndItsReplyRead()
+    {
+        using (var listener = Listen())
+        {
+            var served = ServeOnce(listener, "{\"error_code\":0,\"version\":7,\"hash\":\"ab\",\"is_review\":false,\"asset_bundles\":[{\"file_name\":\"font-x\"}]}", APIConfig.responseCommonKey);
+            GetMasterVersionResponse response = null;
+            G.accountServiceRemote.GetMasterDataVersion((AssetBundlePlatformType)2, r => response = r);
+            RunFrames(() => response != null);
+
+            var got = served.Result;
+            Assert.Equal("/account/master_version", got.Path);
+            Assert.Equal("2", got.Form["platform"]);
+            string signed = string.Join("_", got.Form.Concat(new[] { new KeyValuePair<string, string>("request_path", got.Path) })
+                .OrderBy(kv => kv.Key).Select(kv => kv.Key + ":" + kv.Value));
+            Assert.Equal(Hmac(signed, DeviceInfo.Instance.CommonKey), got.Signature);
+            Assert.Equal(7, response.version);
+            Assert.Equal("font-x", response.asset_bundles[0].file_name);
+        }
+    }
+
+    [Fact]
+    public void ReplyWithABadSignatureIsRefused()
+    {
+        using (var listener = Listen())
+        {
+            var served = ServeOnce(listener, "{\"error_code\":0,\"version\":7,\"hash\":\"ab\",\"is_review\":false,\"asset_bundles\":[]}", "another key");
+            GetMasterVersionResponse response = null;
+            var errors = new List<string>();
+            Application.RegisterLogCallback((condition, stack, type) => errors.Add(condition));
+            G.accountServiceRemote.GetMasterDataVersion((AssetBundlePlatformType)2, r => response = r);
+            RunFrames(() => errors.Any(e => e.Contains("signature mismatch")));
+            Application.RegisterLogCallback(null);
+
+            Assert.NotNull(served.Result);
+            Assert.Null(response);
+            Assert.Contains(errors, e => e.Contains("signature mismatch"));
+        }
+    }
+}
