@@ -65,7 +65,7 @@ namespace DataModelImplements
 
         public ICampaignScenario GetNewestScenario(ICampaignCategory category)
         {
-            return category.CampaignScenarios.LastOrDefault(s => s.Easy.Status != CampaignLevelStatus.LOCKED);
+            return category.CampaignScenarios.LastOrDefault(s => ((CampaignScenario)s).Unlocked);
         }
 
         public bool HasCleared(int campaignScenarioID, CampaignDifficulty difficulty)
@@ -293,7 +293,7 @@ namespace DataModelImplements
 
             public bool IsUnlocked
             {
-                get { return CampaignScenarios.Count > 0 && CampaignScenarios[0].Easy.Status != CampaignLevelStatus.LOCKED; }
+                get { return CampaignScenarios.Count > 0 && ((CampaignScenario)CampaignScenarios[0]).Unlocked; }
             }
 
             public bool IsBlinking
@@ -338,6 +338,8 @@ namespace DataModelImplements
                 this.unlocked = unlocked;
             }
 
+            public bool Unlocked { get { return unlocked; } }
+
             public int CampaignScenarioID { get { return master.campaign_scenario_id; } }
 
             public int CategoryId { get { return master.campaign_category_id; } }
@@ -348,7 +350,7 @@ namespace DataModelImplements
 
             public string SubjectKey { get { return master.name; } }
 
-            public string Description { get { return Easy == null ? string.Empty : Easy.VictoryConditionDetail; } }
+            public string Description { get { return FirstLevel == null ? string.Empty : FirstLevel.VictoryConditionDetail; } }
 
             /// <summary>
             /// The hardest difficulty cleared, null while none is.
@@ -364,10 +366,16 @@ namespace DataModelImplements
 
             public List<IWorldMapRival> RivalPersons { get { return new List<IWorldMapRival>(); } }
 
-            public BattleMapMaster Map { get { return Easy == null ? null : ((CampaignLevel)Easy).Map; } }
+            public BattleMapMaster Map { get { return FirstLevel == null ? null : ((CampaignLevel)FirstLevel).Map; } }
+
+            private ICampaignLevel FirstLevel
+            {
+                get { return Easy ?? Normal ?? Hard; }
+            }
 
             /// <summary>
-            /// Easy opens with the scenario, each harder level once the one below is cleared.
+            /// The easiest level there is opens with the scenario, each harder one once the one
+            /// below it is cleared.
             /// </summary>
             public ICampaignLevel GetCampaignLevel(CampaignDifficulty difficulty)
             {
@@ -376,7 +384,8 @@ namespace DataModelImplements
                 {
                     return null;
                 }
-                bool open = difficulty == CampaignDifficulty.easy ? unlocked : service.HasCleared(CampaignScenarioID, difficulty - 1);
+                bool easiest = difficulty == CampaignDifficulty.easy || G.campaignMRepos.GetCampaignLevelMaster(CampaignScenarioID, difficulty - 1) == null;
+                bool open = unlocked && (easiest || service.HasCleared(CampaignScenarioID, difficulty - 1));
                 var status = service.HasCleared(CampaignScenarioID, difficulty) ? CampaignLevelStatus.CLEARED
                     : open ? CampaignLevelStatus.NOT_CLEARED : CampaignLevelStatus.LOCKED;
                 return new CampaignLevel(this, levelMaster, status);

@@ -78,7 +78,7 @@ namespace DataModelImplements
 
             public string Description { get { return master == null ? string.Empty : Localizer.Translate(master.description); } }
 
-            public string Image { get { return string.Empty; } }
+            public string Image { get { return master == null ? string.Empty : master.image; } }
 
             public CategoryState GetState()
             {
