@@ -6,6 +6,7 @@ public class TimeUtil
 
 	private static readonly DateTimeOffset UnixEpoch = new DateTimeOffset(1970, 1, 1, 0, 0, 0, TimeSpan.Zero);
 	public static readonly int DAY_SECS = 86400;
+	public static readonly int MINUTE_SECS = 60;
 	/// <summary>
 	/// A fixed UTC−5 offset with no daylight saving, used to decide which day counts.
 	/// </summary>

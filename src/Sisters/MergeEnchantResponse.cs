@@ -26,6 +26,12 @@ namespace Sisters
 	    }
 	    
 	    
+	    public DataModel.IHero Hero { get { return new DataModelImplements.Hero(person_hero); } }
+
+	    public DataModel.ResourceSet Resource { get { return new DataModel.ResourceSet(possession); } }
+
+	    public List<PersonObjectiveStatistic> ObjectiveStatistics { get { return objective_statistics; } }
+
 	    public MergeEnchantResponse(Dictionary<string, object> dict)
 	    {
 	        // merge_result_type crosses the wire as an int; Serialize writes it as (int) in turn.
