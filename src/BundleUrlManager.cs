@@ -21,6 +21,7 @@ public static class BundleUrlManager
     {
         fileList = files ?? new List<AssetBundleFile>();
         HasFileList = true;
+        Daughters.ResourceManagerImpl.BundleUrlOf = GetUrl;
     }
 
     public static string GetUrl(string fileName)

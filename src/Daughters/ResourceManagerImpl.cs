@@ -59,6 +59,9 @@ namespace Daughters
 
         public static ResourceManagerImpl Instance { get; private set; }
 
+        /// <summary>Where an asset bundle file is downloaded from; BundleUrlManager sets it with the list of files.</summary>
+        public static Func<string, string> BundleUrlOf { get; set; }
+
         /// <summary>True once the manager is up; the Cleanup scene checks it.</summary>
         public bool IsReady { get; private set; }
 
@@ -403,7 +406,14 @@ namespace Daughters
             float start = Time.realtimeSinceStartup;
             foreach (string name in fileNames)
             {
-                using (var www = new WWW(BundleUrlManager.GetUrl(name)))
+                if (BundleUrlOf == null)
+                {
+                    Debug.LogWarning("asset bundle download failed: no list of files for " + name);
+                    failed++;
+                    done++;
+                    continue;
+                }
+                using (var www = new WWW(BundleUrlOf(name)))
                 {
                     while (!www.isDone)
                     {
