@@ -306,6 +306,12 @@ public class UICommonDialog : UISceneNode
         Neutral = 3,
     }
 
+    /// <summary>The index that the int callback reports: the buttons from the left, and the neutral ones after the first.</summary>
+    public enum ButtonIndex { First = 0, Second = 1, Third = 2, FirstNeutral = 1, SecondNeutral = 2 }
+
+    /// <summary>The index that the int callback reports for a dialog of two buttons.</summary>
+    public enum DialogButton { LeftButton = 0, RightButton = 1 }
+
     /// <summary>
     /// Only one of intCallback and callback is expected per call: the style-based Show passes the
     /// int one, the mask-based ones the ButtonType one.

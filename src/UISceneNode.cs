@@ -11,6 +11,8 @@ using UnityEngine;
 public class UISceneNode : MonoBehaviour, IStateBase, IState<BasicUIState, UISceneNode>
 {
     public const string WindowButtonPrefab = "Prefabs/Common/UI/windowBack";
+    public const string BackKeyDisabledKey = "COMMON_BACK_KEY_TEXT";
+    public const string QuitApplicationKey = "COMMON_QUIT_APPLICATION_TEXT";
 
     public event Action<UISceneNode> onStatusChanged;
 
@@ -150,6 +152,24 @@ public class UISceneNode : MonoBehaviour, IStateBase, IState<BasicUIState, UISce
         {
             OnWindowButton();
         }
+    }
+
+    /// <summary>Tells the player, in a banner, that the back key does nothing here.</summary>
+    protected void ShowDisabledBackKeyBanner()
+    {
+        UISceneManager.Instance.ShowNotificationText(DMUtility.GetDicMappedString(BackKeyDisabledKey));
+    }
+
+    /// <summary>Asks the player whether to leave the game, and leaves it on yes.</summary>
+    protected void ShowQuitApplicationDialog()
+    {
+        UICommonDialog.Show(DMUtility.GetDicMappedString(QuitApplicationKey), UICommonDialog.ButtonType.Positive | UICommonDialog.ButtonType.Negative, type =>
+        {
+            if (type == UICommonDialog.ButtonType.Positive)
+            {
+                Application.Quit();
+            }
+        });
     }
 
     protected virtual void OnShowing()
