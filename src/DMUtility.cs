@@ -266,7 +266,7 @@ public static class DMUtility
     }
 
     // 文明非依存か
-    public static bool IsCommonBuilding(int buildingClassId, int ageLevel)
+    public static bool IsCommonBuilding(int buildingClassId, int ageLevel = 1)
     {
         var bm = DataModelImplements.G.buildingMRepos.GetBuildingClassMaster(buildingClassId);
         if (bm == null)
@@ -508,7 +508,7 @@ public static class DMUtility
     }
 
     // 文明enum値 -> # のアイコン名
-    public static string CivilizationToIconName(int civ, int size)
+    public static string CivilizationToIconName(int civ, int size = 0)
     {
         // Only 0 (medium, "m") and 1 (large, "l") are accepted. An unknown civilization still
         // returns just the bare suffix.
