@@ -16,10 +16,14 @@ public class EffectBase
     private readonly CategoryEnum category;
     private string startSE;
     private int loopCount = 1;
-    private float elapsed;
     private bool playing;
     private bool paused;
-    private Action onEnd;
+
+    /// <summary>The time played of the effect's loops.</summary>
+    protected float elapsed;
+
+    /// <summary>Runs once when the effect ends.</summary>
+    protected Action onEnd;
 
     public EffectBase(string path, CategoryEnum category)
     {
@@ -34,6 +38,11 @@ public class EffectBase
     }
 
     public GameObject Target { get; private set; }
+
+    public Transform CachedTransform
+    {
+        get { return Target == null ? null : Target.transform; }
+    }
 
     /// <summary>Disposes the effect by itself once it ends.</summary>
     public bool IsAutoDispose { get; set; }

@@ -193,10 +193,11 @@ namespace Daughters
             return cached.Bundle;
         }
 
+        /// <summary>True for a loaded asset, or an asset bundle that is open.</summary>
         public bool Contains(string path)
         {
             Entry entry;
-            return entries.TryGetValue(path, out entry) && entry.Assets.Values.Any(a => a != null);
+            return (entries.TryGetValue(path, out entry) && entry.Assets.Values.Any(a => a != null)) || bundles.ContainsKey(path);
         }
 
         public bool ReserveIfContains(string path, Type type)
