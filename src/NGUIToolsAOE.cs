@@ -131,14 +131,24 @@ public static class NGUIToolsAOE
         IncrWidgetDepthsBy(trans, depth - lowest);
     }
 
+    /// <summary>The height of the rectangle; 0 for an object that has none.</summary>
     public static int GetHeight(UIRect rect)
     {
+        if (rect == null)
+        {
+            return 0;
+        }
         Vector3[] corners = rect.localCorners;
         return Mathf.RoundToInt(corners[1].y - corners[0].y);
     }
 
+    /// <summary>Anchors the sides of the rectangle as the settings say; an object without one has nothing to anchor.</summary>
     public static void SetAnchors(UIRect rect, List<AnchorSetting> settings)
     {
+        if (rect == null)
+        {
+            return;
+        }
         foreach (AnchorSetting setting in settings)
         {
             UIRect.AnchorPoint point = AnchorOf(rect, setting.Slot);
@@ -150,6 +160,10 @@ public static class NGUIToolsAOE
 
     public static void RemoveAnchor(UIRect rect)
     {
+        if (rect == null)
+        {
+            return;
+        }
         rect.leftAnchor.target = null;
         rect.rightAnchor.target = null;
         rect.bottomAnchor.target = null;
@@ -160,7 +174,10 @@ public static class NGUIToolsAOE
     /// <summary>Anchors every side of the rectangle to the same side of the target.</summary>
     public static void SetUnifiedAnchorsToZero(UIRect rect, Transform target)
     {
-        rect.SetUnifiedAnchorsToZero(target);
+        if (rect != null)
+        {
+            rect.SetUnifiedAnchorsToZero(target);
+        }
     }
 
     /// <summary>Keeps the widget on the object, the offset in pixels above it.</summary>

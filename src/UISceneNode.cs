@@ -23,6 +23,7 @@ public class UISceneNode : MonoBehaviour, IStateBase, IState<BasicUIState, UISce
     private UISceneAttributes attributes = UISceneAttributes.None;
     private string nodeName;
     private WindowBackCtrl windowButton;
+    private Transition inTransition;
 
     public virtual string Name
     {
@@ -38,7 +39,15 @@ public class UISceneNode : MonoBehaviour, IStateBase, IState<BasicUIState, UISce
 
     public CategoryEnum Category { get; set; }
 
-    public Transition InTransition { get; set; }
+    /// <summary>
+    /// The transition that brought the node over Prev: the one given, or else Prev's out-transition, which
+    /// UISceneManager points at the node when it removes the nodes between them.
+    /// </summary>
+    public Transition InTransition
+    {
+        get { return inTransition ?? (Prev != null ? Prev.OutTransition : null); }
+        set { inTransition = value; }
+    }
 
     public Transition OutTransition { get; set; }
 

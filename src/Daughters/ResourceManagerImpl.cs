@@ -160,16 +160,19 @@ namespace Daughters
         private UnityEngine.Object LoadAsset(string path, Type type)
         {
             int separator = path.IndexOf(Constants.separatorAssetBundle, StringComparison.Ordinal);
+            // A request of no type takes the asset as it is stored (a prefab, a material...).
+            bool anyType = type == typeof(UnityEngine.Object);
             if (separator >= 0)
             {
                 AssetBundle bundle = OpenBundle(path.Substring(0, separator), LifeTimeEnum.OnLevelChange, CategoryEnum.Default);
-                return bundle.Load(path.Substring(separator + 1), type);
+                string name = path.Substring(separator + 1);
+                return anyType ? bundle.Load(name) : bundle.Load(name, type);
             }
             if (path.EndsWith(Constants.extensionAssetBundle, StringComparison.Ordinal))
             {
                 return OpenBundle(path, LifeTimeEnum.OnLevelChange, CategoryEnum.Default).mainAsset;
             }
-            return Resources.Load(path, type);
+            return anyType ? Resources.Load(path) : Resources.Load(path, type);
         }
 
         private AssetBundle OpenBundle(string fileName, LifeTimeEnum lifeTime, CategoryEnum category)
@@ -264,7 +267,7 @@ namespace Daughters
             obj.transform.localPosition = Vector3.zero;
             obj.transform.localScale = Vector3.one;
             obj.SetActive(active);
-            obj.SendMessage("OnSpawn", SendMessageOptions.DontRequireReceiver);
+            obj.SendMessage("OnSpawn", null, SendMessageOptions.DontRequireReceiver);
             return obj;
         }
 
@@ -284,7 +287,7 @@ namespace Daughters
             {
                 return;
             }
-            obj.SendMessage("OnUnspawn", SendMessageOptions.DontRequireReceiver);
+            obj.SendMessage("OnUnspawn", null, SendMessageOptions.DontRequireReceiver);
             copy.Used = false;
             obj.transform.parent = poolRoot;
             Stack<GameObject> pool;
