@@ -1,0 +1,7 @@
+namespace UnityOps
+{
+    /// <summary>The base of what an operation reports through its error event.</summary>
+    public abstract class OperationErrors
+    {
+    }
+}
