@@ -45,14 +45,15 @@ namespace DataModelImplements
         public Dictionary<int, ProduceSoldierBuilding> ProducingSoldiers { get; private set; }
 
         /// <summary>
-        /// The buildings standing (removed ones leave the list as soon as they are seen).
+        /// The buildings standing (removed ones leave the town as soon as they are seen), as a
+        /// copy, so the town may change while it is walked through.
         /// </summary>
         public IEnumerable<Building> InternalBuilding
         {
             get
             {
                 buildings.RemoveAll(b => b.Status == BuildingStatus.REMOVED);
-                return buildings;
+                return buildings.ToList();
             }
         }
 
