@@ -51,7 +51,7 @@ public class BattleConst
 	/// Declared const, so the value is compiled into every caller. Dependent assemblies must be
 	/// rebuilt after changing it.
 	/// </summary>
-	public const Battle.Hero.HeroAIGroupID InitialHeroAI = Battle.Hero.HeroAIGroupID.VISIBLE_SENSE;
+	public const Battle.Hero.HeroAIGroupID InitialHeroAI = Battle.Hero.HeroAIGroupID.ATKMode;
 
 	//!建物崩壊エフェクト
 	public const string BUILDING_COLLAPSE_CONTROLLER	= "Motions/Collapse/destroy-building-con";

@@ -3,7 +3,7 @@
 using System.Collections.Generic;
 using Daughters;
 using UnityEngine;
-using Utility;
+using static Utility;
 
 #endregion
 

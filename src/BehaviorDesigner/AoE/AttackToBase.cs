@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using Utility;
+using static Utility;
 
 namespace BehaviorDesigner.AoE
 {
