@@ -63,7 +63,7 @@ namespace Battle
 						this.prevUpdates.Clear ();
 					}
 
-					for( var i = 0, l = agents.Count; i < l; ++i ) {
+					for( int i = 0, l = agents.Count; i < l; ++i ) {
 						if (this.ValidateAgent (agents [i])) {
 							this.prevUpdates.Add (this.UpdateTags (agents [i].Radius, agents [i].Bounds, agents [i].Tag, 2));
 					    }
