@@ -38,6 +38,9 @@ namespace DataModel
         public static Dictionary<int, int> EnemyAI { get { return Current.EnemyAI; } }
         public static Dictionary<int, int> ReinforcementAI { get { return Current.ReinforcementAI; } }
 
+        /// <summary>The objects placed on the current setting's map, by kind.</summary>
+        public static Dictionary<int, List<object>> MapObjectPlacement { get { return Current.MapObjectPlacement; } }
+
         public static int InitialBattleResource { get { return Current.InitialBattleResource; } }
         public static float BattleResourceAddInterval { get { return Current.BattleResourceAddInterval; } }
 
