@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using Sisters;
 using BattleModel;
-using BattleSound;
+using EventManager = Battle.BattleSound.EventManager;
 
 namespace Battle
 {
