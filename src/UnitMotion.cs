@@ -10,16 +10,12 @@ public class UnitMotion
 {
     private const float NormalSpeed = 1f;
 
-    private readonly GameObject motionEventTarget;
-    private readonly IMotionData motionData;
     private string currentState;
 
-    /// <summary>The animators take the controller at the resource path, when one is given.</summary>
+    /// <summary>The animators take the controller at the resource path, when one is given; the motion's events reach the target through its animation events.</summary>
     public UnitMotion(Animator[] animators, string controllerPath, GameObject motionEventTarget, IMotionData motionData)
     {
         Animators = animators;
-        this.motionEventTarget = motionEventTarget;
-        this.motionData = motionData;
         if (string.IsNullOrEmpty(controllerPath))
         {
             return;
