@@ -142,7 +142,7 @@ namespace BattleModel
 
 		void OnTimeLimit()
 		{
-			BattleWinLoseConditionModel.SendEvent(Sisters.CampaignTargetType.NONE, Sisters.CampaignActionType.timeout);
+			BattleWinLoseConditionModel.SendEvent(Sisters.CampaignTargetType.none, Sisters.CampaignActionType.timeout);
 		}
 
 		/// <summary>
