@@ -1,4 +1,4 @@
-using Battle.BattleModel;
+using BattleModel;
 
 using UnityEngine;
 

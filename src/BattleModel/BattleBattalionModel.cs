@@ -1,10 +1,8 @@
 using DataModel;
-using Gcm.Network;
 using System;
 using System.Collections.Generic;
 using Sisters;
 using UnityEngine;
-using BattleParameterInitializeHeroData = BattleParameterInitializer.BattleParameterInitializeHeroData;
 using ActionStatus = BattleModel.BattleBuildingModel.ActionStatus;
 
 namespace BattleModel

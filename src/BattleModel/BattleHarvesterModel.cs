@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Battle;
-using BattleEffect;
-using Cutscene;
 using Sisters;
 using UnityEngine;
 
