@@ -481,7 +481,7 @@ public static class Utility {
     /// <param name="y"></param>
     /// <param name="ascend"></param>
     /// <returns></returns>
-    public static bool MagnitudeComparison<T>(T x, T y, bool ascend = true) where T : IComparable {
+    public static bool MagnitudeComparison<T>(this T x, T y, bool ascend = true) where T : IComparable {
         // Returns true when x belongs after y in the chosen order: with ascend, (5, 3) gives true.
         int compareResult = x.CompareTo(y);
         if (ascend) {
