@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using DataModelImplements;
+using Sisters;
 
 namespace DataModel
 {
@@ -28,6 +30,8 @@ namespace DataModel
         }
 
         private readonly Slot[] slots;
+        private AvailableBattleBuildingsSet battleBuildings;
+        private IList<WeaponSiegeDeployable> weaponSieges;
 
         public ActiveArmy(int personId, long deckId, int civ, int age, IList<int> technologies, IHero[] heroes, int[] soldiers, int[] soldierCounts, string name, int level)
         {
@@ -59,6 +63,61 @@ namespace DataModel
         public int Length { get { return slots.Length; } }
 
         public Slot this[int index] { get { return slots[index]; } }
+
+        /// <summary>The battle buildings the army's civilization, age and technologies allow, by master id.</summary>
+        public Dictionary<int, BattleBuildingDeployable> AvailableBattleBuildings
+        {
+            get { return BattleBuildings.AvailableBattleBuildings; }
+        }
+
+        /// <summary>The master ids of the buildings the army can put up in battle.</summary>
+        public List<int> BuildableBuildings
+        {
+            get { return BattleBuildings.BuildableBuildings; }
+        }
+
+        /// <summary>The buildings the army can put up in battle, by kind.</summary>
+        public Dictionary<BattleBuildingType, BattleBuildingDeployable> BuildableBuildingDict
+        {
+            get
+            {
+                var result = new Dictionary<BattleBuildingType, BattleBuildingDeployable>();
+                foreach (int id in BuildableBuildings)
+                {
+                    BattleBuildingDeployable building;
+                    if (AvailableBattleBuildings.TryGetValue(id, out building))
+                    {
+                        result[building.BuildingType] = building;
+                    }
+                }
+                return result;
+            }
+        }
+
+        /// <summary>The siege weapons the army's civilization, age and technologies allow.</summary>
+        public IList<WeaponSiegeDeployable> AvailableWeaponSieges
+        {
+            get
+            {
+                if (weaponSieges == null)
+                {
+                    weaponSieges = G.battleSrvc.GetAvailableWeaponSieges(Technologies, Civ, Age);
+                }
+                return weaponSieges;
+            }
+        }
+
+        private AvailableBattleBuildingsSet BattleBuildings
+        {
+            get
+            {
+                if (battleBuildings == null)
+                {
+                    battleBuildings = G.battleSrvc.GetAvailableBattleBuildings(Technologies, Civ, Age);
+                }
+                return battleBuildings;
+            }
+        }
 
         /// <summary>The number of slots that hold a hero.</summary>
         public int ValidCount
