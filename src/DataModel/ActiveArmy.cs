@@ -27,6 +27,15 @@ namespace DataModel
             public bool isValid { get { return hero != null; } }
 
             public int hero_m_id { get { return hero.levelMaster.hero_m_id; } }
+
+            public int level { get { return hero.Level; } }
+
+            public string h_Name { get { return hero.Name; } }
+
+            /// <summary>The hero's main skill; null when it has none.</summary>
+            public Skill skill { get { return hero.Skill; } }
+
+            public int? skill_m_id { get { return hero.MainSkillId; } }
         }
 
         private readonly Slot[] slots;
