@@ -74,7 +74,7 @@ public class BattleThrowEffect
                 continue;
             }
             shot.Position += shot.Velocity * dt;
-            shot.Velocity += Vector3.down * (Gravity * 10f * dt);
+            shot.Velocity -= new Vector3(0f, Gravity * 10f * dt, 0f);
             if (shot.Target != null)
             {
                 shot.Target.transform.position = shot.Position;
