@@ -8,6 +8,11 @@ public class BattleEffect : EffectBase
     {
     }
 
+    public Transform CachedTransform
+    {
+        get { return Target != null ? Target.transform : null; }
+    }
+
     public Renderer[] Renderers
     {
         get { return Target != null ? Target.GetComponentsInChildren<Renderer>() : new Renderer[0]; }

@@ -8,6 +8,11 @@ public class BattleTargetEffect : EffectBase
     {
     }
 
+    public Transform CachedTransform
+    {
+        get { return Target != null ? Target.transform : null; }
+    }
+
     /// <summary>Moves the marker's animation to the given time.</summary>
     public void Seek(float time)
     {

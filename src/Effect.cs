@@ -1,11 +1,19 @@
 using System;
 using Daughters;
+using UnityEngine;
 
 /// <summary>An effect played by its animation.</summary>
 public class Effect : EffectBase
 {
+    private Action onFinish;
+
     public Effect(string path, CategoryEnum category) : base(path, category)
     {
+    }
+
+    public Transform CachedTransform
+    {
+        get { return Target != null ? Target.transform : null; }
     }
 
     /// <summary>Plays the named animation, once or endlessly; onFinish is called when it ends.</summary>
@@ -15,7 +23,18 @@ public class Effect : EffectBase
         {
             SetLoopCount(0);
         }
-        SetOnFinishAction(onFinish);
+        this.onFinish = onFinish;
         Play(animationName);
+    }
+
+    public override void Update()
+    {
+        base.Update();
+        if (onFinish != null && IsEnd())
+        {
+            Action finish = onFinish;
+            onFinish = null;
+            finish();
+        }
     }
 }

@@ -4,48 +4,49 @@ using Daughters;
 using UnityEngine;
 
 /// <summary>
-/// An effect made from a prefab: spawned under a parent, played a number of times (0 for
-/// endlessly), paused and resumed with the battle, and given back to the resource pool when
-/// disposed. Its owner calls Update each frame; with IsAutoDispose the effect disposes of itself
-/// once it has ended.
+/// An effect: a prefab spawned from the resource manager (or an object already in the scene) that plays its
+/// animation, for a number of loops, and is given back when disposed.
 /// </summary>
-public abstract class EffectBase
+public class EffectBase
 {
+    /// <summary>How long one loop of an effect lasts.</summary>
+    public const float DefaultDuration = 1f;
+
     private readonly string path;
     private readonly CategoryEnum category;
+    private string startSE;
     private int loopCount = 1;
-    private int playedCount;
     private float elapsed;
     private bool playing;
     private bool paused;
-    private bool ended;
-    private string startSE;
-    private Action onFinish;
+    private Action onEnd;
 
-    protected EffectBase(string path, CategoryEnum category)
+    public EffectBase(string path, CategoryEnum category)
     {
         this.path = path;
         this.category = category;
     }
 
-    /// <summary>The spawned object; null before Spawn and after Dispose.</summary>
+    /// <summary>Wraps an object that is already there; disposing it only hides it.</summary>
+    protected EffectBase(GameObject target)
+    {
+        Target = target;
+    }
+
     public GameObject Target { get; private set; }
 
-    public Transform CachedTransform
-    {
-        get { return Target != null ? Target.transform : null; }
-    }
+    /// <summary>Disposes the effect by itself once it ends.</summary>
+    public bool IsAutoDispose { get; set; }
 
     public bool IsAlreadyDispose { get; private set; }
 
-    public bool IsAutoDispose { get; set; }
-
-    /// <summary>Seconds one play lasts; blank placeholder art has no length.</summary>
+    /// <summary>The time one loop lasts.</summary>
     public virtual float Duration
     {
-        get { return 0f; }
+        get { return DefaultDuration; }
     }
 
+    /// <summary>Puts the effect's object under the parent, at the local position, scale and rotation given.</summary>
     public void Spawn(Transform parent)
     {
         Spawn(parent, Vector3.zero);
@@ -53,7 +54,7 @@ public abstract class EffectBase
 
     public void Spawn(Transform parent, Vector3 position)
     {
-        Spawn(parent, position, Vector3.one);
+        Spawn(parent, position, Vector3.one, Quaternion.identity);
     }
 
     public void Spawn(Transform parent, Vector3 position, Vector3 scale)
@@ -65,27 +66,69 @@ public abstract class EffectBase
     {
         if (Target == null)
         {
-            Target = ResourceManager.Spawn(path, parent, category, false);
+            if (!ResourceManager.ReserveIfContains(path))
+            {
+                ResourceManager.AddLoadRequest(path, PriorityEnum.Synchronous, LifeTimeEnum.OnLevelChange);
+            }
+            Target = ResourceManager.Spawn(path, parent, category, true);
         }
         else
         {
             Target.transform.parent = parent;
         }
-        Transform t = Target.transform;
-        t.localPosition = position;
-        t.localScale = scale;
-        t.localRotation = rotation;
+        Target.transform.localPosition = position;
+        Target.transform.localScale = scale;
+        Target.transform.localRotation = rotation;
         IsAlreadyDispose = false;
     }
 
-    /// <summary>Spawns the effect and anchors it to the UI as the settings say.</summary>
+    /// <summary>Puts the effect's object under the parent and anchors it as the settings say.</summary>
     public void Spawn(Transform parent, List<NGUIToolsAOE.AnchorSetting> anchors)
     {
-        Spawn(parent);
-        var rect = Target.GetComponent<UIRect>();
+        Spawn(parent, Vector3.zero);
+        UIRect rect = Target.GetComponent<UIWidget>();
         if (rect != null)
         {
             NGUIToolsAOE.SetAnchors(rect, anchors);
+        }
+    }
+
+    public void Play()
+    {
+        Play(null);
+    }
+
+    /// <summary>Plays the animation of the name given (the object's own when none).</summary>
+    public void Play(string animationName)
+    {
+        if (Target == null)
+        {
+            Spawn(null);
+        }
+        Target.SetActive(true);
+        Animator animator = Target.GetComponent<Animator>();
+        if (animator != null && !string.IsNullOrEmpty(animationName))
+        {
+            animator.Play(animationName, 0, 0f);
+        }
+        if (!string.IsNullOrEmpty(startSE))
+        {
+            SoundManager.Instance.PlaySE(startSE, Target);
+        }
+        elapsed = 0f;
+        playing = true;
+        paused = false;
+    }
+
+    /// <summary>Spawns the effect under the parent and plays it; onEnd runs when it ends, onStart at once.</summary>
+    public void Play(Transform parent, Vector3 position, string animationName, Action onEnd = null, Action onStart = null)
+    {
+        Spawn(parent, position);
+        this.onEnd = onEnd;
+        Play(animationName);
+        if (onStart != null)
+        {
+            onStart();
         }
     }
 
@@ -94,95 +137,9 @@ public abstract class EffectBase
         loopCount = count;
     }
 
-    /// <summary>A sound posted each time the effect starts playing.</summary>
-    public void SetStartSE(string cue)
+    public void SetStartSE(string eventName)
     {
-        startSE = cue;
-    }
-
-    public void Play()
-    {
-        if (Target == null)
-        {
-            return;
-        }
-        Target.SetActive(true);
-        playing = true;
-        paused = false;
-        ended = false;
-        elapsed = 0f;
-        playedCount = 0;
-        if (!string.IsNullOrEmpty(startSE))
-        {
-            SoundManager.Instance.PlaySE(startSE, Target);
-        }
-    }
-
-    /// <summary>Plays the named animation of the effect.</summary>
-    public void Play(string animationName)
-    {
-        Play();
-        if (Target == null)
-        {
-            return;
-        }
-        var animators = Target.GetComponentsInChildren<Animator>();
-        for (int i = 0; i < animators.Length; i++)
-        {
-            animators[i].Play(animationName, 0, 0f);
-        }
-    }
-
-    /// <summary>Spawns the effect under the parent and plays the named animation; onFinish is called when it ends.</summary>
-    public void Play(Transform parent, Vector3 position, string animationName, Action onStart = null, Action onFinish = null)
-    {
-        Spawn(parent, position);
-        this.onFinish = onFinish;
-        Play(animationName);
-        if (onStart != null)
-        {
-            onStart();
-        }
-    }
-
-    protected void SetOnFinishAction(Action action)
-    {
-        onFinish = action;
-    }
-
-    public void Stop()
-    {
-        playing = false;
-        if (Target != null)
-        {
-            Target.SetActive(false);
-        }
-    }
-
-    public void Pause()
-    {
-        paused = true;
-        SetAnimatorSpeed(0f);
-    }
-
-    public void Resume()
-    {
-        paused = false;
-        SetAnimatorSpeed(1f);
-    }
-
-    /// <summary>Jumps to the end of the effect.</summary>
-    public void Skip()
-    {
-        if (playing)
-        {
-            Finish();
-        }
-    }
-
-    public bool IsEnd()
-    {
-        return ended || Target == null;
+        startSE = eventName;
     }
 
     public void SetActive(bool active)
@@ -195,67 +152,72 @@ public abstract class EffectBase
 
     public void SetLayer(int layer)
     {
-        if (Target == null)
-        {
-            return;
-        }
-        var transforms = Target.GetComponentsInChildren<Transform>(true);
-        for (int i = 0; i < transforms.Length; i++)
-        {
-            transforms[i].gameObject.layer = layer;
-        }
+        Utility.SetLayerRecursively(Target, layer);
     }
 
-    /// <summary>Draws the effect's UI at the given depth.</summary>
+    /// <summary>Moves the effect's widgets so that the lowest is at the depth given.</summary>
     public void SetDepth(int depth)
     {
-        if (Target == null)
-        {
-            return;
-        }
-        var panel = Target.GetComponent<UIPanel>();
-        if (panel != null)
-        {
-            panel.depth = depth;
-        }
-        else
-        {
-            NGUIToolsAOE.SetWidgetDepthsTo(Target.transform, depth);
-        }
+        NGUIToolsAOE.SetWidgetDepthsTo(Target.transform, depth);
     }
 
-    /// <summary>Counts the plays; the effect ends after the last one.</summary>
-    public void Update()
+    public void Pause()
     {
-        if (!playing || paused || Target == null)
+        paused = true;
+    }
+
+    public void Resume()
+    {
+        paused = false;
+    }
+
+    public void Stop()
+    {
+        playing = false;
+    }
+
+    /// <summary>Ends the effect now.</summary>
+    public void Skip()
+    {
+        elapsed = Duration * Mathf.Max(loopCount, 1);
+        Update();
+    }
+
+    /// <summary>True once every loop has played (an effect that loops for ever, count 0 or less, never ends).</summary>
+    public bool IsEnd()
+    {
+        return !playing;
+    }
+
+    public virtual void Update()
+    {
+        if (!playing || paused)
         {
             return;
         }
         elapsed += Time.deltaTime;
-        while (playing && elapsed >= Duration)
+        if (loopCount > 0 && elapsed >= Duration * loopCount)
         {
-            elapsed -= Duration;
-            playedCount++;
-            if (loopCount > 0 && playedCount >= loopCount)
+            playing = false;
+            Action end = onEnd;
+            onEnd = null;
+            if (end != null)
             {
-                Finish();
+                end();
             }
-            else if (Duration <= 0f)
+            if (IsAutoDispose)
             {
-                break;
+                Dispose();
             }
         }
     }
 
-    public void LateUpdate()
+    public virtual void LateUpdate()
     {
-        if (IsAutoDispose && ended && !IsAlreadyDispose)
-        {
-            Dispose();
-        }
     }
 
-    public void Dispose()
+    /// <summary>Gives the effect's object back to the resource manager.</summary>
+    public virtual void Dispose()
     {
         if (IsAlreadyDispose)
         {
@@ -265,40 +227,8 @@ public abstract class EffectBase
         playing = false;
         if (Target != null)
         {
-            if (ResourceManager.IsPoolManaged(Target))
-            {
-                ResourceManager.Unspawn(Target);
-            }
-            else
-            {
-                UnityEngine.Object.Destroy(Target);
-            }
-            Target = null;
+            ResourceManager.Unspawn(Target);
         }
-    }
-
-    private void Finish()
-    {
-        playing = false;
-        ended = true;
-        var action = onFinish;
-        onFinish = null;
-        if (action != null)
-        {
-            action();
-        }
-    }
-
-    private void SetAnimatorSpeed(float speed)
-    {
-        if (Target == null)
-        {
-            return;
-        }
-        var animators = Target.GetComponentsInChildren<Animator>();
-        for (int i = 0; i < animators.Length; i++)
-        {
-            animators[i].speed = speed;
-        }
+        Target = null;
     }
 }
