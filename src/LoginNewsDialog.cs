@@ -57,7 +57,7 @@ public class LoginNewsDialog : UISceneNode
         this.newses = newses;
         this.callback = callback;
         index = 0;
-        EventDelegate.Set(nextButton.buttonEvent.onClick, OnNextClicked);
+        EventDelegate.Add(nextButton.buttonEvent.onClick, OnNextClicked);
         ShowPage();
     }
 

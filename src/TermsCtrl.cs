@@ -72,8 +72,8 @@ public class TermsCtrl : UISceneNode
         declineButton.gameObject.SetActive(asking);
         if (asking)
         {
-            EventDelegate.Set(agreeButton.buttonEvent.onClick, OnAgreeClicked);
-            EventDelegate.Set(declineButton.buttonEvent.onClick, OnDeclineClicked);
+            EventDelegate.Add(agreeButton.buttonEvent.onClick, OnAgreeClicked);
+            EventDelegate.Add(declineButton.buttonEvent.onClick, OnDeclineClicked);
         }
         scroll.ResetPosition();
     }

@@ -87,7 +87,7 @@ namespace Startup.LoginBonus.View
             this.callback = callback;
             chances = bonus.ChanceCount;
             daysLabel.text = bonus.ConsecutiveDays.ToString();
-            EventDelegate.Set(closeButton.buttonEvent.onClick, OnCloseClicked);
+            EventDelegate.Add(closeButton.buttonEvent.onClick, OnCloseClicked);
 
             for (int i = 0; i < bonus.Boxes.Count; i++)
             {
@@ -95,7 +95,7 @@ namespace Startup.LoginBonus.View
                 box.name = "Box" + i;
                 box.GetComponent<UISprite>().spriteName = ClosedBoxSprite;
                 int index = i;
-                EventDelegate.Set(box.GetComponent<UIButtonAOE>().buttonEvent.onClick, () => OnBoxClicked(index));
+                EventDelegate.Add(box.GetComponent<UIButtonAOE>().buttonEvent.onClick, () => OnBoxClicked(index));
                 boxes.Add(box);
             }
             boxTemplate.SetActive(false);
