@@ -1,0 +1,67 @@
+using System;
+using UnityEngine;
+
+namespace Home
+{
+    /// <summary>
+    /// Loads what the home needs behind the loading screen, which is the scene's root meanwhile: the visited
+    /// player's city, the shaders and the building atlases.
+    /// </summary>
+    public class HomeLoader : MonoBehaviour
+    {
+        private LoadingScreen loadingScreen;
+        private Action loadedCallback;
+
+        public void LoadHomeBegin(Action loadCallback)
+        {
+            loadedCallback = loadCallback;
+            loadingScreen = LoadingScreen.ShowWithRoot();
+
+            if (HomeCtrl.Instance.IsMyHome)
+            {
+                ShaderLoader.Load(LoadAtlases);
+                return;
+            }
+            Model.Instance.D.OtherPlayerService.GetOtherCityData(HomeCtrl.Instance.PersonId, city =>
+            {
+                HomeCtrl.Instance.OtherCity = city;
+                ShaderLoader.Load(LoadAtlases);
+            });
+        }
+
+        public void HideLoadingScreen()
+        {
+            if (loadingScreen == null)
+            {
+                return;
+            }
+            ResourceManager.Unspawn(loadingScreen.gameObject);
+            loadingScreen = null;
+        }
+
+        private void LoadAtlases()
+        {
+            loadingScreen.ProgressMain = 0.5f;
+            LoadBuildingAtlasHelper.Load(true, () =>
+            {
+                if (HomeCtrl.Instance.IsMyHome)
+                {
+                    LoadBuildingAtlasHelper.Load(false, LoadEnd);
+                }
+                else
+                {
+                    LoadBuildingAtlasHelper.Load(HomeCtrl.Instance.OtherCity.Person.main_civilization_id, LoadEnd);
+                }
+            });
+        }
+
+        private void LoadEnd()
+        {
+            loadingScreen.ProgressMain = 1f;
+            if (loadedCallback != null)
+            {
+                loadedCallback();
+            }
+        }
+    }
+}
