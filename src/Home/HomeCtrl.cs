@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Coroutine = AOE.Coroutine;
 using System.Collections.Generic;
 using DataModel;
 using DataModelImplements;
