@@ -22,6 +22,8 @@ namespace Startup.LoginBonus.View
 
         private ILoginBonus bonus;
         private int chances;
+        private int opened;
+        private bool[] revealed;
         private readonly List<GameObject> boxes = new List<GameObject>();
         private Action callback;
 
@@ -85,10 +87,12 @@ namespace Startup.LoginBonus.View
         {
             this.bonus = bonus;
             this.callback = callback;
-            chances = bonus.ChanceCount;
+            chances = Math.Min(bonus.ChanceCount, bonus.Boxes.Count);
+            opened = 0;
             daysLabel.text = bonus.ConsecutiveDays.ToString();
             EventDelegate.Add(closeButton.buttonEvent.onClick, OnCloseClicked);
 
+            revealed = new bool[bonus.Boxes.Count];
             for (int i = 0; i < bonus.Boxes.Count; i++)
             {
                 var box = NGUITools.AddChild(boxGrid.gameObject, boxTemplate);
@@ -103,21 +107,23 @@ namespace Startup.LoginBonus.View
             Refresh();
         }
 
+        /// <summary>
+        /// The boxes come shuffled with the won ones first: whichever box is opened shows the next of them, and when
+        /// the chances are used up the others show what was left.
+        /// </summary>
         private void OnBoxClicked(int index)
         {
-            var box = boxes[index];
-            if (chances <= 0 || box.GetComponent<UISprite>().spriteName != ClosedBoxSprite)
+            if (chances <= 0 || revealed[index])
             {
                 return;
             }
             chances--;
             Reveal(index);
-            // With the last chance used, the other boxes show what they held.
             if (chances == 0)
             {
                 for (int i = 0; i < boxes.Count; i++)
                 {
-                    if (boxes[i].GetComponent<UISprite>().spriteName == ClosedBoxSprite)
+                    if (!revealed[i])
                     {
                         Reveal(i);
                     }
@@ -128,7 +134,8 @@ namespace Startup.LoginBonus.View
 
         private void Reveal(int index)
         {
-            var item = bonus.Boxes[index];
+            var item = bonus.Boxes[opened++];
+            revealed[index] = true;
             boxes[index].GetComponent<UISprite>().spriteName = item.SpriteName;
             var amount = boxes[index].GetComponentInChildren<UILabel>() ?? NGUITools.AddChild(boxes[index]).AddComponent<UILabel>();
             amount.text = item.Amount;
