@@ -105,12 +105,13 @@ namespace Home
         }
 
         /// <summary>
-        /// Moves the centre of the view to the target. With force it also overrides a move under way; without
-        /// keepDistance the zoom returns to the default distance on the way.
+        /// Moves the centre of the view to the target, taking over from a move under way. While the touch events are
+        /// detached (the home asleep) it moves only with force; without keepDistance the zoom returns to the default
+        /// distance on the way.
         /// </summary>
         public void MoveForTarget(Vector3 target, int time = 300, Action callback = null, bool force = false, bool keepDistance = true)
         {
-            if (moving && !force)
+            if (!attached && !force)
             {
                 return;
             }
@@ -124,10 +125,10 @@ namespace Home
             Apply();
         }
 
-        /// <summary>Moves and zooms together; with force it overrides a move under way.</summary>
+        /// <summary>Moves and zooms together, as MoveForTarget does.</summary>
         public void ChangeZoomMoveForTarget(Vector3 target, float newDistance, int time, Action callback = null, bool force = false)
         {
-            if (moving && !force)
+            if (!attached && !force)
             {
                 return;
             }
