@@ -4,36 +4,36 @@ using System.Collections.Generic;
 namespace Sisters
 {
     /// <summary>
-    /// Honor and tier of the player after a battle against another player.
+    /// Honor points, tier and promotion counter of the player before and after a battle against another player.
     /// </summary>
     [Serializable]
     public class AsyncBattleResults : IDLiteBase
     {
-        public int honor_points;
-        public int tier_promotion_counter;
-        public int tire_class_m_id;
+        public Changes honor_points;
+        public Changes tire_class_m_id;
+        public Changes tier_promotion_counter;
 
-        public AsyncBattleResults(int honor_points, int tier_promotion_counter, int tire_class_m_id)
+        public AsyncBattleResults(Changes honor_points, Changes tire_class_m_id, Changes tier_promotion_counter)
         {
             this.honor_points = honor_points;
-            this.tier_promotion_counter = tier_promotion_counter;
             this.tire_class_m_id = tire_class_m_id;
+            this.tier_promotion_counter = tier_promotion_counter;
         }
 
         public AsyncBattleResults(Dictionary<string, object> dict)
         {
-            honor_points = ParseInt(GetItem(dict, "honor_points"));
-            tier_promotion_counter = ParseInt(GetItem(dict, "tier_promotion_counter"));
-            tire_class_m_id = ParseInt(GetItem(dict, "tire_class_m_id"));
+            honor_points = GetItem(dict, "honor_points") == null ? null : new Changes((Dictionary<string, object>)GetItem(dict, "honor_points"));
+            tire_class_m_id = GetItem(dict, "tire_class_m_id") == null ? null : new Changes((Dictionary<string, object>)GetItem(dict, "tire_class_m_id"));
+            tier_promotion_counter = GetItem(dict, "tier_promotion_counter") == null ? null : new Changes((Dictionary<string, object>)GetItem(dict, "tier_promotion_counter"));
         }
 
         public override Dictionary<string, object> Serialize()
         {
             return new Dictionary<string, object>()
             {
-                { "honor_points", honor_points },
-                { "tier_promotion_counter", tier_promotion_counter },
-                { "tire_class_m_id", tire_class_m_id }
+                { "honor_points", honor_points == null ? null : honor_points.Serialize() },
+                { "tire_class_m_id", tire_class_m_id == null ? null : tire_class_m_id.Serialize() },
+                { "tier_promotion_counter", tier_promotion_counter == null ? null : tier_promotion_counter.Serialize() }
             };
         }
     }
