@@ -131,9 +131,9 @@ namespace DataModelImplements
                 {
                     continue;
                 }
-                foreach (var m in G.tutorialMRepos.GetEasyTutorialMaster(category).OrderBy(m => m.sequence_no))
+                foreach (var m in G.tutorialMRepos.GetEasyTutorialMaster(category).OrderBy(m => m.page_no))
                 {
-                    list.Add(new EasyTutorial(m.sequence_no, string.Empty, string.Empty, m.message));
+                    list.Add(new EasyTutorial(m.page_no, m.asset_bundle, m.graphic, m.description));
                 }
             }
             return list;
