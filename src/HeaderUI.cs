@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Daughters;
 using DataModel;
 using DataModel.BuildingClasses;
-using Global.Asset;
 using Home;
 using UnityEngine;
 
