@@ -1,7 +1,9 @@
 using Daughters;
 using UnityEngine;
 
-/// <summary>An effect on the battlefield, shown and hidden with the player's eyesight through its renderers.</summary>
+/// <summary>
+/// An effect of the battle field (a bundle's prefab), with the renderers that the eyesight shows or hides.
+/// </summary>
 public class BattleEffect : EffectBase
 {
     public BattleEffect(string path, CategoryEnum category) : base(path, category)
@@ -10,6 +12,6 @@ public class BattleEffect : EffectBase
 
     public Renderer[] Renderers
     {
-        get { return Target != null ? Target.GetComponentsInChildren<Renderer>() : new Renderer[0]; }
+        get { return Target == null ? new Renderer[0] : Target.GetComponentsInChildren<Renderer>(true); }
     }
 }

@@ -1,7 +1,9 @@
 using System;
 using Daughters;
 
-/// <summary>An effect made of UI widgets and their tweens.</summary>
+/// <summary>
+/// An effect made of the UI toolkit's tweens, on a panel of its own.
+/// </summary>
 public class NGUITweenEffect : EffectBase
 {
     public NGUITweenEffect(string path, CategoryEnum category) : base(path, category)
@@ -10,11 +12,12 @@ public class NGUITweenEffect : EffectBase
 
     public UIPanel Panel
     {
-        get { return Target != null ? Target.GetComponent<UIPanel>() : null; }
+        get { return Target == null ? null : Target.GetComponent<UIPanel>(); }
     }
 
+    /// <summary>Runs the action when the effect ends.</summary>
     public void SetOnFinish(Action onFinish)
     {
-        SetOnFinishAction(onFinish);
+        onEnd = onFinish;
     }
 }

@@ -11,6 +11,8 @@ using UnityEngine;
 public class UISceneNode : MonoBehaviour, IStateBase, IState<BasicUIState, UISceneNode>
 {
     public const string WindowButtonPrefab = "Prefabs/Common/UI/windowBack";
+    public const string BackKeyDisabledKey = "COMMON_BACK_KEY_TEXT";
+    public const string QuitApplicationKey = "COMMON_QUIT_APPLICATION_TEXT";
 
     public event Action<UISceneNode> onStatusChanged;
 
@@ -21,6 +23,7 @@ public class UISceneNode : MonoBehaviour, IStateBase, IState<BasicUIState, UISce
     private UISceneAttributes attributes = UISceneAttributes.None;
     private string nodeName;
     private WindowBackCtrl windowButton;
+    private Transition inTransition;
 
     public virtual string Name
     {
@@ -36,7 +39,15 @@ public class UISceneNode : MonoBehaviour, IStateBase, IState<BasicUIState, UISce
 
     public CategoryEnum Category { get; set; }
 
-    public Transition InTransition { get; set; }
+    /// <summary>
+    /// The transition that brought the node over Prev: the one given, or else Prev's out-transition, which
+    /// UISceneManager points at the node when it removes the nodes between them.
+    /// </summary>
+    public Transition InTransition
+    {
+        get { return inTransition ?? (Prev != null ? Prev.OutTransition : null); }
+        set { inTransition = value; }
+    }
 
     public Transition OutTransition { get; set; }
 
@@ -150,6 +161,24 @@ public class UISceneNode : MonoBehaviour, IStateBase, IState<BasicUIState, UISce
         {
             OnWindowButton();
         }
+    }
+
+    /// <summary>Tells the player, in a banner, that the back key does nothing here.</summary>
+    protected void ShowDisabledBackKeyBanner()
+    {
+        UISceneManager.Instance.ShowNotificationText(DMUtility.GetDicMappedString(BackKeyDisabledKey));
+    }
+
+    /// <summary>Asks the player whether to leave the game, and leaves it on yes.</summary>
+    protected void ShowQuitApplicationDialog()
+    {
+        UICommonDialog.Show(DMUtility.GetDicMappedString(QuitApplicationKey), UICommonDialog.ButtonType.Positive | UICommonDialog.ButtonType.Negative, type =>
+        {
+            if (type == UICommonDialog.ButtonType.Positive)
+            {
+                Application.Quit();
+            }
+        });
     }
 
     protected virtual void OnShowing()

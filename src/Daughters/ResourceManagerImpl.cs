@@ -59,6 +59,9 @@ namespace Daughters
 
         public static ResourceManagerImpl Instance { get; private set; }
 
+        /// <summary>Where an asset bundle file is downloaded from; BundleUrlManager sets it with the list of files.</summary>
+        public static Func<string, string> BundleUrlOf { get; set; }
+
         /// <summary>True once the manager is up; the Cleanup scene checks it.</summary>
         public bool IsReady { get; private set; }
 
@@ -157,16 +160,19 @@ namespace Daughters
         private UnityEngine.Object LoadAsset(string path, Type type)
         {
             int separator = path.IndexOf(Constants.separatorAssetBundle, StringComparison.Ordinal);
+            // A request of no type takes the asset as it is stored (a prefab, a material...).
+            bool anyType = type == typeof(UnityEngine.Object);
             if (separator >= 0)
             {
                 AssetBundle bundle = OpenBundle(path.Substring(0, separator), LifeTimeEnum.OnLevelChange, CategoryEnum.Default);
-                return bundle.Load(path.Substring(separator + 1), type);
+                string name = path.Substring(separator + 1);
+                return anyType ? bundle.Load(name) : bundle.Load(name, type);
             }
             if (path.EndsWith(Constants.extensionAssetBundle, StringComparison.Ordinal))
             {
                 return OpenBundle(path, LifeTimeEnum.OnLevelChange, CategoryEnum.Default).mainAsset;
             }
-            return Resources.Load(path, type);
+            return anyType ? Resources.Load(path) : Resources.Load(path, type);
         }
 
         private AssetBundle OpenBundle(string fileName, LifeTimeEnum lifeTime, CategoryEnum category)
@@ -190,10 +196,11 @@ namespace Daughters
             return cached.Bundle;
         }
 
+        /// <summary>True for a loaded asset, or an asset bundle that is open.</summary>
         public bool Contains(string path)
         {
             Entry entry;
-            return entries.TryGetValue(path, out entry) && entry.Assets.Values.Any(a => a != null);
+            return (entries.TryGetValue(path, out entry) && entry.Assets.Values.Any(a => a != null)) || bundles.ContainsKey(path);
         }
 
         public bool ReserveIfContains(string path, Type type)
@@ -260,7 +267,7 @@ namespace Daughters
             obj.transform.localPosition = Vector3.zero;
             obj.transform.localScale = Vector3.one;
             obj.SetActive(active);
-            obj.SendMessage("OnSpawn", SendMessageOptions.DontRequireReceiver);
+            obj.SendMessage("OnSpawn", null, SendMessageOptions.DontRequireReceiver);
             return obj;
         }
 
@@ -280,7 +287,7 @@ namespace Daughters
             {
                 return;
             }
-            obj.SendMessage("OnUnspawn", SendMessageOptions.DontRequireReceiver);
+            obj.SendMessage("OnUnspawn", null, SendMessageOptions.DontRequireReceiver);
             copy.Used = false;
             obj.transform.parent = poolRoot;
             Stack<GameObject> pool;
@@ -403,7 +410,14 @@ namespace Daughters
             float start = Time.realtimeSinceStartup;
             foreach (string name in fileNames)
             {
-                using (var www = new WWW(BundleUrlManager.GetUrl(name)))
+                if (BundleUrlOf == null)
+                {
+                    Debug.LogWarning("asset bundle download failed: no list of files for " + name);
+                    failed++;
+                    done++;
+                    continue;
+                }
+                using (var www = new WWW(BundleUrlOf(name)))
                 {
                     while (!www.isDone)
                     {
