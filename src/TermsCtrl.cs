@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The terms of use. From the help menu it only shows them; before a new player starts it asks for agreement.
+/// The terms of use. From the help menu it only shows them; before a new player starts it asks for agreement,
+/// and closing it then declines.
 /// </summary>
 public class TermsCtrl : UISceneNode
 {
@@ -16,27 +17,17 @@ public class TermsCtrl : UISceneNode
     [SerializeField] private UIButtonAOE agreeButton;
     [SerializeField] private UIButtonAOE declineButton;
 
-    private Mode mode;
     private Action onAgree;
     private Action onDecline;
 
     public override string Name { get { return "TermsUI"; } }
 
-    public override UISceneAttributes Attributes
-    {
-        get
-        {
-            return mode == Mode.HelpPage
-                ? UISceneAttributes.ButtonClose | UISceneAttributes.ResourcesUI | UISceneAttributes.WeakHeader | UISceneAttributes.WeakFrame
-                : UISceneAttributes.StrongDialog;
-        }
-    }
+    public override UISceneAttributes Attributes { get { return UISceneAttributes.ButtonClose | UISceneAttributes.WeakDialog; } }
 
     public static void Show(Mode mode, Action onAgree, Action onDecline)
     {
-        Transition transition = mode == Mode.HelpPage ? (Transition)new TransitionBottom() : new TransitionDialog();
         var category = mode == Mode.HelpPage ? Daughters.CategoryEnum.Help : Daughters.CategoryEnum.Opening;
-        UISceneManager.Instance.AddScreen(ResType.TERMS_UI_PREFAB, transition, category, go =>
+        UISceneManager.Instance.AddScreen(ResType.TERMS_UI_PREFAB, new TransitionDialog(), category, go =>
         {
             go.GetComponent<TermsCtrl>().Setup(mode, onAgree, onDecline);
         });
@@ -52,22 +43,13 @@ public class TermsCtrl : UISceneNode
         Close(onDecline);
     }
 
-    public override void OnBackKey()
-    {
-        if (mode == Mode.HelpPage)
-        {
-            base.OnBackKey();
-            return;
-        }
-        OnDeclineClicked();
-    }
-
     private void Setup(Mode mode, Action onAgree, Action onDecline)
     {
-        this.mode = mode;
         this.onAgree = onAgree;
         this.onDecline = onDecline;
         bool asking = mode == Mode.Agreement;
+        // Closing the terms while they ask for agreement declines them.
+        buttonCloseOverride = asking ? (Action)OnDeclineClicked : null;
         agreeButton.gameObject.SetActive(asking);
         declineButton.gameObject.SetActive(asking);
         if (asking)
