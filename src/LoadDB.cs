@@ -10,6 +10,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using UnityEngine;
 using Ionic.Zlib;
+using AoE.Common;
 
 /// <summary>
 /// マスターデータのロード
