@@ -174,7 +174,7 @@ public class OptionBase : UISceneNode
 			}
 			else
 			{
-				SocialServiceManager.PlatformGameService.Authenticate(OnGooglePlayChangeCallback);
+				SocialServiceManager.PlatformGameService.Authenticate(OnGooglePlayChangeCallback, null, true);
 			}
 		}
 	}
@@ -234,6 +234,6 @@ public class OptionBase : UISceneNode
 
 	public void OnGraphicsQualitySettingClick()
 	{
-		GraphicsQualitySettingDialog.Show();
+		GraphicsQualitySettingDialog.Show(false);
 	}
 }
