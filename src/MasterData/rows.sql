@@ -33,9 +33,9 @@ INSERT INTO hero_skill_m (id, name, short_description, description, graphic, ski
 INSERT INTO hero_skill_target_m (id, target_type) VALUES (1, 1);
 INSERT INTO skill_state_change_m (id, effect_target, effect_value, rate, effect_time) VALUES (1, 1, 100000, 1000000, 10);
 INSERT INTO hero_m (hero_m_id, name, civilization_m_id, rarity, graphic, hero_animation, horse_model_type, horse_texture_type, skill_id, description, voice_se) VALUES
-(1, 'HERO_NAME_1', 1, 1, 'hero-1', 'hero-1', 1, 1, 1, 'HERO_DESCRIPTION_1', 'hero_1'),
-(2, 'HERO_NAME_2', 1, 2, 'hero-2', 'hero-2', 1, 1, 1, 'HERO_DESCRIPTION_2', 'hero_2'),
-(3, 'HERO_NAME_3', 1, 3, 'hero-3', 'hero-3', 2, 2, NULL, 'HERO_DESCRIPTION_3', 'hero_3');
+(1, 'HERO_NAME_1', 1, 1, 'hero-1', 'hero-1', 1, 1, 1, 'HERO_DESCRIPTION_1', '1'),
+(2, 'HERO_NAME_2', 1, 2, 'hero-2', 'hero-2', 1, 1, 1, 'HERO_DESCRIPTION_2', '2'),
+(3, 'HERO_NAME_3', 1, 3, 'hero-3', 'hero-3', 2, 2, NULL, 'HERO_DESCRIPTION_3', '3');
 INSERT INTO initial_heroes_m (civilization_m_id, sort_id, hero_m_id) VALUES (1, 1, 1), (1, 2, 2), (1, 3, 3);
 INSERT INTO hero_level_m (hero_m_id, level, level_exp, next_level_exp, soldier_type, soldier_category, bonus_parameter1, parameter1_rate, bonus_parameter2, parameter2_rate, bonus_parameter3, parameter3_rate, sortie_time, max_number_of_soldier) VALUES
 (1, 1, 0, 100, 10, 10, 1, 100000, 2, 100000, 0, NULL, 10, 5),
