@@ -114,7 +114,7 @@ public class NodeSpinner : UISceneNode
     public int UpdateNumLabels()
     {
         int state = this.listener != null ? this.listener.UpdateNumCallback(this) : 0;
-        if (this.checkResources && this.CostRes != null)
+        if (this.checkResources)
         {
             IPlayerService player = Model.Instance.D.PlayerService;
             if (player.Food < this.CostRes.Food || player.Wood < this.CostRes.Wood
@@ -125,7 +125,7 @@ public class NodeSpinner : UISceneNode
         }
 
         if (this.numLabel != null) { this.numLabel.text = this.currentNum.ToString(); }
-        if (this.costLabels != null && this.CostRes != null)
+        if (this.costLabels != null)
         {
             int[] costs = { this.CostRes.Food, this.CostRes.Wood, this.CostRes.Stone, this.CostRes.Gold };
             for (int i = 0; i < this.costLabels.Length && i < costs.Length; i++)
