@@ -1,6 +1,5 @@
 using Sisters;
 using DataModel;
-using DataModel.Impl;
 using System.Collections.Generic;
 using UnityEngine;
 

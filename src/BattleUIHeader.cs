@@ -6,7 +6,6 @@ using UnityEngine;
 using Battle;
 using BattleModel;
 using Daughters;
-using GameDirector;
 
 public class BattleUIHeader : MonoBehaviour
 {

@@ -4,7 +4,7 @@ using System;
 using DataModel;
 using Daughters;
 using UnityEngine;
-using Utility;
+using static Utility;
 
 #endregion
 

@@ -4,8 +4,6 @@ using DataModel.TroopsClasses;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using DataModelImplements;
-using GameMasterConstV2;
-using TutorialEntityV2;
 
 public class DeckSoldierListContent : HomeHorizontalListContentBase
 {

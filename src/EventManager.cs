@@ -1,10 +1,8 @@
 using Common.Define;
 using DataModelImplements;
-using Event;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using uGUI;
 
 /// <summary>
 /// Queues city events from a fixed list of trigger sources and plays them one at a time on the

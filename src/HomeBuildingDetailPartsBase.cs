@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using BuildingClasses = DataModel.BuildingClasses;
 
 /// <summary>
 /// Shared detail panel for a building, either placed (TargetObject set) or offered in the build

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SortDialog;
+using static SortDialog;
 
 /// <summary>
 /// Test screen for the sort dialog. Each button opens it with one, two or three columns and shows

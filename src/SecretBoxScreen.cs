@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using UnityEngine;
-using Const;
 using Daughters;
 using DataModel;
 using Sisters;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Cs;
 using DataModel;
 using UnityEngine;
 

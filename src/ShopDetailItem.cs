@@ -2,7 +2,6 @@ using SceneCity;
 using UI;
 using UnityEngine;
 using Sisters;
-using GameDatas;
 
 
 /// <summary>

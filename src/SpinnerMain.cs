@@ -4,6 +4,7 @@ using DataModel;
 using Home;
 using UnityEngine;
 using Sisters;
+using ResourceSet = DataModel.ResourceSet;
 
 /// <summary>
 /// 解雇するすうをきめるなにか

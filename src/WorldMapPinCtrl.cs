@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DataModel;
 using WebAPIRequest;
-using MasterDataTable;
 
 /// <summary>
 /// Owns every marker on the world map, keyed by ID per kind, tracks the one marker that is current

@@ -1,4 +1,4 @@
-using System.Collections.Generic;using Language = Daughters.Language;
+using System.Collections.Generic;
 using Sisters;
 using DataModel;
 using Home;

@@ -5,11 +5,9 @@ using UI.Common;
 using UnityEngine;
 using Battle.UI;
 using PridaDor.MotionEvent;
-using TutorialModels;
 using BattleModel;
 using DataModel;
 using BehaviorDesigner.Runtime;
-using Core;
 using BattleResult;
 
 namespace Battle

@@ -4,6 +4,7 @@ using Sisters;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using BuildingClasses = DataModel.BuildingClasses;
 
 namespace Home
 {

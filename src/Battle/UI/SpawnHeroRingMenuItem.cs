@@ -1,6 +1,5 @@
 using BattleModel;
 using Daughters;
-using Mother;
 using UnityEngine;
 using System;
 

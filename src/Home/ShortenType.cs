@@ -1,0 +1,13 @@
+namespace Home
+{
+    /// <summary>
+    /// What a building's shortening (finishing at once) applies to.
+    /// </summary>
+    public enum ShortenType
+    {
+        Construction,
+        LevelUp,
+        Train,
+        AgeEvolve,
+    }
+}
