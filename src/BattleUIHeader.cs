@@ -85,7 +85,7 @@ public class BattleUIHeader : MonoBehaviour
 	/// UIButtonAOEを装備()
 	/// </summary>
 	[SerializeField]
-	private UIButtonMIRONIA pauseButton;
+	private UIButtonAOE pauseButton;
 
 
 	[SerializeField]

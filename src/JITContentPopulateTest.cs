@@ -7,7 +7,7 @@ using UnityEngine;
 public class JITContentPopulateTest : MonoBehaviour
 {
 	[SerializeField]
-	private UIJITContentBase jitContent;
+	private UIJITContent jitContent;
 
 	[SerializeField]
 	private int startAt;
