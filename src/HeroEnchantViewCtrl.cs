@@ -1004,5 +1004,18 @@ public class HeroEnchantViewCtrl : UISceneNode
             whiteItemAtlas.spriteMaterial = mat;
             return new Tuple<UIAtlas, UIAtlas>(itemAtlas, whiteItemAtlas);
         }
+
+        private class Tuple<T1, T2>
+        {
+            public Tuple(T1 a, T2 b)
+            {
+                A = a;
+                B = b;
+            }
+
+            public T1 A { get; private set; }
+
+            public T2 B { get; private set; }
+        }
     }
 }
