@@ -5,7 +5,6 @@ using DataModel;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Util;
 
 /// <summary>
 /// Test scene for the battle win/lose condition label and the battle log.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Sisters;
 using DataModel;
-using Umbrella.Common;
 
 namespace Home
 {
