@@ -1,0 +1,30 @@
+using DataModel;
+using UnityEngine;
+
+/// <summary>
+/// A dialog of the technology tree, shown beside the icon of the technology it tells of.
+/// </summary>
+public class TechnologyTreeDialogBase : MonoBehaviour
+{
+    [SerializeField]
+    protected UILabel nameLabel;
+
+    /// <summary>The technology's name followed by its level in Roman numerals.</summary>
+    public static string GetFullName(ITechnology tech)
+    {
+        return string.Format("{0} {1}", tech.Name, DMUtility.AgeToRomanNum(tech.Level));
+    }
+
+    /// <summary>
+    /// Shows the technology's name and puts the dialog at its icon, yOffset higher.
+    /// </summary>
+    public virtual void SetDialogData(Transform techIconTransform, int yOffset, ITechnology tech)
+    {
+        if (nameLabel != null)
+        {
+            nameLabel.text = GetFullName(tech);
+        }
+        transform.position = techIconTransform.position;
+        transform.localPosition += new Vector3(0f, yOffset, 0f);
+    }
+}
