@@ -9,10 +9,10 @@ public class TechnologyTreeDialogBase : MonoBehaviour
     [SerializeField]
     protected UILabel nameLabel;
 
-    /// <summary>The technology's name followed by its level in Roman numerals.</summary>
+    /// <summary>The technology's name followed by its level.</summary>
     public static string GetFullName(ITechnology tech)
     {
-        return string.Format("{0} {1}", tech.Name, DMUtility.AgeToRomanNum(tech.Level));
+        return string.Format("{0} {1}", tech.Name, tech.Level);
     }
 
     /// <summary>
