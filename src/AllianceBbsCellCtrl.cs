@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Sisters;
 using DataModel;
 using DataModelImplements;
-using Logger = ModelLocatorWrapper.Logger;
 
 /// <summary>
 /// One board row. It shows a member post, a revenge notice or another system notice, and it handles

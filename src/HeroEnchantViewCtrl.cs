@@ -4,7 +4,6 @@ using DataModelImplements;
 using Sisters;
 using System.Collections.Generic;
 using System.Linq;
-using Talents;
 using UI.Common;
 using UI.Common.Dialog;
 using UnityEngine;
