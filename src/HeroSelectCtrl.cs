@@ -135,7 +135,7 @@ public class HeroSelectCtrl : IDisposable
     {
         this.heroes = new List<IHero>(heroes);
         HashSet<long> owned = new HashSet<long>();
-        foreach (IHero hero in Model.Instance.D.DeckService.GetOwnHeroes(HeroSortType.Base_Army_Desc))
+        foreach (IHero hero in Model.Instance.D.DeckService.GetOwnHeroes())
         {
             owned.Add(hero.person_hero_id);
         }
