@@ -1,0 +1,105 @@
+using Daughters;
+using UnityEngine;
+
+/// <summary>
+/// The base of the alliance list screens (board, scout board, revenge board, members): the list area and the
+/// content it shows. Showing the screen sets it up and shows the list. The Show methods open each screen with
+/// its content loaded.
+/// </summary>
+public class BasicAllianceListUI : BasicAllianceWidget
+{
+    [SerializeField] protected UIJITContent scrollArea;
+
+    protected AllianceContentProvide listCtrl;
+
+    public T GetContent<T>() where T : class
+    {
+        return listCtrl as T;
+    }
+
+    /// <summary>Sets up the screen's own parts when it is shown, before the list.</summary>
+    public virtual void InitializeSet()
+    {
+    }
+
+    public override string Name
+    {
+        get { return listCtrl != null ? listCtrl.Name : base.Name; }
+    }
+
+    protected override void OnShowing()
+    {
+        InitializeSet();
+        if (listCtrl != null)
+        {
+            listCtrl.SetupListView();
+        }
+        base.OnShowing();
+    }
+
+    public override void OnUnspawn()
+    {
+        base.OnUnspawn();
+        if (scrollArea != null)
+        {
+            scrollArea.Empty();
+            scrollArea.proto = null;
+        }
+        listCtrl = null;
+    }
+
+    public static void ShowBbsBoard()
+    {
+        var command = AllianceBbsContent.GetPrelaodCommand();
+        UISceneManager.Instance.ProcessLoadingIndicatorCommand(command, delegate
+        {
+            UISceneManager.Instance.AddScreen(ResType.ALLIANCE_BBS_PREFAB, new TransitionBottom(), CategoryEnum.Alliance, go =>
+            {
+                var ui = go.GetComponent<AllianceBbsCtrl>();
+                var content = new AllianceBbsContent(ui.scrollArea.transform, ui.scrollArea, ui);
+                content.SetupList(command.bbsLists);
+                ui.listCtrl = content;
+            });
+        });
+    }
+
+    public static void ShowAllianceScoutBoard()
+    {
+        var command = AllianceScoutBoardContent.GetPrelaodCommand();
+        UISceneManager.Instance.ProcessLoadingIndicatorCommand(command, delegate
+        {
+            UISceneManager.Instance.AddScreen(ResType.ALLIANCE_SCOUT_BOARD_PREFAB, new TransitionBottom(), CategoryEnum.Alliance, go =>
+            {
+                var ui = go.GetComponent<AllianceScoutBoardCtrl>();
+                var content = new AllianceScoutBoardContent(ui.scrollArea.transform, ui.scrollArea);
+                content.SetupAlliancesInfo(command.boardInfo);
+                ui.listCtrl = content;
+            });
+        });
+    }
+
+    public static void ShowAllianceRevengeBoard()
+    {
+        var command = AllianceRevengeContent.GetPreloadCommand();
+        UISceneManager.Instance.ProcessLoadingIndicatorCommand(command, delegate
+        {
+            UISceneManager.Instance.AddScreen(ResType.ALLIANCE_REVENGE_PREFAB, new TransitionBottom(), CategoryEnum.Alliance, go =>
+            {
+                var ui = go.GetComponent<BasicAllianceListUI>();
+                var content = new AllianceRevengeContent(ui.scrollArea.transform, ui.scrollArea);
+                content.Setup(command.RevengeList);
+                ui.listCtrl = content;
+            });
+        });
+    }
+
+    public static void ShowAllianceEmblem()
+    {
+        UISceneManager.Instance.AddScreen(ResType.ALLIANCE_EMBLEM_LIST_PREFAB, new TransitionBottom(), CategoryEnum.Alliance);
+    }
+
+    public static void ShowAllianceRanking()
+    {
+        UISceneManager.Instance.AddScreen(ResType.ALLIANCE_RANKING_PREFAB, new TransitionBottom(), CategoryEnum.Alliance);
+    }
+}
