@@ -15,7 +15,8 @@ public class HeroSelectCtrl : IDisposable
         HeroListForSell,
         AvatarSelect,
         DeckHeroSelect,
-        EnchantHeroSelect
+        EnchantHeroSelect,
+        StartupSelect
     }
 
     public class HeroData

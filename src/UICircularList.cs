@@ -107,8 +107,9 @@ public abstract class UICircularList : MonoBehaviour
         {
             return;
         }
-        position = Mathf.MoveTowards(position, target, settleSpeed * Time.deltaTime);
-        if (Mathf.Approximately(position, target))
+        float step = settleSpeed * Time.deltaTime;
+        position = position < target ? Mathf.Min(position + step, target) : Mathf.Max(position - step, target);
+        if (position == target)
         {
             position = target;
             Settle();
