@@ -14,14 +14,16 @@ namespace Sisters
         public BattleHeroes rival_heroes;
         public BattleTechnologies rival_technologies;
         public BattleDecreaseSoldiers rival_battle_decrease_soldier;
+        public ResourceSet resource_set;
 
-        public AllianceRevengeDetail(OtherPerson as_other_person, BattleDeckDetails rival_deck_heroes, BattleHeroes rival_heroes, BattleTechnologies rival_technologies, BattleDecreaseSoldiers rival_battle_decrease_soldier)
+        public AllianceRevengeDetail(OtherPerson as_other_person, BattleDeckDetails rival_deck_heroes, BattleHeroes rival_heroes, BattleTechnologies rival_technologies, BattleDecreaseSoldiers rival_battle_decrease_soldier, ResourceSet resource_set)
         {
             this.as_other_person = as_other_person;
             this.rival_deck_heroes = rival_deck_heroes;
             this.rival_heroes = rival_heroes;
             this.rival_technologies = rival_technologies;
             this.rival_battle_decrease_soldier = rival_battle_decrease_soldier;
+            this.resource_set = resource_set;
         }
 
         public AllianceRevengeDetail(Dictionary<string, object> dict)
@@ -31,6 +33,7 @@ namespace Sisters
             rival_heroes = GetItem(dict, "rival_heroes") == null ? null : new BattleHeroes((Dictionary<string, object>)GetItem(dict, "rival_heroes"));
             rival_technologies = GetItem(dict, "rival_technologies") == null ? null : new BattleTechnologies((Dictionary<string, object>)GetItem(dict, "rival_technologies"));
             rival_battle_decrease_soldier = GetItem(dict, "rival_battle_decrease_soldier") == null ? null : new BattleDecreaseSoldiers((Dictionary<string, object>)GetItem(dict, "rival_battle_decrease_soldier"));
+            resource_set = GetItem(dict, "resource_set") == null ? null : new ResourceSet((Dictionary<string, object>)GetItem(dict, "resource_set"));
         }
 
         public override Dictionary<string, object> Serialize()
@@ -41,7 +44,8 @@ namespace Sisters
                 { "rival_deck_heroes", rival_deck_heroes == null ? null : rival_deck_heroes.Serialize() },
                 { "rival_heroes", rival_heroes == null ? null : rival_heroes.Serialize() },
                 { "rival_technologies", rival_technologies == null ? null : rival_technologies.Serialize() },
-                { "rival_battle_decrease_soldier", rival_battle_decrease_soldier == null ? null : rival_battle_decrease_soldier.Serialize() }
+                { "rival_battle_decrease_soldier", rival_battle_decrease_soldier == null ? null : rival_battle_decrease_soldier.Serialize() },
+                { "resource_set", resource_set == null ? null : resource_set.Serialize() }
             };
         }
     }

@@ -6,11 +6,11 @@ namespace Sisters
     [Serializable]
     public class PersonUpdateIconResponse : IDLiteBase
     {
-        public PrivatePerson person;
+        public OtherPerson person;
 
         public PersonUpdateIconResponse(Dictionary<string, object> dict)
         {
-            person = GetItem(dict, "person") == null ? null : new PrivatePerson((Dictionary<string, object>)GetItem(dict, "person"));
+            person = GetItem(dict, "person") == null ? null : new OtherPerson((Dictionary<string, object>)GetItem(dict, "person"));
         }
     }
 }

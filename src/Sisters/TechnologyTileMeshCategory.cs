@@ -33,6 +33,11 @@ namespace Sisters
         /// <summary>
         /// 統治.
         /// </summary>
-        Empire = 6
+        Empire = 6,
+
+        /// <summary>
+        /// 建物強化. Not a tile grid of its own: the unlockable check skips it.
+        /// </summary>
+        BUILDING_REINFORMENT = 7
     }
 }
