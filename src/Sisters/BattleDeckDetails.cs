@@ -9,16 +9,16 @@ namespace Sisters
     [Serializable]
     public class BattleDeckDetails : IDLiteBase
     {
-        public List<PersonBattleDeckDetail> deck_details;
+        public List<BattleDeckDetail> deck_details;
 
-        public BattleDeckDetails(List<PersonBattleDeckDetail> deck_details)
+        public BattleDeckDetails(List<BattleDeckDetail> deck_details)
         {
             this.deck_details = deck_details;
         }
 
         public BattleDeckDetails(Dictionary<string, object> dict)
         {
-            deck_details = GetList(dict, "deck_details", o => new PersonBattleDeckDetail((Dictionary<string, object>)o));
+            deck_details = GetList(dict, "deck_details", o => new BattleDeckDetail((Dictionary<string, object>)o));
         }
 
         public override Dictionary<string, object> Serialize()

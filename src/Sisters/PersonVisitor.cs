@@ -7,7 +7,7 @@ namespace Sisters
     /// A visit of another player to the town.
     /// </summary>
     [Serializable]
-    public class PersonVisitor : IDLiteBase
+    public partial class PersonVisitor : IDLiteBase
     {
         public OtherPerson target_person;
         public long? explore_end;
