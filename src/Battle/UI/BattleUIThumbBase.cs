@@ -314,7 +314,7 @@ namespace Battle.UI
         {
             foreach (var effect in effectDict.Values)
             {
-                effect.SetActive(false);
+                effect.Dispose();
             }
             effectDict.Clear();
             if (BattleUIThumbAvoidance.Instance != null)
