@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using BattleView;
 using BattleModel;
 
 public static class BattleAIDefineExtentions {

@@ -1,6 +1,5 @@
 using BattleModel;
 using Battle.UI;
-using NGUIWrap;
 using UnityEngine;
 
 namespace Battle

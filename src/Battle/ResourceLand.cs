@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Daughters;
 using BattleModel;
-using Logics;
 
 namespace Battle
 {

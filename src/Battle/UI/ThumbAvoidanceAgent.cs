@@ -1,5 +1,4 @@
 using System;
-using ArrowTweener;
 using UnityEngine;
 using BattleModel;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using DataController;
 using Sisters;
-using Utility;
+using static Utility;
 
 
 namespace PridaDor.MotionEvent
