@@ -30,7 +30,6 @@ public class PreBattleDetailDialog : MonoBehaviour
     [SerializeField] private UILabel rewardTitleLabel;
     [SerializeField] private UISprite[] rewardIcons;
     [SerializeField] private UILabel[] rewardLabels;
-    [SerializeField] private UILabel mapLabel;
     [SerializeField] private Transform playerBaseMarker;
     [SerializeField] private Transform enemyBaseMarker;
     /// <summary>Map units per marker unit on the dialog's map.</summary>
@@ -49,10 +48,6 @@ public class PreBattleDetailDialog : MonoBehaviour
         if (rewardTitleLabel != null)
         {
             rewardTitleLabel.text = DMUtility.GetDicMappedString(rewardTitleKey);
-        }
-        if (mapLabel != null)
-        {
-            mapLabel.text = mapData.ToString();
         }
         int count = rewards == null ? 0 : rewards.Count;
         for (int i = 0; rewardLabels != null && i < rewardLabels.Length; i++)
