@@ -6,7 +6,6 @@ using UnityEngine;
 using Battle;
 using BattleModel;
 using Daughters;
-using GameDirector;
 
 public class BattleUIHeader : MonoBehaviour
 {
@@ -86,7 +85,7 @@ public class BattleUIHeader : MonoBehaviour
 	/// UIButtonAOEを装備()
 	/// </summary>
 	[SerializeField]
-	private UIButtonMIRONIA pauseButton;
+	private UIButtonAOE pauseButton;
 
 
 	[SerializeField]

@@ -9,6 +9,7 @@ using UI.Common;
 using UI.Common.Dialog;
 using UnityEngine;
 using Home;
+using ResourceSet = DataModel.ResourceSet;
 
 /// <summary>
 /// Screen for feeding items and resources to a hero. ViewState moves from ITEM_SELECT to INDICATOR,
@@ -1002,6 +1003,19 @@ public class HeroEnchantViewCtrl : UISceneNode
             mat.mainTexture = whiteItemAtlas.spriteMaterial.mainTexture;
             whiteItemAtlas.spriteMaterial = mat;
             return new Tuple<UIAtlas, UIAtlas>(itemAtlas, whiteItemAtlas);
+        }
+
+        private class Tuple<T1, T2>
+        {
+            public Tuple(T1 a, T2 b)
+            {
+                A = a;
+                B = b;
+            }
+
+            public T1 A { get; private set; }
+
+            public T2 B { get; private set; }
         }
     }
 }

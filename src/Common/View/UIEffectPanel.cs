@@ -4,74 +4,55 @@ using UnityEngine;
 namespace Common.View
 {
     /// <summary>
-    /// A panel that fades in and out and slides into place. HandleCompleteSlide is called once it
-    /// has slid in, HandleFinish once its content has finished updating.
+    /// A panel that fades in and out and slides into place; subclasses start the slide and react
+    /// when the fade-out or the slide has finished. HandleCompleteSlide is called once it has slid
+    /// in, HandleFinish once its content has finished updating.
     /// </summary>
-    public class UIEffectPanel : MonoBehaviour
+    public class UIEffectPanel : UIObject, IUIFadeSupport, IUISlideSupport
     {
-        private const float FadeDuration = 0.5f;
-
         public Action HandleCompleteSlide;
 
         public Action HandleFinish;
 
         private GoTween fadeAnim;
 
-        private UIRect Panel
+        public override void SkipAnimation()
         {
-            get { return GetComponent<UIRect>(); }
-        }
-
-        public virtual void Show()
-        {
-            gameObject.SetActive(true);
-        }
-
-        public virtual void Hide()
-        {
-            PanelFadeOut();
-        }
-
-        /// <summary>Ends a running fade at once.</summary>
-        public virtual void SkipAnimation()
-        {
+            base.SkipAnimation();
             if (fadeAnim != null)
             {
-                fadeAnim.complete();
-                fadeAnim.destroy();
+                // Ends the fade where it would have ended, so its completion still runs.
+                GoTween anim = fadeAnim;
                 fadeAnim = null;
+                anim.complete();
+                anim.destroy();
             }
-        }
-
-        protected virtual void PanelSlide()
-        {
-            OnCompleteSlide();
         }
 
         protected void PanelFadeIn()
         {
-            var panel = Panel;
-            if (panel == null)
-            {
-                return;
-            }
-            panel.alpha = 0f;
-            fadeAnim = UIAnimationUtil.FadeIn(panel, FadeDuration, 0f, GoEaseType.Linear, () => fadeAnim = null);
+            StopFade();
+            fadeAnim = UIAnimationUtil.FadeIn(GetComponent<UIRect>(), AnimationConst.BattleResultPanelFadeInDuration, AnimationConst.BattleResultPanelFadeInDelayTime, GoEaseType.Linear, OnCompleteFadeIn);
         }
 
         protected void PanelFadeOut()
         {
-            var panel = Panel;
-            if (panel == null)
-            {
-                OnCompleteFadeOut();
-                return;
-            }
-            fadeAnim = UIAnimationUtil.FadeOut(panel, FadeDuration, 0f, GoEaseType.Linear, () =>
-            {
-                fadeAnim = null;
-                OnCompleteFadeOut();
-            });
+            StopFade();
+            fadeAnim = UIAnimationUtil.FadeOut(GetComponent<UIRect>(), AnimationConst.BattleResultPanelFadeInDuration, OnCompleteFadeOut);
+        }
+
+        protected virtual void PanelSlide()
+        {
+        }
+
+        protected virtual void OnCompleteFadeIn()
+        {
+            fadeAnim = null;
+        }
+
+        protected virtual void OnCompleteFadeOut()
+        {
+            fadeAnim = null;
         }
 
         protected virtual void OnCompleteSlide()
@@ -79,14 +60,19 @@ namespace Common.View
             HandleCompleteSlide?.Invoke();
         }
 
-        protected virtual void OnCompleteFadeOut()
-        {
-            gameObject.SetActive(false);
-        }
-
+        /// <summary>Called by a subclass when its content has finished updating.</summary>
         protected void OnCompleteUpdate()
         {
             HandleFinish?.Invoke();
+        }
+
+        private void StopFade()
+        {
+            if (fadeAnim != null)
+            {
+                fadeAnim.destroy();
+                fadeAnim = null;
+            }
         }
     }
 }

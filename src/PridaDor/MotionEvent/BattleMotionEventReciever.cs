@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataController;
 using Sisters;
 using static Utility;
 
