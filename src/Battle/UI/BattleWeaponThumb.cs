@@ -1,25 +1,23 @@
 using BattleModel;
-using Sisters;
 
 namespace Battle.UI
 {
     /// <summary>
-    /// The thumbnail of a siege weapon.
+    /// The thumbnail of a siege weapon on the battle UI.
     /// </summary>
     public class BattleWeaponThumb : BattleUIThumbBase
     {
-        /// <summary>
-        /// Like the other thumbnails, this returns null when the model already has one.
-        /// </summary>
+        /// <summary>Null when the weapon already has a thumbnail.</summary>
         public static BattleWeaponThumb Open(UnityEngine.GameObject anchorObject, BattleWeaponModel model)
         {
-            if (thumbnailDict.ContainsKey(model.ModelKey))
+            BattleUIThumbBase thumb;
+            if (thumbnailDict.TryGetValue(model.ModelKey, out thumb))
             {
                 return null;
             }
 
             var go = BattleUIController.Instance.Spawn(
-                "Prefabs/SceneBattle/UI/RingMenu/BattleWeaponThumb",
+                ResType.BATTLE_UI_WEAPON_THUMBNAIL,
                 BattleUIController.BattleUILayer.Thumbnail,
                 true);
 
@@ -40,6 +38,7 @@ namespace Battle.UI
             BattleUIThumbBase.Close(model);
         }
 
+        /// <summary>A shown icon plays the death effect before it closes; a hidden one fades out.</summary>
         public void Dead(BattleWeaponModel model)
         {
             if (isShowThumb)
@@ -53,7 +52,7 @@ namespace Battle.UI
             }
             else
             {
-                UI.UIAnimationUtil.FadeOut(Widget, 0.5f, 0, GoEaseType.Linear, () =>
+                UIAnimationUtil.FadeOut(Widget, 0.5f, 0, GoEaseType.Linear, () =>
                 {
                     Close(model);
                 });
@@ -62,14 +61,10 @@ namespace Battle.UI
 
         protected override void Init(BattleBasicModel model)
         {
-            this.PanelLayer = model.IsPlayerGroup()
-                ? BattleUIController.BattleUILayer.PlayerWeaponThumbnail
-                : BattleUIController.BattleUILayer.EnemyWeaponThumbnail;
-
             base.Init(model);
 
-            BattleWeaponModel weaponModel = model as BattleWeaponModel;
-            SetThumbnail("Prefabs/Atlas/ui-BattleAtlas", DMUtility.GetBattleWeaponSpriteName(weaponModel.WeaponParam.WeaponType));
+            var param = model.ParameterModel as BattleWeaponParameterModel;
+            SetThumbnail("Prefabs/Atlas/ui-BattleAtlas", DMUtility.GetBattleWeaponSpriteName(param.WeaponType));
 
             if (Widget != null)
             {
@@ -79,8 +74,8 @@ namespace Battle.UI
 
         protected override void SetTypeIcon()
         {
-            BattleWeaponModel weaponModel = battleModel as BattleWeaponModel;
-            this.typeIcon.spriteName = weaponModel.WeaponParam.WeaponCategory.ToSpriteIconName(false);
+            var param = battleModel.ParameterModel as BattleWeaponParameterModel;
+            this.typeIcon.spriteName = DMUtility.WeaponSiegeCategoryToSpriteName(param.WeaponCategory);
         }
 
         protected override UnityEngine.Material GetMaterial()

@@ -1,13 +1,19 @@
+using System;
 using UnityEngine;
 
 namespace Common.View
 {
     /// <summary>
     /// A panel that fades in and out and slides into place; subclasses start the slide and react
-    /// when the fade-out or the slide has finished.
+    /// when the fade-out or the slide has finished. HandleCompleteSlide is called once it has slid
+    /// in, HandleFinish once its content has finished updating.
     /// </summary>
     public class UIEffectPanel : UIObject, IUIFadeSupport, IUISlideSupport
     {
+        public Action HandleCompleteSlide;
+
+        public Action HandleFinish;
+
         private GoTween fadeAnim;
 
         public override void SkipAnimation()
@@ -51,6 +57,13 @@ namespace Common.View
 
         protected virtual void OnCompleteSlide()
         {
+            HandleCompleteSlide?.Invoke();
+        }
+
+        /// <summary>Called by a subclass when its content has finished updating.</summary>
+        protected void OnCompleteUpdate()
+        {
+            HandleFinish?.Invoke();
         }
 
         private void StopFade()
