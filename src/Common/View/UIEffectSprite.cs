@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace Common.View
@@ -8,6 +9,9 @@ namespace Common.View
     /// </summary>
     public class UIEffectSprite : MonoBehaviour
     {
+        /// <summary>Called each time the effect has finished.</summary>
+        public Action HandleEffectFinish;
+
         [SerializeField]
         private UISprite baseSprite;
 
@@ -40,6 +44,7 @@ namespace Common.View
         protected virtual void OnEffectFinished()
         {
             effectSprite.gameObject.SetActive(false);
+            HandleEffectFinish?.Invoke();
         }
     }
 }
