@@ -296,7 +296,8 @@ namespace GameServer
 
         static Dictionary<string, object> Rank(Dictionary<string, object> a)
         {
-            return W.D("rank", Ranked().IndexOf(a) + 1, "alliance_id", a["id"], "total_alliance_point", a["total_alliance_point"]);
+            int at = Ranked().IndexOf(a);
+            return W.D("rank", at + 1, "offset", at, "alliance_id", a["id"], "total_alliance_point", a["total_alliance_point"]);
         }
 
         /// <summary>

@@ -115,16 +115,18 @@ namespace GameServer
             var rival = Program.World.Find(W.I(p.Battle["rival"]));
             if (rival != null)
             {
+                var lost = new Dictionary<string, object>();
                 foreach (var r in resources)
                 {
                     long taken = W.L(rival.Possession[r]) / 10 * ratio / 100;
                     rival.Gain(r, -taken);
                     p.Gain(r, taken);
+                    lost[r] = taken;
                 }
                 if (ratio > 0 && rival.AllianceId != null)
                 {
                     Program.World.Revenges.Add(W.D("id", Program.World.NextId(), "alliance_id", rival.AllianceId, "victim_person_id", rival.Id,
-                        "attacker_person_id", p.Id, "damage_ratio", ratio, "created_at", req.Now, "finished", false));
+                        "attacker_person_id", p.Id, "damage_ratio", ratio, "resource_set", lost, "created_at", req.Now, "finished", false));
                 }
             }
             if (ratio >= 50)

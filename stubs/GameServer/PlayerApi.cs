@@ -39,7 +39,7 @@ namespace GameServer
             Program.Route("person/update_icon", req =>
             {
                 req.Player.Person["icon_hero_m_id"] = req.Int("icon_hero_m_id");
-                return W.D("person", req.Player.Person);
+                return W.D("person", req.Player.Other());
             });
             Program.Route("person/profile", req => Profile(Program.World.Require(req.Int("person_id"))));
             Program.Route("person/profile_by_sns", req =>
