@@ -1,0 +1,112 @@
+using Daughters;
+using UnityEngine;
+
+/// <summary>
+/// Screen with one horizontal list: the title, an information line, the sort button and the sub
+/// button all come from the HomeHorizontalListContentBase it is set up with.
+/// </summary>
+public class HomeHorizontalListUI : MonoBehaviour
+{
+    public enum ButtonSize
+    {
+        Normal,
+        Medium,
+        Large,
+    }
+
+    public enum ButtonType
+    {
+        Normal,
+        Switch,
+    }
+
+    const string PrefabPath = "Prefabs/SceneHome/UI/HomeHorizontalListUI";
+
+    [SerializeField] private UILabel titleLabel;
+    [SerializeField] private UIJITContent listView;
+    [SerializeField] private UILabel informationLabel;
+    [SerializeField] private UILabel informationValueLabel;
+    [SerializeField] private UISmartGrid informationGrid;
+    [SerializeField] private UIButtonAOE sortButton;
+    [SerializeField] private UILabel sortButtonLabel;
+    [SerializeField] private UIButtonAOE subButton;
+    [SerializeField] private UILabel subButtonLabel;
+    [SerializeField] private UISprite subButtonIcon;
+    [SerializeField] private GameObject lockArea;
+
+    private HomeHorizontalListContentBase content;
+
+    public static void ShowDeckSoldierList(int deckIndex, int memberIndex, bool showResourceUI)
+    {
+        UISceneManager.Instance.ProcessLoadingIndicatorCommand(DeckSoldierListContent.GetPrelaodCommand(), () =>
+        {
+            var content = new DeckSoldierListContent();
+            Show(content, showResourceUI, CategoryEnum.Deck, () => content.Setup(deckIndex, memberIndex));
+        }, true);
+    }
+
+    public static void ShowOwnerSoldierList()
+    {
+        Show(new OwnerSoldierListContent(), true, CategoryEnum.Home, null);
+    }
+
+    private static void Show(HomeHorizontalListContentBase content, bool showResourceUI, CategoryEnum category, System.Action onSetup)
+    {
+        UISceneManager.Instance.AddScreen(PrefabPath, new TransitionBottom(), category, go =>
+        {
+            go.GetComponent<HomeHorizontalListUI>().Setup(content, showResourceUI);
+            if (onSetup != null) onSetup();
+        });
+    }
+
+    public void Setup(HomeHorizontalListContentBase content, bool showResourceUI)
+    {
+        this.content = content;
+        content.Owner = this;
+        titleLabel.text = DMUtility.GetDicMappedString(content.Name);
+        informationLabel.text = string.IsNullOrEmpty(content.InformationLabelKey) ? string.Empty : DMUtility.GetDicMappedString(content.InformationLabelKey);
+        sortButtonLabel.text = DMUtility.GetDicMappedString(content.SortButtonKey);
+        sortButton.gameObject.SetActive(content.CreateSortDialogContents() != null);
+        subButton.gameObject.SetActive(!string.IsNullOrEmpty(content.SubButtonKey));
+        if (subButton.gameObject.activeSelf)
+        {
+            subButtonLabel.text = DMUtility.GetDicMappedString(content.SubButtonKey);
+            subButtonIcon.spriteName = content.SubButtonIconName;
+        }
+        lockArea.SetActive(false);
+        content.SetupHomeHorizontalListContent(listView, informationValueLabel, informationGrid, showResourceUI);
+        content.SetupListView();
+    }
+
+    public void OnSortClick()
+    {
+        SortDialog.Show(content.OnSortContentDecide, content.CreateSortDialogContents());
+    }
+
+    public void OnSubClick()
+    {
+        content.OnSubButtonClick();
+    }
+
+    public void OnLockAreaClick()
+    {
+        content.OnLockAreaClick();
+    }
+
+    public void OnCloseClick()
+    {
+        content.HiddenScreen();
+        UISceneManager.Instance.RemoveScreen(false);
+    }
+
+    public void ShowLockArea(bool show)
+    {
+        lockArea.SetActive(show);
+    }
+
+    public void CtrlSortAndSubButton(bool sortEnabled, bool subEnabled)
+    {
+        sortButton.isEnabled = sortEnabled;
+        subButton.isEnabled = subEnabled;
+    }
+}
