@@ -62,6 +62,7 @@ public abstract class HomeHorizontalListContentBase : JITContentProtocol
 
     public virtual void SetupListView()
     {
+        Owner.SetEmptyMessage(Len == 0 ? ListEmptyKey : null);
         ListView.proto = this;
         ListView.Populate(StartIndex);
     }

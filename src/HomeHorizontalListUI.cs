@@ -33,6 +33,7 @@ public class HomeHorizontalListUI : MonoBehaviour
     [SerializeField] private UILabel subButtonLabel;
     [SerializeField] private UISprite subButtonIcon;
     [SerializeField] private GameObject lockArea;
+    [SerializeField] private UILabel emptyLabel;
 
     private HomeHorizontalListContentBase content;
 
@@ -54,12 +55,14 @@ public class HomeHorizontalListUI : MonoBehaviour
     {
         UISceneManager.Instance.AddScreen(PrefabPath, new TransitionBottom(), category, go =>
         {
-            go.GetComponent<HomeHorizontalListUI>().Setup(content, showResourceUI);
-            if (onSetup != null) onSetup();
+            go.GetComponent<HomeHorizontalListUI>().Setup(content, showResourceUI, onSetup);
         });
     }
 
-    public void Setup(HomeHorizontalListContentBase content, bool showResourceUI)
+    /// <summary>
+    /// onSetup runs after the content has its labels and before the list is first populated.
+    /// </summary>
+    public void Setup(HomeHorizontalListContentBase content, bool showResourceUI, System.Action onSetup)
     {
         this.content = content;
         content.Owner = this;
@@ -75,6 +78,7 @@ public class HomeHorizontalListUI : MonoBehaviour
         }
         lockArea.SetActive(false);
         content.SetupHomeHorizontalListContent(listView, informationValueLabel, informationGrid, showResourceUI);
+        if (onSetup != null) onSetup();
         content.SetupListView();
     }
 
@@ -97,6 +101,12 @@ public class HomeHorizontalListUI : MonoBehaviour
     {
         content.HiddenScreen();
         UISceneManager.Instance.RemoveScreen(false);
+    }
+
+    public void SetEmptyMessage(string key)
+    {
+        emptyLabel.gameObject.SetActive(!string.IsNullOrEmpty(key));
+        if (emptyLabel.gameObject.activeSelf) emptyLabel.text = DMUtility.GetDicMappedString(key);
     }
 
     public void ShowLockArea(bool show)
