@@ -1,3 +1,4 @@
+using Daughters;
 using UnityEngine;
 
 namespace Home
@@ -22,6 +23,9 @@ namespace Home
 
         public bool IsMove { get; set; }
 
+        /// <summary>Set when the town grid changed while the building slept; WakeUp rescans.</summary>
+        public bool IsUpdateAStarPath { get; set; }
+
         protected override void Awake()
         {
             base.Awake();
@@ -32,6 +36,10 @@ namespace Home
         public void Change(State state)
         {
             Change((int)state);
+            if (state == State.PLACED || state == State.REMOVED)
+            {
+                IsUpdateAStarPath = true;
+            }
             if (buildingObject != null)
             {
                 buildingObject.OnChangeMode((int)state);
@@ -69,6 +77,13 @@ namespace Home
             {
                 IsMove = false;
             }
+        }
+
+        /// <summary>Rescans the home grid so walkers route around the building.</summary>
+        public void UpdateAStarPath()
+        {
+            AOEPathFinder.Instance.UpdateScan(AOEPathFinder.SceneType.Home);
+            IsUpdateAStarPath = false;
         }
 
         /// <summary>
