@@ -47,10 +47,10 @@ namespace Home
         public string BuildAssetBundleName { get; set; }
 
         /// <summary>Name given to the construction model and its renderers.</summary>
-        protected string ConstructionName { get { return "Construction"; } }
+        protected const string ConstructionName = "Construction";
 
         /// <summary>Name given to the floor model and its renderers.</summary>
-        protected string FloorName { get { return "Floor"; } }
+        protected const string FloorName = "Floor";
 
         public Transform CachedTransform
         {

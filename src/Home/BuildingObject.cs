@@ -296,7 +296,7 @@ namespace Home
             HideLoadingIcon(false);
 
             // 建物のデフォルトシェーダー (影モデル以外の)
-            if (BodyObject.name == base.ConstructionName)
+            if (BodyObject.name == ConstructionName)
                 ChangeDefaultShader();
 
             // 注意: 前のモデルはスポーン登録してあるので存在していたら自動でアンロードされる。
