@@ -3,6 +3,5 @@ namespace Home
     /// <summary>A builder walking to and working at a building.</summary>
     public class WorkerObject : MoveObject
     {
-        public CarpenterCtrl Ctrl { get; set; }
     }
 }
