@@ -250,6 +250,12 @@ namespace UnityEngine
         Material[] sharedMaterialsValue;
         bool instanced;
 
+        /// <summary>The world-space box of what is drawn: nothing is drawn here, so an empty box at the object.</summary>
+        public Bounds bounds
+        {
+            get { return new Bounds(transform.position, Vector3.zero); }
+        }
+
         public bool enabled { get; set; } = true;
 
         public bool castShadows { get; set; } = true;
