@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Daughters;
+using Sisters;
 
 /// <summary>
 /// One lineup slot: shows a leader and troop pair, or the empty placeholder when the slot has no

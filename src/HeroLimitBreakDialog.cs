@@ -145,7 +145,7 @@ public class HeroLimitBreakDialog : UISceneNode
         }
         if(onClosed != null)
         {
-            UISceneManager.Instance.RemoveScreen(animation: false);
+            UISceneManager.Instance.RemoveScreen(false);
             onClosed();
             // Cleared after closing so that a repeated tap or back key cannot remove a second
             // screen.

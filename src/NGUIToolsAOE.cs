@@ -116,7 +116,7 @@ public static class NGUIToolsAOE
     }
 
     /// <summary>Moves the widgets under the transform so that the lowest is at the depth given.</summary>
-    public static void SetWidgetDepthsTo(Transform trans, int depth)
+    public static void SetWidgetDepthsTo(this Transform trans, int depth)
     {
         UIWidget[] widgets = trans.GetComponentsInChildren<UIWidget>(true);
         if (widgets.Length == 0)
@@ -129,6 +129,26 @@ public static class NGUIToolsAOE
             lowest = Mathf.Min(lowest, widget.depth);
         }
         IncrWidgetDepthsBy(trans, depth - lowest);
+    }
+
+    /// <summary>The index of the active child of the content that stands nearest the middle of the scroll view.</summary>
+    public static int CalculateScrollViewCurrentIndex(UIScrollView scrollView, Transform content)
+    {
+        Vector3[] corners = scrollView.panel.worldCorners;
+        Vector3 middle = (corners[0] + corners[2]) * 0.5f;
+        int index = 0;
+        float nearest = float.MaxValue;
+        for (int i = 0; i < content.childCount; i++)
+        {
+            Transform child = content.GetChild(i);
+            float distance = (child.position - middle).sqrMagnitude;
+            if (child.gameObject.activeSelf && distance < nearest)
+            {
+                nearest = distance;
+                index = i;
+            }
+        }
+        return index;
     }
 
     /// <summary>The height of the rectangle; 0 for an object that has none.</summary>

@@ -12,6 +12,8 @@ public static class UIAnimationUtil
 
     public const int ForcePlayAnimationId = 0x0A12;
 
+    private static readonly List<AbstractGoTween> pausedTweens = new List<AbstractGoTween>();
+
     private static GoTween Run(object target, float duration, GoTweenConfig config, float delay, GoEaseType ease, Action onComplete, int id = AnimationId)
     {
         config.setId(id).setDelay(delay).setEaseType(ease);
@@ -216,5 +218,36 @@ public static class UIAnimationUtil
             chains.Add(chain);
         }
         return chains;
+    }
+
+    /// <summary>
+    /// Stops the tweens of the UI (those of AnimationId and of GoKit's transform helpers) where they are, taking
+    /// them out of Go until ResumeGoKit; those of ForcePlayAnimationId run on.
+    /// </summary>
+    public static void PauseGoKit()
+    {
+        foreach (int id in new[] { AnimationId, GoKitTweenExtensions.AnimationId })
+        {
+            foreach (AbstractGoTween tween in Go.tweensWithId(id))
+            {
+                if (tween.state == GoTweenState.Running && Go.removeTween(tween))
+                {
+                    pausedTweens.Add(tween);
+                }
+            }
+        }
+    }
+
+    /// <summary>Gives the tweens that PauseGoKit stopped back to Go, unless they were destroyed meanwhile.</summary>
+    public static void ResumeGoKit()
+    {
+        foreach (AbstractGoTween tween in pausedTweens)
+        {
+            if (tween.state != GoTweenState.Destroyed)
+            {
+                Go.addTween(tween);
+            }
+        }
+        pausedTweens.Clear();
     }
 }

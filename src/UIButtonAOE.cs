@@ -9,6 +9,7 @@ public class UIButtonAOE : MonoBehaviour
     private static readonly Color DarkColor = new Color(0.5f, 0.5f, 0.5f, 1f);
 
     private UIButtonEvent buttonEventCache;
+    private UIButtonAnimation buttonAnimationCache;
     private bool brightness = true;
     private string enabledSE;
     private string disabledSE;
@@ -19,6 +20,16 @@ public class UIButtonAOE : MonoBehaviour
         {
             EnsureInit();
             return buttonEventCache;
+        }
+    }
+
+    /// <summary>What shows the button's state on its widget; null for a button without one.</summary>
+    public UIButtonAnimation buttonAnimation
+    {
+        get
+        {
+            EnsureInit();
+            return buttonAnimationCache;
         }
     }
 
@@ -51,6 +62,10 @@ public class UIButtonAOE : MonoBehaviour
         if (buttonEventCache == null)
         {
             buttonEventCache = GetComponent<UIButtonEvent>();
+        }
+        if (buttonAnimationCache == null)
+        {
+            buttonAnimationCache = GetComponent<UIButtonAnimation>();
         }
     }
 

@@ -9,12 +9,39 @@ public class UIButtonAnimation : MonoBehaviour
     public bool changeColor = true;
 
     public Color normalColor = Color.white;
+    public Color hoverColor = Color.white;
     public Color pressedColor = new Color(0.8f, 0.8f, 0.8f, 1f);
     public Color disabledColor = Color.gray;
     public float pressedScale = 0.9f;
 
     private Vector3 baseScale = Vector3.one;
     private bool scaleSaved;
+    private Transform mainTrans;
+
+    /// <summary>The transform that shrinks while pressed: the button's own unless another is given.</summary>
+    public Transform MainTrans
+    {
+        get { return mainTrans != null ? mainTrans : transform; }
+        set
+        {
+            mainTrans = value;
+            scaleSaved = false;
+        }
+    }
+
+    /// <summary>The colour of a lit button under the pointer.</summary>
+    public Color BrightHover
+    {
+        get { return hoverColor; }
+        set { hoverColor = value; }
+    }
+
+    /// <summary>The colour of a lit button while pressed.</summary>
+    public Color BrightPressed
+    {
+        get { return pressedColor; }
+        set { pressedColor = value; }
+    }
 
     /// <summary>
     /// Applies the state: at once when immediate, else from the next frame on.
@@ -23,7 +50,7 @@ public class UIButtonAnimation : MonoBehaviour
     {
         if (!scaleSaved)
         {
-            baseScale = transform.localScale;
+            baseScale = MainTrans.localScale;
             scaleSaved = true;
         }
         pendingActive = isActive;
@@ -57,9 +84,10 @@ public class UIButtonAnimation : MonoBehaviour
             if (widget != null)
             {
                 widget.color = state == UIButton.State.Disabled ? disabledColor
-                    : state == UIButton.State.Pressed ? pressedColor : normalColor;
+                    : state == UIButton.State.Pressed ? pressedColor
+                    : state == UIButton.State.Hover ? hoverColor : normalColor;
             }
         }
-        transform.localScale = state == UIButton.State.Pressed ? baseScale * pressedScale : baseScale;
+        MainTrans.localScale = state == UIButton.State.Pressed ? baseScale * pressedScale : baseScale;
     }
 }

@@ -7,7 +7,7 @@ using UnityEngine;
 /// scroll view; only the cells within halfWindow of the centred one are made, and the others are given back.
 /// OnCenter is told the index of the cell nearest the picking point whenever it changes.
 /// </summary>
-public class UIJITCircularContent : MonoBehaviour
+public class UIJITCircularContent : UIJITContent
 {
     public float cellWidth = 200f;
     public int halfWindow = 3;
@@ -15,17 +15,9 @@ public class UIJITCircularContent : MonoBehaviour
     /// <summary>Told the index of the centred cell.</summary>
     public Action<int> OnCenter;
 
-    private readonly List<UIWidget> cells = new List<UIWidget>();
     private readonly Dictionary<UIWidget, int> indexes = new Dictionary<UIWidget, int>();
     private UIScrollView scrollView;
     private int centerIndex = -1;
-
-    public JITContentProtocol proto { get; set; }
-
-    public List<UIWidget> Cells
-    {
-        get { return cells; }
-    }
 
     /// <summary>The middle of the scroll view's clipped area, in world space.</summary>
     public Vector3 PickingPoint()
@@ -40,22 +32,15 @@ public class UIJITCircularContent : MonoBehaviour
     }
 
     /// <summary>Gives every cell back to the protocol.</summary>
-    public void Empty()
+    public override void Empty()
     {
-        foreach (UIWidget cell in cells)
-        {
-            if (cell != null && proto != null)
-            {
-                proto.Retire(cell);
-            }
-        }
-        cells.Clear();
+        base.Empty();
         indexes.Clear();
         centerIndex = -1;
     }
 
-    /// <summary>Makes the cells round the start index and centres it.</summary>
-    public void Populate(int startIndex)
+    /// <summary>Makes the cells round the start index and centres it; the offset and duration are not used.</summary>
+    public override void Populate(int startIndex = 0, float offset = 0f, float duration = 0f)
     {
         Empty();
         if (proto == null || proto.Len == 0)

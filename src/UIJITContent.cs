@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -14,7 +13,7 @@ public class UIJITContent : MonoBehaviour
     /// <summary>Pixels between two cells.</summary>
     public float padding = 0f;
 
-    private readonly List<UIWidget> cells = new List<UIWidget>();
+    protected readonly List<UIWidget> cells = new List<UIWidget>();
 
     public JITContentProtocol proto { get; set; }
 
@@ -23,13 +22,13 @@ public class UIJITContent : MonoBehaviour
         get { return CenterOffset; }
     }
 
-    public IEnumerable Cells
+    public List<UIWidget> Cells
     {
         get { return cells; }
     }
 
     /// <summary>Gives every cell back to the protocol.</summary>
-    public void Empty()
+    public virtual void Empty()
     {
         foreach (UIWidget cell in cells)
         {
@@ -45,7 +44,7 @@ public class UIJITContent : MonoBehaviour
     /// Makes the cells from the start index to the end, laid out one under the other; the offset (a share of the
     /// view) and the duration say how the view moves to the start index.
     /// </summary>
-    public void Populate(int startIndex = 0, float offset = 0f, float duration = 0f)
+    public virtual void Populate(int startIndex = 0, float offset = 0f, float duration = 0f)
     {
         Empty();
         if (proto == null)

@@ -411,16 +411,16 @@ public class UISceneManager
     public bool AddScreen(string prefabPath, Daughters.CategoryEnum category, Action<GameObject> setup )
     { return AddScreen(prefabPath, null, category, setup); }
 
-    public bool AddScreen(string prefabPath, Transition transition, Daughters.CategoryEnum category, Action<GameObject> setup)
+    public bool AddScreen(string path, Transition transition, Daughters.CategoryEnum categoryEnum, Action<GameObject> created)
     {
         if (transition == null) { transition = DefaultNextTransition; }
 
-        if ( !ResourceManager.ReserveIfContains(prefabPath) )
-        { ResourceManager.AddLoadRequest(prefabPath, Daughters.PriorityEnum.Synchronous, Daughters.LifeTimeEnum.OnLevelChange); }
+        if ( !ResourceManager.ReserveIfContains(path) )
+        { ResourceManager.AddLoadRequest(path, Daughters.PriorityEnum.Synchronous, Daughters.LifeTimeEnum.OnLevelChange); }
 
-        GameObject obj = Daughters.ResourceManager.Spawn(prefabPath, uiRoot, category, false);
+        GameObject obj = Daughters.ResourceManager.Spawn(path, uiRoot, categoryEnum, false);
 
-        return Add(obj, transition, setup, category);
+        return Add(obj, transition, created, categoryEnum);
     }
 
     /// <summary>
@@ -474,10 +474,16 @@ public class UISceneManager
     }
     
     public void ProcessLoadingIndicatorCommand(ILoadingIndicatorCommand command,
-                                               Action completedCallback = null, bool showIndicator = true)
+                                               Action completedCallback = null, bool showIndicator = true, bool hideTutorial = false)
 	{
         if (command == null )
             throw new Exception("LoadingIndicatorCommand shouldn't be null");
+
+        // The tutorial's guide is put away so that it does not stand over what the command opens.
+        if (hideTutorial && TutorialUI.IsShow && TutorialUI.Instance != null)
+        {
+            TutorialUI.Instance.gameObject.SetActive(false);
+        }
 
         // Only one command is tracked, so a second call replaces the first command's reference.
         loadingIndicatorCmd = command;
@@ -534,7 +540,7 @@ public class UISceneManager
     /// <summary>
     ///
 
-    public void RemoveScreen(bool sceneChange = false)
+    public void RemoveScreen(bool is_instant = false)
 	{
         // Removing at root is treated as a caller error.
         if (current == root) { throw new UnityException("there is nothing to remove :)"); }
@@ -543,7 +549,7 @@ public class UISceneManager
         
         // A scene change skips the hiding animation. The node is marked Hidden at once and its
         // in-transition is dropped.
-        if(sceneChange == true)
+        if(is_instant == true)
         {
             current.Status = BasicUIState.Hidden;
             current.InTransition.Cleanup();
@@ -566,8 +572,29 @@ public class UISceneManager
         RemoveScreen(sceneChange);
     }
 
-    public void ShowNotificationText(string text, Action callback = null, bool showIcon=true)
+    public void ShowNotificationText(string text, Action callback = null, bool showIcon=true, bool withoutClosing = false)
     {
+        // Without closing, the banner stands over the current screen outside the stack, so an open dialog stays
+        // open; the banner runs by itself and is given back once hidden.
+        if (withoutClosing)
+        {
+            if (!ResourceManager.ReserveIfContains("Prefabs/Common/UI/NotificationBanner"))
+            { ResourceManager.AddLoadRequest("Prefabs/Common/UI/NotificationBanner", Daughters.PriorityEnum.Synchronous, Daughters.LifeTimeEnum.OnLevelChange); }
+
+            GameObject obj = Daughters.ResourceManager.Spawn("Prefabs/Common/UI/NotificationBanner", uiRoot, Daughters.CategoryEnum.Common, true);
+            var banner = obj.GetComponent<NotificationBanner>();
+            notification = banner;
+            AdjustDepthBasedOnCurrent(banner);
+            banner.Setup(text, () =>
+            {
+                Daughters.ResourceManager.Unspawn(obj);
+                if (notification == banner) { notification = null; }
+                if (callback != null) { callback(); }
+            }, showIcon, false);
+            banner.Status = BasicUIState.Showing;
+            return;
+        }
+
         AddScreen("Prefabs/Common/UI/NotificationBanner", 
             new TransitionDialog(new Color(0,0,0,0)), Daughters.CategoryEnum.Common, 
             (go) => { go.GetComponent<NotificationBanner>().Setup(text, callback, showIcon,true); });

@@ -45,9 +45,9 @@ namespace Daughters
             AddLoadRequest(path, priority, LifeTimeEnum.OnLevelChange);
         }
 
-        public static void AddLoadRequest(string path, PriorityEnum priority, LifeTimeEnum lifeTime, Action<Type, string> callback = null)
+        public static void AddLoadRequest(string pathName, PriorityEnum priority, LifeTimeEnum spawnLifeTime, Action<Type, string> completed = null)
         {
-            Impl.Request(new[] { path }, typeof(UnityEngine.Object), priority, lifeTime, callback);
+            Impl.Request(new[] { pathName }, typeof(UnityEngine.Object), priority, spawnLifeTime, completed);
         }
 
         public static void AddLoadRequest(IEnumerable<string> paths, PriorityEnum priority, LifeTimeEnum lifeTime, Action<Type, string> callback = null)

@@ -12,7 +12,29 @@ public class UIScrollView : MonoBehaviour
         Custom,
     }
 
+    public delegate void OnDragNotification();
+
     public Movement movement = Movement.Horizontal;
+
+    /// <summary>How much of the speed the content keeps each second once it is let go.</summary>
+    public float momentumAmount = 0.05f;
+
+    /// <summary>The bar that shows and sets the vertical place of the content (0 at the top, 1 at the bottom).</summary>
+    public UIProgressBar verticalScrollBar;
+
+    /// <summary>Called when a drag first moves the content.</summary>
+    public OnDragNotification onDragStarted;
+
+    /// <summary>Called every frame that the content moves on by itself after a drag.</summary>
+    public OnDragNotification onMomentumMove;
+
+    /// <summary>Called when the content comes to rest after a drag.</summary>
+    public OnDragNotification onStoppedMoving;
+
+    bool mPressed;
+    bool mDragStarted;
+    Vector3 mMomentum;
+    bool mMoving;
 
     /// <summary>Set by a UICenterOnChild that centres this scroll view's children.</summary>
     public UICenterOnChild centerOnChild = null;
@@ -57,6 +79,72 @@ public class UIScrollView : MonoBehaviour
             co.y -= relative.y;
             p.clipOffset = co;
         }
+    }
+
+    /// <summary>True while the content is held and has been moved.</summary>
+    public bool isDragging
+    {
+        get { return mPressed && mDragStarted; }
+    }
+
+    /// <summary>Takes hold of the content, or lets it go to move on by its speed.</summary>
+    public void Press(bool pressed)
+    {
+        mPressed = pressed;
+        if (pressed)
+        {
+            mDragStarted = false;
+            mMomentum = Vector3.zero;
+        }
+        else if (mDragStarted)
+        {
+            mMoving = true;
+        }
+    }
+
+    /// <summary>Moves the held content by the pointer's move, along the axes it may move on.</summary>
+    public void Drag(Vector2 delta)
+    {
+        if (!mPressed) return;
+        Vector3 move = new Vector3(canMoveHorizontally ? delta.x : 0f, canMoveVertically ? delta.y : 0f, 0f);
+        if (move == Vector3.zero) return;
+        if (!mDragStarted)
+        {
+            mDragStarted = true;
+            if (onDragStarted != null) onDragStarted();
+        }
+        MoveRelative(move);
+        float dt = Mathf.Max(Time.deltaTime, 0.001f);
+        mMomentum = move / dt;
+    }
+
+    void LateUpdate()
+    {
+        if (!mMoving || mPressed) return;
+        float dt = Time.deltaTime;
+        mMomentum *= Mathf.Pow(momentumAmount, dt);
+        if (mMomentum.sqrMagnitude > 1f)
+        {
+            MoveRelative(mMomentum * dt);
+            if (onMomentumMove != null) onMomentumMove();
+            return;
+        }
+        mMomentum = Vector3.zero;
+        mMoving = false;
+        if (onStoppedMoving != null) onStoppedMoving();
+    }
+
+    /// <summary>Moves the content to the place that the vertical scroll bar shows.</summary>
+    public void UpdatePosition()
+    {
+        UIPanel p = panel;
+        if (p == null || verticalScrollBar == null || !canMoveVertically) return;
+        Bounds b = bounds;
+        Vector4 clip = p.finalClipRegion;
+        float top = clip.y + clip.w * 0.5f;
+        float overflow = Mathf.Max(b.size.y - clip.w, 0f);
+        float move = top - (b.max.y - verticalScrollBar.value * overflow);
+        if (move != 0f) MoveRelative(new Vector3(0f, move, 0f));
     }
 
     /// <summary>Scrolls back to the start: the content's top-left corner to the clipped area's top-left corner.</summary>
