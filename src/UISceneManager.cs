@@ -547,7 +547,7 @@ public class UISceneManager
         
         State |= StateEnum.Node;
         
-        // A scene change skips the hiding animation. The node is marked Hidden at once and its
+        // An instant removal (a scene change) skips the hiding animation. The node is marked Hidden at once and its
         // in-transition is dropped.
         if(is_instant == true)
         {
