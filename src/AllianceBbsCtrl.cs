@@ -309,7 +309,7 @@ public class AllianceBbsCtrl : BasicAllianceListUI {
 				UICommonDialog.Show(string.Format(DMUtility.GetDicMappedString("INPUT_DIALOG_NGWORD_DES"), word),UICommonDialog.ButtonStyle.Positive,DMUtility.GetDicMappedString("INPUT_DIALOG_NGWORD_OK"), null);
 				publicCommentInput.value = Model.Instance.D.AllianceService.MyAlliance.PublicComment;
 			},
-			localComment: publicCommentInput.value
+			true, public_comment: publicCommentInput.value
 			);
 	}
 

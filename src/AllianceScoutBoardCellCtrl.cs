@@ -42,8 +42,8 @@ public class AllianceScoutBoardCellCtrl: MonoBehaviour {
 		Map.GetItem<UILabel> ("MemberValueLabel").text = alliance.MemberCount.ToString();
 		Map.GetItem<UILabel> ("AutoApprovalFlag").text = alliance.auto_join.Localize();
 		Map.GetItem<UISprite> ("AutoApprovalIcon").spriteName = alliance.auto_join ? "icon-auto-approval-on" : "icon-auto-approval-off";
-		Map.GetItem<UILabel> ("PlayFrequencyLabel").text = alliance.PlayStyle.Localize();
-		Map.GetItem<UILabel> ("StanceLabel").text = alliance.PlayMotivation.Localize ();
+		Map.GetItem<UILabel> ("PlayFrequencyLabel").text = alliance.PlayStyle.ToLocalizedString();
+		Map.GetItem<UILabel> ("StanceLabel").text = alliance.PlayMotivation.ToLocalizedString ();
 		// Line breaks are stripped so the comment wraps to the label width rather than at the
 		// author's newlines.
 		Map.GetItem<UILabel> ("RecuitCommentLabel").text = alliance.ScoutComment.Replace ("\n", string.Empty).Trim();

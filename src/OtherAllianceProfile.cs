@@ -181,14 +181,14 @@ public class OtherAllianceProfile : BasicAllianceWidget
 		memberButton.SetActive(true);
 		
 		// Both checks null-guard MyAlliance because the player may belong to no alliance.
-		var isMyAlliance = DataModel.Model.Instance.D.AllianceService.MyAlliance != null &&
-		                   DataModel.Model.Instance.D.AllianceService.MyAlliance.id == allianceCache.ID;
-		var isPlayerLeader = DataModel.Model.Instance.D.AllianceService.MyAlliance != null &&
-		                     DataModel.Model.Instance.D.AllianceService.MyAlliance.MasterPerson.ID == DataModel.Model.Instance.D.PlayerService.ID;
+		var isMyAlliance = Model.Instance.D.AllianceService.MyAlliance != null &&
+		                   Model.Instance.D.AllianceService.MyAlliance.id == allianceCache.ID;
+		var isPlayerLeader = Model.Instance.D.AllianceService.MyAlliance != null &&
+		                     Model.Instance.D.AllianceService.MyAlliance.MasterPerson.ID == Model.Instance.D.PlayerService.ID;
 		
 		if(!isMyAlliance)
 		{
-			var appInfo = DataModel.Model.Instance.D.AllianceService.GetAllianceApplicationFromMe();
+			var appInfo = Model.Instance.D.AllianceService.GetAllianceApplicationFromMe();
 			// Only one outgoing application is compared, so an application to another alliance
 			// still shows the join button here.
 			var isApply = appInfo != null && appInfo.alliance.id == allianceCache.ID;
@@ -256,8 +256,8 @@ public class OtherAllianceProfile : BasicAllianceWidget
 	/// </summary>
 	public void OnJoinTapped()
 	{
-		var isPlayerLeader = DataModel.Model.Instance.D.AllianceService.MyAlliance != null &&
-		                     DataModel.Model.Instance.D.AllianceService.MyAlliance.MasterPerson.ID == DataModel.Model.Instance.D.PlayerService.ID;
+		var isPlayerLeader = Model.Instance.D.AllianceService.MyAlliance != null &&
+		                     Model.Instance.D.AllianceService.MyAlliance.MasterPerson.ID == Model.Instance.D.PlayerService.ID;
 		if(isPlayerLeader)
 		{
 			UICommonDialog.Show(DMUtility.GetDicMappedString("ALLIANCE_ERROR_DIALOG_APPLY_LEADER_TRANSFER_DES"),
@@ -265,8 +265,8 @@ public class OtherAllianceProfile : BasicAllianceWidget
 			                    DMUtility.GetDicMappedString("ALLIANCE_ERROR_DIALOG_APPLY_LEADER_TRANSFER_OK"), null);
 			return;
 		}
-		DataStorage.IUIDicMapping dicMapping = DataModel.Model.Instance.D.UIDicMapping;
-		if(DataModel.Model.Instance.D.AllianceService.GetAllianceApplicationFromMe() != null)
+		DataStorage.IUIDicMapping dicMapping = Model.Instance.D.UIDicMapping;
+		if(Model.Instance.D.AllianceService.GetAllianceApplicationFromMe() != null)
 		{
 			UICommonDialog.Show(dicMapping.Get("ALLIANCE_DIALOG_CONFIRM_CHANGE_APPLY_DES"),
 			                    dicMapping.Get("ALLIANCE_DIALOG_CONFIRM_CHANGE_APPLY_OK"),
@@ -292,9 +292,9 @@ public class OtherAllianceProfile : BasicAllianceWidget
 	private void HandleJoinDialogButton(UICommonDialog.ButtonType btn)
 	{
 		if( btn != UICommonDialog.ButtonType.Positive ) return;
-		DataModel.Model.Instance.D.AllianceService.SendJoinApplication(allianceCache.ID, (appInfo) =>
+		Model.Instance.D.AllianceService.SendJoinApplication(allianceCache.ID, (appInfo) =>
 		{
-			var dic = DataModel.Model.Instance.D.UIDicMapping;
+			var dic = Model.Instance.D.UIDicMapping;
 			// A null appInfo means the join was approved automatically, so no pending application
 			// exists. The buttons are rebuilt only after the banner closes.
 			NotificationBanner.Show( appInfo == null ? dic.Get("ALLIANCE_DIALOG_COMPLETE_APPROVE_AUTO_ADMISSION_DES") : dic.Get("ALLIANCE_DIALOG_COMPLETE_APPLY_DES"), () =>
@@ -357,7 +357,7 @@ public class OtherAllianceProfile : BasicAllianceWidget
 	
 	public void OnCancelTapped()
 	{
-		var dic = DataModel.Model.Instance.D.UIDicMapping;
+		var dic = Model.Instance.D.UIDicMapping;
 		UICommonDialog.Show(dic.Get("ALLIANCE_DIALOG_CONFIRM_WITHDRAW_DES"),
 		                    dic.Get("ALLIANCE_DIALOG_CONFIRM_WITHDRAW_OK"),
 		                    dic.Get("ALLIANCE_DIALOG_CONFIRM_WITHDRAW_NO"),
@@ -372,18 +372,18 @@ public class OtherAllianceProfile : BasicAllianceWidget
 	private void HandleCancelDialogButton(UICommonDialog.ButtonType btn)
 	{
 		if( btn != UICommonDialog.ButtonType.Positive ) return;
-		DataModel.Model.Instance.D.AllianceService.WithdrawJoinApplication(()=>
+		Model.Instance.D.AllianceService.WithdrawJoinApplication(()=>
 		{
-			NotificationBanner.Show( DataModel.Model.Instance.D.UIDicMapping.Get("ALLIANCE_DIALOG_COMPLETE_WITHDRAW_DES"), () =>
+			NotificationBanner.Show( Model.Instance.D.UIDicMapping.Get("ALLIANCE_DIALOG_COMPLETE_WITHDRAW_DES"), () =>
 			{
 				PrepareButtons();
 			});
 		},()=>
 		{
-			UICommonDialog.Show( DataModel.Model.Instance.D.UIDicMapping.Get("ALLIANCE_ERROR_DIALOG_WITHDRAW_ALREADY_APPROVE_DES"),
+			UICommonDialog.Show( Model.Instance.D.UIDicMapping.Get("ALLIANCE_ERROR_DIALOG_WITHDRAW_ALREADY_APPROVE_DES"),
 			                    UICommonDialog.ButtonType.Positive, ( UICommonDialog.ButtonType buttonType ) =>
 			{
-				DataModel.Model.Instance.D.AllianceService.ClearAllianceCache();
+				Model.Instance.D.AllianceService.ClearAllianceCache();
 				UISceneManager.Instance.RemoveUntilRoot(true, false);
 			});
 		});

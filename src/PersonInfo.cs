@@ -18,7 +18,7 @@ public class PersonInfo
     /// <summary>The local player.</summary>
     public PersonInfo()
     {
-        var player = DataModel.Model.Instance.D.PlayerService;
+        var player = Model.Instance.D.PlayerService;
         AvatarSpriteName = player.IconGraphic;
         TierSpriteName = player.TierSpriteName;
         TierClassNumber = player.TierClassNumber;

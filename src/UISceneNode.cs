@@ -61,6 +61,12 @@ public class UISceneNode : MonoBehaviour, IStateBase, IState<BasicUIState, UISce
         get { return windowButton == null ? null : windowButton.transform; }
     }
 
+    /// <summary>The close or back button of the screen, once Initialize has put it there.</summary>
+    protected WindowBackCtrl BackButton
+    {
+        get { return windowButton; }
+    }
+
     public BasicUIState Status
     {
         get { return status; }

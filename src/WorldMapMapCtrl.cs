@@ -197,7 +197,7 @@ public class WorldMapMapCtrl : CameraBaseCtrl
     // If there is no town centre, the last building listed is used.
     foreach (var id in cityBuildingIds) {
       building = Model.Instance.D.City.GetBuilding(id);
-      if (building.BuildingCategory == DataModel.Enums.BuildingCategory.TownCenter) {
+      if (building.BuildingCategory == BuildingCategory.town_center) {
         break;
       }
     }

@@ -158,7 +158,7 @@ public class WorldMapPinCtrl : MonoBehaviour
         // Tapping a rival run by the game does nothing; only real players open a profile.
         if(opponent.IsNPC) 
         { }
-        else Profile.Show(opponent.PersonId);
+        else Profile.Show(opponent.PersonId, false);
     }
 
     public void ResetCurrentPin()

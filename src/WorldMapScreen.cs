@@ -642,12 +642,12 @@ public class WorldMapScreen : UISceneNode, IGuideObjectiveNode
                         ResourceManager.AddLoadRequest (fogBundle, Daughters.PriorityEnum.Asynchronous, Daughters.LifeTimeEnum.OnLevelChange, LoadComplete);
                     }
                     IBuilding b = null;
-                    // The loop stops at the first building in the Default category. If none is
+                    // The loop stops at the town centre, which the map draws. If none is
                     // found, b is left as the last building visited.
                     foreach (var id in Model.Instance.D.City.GetBuildingIds()) {
                         b = Model.Instance.D.City.GetBuilding (id);
 
-                        if (IBuildingManager.BuildingCategory.Default == b.BuildingCategory) {
+                        if (BuildingCategory.town_center == b.BuildingCategory) {
                             break;
                         }
                     }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Sisters;
 
 /// <summary>
 /// Dialog showing the player's ranking points, tier and promotion progress; closes on any tap or

@@ -48,7 +48,7 @@ public class WorldMapTutorialEffector {
             // the pin effect.
             chain.append(new GoTween(this, 0.6f, new GoTweenConfig()
                 .onBegin((tw) => {
-                    mapCtrl.Move(rival.PinX, rival.PinY, pinCtrl: true);
+                    mapCtrl.Move(rival.PinX, rival.PinY, isCategoryView: true);
                 })
                 .onComplete((tw) => {
                     pinCtrl.CreateAndEffectOpponentPin(rival, false, () => {
