@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Guide step: tap the age advance of the selected building; done once its screen has opened.
+/// </summary>
+public class GuideSelectAgeEvolveCommand : GuideTargetCommand
+{
+    public GuideSelectAgeEvolveCommand(Transform parent, long? targetValue) : base(parent, targetValue)
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Guide step: choose the campaign battle on the world map; done once the map has been left for it.
+/// </summary>
+public class GuideSelectCampaignBattleCommand : GuideTargetCommand
+{
+    public GuideSelectCampaignBattleCommand(Transform parent, long? targetValue) : base(parent, targetValue)
+    {
+    }
+}

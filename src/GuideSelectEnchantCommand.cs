@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Guide step: choose the level on the enchant screen; done once that screen has been left.
+/// </summary>
+public class GuideSelectEnchantCommand : GuideTargetCommand
+{
+    public GuideSelectEnchantCommand(Transform parent, long? targetValue) : base(parent, targetValue)
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Guide step: tap the level up of the selected building; done once its screen has opened.
+/// </summary>
+public class GuideSelectLevelUpCommand : GuideTargetCommand
+{
+    public GuideSelectLevelUpCommand(Transform parent, long? targetValue) : base(parent, targetValue)
+    {
+    }
+}

@@ -1,0 +1,145 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Runs the steps of the current tutorial (TutorialModel.CurrentTutorial) over the screens: each
+/// step shows its message at the top or bottom and ends when the player taps, after its waiting
+/// time; when no step is left the end callback runs. Only one instance is shown, through Instance.
+/// </summary>
+public class TutorialUI : MonoBehaviour
+{
+    [SerializeField]
+    private UIPanel panel = null;
+    [SerializeField]
+    private UIWidget topMessage = null;
+    [SerializeField]
+    private UILabel topMessageLabel = null;
+    [SerializeField]
+    private UIWidget bottomMessage = null;
+    [SerializeField]
+    private UILabel bottomMessageLabel = null;
+
+    private Action endCallback;
+    private DataModel.ITutorial step;
+    private float waitRemain;
+
+    public static bool IsShow = false;
+    public static TutorialUI Instance { get; private set; }
+    public bool IsPause { get; private set; }
+
+    /// <summary>Shows the tutorial over the current screen and runs its steps; callback runs when they are done.</summary>
+    public static void Show(Action callback)
+    {
+        if (Instance != null && IsShow)
+        {
+            Instance.End(false);
+        }
+        if (!ResourceManager.ReserveIfContains(ResType.TUTORIAL_UI))
+        {
+            ResourceManager.AddLoadRequest(ResType.TUTORIAL_UI, Daughters.PriorityEnum.Synchronous, Daughters.LifeTimeEnum.OnLevelChange);
+        }
+        var o = ResourceManager.Spawn(ResType.TUTORIAL_UI, UISceneManager.Instance.Root.transform, Daughters.CategoryEnum.Tutorial);
+        var ctrl = o.GetComponent<TutorialUI>();
+        ctrl.Initialize(callback);
+    }
+
+    /// <summary>Loads the tutorial's prefab, then calls callback once.</summary>
+    public static void ExecPreLoadCommand(Action callback)
+    {
+        if (ResourceManager.ReserveIfContains(ResType.TUTORIAL_UI))
+        {
+            if (callback != null) callback();
+            return;
+        }
+        ResourceManager.AddLoadRequest(ResType.TUTORIAL_UI, Daughters.PriorityEnum.Asynchronous, Daughters.LifeTimeEnum.OnLevelChange, (t, n) =>
+        {
+            if (callback != null) callback();
+        });
+    }
+
+    private void Initialize(Action callback)
+    {
+        endCallback = callback;
+        IsPause = false;
+        IsShow = true;
+        Instance = this;
+        panel.depth = 300;
+        SetStep(Model.Instance.TutorialModel.CurrentTutorial);
+    }
+
+    private void Update()
+    {
+        if (IsPause || step == null || waitRemain <= 0f)
+        {
+            return;
+        }
+        waitRemain -= Time.deltaTime;
+    }
+
+    /// <summary>A tap anywhere on the tutorial ends the current step once its waiting time is over.</summary>
+    public void OnScreenTapped()
+    {
+        if (IsPause || step == null || waitRemain > 0f)
+        {
+            return;
+        }
+        Model.Instance.TutorialModel.TutorialProgress++;
+        SetStep(Model.Instance.TutorialModel.CurrentTutorial);
+    }
+
+    /// <summary>The back key does not leave a tutorial.</summary>
+    public void OnBackKey()
+    {
+        UISceneManager.Instance.ShowNotificationText(DMUtility.GetDicMappedString(UISceneNode.BackKeyDisabledKey));
+    }
+
+    public void Pause()
+    {
+        IsPause = true;
+    }
+
+    public void Resume()
+    {
+        IsPause = false;
+    }
+
+    private void SetStep(DataModel.ITutorial next)
+    {
+        step = next;
+        if (step == null)
+        {
+            End(true);
+            return;
+        }
+        waitRemain = step.WaitingTime / 1000f;
+        topMessage.gameObject.SetActive(step.MessagePosition == Sisters.TutorialMessagePosition.top);
+        bottomMessage.gameObject.SetActive(step.MessagePosition == Sisters.TutorialMessagePosition.bottom);
+        var label = step.MessagePosition == Sisters.TutorialMessagePosition.bottom ? bottomMessageLabel : topMessageLabel;
+        label.text = step.Message ?? string.Empty;
+    }
+
+    private void End(bool callEnd)
+    {
+        IsShow = false;
+        Instance = null;
+        var callback = endCallback;
+        endCallback = null;
+        if (ResourceManager.IsContainsUsed(gameObject))
+        {
+            ResourceManager.Unspawn(gameObject);
+        }
+        if (callEnd && callback != null)
+        {
+            callback();
+        }
+    }
+
+    private void OnDestroy()
+    {
+        if (Instance == this)
+        {
+            IsShow = false;
+            Instance = null;
+        }
+    }
+}
