@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using Daughters;
+using Sisters;
 using UnityEngine;
 
 /// <summary>
@@ -101,5 +104,75 @@ public class BasicAllianceListUI : BasicAllianceWidget
     public static void ShowAllianceRanking()
     {
         UISceneManager.Instance.AddScreen(ResType.ALLIANCE_RANKING_PREFAB, new TransitionBottom(), CategoryEnum.Alliance);
+    }
+
+    /// <summary>
+    /// The members of an alliance: of the player's own when alliance is null or is the player's,
+    /// else of the alliance given. onPersonSelected is told the person id of a row tapped.
+    /// </summary>
+    public static void ShowAllianceMemberList(OtherAlliance alliance = null, Action<int> onPersonSelected = null)
+    {
+        var service = Model.Instance.D.AllianceService;
+        bool isMine = alliance == null || (service.MyAlliance != null && service.MyAlliance.ID == alliance.ID);
+        PrivateAlliance mine = null;
+        IList<AllianceMemberWithPersonInfo> members = null;
+        var command = new AllianceListContent.PreloadCommand(done =>
+        {
+            if (isMine)
+            {
+                service.GetAllianceInfo((a, list) => { mine = a; members = list; done(); });
+            }
+            else
+            {
+                service.GetOtherAllianceMemberInfo(alliance.ID, list => { members = list; done(); }, done);
+            }
+        });
+        UISceneManager.Instance.ProcessLoadingIndicatorCommand(command, delegate
+        {
+            UISceneManager.Instance.AddScreen(ResType.ALLY_LIST, new TransitionBottom(), CategoryEnum.Alliance, go =>
+            {
+                var ui = go.GetComponent<AllyList>();
+                var content = new AllianceListContent(ui.scrollArea.transform, ui.scrollArea);
+                if (isMine)
+                {
+                    content.SetupListMember(mine, members);
+                }
+                else
+                {
+                    content.SetupListMember(alliance, members);
+                }
+                content.MarkFirstSetup();
+                content.OnPersonSelected = onPersonSelected;
+                ui.listCtrl = content;
+            });
+        });
+    }
+
+    /// <summary>The players who applied to join the player's alliance; onPersonSelected is told the person id of a row tapped.</summary>
+    public static void ShowApplicants(Action<int> onPersonSelected)
+    {
+        var service = Model.Instance.D.AllianceService;
+        IList<AllianceJoinAppWithPersonInfo> applicants = null;
+        var command = new AllianceListContent.PreloadCommand(done =>
+        {
+            service.GetAllianceJoinApplicationList(list => { applicants = list; done(); }, done, done);
+        });
+        UISceneManager.Instance.ProcessLoadingIndicatorCommand(command, delegate
+        {
+            UISceneManager.Instance.AddScreen(ResType.APPLICANTS, new TransitionBottom(), CategoryEnum.Alliance, go =>
+            {
+                var ui = go.GetComponent<BasicAllianceListUI>();
+                var content = new AllianceListContent(ui.scrollArea.transform, ui.scrollArea);
+                content.SetupListApplicant(service.MyAlliance, applicants);
+                content.OnPersonSelected = onPersonSelected;
+                ui.listCtrl = content;
+            });
+        });
+    }
+
+    /// <summary>The contribution screen of the player's alliance, on the tab given.</summary>
+    public static void ShowAllianceContribution(AllianceContributionCtrl.Tabs tab)
+    {
+        AllianceContributionCtrl.Show(tab);
     }
 }

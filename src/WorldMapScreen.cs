@@ -647,7 +647,7 @@ public class WorldMapScreen : UISceneNode, IGuideObjectiveNode
                     foreach (var id in Model.Instance.D.City.GetBuildingIds()) {
                         b = Model.Instance.D.City.GetBuilding (id);
 
-                        if (BuildingCategory.town_center == b.BuildingCategory) {
+                        if (Sisters.BuildingCategory.town_center == b.BuildingCategory) {
                             break;
                         }
                     }
