@@ -45,4 +45,12 @@ public static class BattleObjectTypeExtention
                 throw new Exception("not implements");
         }
     }
+
+    /// <summary>
+    /// The unit kind of a siege weapon category; BattleObjectType takes the category's values.
+    /// </summary>
+    public static BattleObjectType ToBattleObjectType(this WeaponSiegeCategory c)
+    {
+        return (BattleObjectType)(int)c;
+    }
 }

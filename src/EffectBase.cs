@@ -71,7 +71,7 @@ public class EffectBase
         Spawn(parent, position, scale, Quaternion.identity);
     }
 
-    public void Spawn(Transform parent, Vector3 position, Vector3 scale, Quaternion rotation)
+    public void Spawn(Transform parent, Vector3 position, Vector3? scale, Quaternion? rotation)
     {
         if (Target == null)
         {
@@ -86,8 +86,8 @@ public class EffectBase
             Target.transform.parent = parent;
         }
         Target.transform.localPosition = position;
-        Target.transform.localScale = scale;
-        Target.transform.localRotation = rotation;
+        Target.transform.localScale = scale ?? Vector3.one;
+        Target.transform.localRotation = rotation ?? Quaternion.identity;
         IsAlreadyDispose = false;
     }
 

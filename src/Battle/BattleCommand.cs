@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Sisters;
 using BattleModel;
-using EventManager = Battle.BattleSound.EventManager;
 
 namespace Battle
 {
@@ -360,7 +359,7 @@ namespace Battle
             if (this.Owner.IsEnemyGroup())
             {
                 // 出撃音を鳴らす.
-                EventManager.Instance.PlayReinforcementEvent(sortieTime);
+                BattleSound.EventManager.Instance.PlayReinforcementEvent(sortieTime);
 
 
                 // 増援演出.

@@ -591,7 +591,7 @@ namespace Battle
 				// While the technology tutorial is in progress, a dialog is shown first, and
 				// returning home happens only after its button is tapped.
 				if (Model.Instance.D.PersonData.TechnologyTutorialProgress == DataModelImplements.TechnologyTutorialProgress.Started) {
-						UI.Common.UICommonDialog.Show (
+						UICommonDialog.Show (
 							DMUtility.GetDicMappedString ("TECHNOLOGY_TUTORIAL_DAIALOG_DES"),
 							UICommonDialog.ButtonStyle.Positive,
 							DMUtility.GetDicMappedString ("TECHNOLOGY_TUTORIAL_DAIALOG_DES_OK"),

@@ -260,6 +260,8 @@ namespace BattleAIDefine
 		near = 0,
 		/// <summary>遠い</summary>
 		far,
+		min = near,
+		Short = near,
 	}
 
 	/// <summary>
@@ -316,5 +318,6 @@ namespace BattleAIDefine
 
 		hp,
 		distance,
+		execute = none,
 	}
 };

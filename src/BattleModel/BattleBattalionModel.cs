@@ -162,7 +162,7 @@ namespace BattleModel
         /// Gathers own heroes first, then reinforcement heroes. With isSortieOnly, only heroes
         /// currently sortied are kept.
         /// </summary>
-        public List<BattleHeroModel> GetHeroes(bool isSortieOnly)
+        public List<BattleHeroModel> GetHeroes(bool isSortieOnly = false)
         {
             var result = new List<BattleHeroModel>();
 

@@ -21,6 +21,7 @@ namespace BattleModel
             Dead,           //死亡
             Return,         //帰還中
             End,            //帰還完了
+            Hide,
             Max
         }
 

@@ -6,5 +6,8 @@ namespace Daughters
         public const string separatorAssetBundle = "|";
 
         public const string extensionAssetBundle = ".unity3d";
+
+        /// <summary>Put in front of a bundle's name in the keys the resource manager's load callbacks report; they report the name as given.</summary>
+        public const string prefixAssetBundle = "";
     }
 }

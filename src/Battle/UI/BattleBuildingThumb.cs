@@ -62,7 +62,7 @@ namespace Battle.UI
             }
             else
             {
-                UI.UIAnimationUtil.FadeOut(Widget, 0.5f, 0, GoEaseType.Linear, () =>
+                UIAnimationUtil.FadeOut(Widget, 0.5f, 0, GoEaseType.Linear, () =>
                 {
                     Close(model);
                 });

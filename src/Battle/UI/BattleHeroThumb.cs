@@ -82,7 +82,7 @@ namespace Battle.UI
             }
             else
             {
-                UI.UIAnimationUtil.FadeOut(Widget, 0.5f, 0, GoEaseType.Linear, null);
+                UIAnimationUtil.FadeOut(Widget, 0.5f, 0, GoEaseType.Linear, null);
             }
         }
 

@@ -310,7 +310,7 @@ namespace BehaviorDesigner.AoE
 				if (this.path.Seeker.IsDone() && !this.path.IsNowScanning)
 				{
 					isNeedCreatedPath = true;
-					Vector3 nearestPoint = AOEPathFinder.Instance.GetNearestPosition(this.militaryModel.Position, ((Battle.Unit)this.Executor as Battle.MovableUnit).PutableNnConstraint, true);
+					Vector3 nearestPoint = AOEPathFinder.Instance.GetNearestPosition(this.militaryModel.Position, ((Battle.DisplayObject)this.Executor as Battle.MovableUnit).PutableNnConstraint, true);
 					if (nearestPoint == this.path.StartPos)
 					{
 						isNeedCreatedPath = false;// 始点移動でも移動不能の場合は再作成を中止
