@@ -407,6 +407,53 @@ namespace Battle
             base.OnDestroy();
         }
 
+        /// <summary>
+        /// Puts up the view of a building: its model under the buildings' root, its underlay, the
+        /// construction model while it is being built, the sortie gauge of the buildings that send
+        /// units out, and the AI of the castle and the watchtowers.
+        /// </summary>
+        public static MilitaryCenter Create(BattleBuildingModel model)
+        {
+            var param = model.BuildingParameter;
+            GameObject bundleModel;
+            GameObject root = CreateBuildingModel(param.GraphicName, out bundleModel, model.Position, param.BuildingScale);
+            root.name = string.Format("Building({0}_{1})", model.GroupId, model.ModelKey);
+
+            MilitaryCenter center;
+            switch (param.buildingType)
+            {
+                case Sisters.BattleBuildingType.garrison:
+                    center = GetSpecifiedComponent<Garrison>(root);
+                    break;
+                case Sisters.BattleBuildingType.watchtower:
+                    center = GetSpecifiedComponent<WatchTower>(root);
+                    break;
+                default:
+                    center = GetSpecifiedComponent<MilitaryCenter>(root);
+                    break;
+            }
+            center.assetBundleModel = bundleModel;
+            center.parent = root;
+            center.SetParent(root);
+            center.LinkDataModel(model);
+            center.CreateBuildingUnderlay(model);
+            if (!model.IsCompletion())
+            {
+                center.CreateConstructionObject(center.ScaleRoot);
+            }
+            var type = param.buildingType;
+            if (type == Sisters.BattleBuildingType.garrison || type == Sisters.BattleBuildingType.watchtower)
+            {
+                center.InitAiTree("ai-building.unity3d|ai-building");
+            }
+            if (type == Sisters.BattleBuildingType.garrison || type == Sisters.BattleBuildingType.frontline || type == Sisters.BattleBuildingType.siege_workshop)
+            {
+                center.CreateSortieGauge();
+            }
+            center.InitGameObject();
+            return center;
+        }
+
         // Util
 
         protected override void LinkDataModel(BattleBasicModel battleModel)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using DataModel;
+using UnityEngine;
 
 namespace PridaDor.MotionEvent
 {
@@ -10,6 +11,7 @@ namespace PridaDor.MotionEvent
     public static class MotionEventUtility
     {
         private static MotionEventEffectContainer effectCtrl;
+        private static readonly Dictionary<AnimationEvent, IMotionStateThrowEffectEventData> throwEffects = new Dictionary<AnimationEvent, IMotionStateThrowEffectEventData>();
 
         public static MotionEventEffectContainer EffectCtrl
         {
@@ -43,6 +45,23 @@ namespace PridaDor.MotionEvent
                 }
             }
             return paths;
+        }
+
+        /// <summary>Ties the thrown effect of a motion to the animation event put on its clip for it.</summary>
+        public static void SetThrowEffect(AnimationEvent args, IMotionStateThrowEffectEventData throwEffect)
+        {
+            throwEffects[args] = throwEffect;
+        }
+
+        /// <summary>The thrown effect the animation event stands for; null for an event of none.</summary>
+        public static IMotionStateThrowEffectEventData GetThrowEffect(AnimationEvent args)
+        {
+            IMotionStateThrowEffectEventData throwEffect;
+            if (args == null || !throwEffects.TryGetValue(args, out throwEffect))
+            {
+                return null;
+            }
+            return throwEffect;
         }
     }
 }

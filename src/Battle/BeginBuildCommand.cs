@@ -1,0 +1,82 @@
+using UnityEngine;
+using Sisters;
+using BattleModel;
+
+namespace Battle
+{
+    /// <summary>
+    /// The order to put up a building of the army's kind at a place. A building of the initial
+    /// placement stands at once; any other is a site that a worker, paid from the battle
+    /// resources, walks to and builds.
+    /// </summary>
+    public class BeginBuildCommand : BasicCommand
+    {
+        private readonly int groupId;
+        private readonly BattleBuildingType buildingType;
+        private readonly Vector3 position;
+        private readonly bool isInitialPlacement;
+
+        public BeginBuildCommand(int aGroupId, BattleBuildingType aBuildingType, Vector3 aPosition, bool aInitialPlacement)
+            : base(null)
+        {
+            groupId = aGroupId;
+            buildingType = aBuildingType;
+            position = aPosition;
+            isInitialPlacement = aInitialPlacement;
+        }
+
+        public override void Execute()
+        {
+            var battalion = BattleBattalionModel.Get(groupId);
+            int masterId = -1;
+            foreach (var pair in battalion.activeArmy.AvailableBattleBuildings)
+            {
+                if (pair.Value.BuildingType == buildingType)
+                {
+                    masterId = pair.Key;
+                    break;
+                }
+            }
+            if (masterId < 0)
+            {
+                return;
+            }
+
+            BattleBuildingModel model;
+            switch (buildingType)
+            {
+                case BattleBuildingType.garrison:
+                    model = new BattleGarrisonModel(groupId, masterId, position);
+                    break;
+                case BattleBuildingType.watchtower:
+                    model = new BattleWatchTowerModel(groupId, masterId, position, isInitialPlacement);
+                    break;
+                case BattleBuildingType.frontline:
+                    model = new BattleFrontlineBaseModel(groupId, masterId, position, isInitialPlacement);
+                    break;
+                case BattleBuildingType.siege_workshop:
+                    model = new BattleWorkshopModel(groupId, masterId, position, isInitialPlacement);
+                    break;
+                case BattleBuildingType.resource_building:
+                    model = new BattleResourceBuildingModel(groupId, masterId, position, isInitialPlacement);
+                    break;
+                default:
+                    return;
+            }
+
+            MilitaryCenter.Create(model);
+
+            // マップ情報にオブジェクトを追加.
+            BattleObjectMapInfo.AllMapAddBuilding(position, 8);
+
+            if (model.IsInitialPlacement)
+            {
+                model.Build();
+            }
+            else
+            {
+                Worker.Create(new BattleWorkerModel(groupId, model));
+            }
+        }
+    }
+}
