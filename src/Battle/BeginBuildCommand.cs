@@ -27,13 +27,23 @@ namespace Battle
 
         public override void Execute()
         {
-            var battalion = BattleBattalionModel.Get(groupId);
+            // The buildings of the initial placement are those the army cannot build itself; a
+            // kind of neither sort takes whichever of the kind there is.
+            var army = BattleBattalionModel.Get(groupId).activeArmy;
             int masterId = -1;
-            foreach (var pair in battalion.activeArmy.AvailableBattleBuildings)
+            foreach (var pair in army.AvailableBattleBuildings)
             {
-                if (pair.Value.BuildingType == buildingType)
+                if (pair.Value.BuildingType != buildingType)
+                {
+                    continue;
+                }
+                bool buildable = army.BuildableBuildings.Contains(pair.Key);
+                if (masterId < 0 || buildable != isInitialPlacement)
                 {
                     masterId = pair.Key;
+                }
+                if (buildable != isInitialPlacement)
+                {
                     break;
                 }
             }
