@@ -146,14 +146,14 @@ namespace DataModel
             /// <summary>The cost to send the squad out; each respawn makes it dearer, as the recovery rate says.</summary>
             public double Cost
             {
-                get
-                {
-                    double rate = spawnCount == 0 ? 1.0 : Math.Sqrt(spawnCount * G.constant.BATTLE_RECOVERY_BR_RATE.ToRate());
-                    return HeroSoldier.Cost * rate;
-                }
+                get { return HeroSoldier.Cost * RecoveryRate(G.constant.BATTLE_RECOVERY_BR_RATE); }
             }
 
-            public double SortieTime { get { return HeroSoldier.SortieTime; } }
+            /// <summary>The time to send the squad out; each respawn makes it longer, as the recovery time rate says.</summary>
+            public double SortieTime
+            {
+                get { return HeroSoldier.SortieTime * RecoveryRate(G.constant.BATTLE_RECOVERY_TIME_RATE); }
+            }
 
             public double AttackAntiSoldierDamageRate { get { return HeroSoldier.AttackAntiSoldierDamageRate; } }
 
@@ -216,6 +216,12 @@ namespace DataModel
             {
                 buffStatus.Update(elapsedTime);
                 addEffectSkillStatus.Update(elapsedTime);
+            }
+
+            /// <summary>1 before the first respawn, then the root of the respawns times the rate.</summary>
+            private double RecoveryRate(int rate)
+            {
+                return spawnCount == 0 ? 1.0 : Math.Sqrt(spawnCount * rate.ToRate());
             }
 
             private double BuffRate(SkillStateChangeTarget target)
