@@ -10,6 +10,7 @@ public class GraphicsQualityController
         Invalid = -1,
         HighSpeed = 0,
         Standard = 1,
+        Fast = HighSpeed,
     }
 
     static bool enableFog;

@@ -115,10 +115,13 @@ public class UnitMaterialManager
         return material;
     }
 
-    /// <summary>Spawns the unit's model under the root and gives it the material of its texture and colour.</summary>
-    public CreateResult CreateUnitModel(string path, string texturePath, HorseModelType horseModelType, HorseTextureType horseTextureType, GameObject root, ColorType colorType)
+    /// <summary>
+    /// Spawns the unit's model under the root, at the given scale, and gives it the material of its texture and colour.
+    /// </summary>
+    public CreateResult CreateUnitModel(string path, string texturePath, HorseModelType horseModelType, HorseTextureType horseTextureType, GameObject root, ColorType colorType, float scale = 1f)
     {
         GameObject unit = ResourceManager.Spawn(path, root.transform, Daughters.CategoryEnum.Battle, true);
+        unit.transform.localScale = Vector3.one * scale;
         Material material = GetUnitMaterial(colorType, texturePath);
         if (material == null)
         {

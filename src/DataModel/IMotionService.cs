@@ -14,7 +14,7 @@ namespace DataModel
         /// <summary>
         /// Worker motions differ by civilization, sex and tool.
         /// </summary>
-        IMotionData GetWorkerMotionEventData(int civilization_m_id, bool is_man, bool has_hammer);
+        IMotionData GetWorkerMotionEventData(int civilization_m_id, bool is_man = true, bool has_hammer = false);
 
         IEnumerable<CivilizationMaster> GetCivilization();
     }

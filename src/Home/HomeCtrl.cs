@@ -27,6 +27,7 @@ namespace Home
 			SelectBuilding,
 			MoveBuilding,
 			CtrlOther,
+			None = LoadFiles,
 		}
 
 		#region member

@@ -2,6 +2,7 @@ using UnityEngine;
 using Sisters;
 using DataModel;
 using UIDialog;
+using Daughters;
 
 namespace Home {
 	/// <summary>

@@ -5,6 +5,7 @@ using DataModel;
 using Daughters;
 using UnityEngine;
 using UIDialog;
+using Sisters;
 
 namespace Home {
 	public class VisitorObject : MoveObject {

@@ -1,0 +1,9 @@
+namespace Home
+{
+    /// <summary>
+    /// The embassy building of the town.
+    /// </summary>
+    public class EmbassyObject : BuildingObject
+    {
+    }
+}
