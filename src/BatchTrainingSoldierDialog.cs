@@ -214,7 +214,7 @@ public class BatchTrainingSoldierDialog : UISceneNode {
                                 // The callback is cleared after use so it runs at most once.
                                 trainAfterCallback = null;
                             }
-                        }, withoutClosing:true);
+                        }, true);
                     }, cancelCallback:null, parentDialog:null, overlay:true);
                 }
                 else
@@ -225,7 +225,7 @@ public class BatchTrainingSoldierDialog : UISceneNode {
                             trainAfterCallback ();
                             trainAfterCallback = null;
                         }
-                    }, withoutClosing:true);
+                    }, true);
                 }
             }
             else
@@ -250,7 +250,7 @@ public class BatchTrainingSoldierDialog : UISceneNode {
             // Each plan starts training in its own building, then the home view is told which
             // building is training.
             plan.Building.StartTraining(plan.SoliderId, plan.DistributedAmount);
-            Home.HomeCtrl.Instance.TrainSoldier(plan.Building.BuildingId);
+            Home.HomeCtrl.Instance.TrainSoldier(plan.Building.BuildingId, true);
         }
 
         // Refreshes the resource bar after training spends resources.

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using BuildingClasses = DataModel.BuildingClasses;
+using ResourceSet = DataModel.ResourceSet;
 
 /// <summary>
 /// Shared detail panel for a building, either placed (TargetObject set) or offered in the build

@@ -140,7 +140,7 @@ class HomeMilitaryListContent : HomeHorizontalListContentBase
                 SortDialog.CreateParam("SORT_ATTACK_RANGE",                       SortDialog.IconType.AttackRange,          false),
                 SortDialog.CreateParam("SORT_ATTACK_SPEED",                       SortDialog.IconType.AttackSpeed,          false),
             },
-            isRequired: true, minSelectedNum: 0
+            isLabelDicKey: true, startSelectIndex: 0
         ),
     };
 

@@ -47,7 +47,7 @@ class HomeWeaponListContent : HomeHorizontalListContentBase
                 SortDialog.CreateParam("SORT_ATTACK_RANGE",                       SortDialog.IconType.AttackRange,              false),
                 SortDialog.CreateParam("SORT_ATTACK_SPEED",                       SortDialog.IconType.AttackSpeed,              false),
             },
-            isRequired: true, minSelectedNum: 0
+            isLabelDicKey: true, startSelectIndex: 0
         ),
     };
 

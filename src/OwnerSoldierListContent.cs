@@ -66,7 +66,7 @@ public class OwnerSoldierListContent : SoldierListContentBase
                         SortDialog.CreateParam("SORT_ATTACK_RANGE",                       SortDialog.IconType.AttackRange,              false),
                         SortDialog.CreateParam("SORT_ATTACK_SPEED",                       SortDialog.IconType.AttackSpeed,              false),
                     },
-                    isRequired: true, minSelectedNum: 0
+                    isLabelDicKey: true, startSelectIndex: 0
                 ),
                 new SingleSelectedColumn(
                     "SEARCH_TITLE_SOLDIER_CATEGORY",
@@ -79,7 +79,7 @@ public class OwnerSoldierListContent : SoldierListContentBase
                         SortDialog.CreateParam("SEARCH_SOLDIER_ARCHER",             SortDialog.IconType.SoldierArcher,            false),
                         SortDialog.CreateParam("SEARCH_SOLDIER_UNIQUE_UNIT",        SortDialog.IconType.SoldierUniqueUnit,        false),
                     },
-                    isRequired: true, minSelectedNum: 0
+                    isLabelDicKey: true, startSelectIndex: 0
                  ),
             };
         }

@@ -120,7 +120,7 @@ public class SoldierListItem: JITContentCell
 		atkRnge.text	 =  DMUtility.UINumberFormatter(soldier.MaxAttackRange);
         interval.text = DMUtility.UINumberFormatter(soldier.AttackSpeed, false, 2);
 
-        ResourceSet cost = null;
+        ResourceSet cost = default(ResourceSet);
         // Cost and time come from the building when there is one, else from soldierData, else they
         // fall back to zero cost and zero time.
         if (building != null) {

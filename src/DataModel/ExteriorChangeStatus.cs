@@ -13,5 +13,6 @@ namespace DataModel
 		ResourceNotEnough,	// コイン・ジェム不足
 		NotAvailableBuilding, // 装飾施設じゃないので
         LevelNotEnough,  // アイテムの装飾全てが同じ必要
+        POSSIBLE = Available,
 	}
 }

@@ -11,5 +11,6 @@ namespace DataModel
 		RESOURCE_SHORTAGE = 3,
 		MAX_AGE = 4,
 		NOT_CURRENT = 5,
+		Possible = AVAILABLE,
 	}
 }

@@ -28,6 +28,8 @@ namespace Sisters
         /// <summary>
         /// 撤去済み.
         /// </summary>
-        REMOVED = 4
+        REMOVED = 4,
+
+        CONSTRUCTION = UNDER_CONSTRUCTION
     }
 }

@@ -13,5 +13,6 @@ namespace DataModel.BuildingClasses
 		INSUFFICIENT_LEVEL = 5,			// 技術レベルが足りない
 		INSUFFICIENT_AGE = 6,			// 世代が足りない
 		MAX_NUMBER_BUILT = 7,			// 生産できる数の上限に達している
+		OK = AVAILABLE,
 	};
 }

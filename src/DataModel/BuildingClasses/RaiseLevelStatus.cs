@@ -11,5 +11,6 @@ namespace DataModel.BuildingClasses
 		MAX_LEVEL = 3,				// 建物が最大レベルである
 		RESOURCE_NOT_ENOUGH = 4,	// リソース不足
 		LOCKED = 5,					// この特殊建物はアンロックされていない
+		OK = AVAILABLE,
 	};
 }

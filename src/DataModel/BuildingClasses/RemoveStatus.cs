@@ -14,5 +14,6 @@ namespace DataModel.BuildingClasses
 		IMPOSSIBLE = 5,				// 建物撤去できない地形
 		LAST_ONE = 6,				// 一度は必ず建てなければならない建物
 		RESOURCE_DESTROY_CHECK = 7,	// リソースが破壊される
+		OK = AVAILABLE,
 	};
 }
