@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Daughters;
 using UnityEngine;
 
@@ -49,6 +50,32 @@ public class HomeHorizontalListUI : MonoBehaviour
     public static void ShowOwnerSoldierList()
     {
         Show(new OwnerSoldierListContent(), true, CategoryEnum.Home, null);
+    }
+
+    public static void ShowTrainingSoldierList(DataModel.IProduceSoldierBuilding building)
+    {
+        Show(new TrainingSoldierListContent(building), true, CategoryEnum.Home, null);
+    }
+
+    /// <summary>
+    /// The list opens once the sale badge the cells show is loaded.
+    /// </summary>
+    public static void ShowBuildingList()
+    {
+        EffectManager.Instance.Load(new List<string> { BuildingListContent.CampaignBadgePath }, CategoryEnum.Home, loader =>
+        {
+            Show(new BuildingListContent(loader), true, CategoryEnum.Home, null);
+        });
+    }
+
+    public static void ShowItemList(bool showResourceUI)
+    {
+        Show(new ItemListContent(), showResourceUI, CategoryEnum.Item, null);
+    }
+
+    public static void ShowExteriorChange(DataModel.IBuilding building)
+    {
+        Show(new ExteriorChangeListContent(building), true, CategoryEnum.Home, null);
     }
 
     private static void Show(HomeHorizontalListContentBase content, bool showResourceUI, CategoryEnum category, System.Action onSetup)
