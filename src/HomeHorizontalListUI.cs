@@ -6,7 +6,7 @@ using UnityEngine;
 /// Screen with one horizontal list: the title, an information line, the sort button and the sub
 /// button all come from the HomeHorizontalListContentBase it is set up with.
 /// </summary>
-public class HomeHorizontalListUI : MonoBehaviour
+public class HomeHorizontalListUI : UISceneNode, IGuideObjectiveNode
 {
     public enum ButtonSize
     {
@@ -37,6 +37,13 @@ public class HomeHorizontalListUI : MonoBehaviour
     [SerializeField] private UILabel emptyLabel;
 
     private HomeHorizontalListContentBase content;
+
+    private bool showResourceUI;
+
+    public override UISceneAttributes Attributes
+    {
+        get { return showResourceUI ? UISceneAttributes.ResourcesUI : UISceneAttributes.None; }
+    }
 
     public static void ShowDeckSoldierList(int deckIndex, int memberIndex, bool showResourceUI)
     {
@@ -92,6 +99,7 @@ public class HomeHorizontalListUI : MonoBehaviour
     public void Setup(HomeHorizontalListContentBase content, bool showResourceUI, System.Action onSetup)
     {
         this.content = content;
+        this.showResourceUI = showResourceUI;
         content.Owner = this;
         titleLabel.text = DMUtility.GetDicMappedString(content.Name);
         informationLabel.text = string.IsNullOrEmpty(content.InformationLabelKey) ? string.Empty : DMUtility.GetDicMappedString(content.InformationLabelKey);
@@ -107,6 +115,11 @@ public class HomeHorizontalListUI : MonoBehaviour
         content.SetupHomeHorizontalListContent(listView, informationValueLabel, informationGrid, showResourceUI);
         if (onSetup != null) onSetup();
         content.SetupListView();
+    }
+
+    public object GetGuideTarget()
+    {
+        return content == null ? null : content.GetGuideTarget();
     }
 
     public void OnSortClick()
