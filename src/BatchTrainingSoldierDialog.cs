@@ -214,7 +214,7 @@ public class BatchTrainingSoldierDialog : UISceneNode {
                                 // The callback is cleared after use so it runs at most once.
                                 trainAfterCallback = null;
                             }
-                        }, true);
+                        }, withoutClosing:true);
                     }, cancelCallback:null, parentDialog:null, overlay:true);
                 }
                 else
@@ -225,7 +225,7 @@ public class BatchTrainingSoldierDialog : UISceneNode {
                             trainAfterCallback ();
                             trainAfterCallback = null;
                         }
-                    }, true);
+                    }, withoutClosing:true);
                 }
             }
             else
