@@ -6,11 +6,11 @@ namespace DataModel
 	public enum IncreaseAgeStatus
 	{
 		AVAILABLE = 0,
+		Possible = AVAILABLE,
 		AGE_INCREASING = 1,
 		LEVEL_NOT_ENOUGH = 2,
 		RESOURCE_SHORTAGE = 3,
 		MAX_AGE = 4,
 		NOT_CURRENT = 5,
-		Possible = AVAILABLE,
 	}
 }
