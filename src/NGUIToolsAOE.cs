@@ -216,18 +216,22 @@ public static class NGUIToolsAOE
         widget.UpdateAnchors();
     }
 
-    /// <summary>The sprite's rectangle in the atlas texture, in UV coordinates.</summary>
-    public static Rect GetTextureUVFromAtlas(UIAtlas atlas, string spriteName)
+    /// <summary>
+    /// The UVs of a quad mesh (corners in the order of the engine's quad: bottom left, top right, bottom right,
+    /// top left) that show the sprite of the atlas.
+    /// </summary>
+    public static Vector2[] GetTextureUVFromAtlas(UIAtlas atlas, string spriteName)
     {
         UISpriteData sprite = atlas.GetSprite(spriteName);
         Texture texture = atlas.texture;
-        if (sprite == null || texture == null || texture.width == 0 || texture.height == 0)
+        Rect r = new Rect(0f, 0f, 1f, 1f);
+        if (sprite != null && texture != null && texture.width != 0 && texture.height != 0)
         {
-            return new Rect(0f, 0f, 1f, 1f);
+            float width = texture.width;
+            float height = texture.height;
+            r = new Rect(sprite.x / width, 1f - (sprite.y + sprite.height) / height, sprite.width / width, sprite.height / height);
         }
-        float width = texture.width;
-        float height = texture.height;
-        return new Rect(sprite.x / width, 1f - (sprite.y + sprite.height) / height, sprite.width / width, sprite.height / height);
+        return new[] { new Vector2(r.xMin, r.yMin), new Vector2(r.xMax, r.yMax), new Vector2(r.xMax, r.yMin), new Vector2(r.xMin, r.yMax) };
     }
 
     private static UIRect.AnchorPoint AnchorOf(UIRect rect, AnchorSlot slot)

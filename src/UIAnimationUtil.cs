@@ -121,31 +121,24 @@ public static class UIAnimationUtil
     }
 
     /// <summary>Pops the widget up from its size of nothing, rising by the height given.</summary>
-    public static GoTweenChain OpenPop(UIRect target, float rise, float duration, bool fade = true)
+    public static GoTween OpenPop(UIRect target, float rise, float duration, bool fade = true)
     {
         Transform trans = target.transform;
         trans.localScale = Vector3.zero;
-        var chain = new GoTweenChain(new GoTweenCollectionConfig().setId(AnimationId));
-        var flow = new GoTweenFlow();
-        flow.insert(0f, new GoTween(trans, duration, new GoTweenConfig().scale(Vector3.one).setEaseType(GoEaseType.BackOut)));
-        flow.insert(0f, new GoTween(trans, duration, new GoTweenConfig().localPosition(new Vector3(0f, rise, 0f), true)));
+        var config = new GoTweenConfig().setId(AnimationId).scale(Vector3.one).localPosition(new Vector3(0f, rise, 0f), true)
+            .setEaseType(GoEaseType.BackOut);
         if (fade)
         {
             target.alpha = 0f;
-            flow.insert(0f, new GoTween(target, duration, new GoTweenConfig().floatProp("alpha", 1f)));
+            config.onUpdate(tween => target.alpha = Mathf.Clamp01(tween.totalElapsedTime / duration));
         }
-        chain.append(flow);
-        chain.play();
-        return chain;
+        return Go.to(trans, duration, config);
     }
 
     /// <summary>Shrinks the widget to nothing; a duration of 0 closes it at once.</summary>
-    public static GoTweenChain ClosePop(UIRect target, float duration)
+    public static GoTween ClosePop(UIRect target, float duration)
     {
-        var chain = new GoTweenChain(new GoTweenCollectionConfig().setId(AnimationId));
-        chain.append(new GoTween(target.transform, Mathf.Max(duration, 0.0001f), new GoTweenConfig().scale(Vector3.zero)));
-        chain.play();
-        return chain;
+        return Go.to(target.transform, Mathf.Max(duration, 0.0001f), new GoTweenConfig().setId(AnimationId).scale(Vector3.zero));
     }
 
     /// <summary>
