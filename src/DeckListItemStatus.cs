@@ -2,6 +2,7 @@ using System;
 using DataModel;
 using Sisters;
 using UnityEngine;
+using TroopsClasses = DataModel.TroopsClasses;
 
 /// <summary>
 /// One soldier row in the deck list, showing either absolute stats or differences from the selected

@@ -9,6 +9,7 @@ using UI.Common.Dialog;
 using UnityEngine;
 using Home;
 using ResourceSet = DataModel.ResourceSet;
+using MergeValidation = DataModel.MergeValidation;
 
 /// <summary>
 /// Screen for feeding items and resources to a hero. ViewState moves from ITEM_SELECT to INDICATOR,

@@ -234,7 +234,7 @@ public class HeroLimitBreakDialog : UISceneNode
 
     private void SetupThumbnail(string spriteName)
     {
-        UIAtlas atlas = Daughters.LoadThumbnailHelper.Get(spriteName, Category);
+        UIAtlas atlas = LoadThumbnailHelper.Get(spriteName, Category);
         baseHeroThumbnail.atlas = atlas;
         baseHeroThumbnail.spriteName = spriteName;
         

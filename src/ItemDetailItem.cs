@@ -38,7 +38,7 @@ public class ItemDetailItem : DetailDialogItem {
 
             // The request key is the bundle name and the atlas name joined by "|"; the callback
             // looks the asset up again under the name it is given.
-            ResourceManager.AddLoadRequest<GameObject>(assetBundleName + "|" + atlasName, PriorityEnum.Asynchronous, LifeTimeEnum.OnLevelChange,  (type, name) => {
+            ResourceManager.AddLoadRequest<GameObject>(assetBundleName + "|" + atlasName, Daughters.PriorityEnum.Asynchronous, Daughters.LifeTimeEnum.OnLevelChange,  (type, name) => {
                 GameObject go = ResourceManager.Get<GameObject>(name);
                 thumbnailSprite.atlas = go.GetComponent<UIAtlas>();
                 thumbnailSprite.spriteName = DMUtility.GetBuildingGraphic(bItem.Building.BuildingClassID, civilization.Age, civilization.CivilizationID);

@@ -77,7 +77,7 @@ public class LanguageSelectDialog : UISceneNode
 								UISceneManager.StopIndicator();
 								UICommonDialog.Show(Model.Instance.D.UIDicMapping.Get("START_UP_GAME_RELOAD_CONFIRM"),
 									UICommonDialog.ButtonStyle.Positive, Model.Instance.D.UIDicMapping.Get("START_UP_GAME_RELOAD_OK"),
-									okClicked => RebootController.Execute(), isAutoClose: true);
+									okClicked => RebootController.Execute(), autoDestroy: true);
 							});
 					});
 		}

@@ -127,7 +127,7 @@ public class ProfileTitleList : UISceneNode
         public void Process()
         {
             // プロフィール称号IDを更新
-            Model.Instance.D.PlayerService.UpdateProfile(title: title.id, if_succeeded: () =>
+            Model.Instance.D.PlayerService.UpdateProfile(null, title.id, () =>
             {
                 ++this.count;
                 

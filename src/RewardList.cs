@@ -5,6 +5,7 @@ using DataModel;
 using Daughters;
 using Sisters;
 using UnityEngine;
+using Constants = Daughters.Constants;
 
 /// <summary>
 /// 報酬リスト.
@@ -474,13 +475,13 @@ public class RewardList : UISceneNode
             Model.Instance.D.RewardService.GetNotOpenedList(_ =>
             {
                 done++;
-            }, count:int.MaxValue);
+            }, limit:int.MaxValue);
 
             required++;
             Model.Instance.D.RewardService.GetOpenedHistory(_ =>
             {
                 done++;
-            }, count:int.MaxValue);
+            }, limit:int.MaxValue);
 
             // A prefab that is already cached is reserved and not counted; only missing ones add
             // to required.
@@ -508,8 +509,8 @@ public class RewardList : UISceneNode
             LoadThumbnailHelper.Load(() => done++);
             
             // player building assetbundle
-            var playerBuildingBundleName = DMUtility.GetBuildingAssetBundleName();
-            var playerBuildingAtlasName = DMUtility.GetBuildingAtlasName();
+            var playerBuildingBundleName = DMUtility.GetBuildingAssetBundleName(null);
+            var playerBuildingAtlasName = DMUtility.GetBuildingAtlasName(null);
             var playerBuildingAssetBundlePath = DMUtility.AssetBundlePathOf(playerBuildingBundleName, playerBuildingAtlasName);
 
             if (!ResourceManager.ReserveIfContains(playerBuildingAssetBundlePath))

@@ -5,6 +5,7 @@ using Daughters;
 using DataModel;
 using Sisters;
 using Deb = Debug;
+using SecretBoxType = DataModel.SecretBoxType;
 
 public class SecretBoxScreen : UISceneNode
 {
@@ -663,11 +664,11 @@ public class SecretBoxScreen : UISceneNode
         // The cast needs a value whenever the type is not none; a null rate here would throw
         // before the color checks below.
         valueLabel.Label.text = DMUtility.UINumberFormatter((double)value, 
-                                                            is_FQ : true,
-                                                            roundedDownDigit : (uint)2, 
-                                                            is_postfix : true,
+                                                            percentage : true,
+                                                            digital : (uint)2, 
+                                                            ceiling : true,
                                                             DMUtility.UINFSignPlusMinus.plusMinus,
-                                                            isToHalf : true);
+                                                            percentageSign : true);
 
         // For parameters where a smaller value is better, the colors are swapped: a positive rate
         // is a warning and a negative one is an improvement.

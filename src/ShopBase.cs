@@ -101,7 +101,7 @@ public class ShopBase : UISceneNode {
             UICommonDialog.Show( DMUtility.GetDicMappedString( "SHOP_ERROR_DIALOG_EVENT_ENDED_RELOAD_DES" ),
                                  UICommonDialog.ButtonType.Positive,
                                  _ => { RefreshScreen(); },
-                                 is_block_screen: true );
+                                 autoDestroy: true );
         }
     }
 
@@ -200,14 +200,14 @@ public class ShopBase : UISceneNode {
 	protected override void OnHiding() {
 		base.OnHiding();
 		cellList.Empty();
-        UISceneManager.Instance.ResourcesUI.SetEnable( true, is_instant: true );
+        UISceneManager.Instance.ResourcesUI.SetEnable( true, true );
         UISceneManager.Instance.ResourcesUI.SetCivEffectEnable( true );
         // The point header stays when leaving the Point tab for a DetailDialog, so it is still
         // there on return. Every other case removes it.
         if( selectCategory != CategoryType.Point ||
             UISceneManager.Instance.Current.Next == null ||
             UISceneManager.Instance.Current.Next.GetType() != typeof( DetailDialog ) ) {
-            UISceneManager.Instance.ResourcesUI.RemoveHeader( is_instant:false);
+            UISceneManager.Instance.ResourcesUI.RemoveHeader( instant:false);
         }
 	}
 	
@@ -222,7 +222,7 @@ public class ShopBase : UISceneNode {
 		transitionBackground.SetActive(true);
         // Simple mode hides the resources UI when the list is built, so it is turned back on here.
         if( Mode == ShopMode.Simple ) {
-            UISceneManager.Instance.ResourcesUI.SetEnable( true, is_instant: true );
+            UISceneManager.Instance.ResourcesUI.SetEnable( true, true );
             UISceneManager.Instance.ResourcesUI.SetCivEffectEnable( true );
         }
 		base.OnUnspawn();
@@ -306,7 +306,7 @@ public class ShopBase : UISceneNode {
 	void GetPayingItems(IList<PurchaseProduct> list) {
         // In simple mode the resources bar is hidden while the list is shown.
         if( Mode == ShopMode.Simple ) {
-            UISceneManager.Instance.ResourcesUI.SetEnable( false, is_instant: true );
+            UISceneManager.Instance.ResourcesUI.SetEnable( false, true );
             UISceneManager.Instance.ResourcesUI.SetCivEffectEnable( false );
         }
 		// Real-money products come first in the list, followed by commodities in the order of
@@ -364,7 +364,7 @@ public class ShopBase : UISceneNode {
                              UICommonDialog.ButtonStyle.Positive,
                              DMUtility.GetDicMappedString( ok ),
                              _ => { GetPayingItems(new List<PurchaseProduct>()); },
-                             is_block_screen: true );
+                             autoDestroy: true );
 	}
 	
 	// ############################################

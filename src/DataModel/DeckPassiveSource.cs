@@ -9,5 +9,6 @@ namespace DataModel
 	public enum DeckPassiveSource {
 		Civilization = 0,
 		Technology = 1,
+		Civ = Civilization,
 	}
 }

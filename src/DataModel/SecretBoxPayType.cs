@@ -8,5 +8,7 @@ namespace DataModel
 		GachaPoint = 0,
 		Gem = 1,
 		Ticket = 2,
+		// Boxes paid in social points, which GachaPoint charges.
+		SocialPoint = GachaPoint,
 	}
 }

@@ -26,6 +26,8 @@ namespace Sisters
 	    }
 	    
 	    
+	    public MergeResultType MergeResultType { get { return merge_result_type; } }
+
 	    public DataModel.IHero Hero { get { return new DataModelImplements.Hero(person_hero); } }
 
 	    public DataModel.ResourceSet Resource { get { return new DataModel.ResourceSet(possession); } }

@@ -27,5 +27,20 @@ namespace DataModel.TroopsClasses
 		CreatedAtAsc,			// 生成日時の昇順
 		CreatedAtDesc,			// 生成日時の降順
 		Cost,
+		// Names the hero list screens use for the orders above.
+		Rarity = RarityAsc,
+		Level = LevelAsc,
+		Unit = NumberOfSoldierAsc,
+		UnitDesc = NumberOfSoldierDesc,
+		Type = CreatedAtAsc,
+		TypeDesc = CreatedAtDesc,
+		Rarity_Asc = RarityAsc,
+		Rarity_Desc = RarityDesc,
+		Lv_Asc = LevelAsc,
+		Lv_Desc = LevelDesc,
+		Army_Asc = NumberOfSoldierAsc,
+		Army_Desc = NumberOfSoldierDesc,
+		Base_Army_Asc = CreatedAtAsc,
+		Base_Army_Desc = CreatedAtDesc,
 	}
 }

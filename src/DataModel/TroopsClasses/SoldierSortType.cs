@@ -24,5 +24,22 @@ namespace DataModel.TroopsClasses
 		PreparationTimeAsc = 16,
 		PreparationTimeDesc = 17,
 		Recommendation = 18,
+		// Names the deck's soldier list uses for the orders above.
+		SortHealthAsc = HPAsc,
+		SortHealthDesc = HPDesc,
+		SortAttackAsc = AttackAsc,
+		SortAttackDesc = AttackDesc,
+		SortMelleAsc = DefenceAsc,
+		SortMelleDesc = DefenceDesc,
+		SortRangeAsc = RangeDefenceAsc,
+		SortRangeDesc = RangeDefenceDesc,
+		SortSpeedAsc = MoveSpeedAsc,
+		SortSpeedDesc = MoveSpeedDesc,
+		SortAtkRangeAsc = MaxAttackRangeAsc,
+		SortAtkRangeDesc = MaxAttackRangeDesc,
+		SortAtkSpeedAsc = AttackSpeedAsc,
+		SortAtkSpeedDesc = AttackSpeedDesc,
+		SortHeroNameAsc = 20,
+		SortHeroNameDesc = 21,
 	}
 }
