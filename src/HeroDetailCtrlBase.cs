@@ -1,14 +1,39 @@
 using DataModel;
-using UnityEngine;
 
 /// <summary>
-/// The base of the screens that show a hero in detail. A screen may show the secret box footer and answer its
-/// button; setting shouldClose closes the screen once it is the current one.
+/// What the hero detail screen does for the place it was opened from: its attributes, whether it
+/// shows the secret box footer and what that footer's button does. Setting shouldClose closes the
+/// screen once it is the current one.
 /// </summary>
-public class HeroDetailCtrlBase : UISceneNode
+public class HeroDetailCtrlBase
 {
     protected IHero hero;
     protected bool shouldClose;
+
+    public HeroDetailCtrlBase()
+    {
+    }
+
+    public HeroDetailCtrlBase(IHero hero)
+    {
+        this.hero = hero;
+    }
+
+    public IHero Hero
+    {
+        get { return hero; }
+    }
+
+    public bool ShouldClose
+    {
+        get { return shouldClose; }
+        set { shouldClose = value; }
+    }
+
+    public virtual UISceneAttributes Attributes
+    {
+        get { return UISceneAttributes.ButtonBack | UISceneAttributes.ResourcesUI | UISceneAttributes.WeakHeader | UISceneAttributes.WeakFrame; }
+    }
 
     public virtual bool VisibleSecretBoxFooter
     {
@@ -17,14 +42,5 @@ public class HeroDetailCtrlBase : UISceneNode
 
     public virtual void OnSecretBoxClick()
     {
-    }
-
-    protected virtual void Update()
-    {
-        if (shouldClose && UISceneManager.Instance.Current == this && Status == BasicUIState.Active)
-        {
-            shouldClose = false;
-            UISceneManager.Instance.RemoveScreen();
-        }
     }
 }
