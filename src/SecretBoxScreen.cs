@@ -664,11 +664,11 @@ public class SecretBoxScreen : UISceneNode
         // The cast needs a value whenever the type is not none; a null rate here would throw
         // before the color checks below.
         valueLabel.Label.text = DMUtility.UINumberFormatter((double)value, 
-                                                            percentage : true,
-                                                            digital : (uint)2, 
-                                                            ceiling : true,
+                                                            true,
+                                                            (uint)2, 
+                                                            true,
                                                             DMUtility.UINFSignPlusMinus.plusMinus,
-                                                            percentageSign : true);
+                                                            true);
 
         // For parameters where a smaller value is better, the colors are swapped: a positive rate
         // is a warning and a negative one is an improvement.
