@@ -37,9 +37,6 @@ public class UISceneNode : MonoBehaviour, IStateBase, IState<BasicUIState, UISce
         set { attributes = value; }
     }
 
-    /// <summary>The screen's close or back button; null until Initialize has given it one.</summary>
-    protected WindowBackCtrl BackButton { get { return windowButton; } }
-
     public CategoryEnum Category { get; set; }
 
     /// <summary>
