@@ -52,11 +52,17 @@ public class SimpleBuyingDialog : UISceneNode
     public static void ShowVirtualMoney(int cost, Action onBought = null, Action onCancel = null)
     {
         int shortage = Math.Max(0, cost - Model.Instance.D.PlayerService.VirtualMoney);
-        ShowVirtualMoney(string.Format(DMUtility.GetDicMappedString(ShortageGemKey), shortage), onBought, onCancel);
+        OpenVirtualMoney(string.Format(DMUtility.GetDicMappedString(ShortageGemKey), shortage), cost, onBought, onCancel);
     }
 
     /// <summary>Shows message and offers to buy gems.</summary>
     public static void ShowVirtualMoney(string message, Action onBought, Action onCancel)
+    {
+        OpenVirtualMoney(message, null, onBought, onCancel);
+    }
+
+    /// <summary>The cost label shows only when the cost is known.</summary>
+    private static void OpenVirtualMoney(string message, int? cost, Action onBought, Action onCancel)
     {
         Open(false, dialog =>
         {
@@ -65,7 +71,8 @@ public class SimpleBuyingDialog : UISceneNode
             dialog.onCancel = onCancel;
             dialog.messageLabel.text = message;
             dialog.resourceArea.SetActive(false);
-            dialog.SetupMoney(0);
+            dialog.costLabel.gameObject.SetActive(cost.HasValue);
+            dialog.SetupMoney(cost ?? 0);
         });
     }
 
@@ -90,6 +97,7 @@ public class SimpleBuyingDialog : UISceneNode
             dialog.onCancel = cancelCallback;
             dialog.messageLabel.text = string.Empty;
             dialog.resourceArea.SetActive(true);
+            dialog.costLabel.gameObject.SetActive(true);
             dialog.woodLabel.text = resource.Wood.ToString();
             dialog.foodLabel.text = resource.Food.ToString();
             dialog.goldLabel.text = resource.Gold.ToString();
