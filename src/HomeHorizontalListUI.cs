@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Daughters;
 using UnityEngine;
 
@@ -5,7 +6,7 @@ using UnityEngine;
 /// Screen with one horizontal list: the title, an information line, the sort button and the sub
 /// button all come from the HomeHorizontalListContentBase it is set up with.
 /// </summary>
-public class HomeHorizontalListUI : MonoBehaviour
+public class HomeHorizontalListUI : UISceneNode, IGuideObjectiveNode
 {
     public enum ButtonSize
     {
@@ -37,6 +38,13 @@ public class HomeHorizontalListUI : MonoBehaviour
 
     private HomeHorizontalListContentBase content;
 
+    private bool showResourceUI;
+
+    public override UISceneAttributes Attributes
+    {
+        get { return showResourceUI ? UISceneAttributes.ResourcesUI : UISceneAttributes.None; }
+    }
+
     public static void ShowDeckSoldierList(int deckIndex, int memberIndex, bool showResourceUI)
     {
         UISceneManager.Instance.ProcessLoadingIndicatorCommand(DeckSoldierListContent.GetPrelaodCommand(), () =>
@@ -49,6 +57,32 @@ public class HomeHorizontalListUI : MonoBehaviour
     public static void ShowOwnerSoldierList()
     {
         Show(new OwnerSoldierListContent(), true, CategoryEnum.Home, null);
+    }
+
+    public static void ShowTrainingSoldierList(DataModel.IProduceSoldierBuilding building)
+    {
+        Show(new TrainingSoldierListContent(building), true, CategoryEnum.Home, null);
+    }
+
+    /// <summary>
+    /// The list opens once the sale badge the cells show is loaded.
+    /// </summary>
+    public static void ShowBuildingList()
+    {
+        EffectManager.Instance.Load(new List<string> { BuildingListContent.CampaignBadgePath }, CategoryEnum.Home, loader =>
+        {
+            Show(new BuildingListContent(loader), true, CategoryEnum.Home, null);
+        });
+    }
+
+    public static void ShowItemList(bool showResourceUI)
+    {
+        Show(new ItemListContent(), showResourceUI, CategoryEnum.Item, null);
+    }
+
+    public static void ShowExteriorChange(DataModel.IBuilding building)
+    {
+        Show(new ExteriorChangeListContent(building), true, CategoryEnum.Home, null);
     }
 
     private static void Show(HomeHorizontalListContentBase content, bool showResourceUI, CategoryEnum category, System.Action onSetup)
@@ -65,6 +99,7 @@ public class HomeHorizontalListUI : MonoBehaviour
     public void Setup(HomeHorizontalListContentBase content, bool showResourceUI, System.Action onSetup)
     {
         this.content = content;
+        this.showResourceUI = showResourceUI;
         content.Owner = this;
         titleLabel.text = DMUtility.GetDicMappedString(content.Name);
         informationLabel.text = string.IsNullOrEmpty(content.InformationLabelKey) ? string.Empty : DMUtility.GetDicMappedString(content.InformationLabelKey);
@@ -80,6 +115,11 @@ public class HomeHorizontalListUI : MonoBehaviour
         content.SetupHomeHorizontalListContent(listView, informationValueLabel, informationGrid, showResourceUI);
         if (onSetup != null) onSetup();
         content.SetupListView();
+    }
+
+    public object GetGuideTarget()
+    {
+        return content == null ? null : content.GetGuideTarget();
     }
 
     public void OnSortClick()

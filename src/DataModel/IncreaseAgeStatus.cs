@@ -6,6 +6,7 @@ namespace DataModel
 	public enum IncreaseAgeStatus
 	{
 		AVAILABLE = 0,
+		Possible = AVAILABLE,
 		AGE_INCREASING = 1,
 		LEVEL_NOT_ENOUGH = 2,
 		RESOURCE_SHORTAGE = 3,
