@@ -15,6 +15,11 @@ namespace Sisters
             return "icon-tier-" + tier + (large ? "-l" : "");
         }
 
+        public static string ToSpriteName(this MergeResultType result)
+        {
+            return "img-enchant-" + result;
+        }
+
         public static string ToSpriteName(this PersonTitleGrade grade, bool large)
         {
             return "icon-title-" + grade + (large ? "-l" : "");
