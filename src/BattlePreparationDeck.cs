@@ -171,7 +171,7 @@ public class BattlePreparationDeck : MonoBehaviour
 		}
 		else
 		{
-			var person = DataModel.Model.Instance.D.BattleService.RivalInfo.person;
+			var person = Model.Instance.D.BattleService.RivalInfo.person;
 			info = new PersonInfo(person);
 		}
 		battleInfo.SetAsyncInfo(info);
@@ -193,7 +193,7 @@ public class BattlePreparationDeck : MonoBehaviour
 		}
 		else
 		{
-			var person = DataModel.Model.Instance.D.BattleRobService.RivalInfo.person;
+			var person = Model.Instance.D.BattleRobService.RivalInfo.person;
 			info = new PersonInfo(person);
 		}
 		battleInfo.SetRobInfo(info);
@@ -209,7 +209,7 @@ public class BattlePreparationDeck : MonoBehaviour
 		}
 		else
 		{
-			var person = DataModel.Model.Instance.D.AllianceService.RevengeInfo.alliance_revenge.as_other_person;
+			var person = Model.Instance.D.AllianceService.RevengeInfo.alliance_revenge.as_other_person;
 			info = new PersonInfo(person);
 		}
 		battleInfo.SetRevengeInfo(info);

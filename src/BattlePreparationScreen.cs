@@ -559,7 +559,7 @@ public partial class BattlePreparationScreen : UISceneNode, ISleeper
 		isEventFinishDialogClose = false;
 		UICommonDialog.Show(DMUtility.GetDicMappedString("CAMPAIGN_ERROR_DIALOG_EVENT_ENDED_DES"), UICommonDialog.ButtonStyle.Positive, DMUtility.GetDicMappedString("CAMPAIGN_ERROR_DIALOG_EVENT_ENDED_OK"), delegate
 		{
-		}, canHardwareBackKeyPressed: true, delegate
+		}, true, delegate
 		{
 			isEventFinishDialogClose = true;
 		});
@@ -573,7 +573,7 @@ public partial class BattlePreparationScreen : UISceneNode, ISleeper
 		UICommonDialog.Show(DMUtility.GetDicMappedString("BATTLE_MAINTENANCE_DIALOG_DES"), UICommonDialog.ButtonStyle.Positive, DMUtility.GetDicMappedString("BATTLE_MAINTENANCE_DIALOG_OK"), delegate
 		{
 			allowStartBattle = true;
-		}, canHardwareBackKeyPressed: true, delegate
+		}, true, delegate
 		{
 		});
 	}
@@ -602,7 +602,7 @@ public partial class BattlePreparationScreen : UISceneNode, ISleeper
 	{
 		UICommonDialog.Show(DMUtility.GetDicMappedString("ALLIANCE_ERROR_DIALOG_ALLIANCE_SECESSION"), UICommonDialog.ButtonStyle.Positive, DMUtility.GetDicMappedString("ALLIANCE_ERROR_DIALOG_ALLIANCE_SECESSION_OK"), delegate
 		{
-			UISceneManager.Instance.RemoveUntilRoot(playHideAnimation: true, hideRoot: false);
+			UISceneManager.Instance.RemoveUntilRoot(true, false);
 		});
 	}
 
@@ -840,7 +840,7 @@ public partial class BattlePreparationScreen : UISceneNode, ISleeper
 	{
 		BattleRobLoseResultScreen.Show(checkTimeUpRob, person, new BattleResults(null, false, false, null), Daughters.CategoryEnum.Home, delegate
 		{
-			UISceneManager.Instance.RemoveUntilRoot(playHideAnimation: false, hideRoot: false);
+			UISceneManager.Instance.RemoveUntilRoot(false, false);
 		});
 	}
 

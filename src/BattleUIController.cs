@@ -172,7 +172,7 @@ public class BattleUIController : UISceneNode
 
 	public void Resume()
 	{
-		header.OpenPause();
+		header.OpenPause(true);
 	}
 
 	public void UpdateLayerDepth(BattleUILayer layer)

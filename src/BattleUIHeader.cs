@@ -712,11 +712,11 @@ public class BattleUIHeader : MonoBehaviour
 
 			//オブジェクト生成を行う
 			GameObject obj = ResourceManager.Spawn("Prefabs/SceneBattle/UI/DangerPlayer", parent, CategoryEnum.Battle, true);
-			List<NGUIToolsMIRONIA.AnchorSetting> anchors = new List<NGUIToolsMIRONIA.AnchorSetting>() { new NGUIToolsMIRONIA.AnchorSetting(parent, NGUIToolsMIRONIA.AnchorSlot.Top, NGUIToolsMIRONIA.AnchorValue.Top, 0),
-																								new NGUIToolsMIRONIA.AnchorSetting(parent, NGUIToolsMIRONIA.AnchorSlot.Bottom, NGUIToolsMIRONIA.AnchorValue.Bottom, 0),
-																								new NGUIToolsMIRONIA.AnchorSetting(parent, NGUIToolsMIRONIA.AnchorSlot.Left, NGUIToolsMIRONIA.AnchorValue.Left, 0),
-																								new NGUIToolsMIRONIA.AnchorSetting(parent, NGUIToolsMIRONIA.AnchorSlot.Right, NGUIToolsMIRONIA.AnchorValue.Right, 0)};
-			NGUIToolsMIRONIA.SetAnchors(obj.GetComponent<UIWidget>(), anchors);
+			List<NGUIToolsAOE.AnchorSetting> anchors = new List<NGUIToolsAOE.AnchorSetting>() { new NGUIToolsAOE.AnchorSetting(parent, NGUIToolsAOE.AnchorSlot.Top, NGUIToolsAOE.AnchorValue.Top, 0),
+																								new NGUIToolsAOE.AnchorSetting(parent, NGUIToolsAOE.AnchorSlot.Bottom, NGUIToolsAOE.AnchorValue.Bottom, 0),
+																								new NGUIToolsAOE.AnchorSetting(parent, NGUIToolsAOE.AnchorSlot.Left, NGUIToolsAOE.AnchorValue.Left, 0),
+																								new NGUIToolsAOE.AnchorSetting(parent, NGUIToolsAOE.AnchorSlot.Right, NGUIToolsAOE.AnchorValue.Right, 0)};
+			NGUIToolsAOE.SetAnchors(obj.GetComponent<UIWidget>(), anchors);
 		}
 	}
 

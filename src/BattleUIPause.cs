@@ -27,6 +27,8 @@ public class BattleUIPause : MonoBehaviour
 		PreBattle,
 		AsyncBattle,
 		CampaignBattle,
+		CAMPAIGN = CampaignBattle,
+		PVP = AsyncBattle,
 	}
 
 	[SerializeField]
@@ -174,7 +176,7 @@ public class BattleUIPause : MonoBehaviour
 					// Resume runs first, so the pause state is left and the fade-out started
 					// before BattleEnd is called.
 					ResumeBattle();
-					BattleMainModel.Instance.BattleEnd(false, false, true);
+					BattleMainModel.Instance.BattleEnd(false, false, true, null);
 				}
 			});
 	}

@@ -502,6 +502,12 @@ public static class DMUtility
 
     #endregion
 
+    /// <summary>Icon sizes that CivilizationToIconName takes, by where the icon is shown.</summary>
+    public static class VALUE_LEVEL
+    {
+        public const int CIVILIZATION_BATTLE_PREPARATION = 1;
+    }
+
     public static string CivilizationAgeToIconName(int age)
     {
         return string.Format("icon-age-{0}", age);

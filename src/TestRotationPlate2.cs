@@ -24,6 +24,6 @@ public class TestRotationPlate2 : MonoBehaviour
         int rankIndex = Mathf.Abs(rp.NumItems / 2 - (item.Index - range.min));
         item.transform.name = item.Index.ToString();
         // The centre item gets depth 8. Each step away lowers it by 2, so with distance 2 it is 4.
-        NGUIToolsMIRONIA.SetWidgetDepthsTo(item.transform, 8 - rankIndex * 2);
+        NGUIToolsAOE.SetWidgetDepthsTo(item.transform, 8 - rankIndex * 2);
     }
 }

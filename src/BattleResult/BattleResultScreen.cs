@@ -517,9 +517,9 @@ namespace BattleResult
             }
 
             TechnologyAutoUnlockSingleResultDialog.ShowCampaignRewardDialog(
-                technology: rewards.Current.Technology,
+                rewards.Current.Technology,
                 category: Daughters.CategoryEnum.BattleResult,
-                onComplete: () => { this.ShowTechnologyNotification(rewards, onComplete); });
+                () => { this.ShowTechnologyNotification(rewards, onComplete); });
         }
 
         private void ShowRepatriatedSoldierNotification()

@@ -141,7 +141,7 @@ namespace DataModel
             Sisters.BattleFinishReason finishType,
             long damageRatio,
             Action onResponse,
-            Action onBattleRobStarted);
+            Action onBattleRobStarted = null);
 
         /// <summary>
         /// 戦略掠奪エンカウントを見たかどうか.
