@@ -11,6 +11,7 @@ public class BattleRobExpectUI : UISceneNode
     [SerializeField] private UILabel woodLabel;
     [SerializeField] private UILabel stoneLabel;
     [SerializeField] private UILabel goldLabel;
+    [SerializeField] private UIButtonAOE closeButton;
 
     public override string Name { get { return "BattleRobExpectUI"; } }
 
@@ -36,6 +37,7 @@ public class BattleRobExpectUI : UISceneNode
 
     private void Setup(ResourceSet loot)
     {
+        EventDelegate.Add(closeButton.buttonEvent.onClick, OnClickClose);
         foodLabel.text = loot.Food.ToString();
         woodLabel.text = loot.Wood.ToString();
         stoneLabel.text = loot.Stone.ToString();

@@ -21,6 +21,7 @@ namespace BattleResult
         [SerializeField] private UILabel woodLabel;
         [SerializeField] private UILabel stoneLabel;
         [SerializeField] private UILabel goldLabel;
+        [SerializeField] private UIButtonAOE okButton;
 
         private Action closeCallback;
 
@@ -54,6 +55,7 @@ namespace BattleResult
         private void Setup(bool isTimeUp, OtherPerson person, BattleResults results, Daughters.CategoryEnum category, Action onClose)
         {
             closeCallback = onClose;
+            EventDelegate.Add(okButton.buttonEvent.onClick, OnClickOk);
             titleLabel.text = DMUtility.GetDicMappedString(isTimeUp ? TimeUpTitleKey : LoseTitleKey);
             nameLabel.text = person.Name;
             iconSprite.atlas = LoadThumbnailHelper.Get(person.IconGraphic, category);
