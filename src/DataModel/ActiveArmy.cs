@@ -36,9 +36,6 @@ namespace DataModel
             public Skill skill { get { return hero.Skill; } }
 
             public int? skill_m_id { get { return hero.MainSkillId; } }
-
-            /// <summary>The sprite of the hero's soldier type, in its rich-text form.</summary>
-            public string SoldierTypeIconRich { get { return hero.SoldierType.ToSpriteIconName(true); } }
         }
 
         private readonly Slot[] slots;
