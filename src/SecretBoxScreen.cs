@@ -5,6 +5,7 @@ using Daughters;
 using DataModel;
 using Sisters;
 using Deb = Debug;
+using SecretBoxType = DataModel.SecretBoxType;
 
 public class SecretBoxScreen : UISceneNode
 {
