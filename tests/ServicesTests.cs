@@ -9,9 +9,6 @@ using Mono.Data.Sqlite;
 using Sisters;
 using Xunit;
 
-// The services live in the static G, so tests that set it up must not run side by side.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 /// <summary>
 /// The services as the game builds them: the shipped master data loaded as SqliteMasterLoader
 /// loads it, and a login reply applied by DataModelComposition.
