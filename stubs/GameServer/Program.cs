@@ -160,6 +160,17 @@ namespace GameServer
                 Send(ctx, 200, Master.Encrypted, "application/octet-stream", null);
                 return;
             }
+            if (path.StartsWith("/ab/"))
+            {
+                // A bundle the master data lists is served blank: the engine stand-in's bundles hold no assets.
+                bool listed;
+                lock (World)
+                {
+                    listed = Master.Query("SELECT filename FROM asset_bundle_list_m WHERE filename = @p0", path.Substring(path.LastIndexOf('/') + 1)).Count > 0;
+                }
+                Send(ctx, listed ? 200 : 404, listed ? new byte[0] : Encoding.UTF8.GetBytes("not found"), "application/octet-stream", null);
+                return;
+            }
             Func<Request, Dictionary<string, object>> handler;
             if (!routes.TryGetValue(path, out handler))
             {

@@ -129,6 +129,7 @@ namespace UnityEngine
         public float shadowStrength { get; set; } = 1f;
     }
 
+    [RequireComponent(typeof(Camera))]
     public class GUILayer : Behaviour
     {
     }
