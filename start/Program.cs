@@ -42,7 +42,21 @@ namespace Start
                 } },
         };
 
+        /// <summary>
+        /// The screens whose prefab is named otherwise than their class; any other prefab carries the class named as the
+        /// prefab (or that name with Ctrl, Screen or a leading UI), as the project names them.
+        /// </summary>
+        static readonly Dictionary<string, string> PrefabTable = new Dictionary<string, string>
+        {
+            { "TermsUI", "TermsCtrl" },
+            { "TechnologyScreen", "TechnologyTreeScreen" },
+            { "BuildMenuUI", "HomeBuildMenuUI" },
+            { "HorizontalListDialog", "HomeHorizontalListUI" },
+            { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
+        };
+
         static Assembly game;
+        static Type[] gameTypes;
         static int waitFrames;
 
         public static int Main(string[] args)
@@ -50,6 +64,7 @@ namespace Start
             Console.OutputEncoding = new UTF8Encoding(false);
             game = Assembly.Load("Assembly-CSharp");
             SetLocalServer();
+            Resources.PrefabComponents = PrefabComponents;
             RegisterScenes();
             var first = Enum.GetNames(SceneType()).First(n => Convert.ToInt32(Enum.Parse(SceneType(), n)) == 0);
             Engine.LoadScene(first);
@@ -156,6 +171,24 @@ namespace Start
                 return;
             }
             field.SetValue(null, Enum.Parse(field.FieldType, "Localhost"));
+        }
+
+        static Type[] PrefabComponents(string path)
+        {
+            string name = path.Substring(Math.Max(path.LastIndexOf('/'), path.LastIndexOf('|')) + 1);
+            string className;
+            var names = PrefabTable.TryGetValue(name, out className)
+                ? new[] { className }
+                : new[] { name, name + "Ctrl", name + "Screen", "UI" + name };
+            foreach (var n in names)
+            {
+                var t = (gameTypes ?? (gameTypes = game.GetTypes())).FirstOrDefault(c => c.Name == n && !c.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(c));
+                if (t != null)
+                {
+                    return new[] { t };
+                }
+            }
+            return null;
         }
 
         static void RegisterScenes()

@@ -9,6 +9,12 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
+        /// <summary>
+        /// The components that the prefab at a path carries, as its asset would hold them (the assets are not here, so
+        /// the start hands this in); a placeholder prefab is made with them.
+        /// </summary>
+        public static Func<string, Type[]> PrefabComponents;
+
         public static T Load<T>(string path) where T : Object
         {
             return (T)Load(path, typeof(T));
@@ -51,6 +57,10 @@ namespace UnityEngine
                 var go = new GameObject(name);
                 go.assetRoot = true;
                 go.placeholder = true;
+                foreach (var t in (PrefabComponents == null ? null : PrefabComponents(path)) ?? Type.EmptyTypes)
+                {
+                    go.AddComponent(t);
+                }
                 return type == typeof(GameObject) ? (Object)go : go.GetComponent(type);
             }
             Object asset;
