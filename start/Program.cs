@@ -30,7 +30,16 @@ namespace Start
                     new[] { "OpeningTop", "OpeningTop" },
                 } },
             { "Home", new[] { new[] { "HomeCtrl", "Home.HomeCtrl" } } },
-            { "Battle", new[] { new[] { "BattleCtrl", "Battle.BattleCtrl" } } },
+            { "Battle", new[]
+                {
+                    new[] { "BattleCtrl", "Battle.BattleCtrl" },
+                    new[] { "World" },
+                    new[] { "World/Ground", "BattleMapLoader" },
+                    new[] { "World/Objects" },
+                    new[] { "AstarPath", "AstarPath", "AOEPathFinder" },
+                    new[] { "Main Camera", "Battle.BattleCamera" },
+                    new[] { "Directional light", "UnityEngine.Light" },
+                } },
             { "RebootTrampoline", new[] { new[] { "RebootController", "RebootController" } } },
             { "Cleanup", new[] { new[] { "CleanupCtrl", "CleanupCtrl" } } },
             { "TestBattleSetting", new[] { new[] { "TestBattleSettingSceneNode", "TestBattleSettingSceneNode" } } },
@@ -205,6 +214,10 @@ namespace Start
                 foreach (var root in roots)
                 {
                     var types = new List<Type>();
+                    if (root[0] == "Main Camera")
+                    {
+                        types.Add(typeof(Camera));
+                    }
                     foreach (var className in root.Skip(1))
                     {
                         var t = FindComponentType(className);
@@ -220,14 +233,18 @@ namespace Start
                     objects.Add(new KeyValuePair<string, Type[]>(root[0], types.ToArray()));
                 }
                 // Every scene has its camera, tagged as the main one.
-                objects.Add(new KeyValuePair<string, Type[]>("Main Camera", new[] { typeof(Camera) }));
+                if (!objects.Any(o => o.Key == "Main Camera"))
+                {
+                    objects.Add(new KeyValuePair<string, Type[]>("Main Camera", new[] { typeof(Camera) }));
+                }
                 Engine.RegisterScene(index, name, objects);
             }
         }
 
         static Type FindComponentType(string className)
         {
-            var t = game.GetType(className);
+            // The game's own classes, else those of the libraries it references (AstarPath...).
+            var t = game.GetType(className) ?? game.GetReferencedAssemblies().Select(a => Assembly.Load(a).GetType(className)).FirstOrDefault(c => c != null);
             return t != null && typeof(Component).IsAssignableFrom(t) ? t : null;
         }
 

@@ -5,10 +5,9 @@ using BattleModel;
 namespace Battle
 {
     /// <summary>
-    /// The order to put up a building of the army's kind at a place. A building of the initial
-    /// placement stands at once, as the order is given, so that the battle being set up finds it;
-    /// any other is a site that a worker, paid from the battle resources, walks to and builds
-    /// when the order is carried out.
+    /// The order to put up a building of the army's kind at a place. When the order is carried out
+    /// (after the battle UI is up), a building of the initial placement stands at once; any other
+    /// is a site that a worker, paid from the battle resources, walks to and builds.
     /// </summary>
     public class BeginBuildCommand : BasicCommand
     {
@@ -24,21 +23,9 @@ namespace Battle
             buildingType = aBuildingType;
             position = aPosition;
             isInitialPlacement = aInitialPlacement;
-            if (isInitialPlacement)
-            {
-                Build();
-            }
         }
 
         public override void Execute()
-        {
-            if (!isInitialPlacement)
-            {
-                Build();
-            }
-        }
-
-        private void Build()
         {
             // The buildings of the initial placement are those the army cannot build itself; a
             // kind of neither sort takes whichever of the kind there is.

@@ -170,7 +170,8 @@ namespace Daughters
             }
             if (path.EndsWith(Constants.extensionAssetBundle, StringComparison.Ordinal))
             {
-                return OpenBundle(path, LifeTimeEnum.OnLevelChange, CategoryEnum.Default).mainAsset;
+                AssetBundle opened = OpenBundle(path, LifeTimeEnum.OnLevelChange, CategoryEnum.Default);
+                return type == typeof(AssetBundle) ? opened : opened.mainAsset;
             }
             return anyType ? Resources.Load(path) : Resources.Load(path, type);
         }

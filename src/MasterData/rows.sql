@@ -114,7 +114,7 @@ INSERT INTO building_technology_m (building_m_id, technology_m_id, building_leve
 INSERT INTO battle_building_m (battle_building_m_id, name, size_x, size_y, building_type, sort) VALUES
 (1, 'BATTLE_BUILDING_NAME_1', 4, 4, 1, 1);
 INSERT INTO battle_building_level_m (battle_building_m_id, level, required_technology_m_id, battle_build_cost, build_time, hp, base_battle_power, attack_power, field_view, min_attack_range, max_attack_range, attack_speed, defense_power, range_defense_power, description, range_attack_flag, battle_cap) VALUES
-(1, 1, 0, 0, 0, 1000, 10, 10, 10, 0, 5, 1000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_1', 1, 0);
+(1, 1, 1, 0, 0, 1000, 10, 10, 10, 0, 5, 1000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_1', 1, 0);
 INSERT INTO battle_building_graphic_m (battle_building_m_id, level, civilization_m_id, graphic, common_bundle) VALUES
 (1, 1, 1, 'garrison-1', 0);
 INSERT INTO battle_building_preparation_m (battle_building_age, preparation_rate) VALUES (1, 1000000), (2, 1000000), (3, 1000000);

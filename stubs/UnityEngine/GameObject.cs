@@ -163,10 +163,19 @@ namespace UnityEngine
             return GetComponentsInChildren<T>(false);
         }
 
+        /// <summary>The components of the type here and below; a placeholder that has none gains one.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
             Collect(this, includeInactive, list);
+            if (list.Count == 0)
+            {
+                var gained = Runtime.GainComponent(this, typeof(T));
+                if (gained != null)
+                {
+                    list.Add((T)(object)gained);
+                }
+            }
             return list.ToArray();
         }
 

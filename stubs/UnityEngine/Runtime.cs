@@ -924,17 +924,27 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Builds scene objects (placeholders) with their components; they wake up once all are built.</summary>
+        /// <summary>
+        /// Builds scene objects (placeholders) with their components; they wake up once all are built. A name with
+        /// slashes ("World/Ground") is a child of the object built before it under that path.
+        /// </summary>
         internal static List<GameObject> BuildObjects(IEnumerable<KeyValuePair<string, Type[]>> roots)
         {
             var made = new List<GameObject>();
+            var paths = new Dictionary<string, GameObject>();
             suspend++;
             try
             {
                 foreach (var root in roots)
                 {
-                    var go = new GameObject(root.Key);
+                    int slash = root.Key.LastIndexOf('/');
+                    var go = new GameObject(root.Key.Substring(slash + 1));
                     go.placeholder = true;
+                    paths[root.Key] = go;
+                    if (slash >= 0)
+                    {
+                        go.transform.SetParent(paths[root.Key.Substring(0, slash)].transform, false);
+                    }
                     if (root.Key == "Main Camera")
                     {
                         go.tag = "MainCamera";
@@ -943,7 +953,10 @@ namespace UnityEngine
                     {
                         AddComponent(go, t);
                     }
-                    made.Add(go);
+                    if (slash < 0)
+                    {
+                        made.Add(go);
+                    }
                 }
             }
             finally

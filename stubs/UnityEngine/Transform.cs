@@ -221,8 +221,16 @@ namespace UnityEngine
             get { return children.Count; }
         }
 
+        /// <summary>The child at the index; a blank placeholder (a prefab whose content is not here) grows blank children up to it.</summary>
         public Transform GetChild(int index)
         {
+            while (gameObject.placeholder && index >= children.Count && index >= 0)
+            {
+                var child = new GameObject(gameObject.name + " " + children.Count);
+                child.placeholder = true;
+                child.placeholderDepth = gameObject.placeholderDepth + 1;
+                child.transform.SetParent(this, false);
+            }
             return children[index];
         }
 
