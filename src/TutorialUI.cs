@@ -87,6 +87,12 @@ public class TutorialUI : MonoBehaviour
         SetStep(Model.Instance.TutorialModel.CurrentTutorial);
     }
 
+    /// <summary>The tutorial covers the screen: a tap on it is a tap on the screen.</summary>
+    private void OnClick()
+    {
+        OnScreenTapped();
+    }
+
     /// <summary>The back key does not leave a tutorial.</summary>
     public void OnBackKey()
     {

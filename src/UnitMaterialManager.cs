@@ -25,7 +25,8 @@ public class UnitMaterialManager
         Enemy = Red,
     }
 
-    public class CreateResult
+    /// <summary>A unit model and its horse; a blank one (both null) is an empty pool slot.</summary>
+    public struct CreateResult
     {
         public GameObject Unit { get; set; }
 

@@ -36,7 +36,7 @@ namespace DataModelImplements
 
         /// <summary>
         /// Sets up the tutorial battle: map, limits and both armies from their deck and technology
-        /// packs. Without a setting, the current battle condition is set up.
+        /// packs. Without a setting, the current battle condition (the first setting) is set up.
         /// </summary>
         public void BattlePreparation(int battleTutorialId, BattleSetting campaingSetting = null)
         {
@@ -47,16 +47,10 @@ namespace DataModelImplements
             var enemyArmy = Army(master.enemy_deck_id, master.enemy_civ, master.enemy_age, master.enemy_technology_pack_id, enemyAI, string.Empty, 1);
             if (campaingSetting == null)
             {
-                BattleCondition.SetSelectMap(map);
-                BattleCondition.SetTimeLimit(master.time_limit_sec ?? 0);
-                BattleCondition.SetExistsFog(master.fog_enable ?? false);
+                // The current battle, which TutorialModel has just started over with one setting.
                 BattleCondition.SetUpMyArmyData(myArmy);
                 BattleCondition.SetUpEnemyArmyData(enemyArmy);
-                foreach (var ai in enemyAI)
-                {
-                    BattleCondition.AddEnemyAIData(ai.Key, ai.Value);
-                }
-                return;
+                campaingSetting = BattleCondition.GetBattleSetting(0);
             }
             campaingSetting.IsTutorial = true;
             campaingSetting.Map = map;

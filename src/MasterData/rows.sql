@@ -123,7 +123,7 @@ INSERT INTO battle_map_m (id, map_data, description, weather, map_object, effect
 INSERT INTO battle_npc_m (battle_npc_id, campaign_category_id, name, level, icon_hero_m_id, title_m_id, civilization_m_id, civilization_level, civilization_age, tier_class_m_id, deck_pack_m_id, technology_pack_id) VALUES
 (1, 1, 'NPC_NAME_1', 1, 1, 1, 1, 1, 1, 1, 1, 1);
 INSERT INTO battle_tutorial_m (battle_tutorial_id, tutorial_id, player_civ, player_age, player_technology_pack_id, player_deck_id, player_garrison_hp, enemy_civ, enemy_age, enemy_technology_pack_id, enemy_deck_id, enemy_garrison_hp, time_limit_sec, battle_map_id, fog_enable, initial_battle_resource, battle_resource_add_interval) VALUES
-(1, 1, 1, 1, 1, 1, 1000, 1, 1, 1, 1, 500, 300, 1, 0, 100, 10);
+(1, 3, 1, 1, 1, 1, 1000, 1, 1, 1, 1, 500, 300, 1, 0, 100, 10);
 
 -- Campaign: one category, one scenario, its normal level, its conditions and reward.
 INSERT INTO world_map_campaign_category_m (campaign_category_id, name, sort) VALUES (1, 'CAMPAIGN_CATEGORY_NAME_1', 1);
@@ -159,10 +159,15 @@ INSERT INTO login_bonus_m (consecutive_day, chance_count, bonus_pack_id, bonus_s
 INSERT INTO login_bonus_pack_m (pack_id, box_index, reward_type, reward_id, reward_amount) VALUES
 (1, 1, 1, 0, 100), (1, 2, 3, 0, 100), (1, 3, 6, 0, 5);
 
--- Tutorials: the city tutorial and the technology tutorial each have one step.
+-- Tutorials: the city tutorial and the technology tutorial each have one step; the first battle's tutorial shows the
+-- win condition, sends the heroes to war, waits for the battle's end and ends.
 INSERT INTO tutorial_sequence_m (tutorial_id, sequence_no, command, target_value, message, message_position, waiting_time) VALUES
 (1, 1, 1, NULL, 'TUTORIAL_MESSAGE_1_1', 1, 0),
-(2, 1, 8, 1, 'TUTORIAL_MESSAGE_2_1', 1, 0);
+(2, 1, 8, 1, 'TUTORIAL_MESSAGE_2_1', 1, 0),
+(3, 1, 102, NULL, 'TUTORIAL_MESSAGE_3_1', 1, 0),
+(3, 2, 117, NULL, 'TUTORIAL_MESSAGE_3_2', 2, 0),
+(3, 3, 116, NULL, 'TUTORIAL_MESSAGE_3_3', 1, 0),
+(3, 4, 118, NULL, 'TUTORIAL_MESSAGE_3_4', 1, 0);
 
 -- Constants and parameters that the client reads when it loads.
 INSERT INTO aoe_constant (constant_key, constant_value) VALUES

@@ -16,6 +16,7 @@ namespace UnityEngine
     internal static class Runtime
     {
         const int MaxPlaceholderDepth = 3;
+        const int PlaceholderArrayLength = 4;
         const BindingFlags Declared = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         sealed class Invocation
@@ -273,7 +274,8 @@ namespace UnityEngine
             {
                 return null;
             }
-            return AddComponent(go, type);
+            // A collider asked for by its base class is a box, as the editor adds one.
+            return AddComponent(go, type == typeof(Collider) ? typeof(BoxCollider) : type);
         }
 
         static bool IsSerialized(FieldInfo f)
@@ -324,11 +326,25 @@ namespace UnityEngine
             }
             foreach (var f in SerializedFields(c.GetType()))
             {
+                var ft = f.FieldType;
+                if (ft.IsArray && ft.GetArrayRank() == 1 && depth < MaxPlaceholderDepth && IsSceneObjectType(ft.GetElementType()))
+                {
+                    // An array of objects: the prefab's are not here, so it holds a few blank ones.
+                    var array = (Array)f.GetValue(c) ?? Array.CreateInstance(ft.GetElementType(), PlaceholderArrayLength);
+                    for (int i = 0; i < array.Length; i++)
+                    {
+                        if (array.GetValue(i) == null)
+                        {
+                            array.SetValue(BlankChild(c, f.Name + " " + i, ft.GetElementType(), depth), i);
+                        }
+                    }
+                    f.SetValue(c, array);
+                    continue;
+                }
                 if (f.GetValue(c) != null)
                 {
                     continue;
                 }
-                var ft = f.FieldType;
                 object value = null;
                 if (ft == typeof(string))
                 {
@@ -342,13 +358,9 @@ namespace UnityEngine
                 {
                     value = Activator.CreateInstance(ft);
                 }
-                else if (depth < MaxPlaceholderDepth && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)))
+                else if (depth < MaxPlaceholderDepth && IsSceneObjectType(ft))
                 {
-                    var child = new GameObject(f.Name);
-                    child.placeholder = true;
-                    child.placeholderDepth = depth + 1;
-                    child.transform.SetParent(c.transform, false);
-                    value = ft == typeof(GameObject) ? (object)child : child.GetComponent(ft);
+                    value = BlankChild(c, f.Name, ft, depth);
                 }
                 else if (typeof(Object).IsAssignableFrom(ft) && ft != typeof(Object) && !ft.IsAbstract && !typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject))
                 {
@@ -359,6 +371,21 @@ namespace UnityEngine
                     f.SetValue(c, value);
                 }
             }
+        }
+
+        static bool IsSceneObjectType(Type t)
+        {
+            return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
+        }
+
+        /// <summary>A blank placeholder child of the component's object: the game object, or its component of the type.</summary>
+        static object BlankChild(Component c, string name, Type type, int depth)
+        {
+            var child = new GameObject(name);
+            child.placeholder = true;
+            child.placeholderDepth = depth + 1;
+            child.transform.SetParent(c.transform, false);
+            return type == typeof(GameObject) ? (object)child : child.GetComponent(type);
         }
 
         static void Wake(Component c)

@@ -130,6 +130,7 @@ namespace Battle.UI
         {
             thumbnailDict = new Dictionary<string, BattleUIThumbBase>();
             antiSource = null;
+            BattleUIThumbAvoidance.Initialize();
         }
 
         public static void Dispose()
@@ -143,6 +144,7 @@ namespace Battle.UI
             }
             thumbnailDict.Clear();
             antiSource = null;
+            BattleUIThumbAvoidance.Dispose();
         }
 
         public static void PauseAll()
