@@ -76,15 +76,38 @@ public class TutorialUI : MonoBehaviour
         waitRemain -= Time.deltaTime;
     }
 
-    /// <summary>A tap anywhere on the tutorial ends the current step once its waiting time is over.</summary>
+    /// <summary>
+    /// A tap anywhere on the tutorial ends the current step once its waiting time is over. Sending the heroes to war
+    /// lets the battle run.
+    /// </summary>
     public void OnScreenTapped()
     {
         if (IsPause || step == null || waitRemain > 0f)
         {
             return;
         }
+        if (step.Command == Sisters.TutorialCommand.battle_set_war_heroes)
+        {
+            SetWarHeroes();
+        }
         Model.Instance.TutorialModel.TutorialProgress++;
         SetStep(Model.Instance.TutorialModel.CurrentTutorial);
+    }
+
+    /// <summary>The player's heroes go out of their garrison towards the enemy's, and the battle runs with the player's input.</summary>
+    private static void SetWarHeroes()
+    {
+        int group = DataModel.BattleCondition.MyArmy.GroupID;
+        var garrison = BattleModel.BattleGarrisonModel.Get(group);
+        var enemy = BattleModel.BattleGarrisonModel.Get(DataModel.BattleCondition.EnemyArmy.GroupID);
+        foreach (var hero in BattleModel.BattleBattalionModel.Get(group).GetHeroes(false))
+        {
+            new Battle.HeroSortieCommand(hero, garrison);
+            new Battle.ForceMoveCommand(hero).TargetPosition = garrison.SortiePosition;
+            new Battle.MoveToCommand(hero).TargetPosition = enemy.Position;
+        }
+        Battle.BattleCtrl.Instance.TutorialInput = true;
+        BattleModel.BattleMainModel.Instance.BattleResume();
     }
 
     /// <summary>The tutorial covers the screen: a tap on it is a tap on the screen.</summary>

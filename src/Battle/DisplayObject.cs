@@ -335,10 +335,13 @@ namespace Battle
             child.transform.parent = (parent ?? WorldRoot).transform;
         }
 
-        /// <summary>Puts the view where its model is.</summary>
+        /// <summary>Puts the view where its model is; a soldier has no model of its own, its caller places it.</summary>
         public void InitGameObject()
         {
-            CachedTransform.localPosition = ModelAdaptor.Position;
+            if (ModelAdaptor != null)
+            {
+                CachedTransform.localPosition = ModelAdaptor.Position;
+            }
             inEyesight = true;
         }
 
