@@ -26,6 +26,47 @@ INSERT INTO country_m (id, name, graphic, sort_id) VALUES (1, 'COUNTRY_NAME_1', 
 INSERT INTO message_loading_screen_m (id, dic_key) VALUES (1, 'LOADING_MESSAGE_1');
 INSERT INTO help_m (id, help_big_category, help_small_category, description, image, sort) VALUES (1, 'HELP_BIG_CATEGORY_1', 'HELP_SMALL_CATEGORY_1', 'HELP_DESCRIPTION_1', NULL, 1);
 INSERT INTO asset_bundle_list_m (platform, filename, filesize, hash, asset_bundle_upload_history_id) VALUES (0, 'font-0.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1);
+-- The bundles of the first battle, fetched before it.
+INSERT INTO asset_bundle_list_m (platform, filename, filesize, hash, asset_bundle_upload_history_id) VALUES
+(0, 'Effects.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'Shaders.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'ai-building.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'ai-hero.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'ai-player-tutorial.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'ai-skill.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'ai-weapon.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'building-resource.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'building-under-construction-4x4-b.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'garrison-1.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'landscape-battle001.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-forest0.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-forest1.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-pond.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-stone0.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-stone1.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-stone2.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-stonearea.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-stoneareaex1.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-stoneareaex2.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-stoneareaex3.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-stoneareaex4.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-stoneareaex5.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-stoneareaex6.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-stoneareaex7.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-tree0.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-tree1.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001-tree2.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'map-object-0001.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'soldier-1.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'soldier-2.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'ui-background.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'ui-battle.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'ui-hero-thumb00.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'ui-hero00.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'unit-hero-1.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'unit-hero-2.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'unit-texture-worker-man-european.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
+(0, 'unit-worker-man-european.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1);
 INSERT INTO alliance_level_m (level, max_member, need_exp) VALUES (1, 10, 0), (2, 20, 1000);
 
 -- Heroes: three of the first civilization, the ones a new player gets.

@@ -23,7 +23,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The version, hash and asset bundle list of the master data the client must hold.
+        /// The version and hash of the master data the client must hold, and the bundles it fetches before the master
+        /// data is in (the fonts); the rest it reads from the master data.
         /// </summary>
         static Dictionary<string, object> MasterVersion(Request req)
         {
@@ -31,7 +32,7 @@ namespace GameServer
             var bundles = new List<object>();
             if (master.TableExists("asset_bundle_list_m"))
             {
-                foreach (var row in master.Query("SELECT filename, filesize, hash FROM asset_bundle_list_m WHERE platform = @p0", req.Int("platform")))
+                foreach (var row in master.Query("SELECT filename, filesize, hash FROM asset_bundle_list_m WHERE platform = @p0 AND filename LIKE 'font-%'", req.Int("platform")))
                 {
                     bundles.Add(W.D("file_name", row[0], "file_size", row[1], "hash", row[2]));
                 }
