@@ -55,6 +55,15 @@ namespace Start
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
         };
 
+        /// <summary>
+        /// The methods that a prefab's buttons call when clicked, as its asset holds them: for a component class, each
+        /// button field with the method of that component that it calls.
+        /// </summary>
+        static readonly Dictionary<string, string[][]> ButtonTable = new Dictionary<string, string[][]>
+        {
+            { "UICommonDialog", new[] { new[] { "button0", "OnButton0Click" }, new[] { "button1", "OnButton1Click" }, new[] { "button2", "OnButton2Click" } } },
+        };
+
         static Assembly game;
         static Type[] gameTypes;
         static int waitFrames;
@@ -65,6 +74,7 @@ namespace Start
             game = Assembly.Load("Assembly-CSharp");
             SetLocalServer();
             Resources.PrefabComponents = PrefabComponents;
+            Resources.PrefabContent = PrefabContent;
             RegisterScenes();
             var first = Enum.GetNames(SceneType()).First(n => Convert.ToInt32(Enum.Parse(SceneType(), n)) == 0);
             Engine.LoadScene(first);
@@ -189,6 +199,26 @@ namespace Start
                 }
             }
             return null;
+        }
+
+        /// <summary>Points the buttons of a new placeholder prefab at the methods they call (ButtonTable).</summary>
+        static void PrefabContent(string path, GameObject prefab)
+        {
+            foreach (var c in prefab.GetComponents<MonoBehaviour>())
+            {
+                string[][] buttons;
+                if (!ButtonTable.TryGetValue(c.GetType().Name, out buttons))
+                {
+                    continue;
+                }
+                foreach (var pair in buttons)
+                {
+                    var field = c.GetType().GetField(pair[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    var target = (Component)field.GetValue(c);
+                    var button = target as UIButton ?? target.GetComponent<UIButtonEvent>();
+                    EventDelegate.Add(button.onClick, new EventDelegate(c, pair[1]), false);
+                }
+            }
         }
 
         static void RegisterScenes()

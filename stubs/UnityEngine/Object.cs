@@ -119,7 +119,7 @@ namespace UnityEngine
             return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
         }
 
-        /// <summary>Every active object of the scene of the given type (components and game objects).</summary>
+        /// <summary>Every active object of the scene of the given type (components and game objects), in an array of that type.</summary>
         public static Object[] FindObjectsOfType(Type type)
         {
             var found = new List<Object>();
@@ -141,7 +141,9 @@ namespace UnityEngine
                     }
                 }
             }
-            return found.ToArray();
+            var array = typeof(Object).IsAssignableFrom(type) ? (Object[])Array.CreateInstance(type, found.Count) : new Object[found.Count];
+            found.CopyTo(array);
+            return array;
         }
     }
 }
