@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The scenes as Game and UISceneManager join them: the back key reaches the screen on top, and the fatal error
+/// dialog's button reboots through the RebootTrampoline scene back to the Opening scene.
+/// </summary>
+[Collection("Engine")]
+public class SceneTests : IDisposable
+{
+    static KeyValuePair<string, Type[]> Root(string name, params Type[] components)
+    {
+        return new KeyValuePair<string, Type[]>(name, components);
+    }
+
+    /// <summary>Runs frames at about 30 a second, as the start does, until the condition holds (at most ten seconds).</summary>
+    static void FramesUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
+        {
+            Engine.Frame();
+            System.Threading.Thread.Sleep(30);
+        }
+    }
+
+    public SceneTests()
+    {
+        // The common dialog's prefab carries its controller; the Opening scene here holds Game and a root screen.
+        Resources.PrefabComponents = path => path.EndsWith("/CommonDialog", StringComparison.Ordinal) ? new[] { typeof(UICommonDialog) } : null;
+        var camera = Root("Main Camera", typeof(Camera));
+        Engine.RegisterScene((int)SceneName.Opening, "Opening", new[] { Root("Game", typeof(Game), typeof(Model), typeof(CoroutineLauncher), typeof(LocalizationFont)), Root("Root", typeof(SceneSimple)), camera });
+        Engine.RegisterScene((int)SceneName.RebootTrampoline, "RebootTrampoline", new[] { Root("RebootController", typeof(RebootController)), camera });
+        Engine.RegisterScene((int)SceneName.Cleanup, "Cleanup", new[] { Root("CleanupCtrl", typeof(CleanupCtrl)), camera });
+        Engine.LoadScene("Opening");
+        FramesUntil(() => UISceneManager.Instance.Current is SceneSimple);
+    }
+
+    public void Dispose()
+    {
+        UnityEngine.Object.Destroy(Game.Instance.gameObject);
+        UISceneManager.Destroy();
+        Resources.PrefabComponents = null;
+        Engine.Frame();
+    }
+
+    [Fact]
+    public void BackKeyAnswersTheDialogOnTopWithItsOnlyButtonAndRemovesIt()
+    {
+        UISceneNode root = UISceneManager.Instance.Current;
+        int answer = -1;
+        UICommonDialog.Show("text", UICommonDialog.ButtonStyle.Negative, "OK", i => answer = i);
+        FramesUntil(() => UISceneManager.Instance.Current is UICommonDialog && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+        Assert.Equal(BasicUIState.Active, UISceneManager.Instance.Current.Status);
+
+        Engine.PressKey(KeyCode.Escape);
+        FramesUntil(() => UISceneManager.Instance.Current == root && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+
+        Assert.Equal(0, answer);
+        Assert.Same(root, UISceneManager.Instance.Current);
+    }
+
+    [Fact]
+    public void FatalErrorDialogRebootsThroughTheTrampolineToTheOpening()
+    {
+        Game.Instance.ShowFatalErrorDialogAndReboot(10002, "text");
+        FramesUntil(() => UISceneManager.Instance.Current is UICommonDialog && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+        var dialog = Assert.IsType<UICommonDialog>(UISceneManager.Instance.Current);
+        Assert.True(Game.IsOpenedRebootDialog);
+
+        var scenes = new List<string>();
+        dialog.OnButton2Click();
+        FramesUntil(() =>
+        {
+            if (scenes.Count == 0 || scenes[scenes.Count - 1] != Application.loadedLevelName)
+            {
+                scenes.Add(Application.loadedLevelName);
+            }
+            return scenes.Count == 4 && UISceneManager.Instance.Current is SceneSimple;
+        });
+
+        Assert.False(Game.IsOpenedRebootDialog);
+        Assert.Equal(new[] { "Opening", "Cleanup", "RebootTrampoline", "Opening" }, scenes);
+        Assert.IsType<SceneSimple>(UISceneManager.Instance.Current);
+    }
+}
