@@ -1,13 +1,14 @@
 using System.IO;
 using System.Linq;
-using DataStorageImplements;
+using DataModel;
+using DataModelImplements;
 using Mono.Data.Sqlite;
 using Sisters;
 using Xunit;
 
 /// <summary>
 /// The master database that ships with the client (src/MasterData) loads into the repositories
-/// that the game reads its masters through, built as SqliteMasterLoader builds them.
+/// that the game reads its masters through, as LoadDB has SqliteMasterLoader load it.
 /// </summary>
 public class MasterDataTests
 {
@@ -43,18 +44,17 @@ public class MasterDataTests
 
             // Preload: the UI dictionary and the localizer. The dictionary ships empty, so a key
             // comes back as it is.
-            var dicMapping = new UIDicMappingSqlite(conn);
-            Localizer.Initialize(conn, LanguageCode.en);
-            Assert.False(dicMapping.Contains("HOME_TITLE"));
+            SqliteMasterLoader.Preload(conn, LanguageCode.en);
+            Assert.False(G.uiDicMapping.Contains("HOME_TITLE"));
             Assert.Equal("CIVILIZATION_NAME_1", Localizer.Translate("CIVILIZATION_NAME_1"));
 
             // Load: every constant that the client requires is there.
-            var constant = new ConstantMasterRepositorySqlite(conn);
+            SqliteMasterLoader.Load(conn, 0);
+            var constant = G.constant;
             Assert.Equal(1, constant.COUNTRY_M_ID_DEFAULT);
-            new ParameterMasterRepositorySqlite(conn);
 
             // The first civilization, its ages and levels, and its technology.
-            var technology = new TechnologyMasterDataSqlite(conn);
+            var technology = G.technologyMRepos;
             var civilization = technology.GetCivilizationMaster((int)CivilizationType.BRITONS);
             Assert.Equal("CIVILIZATION_NAME_1", civilization.Name);
             Assert.Equal(3, technology.GetCivilizationAgeMaster(civilization.civilization_m_id, 2).IncreaseAgeLevel);
@@ -65,26 +65,26 @@ public class MasterDataTests
             Assert.Equal(SoldierCategory.spear_man, technology.getBattleSoldierCategory()[SoldierType.spear_man]);
 
             // The tutorials that a new player goes through.
-            var tutorial = new TutorialMasterRepositorySqlite(conn);
+            var tutorial = G.tutorialMRepos;
             Assert.Equal(TutorialCommand.go_technology, tutorial.GetTutorialSequenceMaster(constant.TECHNOLOGY_TUTORIAL_ID).Single().command);
             Assert.NotNull(tutorial.GetBattleTutorialMaster(constant.FIRST_BATTLE_TUTORIAL_ID));
 
             // A campaign stage with its level, conditions and rewards.
-            var campaign = new CampaignMasterRepositorySqlite(conn);
+            var campaign = G.campaignMRepos;
             var scenario = campaign.GetFirstScenarioMaster();
             var level = campaign.GetCampaignLevelMaster(scenario.campaign_scenario_id, CampaignDifficulty.normal);
             var win = campaign.GetCampaignWinConditionPackMaster(level.win_condition_pack_id).Single();
             Assert.Equal(CampaignTargetType.enemy_garrison, campaign.GetCampaignConditionMaster(win.campaign_condition_id).target_type);
             Assert.Single(campaign.GetCampaignRewardMasterList(scenario.campaign_scenario_id, CampaignDifficulty.normal, true));
-            var battle = new AsyncBattleMasterRepoSqlite(conn);
+            var battle = G.battleMRepos;
             Assert.Equal(level.time_limit_sec, battle.GetMap(level.battle_map_id).time_limit_sec);
 
             // The secret box draws the heroes of a rarity; the shop sells its item.
-            var secretBox = new SecretBoxMasterRepositorySqlite(conn);
+            var secretBox = G.secretboxMRepos;
             var box = secretBox.GetSecretBoxMasters(1000).Single();
             Assert.Equal("HERO_NAME_3", secretBox.GetSecretBoxDropMasterHerosByRarity(box.secret_box_m_id, 3).Single().Name);
-            var shop = new ShopMasterRepositorySqlite(conn);
-            Assert.Equal(ShopType.item, shop.GetShopCommodityMasters().Single().shop_type);
+            var shop = G.shopMRepos;
+            Assert.Equal(Sisters.ShopType.item, shop.GetShopCommodityMasters().Single().shop_type);
         }
     }
 }
