@@ -13,7 +13,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A call through G goes over HTTP to the server at ApiEndPoint (localhost:5000), signed with the
+/// A call through G, connected as Model connects it, goes over HTTP to the server at ApiEndPoint (localhost:5000), signed with the
 /// player's common key as APIServerConnection signs it; its reply is applied only when the
 /// server's signature holds.
 /// </summary>
@@ -65,8 +65,11 @@ public class ServerCallTests
         {
             new GameObject("LoadDB").AddComponent<LoadDB>();
         }
-        G.connection = new APIServerConnection(false);
-        G.accountServiceRemote = new AccountServiceRemote();
+        if (Model.Instance == null)
+        {
+            new GameObject("Model").AddComponent<Model>();
+        }
+        Model.Instance.InitConnection();
         var listener = new HttpListener();
         listener.Prefixes.Add("http://localhost:5000/");
         listener.Start();
@@ -119,6 +122,27 @@ public class ServerCallTests
             Assert.NotNull(served.Result);
             Assert.Null(response);
             Assert.Contains(errors, e => e.Contains("signature mismatch"));
+        }
+    }
+
+    [Fact]
+    public void LoginReplyIsAppliedToTheServices()
+    {
+        using (ServicesTests.LoadMasterData())
+        using (var listener = Listen())
+        {
+            // The device's id, as the account's creation leaves it.
+            DeviceInfo.Uuid.Generate();
+            DeviceInfo.Uuid.Save();
+            var served = ServeOnce(listener, ServicesTests.Login, APIConfig.responseCommonKey);
+            bool loggedIn = false;
+            Model.Instance.Login(() => loggedIn = true);
+            RunFrames(() => loggedIn);
+
+            Assert.Equal("/account/login", served.Result.Path);
+            Assert.True(Model.Instance.LoggedIn);
+            Assert.Equal("p", G.playerService.Name);
+            Assert.Equal(2, G.deckService.GetOwnHeroes().Length);
         }
     }
 }

@@ -29,7 +29,7 @@ public class ServicesTests : System.IDisposable
         }
     }
 
-    private const string Login = @"{
+    internal const string Login = @"{
         ""alliance_limited_commodity_counter"": [], ""alliance"": null, ""alliance_member_list"": [], ""my_join_application"": null,
         ""decks"": [{ ""id"": 1, ""name"": """", ""is_favorite"": true, ""hero_list"": [{ ""order_id"": 0, ""hero_id"": 11, ""soldier_id"": 0 }] }],
         ""heroes"": [{ ""id"": 11, ""exp"": 0, ""level_cap_up_count"": 0, ""level"": 1, ""hero_m_id"": 1, ""created_at"": 0 },
@@ -39,7 +39,7 @@ public class ServicesTests : System.IDisposable
                       ""honor_points"": 0, ""icon_hero_m_id"": 1, ""known_hero_m_ids"": [], ""language"": 0, ""last_login_at"": 0,
                       ""last_renamed_at"": 0, ""matching_changed_counter"": 0, ""object_id"": """", ""owning_title_m_id"": [],
                       ""remote_push_on"": false, ""sns_type"": 0, ""sns_id"": """", ""tier_class_m_id"": 1, ""title_m_id"": 0, ""tutorial_progress"": 0 },
-        ""token"": ""t"", ""dbhash"": """", ""async_offensive_battle_count"": { ""battle_win_count"": 0 },
+        ""error_code"": 0, ""token"": ""t"", ""dbhash"": """", ""timestamp"": 1000, ""async_offensive_battle_count"": { ""battle_win_count"": 0 },
         ""login_bonus_info"": { ""fetched_today"": true, ""consecutive_days"": 1, ""last_bonus_aoe_date"": null, ""chance_count"": 0, ""shuffled_boxes"": [] },
         ""special_news"": [], ""one_x_one_expand_object_destroyed_count"": 0, ""two_x_two_expand_object_destroyed_count"": 0,
         ""four_x_four_expand_object_destroyed_count"": 0, ""achieved_objectives"": [], ""objective_statistic"": [],
@@ -58,14 +58,15 @@ public class ServicesTests : System.IDisposable
     private readonly SqliteConnection conn;
     private readonly Clock clock = new Clock { Now = 1000 };
 
-    public ServicesTests()
+    /// <summary>The shipped master data, loaded as SqliteMasterLoader loads it.</summary>
+    internal static SqliteConnection LoadMasterData()
     {
         var dir = new DirectoryInfo(System.AppDomain.CurrentDomain.BaseDirectory);
         while (!File.Exists(Path.Combine(dir.FullName, "Client.slnx")))
         {
             dir = dir.Parent;
         }
-        conn = new SqliteConnection("Data Source=:memory:");
+        var conn = new SqliteConnection("Data Source=:memory:");
         conn.Open();
         foreach (var file in new[] { "schema.sql", "rows.sql" })
         {
@@ -75,8 +76,14 @@ public class ServicesTests : System.IDisposable
                 cmd.ExecuteNonQuery();
             }
         }
-        G.Clock = clock;
         SqliteMasterLoader.Load(conn, 0);
+        return conn;
+    }
+
+    public ServicesTests()
+    {
+        conn = LoadMasterData();
+        G.Clock = clock;
         var reply = new AccountLoginResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(Login));
         G.composition = new DataModelComposition(reply);
     }
