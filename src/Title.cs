@@ -18,7 +18,8 @@ public class Title : UISceneNode
 
     public override string Name { get { return "Title"; } }
 
-    public override UISceneAttributes Attributes { get { return UISceneAttributes.None; } }
+    /// <summary>The screens opened from the title (terms, download, registration) go back to it.</summary>
+    public override UISceneAttributes Attributes { get { return UISceneAttributes.SubRoot; } }
 
     public static void Show()
     {
