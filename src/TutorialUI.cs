@@ -69,20 +69,52 @@ public class TutorialUI : MonoBehaviour
 
     private void Update()
     {
-        if (IsPause || step == null || waitRemain <= 0f)
+        if (IsPause || step == null)
         {
             return;
         }
-        waitRemain -= Time.deltaTime;
+        if (waitRemain > 0f)
+        {
+            waitRemain -= Time.deltaTime;
+        }
+        else if (step.Command == Sisters.TutorialCommand.battle_wait_move_hero && HeroesMoved())
+        {
+            Model.Instance.TutorialModel.TutorialProgress++;
+            SetStep(Model.Instance.TutorialModel.CurrentTutorial);
+        }
     }
 
     /// <summary>
-    /// A tap anywhere on the tutorial ends the current step once its waiting time is over. Sending the heroes to war
-    /// lets the battle run.
+    /// The player's heroes out on the field walk a path to the enemy's garrison; true once every one of them is there.
+    /// </summary>
+    private static bool HeroesMoved()
+    {
+        var enemy = BattleModel.BattleGarrisonModel.Get(DataModel.BattleCondition.EnemyArmy.GroupID);
+        bool moved = true;
+        foreach (var model in BattleModel.BattleBattalionModel.Get(DataModel.BattleCondition.MyArmy.GroupID).GetHeroes(true))
+        {
+            var hero = Battle.Hero.GetHeroGameObject(model);
+            if (hero == null)
+            {
+                moved = false;
+                continue;
+            }
+            if (!hero.Path.IsCreatedPath)
+            {
+                hero.CreateTutorialMovePath(enemy.Position);
+            }
+            moved &= hero.IsTutorialMoveEnd();
+        }
+        return moved;
+    }
+
+    /// <summary>
+    /// A tap anywhere on the tutorial ends the current step once its waiting time is over; a step that waits for the
+    /// heroes' move ends by itself. Sending the heroes to war lets the battle run.
     /// </summary>
     public void OnScreenTapped()
     {
-        if (IsPause || step == null || waitRemain > 0f)
+        if (IsPause || step == null || waitRemain > 0f || step.Command == Sisters.TutorialCommand.battle_wait_move_hero)
         {
             return;
         }

@@ -110,7 +110,12 @@ namespace Battle
             {
                 if (path == null)
                 {
+                    // The path searches with the seeker beside it, one that keeps to the enabled area.
                     path = GetSpecifiedComponent<AOEPath>(CachedGameObject);
+                    if (path.Seeker == null)
+                    {
+                        path.Seeker = CachedGameObject.AddComponent<AOESeeker>();
+                    }
                 }
                 return path;
             }

@@ -201,13 +201,14 @@ INSERT INTO login_bonus_pack_m (pack_id, box_index, reward_type, reward_id, rewa
 (1, 1, 1, 0, 100), (1, 2, 3, 0, 100), (1, 3, 6, 0, 5);
 
 -- Tutorials: the city tutorial and the technology tutorial each have one step; the first battle's tutorial shows the
--- win condition, sends the heroes to war and ends.
+-- win condition, sends the heroes to war, waits for them to reach the enemy and ends.
 INSERT INTO tutorial_sequence_m (tutorial_id, sequence_no, command, target_value, message, message_position, waiting_time) VALUES
 (1, 1, 1, NULL, 'TUTORIAL_MESSAGE_1_1', 1, 0),
 (2, 1, 8, 1, 'TUTORIAL_MESSAGE_2_1', 1, 0),
 (3, 1, 102, NULL, 'TUTORIAL_MESSAGE_3_1', 1, 0),
 (3, 2, 117, NULL, 'TUTORIAL_MESSAGE_3_2', 2, 0),
-(3, 3, 118, NULL, 'TUTORIAL_MESSAGE_3_3', 1, 0);
+(3, 3, 108, NULL, 'TUTORIAL_MESSAGE_3_3', 1, 0),
+(3, 4, 118, NULL, 'TUTORIAL_MESSAGE_3_4', 1, 0);
 
 -- Constants and parameters that the client reads when it loads.
 INSERT INTO aoe_constant (constant_key, constant_value) VALUES
