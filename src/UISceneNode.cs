@@ -72,6 +72,12 @@ public class UISceneNode : MonoBehaviour, IStateBase, IState<BasicUIState, UISce
         get { return status; }
         set
         {
+            // Setting the state the node is in already does nothing: a node's OnHiding may ask the manager to
+            // remove it, which sets Hiding again.
+            if (status == value)
+            {
+                return;
+            }
             status = value;
             if (onStatusChanged != null)
             {

@@ -55,6 +55,25 @@ namespace Start
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
         };
 
+        /// <summary>
+        /// What the prefabs hold beyond their own component: objects under them (a path; "" for the prefab itself) with a
+        /// component each carries and, where given, the event list of that component and the method of the prefab's own
+        /// component that the event calls.
+        /// </summary>
+        static readonly Dictionary<string, string[][]> PrefabParts = new Dictionary<string, string[][]>
+        {
+            { "RegisterUI", new[]
+                {
+                    new[] { "background/root", "UIWidget" },
+                    new[] { "inputArea", "UIEventTrigger", "onSelect", "OnSelectInputText" },
+                    new[] { "inputArea", "UIEventTrigger", "onDeselect", "OnDeselectInputText" },
+                    new[] { "confirmButton", "UIButtonEvent", "onClick", "OnConfirmClicked" },
+                } },
+            { "CivilizationFirstSelectScreen", new[] { new[] { "background/root", "UIWidget" } } },
+            { "CivilizationFirstSelectCell", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnCellClicked" } } },
+            { "NotificationBanner", new[] { new[] { "", "BoxCollider" } } },
+        };
+
         static Assembly game;
         static Type[] gameTypes;
         static int waitFrames;
@@ -65,6 +84,7 @@ namespace Start
             game = Assembly.Load("Assembly-CSharp");
             SetLocalServer();
             Resources.PrefabComponents = PrefabComponents;
+            Resources.PrefabContent = PrefabContent;
             RegisterScenes();
             var first = Enum.GetNames(SceneType()).First(n => Convert.ToInt32(Enum.Parse(SceneType(), n)) == 0);
             Engine.LoadScene(first);
@@ -173,9 +193,14 @@ namespace Start
             field.SetValue(null, Enum.Parse(field.FieldType, "Localhost"));
         }
 
+        static string PrefabName(string path)
+        {
+            return path.Substring(Math.Max(path.LastIndexOf('/'), path.LastIndexOf('|')) + 1);
+        }
+
         static Type[] PrefabComponents(string path)
         {
-            string name = path.Substring(Math.Max(path.LastIndexOf('/'), path.LastIndexOf('|')) + 1);
+            string name = PrefabName(path);
             string className;
             var names = PrefabTable.TryGetValue(name, out className)
                 ? new[] { className }
@@ -189,6 +214,32 @@ namespace Start
                 }
             }
             return null;
+        }
+
+        static void PrefabContent(string path, GameObject prefab)
+        {
+            string[][] parts;
+            if (!PrefabParts.TryGetValue(PrefabName(path), out parts))
+            {
+                return;
+            }
+            foreach (var part in parts)
+            {
+                var holder = part[0].Length == 0 ? prefab.transform : prefab.transform.Find(part[0]);
+                var type = new[] { game, typeof(UIButton).Assembly, typeof(Component).Assembly }
+                    .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == part[1] && typeof(Component).IsAssignableFrom(t));
+                var target = part.Length < 4 ? null : prefab.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethod(part[3]) != null);
+                if (holder == null || type == null || (part.Length == 4 && target == null))
+                {
+                    Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");
+                    continue;
+                }
+                var component = holder.gameObject.GetComponent(type);
+                if (part.Length == 4)
+                {
+                    ((List<EventDelegate>)type.GetField(part[2]).GetValue(component)).Add(new EventDelegate(target, part[3]));
+                }
+            }
         }
 
         static void RegisterScenes()
@@ -376,8 +427,11 @@ namespace Start
                     Report("no input at " + rest.Substring(0, i));
                     return;
                 }
+                // As a person does: select the input, type, submit and leave it.
+                UICamera.selectedObject = go;
                 input.value = i < rest.Length ? rest.Substring(i + 1) : "";
                 input.Submit();
+                UICamera.selectedObject = null;
                 return;
             }
             Report("no active object at the start of: " + rest);

@@ -258,7 +258,12 @@ namespace Daughters
             if (obj == null)
             {
                 var prefab = (GameObject)Get(path, typeof(GameObject), category);
+                // The copy is made inactive, so that it wakes only once it is under its parent, and not at all when
+                // it is asked for inactive.
+                bool prefabActive = prefab.activeSelf;
+                prefab.SetActive(false);
                 obj = (GameObject)Instantiate(prefab);
+                prefab.SetActive(prefabActive);
                 obj.name = prefab.name;
             }
             copies[obj] = new Copy { Path = path, Category = category, Used = true };

@@ -3,13 +3,14 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
-    MonoBehaviour mTarget;
-    string mMethodName;
-    Callback mCachedCallback;
+    [SerializeField] MonoBehaviour mTarget;
+    [SerializeField] string mMethodName;
+    [System.NonSerialized] Callback mCachedCallback;
 
     /// <summary>Removed from its list once it has run.</summary>
     public bool oneShot = false;

@@ -15,6 +15,9 @@ namespace UnityEngine
         /// </summary>
         public static Func<string, Type[]> PrefabComponents;
 
+        /// <summary>Sets on a new placeholder prefab, once its components are added, what else its asset holds (the start hands this in).</summary>
+        public static Action<string, GameObject> PrefabContent;
+
         public static T Load<T>(string path) where T : Object
         {
             return (T)Load(path, typeof(T));
@@ -60,6 +63,10 @@ namespace UnityEngine
                 foreach (var t in (PrefabComponents == null ? null : PrefabComponents(path)) ?? Type.EmptyTypes)
                 {
                     go.AddComponent(t);
+                }
+                if (PrefabContent != null)
+                {
+                    PrefabContent(path, go);
                 }
                 return type == typeof(GameObject) ? (Object)go : go.GetComponent(type);
             }
