@@ -45,7 +45,9 @@ public class Title : UISceneNode
         }
         else if (Model.Instance.TutorialModel.Progress == TutorialModel.ProgressEnum.InputPlayerInfo)
         {
-            // The battle tutorial is over but the name was never registered.
+            // The battle tutorial is over but the name was never registered: the title makes way, so that the
+            // registration stands on the root as it does after the battle.
+            UISceneManager.Instance.RemoveUntilRoot();
             RegisterUI.Show();
         }
         else
@@ -71,6 +73,7 @@ public class Title : UISceneNode
         }
 
         Model.Instance.InitConnection();
+        SocialServiceManager.Initialize();
         Model.Instance.PrepareMasterData(() =>
         {
             isMasterReady = true;

@@ -53,6 +53,7 @@ namespace Start
             { "BuildMenuUI", "HomeBuildMenuUI" },
             { "HorizontalListDialog", "HomeHorizontalListUI" },
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
+            { "CiviDetail", "CivilizationDetail" },
         };
 
         /// <summary>
@@ -70,7 +71,14 @@ namespace Start
                     new[] { "confirmButton", "UIButtonEvent", "onClick", "OnConfirmClicked" },
                 } },
             { "CivilizationFirstSelectScreen", new[] { new[] { "background/root", "UIWidget" } } },
+            { "CiviDetail", new[] { new[] { "background/root", "UIWidget" } } },
             { "CivilizationFirstSelectCell", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnCellClicked" } } },
+            { "CommonDialog", new[]
+                {
+                    new[] { "button0", "UIButtonEvent", "onClick", "OnButton0Click" },
+                    new[] { "button1", "UIButtonEvent", "onClick", "OnButton1Click" },
+                    new[] { "button2", "UIButtonEvent", "onClick", "OnButton2Click" },
+                } },
             { "NotificationBanner", new[] { new[] { "", "BoxCollider" } } },
         };
 
