@@ -79,6 +79,7 @@ namespace Start
                     new[] { "button1", "UIButtonEvent", "onClick", "OnButton1Click" },
                     new[] { "button2", "UIButtonEvent", "onClick", "OnButton2Click" },
                 } },
+            { "LoadingScreen", new[] { new[] { "background/root", "UIWidget" } } },
             { "NotificationBanner", new[] { new[] { "", "BoxCollider" } } },
         };
 

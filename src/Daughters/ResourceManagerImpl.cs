@@ -170,7 +170,9 @@ namespace Daughters
             }
             if (path.EndsWith(Constants.extensionAssetBundle, StringComparison.Ordinal))
             {
-                return OpenBundle(path, LifeTimeEnum.OnLevelChange, CategoryEnum.Default).mainAsset;
+                // A bundle asked for as a bundle is the bundle itself; otherwise its main asset.
+                AssetBundle bundle = OpenBundle(path, LifeTimeEnum.OnLevelChange, CategoryEnum.Default);
+                return type == typeof(AssetBundle) ? bundle : bundle.mainAsset;
             }
             return anyType ? Resources.Load(path) : Resources.Load(path, type);
         }

@@ -67,6 +67,7 @@ namespace GameServer
                 "resource_bonuses", new List<object>(), "unlocked_technologies", new List<object>(),
                 "civilization", W.D("main_civilization_id", civ, "changed_civilization_at", null,
                     "civilizations", new List<object> { NewCivilization(civ) }));
+            AddTownCenter(p, civ, req.Now);
             p.LoginBonus = W.D("fetched_today", false, "consecutive_days", 0, "last_bonus_aoe_date", null, "chance_count", 0, "shuffled_boxes", new List<object>());
             p.DataLink = W.D("game_center", false, "google_play", false, "reported_achievements", new List<object>());
 
@@ -168,6 +169,22 @@ namespace GameServer
                 "data_link", p.DataLink,
                 "rob_req", p.RobReq,
                 "is_in_japan", false);
+        }
+
+        /// <summary>A new city has its town center (the master's building of category 1 for the civilization), built, at the city's first tile.</summary>
+        static void AddTownCenter(Player p, int civ, long now)
+        {
+            object id = Program.Master.Scalar(
+                "SELECT building_m_id FROM building_m WHERE building_category = 1 AND (civilization_m_id IS NULL OR civilization_m_id = @p0) ORDER BY sort LIMIT 1", civ);
+            if (id == null)
+            {
+                return;
+            }
+            ((List<object>)p.Interior["buildings"]).Add(W.D(
+                "building_id", 1, "building_m_id", Convert.ToInt32(id), "x", 0, "y", 0, "level", 1, "status", 1,
+                "civilization_id", civ, "civilization_age", 1, "started_at", now, "end_at", now, "harvested_at", now,
+                "civ_exp_received", true));
+            p.Interior["max_building_id"] = 1;
         }
 
         public static Dictionary<string, object> NewCivilization(int civ)
