@@ -29,7 +29,12 @@ namespace Start
                     new[] { "OpeningCtrl", "OpeningCtrl" },
                     new[] { "OpeningTop", "OpeningTop" },
                 } },
-            { "Home", new[] { new[] { "HomeCtrl", "Home.HomeCtrl" } } },
+            { "Home", new[]
+                {
+                    new[] { "Ctrl (Home)", "Home.HomeCtrl" },
+                    new[] { "Directional light", "UnityEngine.Light" },
+                    new[] { "AOEPathFinder", "AOEPathFinder", "AstarPath" },
+                } },
             { "Battle", new[] { new[] { "BattleCtrl", "Battle.BattleCtrl" } } },
             { "RebootTrampoline", new[] { new[] { "RebootController", "RebootController" } } },
             { "Cleanup", new[] { new[] { "CleanupCtrl", "CleanupCtrl" } } },
@@ -287,7 +292,7 @@ namespace Start
 
         static Type FindComponentType(string className)
         {
-            var t = game.GetType(className);
+            var t = game.GetType(className) ?? game.GetReferencedAssemblies().Select(a => Assembly.Load(a).GetType(className)).FirstOrDefault(c => c != null);
             return t != null && typeof(Component).IsAssignableFrom(t) ? t : null;
         }
 

@@ -35,7 +35,9 @@ namespace Home
             {
                 return;
             }
-            ResourceManager.Unspawn(loadingScreen.gameObject);
+            // The loading screen is the root: resetting the root gives it back, so the home's scene node can take
+            // its place.
+            UISceneManager.Instance.ResetRoot();
             loadingScreen = null;
         }
 
