@@ -67,10 +67,12 @@ INSERT INTO battle_soldier_category_m (soldier_type, soldier_category) VALUES
 (10, 10), (20, 20), (30, 40), (40, 40), (50, 50), (100, 50), (110, 10), (120, 50), (130, 10), (140, 40), (150, 10), (160, 40), (170, 10);
 INSERT INTO battle_soldier_m (id, name, soldier_type, required_technology_m_id, hp, base_battle_power, attack_power, move_speed, max_attack_range, attack_speed, defense_power, range_defense_power, description, short_description, cost, period_produce_sec, sort, range_attack_flag) VALUES
 (1, 'SOLDIER_NAME_1', 10, 0, 100, 10, 10, 100, 1, 1000, 5, 5, 'SOLDIER_DESCRIPTION_1', 'SOLDIER_SHORT_DESCRIPTION_1', 10, 30, 1, 0),
-(2, 'SOLDIER_NAME_2', 20, 1, 120, 12, 12, 100, 1, 1000, 6, 4, 'SOLDIER_DESCRIPTION_2', 'SOLDIER_SHORT_DESCRIPTION_2', 12, 40, 2, 0);
+(2, 'SOLDIER_NAME_2', 20, 1, 120, 12, 12, 100, 1, 1000, 6, 4, 'SOLDIER_DESCRIPTION_2', 'SOLDIER_SHORT_DESCRIPTION_2', 12, 40, 2, 0),
+(3, 'SOLDIER_NAME_3', 50, 0, 80, 10, 12, 100, 5, 1000, 4, 6, 'SOLDIER_DESCRIPTION_3', 'SOLDIER_SHORT_DESCRIPTION_3', 12, 40, 3, 1);
 INSERT INTO battle_soldier_graphic_m (battle_soldier_m_id, civilization_m_id, graphic, soldier_texture, graphic_2d, horse_model_type, horse_texture_type) VALUES
 (1, 1, 'soldier-1', 'soldier-1', 'soldier-1', 1, 1),
-(2, 1, 'soldier-2', 'soldier-2', 'soldier-2', 1, 1);
+(2, 1, 'soldier-2', 'soldier-2', 'soldier-2', 1, 1),
+(3, 1, 'soldier-3', 'soldier-3', 'soldier-3', 1, 1);
 
 -- Technology: one that unlocks the second soldier, open to the first civilization.
 INSERT INTO technology_m (technology_m_id, name, age, level, graphic, effect_description, effect_rate, target_category, target_id, civilization_point, age_unlock, campaign_unlock, common_bundle, background_graphic, confirm_background_graphic, class_icon_graphic) VALUES
@@ -103,7 +105,7 @@ INSERT INTO building_resource_gain_m (building_m_id, building_level, produce_per
 INSERT INTO building_resource_stock_m (building_m_id, building_level, food, wood, stone, gold) VALUES
 (1, 1, 1000, 1000, 500, 500), (1, 2, 2000, 2000, 1000, 1000), (1, 3, 4000, 4000, 2000, 2000);
 INSERT INTO building_soldier_training_type_m (building_m_id, battle_soldier_m_id, cost_food, cost_wood, cost_stone, cost_gold, period_produce_sec) VALUES
-(3, 1, 20, 10, 0, 0, 30), (3, 2, 30, 20, 0, 0, 40);
+(3, 1, 20, 10, 0, 0, 30), (3, 2, 30, 20, 0, 0, 40), (3, 3, 25, 15, 0, 0, 40);
 INSERT INTO building_soldier_training_level_m (building_m_id, building_level, simultaneously_training_count, cost_resource_rate) VALUES
 (3, 1, 5, 1000000), (3, 2, 10, 1000000), (3, 3, 15, 1000000);
 INSERT INTO building_soldier_stock_m (building_m_id, building_level, capacity) VALUES

@@ -77,7 +77,10 @@ namespace GameServer
                 foreach (var row in Program.Master.Query("SELECT hero_m_id FROM initial_heroes_m WHERE civilization_m_id = @p0 ORDER BY sort_id", civ))
                 {
                     var hero = PlayerApi.AddHero(p, Convert.ToInt32(row[0]), req.Now);
-                    deckHeroes.Add(W.D("order_id", deckHeroes.Count, "hero_id", hero["id"], "soldier_id", 0));
+                    // Each hero leads the first soldier of the type its first level names.
+                    object soldier = Program.Master.Scalar(
+                        "SELECT s.id FROM battle_soldier_m s JOIN hero_level_m h ON h.soldier_type = s.soldier_type WHERE h.hero_m_id = @p0 AND h.level = 1 ORDER BY s.id LIMIT 1", row[0]);
+                    deckHeroes.Add(W.D("order_id", deckHeroes.Count, "hero_id", hero["id"], "soldier_id", soldier == null ? 0 : Convert.ToInt32(soldier)));
                 }
             }
             if (p.Heroes.Count > 0)
