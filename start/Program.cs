@@ -29,7 +29,12 @@ namespace Start
                     new[] { "OpeningCtrl", "OpeningCtrl" },
                     new[] { "OpeningTop", "OpeningTop" },
                 } },
-            { "Home", new[] { new[] { "HomeCtrl", "Home.HomeCtrl" } } },
+            { "Home", new[]
+                {
+                    new[] { "Ctrl (Home)", "Home.HomeCtrl" },
+                    new[] { "Directional light", "UnityEngine.Light" },
+                    new[] { "AOEPathFinder", "AOEPathFinder", "AstarPath" },
+                } },
             { "Battle", new[] { new[] { "BattleCtrl", "Battle.BattleCtrl" } } },
             { "RebootTrampoline", new[] { new[] { "RebootController", "RebootController" } } },
             { "Cleanup", new[] { new[] { "CleanupCtrl", "CleanupCtrl" } } },
@@ -53,15 +58,34 @@ namespace Start
             { "BuildMenuUI", "HomeBuildMenuUI" },
             { "HorizontalListDialog", "HomeHorizontalListUI" },
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
+            { "CiviDetail", "CivilizationDetail" },
         };
 
         /// <summary>
-        /// The methods that a prefab's buttons call when clicked, as its asset holds them: for a component class, each
-        /// button field with the method of that component that it calls.
+        /// What the prefabs hold beyond their own component: objects under them (a path; "" for the prefab itself) with a
+        /// component each carries and, where given, the event list of that component and the method of the prefab's own
+        /// component that the event calls.
         /// </summary>
-        static readonly Dictionary<string, string[][]> ButtonTable = new Dictionary<string, string[][]>
+        static readonly Dictionary<string, string[][]> PrefabParts = new Dictionary<string, string[][]>
         {
-            { "UICommonDialog", new[] { new[] { "button0", "OnButton0Click" }, new[] { "button1", "OnButton1Click" }, new[] { "button2", "OnButton2Click" } } },
+            { "RegisterUI", new[]
+                {
+                    new[] { "background/root", "UIWidget" },
+                    new[] { "inputArea", "UIEventTrigger", "onSelect", "OnSelectInputText" },
+                    new[] { "inputArea", "UIEventTrigger", "onDeselect", "OnDeselectInputText" },
+                    new[] { "confirmButton", "UIButtonEvent", "onClick", "OnConfirmClicked" },
+                } },
+            { "CivilizationFirstSelectScreen", new[] { new[] { "background/root", "UIWidget" } } },
+            { "CiviDetail", new[] { new[] { "background/root", "UIWidget" } } },
+            { "CivilizationFirstSelectCell", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnCellClicked" } } },
+            { "CommonDialog", new[]
+                {
+                    new[] { "button0", "UIButtonEvent", "onClick", "OnButton0Click" },
+                    new[] { "button1", "UIButtonEvent", "onClick", "OnButton1Click" },
+                    new[] { "button2", "UIButtonEvent", "onClick", "OnButton2Click" },
+                } },
+            { "LoadingScreen", new[] { new[] { "background/root", "UIWidget" } } },
+            { "NotificationBanner", new[] { new[] { "", "BoxCollider" } } },
         };
 
         static Assembly game;
@@ -183,9 +207,14 @@ namespace Start
             field.SetValue(null, Enum.Parse(field.FieldType, "Localhost"));
         }
 
+        static string PrefabName(string path)
+        {
+            return path.Substring(Math.Max(path.LastIndexOf('/'), path.LastIndexOf('|')) + 1);
+        }
+
         static Type[] PrefabComponents(string path)
         {
-            string name = path.Substring(Math.Max(path.LastIndexOf('/'), path.LastIndexOf('|')) + 1);
+            string name = PrefabName(path);
             string className;
             var names = PrefabTable.TryGetValue(name, out className)
                 ? new[] { className }
@@ -201,22 +230,28 @@ namespace Start
             return null;
         }
 
-        /// <summary>Points the buttons of a new placeholder prefab at the methods they call (ButtonTable).</summary>
         static void PrefabContent(string path, GameObject prefab)
         {
-            foreach (var c in prefab.GetComponents<MonoBehaviour>())
+            string[][] parts;
+            if (!PrefabParts.TryGetValue(PrefabName(path), out parts))
             {
-                string[][] buttons;
-                if (!ButtonTable.TryGetValue(c.GetType().Name, out buttons))
+                return;
+            }
+            foreach (var part in parts)
+            {
+                var holder = part[0].Length == 0 ? prefab.transform : prefab.transform.Find(part[0]);
+                var type = new[] { game, typeof(UIButton).Assembly, typeof(Component).Assembly }
+                    .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == part[1] && typeof(Component).IsAssignableFrom(t));
+                var target = part.Length < 4 ? null : prefab.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethod(part[3]) != null);
+                if (holder == null || type == null || (part.Length == 4 && target == null))
                 {
+                    Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");
                     continue;
                 }
-                foreach (var pair in buttons)
+                var component = holder.gameObject.GetComponent(type);
+                if (part.Length == 4)
                 {
-                    var field = c.GetType().GetField(pair[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                    var target = (Component)field.GetValue(c);
-                    var button = target as UIButton ?? target.GetComponent<UIButtonEvent>();
-                    EventDelegate.Add(button.onClick, new EventDelegate(c, pair[1]), false);
+                    ((List<EventDelegate>)type.GetField(part[2]).GetValue(component)).Add(new EventDelegate(target, part[3]));
                 }
             }
         }
@@ -257,7 +292,7 @@ namespace Start
 
         static Type FindComponentType(string className)
         {
-            var t = game.GetType(className);
+            var t = game.GetType(className) ?? game.GetReferencedAssemblies().Select(a => Assembly.Load(a).GetType(className)).FirstOrDefault(c => c != null);
             return t != null && typeof(Component).IsAssignableFrom(t) ? t : null;
         }
 
@@ -406,8 +441,11 @@ namespace Start
                     Report("no input at " + rest.Substring(0, i));
                     return;
                 }
+                // As a person does: select the input, type, submit and leave it.
+                UICamera.selectedObject = go;
                 input.value = i < rest.Length ? rest.Substring(i + 1) : "";
                 input.Submit();
+                UICamera.selectedObject = null;
                 return;
             }
             Report("no active object at the start of: " + rest);

@@ -170,7 +170,9 @@ namespace Daughters
             }
             if (path.EndsWith(Constants.extensionAssetBundle, StringComparison.Ordinal))
             {
-                return OpenBundle(path, LifeTimeEnum.OnLevelChange, CategoryEnum.Default).mainAsset;
+                // A bundle asked for as a bundle is the bundle itself; otherwise its main asset.
+                AssetBundle bundle = OpenBundle(path, LifeTimeEnum.OnLevelChange, CategoryEnum.Default);
+                return type == typeof(AssetBundle) ? bundle : bundle.mainAsset;
             }
             return anyType ? Resources.Load(path) : Resources.Load(path, type);
         }
@@ -258,7 +260,12 @@ namespace Daughters
             if (obj == null)
             {
                 var prefab = (GameObject)Get(path, typeof(GameObject), category);
+                // The copy is made inactive, so that it wakes only once it is under its parent, and not at all when
+                // it is asked for inactive.
+                bool prefabActive = prefab.activeSelf;
+                prefab.SetActive(false);
                 obj = (GameObject)Instantiate(prefab);
+                prefab.SetActive(prefabActive);
                 obj.name = prefab.name;
             }
             copies[obj] = new Copy { Path = path, Category = category, Used = true };

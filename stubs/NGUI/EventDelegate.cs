@@ -10,7 +10,7 @@ public class EventDelegate
 
     [SerializeField] MonoBehaviour mTarget;
     [SerializeField] string mMethodName;
-    Callback mCachedCallback;
+    [System.NonSerialized] Callback mCachedCallback;
 
     /// <summary>Removed from its list once it has run.</summary>
     public bool oneShot = false;
