@@ -15,7 +15,7 @@ namespace UnityEngine
         /// </summary>
         public static Func<string, Type[]> PrefabComponents;
 
-        /// <summary>Fills in the rest of a placeholder prefab's content once it carries its components (the start hands this in).</summary>
+        /// <summary>Sets on a new placeholder prefab, once its components are added, what else its asset holds (the start hands this in).</summary>
         public static Action<string, GameObject> PrefabContent;
 
         public static T Load<T>(string path) where T : Object
