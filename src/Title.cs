@@ -110,9 +110,16 @@ public class Title : UISceneNode
         }
     }
 
+    /// <summary>As before every battle, the battle's loading screen gets its background before the scene changes.</summary>
     private void StartBattleTutorial()
     {
         Model.Instance.TutorialModel.Progress = TutorialModel.ProgressEnum.BattleTutorial;
-        Game.Instance.ChangeScene(SceneName.Battle);
+        LoadTextureHelper.Load(WarBackground, () =>
+        {
+            LoadingScreen.BackgroundImage = ResourceManager.Get<Texture2D>(WarBackground, CategoryEnum.Opening);
+            Game.Instance.ChangeScene(SceneName.Battle);
+        });
     }
+
+    private const string WarBackground = "ui-background.unity3d|bg-window-war";
 }
