@@ -95,6 +95,7 @@ namespace Start
                 } },
             { "LoadingScreen", new[] { new[] { "background/root", "UIWidget" } } },
             { "NotificationBanner", new[] { new[] { "", "BoxCollider" } } },
+            { "HomeTopUI", new[] { new[] { "", "LeftBadgesUpdate" } } },
         };
 
         static Assembly game;

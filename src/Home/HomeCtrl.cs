@@ -640,6 +640,9 @@ namespace Home
 					if ( IsMyHome ){
 						HomeTopUI.Show();
 					}
+					if (!Model.Instance.TutorialModel.IsEndTutorialProgress) {
+						TutorialUI.Show(EndTutorial);
+					}
 				}
 			);
 

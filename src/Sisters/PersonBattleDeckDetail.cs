@@ -13,7 +13,7 @@ namespace Sisters
         public int order_id;
         public int soldier_id;
 
-        public PersonBattleDeckDetail(long hero_id, int order_id, int soldier_id)
+        public PersonBattleDeckDetail(long hero_id, int soldier_id, int order_id)
         {
             this.hero_id = hero_id;
             this.order_id = order_id;

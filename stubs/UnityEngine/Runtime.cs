@@ -315,8 +315,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Fills the null serialised fields of a component added to a placeholder as a loaded prefab has them: game
-        /// objects and components with blank children, other assets (materials, textures...) blank, arrays, lists and
-        /// strings empty.
+        /// objects and components with blank children, other assets (materials, textures...) blank, arrays of objects or
+        /// of values (positions, colours) a few blank ones, other arrays, lists and strings empty.
         /// </summary>
         static void FillPlaceholder(Component c, int depth)
         {
@@ -352,7 +352,9 @@ namespace UnityEngine
                 }
                 else if (ft.IsArray && ft.GetArrayRank() == 1)
                 {
-                    value = Array.CreateInstance(ft.GetElementType(), 0);
+                    // Positions, colours and other values come in a few default ones, beside the arrays of objects they go with.
+                    var e = ft.GetElementType();
+                    value = Array.CreateInstance(e, e.IsValueType && !e.IsPrimitive && !e.IsEnum ? PlaceholderArrayLength : 0);
                 }
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                 {
