@@ -11,13 +11,25 @@ namespace GameServer
         static readonly Random random = new Random();
 
         /// <summary>
-        /// The news that the operators post; this server has none.
+        /// The news that the operators post: none, or those of the file the server is started with.
         /// </summary>
         static readonly List<Dictionary<string, object>> news = new List<Dictionary<string, object>>();
         static readonly List<Dictionary<string, object>> specialNews = new List<Dictionary<string, object>>();
 
-        public static void Register()
+        /// <summary>
+        /// newsFile, where given, is a JSON object whose "special_news" (login news) and "operation_news"
+        /// (information) lists hold news as the replies carry them.
+        /// </summary>
+        public static void Register(string newsFile)
         {
+            if (newsFile != null)
+            {
+                var posted = (Dictionary<string, object>)Json.Read(System.IO.File.ReadAllText(newsFile));
+                foreach (var list in new[] { "special_news", "operation_news" }.Where(posted.ContainsKey))
+                {
+                    (list == "special_news" ? specialNews : news).AddRange(((List<object>)posted[list]).Cast<Dictionary<string, object>>());
+                }
+            }
             Program.Route("login_news/get_all", req => W.D("special_news", SpecialNews()));
             Program.Route("information/get_all", req => InformationPage(req.Player, 0, 0));
             Program.Route("information/get_next_page", req => InformationPage(req.Player, req.Int("information_category"), req.Long("information_from_id")));

@@ -203,30 +203,41 @@ namespace GameServer
                 "achieved_objectives", achieved, "objective_statistics", p.ObjectiveStatistic);
         }
 
+        /// <summary>The day in the game's time (UTC-5), counted from the epoch, as the client's TimeUtil counts it.</summary>
         static int Today(long now)
         {
-            return int.Parse(DateTimeOffset.FromUnixTimeSeconds(now).UtcDateTime.ToString("yyyyMMdd"));
+            return (int)Math.Floor((now - 5 * 3600) / 86400.0);
         }
 
         /// <summary>
-        /// On the first login of a day: counts the consecutive days and opens that day's chances.
+        /// On the first login of a day: counts the consecutive days, opens that day's chances and shuffles its boxes,
+        /// whose won ones go to the reward inbox. Later logins of that day carry no chance.
         /// </summary>
-        public static void DailyLoginBonus(Player p, long now)
+        public static List<object> DailyLoginBonus(Player p, long now)
         {
             var info = p.LoginBonus;
             int today = Today(now);
+            var won = new List<object>();
             if (info["last_bonus_aoe_date"] != null && W.I(info["last_bonus_aoe_date"]) == today)
             {
-                return;
+                info["chance_count"] = 0;
+                info["shuffled_boxes"] = new List<object>();
+                return won;
             }
-            int yesterday = Today(now - 86400);
-            int days = info["last_bonus_aoe_date"] != null && W.I(info["last_bonus_aoe_date"]) == yesterday ? W.I(info["consecutive_days"]) + 1 : 1;
+            int days = info["last_bonus_aoe_date"] != null && W.I(info["last_bonus_aoe_date"]) == today - 1 ? W.I(info["consecutive_days"]) + 1 : 1;
             var row = BonusRow(days, now);
-            info["fetched_today"] = row == null;
+            var boxes = row == null ? new List<object[]>() : Program.Master.Query("SELECT box_index, reward_type, reward_id, reward_amount FROM login_bonus_pack_m WHERE pack_id = @p0 ORDER BY box_index", row[2]);
+            var shuffled = boxes.OrderBy(b => random.Next()).ToList();
+            info["fetched_today"] = true;
             info["consecutive_days"] = days;
             info["last_bonus_aoe_date"] = today;
             info["chance_count"] = row == null ? 0 : Convert.ToInt32(row[1]);
-            info["shuffled_boxes"] = new List<object>();
+            info["shuffled_boxes"] = shuffled.Select(b => (object)W.D("game_element_type", W.I(b[1]), "element_m_id", W.I(b[2]), "amount", W.I(b[3]))).ToList();
+            foreach (var b in shuffled.Take(W.I(info["chance_count"])))
+            {
+                won.Add(AddReward(p, W.I(b[1]), W.I(b[2]), W.I(b[3]), 0, now));
+            }
+            return won;
         }
 
         static object[] BonusRow(int days, long now)
@@ -241,26 +252,12 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Shuffles the day's boxes; the first chance_count of them are won and go to the reward inbox.
+        /// Asked for when the day changes while the player plays: the new day's bonus, as its first login gives it.
         /// </summary>
         static Dictionary<string, object> Shuffle(Request req)
         {
-            var p = req.Player;
-            var info = p.LoginBonus;
-            var won = new List<object>();
-            if (!(bool)info["fetched_today"])
-            {
-                var row = BonusRow(W.I(info["consecutive_days"]), req.Now);
-                var boxes = row == null ? new List<object[]>() : Program.Master.Query("SELECT box_index, reward_type, reward_id, reward_amount FROM login_bonus_pack_m WHERE pack_id = @p0 ORDER BY box_index", row[2]);
-                var shuffled = boxes.OrderBy(b => random.Next()).ToList();
-                info["shuffled_boxes"] = shuffled.Select(b => (object)W.D("game_element_type", W.I(b[1]), "element_m_id", W.I(b[2]), "amount", W.I(b[3]))).ToList();
-                foreach (var b in shuffled.Take(W.I(info["chance_count"])))
-                {
-                    won.Add(AddReward(p, W.I(b[1]), W.I(b[2]), W.I(b[3]), 0, req.Now));
-                }
-                info["fetched_today"] = true;
-            }
-            return W.D("login_bonus_info", info, "rewards", won);
+            var won = DailyLoginBonus(req.Player, req.Now);
+            return W.D("login_bonus_info", req.Player.LoginBonus, "rewards", won);
         }
     }
 }

@@ -108,7 +108,7 @@ namespace GameServer
             BattleApi.Register();
             AllianceApi.Register();
             SocialApi.Register();
-            MiscApi.Register();
+            MiscApi.Register(args.Length > 0 ? args[0] : null);
 
             var listener = new HttpListener();
             listener.Prefixes.Add("http://localhost:5000/");
