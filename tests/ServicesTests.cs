@@ -102,6 +102,10 @@ public class ServicesTests : System.IDisposable
 
         Assert.Equal(50, G.playerService.Resource.Wood);
         Assert.Equal(CommandCode.city_build, G.commandQueue.GetLastCommand().code);
+        // The unsaved commands are backed up on the device, and read back when the server has not got them.
+        var restored = InteriorCommandManager.Instance.Restore(-1);
+        Assert.Equal(CommandCode.city_build, restored[restored.Count - 1].code);
+        Assert.Equal(G.commandQueue.GetLastCommand().data.Count, restored[restored.Count - 1].data.Count);
         var farm = city.GetBuilding(10, 10);
         Assert.Equal(BuildingStatus.UNDER_CONSTRUCTION, farm.Status);
         Assert.Equal(BuildStatus.NOT_VACANT, city.GetStatusBuild(2, 11, 11));
