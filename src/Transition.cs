@@ -48,8 +48,10 @@ public abstract class Transition
         run++;
     }
 
+    /// <summary>Plays over the frames after the call, even with no duration, so its caller has done before it ends.</summary>
     private IEnumerator Play(bool forward, int id)
     {
+        yield return null;
         float half = Duration / 2f;
         for (float t = 0f; t < half && id == run; t += Time.deltaTime)
         {

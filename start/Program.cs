@@ -96,6 +96,38 @@ namespace Start
             { "LoadingScreen", new[] { new[] { "background/root", "UIWidget" } } },
             { "NotificationBanner", new[] { new[] { "", "BoxCollider" } } },
             { "HomeTopUI", new[] { new[] { "", "LeftBadgesUpdate" } } },
+            { "HomeMenuDialog", new[]
+                {
+                    new[] { "profileButton", "UIButtonEvent", "onClick", "OnProfileClick" },
+                    new[] { "allianceButton", "UIButtonEvent", "onClick", "OnAllianceClick" },
+                    new[] { "friendButton", "UIButtonEvent", "onClick", "OnFacebookClick" },
+                } },
+            { "Profile", new[]
+                {
+                    new[] { "NameEditButton", "UIButtonEvent", "onClick", "OnClickEditName" },
+                    new[] { "NameEditInput", "UIInput", "onSubmit", "OnSubmit" },
+                    new[] { "TitleButton", "UIButtonEvent", "onClick", "OnClickEditTitle" },
+                    new[] { "AllianceButton", "UIButtonEvent", "onClick", "OnClickAlliance" },
+                    new[] { "cityButton", "UIButtonEvent", "onClick", "OnClickCity" },
+                } },
+            { "FacebookFriendBase", new[]
+                {
+                    new[] { "friendListButton", "UIButtonEvent", "onClick", "OnFriendListClick" },
+                    new[] { "idSearchButton", "UIButtonEvent", "onClick", "OnIdSearchClick" },
+                } },
+            { "IdSearchForm", new[]
+                {
+                    new[] { "uiInput", "UIInput", "onChange", "OnValueChanged" },
+                    new[] { "searchButton", "UIButtonEvent", "onClick", "OnSearchButtonTapped" },
+                } },
+            { "FriendBase", new[]
+                {
+                    new[] { "friendTabButton", "UIButton", "onClick", "OnFriendTabClick" },
+                    new[] { "requestedTabButton", "UIButton", "onClick", "OnRequestedTabClick" },
+                    new[] { "applovalTabButton", "UIButton", "onClick", "OnApprovalTabClick" },
+                    new[] { "logBookTabButton", "UIButton", "onClick", "OnLogBookTabClick" },
+                } },
+            { "FriendCell", new[] { new[] { "", "UIButton", "onClick", "OnClickPanel" } } },
         };
 
         static Assembly game;
@@ -249,7 +281,7 @@ namespace Start
             }
             foreach (var part in parts)
             {
-                var holder = part[0].Length == 0 ? prefab.transform : prefab.transform.Find(part[0]);
+                var holder = part[0].Length == 0 ? prefab.transform : prefab.transform.Find(part[0]) ?? NewPart(prefab.transform, part[0]);
                 var type = new[] { game, typeof(UIButton).Assembly, typeof(Component).Assembly }
                     .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == part[1] && typeof(Component).IsAssignableFrom(t));
                 var target = part.Length < 4 ? null : prefab.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethod(part[3]) != null);
@@ -258,12 +290,26 @@ namespace Start
                     Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");
                     continue;
                 }
-                var component = holder.gameObject.GetComponent(type);
+                var component = holder.gameObject.GetComponent(type) ?? holder.gameObject.AddComponent(type);
                 if (part.Length == 4)
                 {
                     ((List<EventDelegate>)type.GetField(part[2]).GetValue(component)).Add(new EventDelegate(target, part[3]));
                 }
             }
+        }
+
+        /// <summary>A button or other part that no field of the prefab's component holds: a new object at that path.</summary>
+        static Transform NewPart(Transform prefab, string path)
+        {
+            int slash = path.LastIndexOf('/');
+            var parent = slash < 0 ? prefab : prefab.Find(path.Substring(0, slash));
+            if (parent == null)
+            {
+                return null;
+            }
+            var part = new GameObject(path.Substring(slash + 1)).transform;
+            part.parent = parent;
+            return part;
         }
 
         static void RegisterScenes()

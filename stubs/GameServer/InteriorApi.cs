@@ -237,13 +237,13 @@ namespace GameServer
             var interior = target.Interior;
             return W.D(
                 "person", target.Other(),
-                "city_data", W.D("buildings", interior["buildings"], "building_items", interior["building_items"],
+                "city_data", W.D("buildings_data", interior["buildings"], "building_items", interior["building_items"],
                     "soldiers", interior["soldiers"], "max_building_id", interior["max_building_id"],
                     "resource_bonuses", interior["resource_bonuses"], "unlocked_technologies", interior["unlocked_technologies"],
                     "one_x_one_expand_object_destroyed_count", target.ExpandDestroyed[0],
                     "two_x_two_expand_object_destroyed_count", target.ExpandDestroyed[1],
                     "four_x_four_expand_object_destroyed_count", target.ExpandDestroyed[2]),
-                "civilization_data", interior["civilization"]);
+                "civilization_data", W.D("civilizations_age_data", target.Civilization["civilizations"]));
         }
     }
 }
