@@ -95,7 +95,21 @@ namespace Start
                 } },
             { "LoadingScreen", new[] { new[] { "background/root", "UIWidget" } } },
             { "NotificationBanner", new[] { new[] { "", "BoxCollider" } } },
-            { "HomeTopUI", new[] { new[] { "", "LeftBadgesUpdate" } } },
+            { "HomeTopUI", new[]
+                {
+                    new[] { "", "LeftBadgesUpdate" },
+                    new[] { "buildingButton", "UIButtonEvent", "onClick", "OnClickBuild" },
+                } },
+            { "BuildingListCell", new[]
+                {
+                    new[] { "executeButton", "UIButtonEvent", "onClick", "OnExecuteClick" },
+                    new[] { "thumbnailButton", "UIButtonEvent", "onClick", "OnThumbnailClick" },
+                } },
+            { "YesNoUI", new[]
+                {
+                    new[] { "yesButton", "UIButtonEvent", "onClick", "OnYesButton" },
+                    new[] { "noButton", "UIButtonEvent", "onClick", "OnNoButton" },
+                } },
         };
 
         static Assembly game;
@@ -394,9 +408,20 @@ namespace Start
             {
                 return t;
             }
+            // "name#k" is the k-th (from 0) active child of that name, where siblings share a name.
+            string name = parts[index];
+            int hash = name.LastIndexOf('#'), nth, seen = 0;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth))
+            {
+                name = name.Substring(0, hash);
+            }
+            else
+            {
+                nth = -1;
+            }
             foreach (Transform child in t)
             {
-                if (child.name == parts[index] && child.gameObject.activeInHierarchy)
+                if (child.name == name && child.gameObject.activeInHierarchy && (nth < 0 || seen++ == nth))
                 {
                     var found = FindBelow(child, parts, index + 1);
                     if (found != null)

@@ -130,12 +130,46 @@ namespace Home
                 {
                     moveTarget = building;
                     building.InitYesNoUI();
+                    building.YesNoUI.SetYesNoCallback(() => Place(building), () => CancelPlace(building));
                     building.OnMoveStart();
                     if (afterCallback != null)
                     {
                         afterCallback();
                     }
                 }, x, y);
+        }
+
+        /// <summary>
+        /// Yes to a new building being placed: where it can stand, the city builds it there and its object shows the
+        /// construction; the town takes input again.
+        /// </summary>
+        private void Place(BuildingObject building)
+        {
+            if (!building.CanBuild())
+            {
+                return;
+            }
+            var city = Model.Instance.D.City;
+            city.Build(building.PrevClassId, building.TileX, building.TileY);
+            building.BuildData = city.GetBuilding(building.TileX, building.TileY);
+            building.HideYesNoUI();
+            building.Ctrl.SetBuildGuide(false, true, -1);
+            moveTarget = null;
+            pending++;
+            Add(building);
+            building.IsCheckStatus = true;
+            building.InitBuildingProgress();
+            UISceneManager.Instance.ResourcesUI.RefreshLabels();
+            HomeCtrl.Instance.EnableAllGui();
+        }
+
+        /// <summary>No to a new building being placed: its object goes and the town takes input again.</summary>
+        private void CancelPlace(BuildingObject building)
+        {
+            building.HideYesNoUI();
+            moveTarget = null;
+            Destroy(building.gameObject);
+            HomeCtrl.Instance.EnableAllGui();
         }
 
         /// <summary>The object of the building being placed.</summary>

@@ -62,7 +62,7 @@ namespace GameServer
             p.Interior = W.D(
                 "last_command_id", 0L, "max_building_id", 0, "setting_data", new Dictionary<string, object>(),
                 "soldiers", new List<object>(),
-                "possession", W.D("money", 0, "social_point", 0, "wood", 0, "stone", 0, "gold", 0, "food", 0,
+                "possession", W.D("money", 0, "social_point", 0, "wood", 500, "stone", 200, "gold", 200, "food", 500,
                     "merge_success_bonus", 0, "obtained_civilization_point", 0, "consumed_civilization_point", 0),
                 "producing_soldiers", new List<object>(), "building_items", new List<object>(), "buildings", new List<object>(),
                 "resource_bonuses", new List<object>(), "unlocked_technologies", new List<object>(),

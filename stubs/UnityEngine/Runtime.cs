@@ -341,6 +341,21 @@ namespace UnityEngine
                     f.SetValue(c, array);
                     continue;
                 }
+                if (depth < MaxPlaceholderDepth && ft.IsValueType && ft.IsSerializable && !ft.IsPrimitive && !ft.IsEnum
+                    && ft.Assembly != typeof(object).Assembly && ft.Assembly != typeof(Object).Assembly)
+                {
+                    // A serialisable struct of the component's holds its objects as the prefab has them.
+                    var block = f.GetValue(c);
+                    foreach (var inner in ft.GetFields(Declared))
+                    {
+                        if (IsSerialized(inner) && IsSceneObjectType(inner.FieldType) && inner.GetValue(block) == null)
+                        {
+                            inner.SetValue(block, BlankChild(c, inner.Name, inner.FieldType, depth));
+                        }
+                    }
+                    f.SetValue(c, block);
+                    continue;
+                }
                 if (f.GetValue(c) != null)
                 {
                     continue;
@@ -631,7 +646,7 @@ namespace UnityEngine
                 }
                 return list;
             }
-            if (type.IsSerializable && !type.IsValueType && !(value is Delegate) && type.GetConstructor(Type.EmptyTypes) != null && !type.IsGenericType)
+            if (type.IsSerializable && !(value is Delegate) && (type.IsValueType ? type.Assembly != typeof(object).Assembly : type.GetConstructor(Type.EmptyTypes) != null) && !type.IsGenericType)
             {
                 var copy = Activator.CreateInstance(type);
                 for (var t = type; t != null && t != typeof(object); t = t.BaseType)
