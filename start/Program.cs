@@ -14,7 +14,8 @@ namespace Start
     /// <summary>
     /// Plays the scenes of SceneName with the components their root objects carry, runs frames at about 30 a second,
     /// and reads commands from standard input, one a line: click &lt;path&gt;, key &lt;KeyCode&gt;, type &lt;path&gt; &lt;text&gt;,
-    /// wait &lt;frames&gt;, screen, scene &lt;name&gt;, add &lt;ClassName&gt;, quit. The end of input quits.
+    /// wait &lt;frames&gt;, swipe &lt;x1&gt; &lt;y1&gt; &lt;x2&gt; &lt;y2&gt;, screen, scene &lt;name&gt;, add &lt;ClassName&gt;, quit. The end of
+    /// input quits.
     /// </summary>
     public static class Program
     {
@@ -115,6 +116,7 @@ namespace Start
         static Assembly game;
         static Type[] gameTypes;
         static int waitFrames;
+        static readonly Queue<Action> touches = new Queue<Action>();
 
         public static int Main(string[] args)
         {
@@ -187,6 +189,10 @@ namespace Start
                 if (quit)
                 {
                     break;
+                }
+                if (touches.Count > 0)
+                {
+                    touches.Dequeue()();
                 }
                 try
                 {
@@ -367,6 +373,9 @@ namespace Start
                         Report("wait needs a number of frames");
                     }
                     break;
+                case "swipe":
+                    Swipe(rest);
+                    break;
                 case "screen":
                     PrintScreen();
                     break;
@@ -461,6 +470,32 @@ namespace Start
                 return;
             }
             Engine.PressKey(key);
+        }
+
+        /// <summary>
+        /// swipe &lt;x1&gt; &lt;y1&gt; &lt;x2&gt; &lt;y2&gt;: a finger goes down at the first screen point, moves to the second over
+        /// some frames and lifts; the next command waits for it.
+        /// </summary>
+        static void Swipe(string rest)
+        {
+            const int Steps = 10;
+            var n = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(v => { float f; return float.TryParse(v, out f) ? f : float.NaN; }).ToArray();
+            if (n.Length != 4 || n.Any(float.IsNaN))
+            {
+                Report("swipe needs two screen points: x1 y1 x2 y2");
+                return;
+            }
+            var from = new Vector2(n[0], n[1]);
+            var to = new Vector2(n[2], n[3]);
+            touches.Enqueue(() => Engine.Touch(from, TouchPhase.Began));
+            for (int i = 1; i <= Steps; i++)
+            {
+                var at = from + (to - from) * (i / (float)Steps);
+                touches.Enqueue(() => Engine.Touch(at, TouchPhase.Moved));
+            }
+            touches.Enqueue(() => Engine.Touch(to, TouchPhase.Ended));
+            touches.Enqueue(() => Engine.Touch(null, TouchPhase.Ended));
+            waitFrames = touches.Count;
         }
 
         /// <summary>type &lt;path&gt; &lt;text&gt;: the path is the longest start of the line that names an active object.</summary>

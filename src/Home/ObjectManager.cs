@@ -159,8 +159,8 @@ namespace Home
             Add(building);
             building.IsCheckStatus = true;
             building.InitBuildingProgress();
-            UISceneManager.Instance.ResourcesUI.RefreshLabels();
             HomeCtrl.Instance.EnableAllGui();
+            UISceneManager.Instance.ResourcesUI.RefreshLabels();
         }
 
         /// <summary>No to a new building being placed: its object goes and the town takes input again.</summary>

@@ -47,6 +47,12 @@ namespace UnityEngine
             Input.Press(key);
         }
 
+        /// <summary>The finger on the screen from the next frame on: down (Began), moved, lifted (Ended); null for none.</summary>
+        public static void Touch(Vector2? position, TouchPhase phase)
+        {
+            Input.SetTouch(position.HasValue ? new Touch { position = position.Value, phase = phase } : (Touch?)null);
+        }
+
         /// <summary>A new root object of the scene with the components, as one placed in the editor (a placeholder).</summary>
         public static GameObject AddObject(string name, params Type[] components)
         {

@@ -63,6 +63,7 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began = 0,
+        Moved = 1,
         Ended = 3,
         Canceled = 4
     }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: input, fed by the host (a pressed key is down for one frame, then up the next).
+// Stand-in for the Unity engine: input, fed by the host (a pressed key is down for one frame, then up the next; one
+// finger on the touch screen, where the host puts it).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -39,26 +40,38 @@ namespace UnityEngine
             return up.Contains(key);
         }
 
-        /// <summary>No pointer: no mouse button changes.</summary>
+        static Touch? touch;
+
+        /// <summary>The finger of the next frames: down or moved to the position, lifted there, or gone (null).</summary>
+        internal static void SetTouch(Touch? value)
+        {
+            touch = value;
+        }
+
+        /// <summary>No mouse: no mouse button changes.</summary>
         public static bool GetMouseButtonUp(int button)
         {
             return false;
         }
 
+        /// <summary>The finger's position, as the engine gives it on a touch screen.</summary>
         public static Vector3 mousePosition
         {
-            get { return Vector3.zero; }
+            get { return touch.HasValue ? (Vector3)touch.Value.position : Vector3.zero; }
         }
 
-        /// <summary>No touch screen: no touches.</summary>
         public static int touchCount
         {
-            get { return 0; }
+            get { return touch.HasValue ? 1 : 0; }
         }
 
         public static Touch GetTouch(int index)
         {
-            throw new System.ArgumentException("Index out of bounds.");
+            if (index != 0 || !touch.HasValue)
+            {
+                throw new System.ArgumentException("Index out of bounds.");
+            }
+            return touch.Value;
         }
     }
 }
