@@ -35,6 +35,7 @@ namespace Start
                     new[] { "Ctrl (Home)", "Home.HomeCtrl" },
                     new[] { "Directional light", "UnityEngine.Light" },
                     new[] { "AOEPathFinder", "AOEPathFinder", "AstarPath" },
+                    new[] { "BuildingManager", "Home.BuildingManager" },
                 } },
             { "Battle", new[]
                 {
@@ -111,6 +112,8 @@ namespace Start
                     new[] { "yesButton", "UIButtonEvent", "onClick", "OnYesButton" },
                     new[] { "noButton", "UIButtonEvent", "onClick", "OnNoButton" },
                 } },
+            { "HeaderUI", new[] { new[] { "civButton", "UIButtonEvent", "onClick", "OnClickCiviButton" } } },
+            { "EvolveAgeDialog", new[] { new[] { "evolveButton", "UIButtonEvent", "onClick", "OnOkButtonClicked" } } },
         };
 
         static Assembly game;

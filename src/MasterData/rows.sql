@@ -9,7 +9,7 @@ INSERT INTO civilization_m (civilization_m_id, name, graphic, feature_descriptio
 (1, 'CIVILIZATION_NAME_1', 'civ1', 'CIVILIZATION_FEATURE_1', 'CIVILIZATION_DETAILS_1', 'CIVILIZATION_STARTUP_1', 1);
 INSERT INTO civilization_age_m (civilization_m_id, age, increase_age_level, increase_age_period, increase_age_food, increase_age_wood, increase_age_stone, increase_age_gold) VALUES
 (1, 1, 0, 0, 0, 0, 0, 0),
-(1, 2, 3, 600, 500, 500, 0, 0),
+(1, 2, 1, 600, 500, 500, 0, 0),
 (1, 3, 6, 3600, 2000, 2000, 500, 500);
 INSERT INTO civilization_level_m (civilization_m_id, level, level_exp, civilization_point) VALUES
 (1, 1, 0, 1), (1, 2, 100, 1), (1, 3, 300, 1), (1, 4, 600, 2), (1, 5, 1000, 2), (1, 6, 1500, 2);

@@ -41,7 +41,9 @@ namespace GameServer
                 {
                     continue;
                 }
-                string name = (Field(c, "command", "type", "command_type", "name") ?? "").ToString();
+                // The client names its command by the number of its CommandCode.
+                string name = (Field(c, "command", "type", "command_type", "name")
+                    ?? (c.ContainsKey("code") ? ((Sisters.CommandCode)W.I(c["code"])).ToString() : "")).ToString();
                 var args = (Field(c, "params", "data", "args") as Dictionary<string, object>) ?? c;
                 Apply(p, name, args, req.Now);
                 if (id != 0)
@@ -104,7 +106,13 @@ namespace GameServer
             if (name.Contains("civilization") && (name.Contains("age") || name.Contains("shorten")))
             {
                 var civ = p.MainCivilization;
-                if (civ != null)
+                if (civ != null && name == "civilization_increase_age")
+                {
+                    // The age is raised at once and its evolution ends after the command's time.
+                    civ["age"] = W.I(civ["age"]) + 1;
+                    civ["increase_age_time"] = now + W.L(a["time"]);
+                }
+                else if (civ != null)
                 {
                     foreach (var key in new[] { "age", "level", "level_exp", "increase_age_time" })
                     {
@@ -152,14 +160,15 @@ namespace GameServer
 
         static void ApplyResources(Player p, Dictionary<string, object> a)
         {
-            foreach (var key in new[] { "added_resource", "used_resource" })
+            // A command's cost ("cost") is spent and a refund ("restored_resource") given back, as the other sets are.
+            foreach (var key in new[] { "added_resource", "used_resource", "cost", "restored_resource" })
             {
                 var set = a.ContainsKey(key) ? a[key] as Dictionary<string, object> : null;
                 if (set == null)
                 {
                     continue;
                 }
-                int sign = key == "added_resource" ? 1 : -1;
+                int sign = key == "added_resource" || key == "restored_resource" ? 1 : -1;
                 foreach (var r in resourceKeys)
                 {
                     if (set.ContainsKey(r))
