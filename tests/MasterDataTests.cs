@@ -57,7 +57,7 @@ public class MasterDataTests
             var technology = G.technologyMRepos;
             var civilization = technology.GetCivilizationMaster((int)CivilizationType.BRITONS);
             Assert.Equal("CIVILIZATION_NAME_1", civilization.Name);
-            Assert.Equal(3, technology.GetCivilizationAgeMaster(civilization.civilization_m_id, 2).IncreaseAgeLevel);
+            Assert.Equal(1, technology.GetCivilizationAgeMaster(civilization.civilization_m_id, 2).IncreaseAgeLevel);
             Assert.Equal(6, technology.GetCivilizationMaxLevel(civilization.civilization_m_id));
             Assert.Equal(100, technology.GetCivilizationLevelMaster(civilization.civilization_m_id, 2).level_exp);
             var tech = technology.GetTechnologyMastersAvailable().Single();
