@@ -14,7 +14,8 @@ namespace Start
     /// <summary>
     /// Plays the scenes of SceneName with the components their root objects carry, runs frames at about 30 a second,
     /// and reads commands from standard input, one a line: click &lt;path&gt;, key &lt;KeyCode&gt;, type &lt;path&gt; &lt;text&gt;,
-    /// wait &lt;frames&gt;, screen, scene &lt;name&gt;, add &lt;ClassName&gt;, quit. The end of input quits.
+    /// wait &lt;frames&gt;, swipe &lt;x1&gt; &lt;y1&gt; &lt;x2&gt; &lt;y2&gt;, screen, scene &lt;name&gt;, add &lt;ClassName&gt;, quit. The end of
+    /// input quits.
     /// </summary>
     public static class Program
     {
@@ -34,6 +35,7 @@ namespace Start
                     new[] { "Ctrl (Home)", "Home.HomeCtrl" },
                     new[] { "Directional light", "UnityEngine.Light" },
                     new[] { "AOEPathFinder", "AOEPathFinder", "AstarPath" },
+                    new[] { "BuildingManager", "Home.BuildingManager" },
                 } },
             { "Battle", new[]
                 {
@@ -95,7 +97,23 @@ namespace Start
                 } },
             { "LoadingScreen", new[] { new[] { "background/root", "UIWidget" } } },
             { "NotificationBanner", new[] { new[] { "", "BoxCollider" } } },
-            { "HomeTopUI", new[] { new[] { "", "LeftBadgesUpdate" } } },
+            { "HomeTopUI", new[]
+                {
+                    new[] { "", "LeftBadgesUpdate" },
+                    new[] { "buildingButton", "UIButtonEvent", "onClick", "OnClickBuild" },
+                } },
+            { "BuildingListCell", new[]
+                {
+                    new[] { "executeButton", "UIButtonEvent", "onClick", "OnExecuteClick" },
+                    new[] { "thumbnailButton", "UIButtonEvent", "onClick", "OnThumbnailClick" },
+                } },
+            { "YesNoUI", new[]
+                {
+                    new[] { "yesButton", "UIButtonEvent", "onClick", "OnYesButton" },
+                    new[] { "noButton", "UIButtonEvent", "onClick", "OnNoButton" },
+                } },
+            { "HeaderUI", new[] { new[] { "civButton", "UIButtonEvent", "onClick", "OnClickCiviButton" } } },
+            { "EvolveAgeDialog", new[] { new[] { "evolveButton", "UIButtonEvent", "onClick", "OnOkButtonClicked" } } },
             { "HomeMenuDialog", new[]
                 {
                     new[] { "profileButton", "UIButtonEvent", "onClick", "OnProfileClick" },
@@ -133,6 +151,7 @@ namespace Start
         static Assembly game;
         static Type[] gameTypes;
         static int waitFrames;
+        static readonly Queue<Action> touches = new Queue<Action>();
 
         public static int Main(string[] args)
         {
@@ -205,6 +224,10 @@ namespace Start
                 if (quit)
                 {
                     break;
+                }
+                if (touches.Count > 0)
+                {
+                    touches.Dequeue()();
                 }
                 try
                 {
@@ -399,6 +422,9 @@ namespace Start
                         Report("wait needs a number of frames");
                     }
                     break;
+                case "swipe":
+                    Swipe(rest);
+                    break;
                 case "screen":
                     PrintScreen();
                     break;
@@ -440,9 +466,20 @@ namespace Start
             {
                 return t;
             }
+            // "name#k" is the k-th (from 0) active child of that name, where siblings share a name.
+            string name = parts[index];
+            int hash = name.LastIndexOf('#'), nth, seen = 0;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth))
+            {
+                name = name.Substring(0, hash);
+            }
+            else
+            {
+                nth = -1;
+            }
             foreach (Transform child in t)
             {
-                if (child.name == parts[index] && child.gameObject.activeInHierarchy)
+                if (child.name == name && child.gameObject.activeInHierarchy && (nth < 0 || seen++ == nth))
                 {
                     var found = FindBelow(child, parts, index + 1);
                     if (found != null)
@@ -482,6 +519,32 @@ namespace Start
                 return;
             }
             Engine.PressKey(key);
+        }
+
+        /// <summary>
+        /// swipe &lt;x1&gt; &lt;y1&gt; &lt;x2&gt; &lt;y2&gt;: a finger goes down at the first screen point, moves to the second over
+        /// some frames and lifts; the next command waits for it.
+        /// </summary>
+        static void Swipe(string rest)
+        {
+            const int Steps = 10;
+            var n = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(v => { float f; return float.TryParse(v, out f) ? f : float.NaN; }).ToArray();
+            if (n.Length != 4 || n.Any(float.IsNaN))
+            {
+                Report("swipe needs two screen points: x1 y1 x2 y2");
+                return;
+            }
+            var from = new Vector2(n[0], n[1]);
+            var to = new Vector2(n[2], n[3]);
+            touches.Enqueue(() => Engine.Touch(from, TouchPhase.Began));
+            for (int i = 1; i <= Steps; i++)
+            {
+                var at = from + (to - from) * (i / (float)Steps);
+                touches.Enqueue(() => Engine.Touch(at, TouchPhase.Moved));
+            }
+            touches.Enqueue(() => Engine.Touch(to, TouchPhase.Ended));
+            touches.Enqueue(() => Engine.Touch(null, TouchPhase.Ended));
+            waitFrames = touches.Count;
         }
 
         /// <summary>type &lt;path&gt; &lt;text&gt;: the path is the longest start of the line that names an active object.</summary>
