@@ -95,7 +95,48 @@ namespace Start
                 } },
             { "LoadingScreen", new[] { new[] { "background/root", "UIWidget" } } },
             { "NotificationBanner", new[] { new[] { "", "BoxCollider" } } },
-            { "HomeTopUI", new[] { new[] { "", "LeftBadgesUpdate" } } },
+            { "HomeTopUI", new[]
+                {
+                    new[] { "", "LeftBadgesUpdate" },
+                    new[] { "objectiveButton", "UIButtonEvent", "onClick", "OnClickObjectiveIcon" },
+                    new[] { "rewardButton", "UIButtonEvent", "onClick", "OnClickRewardButton" },
+                    new[] { "infoButton", "UIButtonEvent", "onClick", "OnClickInfoButton" },
+                } },
+            { "HomeMenuDialog", new[]
+                {
+                    new[] { "ShopButtonTransform", "UIButtonEvent", "onClick", "OnShopClick" },
+                    new[] { "optionButton", "UIButtonEvent", "onClick", "OnOptionClick" },
+                    new[] { "helpButton", "UIButtonEvent", "onClick", "OnHelpClick" },
+                } },
+            { "RewardList", new[]
+                {
+                    new[] { "unclaimedTab/button", "UIButton", "onClick", "OnUnreceiveTabClick" },
+                    new[] { "logTab/button", "UIButton", "onClick", "OnReceiveTabClick" },
+                    new[] { "receiveAllButton", "UIButtonEvent", "onClick", "OnReceiveAllTapped" },
+                } },
+            { "HeaderUI", new[]
+                {
+                    new[] { "resourceFood", "HeaderResourceButton", "type", "Food" },
+                    new[] { "resourceFood", "HeaderResourceButton", "label", "labelFood" },
+                    new[] { "resourceFood", "HeaderResourceButton", "progressBar", "progressFood" },
+                    new[] { "", "HeaderUI", "resourceButtons", "resourceFood" },
+                    new[] { "resourceWood", "HeaderResourceButton", "type", "Wood" },
+                    new[] { "resourceWood", "HeaderResourceButton", "label", "labelWood" },
+                    new[] { "resourceWood", "HeaderResourceButton", "progressBar", "progressWood" },
+                    new[] { "", "HeaderUI", "resourceButtons", "resourceWood" },
+                    new[] { "resourceStone", "HeaderResourceButton", "type", "Stone" },
+                    new[] { "resourceStone", "HeaderResourceButton", "label", "labelStone" },
+                    new[] { "resourceStone", "HeaderResourceButton", "progressBar", "progressStone" },
+                    new[] { "", "HeaderUI", "resourceButtons", "resourceStone" },
+                    new[] { "resourceGold", "HeaderResourceButton", "type", "Gold" },
+                    new[] { "resourceGold", "HeaderResourceButton", "label", "labelGold" },
+                    new[] { "resourceGold", "HeaderResourceButton", "progressBar", "progressGold" },
+                    new[] { "", "HeaderUI", "resourceButtons", "resourceGold" },
+                    new[] { "resourceGem", "HeaderResourceButton", "type", "Gem" },
+                    new[] { "resourceGem", "HeaderResourceButton", "label", "labelGem" },
+                    new[] { "", "HeaderUI", "resourceButtons", "resourceGem" },
+                } },
+            { "RewardReceiptDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButtonTap" } } },
         };
 
         static Assembly game;
@@ -249,21 +290,72 @@ namespace Start
             }
             foreach (var part in parts)
             {
-                var holder = part[0].Length == 0 ? prefab.transform : prefab.transform.Find(part[0]);
+                var holder = part[0].Length == 0 ? prefab.transform : prefab.transform.Find(part[0]) ?? Part(prefab.transform, part[0]);
                 var type = new[] { game, typeof(UIButton).Assembly, typeof(Component).Assembly }
                     .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == part[1] && typeof(Component).IsAssignableFrom(t));
-                var target = part.Length < 4 ? null : prefab.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethod(part[3]) != null);
-                if (holder == null || type == null || (part.Length == 4 && target == null))
+                var field = part.Length < 4 || type == null ? null : type.GetField(part[2], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                bool isEvent = field != null && field.FieldType == typeof(List<EventDelegate>);
+                var target = !isEvent ? null : prefab.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethod(part[3]) != null);
+                if (type == null || (part.Length == 4 && (field == null || (isEvent && target == null))))
                 {
                     Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");
                     continue;
                 }
-                var component = holder.gameObject.GetComponent(type);
-                if (part.Length == 4)
+                var component = holder.gameObject.GetComponent(type) ?? holder.gameObject.AddComponent(type);
+                if (isEvent)
                 {
-                    ((List<EventDelegate>)type.GetField(part[2]).GetValue(component)).Add(new EventDelegate(target, part[3]));
+                    ((List<EventDelegate>)field.GetValue(component)).Add(new EventDelegate(target, part[3]));
+                }
+                else if (field != null)
+                {
+                    SetField(component, field, prefab.transform, part[3]);
                 }
             }
+        }
+
+        /// <summary>
+        /// A field of a part, as the prefab's asset holds it: a value of its enum, or the object at a path of the prefab
+        /// (added to it where the field is a list).
+        /// </summary>
+        static void SetField(Component component, FieldInfo field, Transform prefab, string value)
+        {
+            var list = field.GetValue(component) as System.Collections.IList;
+            var type = list != null && field.FieldType.IsGenericType ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
+            object v;
+            if (type.IsEnum)
+            {
+                v = Enum.Parse(type, value);
+            }
+            else
+            {
+                var go = (prefab.Find(value) ?? Part(prefab, value)).gameObject;
+                v = type == typeof(GameObject) ? (object)go : go.GetComponent(type) ?? go.AddComponent(type);
+            }
+            if (list != null)
+            {
+                list.Add(v);
+            }
+            else
+            {
+                field.SetValue(component, v);
+            }
+        }
+
+        /// <summary>An object of the prefab that no field of its code names: made under the prefab, as its asset holds it.</summary>
+        static Transform Part(Transform prefab, string path)
+        {
+            var t = prefab;
+            foreach (var name in path.Split('/'))
+            {
+                var child = t.Find(name);
+                if (child == null)
+                {
+                    child = new GameObject(name).transform;
+                    child.SetParent(t, false);
+                }
+                t = child;
+            }
+            return t;
         }
 
         static void RegisterScenes()

@@ -201,6 +201,7 @@ INSERT INTO objective_reward_pack_m (reward_pack_id, sort_id, game_element_type,
 INSERT INTO login_bonus_m (consecutive_day, chance_count, bonus_pack_id, bonus_start, bonus_end) VALUES (1, 1, 1, 0, 2147483647);
 INSERT INTO login_bonus_pack_m (pack_id, box_index, reward_type, reward_id, reward_amount) VALUES
 (1, 1, 1, 0, 100), (1, 2, 3, 0, 100), (1, 3, 6, 0, 5);
+INSERT INTO reward_reason_m (id, description) VALUES (0, 'REWARD_REASON_0');
 
 -- Tutorials: the city tutorial and the technology tutorial each have one step; the first battle's tutorial shows the
 -- win condition, sends the heroes to war, waits for them to reach the enemy and ends.

@@ -200,7 +200,7 @@ namespace GameServer
             }
             var achieved = MiscApi.Achieve(req, req.Ids("objective_ids"));
             return W.D("rewards", taken, "possession", p.Possession, "heroes", p.Heroes, "items", p.Items, "person", p.Person,
-                "achieved_objectives", achieved, "objective_statistics", p.ObjectiveStatistic);
+                "limit_break_results", new List<object>(), "achieved_objectives", achieved, "objective_statistics", p.ObjectiveStatistic);
         }
 
         /// <summary>The day in the game's time (UTC-5), counted from the epoch, as the client's TimeUtil counts it.</summary>
