@@ -72,8 +72,9 @@ namespace Start
 
         /// <summary>
         /// What the prefabs hold beyond their own component: objects under them (a path; "" for the prefab itself) with a
-        /// component each carries and, where given, the event list of that component and the method of the prefab's own
-        /// component that the event calls.
+        /// component each carries and, where given, the event list of that component and the method (of a component of
+        /// that object, or of the prefab's own) that the event calls, or another field of that component and its value
+        /// (a value of its enum, or the path of an object of the prefab).
         /// </summary>
         static readonly Dictionary<string, string[][]> PrefabParts = new Dictionary<string, string[][]>
         {
@@ -101,6 +102,7 @@ namespace Start
                     new[] { "objectiveButton", "UIButtonEvent", "onClick", "OnClickObjectiveIcon" },
                     new[] { "rewardButton", "UIButtonEvent", "onClick", "OnClickRewardButton" },
                     new[] { "infoButton", "UIButtonEvent", "onClick", "OnClickInfoButton" },
+                    new[] { "guideObjective", "UIButtonEvent", "onClick", "OnGuidObjectiveClick" },
                 } },
             { "HomeMenuDialog", new[]
                 {
@@ -136,6 +138,14 @@ namespace Start
                     new[] { "resourceGem", "HeaderResourceButton", "label", "labelGem" },
                     new[] { "", "HeaderUI", "resourceButtons", "resourceGem" },
                 } },
+            { "ObjectiveList", new[]
+                {
+                    new[] { "eventTab/button", "UIButton", "onClick", "OnEventTabClick" },
+                    new[] { "unachievedTab/button", "UIButton", "onClick", "OnUnachievedTabClick" },
+                    new[] { "achievedTab/button", "UIButton", "onClick", "OnAchievedTabClick" },
+                } },
+            { "ObjectiveCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnDetailClick" } } },
+            { "ObjectiveDetails", new[] { new[] { "rewardButton", "UIButtonEvent", "onClick", "OnRewardButtonClick" } } },
             { "RewardReceiptDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButtonTap" } } },
         };
 
@@ -295,7 +305,8 @@ namespace Start
                     .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == part[1] && typeof(Component).IsAssignableFrom(t));
                 var field = part.Length < 4 || type == null ? null : type.GetField(part[2], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
                 bool isEvent = field != null && field.FieldType == typeof(List<EventDelegate>);
-                var target = !isEvent ? null : prefab.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethod(part[3]) != null);
+                var target = !isEvent ? null : holder.GetComponents<MonoBehaviour>().Concat(prefab.GetComponents<MonoBehaviour>())
+                    .FirstOrDefault(m => m.GetType().GetMethod(part[3]) != null);
                 if (type == null || (part.Length == 4 && (field == null || (isEvent && target == null))))
                 {
                     Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");

@@ -194,7 +194,7 @@ INSERT INTO secret_box_drop_group_m (secret_box_m_id, rarity, rate) VALUES (1, 1
 INSERT INTO secret_box_drop_m (secret_box_m_id, hero_m_id, sort) VALUES (1, 1, 1), (1, 2, 2), (1, 3, 3);
 INSERT INTO secret_box_ticket_m (secret_box_m_id, item_m_id) VALUES (1, 1);
 INSERT INTO objective_m (id, name, objective_group, group_sort_id, description, visible, criterion, reward_pack_id, title_id, visible_progress) VALUES
-(1, 'OBJECTIVE_NAME_1', 1, 1, 'OBJECTIVE_DESCRIPTION_1', 1, 1, 1, NULL, 1);
+(1, 'OBJECTIVE_NAME_1', 1620, 1, 'OBJECTIVE_DESCRIPTION_1', 1, 1, 1, NULL, 1);
 INSERT INTO objective_guide_m (objective_m_id, requires_objective_id) VALUES (1, NULL);
 INSERT INTO objective_guide_sequence_m (objective_m_id, sequence_no, command, target_value) VALUES (1, 1, 1, 2);
 INSERT INTO objective_reward_pack_m (reward_pack_id, sort_id, game_element_type, element_m_id, amount, show_delay) VALUES (1, 1, 6, 0, 10, 0);
