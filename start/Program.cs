@@ -146,6 +146,29 @@ namespace Start
                 } },
             { "ObjectiveCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnDetailClick" } } },
             { "ObjectiveDetails", new[] { new[] { "rewardButton", "UIButtonEvent", "onClick", "OnRewardButtonClick" } } },
+            { "ShopBase", new[]
+                {
+                    new[] { "background/root", "UIWidget" },
+                    new[] { "gemTab/button", "UIButton", "onClick", "OnGemClick" },
+                    new[] { "itemTab/button", "UIButton", "onClick", "OnItemClick" },
+                    new[] { "pointTab/button", "UIButton", "onClick", "OnPointClick" },
+                    new[] { "saleTab/button", "UIButton", "onClick", "OnSaleClick" },
+                } },
+            { "ShopCell", new[]
+                {
+                    new[] { "cellButton", "UIButtonEvent", "onClick", "OnCellClick" },
+                    new[] { "informationButton", "UIButtonEvent", "onClick", "OnInformationClick" },
+                } },
+            { "ShopPurchaseDialog", new[]
+                {
+                    new[] { "okButton", "UIButtonEvent", "onClick", "OnBuyClick" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelClick" },
+                } },
+            { "SimpleBuyingDialog", new[]
+                {
+                    new[] { "buyButton", "UIButtonEvent", "onClick", "OnBuyClick" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelClick" },
+                } },
             { "RewardReceiptDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButtonTap" } } },
         };
 
