@@ -69,7 +69,8 @@ public class InformationTop : UISceneNode
     }
 
     /// <summary>
-    /// The news tab lists the login news; the other tabs list what the news service has fetched.
+    /// The news tab lists the login news, the management tab the operators' informations that the news service has
+    /// fetched.
     /// </summary>
     private List<Information> GetEntries(InformationTab.Type type)
     {
@@ -83,6 +84,10 @@ public class InformationTop : UISceneNode
                 newsOfEntries[entry] = news;
                 entries.Add(entry);
             }
+        }
+        else if (type == InformationTab.Type.Management && Model.Instance.D.NewsService.InformationData != null)
+        {
+            entries.AddRange(Model.Instance.D.NewsService.InformationData.OperationNews);
         }
         return entries;
     }

@@ -73,7 +73,7 @@ namespace Start
         /// <summary>
         /// What the prefabs hold beyond their own component: objects under them (a path; "" for the prefab itself) with a
         /// component each carries and, where given, the event list of that component and the method (of a component of
-        /// that object, or of the prefab's own) that the event calls, or another field of that component and its value
+        /// that object or the nearest above it) that the event calls, or another field of that component and its value
         /// (a value of its enum, or the path of an object of the prefab).
         /// </summary>
         static readonly Dictionary<string, string[][]> PrefabParts = new Dictionary<string, string[][]>
@@ -169,6 +169,13 @@ namespace Start
                     new[] { "buyButton", "UIButtonEvent", "onClick", "OnBuyClick" },
                     new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelClick" },
                 } },
+            { "InformationTop", new[]
+                {
+                    new[] { "tab/managementTab/button", "UIButton", "onClick", "OnManagementTabClicked" },
+                    new[] { "tab/allianceTab/button", "UIButton", "onClick", "OnAllianceTabClicked" },
+                    new[] { "tab/newsTab/button", "UIButton", "onClick", "OnNewsTabClicked" },
+                } },
+            { "InformationCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnClickCell" } } },
             { "RewardReceiptDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButtonTap" } } },
         };
 
@@ -328,8 +335,11 @@ namespace Start
                     .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == part[1] && typeof(Component).IsAssignableFrom(t));
                 var field = part.Length < 4 || type == null ? null : type.GetField(part[2], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
                 bool isEvent = field != null && field.FieldType == typeof(List<EventDelegate>);
-                var target = !isEvent ? null : holder.GetComponents<MonoBehaviour>().Concat(prefab.GetComponents<MonoBehaviour>())
-                    .FirstOrDefault(m => m.GetType().GetMethod(part[3]) != null);
+                MonoBehaviour target = null;
+                for (var t = holder; isEvent && target == null && t != null; t = t.parent)
+                {
+                    target = t.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethod(part[3]) != null);
+                }
                 if (type == null || (part.Length == 4 && (field == null || (isEvent && target == null))))
                 {
                     Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");

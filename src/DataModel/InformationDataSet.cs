@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace DataModel
 {
     /// <summary>
@@ -5,5 +7,7 @@ namespace DataModel
     /// </summary>
     public class InformationDataSet
     {
+        /// <summary>The operators' informations, newest first.</summary>
+        public List<Sisters.Information> OperationNews = new List<Sisters.Information>();
     }
 }

@@ -110,6 +110,14 @@ namespace DataModelImplements
                 readIds.Add(r.operation_news_id);
             }
             informationData = new InformationDataSet();
+            foreach (var n in informations.Values.OrderByDescending(n => n.id))
+            {
+                informationData.OperationNews.Add(new Information
+                {
+                    title = Localizer.Translate(n.title_dict_id), details = n.message, is_new = !readIds.Contains(n.id),
+                    created_at = n.deploy_time ?? n.display_start,
+                });
+            }
             LastFetchInformationTime = G.Clock.Now;
         }
     }
