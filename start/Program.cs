@@ -176,6 +176,7 @@ namespace Start
                     new[] { "tab/newsTab/button", "UIButton", "onClick", "OnNewsTabClicked" },
                 } },
             { "InformationCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnClickCell" } } },
+            { "MaintenanceDialog", new[] { new[] { "okButton", "UIButtonEvent", "onClick", "OnClickOkButton" } } },
             { "RewardReceiptDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButtonTap" } } },
         };
 

@@ -22,7 +22,8 @@ namespace GameServer
                     "reward_count", p.Rewards.Cast<Dictionary<string, object>>().Count(r => r["opened_at"] == null),
                     "information_count", MiscApi.Informations().Count(n => !p.ReadNews.Contains(W.L(n["id"]))),
                     "alliance_bbs_count", alliance == null ? 0 : Program.World.BbsMessages.Count(m => W.L(m["alliance_id"]) == W.L(alliance["id"]) && W.L(m["id"]) > readId),
-                    "friend_request_count", Program.World.FriendRequests.Count(f => W.I(f["to_person_id"]) == p.Id));
+                    "friend_request_count", Program.World.FriendRequests.Count(f => W.I(f["to_person_id"]) == p.Id),
+                    "maintenance_news", MiscApi.MaintenanceNotice(p));
             });
         }
 

@@ -80,6 +80,14 @@ namespace GameServer
             return news;
         }
 
+        /// <summary>The first unread information that announces a maintenance, as a notice; null when there is none.</summary>
+        public static Dictionary<string, object> MaintenanceNotice(Player p)
+        {
+            var n = news.FirstOrDefault(x => x.ContainsKey("is_maintenance_news") && true.Equals(x["is_maintenance_news"]) && !p.ReadNews.Contains(W.L(x["id"])));
+            return n == null ? null : W.D("operation_news_id", n["id"], "start_time", n["maintenance_start_at"], "end_time", n["maintenance_end_at"],
+                "description", n["message"], "news_type", 1);
+        }
+
         static Dictionary<string, object> InformationPage(Player p, int category, long fromId)
         {
             var page = news.Where(n => (category == 0 || W.I(n["category"]) == category) && (fromId == 0 || W.L(n["id"]) < fromId))
