@@ -177,6 +177,22 @@ namespace Start
                 } },
             { "InformationCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnClickCell" } } },
             { "MaintenanceDialog", new[] { new[] { "okButton", "UIButtonEvent", "onClick", "OnClickOkButton" } } },
+            { "OptionBase", new[]
+                {
+                    new[] { "bgmToggle", "UIToggle", "onChange", "OnBgmChange" },
+                    new[] { "seToggle", "UIToggle", "onChange", "OnSeChange" },
+                    new[] { "voiceToggle", "UIToggle", "onChange", "OnVoiceChange" },
+                    new[] { "facebookToggle", "UIToggle", "onChange", "OnFacebookChange" },
+                    new[] { "googlePlayToggle", "UIToggle", "onChange", "OnGooglePlayChange" },
+                    new[] { "languageButton", "UIButtonEvent", "onClick", "OnChangeLanguageClick" },
+                } },
+            { "LanguageCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnLanguageCellSelected" } } },
+            { "LanguageSelectDialog", new[] { new[] { "okButton", "UIButtonEvent", "onClick", "OnOKButtonClick" } } },
+            { "HelpMenu", new[]
+                {
+                    new[] { "helpButton", "UIButtonEvent", "onClick", "OnHelpClick" },
+                    new[] { "inquiryButton", "UIButtonEvent", "onClick", "OnInquiryClick" },
+                } },
             { "RewardReceiptDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButtonTap" } } },
         };
 
