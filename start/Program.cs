@@ -74,8 +74,9 @@ namespace Start
 
         /// <summary>
         /// What the prefabs hold beyond their own component: objects under them (a path; "" for the prefab itself) with a
-        /// component each carries and, where given, the event list of that component and the method of the prefab's own
-        /// component that the event calls.
+        /// component each carries and, where given, the event list of that component and the method (of a component of
+        /// that object or the nearest above it) that the event calls, or another field of that component and its value
+        /// (a value of its enum, or the path of an object of the prefab).
         /// </summary>
         static readonly Dictionary<string, string[][]> PrefabParts = new Dictionary<string, string[][]>
         {
@@ -101,6 +102,10 @@ namespace Start
                 {
                     new[] { "", "LeftBadgesUpdate" },
                     new[] { "buildingButton", "UIButtonEvent", "onClick", "OnClickBuild" },
+                    new[] { "objectiveButton", "UIButtonEvent", "onClick", "OnClickObjectiveIcon" },
+                    new[] { "rewardButton", "UIButtonEvent", "onClick", "OnClickRewardButton" },
+                    new[] { "infoButton", "UIButtonEvent", "onClick", "OnClickInfoButton" },
+                    new[] { "guideObjective", "UIButtonEvent", "onClick", "OnGuidObjectiveClick" },
                 } },
             { "BuildingListCell", new[]
                 {
@@ -112,13 +117,38 @@ namespace Start
                     new[] { "yesButton", "UIButtonEvent", "onClick", "OnYesButton" },
                     new[] { "noButton", "UIButtonEvent", "onClick", "OnNoButton" },
                 } },
-            { "HeaderUI", new[] { new[] { "civButton", "UIButtonEvent", "onClick", "OnClickCiviButton" } } },
+            { "HeaderUI", new[]
+                {
+                    new[] { "civButton", "UIButtonEvent", "onClick", "OnClickCiviButton" },
+                    new[] { "resourceFood", "HeaderResourceButton", "type", "Food" },
+                    new[] { "resourceFood", "HeaderResourceButton", "label", "labelFood" },
+                    new[] { "resourceFood", "HeaderResourceButton", "progressBar", "progressFood" },
+                    new[] { "", "HeaderUI", "resourceButtons", "resourceFood" },
+                    new[] { "resourceWood", "HeaderResourceButton", "type", "Wood" },
+                    new[] { "resourceWood", "HeaderResourceButton", "label", "labelWood" },
+                    new[] { "resourceWood", "HeaderResourceButton", "progressBar", "progressWood" },
+                    new[] { "", "HeaderUI", "resourceButtons", "resourceWood" },
+                    new[] { "resourceStone", "HeaderResourceButton", "type", "Stone" },
+                    new[] { "resourceStone", "HeaderResourceButton", "label", "labelStone" },
+                    new[] { "resourceStone", "HeaderResourceButton", "progressBar", "progressStone" },
+                    new[] { "", "HeaderUI", "resourceButtons", "resourceStone" },
+                    new[] { "resourceGold", "HeaderResourceButton", "type", "Gold" },
+                    new[] { "resourceGold", "HeaderResourceButton", "label", "labelGold" },
+                    new[] { "resourceGold", "HeaderResourceButton", "progressBar", "progressGold" },
+                    new[] { "", "HeaderUI", "resourceButtons", "resourceGold" },
+                    new[] { "resourceGem", "HeaderResourceButton", "type", "Gem" },
+                    new[] { "resourceGem", "HeaderResourceButton", "label", "labelGem" },
+                    new[] { "", "HeaderUI", "resourceButtons", "resourceGem" },
+                } },
             { "EvolveAgeDialog", new[] { new[] { "evolveButton", "UIButtonEvent", "onClick", "OnOkButtonClicked" } } },
             { "HomeMenuDialog", new[]
                 {
                     new[] { "profileButton", "UIButtonEvent", "onClick", "OnProfileClick" },
                     new[] { "allianceButton", "UIButtonEvent", "onClick", "OnAllianceClick" },
                     new[] { "friendButton", "UIButtonEvent", "onClick", "OnFacebookClick" },
+                    new[] { "ShopButtonTransform", "UIButtonEvent", "onClick", "OnShopClick" },
+                    new[] { "optionButton", "UIButtonEvent", "onClick", "OnOptionClick" },
+                    new[] { "helpButton", "UIButtonEvent", "onClick", "OnHelpClick" },
                 } },
             { "Profile", new[]
                 {
@@ -146,6 +176,68 @@ namespace Start
                     new[] { "logBookTabButton", "UIButton", "onClick", "OnLogBookTabClick" },
                 } },
             { "FriendCell", new[] { new[] { "", "UIButton", "onClick", "OnClickPanel" } } },
+            { "RewardList", new[]
+                {
+                    new[] { "unclaimedTab/button", "UIButton", "onClick", "OnUnreceiveTabClick" },
+                    new[] { "logTab/button", "UIButton", "onClick", "OnReceiveTabClick" },
+                    new[] { "receiveAllButton", "UIButtonEvent", "onClick", "OnReceiveAllTapped" },
+                } },
+            { "ObjectiveList", new[]
+                {
+                    new[] { "eventTab/button", "UIButton", "onClick", "OnEventTabClick" },
+                    new[] { "unachievedTab/button", "UIButton", "onClick", "OnUnachievedTabClick" },
+                    new[] { "achievedTab/button", "UIButton", "onClick", "OnAchievedTabClick" },
+                } },
+            { "ObjectiveCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnDetailClick" } } },
+            { "ObjectiveDetails", new[] { new[] { "rewardButton", "UIButtonEvent", "onClick", "OnRewardButtonClick" } } },
+            { "ShopBase", new[]
+                {
+                    new[] { "background/root", "UIWidget" },
+                    new[] { "gemTab/button", "UIButton", "onClick", "OnGemClick" },
+                    new[] { "itemTab/button", "UIButton", "onClick", "OnItemClick" },
+                    new[] { "pointTab/button", "UIButton", "onClick", "OnPointClick" },
+                    new[] { "saleTab/button", "UIButton", "onClick", "OnSaleClick" },
+                } },
+            { "ShopCell", new[]
+                {
+                    new[] { "cellButton", "UIButtonEvent", "onClick", "OnCellClick" },
+                    new[] { "informationButton", "UIButtonEvent", "onClick", "OnInformationClick" },
+                } },
+            { "ShopPurchaseDialog", new[]
+                {
+                    new[] { "okButton", "UIButtonEvent", "onClick", "OnBuyClick" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelClick" },
+                } },
+            { "SimpleBuyingDialog", new[]
+                {
+                    new[] { "buyButton", "UIButtonEvent", "onClick", "OnBuyClick" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelClick" },
+                } },
+            { "InformationTop", new[]
+                {
+                    new[] { "tab/managementTab/button", "UIButton", "onClick", "OnManagementTabClicked" },
+                    new[] { "tab/allianceTab/button", "UIButton", "onClick", "OnAllianceTabClicked" },
+                    new[] { "tab/newsTab/button", "UIButton", "onClick", "OnNewsTabClicked" },
+                } },
+            { "InformationCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnClickCell" } } },
+            { "MaintenanceDialog", new[] { new[] { "okButton", "UIButtonEvent", "onClick", "OnClickOkButton" } } },
+            { "OptionBase", new[]
+                {
+                    new[] { "bgmToggle", "UIToggle", "onChange", "OnBgmChange" },
+                    new[] { "seToggle", "UIToggle", "onChange", "OnSeChange" },
+                    new[] { "voiceToggle", "UIToggle", "onChange", "OnVoiceChange" },
+                    new[] { "facebookToggle", "UIToggle", "onChange", "OnFacebookChange" },
+                    new[] { "googlePlayToggle", "UIToggle", "onChange", "OnGooglePlayChange" },
+                    new[] { "languageButton", "UIButtonEvent", "onClick", "OnChangeLanguageClick" },
+                } },
+            { "LanguageCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnLanguageCellSelected" } } },
+            { "LanguageSelectDialog", new[] { new[] { "okButton", "UIButtonEvent", "onClick", "OnOKButtonClick" } } },
+            { "HelpMenu", new[]
+                {
+                    new[] { "helpButton", "UIButtonEvent", "onClick", "OnHelpClick" },
+                    new[] { "inquiryButton", "UIButtonEvent", "onClick", "OnInquiryClick" },
+                } },
+            { "RewardReceiptDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButtonTap" } } },
         };
 
         static Assembly game;
@@ -304,35 +396,76 @@ namespace Start
             }
             foreach (var part in parts)
             {
-                var holder = part[0].Length == 0 ? prefab.transform : prefab.transform.Find(part[0]) ?? NewPart(prefab.transform, part[0]);
+                var holder = part[0].Length == 0 ? prefab.transform : prefab.transform.Find(part[0]) ?? Part(prefab.transform, part[0]);
                 var type = new[] { game, typeof(UIButton).Assembly, typeof(Component).Assembly }
                     .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == part[1] && typeof(Component).IsAssignableFrom(t));
-                var target = part.Length < 4 ? null : prefab.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethod(part[3]) != null);
-                if (holder == null || type == null || (part.Length == 4 && target == null))
+                var field = part.Length < 4 || type == null ? null : type.GetField(part[2], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                bool isEvent = field != null && field.FieldType == typeof(List<EventDelegate>);
+                MonoBehaviour target = null;
+                for (var t = holder; isEvent && target == null && t != null; t = t.parent)
+                {
+                    target = t.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethod(part[3]) != null);
+                }
+                if (type == null || (part.Length == 4 && (field == null || (isEvent && target == null))))
                 {
                     Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");
                     continue;
                 }
                 var component = holder.gameObject.GetComponent(type) ?? holder.gameObject.AddComponent(type);
-                if (part.Length == 4)
+                if (isEvent)
                 {
-                    ((List<EventDelegate>)type.GetField(part[2]).GetValue(component)).Add(new EventDelegate(target, part[3]));
+                    ((List<EventDelegate>)field.GetValue(component)).Add(new EventDelegate(target, part[3]));
+                }
+                else if (field != null)
+                {
+                    SetField(component, field, prefab.transform, part[3]);
                 }
             }
         }
 
-        /// <summary>A button or other part that no field of the prefab's component holds: a new object at that path.</summary>
-        static Transform NewPart(Transform prefab, string path)
+        /// <summary>
+        /// A field of a part, as the prefab's asset holds it: a value of its enum, or the object at a path of the prefab
+        /// (added to it where the field is a list).
+        /// </summary>
+        static void SetField(Component component, FieldInfo field, Transform prefab, string value)
         {
-            int slash = path.LastIndexOf('/');
-            var parent = slash < 0 ? prefab : prefab.Find(path.Substring(0, slash));
-            if (parent == null)
+            var list = field.GetValue(component) as System.Collections.IList;
+            var type = list != null && field.FieldType.IsGenericType ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
+            object v;
+            if (type.IsEnum)
             {
-                return null;
+                v = Enum.Parse(type, value);
             }
-            var part = new GameObject(path.Substring(slash + 1)).transform;
-            part.parent = parent;
-            return part;
+            else
+            {
+                var go = (prefab.Find(value) ?? Part(prefab, value)).gameObject;
+                v = type == typeof(GameObject) ? (object)go : go.GetComponent(type) ?? go.AddComponent(type);
+            }
+            if (list != null)
+            {
+                list.Add(v);
+            }
+            else
+            {
+                field.SetValue(component, v);
+            }
+        }
+
+        /// <summary>An object of the prefab that no field of its code names: made under the prefab, as its asset holds it.</summary>
+        static Transform Part(Transform prefab, string path)
+        {
+            var t = prefab;
+            foreach (var name in path.Split('/'))
+            {
+                var child = t.Find(name);
+                if (child == null)
+                {
+                    child = new GameObject(name).transform;
+                    child.SetParent(t, false);
+                }
+                t = child;
+            }
+            return t;
         }
 
         static void RegisterScenes()
