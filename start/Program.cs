@@ -73,7 +73,7 @@ namespace Start
         /// <summary>
         /// What the prefabs hold beyond their own component: objects under them (a path; "" for the prefab itself) with a
         /// component each carries and, where given, the event list of that component and the method of the prefab's own
-        /// component that the event calls.
+        /// component that the event calls (for an animator, the state whose clip calls the method at its end).
         /// </summary>
         static readonly Dictionary<string, string[][]> PrefabParts = new Dictionary<string, string[][]>
         {
@@ -95,7 +95,25 @@ namespace Start
                 } },
             { "LoadingScreen", new[] { new[] { "background/root", "UIWidget" } } },
             { "NotificationBanner", new[] { new[] { "", "BoxCollider" } } },
-            { "HomeTopUI", new[] { new[] { "", "LeftBadgesUpdate" } } },
+            { "HomeTopUI", new[]
+                {
+                    new[] { "", "LeftBadgesUpdate" },
+                    new[] { "battleButton", "UIButtonEvent", "onClick", "OnClickBattle" },
+                } },
+            { "WorldMapListCell", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnCellClick" } } },
+            { "WorldMapScenarioDetailScreen", new[]
+                {
+                    new[] { "easyButton", "UIButtonEvent", "onClick", "OnEasyClick" },
+                    new[] { "normalButton", "UIButtonEvent", "onClick", "OnNormalClick" },
+                    new[] { "hardButton", "UIButtonEvent", "onClick", "OnHardClick" },
+                } },
+            { "BattlePreparation", new[]
+                {
+                    new[] { "background/root", "UIWidget" },
+                    new[] { "startButton", "UIButtonEvent", "onClick", "OnClickStart" },
+                    new[] { "", "Animator", "CampaignBattleIn", "OnInAnimationEnd" },
+                    new[] { "", "Animator", "CampaignBattleOut", "OnOutAnimationEnd" },
+                } },
         };
 
         static Assembly game;
@@ -249,21 +267,48 @@ namespace Start
             }
             foreach (var part in parts)
             {
-                var holder = part[0].Length == 0 ? prefab.transform : prefab.transform.Find(part[0]);
+                var holder = part[0].Length == 0 ? prefab.transform : prefab.transform.Find(part[0]) ?? NewPart(prefab.transform, part[0]);
                 var type = new[] { game, typeof(UIButton).Assembly, typeof(Component).Assembly }
                     .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == part[1] && typeof(Component).IsAssignableFrom(t));
                 var target = part.Length < 4 ? null : prefab.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethod(part[3]) != null);
-                if (holder == null || type == null || (part.Length == 4 && target == null))
+                if (holder == null || type == null || (part.Length == 4 && target == null && type != typeof(Animator)))
                 {
                     Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");
                     continue;
                 }
-                var component = holder.gameObject.GetComponent(type);
-                if (part.Length == 4)
+                var component = holder.gameObject.GetComponent(type) ?? holder.gameObject.AddComponent(type);
+                if (part.Length == 4 && type == typeof(Animator))
+                {
+                    AddClipEvent((Animator)component, part[2], part[3]);
+                }
+                else if (part.Length == 4)
                 {
                     ((List<EventDelegate>)type.GetField(part[2]).GetValue(component)).Add(new EventDelegate(target, part[3]));
                 }
             }
+        }
+
+        /// <summary>The animator's state (its clip) calls the method at its end.</summary>
+        static void AddClipEvent(Animator animator, string state, string method)
+        {
+            var controller = animator.runtimeAnimatorController ?? (animator.runtimeAnimatorController = new RuntimeAnimatorController());
+            var clip = new AnimationClip { name = state };
+            clip.AddEvent(new AnimationEvent { functionName = method, time = clip.length });
+            controller.animationClips = controller.animationClips.Concat(new[] { clip }).ToArray();
+        }
+
+        /// <summary>A button or other part that no field of the prefab's component holds: a new object at that path.</summary>
+        static Transform NewPart(Transform prefab, string path)
+        {
+            int slash = path.LastIndexOf('/');
+            var parent = slash < 0 ? prefab : prefab.Find(path.Substring(0, slash));
+            if (parent == null)
+            {
+                return null;
+            }
+            var part = new GameObject(path.Substring(slash + 1)).transform;
+            part.parent = parent;
+            return part;
         }
 
         static void RegisterScenes()

@@ -138,15 +138,17 @@ public class ServicesTests : System.IDisposable
         campaign.SelfRefresh(new List<CampaignStatus>(), new List<WorldMapRival>(), new List<PersonWorldMapTreasure>());
         ICampaignScenario scenario = campaign.GetNewestScenario(campaign.GetNewestCategory());
 
-        Assert.Equal(CampaignLevelStatus.NOT_CLEARED, scenario.Normal.Status);
+        Assert.Equal(CampaignLevelStatus.NOT_CLEARED, scenario.Easy.Status);
+        Assert.Equal(CampaignLevelStatus.LOCKED, scenario.Normal.Status);
         Assert.Null(scenario.Status);
 
-        var cleared = new CampaignStatus(1, CampaignDifficulty.normal);
+        var cleared = new CampaignStatus(1, CampaignDifficulty.easy);
         campaign.SelfRefresh(new List<CampaignStatus> { cleared }, new List<WorldMapRival>(), new List<PersonWorldMapTreasure>());
         scenario = campaign.GetNewestScenario(campaign.GetNewestCategory());
 
-        Assert.Equal(CampaignLevelStatus.CLEARED, scenario.Normal.Status);
-        Assert.True(campaign.HasCleared(1, CampaignDifficulty.normal));
+        Assert.Equal(CampaignLevelStatus.CLEARED, scenario.Easy.Status);
+        Assert.Equal(CampaignLevelStatus.NOT_CLEARED, scenario.Normal.Status);
+        Assert.True(campaign.HasCleared(1, CampaignDifficulty.easy));
         Assert.True(campaign.GetNewestCategory().IsCompleted);
     }
 }

@@ -146,6 +146,13 @@ namespace DataModel
             Current.EnemyArmy = army;
         }
 
+        /// <summary>The campaign enemy's reinforcements, who join the enemy's side.</summary>
+        public static void SetUpReinforcementArmyData(ActiveArmy army)
+        {
+            army.GroupID = EnemyGroupId;
+            Current.ReinforcementArmy = army;
+        }
+
         /// <summary>The AI of the enemy hero in the given deck slot.</summary>
         public static void AddEnemyAIData(int index, int aiId)
         {

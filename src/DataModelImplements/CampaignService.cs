@@ -163,7 +163,7 @@ namespace DataModelImplements
         public long EventRemainingSeconds { get { return 0; } }
 
         /// <summary>
-        /// Puts the player's deck and the level's enemy into the battle condition for a campaign battle.
+        /// Puts the player's deck, the level's enemy and its reinforcements into the battle condition for a campaign battle.
         /// </summary>
         public void SetUpDeckData(ICampaignLevel level)
         {
@@ -176,6 +176,8 @@ namespace DataModelImplements
             {
                 BattleCondition.AddEnemyAIData(ai.Key, ai.Value);
             }
+            var reinforcement = G.campaignMRepos.GetEnemyReinforcementMaster(level.ReinforcementDeckId).Select(r => (int?)r.deck_pack_m_id).FirstOrDefault();
+            BattleCondition.SetUpReinforcementArmyData(TutorialService.Army(reinforcement, level.EnemyCivilizationId, level.EnemyAge, level.EnemyTechnologyPackId, BattleCondition.ReinforcementAI, level.EnemyHeroName, level.EnemyHeroLevel));
             BattleCondition.SetCampaignMode(true);
             BattleCondition.SetRobMode(false);
             BattleCondition.SetRevengeMode(false);
@@ -184,10 +186,13 @@ namespace DataModelImplements
             BattleCondition.SetExistsFog(level.FogEnable);
         }
 
+        /// <summary>
+        /// The effect opens the newest category from the one before it, so the first category opens without it.
+        /// </summary>
         public bool IsShowOpenEffectCampaignCategory()
         {
             var newest = GetNewestCategory();
-            return newest != null && G.personDataService.OpenEffectCampaignCategoryId != newest.CampaignCategoryID;
+            return GetBeforeCategoryFromNewest(1) != null && G.personDataService.OpenEffectCampaignCategoryId != newest.CampaignCategoryID;
         }
 
         public void OpenEffectCampaignCategory()

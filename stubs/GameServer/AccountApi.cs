@@ -82,6 +82,12 @@ namespace GameServer
                     object soldier = Program.Master.Scalar(
                         "SELECT s.id FROM battle_soldier_m s JOIN hero_level_m h ON h.soldier_type = s.soldier_type WHERE h.hero_m_id = @p0 AND h.level = 1 ORDER BY s.id LIMIT 1", row[0]);
                     deckHeroes.Add(W.D("order_id", deckHeroes.Count, "hero_id", hero["id"], "soldier_id", soldier == null ? 0 : Convert.ToInt32(soldier)));
+                    // The new city holds the soldiers its first deck leads, so the first campaign battle can start.
+                    object number = Program.Master.Scalar("SELECT max_number_of_soldier FROM hero_level_m WHERE hero_m_id = @p0 AND level = 1", row[0]);
+                    if (soldier != null && number != null)
+                    {
+                        InteriorApi.MergeSoldiers(p, new List<object> { W.D("soldier_m_id", Convert.ToInt32(soldier), "amount", Convert.ToInt32(number)) });
+                    }
                 }
             }
             if (p.Heroes.Count > 0)

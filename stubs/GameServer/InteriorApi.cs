@@ -174,7 +174,7 @@ namespace GameServer
             }
         }
 
-        static void MergeSoldiers(Player p, List<object> added)
+        internal static void MergeSoldiers(Player p, List<object> added)
         {
             var soldiers = (List<object>)p.Interior["soldiers"];
             foreach (var s in added.OfType<Dictionary<string, object>>())

@@ -31,10 +31,14 @@ public class UIAtlas : MonoBehaviour
         set { mPixelSize = value; }
     }
 
-    /// <summary>The sprite of that name, or null.</summary>
+    /// <summary>
+    /// The sprite of that name, or null. A blank atlas (its asset is not here, so it holds no sprites) has a blank
+    /// sprite of every name asked for.
+    /// </summary>
     public UISpriteData GetSprite(string name)
     {
         if (string.IsNullOrEmpty(name)) return null;
+        if (mSprites.Count == 0) return new UISpriteData { name = name };
         for (int i = 0; i < mSprites.Count; ++i)
         {
             UISpriteData s = mSprites[i];

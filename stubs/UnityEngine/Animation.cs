@@ -1,10 +1,30 @@
-// Stand-in for the Unity engine: animators (the state played and its normalised time, running at one clip-length per second), particle systems.
+// Stand-in for the Unity engine: animators (the state played and its normalised time, running at one clip-length per second;
+// the events of the state's clip call their methods on the animator's object as the state plays), particle systems.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class RuntimeAnimatorController : Object
     {
+        /// <summary>The clips of the states, each named as its state: those of the assets that are here (none but what the start hands in).</summary>
+        public AnimationClip[] animationClips = new AnimationClip[0];
+    }
+
+    public class AnimationClip : Object
+    {
+        readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
+
+        public float length = 1f;
+
+        public AnimationEvent[] events
+        {
+            get { return eventList.ToArray(); }
+        }
+
+        public void AddEvent(AnimationEvent evt)
+        {
+            eventList.Add(evt);
+        }
     }
 
     public class Animator : Behaviour
@@ -42,6 +62,18 @@ namespace UnityEngine
             stateHash = stateNameHash;
             startNormalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
             startTime = Time.time;
+            var clips = runtimeAnimatorController == null ? new AnimationClip[0] : runtimeAnimatorController.animationClips;
+            foreach (var clip in clips)
+            {
+                if (StringToHash(clip.name) != stateNameHash)
+                {
+                    continue;
+                }
+                foreach (var evt in clip.events)
+                {
+                    Runtime.SendMessageAfter(gameObject, evt.functionName, (evt.time / clip.length - startNormalizedTime) / speedValue);
+                }
+            }
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -3,5 +3,7 @@ namespace UnityEngine
 {
     public sealed class AnimationEvent
     {
+        public string functionName;
+        public float time;
     }
 }

@@ -16,7 +16,7 @@ namespace UnityEngine
     internal static class Runtime
     {
         const int MaxPlaceholderDepth = 3;
-        const int PlaceholderArrayLength = 4;
+        const int PlaceholderArrayLength = 5;
         const BindingFlags Declared = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         sealed class Invocation
@@ -358,7 +358,14 @@ namespace UnityEngine
                 }
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                 {
-                    value = Activator.CreateInstance(ft);
+                    // A list of objects holds a few blank ones, as an array of them does.
+                    var list = (IList)Activator.CreateInstance(ft);
+                    var e = ft.GetGenericArguments()[0];
+                    for (int i = 0; depth < MaxPlaceholderDepth && IsSceneObjectType(e) && i < PlaceholderArrayLength; i++)
+                    {
+                        list.Add(BlankChild(c, f.Name + " " + i, e, depth));
+                    }
+                    value = list;
                 }
                 else if (depth < MaxPlaceholderDepth && IsSceneObjectType(ft))
                 {
@@ -818,6 +825,18 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour mb, string name, float delay, float rate)
         {
             invokes.Add(new Invocation { Owner = mb, Name = name, Time = Time.time + delay, Rate = rate });
+        }
+
+        /// <summary>Calls the method on each of the object's scripts that has it, after the delay (an animation event).</summary>
+        internal static void SendMessageAfter(GameObject go, string name, float delay)
+        {
+            foreach (var mb in go.GetComponents<MonoBehaviour>())
+            {
+                if (FindMethod(mb.GetType(), name) != null)
+                {
+                    AddInvoke(mb, name, delay, 0f);
+                }
+            }
         }
 
         internal static void CancelInvoke(MonoBehaviour mb, string name)
