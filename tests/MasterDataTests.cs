@@ -60,7 +60,7 @@ public class MasterDataTests
             Assert.Equal(3, technology.GetCivilizationAgeMaster(civilization.civilization_m_id, 2).IncreaseAgeLevel);
             Assert.Equal(6, technology.GetCivilizationMaxLevel(civilization.civilization_m_id));
             Assert.Equal(100, technology.GetCivilizationLevelMaster(civilization.civilization_m_id, 2).level_exp);
-            var tech = technology.GetTechnologyMastersAvailable().Single();
+            var tech = technology.GetTechnologyMastersAvailable().First();
             Assert.Equal(civilization.civilization_m_id, technology.GetTechnologyCivilizationMasterList(tech.technology_m_id).Single().civilization_m_id);
             Assert.Equal(SoldierCategory.spear_man, technology.getBattleSoldierCategory()[SoldierType.spear_man]);
 

@@ -77,7 +77,7 @@ INSERT INTO skill_state_change_m (id, effect_target, effect_value, rate, effect_
 INSERT INTO hero_m (hero_m_id, name, civilization_m_id, rarity, graphic, hero_animation, horse_model_type, horse_texture_type, skill_id, description, voice_se) VALUES
 (1, 'HERO_NAME_1', 1, 1, 'hero-1', 'hero-1', 1, 1, 1, 'HERO_DESCRIPTION_1', '1'),
 (2, 'HERO_NAME_2', 1, 2, 'hero-2', 'hero-2', 1, 1, 1, 'HERO_DESCRIPTION_2', '2'),
-(3, 'HERO_NAME_3', 1, 3, 'hero-3', 'hero-3', 2, 2, NULL, 'HERO_DESCRIPTION_3', '3');
+(3, 'HERO_NAME_3', 1, 3, 'hero-3', 'hero-3', 2, 2, 1, 'HERO_DESCRIPTION_3', '3');
 INSERT INTO initial_heroes_m (civilization_m_id, sort_id, hero_m_id) VALUES (1, 1, 1), (1, 2, 2), (1, 3, 3);
 INSERT INTO hero_level_m (hero_m_id, level, level_exp, next_level_exp, soldier_type, soldier_category, bonus_parameter1, parameter1_rate, bonus_parameter2, parameter2_rate, bonus_parameter3, parameter3_rate, sortie_time, max_number_of_soldier) VALUES
 (1, 1, 0, 100, 10, 10, 1, 100000, 2, 100000, 0, NULL, 10, 5),
@@ -117,10 +117,11 @@ INSERT INTO battle_soldier_graphic_m (battle_soldier_m_id, civilization_m_id, gr
 
 -- Technology: one that unlocks the second soldier, open to the first civilization.
 INSERT INTO technology_m (technology_m_id, name, age, level, graphic, effect_description, effect_rate, target_category, target_id, civilization_point, age_unlock, campaign_unlock, common_bundle, background_graphic, confirm_background_graphic, class_icon_graphic) VALUES
-(1, 'TECHNOLOGY_NAME_1', 1, 1, 'tech-1', 'TECHNOLOGY_EFFECT_1', 0, 1, 2, 1, 0, 0, 0, 'tech-bg-1', 'tech-bg-confirm-1', 'tech-class-1');
-INSERT INTO technology_civilization_m (technology_m_id, civilization_m_id) VALUES (1, 1);
-INSERT INTO technology_tile_mesh_m (category_id, technology_m_id, x, y, tile_type) VALUES (1, 1, 0, 0, 0);
-INSERT INTO technology_pack_m (technology_pack_id, technology_m_id) VALUES (1, 1);
+(1, 'TECHNOLOGY_NAME_1', 1, 1, 'tech-1', 'TECHNOLOGY_EFFECT_1', 0, 1, 2, 1, 0, 0, 0, 'tech-bg-1', 'tech-bg-confirm-1', 'tech-class-1'),
+(2, 'TECHNOLOGY_NAME_2', 1, 1, 'tech-2', 'TECHNOLOGY_EFFECT_2', 0, 2, 1, 0, 1, 0, 0, 'tech-bg-1', 'tech-bg-confirm-1', 'tech-class-1');
+INSERT INTO technology_civilization_m (technology_m_id, civilization_m_id) VALUES (1, 1), (2, 1);
+INSERT INTO technology_tile_mesh_m (category_id, technology_m_id, x, y, tile_type) VALUES (1, 1, 0, 0, 0), (1, 2, 1, 0, 0);
+INSERT INTO technology_pack_m (technology_pack_id, technology_m_id) VALUES (1, 1), (1, 2);
 
 -- City buildings: town center, a farm, a barracks; three levels each.
 INSERT INTO building_m (building_m_id, name, civilization_m_id, age, graphic, size_x, size_y, destroy_enabled, storage_enabled, sort, release_start, release_end, building_category, select_se, ambient_se) VALUES
@@ -150,14 +151,14 @@ INSERT INTO building_soldier_training_type_m (building_m_id, battle_soldier_m_id
 INSERT INTO building_soldier_training_level_m (building_m_id, building_level, simultaneously_training_count, cost_resource_rate) VALUES
 (3, 1, 5, 1000000), (3, 2, 10, 1000000), (3, 3, 15, 1000000);
 INSERT INTO building_soldier_stock_m (building_m_id, building_level, capacity) VALUES
-(3, 1, 20), (3, 2, 40), (3, 3, 60);
+(1, 1, 20), (1, 2, 40), (3, 1, 20), (3, 2, 40), (3, 3, 60);
 INSERT INTO building_technology_m (building_m_id, technology_m_id, building_level_limit) VALUES (3, 1, 2);
 
 -- Battle: a garrison, a map, an opponent.
 INSERT INTO battle_building_m (battle_building_m_id, name, size_x, size_y, building_type, sort) VALUES
 (1, 'BATTLE_BUILDING_NAME_1', 4, 4, 1, 1);
 INSERT INTO battle_building_level_m (battle_building_m_id, level, required_technology_m_id, battle_build_cost, build_time, hp, base_battle_power, attack_power, field_view, min_attack_range, max_attack_range, attack_speed, defense_power, range_defense_power, description, range_attack_flag, battle_cap) VALUES
-(1, 1, 1, 0, 0, 1000, 10, 10, 10, 0, 5, 1000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_1', 1, 0);
+(1, 1, 2, 0, 0, 1000, 10, 10, 10, 0, 5, 1000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_1', 1, 0);
 INSERT INTO battle_building_graphic_m (battle_building_m_id, level, civilization_m_id, graphic, common_bundle) VALUES
 (1, 1, 1, 'garrison-1', 0);
 INSERT INTO battle_building_preparation_m (battle_building_age, preparation_rate) VALUES (1, 1000000), (2, 1000000), (3, 1000000);

@@ -65,7 +65,7 @@ namespace GameServer
                 "possession", W.D("money", 0, "social_point", 0, "wood", 0, "stone", 0, "gold", 0, "food", 0,
                     "merge_success_bonus", 0, "obtained_civilization_point", 0, "consumed_civilization_point", 0),
                 "producing_soldiers", new List<object>(), "building_items", new List<object>(), "buildings", new List<object>(),
-                "resource_bonuses", new List<object>(), "unlocked_technologies", new List<object>(),
+                "resource_bonuses", new List<object>(), "unlocked_technologies", AgeUnlockTechnologies(civ, 1),
                 "civilization", W.D("main_civilization_id", civ, "changed_civilization_at", null,
                     "civilizations", new List<object> { NewCivilization(civ) }));
             AddTownCenter(p, civ, req.Now);
@@ -82,12 +82,6 @@ namespace GameServer
                     object soldier = Program.Master.Scalar(
                         "SELECT s.id FROM battle_soldier_m s JOIN hero_level_m h ON h.soldier_type = s.soldier_type WHERE h.hero_m_id = @p0 AND h.level = 1 ORDER BY s.id LIMIT 1", row[0]);
                     deckHeroes.Add(W.D("order_id", deckHeroes.Count, "hero_id", hero["id"], "soldier_id", soldier == null ? 0 : Convert.ToInt32(soldier)));
-                    // The new city holds the soldiers its first deck leads, so the first campaign battle can start.
-                    object number = Program.Master.Scalar("SELECT max_number_of_soldier FROM hero_level_m WHERE hero_m_id = @p0 AND level = 1", row[0]);
-                    if (soldier != null && number != null)
-                    {
-                        InteriorApi.MergeSoldiers(p, new List<object> { W.D("soldier_m_id", Convert.ToInt32(soldier), "amount", Convert.ToInt32(number)) });
-                    }
                 }
             }
             if (p.Heroes.Count > 0)
@@ -104,6 +98,14 @@ namespace GameServer
             p.CommonKey = NewKey();
             World.Players.Add(p);
             return W.D("person_id", p.Id, "common_key", Masked(p.CommonKey, mask));
+        }
+
+        /// <summary>The technologies of the civilization that the age unlocks by itself (the client unlocks those of later ages).</summary>
+        static List<object> AgeUnlockTechnologies(int civ, int age)
+        {
+            return Program.Master.Query(
+                "SELECT t.technology_m_id FROM technology_m t JOIN technology_civilization_m c ON c.technology_m_id = t.technology_m_id WHERE c.civilization_m_id = @p0 AND t.age = @p1 AND t.age_unlock = 1 ORDER BY t.technology_m_id", civ, age)
+                .Select(r => (object)Convert.ToInt32(r[0])).ToList();
         }
 
         static Dictionary<string, object> Login(Request req)

@@ -174,7 +174,7 @@ namespace GameServer
             }
         }
 
-        internal static void MergeSoldiers(Player p, List<object> added)
+        static void MergeSoldiers(Player p, List<object> added)
         {
             var soldiers = (List<object>)p.Interior["soldiers"];
             foreach (var s in added.OfType<Dictionary<string, object>>())

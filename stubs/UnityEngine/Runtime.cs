@@ -327,6 +327,20 @@ namespace UnityEngine
             foreach (var f in SerializedFields(c.GetType()))
             {
                 var ft = f.FieldType;
+                if (ft.IsValueType && !ft.IsPrimitive && !ft.IsEnum && ft.IsSerializable && ft.Assembly == c.GetType().Assembly && depth < MaxPlaceholderDepth)
+                {
+                    // A serialisable struct of the game's: its objects are blank ones, as those of the component.
+                    object parts = f.GetValue(c);
+                    foreach (var part in ft.GetFields(BindingFlags.Instance | BindingFlags.Public))
+                    {
+                        if (part.GetValue(parts) == null && IsSceneObjectType(part.FieldType))
+                        {
+                            part.SetValue(parts, BlankChild(c, f.Name + " " + part.Name, part.FieldType, depth));
+                        }
+                    }
+                    f.SetValue(c, parts);
+                    continue;
+                }
                 if (ft.IsArray && ft.GetArrayRank() == 1 && depth < MaxPlaceholderDepth && IsSceneObjectType(ft.GetElementType()))
                 {
                     // An array of objects: the prefab's are not here, so it holds a few blank ones.
