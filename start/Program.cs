@@ -76,7 +76,8 @@ namespace Start
         /// What the prefabs hold beyond their own component: objects under them (a path; "" for the prefab itself) with a
         /// component each carries and, where given, the event list of that component and the method (of a component of
         /// that object or the nearest above it) that the event calls, or another field of that component and its value
-        /// (a value of its enum, or the path of an object of the prefab).
+        /// (a value of its enum, or the path of an object of the prefab); for an animator, the state whose clip calls the
+        /// method at its end.
         /// </summary>
         static readonly Dictionary<string, string[][]> PrefabParts = new Dictionary<string, string[][]>
         {
@@ -106,6 +107,7 @@ namespace Start
                     new[] { "rewardButton", "UIButtonEvent", "onClick", "OnClickRewardButton" },
                     new[] { "infoButton", "UIButtonEvent", "onClick", "OnClickInfoButton" },
                     new[] { "guideObjective", "UIButtonEvent", "onClick", "OnGuidObjectiveClick" },
+                    new[] { "battleButton", "UIButtonEvent", "onClick", "OnClickBattle" },
                 } },
             { "BuildingListCell", new[]
                 {
@@ -238,6 +240,20 @@ namespace Start
                     new[] { "inquiryButton", "UIButtonEvent", "onClick", "OnInquiryClick" },
                 } },
             { "RewardReceiptDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButtonTap" } } },
+            { "WorldMapListCell", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnCellClick" } } },
+            { "WorldMapScenarioDetailScreen", new[]
+                {
+                    new[] { "easyButton", "UIButtonEvent", "onClick", "OnEasyClick" },
+                    new[] { "normalButton", "UIButtonEvent", "onClick", "OnNormalClick" },
+                    new[] { "hardButton", "UIButtonEvent", "onClick", "OnHardClick" },
+                } },
+            { "BattlePreparation", new[]
+                {
+                    new[] { "background/root", "UIWidget" },
+                    new[] { "startButton", "UIButtonEvent", "onClick", "OnClickStart" },
+                    new[] { "", "Animator", "CampaignBattleIn", "OnInAnimationEnd" },
+                    new[] { "", "Animator", "CampaignBattleOut", "OnOutAnimationEnd" },
+                } },
         };
 
         static Assembly game;
@@ -406,13 +422,18 @@ namespace Start
                 {
                     target = t.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethod(part[3]) != null);
                 }
-                if (type == null || (part.Length == 4 && (field == null || (isEvent && target == null))))
+                bool isClip = type == typeof(Animator);
+                if (type == null || (part.Length == 4 && !isClip && (field == null || (isEvent && target == null))))
                 {
                     Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");
                     continue;
                 }
                 var component = holder.gameObject.GetComponent(type) ?? holder.gameObject.AddComponent(type);
-                if (isEvent)
+                if (part.Length == 4 && isClip)
+                {
+                    AddClipEvent((Animator)component, part[2], part[3]);
+                }
+                else if (isEvent)
                 {
                     ((List<EventDelegate>)field.GetValue(component)).Add(new EventDelegate(target, part[3]));
                 }
@@ -421,6 +442,15 @@ namespace Start
                     SetField(component, field, prefab.transform, part[3]);
                 }
             }
+        }
+
+        /// <summary>The animator's state (its clip) calls the method at its end.</summary>
+        static void AddClipEvent(Animator animator, string state, string method)
+        {
+            var controller = animator.runtimeAnimatorController ?? (animator.runtimeAnimatorController = new RuntimeAnimatorController());
+            var clip = new AnimationClip { name = state };
+            clip.AddEvent(new AnimationEvent { functionName = method, time = clip.length });
+            controller.animationClips = controller.animationClips.Concat(new[] { clip }).ToArray();
         }
 
         /// <summary>

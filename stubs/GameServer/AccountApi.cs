@@ -65,7 +65,7 @@ namespace GameServer
                 "possession", W.D("money", 0, "social_point", 0, "wood", 500, "stone", 200, "gold", 200, "food", 500,
                     "merge_success_bonus", 0, "obtained_civilization_point", 0, "consumed_civilization_point", 0),
                 "producing_soldiers", new List<object>(), "building_items", new List<object>(), "buildings", new List<object>(),
-                "resource_bonuses", new List<object>(), "unlocked_technologies", new List<object>(),
+                "resource_bonuses", new List<object>(), "unlocked_technologies", AgeUnlockTechnologies(civ, 1),
                 "civilization", W.D("main_civilization_id", civ, "changed_civilization_at", null,
                     "civilizations", new List<object> { NewCivilization(civ) }));
             AddTownCenter(p, civ, req.Now);
@@ -98,6 +98,14 @@ namespace GameServer
             p.CommonKey = NewKey();
             World.Players.Add(p);
             return W.D("person_id", p.Id, "common_key", Masked(p.CommonKey, mask));
+        }
+
+        /// <summary>The technologies of the civilization that the age unlocks by itself (the client unlocks those of later ages).</summary>
+        static List<object> AgeUnlockTechnologies(int civ, int age)
+        {
+            return Program.Master.Query(
+                "SELECT t.technology_m_id FROM technology_m t JOIN technology_civilization_m c ON c.technology_m_id = t.technology_m_id WHERE c.civilization_m_id = @p0 AND t.age = @p1 AND t.age_unlock = 1 ORDER BY t.technology_m_id", civ, age)
+                .Select(r => (object)Convert.ToInt32(r[0])).ToList();
         }
 
         static Dictionary<string, object> Login(Request req)
