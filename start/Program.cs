@@ -410,6 +410,7 @@ namespace Start
             {
                 return;
             }
+            var listsSet = new HashSet<object>();
             foreach (var part in parts)
             {
                 var holder = part[0].Length == 0 ? prefab.transform : prefab.transform.Find(part[0]) ?? Part(prefab.transform, part[0]);
@@ -439,7 +440,7 @@ namespace Start
                 }
                 else if (field != null)
                 {
-                    SetField(component, field, prefab.transform, part[3]);
+                    SetField(component, field, prefab.transform, part[3], listsSet);
                 }
             }
         }
@@ -455,11 +456,15 @@ namespace Start
 
         /// <summary>
         /// A field of a part, as the prefab's asset holds it: a value of its enum, or the object at a path of the prefab
-        /// (added to it where the field is a list).
+        /// (added to it where the field is a list, which then holds only those the parts name).
         /// </summary>
-        static void SetField(Component component, FieldInfo field, Transform prefab, string value)
+        static void SetField(Component component, FieldInfo field, Transform prefab, string value, HashSet<object> listsSet)
         {
             var list = field.GetValue(component) as System.Collections.IList;
+            if (list != null && listsSet.Add(list))
+            {
+                list.Clear();
+            }
             var type = list != null && field.FieldType.IsGenericType ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
             object v;
             if (type.IsEnum)
