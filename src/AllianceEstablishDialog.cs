@@ -64,7 +64,8 @@ public class AllianceEstablishDialog : UISceneNode
             {
                 UISceneManager.StopIndicator();
                 UISceneManager.Instance.RemoveScreen(false);
-                AllianceProfileCtrl.Show(null, false);
+                // The profile's own loading indicator waits until this one has closed.
+                Game.Instance.Launcher.Launch(UISceneManager.Instance.WaitForLoadingFinish(() => AllianceProfileCtrl.Show(null, false)));
             },
             () =>
             {

@@ -805,10 +805,12 @@ public class UISceneManager
                 (!ignoreSub && target.Prev.isSubRoot)) { current.Prev = target.Prev; target = null; }
             else { target = target.Prev; }
 
+            // The in-transition is let go while the node still knows the one below it, whose out-transition a node
+            // directly above root comes in by.
             prev.Next = null;
-            prev.Prev = null;
             prev.InTransition.Cleanup();
             prev.InTransition = null;
+            prev.Prev = null;
             prev.OutTransition = null;
 
             // Inactive objects are reactivated before release, so they go back to the pool or are

@@ -68,6 +68,7 @@ namespace Start
             { "HorizontalListDialog", "HomeHorizontalListUI" },
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
             { "CiviDetail", "CivilizationDetail" },
+            { "OtherAlliance", "OtherAllianceProfile" },
         };
 
         /// <summary>
@@ -95,7 +96,11 @@ namespace Start
                 } },
             { "LoadingScreen", new[] { new[] { "background/root", "UIWidget" } } },
             { "NotificationBanner", new[] { new[] { "", "BoxCollider" } } },
-            { "HomeTopUI", new[] { new[] { "", "LeftBadgesUpdate" } } },
+            { "HomeTopUI", new[]
+                {
+                    new[] { "", "LeftBadgesUpdate" },
+                    new[] { "rankingButton", "UIButtonEvent", "onClick", "OnClickHonorRankButton" },
+                } },
             { "HomeMenuDialog", new[]
                 {
                     new[] { "profileButton", "UIButtonEvent", "onClick", "OnProfileClick" },
@@ -128,6 +133,42 @@ namespace Start
                     new[] { "logBookTabButton", "UIButton", "onClick", "OnLogBookTabClick" },
                 } },
             { "FriendCell", new[] { new[] { "", "UIButton", "onClick", "OnClickPanel" } } },
+            { "AllianceEstablishDialog", new[] { new[] { "establishButton", "UIButtonEvent", "onClick", "OnEstablishClick" } } },
+            { "AllianceProfile", new[]
+                {
+                    new[] { "bbsButton", "UIButtonEvent", "onClick", "OnBBSClick" },
+                    new[] { "memberButton", "UIButtonEvent", "onClick", "OnMemberClick" },
+                    new[] { "scoutSettingButton", "UIButtonEvent", "onClick", "OnRecuitSettingClick" },
+                    new[] { "leaveButton", "UIButtonEvent", "onClick", "OnLeaveClick" },
+                    new[] { "dissolveButton", "UIButtonEvent", "onClick", "OnDissolveClick" },
+                } },
+            { "AllianceBbs", new[]
+                {
+                    new[] { "commentButton", "UIButtonEvent", "onClick", "OnCommentButtonClick" },
+                    new[] { "commentInput", "UIInput", "onSubmit", "OnCommentSubmit" },
+                    new[] { "refreshButton", "UIButtonEvent", "onClick", "OnRefresh" },
+                } },
+            { "AllianceScoutBoardCell", new[]
+                {
+                    new[] { "", "UIButtonEvent", "onClick", "OnOtherAllianceClick" },
+                    new[] { "AllianceEmblem", "UISprite" },
+                    new[] { "CountryFlagSprite", "UISprite" },
+                    new[] { "LevelLabel", "UILabel" },
+                    new[] { "AllianceName", "UILabel" },
+                    new[] { "LeaderName", "UILabel" },
+                    new[] { "MemberValueLabel", "UILabel" },
+                    new[] { "AutoApprovalFlag", "UILabel" },
+                    new[] { "AutoApprovalIcon", "UISprite" },
+                    new[] { "PlayFrequencyLabel", "UILabel" },
+                    new[] { "StanceLabel", "UILabel" },
+                    new[] { "RecuitCommentLabel", "UILabel" },
+                } },
+            { "OtherAlliance", new[]
+                {
+                    new[] { "joinRequest", "UIButtonEvent", "onClick", "OnJoinTapped" },
+                    new[] { "memberButton", "UIButtonEvent", "onClick", "OnMembersTapped" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelTapped" },
+                } },
         };
 
         static Assembly game;

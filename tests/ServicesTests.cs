@@ -113,6 +113,17 @@ public class ServicesTests : System.IDisposable
     }
 
     [Fact]
+    public void AnEmbassyThatStandsLetsThePlayerIntoAlliances()
+    {
+        Assert.False(G.composition.AllianceService.HasEmbassy());
+
+        G.composition.City.Build(4, 10, 10);
+        clock.Now += 10;
+
+        Assert.True(G.composition.AllianceService.HasEmbassy());
+    }
+
+    [Fact]
     public void AHeroInADeckCannotBeSold()
     {
         IDeckService decks = G.composition.DeckService;

@@ -68,6 +68,11 @@ INSERT INTO asset_bundle_list_m (platform, filename, filesize, hash, asset_bundl
 (0, 'unit-texture-worker-man-european.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1),
 (0, 'unit-worker-man-european.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1);
 INSERT INTO alliance_level_m (level, max_member, need_exp) VALUES (1, 10, 0), (2, 20, 1000);
+INSERT INTO alliance_emblem_m (id, name, description, graphic, obtain_type, alliance_level) VALUES
+(1, 'ALLIANCE_EMBLEM_NAME_1', 'ALLIANCE_EMBLEM_DESCRIPTION_1', 'emblem-1', 0, 1);
+INSERT INTO alliance_activity_m (activity_id, activity_message) VALUES
+(1, 'ALLIANCE_ACTIVITY_MESSAGE_1'), (2, 'ALLIANCE_ACTIVITY_MESSAGE_2'), (3, 'ALLIANCE_ACTIVITY_MESSAGE_3'),
+(4, 'ALLIANCE_ACTIVITY_MESSAGE_4'), (5, 'ALLIANCE_ACTIVITY_MESSAGE_5');
 
 -- Heroes: three of the first civilization, the ones a new player gets.
 INSERT INTO hero_skill_m (id, name, short_description, description, graphic, skill_type, skill_category, skill_effect_type, skill_target_id, skill_time, skill_charge_time, skill_count_limit, skill_add_status1, skill_add_status2, skill_add_status3) VALUES
@@ -122,11 +127,12 @@ INSERT INTO technology_civilization_m (technology_m_id, civilization_m_id) VALUE
 INSERT INTO technology_tile_mesh_m (category_id, technology_m_id, x, y, tile_type) VALUES (1, 1, 0, 0, 0);
 INSERT INTO technology_pack_m (technology_pack_id, technology_m_id) VALUES (1, 1);
 
--- City buildings: town center, a farm, a barracks; three levels each.
+-- City buildings: town center, a farm, a barracks, three levels each; an embassy of one level.
 INSERT INTO building_m (building_m_id, name, civilization_m_id, age, graphic, size_x, size_y, destroy_enabled, storage_enabled, sort, release_start, release_end, building_category, select_se, ambient_se) VALUES
 (1, 'BUILDING_NAME_1', NULL, 1, 'towncenter', 4, 4, 0, 1, 1, 0, 2147483647, 1, 'building_select', 'building_ambient'),
 (2, 'BUILDING_NAME_2', NULL, 1, 'farm', 2, 2, 1, 0, 2, 0, 2147483647, 11, 'building_select', 'building_ambient'),
-(3, 'BUILDING_NAME_3', NULL, 1, 'barracks', 3, 3, 1, 0, 3, 0, 2147483647, 31, 'building_select', 'building_ambient');
+(3, 'BUILDING_NAME_3', NULL, 1, 'barracks', 3, 3, 1, 0, 3, 0, 2147483647, 31, 'building_select', 'building_ambient'),
+(4, 'BUILDING_NAME_4', NULL, 1, 'embassy', 2, 2, 1, 0, 4, 0, 2147483647, 60, 'building_select', 'building_ambient');
 INSERT INTO building_level_m (building_m_id, building_level, cost_food, cost_wood, cost_stone, cost_gold, cost_money, period_build_sec, destroy_cost_sec, gain_civ_exp, short_description, description) VALUES
 (1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 'BUILDING_SHORT_DESCRIPTION_1', 'BUILDING_DESCRIPTION_1'),
 (1, 2, 500, 500, 0, 0, 0, 600, 0, 50, 'BUILDING_SHORT_DESCRIPTION_1', 'BUILDING_DESCRIPTION_1'),
@@ -136,11 +142,12 @@ INSERT INTO building_level_m (building_m_id, building_level, cost_food, cost_woo
 (2, 3, 0, 200, 0, 0, 0, 300, 5, 30, 'BUILDING_SHORT_DESCRIPTION_2', 'BUILDING_DESCRIPTION_2'),
 (3, 1, 50, 100, 0, 0, 0, 30, 5, 10, 'BUILDING_SHORT_DESCRIPTION_3', 'BUILDING_DESCRIPTION_3'),
 (3, 2, 100, 200, 0, 0, 0, 120, 5, 20, 'BUILDING_SHORT_DESCRIPTION_3', 'BUILDING_DESCRIPTION_3'),
-(3, 3, 200, 400, 0, 0, 0, 600, 5, 30, 'BUILDING_SHORT_DESCRIPTION_3', 'BUILDING_DESCRIPTION_3');
+(3, 3, 200, 400, 0, 0, 0, 600, 5, 30, 'BUILDING_SHORT_DESCRIPTION_3', 'BUILDING_DESCRIPTION_3'),
+(4, 1, 50, 50, 0, 0, 0, 10, 5, 10, 'BUILDING_SHORT_DESCRIPTION_4', 'BUILDING_DESCRIPTION_4');
 INSERT INTO building_graphic_m (building_m_id, age, grade, civilization_common) VALUES
-(1, 1, 1, 0), (2, 1, 0, 1), (3, 1, 0, 0);
+(1, 1, 1, 0), (2, 1, 0, 1), (3, 1, 0, 0), (4, 1, 0, 0);
 INSERT INTO building_limit_m (building_m_id, min_player_level, build_limit) VALUES
-(1, 1, 1), (2, 1, 2), (2, 3, 4), (3, 1, 1);
+(1, 1, 1), (2, 1, 2), (2, 3, 4), (3, 1, 1), (4, 1, 1);
 INSERT INTO building_resource_gain_m (building_m_id, building_level, produce_per_hour, pool_amount) VALUES
 (2, 1, 100, 500), (2, 2, 200, 1000), (2, 3, 300, 1500);
 INSERT INTO building_resource_stock_m (building_m_id, building_level, food, wood, stone, gold) VALUES

@@ -161,7 +161,7 @@ namespace GameServer
                 var p = req.Player;
                 bool assist = req.Int("game_element_type") != 0 || req.Int("activity_id") != 0 && req.Str("message") == "";
                 World.BbsMessages.Add(W.D("id", World.NextId(), "alliance_id", a["id"], "person_id", p.Id, "message", req.Str("message"),
-                    "activity_id", req.Int("activity_id"), "game_element_type", req.Int("game_element_type"), "created_at", req.Now,
+                    "activity_id", req.Int("activity_id"), "game_element_type", req.Int("game_element_type"), "sent_at", req.Now,
                     "is_assist_request", assist, "assisted_person_ids", new List<object>()));
                 if (assist)
                 {
@@ -405,7 +405,7 @@ namespace GameServer
                 return W.D("application", null, "alliance", Private(a), "member_list", Members(a));
             }
             World.JoinApplications.RemoveAll(j => W.I(j["person_id"]) == p.Id);
-            var app = W.D("id", World.NextId(), "alliance_id", a["id"], "person_id", p.Id, "created_at", req.Now);
+            var app = W.D("id", World.NextId(), "alliance_id", a["id"], "person_id", p.Id, "sent_at", req.Now);
             World.JoinApplications.Add(app);
             p.JoinApplicationAllianceId = W.L(a["id"]);
             return W.D("application", JoinApplicationWithAlliance(p));
