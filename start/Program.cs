@@ -148,6 +148,12 @@ namespace Start
                     new[] { "commentInput", "UIInput", "onSubmit", "OnCommentSubmit" },
                     new[] { "refreshButton", "UIButtonEvent", "onClick", "OnRefresh" },
                 } },
+            { "WorkerHeadIcon", new[] { new[] { "", "UIButtonEvent", "onClick", "OnSimpleTap" } } },
+            { "HomeVisitorFriendDialog", new[]
+                {
+                    new[] { "explorerRequestButton", "UIButtonEvent", "onClick", "OnSearchButton" },
+                    new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButton" },
+                } },
             { "AllianceScoutBoardCell", new[]
                 {
                     new[] { "", "UIButtonEvent", "onClick", "OnOtherAllianceClick" },

@@ -61,9 +61,22 @@ namespace Home
             }
         }
 
-        /// <summary>Buildings under construction, raising their level or being removed show their progress.</summary>
+        /// <summary>
+        /// Buildings under construction, raising their level or being removed show their progress; the player's own
+        /// city gets its visitors.
+        /// </summary>
         public void InitWorker()
         {
+            if (HomeCtrl.Instance.IsMyHome)
+            {
+                Model.Instance.D.AllianceService.GetCityVisitorList(visitors =>
+                {
+                    foreach (var visitor in visitors)
+                    {
+                        StartCoroutine(VisitorObject.Create(visitor, v => { }));
+                    }
+                });
+            }
             foreach (var building in buildings.Values)
             {
                 var data = building.BuildData;

@@ -22,17 +22,18 @@ namespace GameServer
             {
                 Mine(req, true);
                 req.Player.LastTreasureRequestAt = req.Now;
-                var target = World.Require(req.Int("target_person_id"));
-                target.Footprints.Insert(0, W.D("person_id", req.Player.Id, "visited_at", req.Now, "treasure_requested", true));
+                // The visitor asked goes exploring for a minute.
+                var visitor = req.Player.Footprints.Cast<Dictionary<string, object>>().First(f => W.I(f["person_id"]) == req.Int("target_person_id"));
+                visitor["explore_end"] = req.Now + 60;
                 return W.D("person_visitors_info", Visitors(req.Player));
             });
             Program.Route("alliance/receive_treasure", req =>
             {
                 var p = req.Player;
-                var from = p.Footprints.Cast<Dictionary<string, object>>().FirstOrDefault(f => W.I(f["person_id"]) == req.Int("target_person_id") && f.ContainsKey("treasure_requested"));
+                var from = p.Footprints.Cast<Dictionary<string, object>>().FirstOrDefault(f => W.I(f["person_id"]) == req.Int("target_person_id") && f.ContainsKey("explore_end"));
                 if (from != null)
                 {
-                    from.Remove("treasure_requested");
+                    from.Remove("explore_end");
                     p.Gain("social_point", 1);
                 }
                 return W.D("person_visitors_info", Visitors(p), "possession", p.Possession);
@@ -533,7 +534,7 @@ namespace GameServer
             {
                 var d = new Dictionary<string, object>(f);
                 var v = World.Find(W.I(f["person_id"]));
-                d["person"] = v == null ? null : v.Other();
+                d["target_person"] = v == null ? null : v.Other();
                 return (object)d;
             }).ToList(), "last_treasure_requested_at", p.LastTreasureRequestAt);
         }
