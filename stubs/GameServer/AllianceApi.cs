@@ -31,12 +31,17 @@ namespace GameServer
             {
                 var p = req.Player;
                 var from = p.Footprints.Cast<Dictionary<string, object>>().FirstOrDefault(f => W.I(f["person_id"]) == req.Int("target_person_id") && f.ContainsKey("explore_end"));
+                var found = new List<object>();
                 if (from != null)
                 {
                     from.Remove("explore_end");
-                    p.Gain("social_point", 1);
+                    // The search brings social points and food, kept in the inbox.
+                    found.Add(PlayerApi.AddReward(p, 5, 0, 1, 0, req.Now));
+                    found.Add(PlayerApi.AddReward(p, 1, 0, 100, 0, req.Now));
                 }
-                return W.D("person_visitors_info", Visitors(p), "possession", p.Possession);
+                var visitor = World.Find(req.Int("target_person_id"));
+                return W.D("person_visitors_info", Visitors(p), "possession", p.Possession, "is_success", from != null,
+                    "target_person", visitor == null ? null : visitor.Other(), "new_rewards", found);
             });
             Program.Route("alliance/get_other_alliance_info", req => W.D("alliance", Other(Find(req.Long("target_alliance_id")))));
             Program.Route("alliance/get_other_alliance_member", req => W.D("member_list", Members(Find(req.Long("target_alliance_id")))));
