@@ -148,6 +148,12 @@ namespace Start
                     new[] { "commentInput", "UIInput", "onSubmit", "OnCommentSubmit" },
                     new[] { "refreshButton", "UIButtonEvent", "onClick", "OnRefresh" },
                 } },
+            { "HonorRankingUI", new[]
+                {
+                    new[] { "rankingTab", "UIButtonEvent", "onClick", "OnRankingClick" },
+                    new[] { "myRankingTab", "UIButtonEvent", "onClick", "OnMyRankingClick" },
+                } },
+            { "HonorRankingCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClicked" } } },
             { "WorkerHeadIcon", new[] { new[] { "", "UIButtonEvent", "onClick", "OnSimpleTap" } } },
             { "HomeVisitorFriendDialog", new[]
                 {
