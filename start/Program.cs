@@ -154,6 +154,7 @@ namespace Start
                     new[] { "myRankingTab", "UIButtonEvent", "onClick", "OnMyRankingClick" },
                 } },
             { "HonorRankingCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClicked" } } },
+            { "ProfileTitleCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
             { "WorkerHeadIcon", new[] { new[] { "", "UIButtonEvent", "onClick", "OnSimpleTap" } } },
             { "HomeVisitorFriendDialog", new[]
                 {
