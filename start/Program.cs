@@ -70,6 +70,7 @@ namespace Start
             { "HorizontalListDialog", "HomeHorizontalListUI" },
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
             { "CiviDetail", "CivilizationDetail" },
+            { "OtherAlliance", "OtherAllianceProfile" },
         };
 
         /// <summary>
@@ -108,6 +109,7 @@ namespace Start
                     new[] { "infoButton", "UIButtonEvent", "onClick", "OnClickInfoButton" },
                     new[] { "guideObjective", "UIButtonEvent", "onClick", "OnGuidObjectiveClick" },
                     new[] { "battleButton", "UIButtonEvent", "onClick", "OnClickBattle" },
+                    new[] { "rankingButton", "UIButtonEvent", "onClick", "OnClickHonorRankButton" },
                 } },
             { "BuildingListCell", new[]
                 {
@@ -253,6 +255,55 @@ namespace Start
                     new[] { "startButton", "UIButtonEvent", "onClick", "OnClickStart" },
                     new[] { "", "Animator", "CampaignBattleIn", "OnInAnimationEnd" },
                     new[] { "", "Animator", "CampaignBattleOut", "OnOutAnimationEnd" },
+                } },
+            { "AllianceEstablishDialog", new[] { new[] { "establishButton", "UIButtonEvent", "onClick", "OnEstablishClick" } } },
+            { "AllianceProfile", new[]
+                {
+                    new[] { "bbsButton", "UIButtonEvent", "onClick", "OnBBSClick" },
+                    new[] { "memberButton", "UIButtonEvent", "onClick", "OnMemberClick" },
+                    new[] { "scoutSettingButton", "UIButtonEvent", "onClick", "OnRecuitSettingClick" },
+                    new[] { "leaveButton", "UIButtonEvent", "onClick", "OnLeaveClick" },
+                    new[] { "dissolveButton", "UIButtonEvent", "onClick", "OnDissolveClick" },
+                } },
+            { "AllianceBbs", new[]
+                {
+                    new[] { "commentButton", "UIButtonEvent", "onClick", "OnCommentButtonClick" },
+                    new[] { "commentInput", "UIInput", "onSubmit", "OnCommentSubmit" },
+                    new[] { "refreshButton", "UIButtonEvent", "onClick", "OnRefresh" },
+                } },
+            { "HonorRankingUI", new[]
+                {
+                    new[] { "rankingTab", "UIButtonEvent", "onClick", "OnRankingClick" },
+                    new[] { "myRankingTab", "UIButtonEvent", "onClick", "OnMyRankingClick" },
+                } },
+            { "HonorRankingCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClicked" } } },
+            { "ProfileTitleCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
+            { "WorkerHeadIcon", new[] { new[] { "", "UIButtonEvent", "onClick", "OnSimpleTap" } } },
+            { "HomeVisitorFriendDialog", new[]
+                {
+                    new[] { "explorerRequestButton", "UIButtonEvent", "onClick", "OnSearchButton" },
+                    new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButton" },
+                } },
+            { "AllianceScoutBoardCell", new[]
+                {
+                    new[] { "", "UIButtonEvent", "onClick", "OnOtherAllianceClick" },
+                    new[] { "AllianceEmblem", "UISprite" },
+                    new[] { "CountryFlagSprite", "UISprite" },
+                    new[] { "LevelLabel", "UILabel" },
+                    new[] { "AllianceName", "UILabel" },
+                    new[] { "LeaderName", "UILabel" },
+                    new[] { "MemberValueLabel", "UILabel" },
+                    new[] { "AutoApprovalFlag", "UILabel" },
+                    new[] { "AutoApprovalIcon", "UISprite" },
+                    new[] { "PlayFrequencyLabel", "UILabel" },
+                    new[] { "StanceLabel", "UILabel" },
+                    new[] { "RecuitCommentLabel", "UILabel" },
+                } },
+            { "OtherAlliance", new[]
+                {
+                    new[] { "joinRequest", "UIButtonEvent", "onClick", "OnJoinTapped" },
+                    new[] { "memberButton", "UIButtonEvent", "onClick", "OnMembersTapped" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelTapped" },
                 } },
         };
 

@@ -22,20 +22,26 @@ namespace GameServer
             {
                 Mine(req, true);
                 req.Player.LastTreasureRequestAt = req.Now;
-                var target = World.Require(req.Int("target_person_id"));
-                target.Footprints.Insert(0, W.D("person_id", req.Player.Id, "visited_at", req.Now, "treasure_requested", true));
+                // The visitor asked goes exploring for a minute.
+                var visitor = req.Player.Footprints.Cast<Dictionary<string, object>>().First(f => W.I(f["person_id"]) == req.Int("target_person_id"));
+                visitor["explore_end"] = req.Now + 60;
                 return W.D("person_visitors_info", Visitors(req.Player));
             });
             Program.Route("alliance/receive_treasure", req =>
             {
                 var p = req.Player;
-                var from = p.Footprints.Cast<Dictionary<string, object>>().FirstOrDefault(f => W.I(f["person_id"]) == req.Int("target_person_id") && f.ContainsKey("treasure_requested"));
+                var from = p.Footprints.Cast<Dictionary<string, object>>().FirstOrDefault(f => W.I(f["person_id"]) == req.Int("target_person_id") && f.ContainsKey("explore_end"));
+                var found = new List<object>();
                 if (from != null)
                 {
-                    from.Remove("treasure_requested");
-                    p.Gain("social_point", 1);
+                    from.Remove("explore_end");
+                    // The search brings social points and food, kept in the inbox.
+                    found.Add(PlayerApi.AddReward(p, 5, 0, 1, 0, req.Now));
+                    found.Add(PlayerApi.AddReward(p, 1, 0, 100, 0, req.Now));
                 }
-                return W.D("person_visitors_info", Visitors(p), "possession", p.Possession);
+                var visitor = World.Find(req.Int("target_person_id"));
+                return W.D("person_visitors_info", Visitors(p), "possession", p.Possession, "is_success", from != null,
+                    "target_person", visitor == null ? null : visitor.Other(), "new_rewards", found);
             });
             Program.Route("alliance/get_other_alliance_info", req => W.D("alliance", Other(Find(req.Long("target_alliance_id")))));
             Program.Route("alliance/get_other_alliance_member", req => W.D("member_list", Members(Find(req.Long("target_alliance_id")))));
@@ -161,7 +167,7 @@ namespace GameServer
                 var p = req.Player;
                 bool assist = req.Int("game_element_type") != 0 || req.Int("activity_id") != 0 && req.Str("message") == "";
                 World.BbsMessages.Add(W.D("id", World.NextId(), "alliance_id", a["id"], "person_id", p.Id, "message", req.Str("message"),
-                    "activity_id", req.Int("activity_id"), "game_element_type", req.Int("game_element_type"), "created_at", req.Now,
+                    "activity_id", req.Int("activity_id"), "game_element_type", req.Int("game_element_type"), "sent_at", req.Now,
                     "is_assist_request", assist, "assisted_person_ids", new List<object>()));
                 if (assist)
                 {
@@ -405,7 +411,7 @@ namespace GameServer
                 return W.D("application", null, "alliance", Private(a), "member_list", Members(a));
             }
             World.JoinApplications.RemoveAll(j => W.I(j["person_id"]) == p.Id);
-            var app = W.D("id", World.NextId(), "alliance_id", a["id"], "person_id", p.Id, "created_at", req.Now);
+            var app = W.D("id", World.NextId(), "alliance_id", a["id"], "person_id", p.Id, "sent_at", req.Now);
             World.JoinApplications.Add(app);
             p.JoinApplicationAllianceId = W.L(a["id"]);
             return W.D("application", JoinApplicationWithAlliance(p));
@@ -533,7 +539,7 @@ namespace GameServer
             {
                 var d = new Dictionary<string, object>(f);
                 var v = World.Find(W.I(f["person_id"]));
-                d["person"] = v == null ? null : v.Other();
+                d["target_person"] = v == null ? null : v.Other();
                 return (object)d;
             }).ToList(), "last_treasure_requested_at", p.LastTreasureRequestAt);
         }
