@@ -48,8 +48,10 @@ public abstract class Transition
         run++;
     }
 
+    /// <summary>Starts on the next frame, as a tween does, so that what asked for it has finished first.</summary>
     private IEnumerator Play(bool forward, int id)
     {
+        yield return null;
         float half = Duration / 2f;
         for (float t = 0f; t < half && id == run; t += Time.deltaTime)
         {

@@ -25,7 +25,7 @@ namespace Start
         {
             { "Opening", new[]
                 {
-                    new[] { "Game", "Game", "Model", "LoadDB", "LocalizationFont", "CoroutineLauncher" },
+                    new[] { "Game", "Game", "Model", "LoadDB", "LocalizationFont", "CoroutineLauncher", "HeroTrimming" },
                     new[] { "OpeningCtrl", "OpeningCtrl" },
                     new[] { "OpeningTop", "OpeningTop" },
                 } },
@@ -72,8 +72,9 @@ namespace Start
 
         /// <summary>
         /// What the prefabs hold beyond their own component: objects under them (a path; "" for the prefab itself) with a
-        /// component each carries and, where given, the event list of that component and the method of the prefab's own
-        /// component that the event calls.
+        /// component each carries and, where given, the event list of that component and the method that the event calls, of
+        /// the nearest of the game's components above it (the prefab's own, or a part's such as a deck member's). A path
+        /// alone moves the object named last under the one before it, where the prefab has it there.
         /// </summary>
         static readonly Dictionary<string, string[][]> PrefabParts = new Dictionary<string, string[][]>
         {
@@ -95,8 +96,23 @@ namespace Start
                 } },
             { "LoadingScreen", new[] { new[] { "background/root", "UIWidget" } } },
             { "NotificationBanner", new[] { new[] { "", "BoxCollider" } } },
-            { "HomeTopUI", new[] { new[] { "", "LeftBadgesUpdate" } } },
+            { "HomeTopUI", Clicks("deckButton:OnClickDeck, secretBoxButton:OnClickSecretBox", new[] { "", "LeftBadgesUpdate" }) },
+            { "DeckScreen", Clicks("nameEditButton:OnClickEditName, recommendedButton:OnClickRecommended, leftArrowButton:LeftArrowButtonClick, " +
+                "rightArrowButton:RightArrowButtonClick, switchButton:OnSwitchInfoClick, detailButton:OnEffectDetailInfoClick, " +
+                "batchTrainingButton:OnBatchTrainingSoldierClick", new[] { "nameEditInput", "UIInput", "onSubmit", "OnSubmitEditName" }) },
+            { "DeckPanel", Clicks("addDeck:OnAddButtonClick, " + string.Join(", ", Enumerable.Range(0, 4).Select(i => string.Format(
+                "deckMembers {0}/emptyHeroButton:OnHeroClick, deckMembers {0}/heroButton:OnHeroClick, deckMembers {0}/soldierButton:OnSoldierClick", i)))) },
+            { "HeroListScreen", Clicks("btnArrowLeft:LeftArrowClick, btnArrowRight:RightArrowClick, heroTexture:OnHeroSelectClick, " +
+                "sortButton:SortButtonClick, detailButton:StatusDetailClick, skillButtonIcon:StatusSkillClick, leftButton:LeftButtonClick, " +
+                "rightButton:RightButtonClick", new[] { "background/root", "UIWidget" }, new[] { "scrollView/circularContent" }) },
         };
+
+        /// <summary>The parts of a prefab's buttons ("path:method, ...": the button's onClick calls the method), then the others.</summary>
+        static string[][] Clicks(string buttons, params string[][] others)
+        {
+            return buttons.Split(',').Select(b => b.Trim().Split(':')).Select(b => new[] { b[0], "UIButtonEvent", "onClick", b[1] })
+                .Concat(others).ToArray();
+        }
 
         static Assembly game;
         static Type[] gameTypes;
@@ -249,10 +265,24 @@ namespace Start
             }
             foreach (var part in parts)
             {
+                if (part.Length == 1)
+                {
+                    // An object that stands under another: the blank child of that name moves there.
+                    int slash = part[0].LastIndexOf('/');
+                    var child = prefab.transform.Find(part[0].Substring(slash + 1));
+                    var parent = slash < 0 ? null : prefab.transform.Find(part[0].Substring(0, slash));
+                    if (child == null || parent == null)
+                    {
+                        Report("prefab " + path + ": " + part[0] + " is not there");
+                        continue;
+                    }
+                    child.SetParent(parent, false);
+                    continue;
+                }
                 var holder = part[0].Length == 0 ? prefab.transform : prefab.transform.Find(part[0]);
                 var type = new[] { game, typeof(UIButton).Assembly, typeof(Component).Assembly }
                     .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == part[1] && typeof(Component).IsAssignableFrom(t));
-                var target = part.Length < 4 ? null : prefab.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethod(part[3]) != null);
+                var target = part.Length < 4 || holder == null ? null : Target(holder, part[3]);
                 if (holder == null || type == null || (part.Length == 4 && target == null))
                 {
                     Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");
@@ -264,6 +294,20 @@ namespace Start
                     ((List<EventDelegate>)type.GetField(part[2]).GetValue(component)).Add(new EventDelegate(target, part[3]));
                 }
             }
+        }
+
+        /// <summary>The game's component nearest above the object (on it, then on its parents up to the prefab) with the method.</summary>
+        static MonoBehaviour Target(Transform holder, string method)
+        {
+            for (var t = holder; t != null; t = t.parent)
+            {
+                var m = t.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().Assembly == game && c.GetType().GetMethod(method) != null);
+                if (m != null)
+                {
+                    return m;
+                }
+            }
+            return null;
         }
 
         static void RegisterScenes()

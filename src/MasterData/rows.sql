@@ -107,17 +107,20 @@ INSERT INTO deck_pack_m (deck_pack_m_id, order_id, hero_m_id, hero_level, soldie
 INSERT INTO battle_soldier_category_m (soldier_type, soldier_category) VALUES
 (10, 10), (20, 20), (30, 40), (40, 40), (50, 50), (100, 50), (110, 10), (120, 50), (130, 10), (140, 40), (150, 10), (160, 40), (170, 10);
 INSERT INTO battle_soldier_m (id, name, soldier_type, required_technology_m_id, hp, base_battle_power, attack_power, move_speed, max_attack_range, attack_speed, defense_power, range_defense_power, description, short_description, cost, period_produce_sec, sort, range_attack_flag) VALUES
-(1, 'SOLDIER_NAME_1', 10, 0, 100, 10, 10, 100, 1, 1000, 5, 5, 'SOLDIER_DESCRIPTION_1', 'SOLDIER_SHORT_DESCRIPTION_1', 10, 30, 1, 0),
+(1, 'SOLDIER_NAME_1', 10, 2, 100, 10, 10, 100, 1, 1000, 5, 5, 'SOLDIER_DESCRIPTION_1', 'SOLDIER_SHORT_DESCRIPTION_1', 10, 30, 1, 0),
 (2, 'SOLDIER_NAME_2', 20, 1, 120, 12, 12, 100, 1, 1000, 6, 4, 'SOLDIER_DESCRIPTION_2', 'SOLDIER_SHORT_DESCRIPTION_2', 12, 40, 2, 0),
-(3, 'SOLDIER_NAME_3', 50, 0, 80, 10, 12, 100, 5, 1000, 4, 6, 'SOLDIER_DESCRIPTION_3', 'SOLDIER_SHORT_DESCRIPTION_3', 12, 40, 3, 1);
+(3, 'SOLDIER_NAME_3', 50, 3, 80, 10, 12, 100, 5, 1000, 4, 6, 'SOLDIER_DESCRIPTION_3', 'SOLDIER_SHORT_DESCRIPTION_3', 12, 40, 3, 1);
 INSERT INTO battle_soldier_graphic_m (battle_soldier_m_id, civilization_m_id, graphic, soldier_texture, graphic_2d, horse_model_type, horse_texture_type) VALUES
 (1, 1, 'soldier-1', 'soldier-1', 'soldier-1', 1, 1),
 (2, 1, 'soldier-2', 'soldier-2', 'soldier-2', 1, 1),
 (3, 1, 'soldier-3', 'soldier-3', 'soldier-3', 1, 1);
 
--- Technology: one that unlocks the second soldier, open to the first civilization.
+-- Technology: one that unlocks the second soldier, open to the first civilization; the other
+-- soldiers' come with the first age.
 INSERT INTO technology_m (technology_m_id, name, age, level, graphic, effect_description, effect_rate, target_category, target_id, civilization_point, age_unlock, campaign_unlock, common_bundle, background_graphic, confirm_background_graphic, class_icon_graphic) VALUES
-(1, 'TECHNOLOGY_NAME_1', 1, 1, 'tech-1', 'TECHNOLOGY_EFFECT_1', 0, 1, 2, 1, 0, 0, 0, 'tech-bg-1', 'tech-bg-confirm-1', 'tech-class-1');
+(1, 'TECHNOLOGY_NAME_1', 1, 1, 'tech-1', 'TECHNOLOGY_EFFECT_1', 0, 1, 2, 1, 0, 0, 0, 'tech-bg-1', 'tech-bg-confirm-1', 'tech-class-1'),
+(2, 'TECHNOLOGY_NAME_2', 1, 1, 'tech-2', 'TECHNOLOGY_EFFECT_2', 0, 1, 1, 0, 1, 0, 0, 'tech-bg-2', 'tech-bg-confirm-2', 'tech-class-2'),
+(3, 'TECHNOLOGY_NAME_3', 1, 1, 'tech-3', 'TECHNOLOGY_EFFECT_3', 0, 1, 3, 0, 1, 0, 0, 'tech-bg-3', 'tech-bg-confirm-3', 'tech-class-3');
 INSERT INTO technology_civilization_m (technology_m_id, civilization_m_id) VALUES (1, 1);
 INSERT INTO technology_tile_mesh_m (category_id, technology_m_id, x, y, tile_type) VALUES (1, 1, 0, 0, 0);
 INSERT INTO technology_pack_m (technology_pack_id, technology_m_id) VALUES (1, 1);

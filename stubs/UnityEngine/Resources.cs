@@ -86,6 +86,7 @@ namespace UnityEngine
             else if (type.GetConstructor(Type.EmptyTypes) != null)
             {
                 asset = (Object)Activator.CreateInstance(type);
+                Runtime.EmptyArrays(asset);
             }
             else
             {

@@ -316,21 +316,23 @@ namespace UnityEngine
         /// <summary>
         /// Fills the null serialised fields of a component added to a placeholder as a loaded prefab has them: game
         /// objects and components with blank children, other assets (materials, textures...) blank, arrays of objects or
-        /// of values (positions, colours) a few blank ones, other arrays, lists and strings empty.
+        /// of values (positions, colours) a few blank ones, other arrays, lists and strings empty, a serialisable class an
+        /// instance filled alike (the owner of the fields, when not the component itself).
         /// </summary>
-        static void FillPlaceholder(Component c, int depth)
+        static void FillPlaceholder(Component c, int depth, object owner = null)
         {
             if (c.GetType().Assembly == typeof(Object).Assembly)
             {
                 return;
             }
-            foreach (var f in SerializedFields(c.GetType()))
+            owner = owner ?? c;
+            foreach (var f in SerializedFields(owner.GetType()))
             {
                 var ft = f.FieldType;
                 if (ft.IsArray && ft.GetArrayRank() == 1 && depth < MaxPlaceholderDepth && IsSceneObjectType(ft.GetElementType()))
                 {
                     // An array of objects: the prefab's are not here, so it holds a few blank ones.
-                    var array = (Array)f.GetValue(c) ?? Array.CreateInstance(ft.GetElementType(), PlaceholderArrayLength);
+                    var array = (Array)f.GetValue(owner) ?? Array.CreateInstance(ft.GetElementType(), PlaceholderArrayLength);
                     for (int i = 0; i < array.Length; i++)
                     {
                         if (array.GetValue(i) == null)
@@ -338,10 +340,10 @@ namespace UnityEngine
                             array.SetValue(BlankChild(c, f.Name + " " + i, ft.GetElementType(), depth), i);
                         }
                     }
-                    f.SetValue(c, array);
+                    f.SetValue(owner, array);
                     continue;
                 }
-                if (f.GetValue(c) != null)
+                if (f.GetValue(owner) != null)
                 {
                     continue;
                 }
@@ -368,9 +370,27 @@ namespace UnityEngine
                 {
                     value = Resources.Blank(ft, f.Name);
                 }
+                else if (depth < MaxPlaceholderDepth && ft.IsClass && ft.IsSerializable && !typeof(Delegate).IsAssignableFrom(ft)
+                    && ft.Assembly != typeof(object).Assembly && ft.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    value = Activator.CreateInstance(ft);
+                    FillPlaceholder(c, depth + 1, value);
+                }
                 if (value != null)
                 {
-                    f.SetValue(c, value);
+                    f.SetValue(owner, value);
+                }
+            }
+        }
+
+        /// <summary>Gives a blank asset's serialised arrays no elements, as a loaded asset has them.</summary>
+        internal static void EmptyArrays(Object asset)
+        {
+            foreach (var f in SerializedFields(asset.GetType()))
+            {
+                if (f.FieldType.IsArray && f.GetValue(asset) == null)
+                {
+                    f.SetValue(asset, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                 }
             }
         }
