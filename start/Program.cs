@@ -105,6 +105,9 @@ namespace Start
             { "HeroListScreen", Clicks("btnArrowLeft:LeftArrowClick, btnArrowRight:RightArrowClick, heroTexture:OnHeroSelectClick, " +
                 "sortButton:SortButtonClick, detailButton:StatusDetailClick, skillButtonIcon:StatusSkillClick, leftButton:LeftButtonClick, " +
                 "rightButton:RightButtonClick", new[] { "background/root", "UIWidget" }, new[] { "scrollView/circularContent" }) },
+            { "HomeMenuDialog", Clicks("heroListButton:OnHeroListClick, compositionButton:OnCompositionClick, gachaButton:OnSecretBoxClick, " +
+                "deckButton:OnDeckClick") },
+            { "HeroDetail", Clicks("footerButtons/sellButton:OnSellClick, footerButtons/enchantButton:OnEnchantClick") },
         };
 
         /// <summary>The parts of a prefab's buttons ("path:method, ...": the button's onClick calls the method), then the others.</summary>
@@ -282,6 +285,15 @@ namespace Start
                 var holder = part[0].Length == 0 ? prefab.transform : prefab.transform.Find(part[0]);
                 var type = new[] { game, typeof(UIButton).Assembly, typeof(Component).Assembly }
                     .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == part[1] && typeof(Component).IsAssignableFrom(t));
+                int last = part[0].LastIndexOf('/');
+                var above = last < 0 ? prefab.transform : prefab.transform.Find(part[0].Substring(0, last));
+                if (holder == null && above != null && type != null && part.Length == 4)
+                {
+                    // A button that no field names: the prefab has it all the same.
+                    holder = new GameObject(part[0].Substring(last + 1)).transform;
+                    holder.SetParent(above, false);
+                    holder.gameObject.AddComponent(type);
+                }
                 var target = part.Length < 4 || holder == null ? null : Target(holder, part[3]);
                 if (holder == null || type == null || (part.Length == 4 && target == null))
                 {
