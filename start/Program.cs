@@ -26,7 +26,7 @@ namespace Start
         {
             { "Opening", new[]
                 {
-                    new[] { "Game", "Game", "Model", "LoadDB", "LocalizationFont", "CoroutineLauncher" },
+                    new[] { "Game", "Game", "Model", "LoadDB", "LocalizationFont", "CoroutineLauncher", "HeroTrimming" },
                     new[] { "OpeningCtrl", "OpeningCtrl" },
                     new[] { "OpeningTop", "OpeningTop" },
                 } },
@@ -75,10 +75,11 @@ namespace Start
 
         /// <summary>
         /// What the prefabs hold beyond their own component: objects under them (a path; "" for the prefab itself) with a
-        /// component each carries and, where given, the event list of that component and the method (of a component of
-        /// that object or the nearest above it) that the event calls, or another field of that component and its value
-        /// (a value of its enum, or the path of an object of the prefab); for an animator, the state whose clip calls the
-        /// method at its end.
+        /// component each carries and, where given, the event list of that component and the method that the event calls, of
+        /// the nearest of the game's components above it (the prefab's own, or a part's such as a deck member's), or another
+        /// field of that component and its value (a value of its enum, or the path of an object of the prefab); for an
+        /// animator, the state whose clip calls the method at its end. A path alone moves the object named last under the one
+        /// before it, where the prefab has it there.
         /// </summary>
         static readonly Dictionary<string, string[][]> PrefabParts = new Dictionary<string, string[][]>
         {
@@ -110,6 +111,8 @@ namespace Start
                     new[] { "guideObjective", "UIButtonEvent", "onClick", "OnGuidObjectiveClick" },
                     new[] { "battleButton", "UIButtonEvent", "onClick", "OnClickBattle" },
                     new[] { "rankingButton", "UIButtonEvent", "onClick", "OnClickHonorRankButton" },
+                    new[] { "deckButton", "UIButtonEvent", "onClick", "OnClickDeck" },
+                    new[] { "secretBoxButton", "UIButtonEvent", "onClick", "OnClickSecretBox" },
                 } },
             { "BuildingListCell", new[]
                 {
@@ -153,6 +156,10 @@ namespace Start
                     new[] { "ShopButtonTransform", "UIButtonEvent", "onClick", "OnShopClick" },
                     new[] { "optionButton", "UIButtonEvent", "onClick", "OnOptionClick" },
                     new[] { "helpButton", "UIButtonEvent", "onClick", "OnHelpClick" },
+                    new[] { "heroListButton", "UIButtonEvent", "onClick", "OnHeroListClick" },
+                    new[] { "compositionButton", "UIButtonEvent", "onClick", "OnCompositionClick" },
+                    new[] { "gachaButton", "UIButtonEvent", "onClick", "OnSecretBoxClick" },
+                    new[] { "deckButton", "UIButtonEvent", "onClick", "OnDeckClick" },
                 } },
             { "Profile", new[]
                 {
@@ -304,6 +311,54 @@ namespace Start
                     new[] { "joinRequest", "UIButtonEvent", "onClick", "OnJoinTapped" },
                     new[] { "memberButton", "UIButtonEvent", "onClick", "OnMembersTapped" },
                     new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelTapped" },
+                } },
+            { "DeckScreen", new[]
+                {
+                    new[] { "nameEditInput", "UIInput", "onSubmit", "OnSubmitEditName" },
+                    new[] { "nameEditButton", "UIButtonEvent", "onClick", "OnClickEditName" },
+                    new[] { "recommendedButton", "UIButtonEvent", "onClick", "OnClickRecommended" },
+                    new[] { "leftArrowButton", "UIButtonEvent", "onClick", "LeftArrowButtonClick" },
+                    new[] { "rightArrowButton", "UIButtonEvent", "onClick", "RightArrowButtonClick" },
+                    new[] { "switchButton", "UIButtonEvent", "onClick", "OnSwitchInfoClick" },
+                    new[] { "detailButton", "UIButtonEvent", "onClick", "OnEffectDetailInfoClick" },
+                    new[] { "batchTrainingButton", "UIButtonEvent", "onClick", "OnBatchTrainingSoldierClick" },
+                } },
+            { "DeckPanel", new[]
+                {
+                    new[] { "addDeck", "UIButtonEvent", "onClick", "OnAddButtonClick" },
+                    new[] { "deckMembers 0/emptyHeroButton", "UIButtonEvent", "onClick", "OnHeroClick" },
+                    new[] { "deckMembers 0/heroButton", "UIButtonEvent", "onClick", "OnHeroClick" },
+                    new[] { "deckMembers 0/soldierButton", "UIButtonEvent", "onClick", "OnSoldierClick" },
+                    new[] { "deckMembers 1/emptyHeroButton", "UIButtonEvent", "onClick", "OnHeroClick" },
+                    new[] { "deckMembers 1/heroButton", "UIButtonEvent", "onClick", "OnHeroClick" },
+                    new[] { "deckMembers 1/soldierButton", "UIButtonEvent", "onClick", "OnSoldierClick" },
+                    new[] { "deckMembers 2/emptyHeroButton", "UIButtonEvent", "onClick", "OnHeroClick" },
+                    new[] { "deckMembers 2/heroButton", "UIButtonEvent", "onClick", "OnHeroClick" },
+                    new[] { "deckMembers 2/soldierButton", "UIButtonEvent", "onClick", "OnSoldierClick" },
+                    new[] { "deckMembers 3/emptyHeroButton", "UIButtonEvent", "onClick", "OnHeroClick" },
+                    new[] { "deckMembers 3/heroButton", "UIButtonEvent", "onClick", "OnHeroClick" },
+                    new[] { "deckMembers 3/soldierButton", "UIButtonEvent", "onClick", "OnSoldierClick" },
+                    new[] { "deckMembers 4/emptyHeroButton", "UIButtonEvent", "onClick", "OnHeroClick" },
+                    new[] { "deckMembers 4/heroButton", "UIButtonEvent", "onClick", "OnHeroClick" },
+                    new[] { "deckMembers 4/soldierButton", "UIButtonEvent", "onClick", "OnSoldierClick" },
+                } },
+            { "HeroListScreen", new[]
+                {
+                    new[] { "background/root", "UIWidget" },
+                    new[] { "scrollView/circularContent" },
+                    new[] { "btnArrowLeft", "UIButtonEvent", "onClick", "LeftArrowClick" },
+                    new[] { "btnArrowRight", "UIButtonEvent", "onClick", "RightArrowClick" },
+                    new[] { "heroTexture", "UIButtonEvent", "onClick", "OnHeroSelectClick" },
+                    new[] { "sortButton", "UIButtonEvent", "onClick", "SortButtonClick" },
+                    new[] { "detailButton", "UIButtonEvent", "onClick", "StatusDetailClick" },
+                    new[] { "skillButtonIcon", "UIButtonEvent", "onClick", "StatusSkillClick" },
+                    new[] { "leftButton", "UIButtonEvent", "onClick", "LeftButtonClick" },
+                    new[] { "rightButton", "UIButtonEvent", "onClick", "RightButtonClick" },
+                } },
+            { "HeroDetail", new[]
+                {
+                    new[] { "footerButtons/sellButton", "UIButtonEvent", "onClick", "OnSellClick" },
+                    new[] { "footerButtons/enchantButton", "UIButtonEvent", "onClick", "OnEnchantClick" },
                 } },
         };
 
@@ -464,16 +519,26 @@ namespace Start
             var listsSet = new HashSet<object>();
             foreach (var part in parts)
             {
+                if (part.Length == 1)
+                {
+                    // An object that stands under another: the blank child of that name moves there.
+                    int slash = part[0].LastIndexOf('/');
+                    var child = prefab.transform.Find(part[0].Substring(slash + 1));
+                    var parent = slash < 0 ? null : prefab.transform.Find(part[0].Substring(0, slash));
+                    if (child == null || parent == null)
+                    {
+                        Report("prefab " + path + ": " + part[0] + " is not there");
+                        continue;
+                    }
+                    child.SetParent(parent, false);
+                    continue;
+                }
                 var holder = part[0].Length == 0 ? prefab.transform : prefab.transform.Find(part[0]) ?? Part(prefab.transform, part[0]);
                 var type = new[] { game, typeof(UIButton).Assembly, typeof(Component).Assembly }
                     .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == part[1] && typeof(Component).IsAssignableFrom(t));
                 var field = part.Length < 4 || type == null ? null : type.GetField(part[2], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
                 bool isEvent = field != null && field.FieldType == typeof(List<EventDelegate>);
-                MonoBehaviour target = null;
-                for (var t = holder; isEvent && target == null && t != null; t = t.parent)
-                {
-                    target = t.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethod(part[3]) != null);
-                }
+                var target = isEvent ? Target(holder, part[3]) : null;
                 bool isClip = type == typeof(Animator);
                 if (type == null || (part.Length == 4 && !isClip && (field == null || (isEvent && target == null))))
                 {
@@ -552,6 +617,20 @@ namespace Start
                 t = child;
             }
             return t;
+        }
+
+        /// <summary>The game's component nearest above the object (on it, then on its parents up to the prefab) with the method.</summary>
+        static MonoBehaviour Target(Transform holder, string method)
+        {
+            for (var t = holder; t != null; t = t.parent)
+            {
+                var m = t.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().Assembly == game && c.GetType().GetMethod(method) != null);
+                if (m != null)
+                {
+                    return m;
+                }
+            }
+            return null;
         }
 
         static void RegisterScenes()

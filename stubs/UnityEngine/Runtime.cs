@@ -315,51 +315,26 @@ namespace UnityEngine
 
         /// <summary>
         /// Fills the null serialised fields of a component added to a placeholder as a loaded prefab has them: game
-        /// objects and components with blank children, other assets (materials, textures...) blank, arrays of objects or
-        /// of values (positions, colours) a few blank ones, other arrays, lists and strings empty.
+        /// objects and components with blank children, other assets (materials, textures...) blank, arrays and lists of
+        /// objects and arrays of values (positions, colours) a few blank ones, other arrays, lists and strings empty, the
+        /// objects of a serialisable struct blank, a serialisable class an instance filled alike (the owner of the fields,
+        /// when not the component itself).
         /// </summary>
-        static void FillPlaceholder(Component c, int depth)
+        static void FillPlaceholder(Component c, int depth, object owner = null)
         {
             if (c.GetType().Assembly == typeof(Object).Assembly)
             {
                 return;
             }
-            foreach (var f in SerializedFields(c.GetType()))
+            owner = owner ?? c;
+            foreach (var f in SerializedFields(owner.GetType()))
             {
                 var ft = f.FieldType;
-                if (ft.IsValueType && !ft.IsPrimitive && !ft.IsEnum && ft.IsSerializable && ft.Assembly == c.GetType().Assembly && depth < MaxPlaceholderDepth)
-                {
-                    // A serialisable struct of the game's: its objects are blank ones, as those of the component.
-                    object parts = f.GetValue(c);
-                    foreach (var part in ft.GetFields(BindingFlags.Instance | BindingFlags.Public))
-                    {
-                        if (part.GetValue(parts) == null && IsSceneObjectType(part.FieldType))
-                        {
-                            part.SetValue(parts, BlankChild(c, f.Name + " " + part.Name, part.FieldType, depth));
-                        }
-                    }
-                    f.SetValue(c, parts);
-                    continue;
-                }
-                if (ft.IsArray && ft.GetArrayRank() == 1 && depth < MaxPlaceholderDepth && IsSceneObjectType(ft.GetElementType()))
-                {
-                    // An array of objects: the prefab's are not here, so it holds a few blank ones.
-                    var array = (Array)f.GetValue(c) ?? Array.CreateInstance(ft.GetElementType(), PlaceholderArrayLength);
-                    for (int i = 0; i < array.Length; i++)
-                    {
-                        if (array.GetValue(i) == null)
-                        {
-                            array.SetValue(BlankChild(c, f.Name + " " + i, ft.GetElementType(), depth), i);
-                        }
-                    }
-                    f.SetValue(c, array);
-                    continue;
-                }
                 if (depth < MaxPlaceholderDepth && ft.IsValueType && ft.IsSerializable && !ft.IsPrimitive && !ft.IsEnum
                     && ft.Assembly != typeof(object).Assembly && ft.Assembly != typeof(Object).Assembly)
                 {
                     // A serialisable struct of the component's holds its objects as the prefab has them.
-                    var block = f.GetValue(c);
+                    var block = f.GetValue(owner);
                     foreach (var inner in ft.GetFields(Declared))
                     {
                         if (IsSerialized(inner) && IsSceneObjectType(inner.FieldType) && inner.GetValue(block) == null)
@@ -367,10 +342,24 @@ namespace UnityEngine
                             inner.SetValue(block, BlankChild(c, inner.Name, inner.FieldType, depth));
                         }
                     }
-                    f.SetValue(c, block);
+                    f.SetValue(owner, block);
                     continue;
                 }
-                if (f.GetValue(c) != null)
+                if (ft.IsArray && ft.GetArrayRank() == 1 && depth < MaxPlaceholderDepth && IsSceneObjectType(ft.GetElementType()))
+                {
+                    // An array of objects: the prefab's are not here, so it holds a few blank ones.
+                    var array = (Array)f.GetValue(owner) ?? Array.CreateInstance(ft.GetElementType(), PlaceholderArrayLength);
+                    for (int i = 0; i < array.Length; i++)
+                    {
+                        if (array.GetValue(i) == null)
+                        {
+                            array.SetValue(BlankChild(c, f.Name + " " + i, ft.GetElementType(), depth), i);
+                        }
+                    }
+                    f.SetValue(owner, array);
+                    continue;
+                }
+                if (f.GetValue(owner) != null)
                 {
                     continue;
                 }
@@ -404,9 +393,27 @@ namespace UnityEngine
                 {
                     value = Resources.Blank(ft, f.Name);
                 }
+                else if (depth < MaxPlaceholderDepth && ft.IsClass && ft.IsSerializable && !typeof(Delegate).IsAssignableFrom(ft)
+                    && ft.Assembly != typeof(object).Assembly && ft.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    value = Activator.CreateInstance(ft);
+                    FillPlaceholder(c, depth + 1, value);
+                }
                 if (value != null)
                 {
-                    f.SetValue(c, value);
+                    f.SetValue(owner, value);
+                }
+            }
+        }
+
+        /// <summary>Gives a blank asset's serialised arrays no elements, as a loaded asset has them.</summary>
+        internal static void EmptyArrays(Object asset)
+        {
+            foreach (var f in SerializedFields(asset.GetType()))
+            {
+                if (f.FieldType.IsArray && f.GetValue(asset) == null)
+                {
+                    f.SetValue(asset, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                 }
             }
         }
