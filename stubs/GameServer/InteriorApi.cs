@@ -79,6 +79,10 @@ namespace GameServer
             ApplyResources(p, a);
             if (a.ContainsKey("tutorial_progress"))
             {
+                if (W.I(a["tutorial_progress"]) == CityTutorialClear && W.I(p.Person["tutorial_progress"]) != CityTutorialClear)
+                {
+                    FillSoldierStock(p);
+                }
                 p.Person["tutorial_progress"] = W.I(a["tutorial_progress"]);
             }
             if (a.ContainsKey("changed_dict") || a.ContainsKey("removed_keys"))
@@ -181,6 +185,29 @@ namespace GameServer
             if (a.ContainsKey("used_money"))
             {
                 p.Gain("money", -W.L(a["used_money"]));
+            }
+        }
+
+        const int CityTutorialClear = 3;
+
+        /// <summary>
+        /// The tutorial's end fills the free places of the soldier stock with the first soldier, as the client does
+        /// before it saves (PlayerService.EndTutorial sends no soldiers).
+        /// </summary>
+        static void FillSoldierStock(Player p)
+        {
+            var master = Program.Master;
+            long capacity = 0;
+            foreach (var b in ((List<object>)p.Interior["buildings"]).Cast<Dictionary<string, object>>())
+            {
+                var c = master.Scalar("SELECT capacity FROM building_soldier_stock_m WHERE building_m_id = @p0 AND building_level = @p1", W.I(b["building_m_id"]), W.I(b["level"]));
+                capacity += c == null ? 0 : W.L(c);
+            }
+            long have = ((List<object>)p.Interior["soldiers"]).Cast<Dictionary<string, object>>().Sum(x => W.L(x["amount"]));
+            var soldier = master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0", "INITIAL_SOLDIER_ID");
+            if (soldier != null && capacity > have)
+            {
+                MergeSoldiers(p, new List<object> { W.D("soldier_m_id", W.I(soldier), "amount", capacity - have) });
             }
         }
 
