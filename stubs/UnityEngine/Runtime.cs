@@ -359,6 +359,17 @@ namespace UnityEngine
                     f.SetValue(owner, array);
                     continue;
                 }
+                if (depth < MaxPlaceholderDepth && ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSceneObjectType(ft.GetGenericArguments()[0]))
+                {
+                    // A list of objects, empty or not made yet, holds a few blank ones, as an array of them does.
+                    var list = (IList)f.GetValue(owner) ?? (IList)Activator.CreateInstance(ft);
+                    for (int i = list.Count; i < PlaceholderArrayLength; i++)
+                    {
+                        list.Add(BlankChild(c, f.Name + " " + i, ft.GetGenericArguments()[0], depth));
+                    }
+                    f.SetValue(owner, list);
+                    continue;
+                }
                 if (f.GetValue(owner) != null)
                 {
                     continue;
@@ -376,14 +387,7 @@ namespace UnityEngine
                 }
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                 {
-                    // A list of objects holds a few blank ones, as an array of them does.
-                    var list = (IList)Activator.CreateInstance(ft);
-                    var e = ft.GetGenericArguments()[0];
-                    for (int i = 0; depth < MaxPlaceholderDepth && IsSceneObjectType(e) && i < PlaceholderArrayLength; i++)
-                    {
-                        list.Add(BlankChild(c, f.Name + " " + i, e, depth));
-                    }
-                    value = list;
+                    value = Activator.CreateInstance(ft);
                 }
                 else if (depth < MaxPlaceholderDepth && IsSceneObjectType(ft))
                 {
