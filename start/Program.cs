@@ -792,9 +792,13 @@ namespace Start
         static void Click(string path)
         {
             var go = Find(path);
+            if (go == null && Engine.PressGui(path))
+            {
+                return;
+            }
             if (go == null)
             {
-                Report("no active object at " + path);
+                Report("no active object or GUI control at " + path);
                 return;
             }
             UICamera.hoveredObject = go;
@@ -903,6 +907,10 @@ namespace Start
             if (label != null && label.enabled && label.finalAlpha > 0f)
             {
                 text.Append(" \"").Append((label.text ?? "").Replace("\n", "\\n")).Append('"');
+            }
+            foreach (var gui in Engine.GuiTexts(t.gameObject))
+            {
+                text.Append(" [").Append(gui.Replace("\n", "\\n")).Append(']');
             }
             text.Append('\n');
             foreach (Transform child in t)

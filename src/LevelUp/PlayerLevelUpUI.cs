@@ -22,6 +22,14 @@ namespace LevelUp
         {
             beforeLevelLabel.text = param.Level.Before.ToString();
             afterLevelLabel.text = param.Level.After.ToString();
+            if (buildingGrid != null)
+            {
+                // Shown again, the screen drops the items of its last parameter first.
+                foreach (Transform child in buildingGrid.transform)
+                {
+                    Destroy(child.gameObject);
+                }
+            }
             foreach (var item in param.BuildingItems)
             {
                 AddBuildingItem(item);

@@ -59,6 +59,27 @@ namespace UnityEngine
             return Runtime.BuildObjects(new[] { new KeyValuePair<string, Type[]>(name, components) })[0];
         }
 
+        /// <summary>The texts of the debug GUI controls that the object drew in the last frame's OnGUI.</summary>
+        public static string[] GuiTexts(GameObject go)
+        {
+            List<string> texts;
+            return GUI.Drawn.TryGetValue(go, out texts) ? texts.ToArray() : new string[0];
+        }
+
+        /// <summary>Presses the debug GUI control of that text, drawn in the last frame, on the next frame's pass.</summary>
+        public static bool PressGui(string text)
+        {
+            foreach (var texts in GUI.Drawn.Values)
+            {
+                if (texts.Contains(text))
+                {
+                    GUI.Pressed = text;
+                    return true;
+                }
+            }
+            return false;
+        }
+
         public static GameObject[] RootObjects()
         {
             return Runtime.SceneRoots().ToArray();

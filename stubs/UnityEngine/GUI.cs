@@ -1,4 +1,7 @@
-// Stand-in for the Unity engine: the immediate-mode debug GUI. Nothing is drawn and nothing is ever clicked.
+// Stand-in for the Unity engine: the immediate-mode debug GUI. Nothing is drawn: each frame's OnGUI pass records the
+// text of its controls by the object that drew them, and a control pressed by its text answers on the next pass.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class GUIStyleState
@@ -72,31 +75,63 @@ namespace UnityEngine
 
     public static class GUI
     {
+        /// <summary>What the last OnGUI pass drew: each object's control texts.</summary>
+        internal static Dictionary<GameObject, List<string>> Drawn = new Dictionary<GameObject, List<string>>();
+        static Dictionary<GameObject, List<string>> drawing = new Dictionary<GameObject, List<string>>();
+        /// <summary>The object whose OnGUI runs now.</summary>
+        internal static GameObject Owner;
+        /// <summary>The text of the control to press on the next pass.</summary>
+        internal static string Pressed;
+
+        internal static void EndPass()
+        {
+            Drawn = drawing;
+            drawing = new Dictionary<GameObject, List<string>>();
+            Pressed = null;
+        }
+
+        /// <summary>Records a control's text; true when it is the one pressed.</summary>
+        internal static bool Draw(string text)
+        {
+            List<string> texts;
+            if (!drawing.TryGetValue(Owner, out texts))
+            {
+                drawing[Owner] = texts = new List<string>();
+            }
+            texts.Add(text ?? string.Empty);
+            return Pressed != null && Pressed == text;
+        }
+
         public static void Box(Rect position, string text)
         {
+            if (!string.IsNullOrEmpty(text))
+            {
+                Draw(text);
+            }
         }
 
         public static void Label(Rect position, string text)
         {
+            Draw(text);
         }
 
         public static void Label(Rect position, string text, GUIStyle style)
         {
+            Draw(text);
         }
 
-        /// <summary>Not clicked: the value stays as it was.</summary>
+        /// <summary>Pressed, the value turns over.</summary>
         public static bool Toggle(Rect position, bool value, string text)
         {
-            return value;
+            return Draw(text) ? !value : value;
         }
     }
 
     public static class GUILayout
     {
-        /// <summary>Not clicked.</summary>
         public static bool Button(string text, params GUILayoutOption[] options)
         {
-            return false;
+            return GUI.Draw(text);
         }
 
         public static GUILayoutOption Width(float width)

@@ -956,6 +956,15 @@ namespace UnityEngine
                     Send(b, "LateUpdate", null, false);
                 }
             }
+            foreach (var b in live)
+            {
+                if (b.started && Runs(b))
+                {
+                    GUI.Owner = b.gameObject;
+                    Send(b, "OnGUI", null, false);
+                }
+            }
+            GUI.EndPass();
             Phase = FramePhase.EndOfFrame;
             RunCoroutines(true);
             foreach (var entry in destroyQueue.ToArray())
