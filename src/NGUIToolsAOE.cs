@@ -14,21 +14,29 @@ public static class NGUIToolsAOE
         Top,
     }
 
-    /// <summary>A point along a side of the anchor's target: 0 at the left or bottom, 1 at the right or top.</summary>
-    public class AnchorValue
+    /// <summary>A point along a side of the anchor's target: the left or bottom, the centre, the right or top.</summary>
+    public enum AnchorValue
     {
-        public static readonly AnchorValue Left = new AnchorValue(0f);
-        public static readonly AnchorValue Bottom = new AnchorValue(0f);
-        public static readonly AnchorValue Center = new AnchorValue(0.5f);
-        public static readonly AnchorValue Right = new AnchorValue(1f);
-        public static readonly AnchorValue Top = new AnchorValue(1f);
+        Left,
+        Bottom,
+        Center,
+        Right,
+        Top,
+    }
 
-        private AnchorValue(float relative)
+    /// <summary>Where the point lies along the side: 0 at the left or bottom, 1 at the right or top.</summary>
+    private static float Relative(AnchorValue value)
+    {
+        switch (value)
         {
-            Relative = relative;
+            case AnchorValue.Center:
+                return 0.5f;
+            case AnchorValue.Right:
+            case AnchorValue.Top:
+                return 1f;
+            default:
+                return 0f;
         }
-
-        public float Relative { get; private set; }
     }
 
     /// <summary>One side of a rectangle anchored to a point of a target, plus a number of pixels.</summary>
@@ -172,7 +180,7 @@ public static class NGUIToolsAOE
         foreach (AnchorSetting setting in settings)
         {
             UIRect.AnchorPoint point = AnchorOf(rect, setting.Slot);
-            point.Set(setting.Target, setting.Value.Relative, setting.Absolute);
+            point.Set(setting.Target, Relative(setting.Value), setting.Absolute);
         }
         rect.ResetAnchors();
         rect.UpdateAnchors();

@@ -67,10 +67,30 @@ namespace Start
             { "TermsUI", "TermsCtrl" },
             { "TechnologyScreen", "TechnologyTreeScreen" },
             { "BuildMenuUI", "HomeBuildMenuUI" },
+            { "TownCenterMenu", "HomeTownCenterBuildMenuParts" },
+            { "StoreHouseMenu", "HomeStoreHouseBuildMenuParts" },
+            { "SoldierTrainMenu", "HomeSoldierTrainBuildMenuParts" },
+            { "TownCenterDetail", "HomeTownCenterDetailParts" },
+            { "StoreHouseDetail", "HomeStoreHouseDetailParts" },
+            { "SoldierTrainDetail", "HomeSoldierTrainDetailParts" },
+            { "ResourceDetail", "HomeResourceDetailParts" },
             { "HorizontalListDialog", "HomeHorizontalListUI" },
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
             { "CiviDetail", "CivilizationDetail" },
             { "OtherAlliance", "OtherAllianceProfile" },
+        };
+
+        /// <summary>The buttons of a building's detail, the same in each building's part.</summary>
+        static readonly string[][] BuildingDetailParts = new[]
+        {
+            new[] { "levelUpButton", "UIButtonEvent", "onClick", "OnLevelUpClick" },
+            new[] { "demolishButton", "UIButtonEvent", "onClick", "OnDemolishClick" },
+            new[] { "exteriorButton", "UIButtonEvent", "onClick", "OnExteriorChangeClick" },
+            new[] { "buildButton", "UIButtonEvent", "onClick", "OnBuildClick" },
+            new[] { "", "HomeBuildingDetailPartsBase", "NormalButtons", "demolishButton" },
+            new[] { "", "HomeBuildingDetailPartsBase", "NormalButtons", "exteriorButton" },
+            new[] { "", "HomeBuildingDetailPartsBase", "LevelUpCheckButtons", "levelUpButton" },
+            new[] { "", "HomeBuildingDetailPartsBase", "BuildingListButtons", "buildButton" },
         };
 
         /// <summary>
@@ -119,6 +139,48 @@ namespace Start
                     new[] { "executeButton", "UIButtonEvent", "onClick", "OnExecuteClick" },
                     new[] { "thumbnailButton", "UIButtonEvent", "onClick", "OnThumbnailClick" },
                 } },
+            { "TownCenterMenu", new[]
+                {
+                    new[] { "civilizationButton", "UIButtonEvent", "onClick", "OnCivilizationClick" },
+                    new[] { "technologyButton", "UIButtonEvent", "onClick", "OnTechnologyClick" },
+                    new[] { "evolveButton", "UIButtonEvent", "onClick", "OnEvolveClick" },
+                    new[] { "detailButton", "UIButtonEvent", "onClick", "OnDetailClick" },
+                    new[] { "shortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "", "HomeTownCenterBuildMenuParts", "NormalButtons", "civilizationButton" },
+                    new[] { "", "HomeTownCenterBuildMenuParts", "NormalButtons", "technologyButton" },
+                    new[] { "", "HomeTownCenterBuildMenuParts", "NormalButtons", "evolveButton" },
+                    new[] { "", "HomeTownCenterBuildMenuParts", "NormalButtons", "detailButton" },
+                    new[] { "", "HomeTownCenterBuildMenuParts", "RaisingLevelButtons", "shortenButton" },
+                } },
+            { "StoreHouseMenu", new[]
+                {
+                    new[] { "levelUpButton", "UIButtonEvent", "onClick", "OnLevelUpClick" },
+                    new[] { "detailButton", "UIButtonEvent", "onClick", "OnDetailClick" },
+                    new[] { "shortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "levelUpShortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "", "HomeStoreHouseBuildMenuParts", "BuildingButtons", "shortenButton" },
+                    new[] { "", "HomeStoreHouseBuildMenuParts", "NormalButtons", "levelUpButton" },
+                    new[] { "", "HomeStoreHouseBuildMenuParts", "NormalButtons", "detailButton" },
+                    new[] { "", "HomeStoreHouseBuildMenuParts", "RaisingLevelButtons", "levelUpShortenButton" },
+                } },
+            { "SoldierTrainMenu", new[]
+                {
+                    new[] { "detailButton", "UIButtonEvent", "onClick", "OnDetailClick" },
+                    new[] { "trainButton", "UIButtonEvent", "onClick", "OnTrainClick" },
+                    new[] { "levelUpButton", "UIButtonEvent", "onClick", "OnLevelUpClick" },
+                    new[] { "shortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "levelUpShortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "soldierThumb", "UIButtonEvent", "onClick", "OnSoldierThumbClick" },
+                    new[] { "", "HomeSoldierTrainBuildMenuParts", "BuildingButtons", "shortenButton" },
+                    new[] { "", "HomeSoldierTrainBuildMenuParts", "NormalButtons", "detailButton" },
+                    new[] { "", "HomeSoldierTrainBuildMenuParts", "NormalButtons", "trainButton" },
+                    new[] { "", "HomeSoldierTrainBuildMenuParts", "NormalButtons", "levelUpButton" },
+                    new[] { "", "HomeSoldierTrainBuildMenuParts", "RaisingLevelButtons", "levelUpShortenButton" },
+                } },
+            { "TownCenterDetail", BuildingDetailParts },
+            { "StoreHouseDetail", BuildingDetailParts },
+            { "SoldierTrainDetail", BuildingDetailParts },
+            { "ResourceDetail", BuildingDetailParts },
             { "YesNoUI", new[]
                 {
                     new[] { "yesButton", "UIButtonEvent", "onClick", "OnYesButton" },
@@ -218,6 +280,11 @@ namespace Start
                 {
                     new[] { "okButton", "UIButtonEvent", "onClick", "OnBuyClick" },
                     new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelClick" },
+                } },
+            { "ShorteningConfirmDialog", new[]
+                {
+                    new[] { "okButton", "UIButtonEvent", "onClick", "OnClickOk" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnClickCancel" },
                 } },
             { "SimpleBuyingDialog", new[]
                 {

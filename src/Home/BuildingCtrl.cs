@@ -1,11 +1,13 @@
 using Daughters;
+using Sisters;
 using UnityEngine;
 
 namespace Home
 {
     /// <summary>
     /// The state of a building object in the town: placed, standing, levelling up or being removed,
-    /// whether it is being dragged, and the grid guide under it.
+    /// whether it is being dragged, the grid guide under it, and the gauge of its construction, level-up, removal or
+    /// training.
     /// </summary>
     public class BuildingCtrl : ObjectCtrl
     {
@@ -32,10 +34,56 @@ namespace Home
             buildingObject = GetComponent<BuildingObject>();
         }
 
-        /// <summary>Enters the state and tells the building object of the new mode.</summary>
+        /// <summary>The gauge follows the time left of the work under way.</summary>
+        protected override void Update()
+        {
+            base.Update();
+            var data = buildingObject == null ? null : buildingObject.BuildData;
+            if (data == null)
+            {
+                return;
+            }
+            switch (data.Status)
+            {
+                case BuildingStatus.UNDER_CONSTRUCTION:
+                    buildingObject.UpdateProgressGauge(data.PeriodBuild - data.RemainingTimeBuild, data.PeriodBuild);
+                    break;
+                case BuildingStatus.RAISING_LEVEL:
+                    buildingObject.UpdateProgressGauge(data.PeriodRaiseLevel.GetValueOrDefault() - data.RemainingTimeRaiseLevel, data.PeriodRaiseLevel.GetValueOrDefault());
+                    break;
+                case BuildingStatus.REMOVING:
+                    buildingObject.UpdateProgressGauge(data.PeriodRemove - data.RemainingTimeRemove, data.PeriodRemove);
+                    break;
+                default:
+                    var training = Model.Instance.D.City.GetProduceSoldierBuilding(data.BuildingId);
+                    if (training != null && training.NumberNotReady > 0)
+                    {
+                        int period = training.GetPeriod();
+                        buildingObject.UpdateProgressGauge(period - training.RemainingTimeReady, period, training.NumberNotReady);
+                    }
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Enters the state and tells the building object of the new mode: a level-up or removal shows its gauge, which
+        /// goes when the work is over; a removed building goes from the town.
+        /// </summary>
         public void Change(State state)
         {
             Change((int)state);
+            if (state == State.RAISING_LEVEL || state == State.REMOVING)
+            {
+                buildingObject.InitBuildingProgress();
+            }
+            else if (state == State.STATIC || state == State.REMOVED)
+            {
+                buildingObject.FadeOutProductionGauge();
+            }
+            if (state == State.REMOVED)
+            {
+                Destroy(gameObject);
+            }
             if (state == State.PLACED || state == State.REMOVED)
             {
                 IsUpdateAStarPath = true;

@@ -5,7 +5,8 @@ namespace Home
 {
     /// <summary>
     /// The home's camera: it looks down on a point of the ground from a distance. A swipe moves the point, a pinch
-    /// the distance, and the code moves and zooms it to a target over a time in milliseconds.
+    /// the distance, and the code moves and zooms it to a target over a time in milliseconds. A tap picks the
+    /// building on the tapped tile; a long tap on one drags it to another tile.
     /// </summary>
     public class HomeCamera : MonoBehaviour
     {
@@ -19,6 +20,9 @@ namespace Home
         private float distance;
         private bool attached;
         private Vector2 lastSwipePosition;
+        private BuildingObject dragged;
+        private int draggedFromX;
+        private int draggedFromY;
 
         private Vector3 moveFrom;
         private Vector3 moveTo;
@@ -85,6 +89,10 @@ namespace Home
                 return;
             }
             attached = true;
+            EasyTouch.On_SimpleTap += OnSimpleTap;
+            EasyTouch.On_LongTapStart += OnLongTapStart;
+            EasyTouch.On_LongTap += OnLongTap;
+            EasyTouch.On_LongTapEnd += OnLongTapEnd;
             EasyTouch.On_SwipeStart += OnSwipeStart;
             EasyTouch.On_Swipe += OnSwipe;
             EasyTouch.On_PinchIn += OnPinchIn;
@@ -98,6 +106,10 @@ namespace Home
                 return;
             }
             attached = false;
+            EasyTouch.On_SimpleTap -= OnSimpleTap;
+            EasyTouch.On_LongTapStart -= OnLongTapStart;
+            EasyTouch.On_LongTap -= OnLongTap;
+            EasyTouch.On_LongTapEnd -= OnLongTapEnd;
             EasyTouch.On_SwipeStart -= OnSwipeStart;
             EasyTouch.On_Swipe -= OnSwipe;
             EasyTouch.On_PinchIn -= OnPinchIn;
@@ -156,6 +168,69 @@ namespace Home
             var rotation = Quaternion.Euler(viewAngles);
             transform.rotation = rotation;
             transform.position = groundPoint - rotation * Vector3.forward * distance;
+        }
+
+        /// <summary>
+        /// The player's own building on the tile under a screen point, while the town is idle and picking is on.
+        /// </summary>
+        private BuildingObject PickBuilding(Vector2 screenPosition)
+        {
+            var home = HomeCtrl.Instance;
+            if (moving || !home.IsMyHome || !home.IsPickObjectEnable || !home.CanReceiveInput() ||
+                (home.CurrentStatus != HomeCtrl.Status.Home && home.CurrentStatus != HomeCtrl.Status.SelectBuilding))
+            {
+                return null;
+            }
+            var point = Util.ConvScreenToMapPos(screenPosition, LayerConst.FieldMask, groundPoint);
+            return home.ObjManager.GetBuilding(Mathf.FloorToInt(point.x / 10f), Mathf.FloorToInt(point.z / 10f));
+        }
+
+        private void OnSimpleTap(Gesture gesture)
+        {
+            var building = PickBuilding(gesture.position);
+            if (building != null)
+            {
+                building.OnSimpleTap();
+            }
+        }
+
+        private void OnLongTapStart(Gesture gesture)
+        {
+            dragged = PickBuilding(gesture.position);
+            if (dragged == null)
+            {
+                return;
+            }
+            draggedFromX = dragged.TileX;
+            draggedFromY = dragged.TileY;
+            dragged.OnLongTapStart();
+        }
+
+        private void OnLongTap(Gesture gesture)
+        {
+            if (dragged != null)
+            {
+                dragged.OnLongTap();
+            }
+        }
+
+        /// <summary>The dragged building stays where it may stand, saved by its data; else it goes back.</summary>
+        private void OnLongTapEnd(Gesture gesture)
+        {
+            var building = dragged;
+            dragged = null;
+            if (building == null || !building.Ctrl.IsMove)
+            {
+                return;
+            }
+            if ((building.TileX != draggedFromX || building.TileY != draggedFromY) && !building.UpdateDataModelPos())
+            {
+                building.TileX = draggedFromX;
+                building.TileY = draggedFromY;
+                building.CachedTransform.position = Util.ConvTileToWorldPos(draggedFromX, draggedFromY);
+            }
+            building.Ctrl.SetBuildGuide(false, true, -1);
+            building.OnMoveEnd();
         }
 
         private void OnSwipeStart(Gesture gesture)

@@ -185,6 +185,14 @@ namespace Home
             HomeCtrl.Instance.EnableAllGui();
         }
 
+        /// <summary>The object of the city's building that stands on the tile, if any.</summary>
+        public BuildingObject GetBuilding(int x, int y)
+        {
+            var data = Model.Instance.D.City.GetBuilding(x, y);
+            BuildingObject building;
+            return data != null && buildings.TryGetValue(data.BuildingId, out building) ? building : null;
+        }
+
         /// <summary>The object of the building being placed.</summary>
         public GameObject GetMoveTargetObject()
         {

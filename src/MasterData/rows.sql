@@ -135,7 +135,7 @@ INSERT INTO technology_pack_m (technology_pack_id, technology_m_id) VALUES (1, 1
 INSERT INTO building_m (building_m_id, name, civilization_m_id, age, graphic, size_x, size_y, destroy_enabled, storage_enabled, sort, release_start, release_end, building_category, select_se, ambient_se) VALUES
 (1, 'BUILDING_NAME_1', NULL, 1, 'towncenter', 4, 4, 0, 1, 1, 0, 2147483647, 1, 'building_select', 'building_ambient'),
 (2, 'BUILDING_NAME_2', NULL, 1, 'farm', 2, 2, 1, 0, 2, 0, 2147483647, 11, 'building_select', 'building_ambient'),
-(3, 'BUILDING_NAME_3', NULL, 1, 'barracks', 3, 3, 1, 0, 3, 0, 2147483647, 31, 'building_select', 'building_ambient'),
+(3, 'BUILDING_NAME_3', NULL, 1, 'barracks', 2, 2, 1, 0, 3, 0, 2147483647, 31, 'building_select', 'building_ambient'),
 (4, 'BUILDING_NAME_4', NULL, 1, 'embassy', 2, 2, 1, 0, 4, 0, 2147483647, 60, 'building_select', 'building_ambient');
 INSERT INTO building_level_m (building_m_id, building_level, cost_food, cost_wood, cost_stone, cost_gold, cost_money, period_build_sec, destroy_cost_sec, gain_civ_exp, short_description, description) VALUES
 (1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 'BUILDING_SHORT_DESCRIPTION_1', 'BUILDING_DESCRIPTION_1'),

@@ -8,10 +8,16 @@ public class EasyTouch : MonoBehaviour
     /// <summary>How far, in pixels, a finger must move before a touch becomes a swipe.</summary>
     private const float SwipeTolerance = 10f;
 
+    /// <summary>How long, in seconds, a finger must rest before a touch becomes a long tap (EasyTouch's default).</summary>
+    private const float LongTapTime = 1f;
+
     private static EasyTouch instance;
     private static Action<Gesture> onTouchStart;
     private static Action<Gesture> onTouchUp;
     private static Action<Gesture> onSimpleTap;
+    private static Action<Gesture> onLongTapStart;
+    private static Action<Gesture> onLongTap;
+    private static Action<Gesture> onLongTapEnd;
     private static Action<Gesture> onSwipeStart;
     private static Action<Gesture> onSwipe;
     private static Action<Gesture> onSwipeEnd;
@@ -21,6 +27,8 @@ public class EasyTouch : MonoBehaviour
     private readonly List<Vector2> points = new List<Vector2>();
     private bool down;
     private bool swiping;
+    private bool longTapping;
+    private float downTime;
     private bool multiTouch;
     private Vector2 startPosition;
     private Vector2 lastPosition;
@@ -43,6 +51,25 @@ public class EasyTouch : MonoBehaviour
     {
         add { Ensure(); onSimpleTap += value; }
         remove { onSimpleTap -= value; }
+    }
+
+    /// <summary>A finger that rested a long tap's time without swiping; then On_LongTap each frame until it lifts.</summary>
+    public static event Action<Gesture> On_LongTapStart
+    {
+        add { Ensure(); onLongTapStart += value; }
+        remove { onLongTapStart -= value; }
+    }
+
+    public static event Action<Gesture> On_LongTap
+    {
+        add { Ensure(); onLongTap += value; }
+        remove { onLongTap -= value; }
+    }
+
+    public static event Action<Gesture> On_LongTapEnd
+    {
+        add { Ensure(); onLongTapEnd += value; }
+        remove { onLongTapEnd -= value; }
     }
 
     public static event Action<Gesture> On_SwipeStart
@@ -120,6 +147,8 @@ public class EasyTouch : MonoBehaviour
             }
             down = true;
             swiping = false;
+            longTapping = false;
+            downTime = Time.time;
             multiTouch = false;
             lastPinchDistance = 0f;
             startPosition = position;
@@ -146,7 +175,16 @@ public class EasyTouch : MonoBehaviour
         else
         {
             lastPinchDistance = 0f;
-            if (!multiTouch)
+            if (!multiTouch && !swiping && !longTapping && Time.time - downTime >= LongTapTime)
+            {
+                longTapping = true;
+                Raise(onLongTapStart, position, 1, 0f);
+            }
+            else if (longTapping)
+            {
+                Raise(onLongTap, position, 1, 0f);
+            }
+            else if (!multiTouch)
             {
                 if (!swiping && Distance(position, startPosition) > SwipeTolerance)
                 {
@@ -184,7 +222,11 @@ public class EasyTouch : MonoBehaviour
     {
         down = false;
         Raise(onTouchUp, position, touchCount, 0f);
-        if (swiping)
+        if (longTapping)
+        {
+            Raise(onLongTapEnd, position, touchCount, 0f);
+        }
+        else if (swiping)
         {
             Raise(onSwipeEnd, position, touchCount, 0f);
         }
@@ -193,6 +235,7 @@ public class EasyTouch : MonoBehaviour
             Raise(onSimpleTap, position, touchCount, 0f);
         }
         swiping = false;
+        longTapping = false;
     }
 
     private void Raise(Action<Gesture> handler, Vector2 position, int touchCount, float deltaPinch)
