@@ -77,6 +77,7 @@ public class TechnologyTreeCtrl : MonoBehaviour
             savedPosition = null;
         }
         onUnlockableChanged?.Invoke();
+        UISceneManager.StopIndicator();
     }
 
     public void ChangeCategory(TechnologyTileMeshCategory category)
@@ -153,13 +154,44 @@ public class TechnologyTreeCtrl : MonoBehaviour
         return tech.IsStrengthenTech ? ResType.TECHNOLOGY_TREE_CELL_STRENGTHEN_PREFAB : ResType.TECHNOLOGY_TREE_CELL_UPGRADE_PREFAB;
     }
 
+    /// <summary>
+    /// A tap selects the cell and shows its dialog (the unlocked dialog for a technology already had); a second tap on
+    /// the selected cell of an unlockable technology unlocks it.
+    /// </summary>
     private void OnClickCell(TechnologyTreeCell cell, Transform center, ITechnology tech)
     {
+        TechnologyTreeCellClickUnlock unlockCell = cell as TechnologyTreeCellClickUnlock;
+        if (cell == selectedCell && unlockCell != null && tech.UnlockStatus == TechnologyUnlockStatus.AVAILABLE)
+        {
+            UnlockCell(unlockCell, tech);
+            return;
+        }
         CloseDialog();
         selectedCell = cell;
         cell.Selected();
-        dialog = ResourceManager.Spawn(ResType.TECHNOLOGY_TREE_DIALOG_PREFAB, dialogParent, CategoryEnum.Technology, true).GetComponent<TechnologyTreeDialogBase>();
+        string path = tech.IsUnlocked ? ResType.TECHNOLOGY_TREE_UNLOCK_DIALOG_PREFAB : ResType.TECHNOLOGY_TREE_DIALOG_PREFAB;
+        dialog = ResourceManager.Spawn(path, dialogParent, CategoryEnum.Technology, true).GetComponent<TechnologyTreeDialogBase>();
         dialog.SetDialogData(center, (int)(TechnologyTreeCellBase.CellOffset.y / 2f), tech);
+    }
+
+    /// <summary>
+    /// Unlocks the technology for its points and plays the cell's unlock; the tree is drawn again once it ends.
+    /// </summary>
+    private void UnlockCell(TechnologyTreeCellClickUnlock cell, ITechnology tech)
+    {
+        CloseDialog();
+        tech.Unlock();
+        GameObject header = UISceneManager.Instance.ResourcesUI.GetReplacementHeader();
+        if (header != null)
+        {
+            header.GetComponent<TechnologyPointBar>().Show(category);
+        }
+        IsUnlockAnimation = true;
+        cell.Unlock(effectLoader.GetResource(TechnologyTreeScreen.EfPaths[0]), delegate
+        {
+            IsUnlockAnimation = false;
+            Setup(effectLoader, category, dialogParent, onUnlockableChanged, false);
+        });
     }
 
     private bool CloseDialog()

@@ -148,6 +148,15 @@ namespace Start
                     new[] { "", "HeaderUI", "resourceButtons", "resourceGem" },
                 } },
             { "EvolveAgeDialog", new[] { new[] { "evolveButton", "UIButtonEvent", "onClick", "OnOkButtonClicked" } } },
+            { "TechnologyScreen", new[]
+                {
+                    new[] { "transitionBackground/root", "UIWidget" },
+                    new[] { "transitionBackground", "UITextureBackground", "root", "transitionBackground/root" },
+                } },
+            { "DeepBackground", new[] { new[] { "background/root", "UIWidget" } } },
+            { "TechnologyTreeCellUpgrade", new[] { new[] { "cellArea", "UIButtonEvent", "onClick", "OnCellClick" } } },
+            { "TechnologyTreeCellStrengthen", new[] { new[] { "cellArea", "UIButtonEvent", "onClick", "OnCellClick" } } },
+            { "TechnologyTreeCellAutoUnlock", new[] { new[] { "cellArea", "UIButtonEvent", "onClick", "OnCellClick" } } },
             { "HomeMenuDialog", new[]
                 {
                     new[] { "profileButton", "UIButtonEvent", "onClick", "OnProfileClick" },
@@ -160,6 +169,8 @@ namespace Start
                     new[] { "compositionButton", "UIButtonEvent", "onClick", "OnCompositionClick" },
                     new[] { "gachaButton", "UIButtonEvent", "onClick", "OnSecretBoxClick" },
                     new[] { "deckButton", "UIButtonEvent", "onClick", "OnDeckClick" },
+                    new[] { "technologyButton", "UIButtonEvent", "onClick", "OnTechnologyClick" },
+                    new[] { "civilizationButton", "UIButtonEvent", "onClick", "OnCivilizationClick" },
                 } },
             { "Profile", new[]
                 {

@@ -119,6 +119,14 @@ namespace Sisters
             });
         }
 
+        public void UnlockTechnology(int technology_m_id, int civilization_point)
+        {
+            Add(CommandCode.unlock_technology, new Dictionary<string, object>()
+            {
+                { "technology_m_id", technology_m_id }, { "civilization_point", civilization_point }
+            });
+        }
+
         public void ProduceSoldierStartTraining(int building_id, int soldier_m_id, int period, long total_time, int number, ResourceSet cost)
         {
             Add(CommandCode.produce_soldier_start_training, new Dictionary<string, object>()

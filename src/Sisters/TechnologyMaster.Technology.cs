@@ -133,12 +133,13 @@ namespace Sisters
         }
 
         /// <summary>
-        /// Unlocks it in the player's tree for its civilization points.
+        /// Unlocks it in the player's tree for its civilization points, and queues the unlock for the server.
         /// </summary>
         public void Unlock()
         {
             G.playerService.ConsumedCivilizationPoint += this.civilization_point;
             G.technologyTree.Unlock(this.technology_m_id);
+            G.commandQueue.UnlockTechnology(this.technology_m_id, this.civilization_point);
         }
 
         /// <summary>

@@ -52,6 +52,8 @@ namespace GameServer
                 DeviceModel = req.Str("device_model"),
             };
             int civ = req.Int("main_civilization_id", 1);
+            // The civilization starts at its first level, which brings that level's civilization points.
+            object firstPoints = Program.Master.Scalar("SELECT civilization_point FROM civilization_level_m WHERE civilization_m_id = @p0 AND level = 1", civ);
             p.Person = W.D(
                 "id", p.Id, "name", req.Str("name"), "level", 1, "exp", 0, "created_at", req.Now,
                 "deck_enable_page", 1, "device_token", "", "honor_points", 0, "icon_hero_m_id", 0,
@@ -63,7 +65,7 @@ namespace GameServer
                 "last_command_id", 0L, "max_building_id", 0, "setting_data", new Dictionary<string, object>(),
                 "soldiers", new List<object>(),
                 "possession", W.D("money", 0, "social_point", 0, "wood", 500, "stone", 200, "gold", 200, "food", 500,
-                    "merge_success_bonus", 0, "obtained_civilization_point", 0, "consumed_civilization_point", 0),
+                    "merge_success_bonus", 0, "obtained_civilization_point", firstPoints == null ? 0 : W.I(firstPoints), "consumed_civilization_point", 0),
                 "producing_soldiers", new List<object>(), "building_items", new List<object>(), "buildings", new List<object>(),
                 "resource_bonuses", new List<object>(), "unlocked_technologies", AgeUnlockTechnologies(civ, 1),
                 "civilization", W.D("main_civilization_id", civ, "changed_civilization_at", null,

@@ -130,7 +130,15 @@ namespace GameServer
             }
             if (a.ContainsKey("added_civ_exp") && p.MainCivilization != null)
             {
-                p.MainCivilization["level_exp"] = W.I(p.MainCivilization["level_exp"]) + W.I(a["added_civ_exp"]);
+                var civ = p.MainCivilization;
+                civ["level_exp"] = W.I(civ["level_exp"]) + W.I(a["added_civ_exp"]);
+                // Each level that the experience reaches is gained with its civilization points, as the client does.
+                foreach (var row in Program.Master.Query("SELECT level, civilization_point FROM civilization_level_m WHERE civilization_m_id = @p0 AND level > @p1 AND level_exp <= @p2 ORDER BY level",
+                    W.I(civ["civilization_m_id"]), W.I(civ["level"]), W.I(civ["level_exp"])))
+                {
+                    civ["level"] = Convert.ToInt32(row[0]);
+                    p.Gain("obtained_civilization_point", Convert.ToInt64(row[1]));
+                }
             }
             if (a.ContainsKey("added_soldiers_list"))
             {
@@ -159,6 +167,11 @@ namespace GameServer
                 if (!techs.Any(t => W.I(t) == tech))
                 {
                     techs.Add(tech);
+                    // An unlock is paid for with its civilization points.
+                    if (a.ContainsKey("civilization_point"))
+                    {
+                        p.Gain("consumed_civilization_point", W.L(a["civilization_point"]));
+                    }
                 }
             }
         }
