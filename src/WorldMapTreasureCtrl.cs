@@ -2,7 +2,8 @@ using DataModel;
 using UnityEngine;
 
 /// <summary>
-/// Treasure pin on the world map: shows the amount it holds and plays its open effect when tapped.
+/// Treasure pin on the world map: shows the amount it holds; a tap plays its open effect and receives it, after which the
+/// pin is gone.
 /// </summary>
 public class WorldMapTreasureCtrl : WorldMapOverlayPartBaseCtrl
 {
@@ -38,6 +39,8 @@ public class WorldMapTreasureCtrl : WorldMapOverlayPartBaseCtrl
             OpenEffect.Play(transform, Vector3.zero, null);
         }
         mapCtrl.Move(treasureData.PinX, treasureData.PinY, false, false, false);
+        SetEnable(false);
+        Model.Instance.D.BattleService.worldMapTreasureReceive(treasureData.ID, () => gameObject.SetActive(false));
     }
 
     /// <summary>Stops the pin's tweens and lets go of its open effect.</summary>

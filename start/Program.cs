@@ -76,7 +76,8 @@ namespace Start
         /// <summary>
         /// What the prefabs hold beyond their own component: objects under them (a path; "" for the prefab itself) with a
         /// component each carries and, where given, the event list of that component and the method that the event calls, of
-        /// the nearest of the game's components above it (the prefab's own, or a part's such as a deck member's), or another
+        /// the nearest of the game's components above it (the prefab's own, or a part's such as a deck member's) with, where a
+        /// fifth is given, the field or property of that component which the method's parameter reads, or another
         /// field of that component and its value (a value of its enum, or the path of an object of the prefab); for an
         /// animator, the state whose clip calls the method at its end. A path alone moves the object named last under the one
         /// before it, where the prefab has it there.
@@ -249,6 +250,24 @@ namespace Start
                     new[] { "inquiryButton", "UIButtonEvent", "onClick", "OnInquiryClick" },
                 } },
             { "RewardReceiptDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButtonTap" } } },
+            { "WorldMapScreen", new[]
+                {
+                    new[] { "", "WorldMapListCtrl" },
+                    new[] { "arrowBtn", "UIButtonEvent", "onClick", "OnOpenButtonClick" },
+                    new[] { "backBtn", "UIButtonEvent", "onClick", "OnWideButtonClick" },
+                    new[] { "ReflushButton", "UIButtonEvent", "onClick", "OnReflushClick" },
+                    new[] { "tierButton", "UIButtonEvent", "onClick", "OnDanRankClick" },
+                } },
+            { "WorldMapScenarioPin", new[] { new[] { "BaseButton", "UIButtonEvent", "onClick", "OnClickPin", "isEnabled" } } },
+            { "WorldMapCategoryPin", new[] { new[] { "BaseButton", "UIButtonEvent", "onClick", "OnPinClick", "isEnabled" } } },
+            { "WorldMapTreasure", new[] { new[] { "BaseButton", "UIButtonEvent", "onClick", "OnTap", "isEnabled" } } },
+            { "WorldMapOpponent", new[]
+                {
+                    new[] { "BaseButton", "UIButtonEvent", "onClick", "OnTap", "isEnabled" },
+                    new[] { "FightTag", "UIButtonEvent", "onClick", "OnTapBattle" },
+                } },
+            { "WorldMapRevivalChangeComfirm", new[] { new[] { "decideButton", "UIButtonEvent", "onClick", "OnDecideClick" } } },
+            { "WorldMapTierDialog", new[] { new[] { "", "UIButtonEvent", "onClick", "OnClickScreen" } } },
             { "WorldMapListCell", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnCellClick" } } },
             { "WorldMapScenarioDetailScreen", new[]
                 {
@@ -260,6 +279,11 @@ namespace Start
                 {
                     new[] { "background/root", "UIWidget" },
                     new[] { "startButton", "UIButtonEvent", "onClick", "OnClickStart" },
+                    new[] { "armyChangeButton", "UIButtonEvent", "onClick", "OnClickArmyChange" },
+                    new[] { "conditionDetailButton", "UIButtonEvent", "onClick", "OnClickConditionDetail" },
+                    new[] { "mapInfoButton", "UIButtonEvent", "onClick", "OnClickMapInfo" },
+                    new[] { "battleRobButtonContent/expectButton", "UIButtonEvent", "onClick", "OnClickExpect" },
+                    new[] { "battleRobButtonContent/surrenderButton", "UIButtonEvent", "onClick", "OnClickSurrender" },
                     new[] { "", "Animator", "CampaignBattleIn", "OnInAnimationEnd" },
                     new[] { "", "Animator", "CampaignBattleOut", "OnOutAnimationEnd" },
                 } },
@@ -540,7 +564,7 @@ namespace Start
                 bool isEvent = field != null && field.FieldType == typeof(List<EventDelegate>);
                 var target = isEvent ? Target(holder, part[3]) : null;
                 bool isClip = type == typeof(Animator);
-                if (type == null || (part.Length == 4 && !isClip && (field == null || (isEvent && target == null))))
+                if (type == null || (part.Length >= 4 && !isClip && (field == null || (isEvent && target == null))))
                 {
                     Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");
                     continue;
@@ -552,7 +576,12 @@ namespace Start
                 }
                 else if (isEvent)
                 {
-                    ((List<EventDelegate>)field.GetValue(component)).Add(new EventDelegate(target, part[3]));
+                    var call = new EventDelegate(target, part[3]);
+                    if (part.Length == 5)
+                    {
+                        call.parameters[0] = new EventDelegate.Parameter(component, part[4]);
+                    }
+                    ((List<EventDelegate>)field.GetValue(component)).Add(call);
                 }
                 else if (field != null)
                 {

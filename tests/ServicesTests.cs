@@ -159,11 +159,12 @@ public class ServicesTests : System.IDisposable
 
         var cleared = new CampaignStatus(1, CampaignDifficulty.easy);
         campaign.SelfRefresh(new List<CampaignStatus> { cleared }, new List<WorldMapRival>(), new List<PersonWorldMapTreasure>());
-        scenario = campaign.GetNewestScenario(campaign.GetNewestCategory());
+        scenario = campaign.GetNewestCategory().CampaignScenarios[0];
 
         Assert.Equal(CampaignLevelStatus.CLEARED, scenario.Easy.Status);
         Assert.Equal(CampaignLevelStatus.NOT_CLEARED, scenario.Normal.Status);
         Assert.True(campaign.HasCleared(1, CampaignDifficulty.easy));
-        Assert.True(campaign.GetNewestCategory().IsCompleted);
+        Assert.Equal(CampaignLevelStatus.NOT_CLEARED, campaign.GetNewestScenario(campaign.GetNewestCategory()).Easy.Status);
+        Assert.False(campaign.GetNewestCategory().IsCompleted);
     }
 }

@@ -88,7 +88,7 @@ namespace GameServer
             {
                 p.Person["icon_hero_m_id"] = ((Dictionary<string, object>)p.Heroes[0])["hero_m_id"];
             }
-            p.Decks.Add(W.D("id", World.NextId(), "name", "", "is_favorite", true, "hero_list", deckHeroes));
+            p.Decks.Add(W.D("id", World.NextId(), "name", (p.Decks.Count + 1).ToString(), "is_favorite", true, "hero_list", deckHeroes));
 
             if (req.Form.ContainsKey("service_type"))
             {

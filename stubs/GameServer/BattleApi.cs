@@ -31,8 +31,12 @@ namespace GameServer
             Program.Route("battle/campaign_start", req =>
             {
                 var p = req.Player;
+                if (!LevelOpen(p, req.Int("campaign_scenario_id"), req.Int("difficulty")))
+                {
+                    throw new ApiError(1004, "the campaign level is not open");
+                }
                 p.Battle = W.D("kind", "campaign", "id", Program.World.NextId(), "campaign_scenario_id", req.Int("campaign_scenario_id"), "difficulty", req.Int("difficulty"), "started_at", req.Now);
-                return W.D("campaign_battle_id", p.Battle["id"], "decrease_soldiers", new List<object>());
+                return W.D("campaign_battle_id", p.Battle["id"], "decrease_soldiers", TakeDeckSoldiers(p));
             });
             Program.Route("battle/campaign_finish", CampaignFinish);
             Program.Route("battle_rob/battle_rob_info", req => W.D("battle_rob_info", null));
@@ -53,6 +57,7 @@ namespace GameServer
         static Dictionary<string, object> WorldMap(Request req)
         {
             var p = req.Player;
+            PutTreasure(p, req.Now);
             var rivals = Program.World.Players.Where(x => x != p && x.Decks.Count > 0).ToList();
             if (req.Bool("change_flag") || !p.Person.ContainsKey("world_map_rival_ids"))
             {
@@ -66,6 +71,117 @@ namespace GameServer
                 "person_world_map_treasures", p.WorldMapTreasures,
                 "possession", p.Possession,
                 "world_map_rivals", chosen.Select(x => (object)W.D("person_id", x.Id, "person", x.Other())).ToList());
+        }
+
+        /// <summary>
+        /// The campaign's scenarios in the order they open: by category, then scenario.
+        /// </summary>
+        static List<int> ScenarioOrder()
+        {
+            return Program.Master.Query("SELECT s.campaign_scenario_id FROM world_map_campaign_scenario_m s JOIN world_map_campaign_category_m c ON c.campaign_category_id = s.campaign_category_id ORDER BY c.sort, s.sort")
+                .Select(r => W.I(r[0])).ToList();
+        }
+
+        static bool Cleared(Player p, int scenario, int? difficulty)
+        {
+            return p.CampaignStatus.Cast<Dictionary<string, object>>().Any(c => W.I(c["campaign_scenario_id"]) == scenario && (difficulty == null || W.I(c["difficulty"]) == difficulty));
+        }
+
+        /// <summary>
+        /// A level is open when its scenario is (the first, or the one before it has a cleared level) and it is the
+        /// easiest (no level a step below it) or the level a step below it is cleared.
+        /// </summary>
+        public static bool LevelOpen(Player p, int scenario, int difficulty)
+        {
+            var order = ScenarioOrder();
+            int at = order.IndexOf(scenario);
+            Func<int, bool> exists = d => Program.Master.Scalar("SELECT id FROM campaign_level_m WHERE campaign_scenario_id = @p0 AND difficulty = @p1", scenario, d) != null;
+            if (at < 0 || !exists(difficulty) || (at > 0 && !Cleared(p, order[at - 1], null)))
+            {
+                return false;
+            }
+            return difficulty == 1 || !exists(difficulty - 1) || Cleared(p, scenario, difficulty - 1);
+        }
+
+        /// <summary>
+        /// A treasure of a kind that world_map_treasure_m lists, in the newest open category, once an hour while the
+        /// map holds none: a hundred for each level of the player.
+        /// </summary>
+        static void PutTreasure(Player p, long now)
+        {
+            var kinds = Program.Master.Query("SELECT game_element_type FROM world_map_treasure_m");
+            if (kinds.Count == 0 || p.WorldMapTreasures.Count > 0 || now - p.LastWorldMapTreasureAt < 3600)
+            {
+                return;
+            }
+            var order = ScenarioOrder();
+            int open = order.Where((s, i) => i == 0 || Cleared(p, order[i - 1], null)).LastOrDefault();
+            var category = Program.Master.Scalar("SELECT campaign_category_id FROM world_map_campaign_scenario_m WHERE campaign_scenario_id = @p0", open);
+            p.LastWorldMapTreasureAt = now;
+            p.WorldMapTreasures.Add(W.D("id", Program.World.NextId(), "game_element_type", W.I(kinds[random.Next(kinds.Count)][0]), "element_m_id", 0,
+                "amount", 100 * W.I(p.Person["level"]), "campaign_category_id", W.I(category)));
+        }
+
+        /// <summary>
+        /// The soldiers of the favourite deck leave the stock: as many for each hero as its level leads, as far as the
+        /// stock has them.
+        /// </summary>
+        public static List<object> TakeDeckSoldiers(Player p)
+        {
+            var taken = new List<object>();
+            var stock = ((List<object>)p.Interior["soldiers"]).Cast<Dictionary<string, object>>().ToList();
+            foreach (var member in DeckHeroes(p))
+            {
+                var hero = PlayerApi.Hero(p, W.L(member["hero_id"]));
+                var have = stock.FirstOrDefault(x => W.I(x["soldier_m_id"]) == W.I(member["soldier_id"]));
+                if (hero == null || have == null)
+                {
+                    continue;
+                }
+                long lead = W.L(Program.Master.Scalar("SELECT max_number_of_soldier FROM hero_level_m WHERE hero_m_id = @p0 AND level = @p1", W.I(hero["hero_m_id"]), W.I(hero["level"])));
+                long amount = Math.Min(lead, W.L(have["amount"]));
+                if (amount > 0)
+                {
+                    have["amount"] = W.L(have["amount"]) - amount;
+                    taken.Add(W.D("battle_soldier_m_id", W.I(member["soldier_id"]), "amount", amount));
+                }
+            }
+            return taken;
+        }
+
+        /// <summary>
+        /// The members of the favourite deck (the first deck without one).
+        /// </summary>
+        static IEnumerable<Dictionary<string, object>> DeckHeroes(Player p)
+        {
+            var deck = p.Decks.Cast<Dictionary<string, object>>().FirstOrDefault(d => Equals(d["is_favorite"], true)) ?? p.Decks.Cast<Dictionary<string, object>>().FirstOrDefault();
+            return deck == null ? Enumerable.Empty<Dictionary<string, object>>() : ((List<object>)deck["hero_list"]).Cast<Dictionary<string, object>>();
+        }
+
+        /// <summary>
+        /// The battle's experience for the player and each hero of the favourite deck, whose levels follow person_level_m
+        /// and hero_level_m (up to the hero's level cap).
+        /// </summary>
+        public static void GainExp(Player p, int exp)
+        {
+            p.Person["exp"] = W.L(p.Person["exp"]) + exp;
+            p.Person["level"] = W.I(Program.Master.Scalar("SELECT MAX(level) FROM person_level_m WHERE level_exp <= @p0", W.L(p.Person["exp"])) ?? p.Person["level"]);
+            foreach (var member in DeckHeroes(p))
+            {
+                var hero = PlayerApi.Hero(p, W.L(member["hero_id"]));
+                if (hero == null)
+                {
+                    continue;
+                }
+                int heroMId = W.I(hero["hero_m_id"]);
+                var cap = Program.Master.Scalar("SELECT c.level_cap FROM hero_level_cap_m c JOIN hero_m h ON h.rarity = c.rarity WHERE h.hero_m_id = @p0 AND c.level_cap_up_count = @p1", heroMId, W.I(hero["level_cap_up_count"]));
+                hero["exp"] = W.L(hero["exp"]) + exp;
+                var level = Program.Master.Scalar("SELECT MAX(level) FROM hero_level_m WHERE hero_m_id = @p0 AND level_exp <= @p1", heroMId, W.L(hero["exp"]));
+                if (level != null && level != DBNull.Value)
+                {
+                    hero["level"] = cap == null ? W.I(level) : Math.Min(W.I(level), W.I(cap));
+                }
+            }
         }
 
         /// <summary>
@@ -129,16 +245,54 @@ namespace GameServer
                         "attacker_person_id", p.Id, "damage_ratio", ratio, "resource_set", lost, "created_at", req.Now, "finished", false));
                 }
             }
-            if (ratio >= 50)
+            bool win = ratio >= 50;
+            if (win)
             {
                 p.AsyncWinCount++;
-                p.Person["honor_points"] = W.I(p.Person["honor_points"]) + 1;
             }
+            var tier = Tier(p, win, ratio);
+            // Experience: the damage ratio.
+            GainExp(p, (int)ratio);
             p.Battle = null;
             MiscApi.Achieve(req, req.Ids("objective_ids"));
+            var results = W.D("is_win", win, "damage_ratio", ratio, "finished_reason", req.Int("finished_reason"));
+            foreach (var kv in tier)
+            {
+                results[kv.Key] = kv.Value;
+            }
             return W.D(
-                "async_battle_results", W.D("is_win", ratio >= 50, "damage_ratio", ratio, "finished_reason", req.Int("finished_reason")),
-                "battle_result_rewards", Rewards(p, before));
+                "async_battle_results", results,
+                "battle_result_rewards", Rewards(p, before, (int)ratio));
+        }
+
+        /// <summary>
+        /// The honour points, tier class and promotion counter after an asynchronous battle: a win brings a fifth of the
+        /// damage ratio and counts towards promotion, a loss costs five and ends the run of wins. At its class's
+        /// promotion point the player moves up to the next class (tier_classes_m by id); at or under its demotion point,
+        /// after a loss, down to the one before.
+        /// </summary>
+        static Dictionary<string, object> Tier(Player p, bool win, long ratio)
+        {
+            long points = W.L(p.Person["honor_points"]), classId = W.L(p.Person["tier_class_m_id"]);
+            long counter = p.Person.ContainsKey("tier_promotion_counter") ? W.L(p.Person["tier_promotion_counter"]) : 0;
+            long newPoints = win ? points + ratio / 5 : Math.Max(0, points - 5), newCounter = win ? counter + 1 : 0, newClass = classId;
+            var current = Program.Master.Query("SELECT promotion_point, demotion_point FROM tier_classes_m WHERE id = @p0", classId).FirstOrDefault();
+            var higher = Program.Master.Scalar("SELECT MIN(id) FROM tier_classes_m WHERE id > @p0", classId);
+            var lower = Program.Master.Scalar("SELECT MAX(id) FROM tier_classes_m WHERE id < @p0", classId);
+            if (current != null && win && higher != DBNull.Value && newPoints >= W.L(current[0]))
+            {
+                newClass = W.L(higher);
+                newCounter = 0;
+            }
+            else if (current != null && !win && lower != DBNull.Value && newPoints <= W.L(current[1]))
+            {
+                newClass = W.L(lower);
+            }
+            p.Person["honor_points"] = (int)newPoints;
+            p.Person["tier_class_m_id"] = (int)newClass;
+            p.Person["tier_promotion_counter"] = (int)newCounter;
+            return W.D("honor_points", W.Changes(points, newPoints), "tire_class_m_id", W.Changes(classId, newClass),
+                "tier_promotion_counter", W.Changes(counter, newCounter));
         }
 
         static Dictionary<string, object> CampaignFinish(Request req)
@@ -152,15 +306,45 @@ namespace GameServer
             var unlocked = new List<object>();
             int scenario = W.I(p.Battle["campaign_scenario_id"]);
             int difficulty = W.I(p.Battle["difficulty"]);
-            if (req.Bool("is_win") && !p.CampaignStatus.Cast<Dictionary<string, object>>().Any(c => W.I(c["campaign_scenario_id"]) == scenario && W.I(c["difficulty"]) == difficulty))
+            bool win = req.Bool("is_win");
+            var items = new List<object>();
+            var heroes = new List<object>();
+            if (win)
+            {
+                // The level's rewards: those of a first clear, or the others, each by its rate (millionths).
+                bool first = !Cleared(p, scenario, difficulty);
+                foreach (var r in Program.Master.Query("SELECT game_element_type, element_m_id, amount, rate FROM campaign_reward_m WHERE campaign_scenario_id = @p0 AND difficulty = @p1 AND is_first = @p2", scenario, difficulty, first ? 1 : 0))
+                {
+                    if (random.Next(1000000) >= W.I(r[3]))
+                    {
+                        continue;
+                    }
+                    PlayerApi.Grant(p, W.I(r[0]), W.I(r[1]), W.I(r[2]), req.Now);
+                    if (W.I(r[0]) == 10)
+                    {
+                        items.Add(W.D("item_m_id", W.I(r[1]), "amount", W.I(r[2])));
+                    }
+                    else if (W.I(r[0]) == 30)
+                    {
+                        heroes.Add(W.I(r[1]));
+                    }
+                }
+            }
+            if (win && !Cleared(p, scenario, difficulty))
             {
                 var status = W.D("campaign_scenario_id", scenario, "difficulty", difficulty);
                 p.CampaignStatus.Add(status);
                 unlocked.Add(status);
             }
+            // Experience: fifty a step of difficulty for a win, ten for a loss.
+            int exp = (win ? 50 : 10) * difficulty;
+            GainExp(p, exp);
             p.Battle = null;
             MiscApi.Achieve(req, req.Ids("objective_ids"));
-            return W.D("battle_result_rewards", Rewards(p, before), "unlocked_campaigns", unlocked);
+            var rewards = Rewards(p, before, exp);
+            rewards["item_rewards"] = items;
+            rewards["hero_rewards"] = heroes;
+            return W.D("battle_result_rewards", rewards, "unlocked_campaigns", unlocked);
         }
 
         public static Dictionary<string, object> Snapshot(Player p)
@@ -174,28 +358,36 @@ namespace GameServer
             var alliance = Program.World.Alliance(p.AllianceId);
             s["alliance_level"] = alliance == null ? 0 : alliance["level"];
             s["alliance_point"] = alliance == null ? 0 : alliance["current_alliance_point"];
+            s["heroes"] = DeckHeroes(p).Select(m => PlayerApi.Hero(p, W.L(m["hero_id"]))).Where(h => h != null)
+                .Select(h => (object)W.D("person_hero_id", h["id"], "exp", h["exp"], "level", h["level"])).ToList();
             return s;
         }
 
         /// <summary>
         /// What a battle changed for the player, from a snapshot taken before it.
         /// </summary>
-        public static Dictionary<string, object> Rewards(Player p, Dictionary<string, object> before)
+        public static Dictionary<string, object> Rewards(Player p, Dictionary<string, object> before, int exp = 0)
         {
             var after = Snapshot(p);
+            // Each hero of the deck, as it was and is: its experience and level.
+            Func<string, List<object>> heroes = k => ((List<object>)after["heroes"]).Cast<Dictionary<string, object>>().Select(h =>
+            {
+                var was = ((List<object>)before["heroes"]).Cast<Dictionary<string, object>>().FirstOrDefault(b => W.L(b["person_hero_id"]) == W.L(h["person_hero_id"])) ?? h;
+                return (object)W.D("person_hero_id", h["person_hero_id"], "before", W.L(was[k]), "after", W.L(h[k]));
+            }).ToList();
             Func<string, Dictionary<string, object>> ch = k => W.Changes(W.L(before[k]), W.L(after[k]));
             Func<string, Dictionary<string, object>> ext = k => W.D("before", W.L(before[k]), "after", W.L(after[k]), "thrown", 0);
             return W.D(
                 "person_level", ch("level"), "person_exp", ch("exp"),
                 "civilization_level", ch("civ_level"), "civilization_exp", ch("civ_exp"),
                 "alliance_level", ch("alliance_level"), "alliance_exp", W.Changes(0, 0),
-                "hero_level", new List<object>(), "hero_exp", new List<object>(),
+                "hero_level", heroes("level"), "hero_exp", heroes("exp"),
                 "food", ext("food"), "gold", ext("gold"), "wood", ext("wood"), "stone", ext("stone"),
                 "money", ch("money"), "social_point", ch("social_point"),
                 "civilization_point", 0, "alliance_point", ch("alliance_point"), "alliance_rank", W.Changes(0, 0),
                 "technologies", new List<object>(), "limit_break_results", new List<object>(), "hero_rewards", new List<object>(),
                 "item_rewards", new List<object>(), "resource_bonuses", new List<object>(),
-                "reward_person_exp", 0, "reward_hero_exp", 0, "reward_alliance_exp", 0, "reward_civilization_exp", 0,
+                "reward_person_exp", exp, "reward_hero_exp", exp, "reward_alliance_exp", 0, "reward_civilization_exp", 0,
                 "objective_statistics", p.ObjectiveStatistic, "repatriated_soldiers", new List<object>());
         }
     }

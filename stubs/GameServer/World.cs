@@ -46,6 +46,7 @@ namespace GameServer
         public List<object> CampaignStatus = new List<object>();
         public Dictionary<string, object> Battle;
         public long LastTreasureRequestAt;
+        public long LastWorldMapTreasureAt;
 
         public Dictionary<string, object> Possession
         {

@@ -1,4 +1,5 @@
-// Stand-in for the UI toolkit: a call to make later, either a delegate or a method named on a behaviour.
+// Stand-in for the UI toolkit: a call to make later, either a delegate or a method named on a behaviour, whose
+// parameters, where it takes some, are read from a field or property of an object when it is called.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -10,7 +11,40 @@ public class EventDelegate
 
     [SerializeField] MonoBehaviour mTarget;
     [SerializeField] string mMethodName;
+    [SerializeField] Parameter[] mParameters;
     [System.NonSerialized] Callback mCachedCallback;
+    [System.NonSerialized] MethodInfo mMethod;
+
+    /// <summary>A parameter of the method: the value of a field or property of an object (the object itself without one).</summary>
+    [System.Serializable]
+    public class Parameter
+    {
+        public Object obj;
+        public string field;
+
+        public Parameter()
+        {
+        }
+
+        public Parameter(Object obj, string field)
+        {
+            this.obj = obj;
+            this.field = field;
+        }
+
+        public object value
+        {
+            get
+            {
+                if (obj == null || string.IsNullOrEmpty(this.field)) return obj;
+                const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                PropertyInfo property = obj.GetType().GetProperty(this.field, flags);
+                if (property != null) return property.GetValue(obj, null);
+                FieldInfo info = obj.GetType().GetField(this.field, flags);
+                return info != null ? info.GetValue(obj) : null;
+            }
+        }
+    }
 
     /// <summary>Removed from its list once it has run.</summary>
     public bool oneShot = false;
@@ -34,6 +68,16 @@ public class EventDelegate
         get { return mCachedCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); }
     }
 
+    /// <summary>The parameters of the method named, one for each it takes.</summary>
+    public Parameter[] parameters
+    {
+        get
+        {
+            Resolve();
+            return mParameters;
+        }
+    }
+
     void Set(Callback call)
     {
         mCachedCallback = call;
@@ -47,21 +91,29 @@ public class EventDelegate
         mTarget = target;
         mMethodName = methodName;
         mCachedCallback = null;
+        mMethod = null;
     }
 
     Callback Resolve()
     {
-        if (mCachedCallback == null && mTarget != null && !string.IsNullOrEmpty(mMethodName))
+        if (mCachedCallback == null && mMethod == null && mTarget != null && !string.IsNullOrEmpty(mMethodName))
         {
-            for (var t = mTarget.GetType(); t != null && mCachedCallback == null; t = t.BaseType)
+            for (var t = mTarget.GetType(); t != null && mCachedCallback == null && mMethod == null; t = t.BaseType)
             {
-                var method = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
-                if (method != null && method.ReturnType == typeof(void))
+                foreach (var method in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    mCachedCallback = (Callback)System.Delegate.CreateDelegate(typeof(Callback), mTarget, method);
+                    if (method.Name != mMethodName || method.ReturnType != typeof(void)) continue;
+                    int count = method.GetParameters().Length;
+                    if (count == 0)
+                    {
+                        mCachedCallback = (Callback)System.Delegate.CreateDelegate(typeof(Callback), mTarget, method);
+                        break;
+                    }
+                    mMethod = method;
+                    if (mParameters == null || mParameters.Length != count) mParameters = new Parameter[count];
                 }
             }
-            if (mCachedCallback == null)
+            if (mCachedCallback == null && mMethod == null)
             {
                 Debug.LogError("Could not find method '" + mMethodName + "' on " + mTarget.GetType());
             }
@@ -73,8 +125,18 @@ public class EventDelegate
     public bool Execute()
     {
         var call = Resolve();
-        if (call == null) return false;
-        call();
+        if (call != null)
+        {
+            call();
+            return true;
+        }
+        if (mMethod == null) return false;
+        var args = new object[mParameters.Length];
+        for (int i = 0; i < args.Length; ++i)
+        {
+            args[i] = mParameters[i] != null ? mParameters[i].value : null;
+        }
+        mMethod.Invoke(mTarget, args);
         return true;
     }
 
@@ -153,6 +215,7 @@ public class EventDelegate
         copy.mTarget = ev.mTarget;
         copy.mMethodName = ev.mMethodName;
         copy.mCachedCallback = ev.mCachedCallback;
+        copy.mParameters = ev.mParameters;
         copy.oneShot = oneShot;
         list.Add(copy);
     }
