@@ -13,7 +13,10 @@ public class RewardCountEvent : CityEvent {
 	public override CityEventPriority Priority { get { return CityEventPriority.RewardCount; } }
 
 	public override void Execute(Action callback) {
-		// The count and timestamp do not affect the badge here; the event is only recorded.
+		// The badge is updated only for counts newer than the last reward fetch.
+		if( DataModelImplements.G.rewardService.LastFetchTime < timestamp ) {
+			LeftBadgesUpdate.Instance.rewardBadge.Value = count;
+		}
 		DataModelImplements.G.notificationService.Save(this);
 		callback.Invoke();
 	}

@@ -73,8 +73,9 @@ public class UISceneNode : MonoBehaviour, IStateBase, IState<BasicUIState, UISce
         set
         {
             // Setting the state the node is in already does nothing: a node's OnHiding may ask the manager to
-            // remove it, which sets Hiding again.
-            if (status == value)
+            // remove it, which sets Hiding again. Active is entered again: the manager sets it on the screen
+            // under a closing dialog, which stayed Active, so that it refreshes.
+            if (status == value && value != BasicUIState.Active)
             {
                 return;
             }

@@ -71,6 +71,7 @@ namespace Start
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
             { "CiviDetail", "CivilizationDetail" },
             { "OtherAlliance", "OtherAllianceProfile" },
+            { "PushNoticeSettingDialog", "PushNotificationSettingDialog" },
         };
 
         /// <summary>
@@ -208,6 +209,17 @@ namespace Start
                     new[] { "itemTab/button", "UIButton", "onClick", "OnItemClick" },
                     new[] { "pointTab/button", "UIButton", "onClick", "OnPointClick" },
                     new[] { "saleTab/button", "UIButton", "onClick", "OnSaleClick" },
+                    new[] { "goButton/purchaseLogButton", "UIButtonEvent", "onClick", "OnPurchaseLogClick" },
+                    new[] { "goButton/shopLogButton", "UIButtonEvent", "onClick", "OnShopLogClick" },
+                } },
+            { "ShopBuyHistory", new[]
+                {
+                    new[] { "balanceArea", "UIWidget" },
+                    new[] { "", "ShopBuyHistory", "balanceArea", "balanceArea" },
+                    new[] { "gainTab/button", "UIButton", "onClick", "OnReceiptHistoryClick" },
+                    new[] { "usageTab/button", "UIButton", "onClick", "OnUseHistoryClick" },
+                    new[] { "holdingsTab/button", "UIButton", "onClick", "OnHoldingsClick" },
+                    new[] { "goButton", "UIButtonEvent", "onClick", "OnShopClick" },
                 } },
             { "ShopCell", new[]
                 {
@@ -240,6 +252,18 @@ namespace Start
                     new[] { "facebookToggle", "UIToggle", "onChange", "OnFacebookChange" },
                     new[] { "googlePlayToggle", "UIToggle", "onChange", "OnGooglePlayChange" },
                     new[] { "languageButton", "UIButtonEvent", "onClick", "OnChangeLanguageClick" },
+                    new[] { "pushNotificationButton", "UIButtonEvent", "onClick", "OnPushNotificationClick" },
+                    new[] { "graphicsQualityButton", "UIButtonEvent", "onClick", "OnGraphicsQualitySettingClick" },
+                } },
+            { "PushNoticeSettingDialog", new[]
+                {
+                    new[] { "remotePushToggle", "UIToggle", "onChange", "OnChangeToggle" },
+                    new[] { "okButton", "UIButtonEvent", "onClick", "OKButtonClick" },
+                } },
+            { "GraphicsQualitySettingDialog", new[]
+                {
+                    new[] { "toggle", "UIToggle", "onChange", "OnChangeToggle" },
+                    new[] { "okButton", "UIButtonEvent", "onClick", "OnOKButtonClick" },
                 } },
             { "LanguageCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnLanguageCellSelected" } } },
             { "LanguageSelectDialog", new[] { new[] { "okButton", "UIButtonEvent", "onClick", "OnOKButtonClick" } } },

@@ -79,12 +79,12 @@ public class MasterDataTests
             var battle = G.battleMRepos;
             Assert.Equal(level.time_limit_sec, battle.GetMap(level.battle_map_id).time_limit_sec);
 
-            // The secret box draws the heroes of a rarity; the shop sells its item.
+            // The secret box draws the heroes of a rarity; the shop sells its items.
             var secretBox = G.secretboxMRepos;
             var box = secretBox.GetSecretBoxMasters(1000).Single();
             Assert.Equal("HERO_NAME_3", secretBox.GetSecretBoxDropMasterHerosByRarity(box.secret_box_m_id, 3).Single().Name);
             var shop = G.shopMRepos;
-            Assert.Equal(Sisters.ShopType.item, shop.GetShopCommodityMasters().Single().shop_type);
+            Assert.All(shop.GetShopCommodityMasters(), c => Assert.Equal(Sisters.ShopType.item, c.shop_type));
         }
     }
 }

@@ -25,6 +25,7 @@ INSERT INTO battle_rob_reward_m (id, tier_class_m_id, game_element_type, element
 INSERT INTO country_m (id, name, graphic, sort_id) VALUES (1, 'COUNTRY_NAME_1', 'country-1', 1);
 INSERT INTO message_loading_screen_m (id, dic_key) VALUES (1, 'LOADING_MESSAGE_1');
 INSERT INTO help_m (id, help_big_category, help_small_category, description, image, sort) VALUES (1, 'HELP_BIG_CATEGORY_1', 'HELP_SMALL_CATEGORY_1', 'HELP_DESCRIPTION_1', NULL, 1);
+INSERT INTO ui_dic_mapping_m (ui_key, dic_key) VALUES ('HELP_INQUIRY_TYPE_1', 'HELP_INQUIRY_TYPE_1'), ('HELP_INQUIRY_TYPE_2', 'HELP_INQUIRY_TYPE_2');
 INSERT INTO asset_bundle_list_m (platform, filename, filesize, hash, asset_bundle_upload_history_id) VALUES (0, 'font-0.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1);
 -- The bundles of the first battle, fetched before it.
 INSERT INTO asset_bundle_list_m (platform, filename, filesize, hash, asset_bundle_upload_history_id) VALUES
@@ -202,7 +203,8 @@ INSERT INTO campaign_reward_m (id, campaign_scenario_id, difficulty, is_first, g
 INSERT INTO item_m (item_m_id, name, effect_type, effect_value, graphic, atlas, description, use_message) VALUES
 (1, 'ITEM_NAME_1', 1, 1, 'item-ticket-1', 1, 'ITEM_DESCRIPTION_1', 'ITEM_USE_MESSAGE_1');
 INSERT INTO shop_commodity_m (id, shop_type, shop_title, description, release_start, release_end, game_element_type, element_m_id, cost_type, default_cost, buying_limit, num_days_reset_limit, commodity_amount, newcomer_hours, graphic, atlas) VALUES
-(1, 2, 'SHOP_TITLE_1', 'SHOP_DESCRIPTION_1', 0, 2147483647, 10, 1, 1, 10, 0, 0, 1, 0, 'item-ticket-1', 1);
+(1, 2, 'SHOP_TITLE_1', 'SHOP_DESCRIPTION_1', 0, 2147483647, 10, 1, 1, 5, 0, 0, 1, 0, 'item-ticket-1', 1),
+(2, 2, 'SHOP_TITLE_2', 'SHOP_DESCRIPTION_2', 0, 2147483647, 1, NULL, 1, 5, 5, 0, 1000, 0, 'item-food-1', 1);
 INSERT INTO secret_box_m (secret_box_m_id, secret_box_type, name, sort, cost_amount, time_start, time_end, bonus_item_id, quantity, event_description, asset) VALUES
 (1, 1, 'SECRET_BOX_NAME_1', 1, 10, 0, 2147483647, NULL, 1, 'SECRET_BOX_EVENT_DESCRIPTION_1', 'secretbox-1');
 INSERT INTO secret_box_drop_group_m (secret_box_m_id, rarity, rate) VALUES (1, 1, 700000), (1, 2, 250000), (1, 3, 50000);

@@ -64,7 +64,7 @@ namespace GameServer
             Program.Route("shop/logs", req => W.D("logs", req.Player.ShopLogs));
             Program.Route("shop/money_logs", req => W.D("received", new List<object>(), "spent", req.Player.ShopLogs
                 .Cast<Dictionary<string, object>>().Where(l => W.I(l["cost_type"]) == 1).Cast<object>().ToList(),
-                "summary", W.D("received", 0, "spent", req.Player.ShopLogs.Cast<Dictionary<string, object>>().Where(l => W.I(l["cost_type"]) == 1).Sum(l => W.L(l["cost"])))));
+                "summary", new List<object> { W.D("platform", 99, "product_id", "", "money", req.Player.Possession["money"]) }));
             Program.Route("apple/purchase", req => { throw new ApiError(PurchaseFailure, "payment not made"); });
             Program.Route("google/pre_purchase", req => W.D("payload", Guid.NewGuid().ToString("N")));
             Program.Route("google/purchase", req => { throw new ApiError(PurchaseFailure, "payment not made"); });
