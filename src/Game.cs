@@ -70,6 +70,13 @@ public class Game : MonoBehaviour
     #region system methods
     void Awake()
     {
+        // The tutorial battle leads back to the Opening scene: its Game, and the Model beside it, make way for the one
+        // that lives on.
+        if (instance != null && instance != this)
+        {
+            DestroyImmediate(gameObject);
+            return;
+        }
         name = INSTANCE_NAME;
         // Survives scene loads, so it is the single instance for the whole run.
         DontDestroyOnLoad(this);

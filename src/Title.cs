@@ -62,6 +62,12 @@ public class Title : UISceneNode
         }
     }
 
+    /// <summary>The back key on the title asks whether to leave the game, as on Home.</summary>
+    public override void OnBackKey()
+    {
+        ShowQuitApplicationDialog();
+    }
+
     private bool IsReady { get { return isMasterReady && isPredownloaded; } }
 
     private void Setup()
@@ -102,7 +108,14 @@ public class Title : UISceneNode
         var fileList = ResourceManager.CleanupDownloadList(bundles.Select(b => b.filename).ToArray());
         if (fileList.Count > 0)
         {
-            LoadingStoryScreen.Show(fileList, StartBattleTutorial);
+            // The story screen also closes when a failed download reboots: only a finished download goes on.
+            LoadingStoryScreen.Show(fileList, () =>
+            {
+                if (ResourceManager.CleanupDownloadList(fileList).Count == 0)
+                {
+                    StartBattleTutorial();
+                }
+            });
         }
         else
         {

@@ -3,8 +3,14 @@
 /// </summary>
 public class UIInputAOE : UIInput
 {
+    [UnityEngine.SerializeField] private int charactorLimitAOE;
+
     /// <summary>The most characters the game takes; 0 for no limit.</summary>
-    public int CharactorLimitAOE { get; set; }
+    public int CharactorLimitAOE
+    {
+        get { return charactorLimitAOE; }
+        set { charactorLimitAOE = value; }
+    }
 
     /// <summary>True when the text is longer than the limit.</summary>
     public bool IsOverflow

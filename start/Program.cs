@@ -77,7 +77,7 @@ namespace Start
         /// What the prefabs hold beyond their own component: objects under them (a path; "" for the prefab itself) with a
         /// component each carries and, where given, the event list of that component and the method that the event calls, of
         /// the nearest of the game's components above it (the prefab's own, or a part's such as a deck member's), or another
-        /// field of that component and its value (a value of its enum, or the path of an object of the prefab); for an
+        /// field of that component and its value (a value of its enum, a number, or the path of an object of the prefab); for an
         /// animator, the state whose clip calls the method at its end. A path alone moves the object named last under the one
         /// before it, where the prefab has it there.
         /// </summary>
@@ -88,6 +88,9 @@ namespace Start
                     new[] { "background/root", "UIWidget" },
                     new[] { "inputArea", "UIEventTrigger", "onSelect", "OnSelectInputText" },
                     new[] { "inputArea", "UIEventTrigger", "onDeselect", "OnDeselectInputText" },
+                    new[] { "inputArea", "UIInputAOE", "charactorLimitAOE", "12" },
+                    new[] { "inputArea/label", "UILabel", "mOverflow", "ClampContent" },
+                    new[] { "inputArea/label", "UILabel", "mMaxLineCount", "1" },
                     new[] { "confirmButton", "UIButtonEvent", "onClick", "OnConfirmClicked" },
                 } },
             { "CivilizationFirstSelectScreen", new[] { new[] { "background/root", "UIWidget" } } },
@@ -100,10 +103,23 @@ namespace Start
                     new[] { "button2", "UIButtonEvent", "onClick", "OnButton2Click" },
                 } },
             { "LoadingScreen", new[] { new[] { "background/root", "UIWidget" } } },
-            { "NotificationBanner", new[] { new[] { "", "BoxCollider" } } },
+            { "LoadingStoryScreen", new[]
+                {
+                    new[] { "leftSlider", "UIButtonEvent", "onClick", "OnLeftSliderClick" },
+                    new[] { "rightSlider", "UIButtonEvent", "onClick", "OnRightSliderClick" },
+                    new[] { "loadingStoryBackground", "LoadingStoryBackground", "loadingStoryScreen", "" },
+                } },
+            { "NotificationBanner", new[]
+                {
+                    new[] { "", "BoxCollider" },
+                    new[] { "", "UIButtonEvent", "onClick", "OnPanelClick" },
+                } },
             { "HomeTopUI", new[]
                 {
                     new[] { "", "LeftBadgesUpdate" },
+                    new[] { "infoBadge", "BadgeCtrl", "maxValue", "99" },
+                    new[] { "objectiveBadge", "BadgeCtrl", "maxValue", "99" },
+                    new[] { "rewardBadge", "BadgeCtrl", "maxValue", "99" },
                     new[] { "buildingButton", "UIButtonEvent", "onClick", "OnClickBuild" },
                     new[] { "objectiveButton", "UIButtonEvent", "onClick", "OnClickObjectiveIcon" },
                     new[] { "rewardButton", "UIButtonEvent", "onClick", "OnClickRewardButton" },
@@ -231,6 +247,21 @@ namespace Start
                     new[] { "tab/newsTab/button", "UIButton", "onClick", "OnNewsTabClicked" },
                 } },
             { "InformationCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnClickCell" } } },
+            { "InformationDetail", new[]
+                {
+                    new[] { "infoDetail/infoDescription" },
+                    new[] { "newsDetail/newsTitle" },
+                    new[] { "newsDetail/newsImageContainer" },
+                    new[] { "newsDetail/newsImageContainer/newsImage" },
+                    new[] { "newsDetail/newsTermsContainer" },
+                    new[] { "newsDetail/newsTermsContainer/newsStartTime" },
+                    new[] { "newsDetail/newsTermsContainer/newsEndTime" },
+                    new[] { "newsDetail/newsDescription" },
+                    new[] { "newsDetail/newsProvideTimeContainer" },
+                    new[] { "newsDetail/newsProvideTimeContainer/newsProvideTime" },
+                    new[] { "newsDetail/newsButton" },
+                    new[] { "newsDetail/newsButton/newsButtonLabel" },
+                } },
             { "MaintenanceDialog", new[] { new[] { "okButton", "UIButtonEvent", "onClick", "OnClickOkButton" } } },
             { "OptionBase", new[]
                 {
@@ -571,7 +602,7 @@ namespace Start
         }
 
         /// <summary>
-        /// A field of a part, as the prefab's asset holds it: a value of its enum, or the object at a path of the prefab
+        /// A field of a part, as the prefab's asset holds it: a value of its enum, a number, or the object at a path of the prefab
         /// (added to it where the field is a list, which then holds only those the parts name).
         /// </summary>
         static void SetField(Component component, FieldInfo field, Transform prefab, string value, HashSet<object> listsSet)
@@ -587,6 +618,10 @@ namespace Start
             {
                 v = Enum.Parse(type, value);
             }
+            else if (type.IsPrimitive)
+            {
+                v = Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+            }
             else
             {
                 var go = (prefab.Find(value) ?? Part(prefab, value)).gameObject;
@@ -598,7 +633,13 @@ namespace Start
             }
             else
             {
+                // The blank object that the engine made for the field is not in the prefab's asset.
+                var blank = field.GetValue(component) as Component;
                 field.SetValue(component, v);
+                if (blank != null && blank.name == field.Name && blank.transform.parent == component.transform && (object)blank != v)
+                {
+                    UnityEngine.Object.DestroyImmediate(blank.gameObject);
+                }
             }
         }
 

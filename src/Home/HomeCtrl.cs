@@ -737,8 +737,8 @@ namespace Home
 			}
 
 			// Only a technology tutorial that was started is finished here. It re-enables picking
-			// and the buttons and removes tutorial objects. In every other case the clear screen
-			// is shown.
+			// and the buttons and removes tutorial objects. In every other case the first heroes
+			// are shown, whose button goes on to the clear screen.
 			if (Model.Instance.D.PersonData.TechnologyTutorialProgress == TechnologyTutorialProgress.Started)
 			{
 				Instance.IsPickObjectEnable = true;
@@ -752,7 +752,7 @@ namespace Home
 			}
 			else
 			{
-				TutorialClearScreen.Show();
+				HeroListScreen.ShowStartUp();
 			}
 		}
 		#endregion private methods

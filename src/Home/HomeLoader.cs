@@ -15,19 +15,25 @@ namespace Home
         public void LoadHomeBegin(Action loadCallback)
         {
             loadedCallback = loadCallback;
-            loadingScreen = LoadingScreen.ShowWithRoot();
+            // As before a battle, the loading screen's background is loaded before the screen opens.
+            LoadTextureHelper.Load(LoadingBackground, () =>
+            {
+                loadingScreen = LoadingScreen.ShowWithRoot();
 
-            if (HomeCtrl.Instance.IsMyHome)
-            {
-                ShaderLoader.Load(LoadAtlases);
-                return;
-            }
-            Model.Instance.D.OtherPlayerService.GetOtherCityData(HomeCtrl.Instance.PersonId, city =>
-            {
-                HomeCtrl.Instance.OtherCity = city;
-                ShaderLoader.Load(LoadAtlases);
+                if (HomeCtrl.Instance.IsMyHome)
+                {
+                    ShaderLoader.Load(LoadAtlases);
+                    return;
+                }
+                Model.Instance.D.OtherPlayerService.GetOtherCityData(HomeCtrl.Instance.PersonId, city =>
+                {
+                    HomeCtrl.Instance.OtherCity = city;
+                    ShaderLoader.Load(LoadAtlases);
+                });
             });
         }
+
+        private const string LoadingBackground = "ui-background.unity3d|bg-window-war";
 
         public void HideLoadingScreen()
         {

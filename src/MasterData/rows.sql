@@ -25,6 +25,7 @@ INSERT INTO battle_rob_reward_m (id, tier_class_m_id, game_element_type, element
 INSERT INTO country_m (id, name, graphic, sort_id) VALUES (1, 'COUNTRY_NAME_1', 'country-1', 1);
 INSERT INTO message_loading_screen_m (id, dic_key) VALUES (1, 'LOADING_MESSAGE_1');
 INSERT INTO help_m (id, help_big_category, help_small_category, description, image, sort) VALUES (1, 'HELP_BIG_CATEGORY_1', 'HELP_SMALL_CATEGORY_1', 'HELP_DESCRIPTION_1', NULL, 1);
+INSERT INTO ng_word_m (id, word) VALUES (1, 'admin');
 INSERT INTO asset_bundle_list_m (platform, filename, filesize, hash, asset_bundle_upload_history_id) VALUES (0, 'font-0.unity3d', 0, 'da39a3ee5e6b4b0d3255bfef95601890afd80709', 1);
 -- The bundles of the first battle, fetched before it.
 INSERT INTO asset_bundle_list_m (platform, filename, filesize, hash, asset_bundle_upload_history_id) VALUES
