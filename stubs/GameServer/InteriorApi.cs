@@ -23,7 +23,7 @@ namespace GameServer
                     "information_count", MiscApi.Informations().Count(n => !p.ReadNews.Contains(W.L(n["id"]))),
                     "alliance_bbs_count", alliance == null ? 0 : Program.World.BbsMessages.Count(m => W.L(m["alliance_id"]) == W.L(alliance["id"]) && W.L(m["id"]) > readId),
                     "friend_request_count", Program.World.FriendRequests.Count(f => W.I(f["to_person_id"]) == p.Id),
-                    "maintenance_news", MiscApi.MaintenanceNotice(p));
+                    "maintenance_news", MiscApi.MaintenanceNotice(p, req.Now));
             });
         }
 

@@ -80,12 +80,16 @@ namespace GameServer
             return news;
         }
 
-        /// <summary>The first unread information that announces a maintenance, as a notice; null when there is none.</summary>
-        public static Dictionary<string, object> MaintenanceNotice(Player p)
+        /// <summary>
+        /// The first unread information that announces a maintenance not yet over, as a notice with the maintenance's
+        /// times and the notice's type (news_type) of the news file; null when there is none.
+        /// </summary>
+        public static Dictionary<string, object> MaintenanceNotice(Player p, long now)
         {
-            var n = news.FirstOrDefault(x => x.ContainsKey("is_maintenance_news") && true.Equals(x["is_maintenance_news"]) && !p.ReadNews.Contains(W.L(x["id"])));
+            var n = news.FirstOrDefault(x => x.ContainsKey("is_maintenance_news") && true.Equals(x["is_maintenance_news"]) && !p.ReadNews.Contains(W.L(x["id"]))
+                && W.L(x["maintenance_end_at"]) > now);
             return n == null ? null : W.D("operation_news_id", n["id"], "start_time", n["maintenance_start_at"], "end_time", n["maintenance_end_at"],
-                "description", n["message"], "news_type", 1);
+                "description", n["message"], "news_type", n["news_type"]);
         }
 
         static Dictionary<string, object> InformationPage(Player p, int category, long fromId)

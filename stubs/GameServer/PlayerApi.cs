@@ -211,7 +211,7 @@ namespace GameServer
 
         /// <summary>
         /// On the first login of a day: counts the consecutive days, opens that day's chances and shuffles its boxes,
-        /// whose won ones go to the reward inbox. Later logins of that day carry no chance.
+        /// whose won ones go to the reward inbox. Later logins of that day keep the day's chances and win nothing more.
         /// </summary>
         public static List<object> DailyLoginBonus(Player p, long now)
         {
@@ -220,8 +220,6 @@ namespace GameServer
             var won = new List<object>();
             if (info["last_bonus_aoe_date"] != null && W.I(info["last_bonus_aoe_date"]) == today)
             {
-                info["chance_count"] = 0;
-                info["shuffled_boxes"] = new List<object>();
                 return won;
             }
             int days = info["last_bonus_aoe_date"] != null && W.I(info["last_bonus_aoe_date"]) == today - 1 ? W.I(info["consecutive_days"]) + 1 : 1;
