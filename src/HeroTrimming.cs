@@ -60,10 +60,6 @@ public class HeroTrimming : MonoBehaviour
 
     public static Rect Get(string key)
     {
-        HeroTrimmingDatum datum = staticData.Get(key);
-        if (datum == null) {
-            throw new System.Collections.Generic.KeyNotFoundException(key);
-        }
-        return datum.RectFor(cat);
+        return staticData.Get(key).RectFor(cat);
     }
 }
