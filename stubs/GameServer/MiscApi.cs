@@ -50,7 +50,7 @@ namespace GameServer
             });
             Program.Route("information/maintenance_news_read", req =>
             {
-                req.Player.ReadNews.Add(req.Long("operation_news_id"));
+                req.Player.ReadMaintenanceNotices.Add(req.Long("operation_news_id") + ":" + req.Int("news_type"));
                 return null;
             });
             Program.Route("objective/achieve_objectives", req =>
@@ -81,13 +81,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The first unread information that announces a maintenance not yet over, as a notice with the maintenance's
-        /// times and the notice's type (news_type) of the news file; null when there is none.
+        /// The first information that announces a maintenance not yet over, as a notice with the maintenance's times and
+        /// the notice's type (news_type) of the news file, until that notice is read; null when there is none.
         /// </summary>
         public static Dictionary<string, object> MaintenanceNotice(Player p, long now)
         {
-            var n = news.FirstOrDefault(x => x.ContainsKey("is_maintenance_news") && true.Equals(x["is_maintenance_news"]) && !p.ReadNews.Contains(W.L(x["id"]))
-                && W.L(x["maintenance_end_at"]) > now);
+            var n = news.FirstOrDefault(x => x.ContainsKey("is_maintenance_news") && true.Equals(x["is_maintenance_news"])
+                && !p.ReadMaintenanceNotices.Contains(W.L(x["id"]) + ":" + W.I(x["news_type"])) && W.L(x["maintenance_end_at"]) > now);
             return n == null ? null : W.D("operation_news_id", n["id"], "start_time", n["maintenance_start_at"], "end_time", n["maintenance_end_at"],
                 "description", n["message"], "news_type", n["news_type"]);
         }

@@ -42,6 +42,8 @@ namespace GameServer
         public HashSet<int> Friends = new HashSet<int>();
         public List<object> Footprints = new List<object>();
         public HashSet<long> ReadNews = new HashSet<long>();
+        /// <summary>The maintenance notices read, each as its information's id and its news_type ("2:1").</summary>
+        public HashSet<string> ReadMaintenanceNotices = new HashSet<string>();
         public List<object> WorldMapTreasures = new List<object>();
         public List<object> CampaignStatus = new List<object>();
         public Dictionary<string, object> Battle;
