@@ -14,7 +14,7 @@ namespace Start
     /// <summary>
     /// Plays the scenes of SceneName with the components their root objects carry, runs frames at about 30 a second,
     /// and reads commands from standard input, one a line: click &lt;path&gt;, key &lt;KeyCode&gt;, type &lt;path&gt; &lt;text&gt;,
-    /// wait &lt;frames&gt;, swipe &lt;x1&gt; &lt;y1&gt; &lt;x2&gt; &lt;y2&gt;, screen, scene &lt;name&gt;, add &lt;ClassName&gt;, quit. The end of
+    /// wait &lt;frames&gt;, swipe &lt;x1&gt; &lt;y1&gt; &lt;x2&gt; &lt;y2&gt; [frames], screen, scene &lt;name&gt;, add &lt;ClassName&gt;, quit. The end of
     /// input quits.
     /// </summary>
     public static class Program
@@ -75,6 +75,7 @@ namespace Start
             { "SoldierTrainDetail", "HomeSoldierTrainDetailParts" },
             { "ResourceDetail", "HomeResourceDetailParts" },
             { "HorizontalListDialog", "HomeHorizontalListUI" },
+            { "SoldierListCell", "SoldierListItem" },
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
             { "CiviDetail", "CivilizationDetail" },
             { "OtherAlliance", "OtherAllianceProfile" },
@@ -133,6 +134,7 @@ namespace Start
                     new[] { "rankingButton", "UIButtonEvent", "onClick", "OnClickHonorRankButton" },
                     new[] { "deckButton", "UIButtonEvent", "onClick", "OnClickDeck" },
                     new[] { "secretBoxButton", "UIButtonEvent", "onClick", "OnClickSecretBox" },
+                    new[] { "unitListButton", "UIButtonEvent", "onClick", "OnUnitListClick" },
                 } },
             { "BuildingListCell", new[]
                 {
@@ -280,6 +282,30 @@ namespace Start
                 {
                     new[] { "okButton", "UIButtonEvent", "onClick", "OnBuyClick" },
                     new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelClick" },
+                } },
+            { "SoldierListCell", new[]
+                {
+                    new[] { "uiButton", "UIButtonEvent", "onClick", "OnExecuteClick" },
+                    new[] { "detailButton", "UIButtonEvent", "onClick", "OnDetailClick" },
+                    new[] { "levelContainter/TeckLevelIcon1", "UISprite" },
+                    new[] { "levelContainter/TeckLevelIcon2", "UISprite" },
+                    new[] { "levelContainter/TeckLevelIcon3", "UISprite" },
+                    new[] { "levelContainter/TeckLevelIcon4", "UISprite" },
+                } },
+            { "NodeSpinner", new[]
+                {
+                    new[] { "positiveButton", "UIButton", "onClick", "OnSpinnerClick" },
+                    new[] { "negativeButton", "UIButton", "onClick", "OnSpinnerClick" },
+                    new[] { "plusButton", "UIButton", "onClick", "OnPlusClick" },
+                    new[] { "minusButton", "UIButton", "onClick", "OnMinusClick" },
+                    new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseClick" },
+                } },
+            { "BatchTrainingSoldierDialog", new[]
+                {
+                    new[] { "trainButton", "UIButtonEvent", "onClick", "OnTrainClick" },
+                    new[] { "closeButton", "UIButtonEvent", "onClick", "OnCancelClick" },
+                    new[] { "plusButton", "UIButtonEvent", "onClick", "OnPlusButtonClick" },
+                    new[] { "minusButton", "UIButtonEvent", "onClick", "OnMinusButtonClick" },
                 } },
             { "ShorteningConfirmDialog", new[]
                 {
@@ -807,13 +833,16 @@ namespace Start
             return false;
         }
 
-        /// <summary>The active object at a path of names from a root, such as "UI Root/Camera/Button".</summary>
+        /// <summary>
+        /// The active object at a path of names from a root, such as "UI Root/Camera/Button"; a name also stands for the
+        /// engine's copy of that name, which ends in "(Clone)".
+        /// </summary>
         static GameObject Find(string path)
         {
             var parts = path.Trim('/').Split('/');
             foreach (var root in Engine.RootObjects())
             {
-                if (root.name == parts[0] && root.activeInHierarchy)
+                if ((root.name == parts[0] || root.name == parts[0] + "(Clone)") && root.activeInHierarchy)
                 {
                     var found = FindBelow(root.transform, parts, 1);
                     if (found != null)
@@ -844,7 +873,7 @@ namespace Start
             }
             foreach (Transform child in t)
             {
-                if (child.name == name && child.gameObject.activeInHierarchy && (nth < 0 || seen++ == nth))
+                if ((child.name == name || child.name == name + "(Clone)") && child.gameObject.activeInHierarchy && (nth < 0 || seen++ == nth))
                 {
                     var found = FindBelow(child, parts, index + 1);
                     if (found != null)
@@ -887,21 +916,25 @@ namespace Start
         }
 
         /// <summary>
-        /// swipe &lt;x1&gt; &lt;y1&gt; &lt;x2&gt; &lt;y2&gt;: a finger goes down at the first screen point, moves to the second over
-        /// some frames and lifts; the next command waits for it.
+        /// swipe &lt;x1&gt; &lt;y1&gt; &lt;x2&gt; &lt;y2&gt; [frames]: a finger goes down at the first screen point, rests there the
+        /// frames given, moves to the second over some frames and lifts; the next command waits for it.
         /// </summary>
         static void Swipe(string rest)
         {
             const int Steps = 10;
             var n = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(v => { float f; return float.TryParse(v, out f) ? f : float.NaN; }).ToArray();
-            if (n.Length != 4 || n.Any(float.IsNaN))
+            if ((n.Length != 4 && n.Length != 5) || n.Any(float.IsNaN))
             {
-                Report("swipe needs two screen points: x1 y1 x2 y2");
+                Report("swipe needs two screen points and the frames the finger rests: x1 y1 x2 y2 [frames]");
                 return;
             }
             var from = new Vector2(n[0], n[1]);
             var to = new Vector2(n[2], n[3]);
             touches.Enqueue(() => Engine.Touch(from, TouchPhase.Began));
+            for (int i = 0; n.Length == 5 && i < n[4]; i++)
+            {
+                touches.Enqueue(() => Engine.Touch(from, TouchPhase.Moved));
+            }
             for (int i = 1; i <= Steps; i++)
             {
                 var at = from + (to - from) * (i / (float)Steps);

@@ -266,7 +266,6 @@ namespace Daughters
                 prefab.SetActive(false);
                 obj = (GameObject)Instantiate(prefab);
                 prefab.SetActive(prefabActive);
-                obj.name = prefab.name;
             }
             copies[obj] = new Copy { Path = path, Category = category, Used = true };
             entries[path].Categories |= category;

@@ -80,11 +80,11 @@ namespace Home
 		{
 			get
 			{
-				// The lookup is cached. While no HomeTopUI exists, this returns null and
+				// The lookup is cached. While no HomeTopUI(Clone) exists, this returns null and
 				// searches again on the next access.
 				if (cachedHomeTopUI == null)
 				{
-					var uiNode = GameObject.Find("HomeTopUI");
+					var uiNode = GameObject.Find("HomeTopUI(Clone)");
 					if (uiNode)
 					{
 						cachedHomeTopUI = uiNode.GetComponent<HomeTopUI>();

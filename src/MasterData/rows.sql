@@ -131,12 +131,13 @@ INSERT INTO technology_civilization_m (technology_m_id, civilization_m_id) VALUE
 INSERT INTO technology_tile_mesh_m (category_id, technology_m_id, x, y, tile_type) VALUES (1, 1, 0, 0, 0), (1, 2, 1, 0, 0);
 INSERT INTO technology_pack_m (technology_pack_id, technology_m_id) VALUES (1, 1), (1, 2);
 
--- City buildings: town center, a farm, a barracks, three levels each; an embassy of one level.
+-- City buildings: town center, a farm, a barracks, three levels each; an embassy of one level; a store house of two.
 INSERT INTO building_m (building_m_id, name, civilization_m_id, age, graphic, size_x, size_y, destroy_enabled, storage_enabled, sort, release_start, release_end, building_category, select_se, ambient_se) VALUES
 (1, 'BUILDING_NAME_1', NULL, 1, 'towncenter', 4, 4, 0, 1, 1, 0, 2147483647, 1, 'building_select', 'building_ambient'),
 (2, 'BUILDING_NAME_2', NULL, 1, 'farm', 2, 2, 1, 0, 2, 0, 2147483647, 11, 'building_select', 'building_ambient'),
 (3, 'BUILDING_NAME_3', NULL, 1, 'barracks', 2, 2, 1, 0, 3, 0, 2147483647, 31, 'building_select', 'building_ambient'),
-(4, 'BUILDING_NAME_4', NULL, 1, 'embassy', 2, 2, 1, 0, 4, 0, 2147483647, 60, 'building_select', 'building_ambient');
+(4, 'BUILDING_NAME_4', NULL, 1, 'embassy', 2, 2, 1, 0, 4, 0, 2147483647, 60, 'building_select', 'building_ambient'),
+(5, 'BUILDING_NAME_5', NULL, 1, 'storehouse', 2, 2, 1, 1, 5, 0, 2147483647, 20, 'building_select', 'building_ambient');
 INSERT INTO building_level_m (building_m_id, building_level, cost_food, cost_wood, cost_stone, cost_gold, cost_money, period_build_sec, destroy_cost_sec, gain_civ_exp, short_description, description) VALUES
 (1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 'BUILDING_SHORT_DESCRIPTION_1', 'BUILDING_DESCRIPTION_1'),
 (1, 2, 500, 500, 0, 0, 0, 600, 0, 50, 'BUILDING_SHORT_DESCRIPTION_1', 'BUILDING_DESCRIPTION_1'),
@@ -147,19 +148,22 @@ INSERT INTO building_level_m (building_m_id, building_level, cost_food, cost_woo
 (3, 1, 50, 100, 0, 0, 0, 30, 5, 10, 'BUILDING_SHORT_DESCRIPTION_3', 'BUILDING_DESCRIPTION_3'),
 (3, 2, 100, 200, 0, 0, 0, 120, 5, 20, 'BUILDING_SHORT_DESCRIPTION_3', 'BUILDING_DESCRIPTION_3'),
 (3, 3, 200, 400, 0, 0, 0, 600, 5, 30, 'BUILDING_SHORT_DESCRIPTION_3', 'BUILDING_DESCRIPTION_3'),
-(4, 1, 50, 50, 0, 0, 0, 10, 5, 10, 'BUILDING_SHORT_DESCRIPTION_4', 'BUILDING_DESCRIPTION_4');
+(4, 1, 50, 50, 0, 0, 0, 10, 5, 10, 'BUILDING_SHORT_DESCRIPTION_4', 'BUILDING_DESCRIPTION_4'),
+(5, 1, 0, 50, 0, 0, 0, 10, 5, 10, 'BUILDING_SHORT_DESCRIPTION_5', 'BUILDING_DESCRIPTION_5'),
+(5, 2, 0, 100, 0, 0, 0, 30, 5, 20, 'BUILDING_SHORT_DESCRIPTION_5', 'BUILDING_DESCRIPTION_5');
 INSERT INTO building_graphic_m (building_m_id, age, grade, civilization_common) VALUES
-(1, 1, 1, 0), (2, 1, 0, 1), (3, 1, 0, 0), (4, 1, 0, 0);
+(1, 1, 1, 0), (2, 1, 0, 1), (3, 1, 0, 0), (4, 1, 0, 0), (5, 1, 0, 0);
 INSERT INTO building_limit_m (building_m_id, min_player_level, build_limit) VALUES
-(1, 1, 1), (2, 1, 2), (2, 3, 4), (3, 1, 1), (4, 1, 1);
+(1, 1, 1), (2, 1, 2), (2, 3, 4), (3, 1, 1), (4, 1, 1), (5, 1, 1);
 INSERT INTO building_resource_gain_m (building_m_id, building_level, produce_per_hour, pool_amount) VALUES
 (2, 1, 100, 500), (2, 2, 200, 1000), (2, 3, 300, 1500);
 INSERT INTO building_resource_stock_m (building_m_id, building_level, food, wood, stone, gold) VALUES
-(1, 1, 1000, 1000, 500, 500), (1, 2, 2000, 2000, 1000, 1000), (1, 3, 4000, 4000, 2000, 2000);
+(1, 1, 1000, 1000, 500, 500), (1, 2, 2000, 2000, 1000, 1000), (1, 3, 4000, 4000, 2000, 2000),
+(5, 1, 500, 500, 250, 250), (5, 2, 1000, 1000, 500, 500);
 INSERT INTO building_soldier_training_type_m (building_m_id, battle_soldier_m_id, cost_food, cost_wood, cost_stone, cost_gold, period_produce_sec) VALUES
 (3, 1, 20, 10, 0, 0, 30), (3, 2, 30, 20, 0, 0, 40), (3, 3, 25, 15, 0, 0, 40);
 INSERT INTO building_soldier_training_level_m (building_m_id, building_level, simultaneously_training_count, cost_resource_rate) VALUES
-(3, 1, 5, 1000000), (3, 2, 10, 1000000), (3, 3, 15, 1000000);
+(3, 1, 5, 0), (3, 2, 10, 0), (3, 3, 15, 0);
 INSERT INTO building_soldier_stock_m (building_m_id, building_level, capacity) VALUES
 (1, 1, 20), (1, 2, 40), (3, 1, 20), (3, 2, 40), (3, 3, 60);
 INSERT INTO building_technology_m (building_m_id, technology_m_id, building_level_limit) VALUES (3, 1, 2);

@@ -46,7 +46,7 @@ namespace GameServer
                 string name = (Field(c, "command", "type", "command_type", "name")
                     ?? (c.ContainsKey("code") ? ((Sisters.CommandCode)W.I(c["code"])).ToString() : "")).ToString();
                 var args = (Field(c, "params", "data", "args") as Dictionary<string, object>) ?? c;
-                Apply(p, name, args, req.Now);
+                Apply(p, name, args, c.ContainsKey("executed_at") ? W.L(c["executed_at"]) : req.Now);
                 if (id != 0)
                 {
                     p.Interior["last_command_id"] = id;
@@ -76,6 +76,11 @@ namespace GameServer
             var interior = p.Interior;
             var buildings = (List<object>)interior["buildings"];
 
+            if (name.StartsWith("produce_soldier") || name == "reduce_soldiers")
+            {
+                Train(p, name, a, now);
+                return;
+            }
             ApplyResources(p, a);
             if (a.ContainsKey("tutorial_progress"))
             {
@@ -136,11 +141,6 @@ namespace GameServer
             {
                 MergeSoldiers(p, (List<object>)a["added_soldiers_list"]);
             }
-            if (name.Contains("produce_soldier") || name.Contains("training"))
-            {
-                UpsertBy((List<object>)interior["producing_soldiers"], a, "building_id", name.Contains("stop"));
-                return;
-            }
             if (a.ContainsKey("building_id"))
             {
                 int id = W.I(a["building_id"]);
@@ -162,6 +162,85 @@ namespace GameServer
                 }
             }
         }
+
+        /// <summary>
+        /// The soldier stock as the training commands change it: a training takes its cost from the master for each
+        /// soldier (refused when the resources don't cover it) and adds the soldiers to the stock at once, as the client
+        /// counts them; the building's record keeps the number, what remains and when the last is ready. Stopping takes
+        /// the soldiers not ready away and gives their cost back; a shortening makes them ready now for its money; the
+        /// counter lowers what remains; reducing takes soldiers from the stock.
+        /// </summary>
+        static void Train(Player p, string name, Dictionary<string, object> a, long now)
+        {
+            var rows = (List<object>)p.Interior["producing_soldiers"];
+            var row = a.ContainsKey("building_id")
+                ? rows.Cast<Dictionary<string, object>>().FirstOrDefault(x => W.L(x["building_id"]) == W.L(a["building_id"])) : null;
+            int soldier = W.I(a["soldier_m_id"]);
+            int number = a.ContainsKey("number") ? W.I(a["number"]) : 0;
+            switch (name)
+            {
+                case "produce_soldier_start_training":
+                    var building = ((List<object>)p.Interior["buildings"]).Cast<Dictionary<string, object>>()
+                        .First(b => W.L(b["building_id"]) == W.L(a["building_id"]));
+                    var cost = Program.Master.Query(
+                        "SELECT t.cost_food * (1000000 - l.cost_resource_rate) / 1000000, t.cost_wood * (1000000 - l.cost_resource_rate) / 1000000, t.cost_stone * (1000000 - l.cost_resource_rate) / 1000000, t.cost_gold * (1000000 - l.cost_resource_rate) / 1000000 FROM building_soldier_training_type_m t JOIN building_soldier_training_level_m l ON l.building_m_id = t.building_m_id WHERE t.building_m_id = @p0 AND t.battle_soldier_m_id = @p1 AND l.building_level = @p2",
+                        W.I(building["building_m_id"]), soldier, W.I(building["level"])).FirstOrDefault();
+                    if (cost == null || Enumerable.Range(0, 4).Any(i => W.L(cost[i]) * number > W.L(p.Possession[TrainingResources[i]])))
+                    {
+                        return;
+                    }
+                    for (int i = 0; i < 4; i++)
+                    {
+                        p.Gain(TrainingResources[i], -W.L(cost[i]) * number);
+                    }
+                    if (row == null)
+                    {
+                        row = W.D("building_id", W.I(a["building_id"]));
+                        rows.Add(row);
+                    }
+                    foreach (var kv in W.D("soldier_m_id", soldier, "number", number, "remaining_number", number, "period", W.I(a["period"]),
+                        "ready_at", now + W.L(a["total_time"]), "food", W.I(cost[0]), "wood", W.I(cost[1]), "stone", W.I(cost[2]), "gold", W.I(cost[3])))
+                    {
+                        row[kv.Key] = kv.Value;
+                    }
+                    MergeSoldiers(p, new List<object> { W.D("soldier_m_id", soldier, "amount", number) });
+                    break;
+                case "produce_soldier_stop_training":
+                    if (row == null)
+                    {
+                        return;
+                    }
+                    number = Math.Min(number, W.I(row["remaining_number"]));
+                    for (int i = 0; i < 4; i++)
+                    {
+                        p.Gain(TrainingResources[i], W.L(row[TrainingResources[i]]) * number);
+                    }
+                    MergeSoldiers(p, new List<object> { W.D("soldier_m_id", soldier, "amount", -number) });
+                    row["number"] = 0;
+                    row["remaining_number"] = 0;
+                    row["ready_at"] = now;
+                    break;
+                case "produce_soldier_shorten_time":
+                    if (row != null && W.L(a["used_money"]) <= W.L(p.Possession["money"]))
+                    {
+                        p.Gain("money", -W.L(a["used_money"]));
+                        row["ready_at"] = now;
+                    }
+                    break;
+                case "produce_soldier_training_counter":
+                    if (row != null)
+                    {
+                        row["remaining_number"] = Math.Max(0, W.I(row["remaining_number"]) - number);
+                    }
+                    break;
+                case "reduce_soldiers":
+                    var have = ((List<object>)p.Interior["soldiers"]).Cast<Dictionary<string, object>>().FirstOrDefault(x => W.I(x["soldier_m_id"]) == soldier);
+                    MergeSoldiers(p, new List<object> { W.D("soldier_m_id", soldier, "amount", -Math.Min(number, have == null ? 0 : W.I(have["amount"]))) });
+                    break;
+            }
+        }
+
+        static readonly string[] TrainingResources = { "food", "wood", "stone", "gold" };
 
         static void ApplyResources(Player p, Dictionary<string, object> a)
         {
