@@ -4,6 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The game's label settings: a colour and a size out of fixed sets, and whether it uses the downloaded font.
 /// </summary>
+[RequireComponent(typeof(UILabel))]
 public class UILabelAOE : MonoBehaviour
 {
     public enum FontColorType

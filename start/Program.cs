@@ -287,6 +287,38 @@ namespace Start
                     new[] { "", "Animator", "CampaignBattleIn", "OnInAnimationEnd" },
                     new[] { "", "Animator", "CampaignBattleOut", "OnOutAnimationEnd" },
                 } },
+            { "BattleResultScreen", new[]
+                {
+                    new[] { "background/root", "UIWidget" },
+                    new[] { "expResultWindow", "UIWidget" },
+                    new[] { "expResultWindow/expPanel", "UIWidget" },
+                    new[] { "rewardResultWindow", "RewardResultWindow" },
+                    new[] { "", "BattleResultScreen", "rewardResultWindow", "rewardResultWindow" },
+                    new[] { "rewardResultWindow", "UIWidget" },
+                    new[] { "tierResultWindow", "TierResultWindow" },
+                    new[] { "", "BattleResultScreen", "tierResultWindow", "tierResultWindow" },
+                    new[] { "tierResultWindow", "UIWidget" },
+                    new[] { "allianceResultWindow", "UIWidget" },
+                    new[] { "", "UIButtonEvent", "onClick", "OnScreenTapped" },
+                    new[] { "expResultWindow/expPanel/playerExp", "ExpUI", "type", "ValueAndGauge" },
+                    new[] { "expResultWindow/expPanel/playerExp", "ExpUI", "expValue", "expResultWindow/expPanel/playerExp/expValue" },
+                    new[] { "expResultWindow/expPanel/playerExp", "ExpUI", "nextValue", "expResultWindow/expPanel/playerExp/nextValue" },
+                    new[] { "expResultWindow/expPanel/playerExp", "ExpUI", "levelValue", "expResultWindow/expPanel/playerExp/levelValue" },
+                    new[] { "expResultWindow/expPanel/playerExp", "ExpUI", "levelUp", "expResultWindow/expPanel/playerExp/levelUp" },
+                    new[] { "expResultWindow/expPanel/playerExp/levelUp", "UIEffectSprite", "baseSprite", "expResultWindow/expPanel/playerExp/levelUp/baseSprite" },
+                    new[] { "expResultWindow/expPanel/playerExp/levelUp", "UIEffectSprite", "effectSprite", "expResultWindow/expPanel/playerExp/levelUp/effectSprite" },
+                    new[] { "expResultWindow/expPanel/playerExp/levelUp", "LvUpEffectUI", "blinkEffect", "expResultWindow/expPanel/playerExp/levelUp/blinkEffect" },
+                    new[] { "expResultWindow/expPanel/playerExp/levelUp/blinkEffect", "UISprite" },
+                    new[] { "expResultWindow/expPanel/civilExp", "ExpUI", "type", "ValueAndGauge" },
+                    new[] { "expResultWindow/expPanel/civilExp", "ExpUI", "expValue", "expResultWindow/expPanel/civilExp/expValue" },
+                    new[] { "expResultWindow/expPanel/civilExp", "ExpUI", "nextValue", "expResultWindow/expPanel/civilExp/nextValue" },
+                    new[] { "expResultWindow/expPanel/civilExp", "ExpUI", "levelValue", "expResultWindow/expPanel/civilExp/levelValue" },
+                    new[] { "expResultWindow/expPanel/civilExp", "ExpUI", "levelUp", "expResultWindow/expPanel/civilExp/levelUp" },
+                    new[] { "expResultWindow/expPanel/civilExp/levelUp", "UIEffectSprite", "baseSprite", "expResultWindow/expPanel/civilExp/levelUp/baseSprite" },
+                    new[] { "expResultWindow/expPanel/civilExp/levelUp", "UIEffectSprite", "effectSprite", "expResultWindow/expPanel/civilExp/levelUp/effectSprite" },
+                    new[] { "expResultWindow/expPanel/civilExp/levelUp", "LvUpEffectUI", "blinkEffect", "expResultWindow/expPanel/civilExp/levelUp/blinkEffect" },
+                    new[] { "expResultWindow/expPanel/civilExp/levelUp/blinkEffect", "UISprite" },
+                } },
             { "AllianceEstablishDialog", new[] { new[] { "establishButton", "UIButtonEvent", "onClick", "OnEstablishClick" } } },
             { "AllianceProfile", new[]
                 {
@@ -600,8 +632,9 @@ namespace Start
         }
 
         /// <summary>
-        /// A field of a part, as the prefab's asset holds it: a value of its enum, or the object at a path of the prefab
-        /// (added to it where the field is a list, which then holds only those the parts name).
+        /// A field of a part, as the prefab's asset holds it: a value of its enum, or the object at a path of the prefab (its
+        /// last component of the field's type, so a part's own class stands before a placeholder's; added to it where the
+        /// field is a list, which then holds only those the parts name).
         /// </summary>
         static void SetField(Component component, FieldInfo field, Transform prefab, string value, HashSet<object> listsSet)
         {
@@ -619,7 +652,7 @@ namespace Start
             else
             {
                 var go = (prefab.Find(value) ?? Part(prefab, value)).gameObject;
-                v = type == typeof(GameObject) ? (object)go : go.GetComponent(type) ?? go.AddComponent(type);
+                v = type == typeof(GameObject) ? (object)go : go.GetComponents<Component>().LastOrDefault(type.IsInstanceOfType) ?? go.AddComponent(type);
             }
             if (list != null)
             {
