@@ -111,6 +111,7 @@ namespace Start
                     new[] { "infoButton", "UIButtonEvent", "onClick", "OnClickInfoButton" },
                     new[] { "guideObjective", "UIButtonEvent", "onClick", "OnGuidObjectiveClick" },
                     new[] { "battleButton", "UIButtonEvent", "onClick", "OnClickBattle" },
+                    new[] { "battleRobButton", "UIButtonEvent", "onClick", "OnClickBattleRob" },
                     new[] { "rankingButton", "UIButtonEvent", "onClick", "OnClickHonorRankButton" },
                     new[] { "deckButton", "UIButtonEvent", "onClick", "OnClickDeck" },
                     new[] { "secretBoxButton", "UIButtonEvent", "onClick", "OnClickSecretBox" },

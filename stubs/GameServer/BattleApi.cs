@@ -39,7 +39,7 @@ namespace GameServer
                 return W.D("campaign_battle_id", p.Battle["id"], "decrease_soldiers", TakeDeckSoldiers(p));
             });
             Program.Route("battle/campaign_finish", CampaignFinish);
-            Program.Route("battle_rob/battle_rob_info", req => W.D("battle_rob_info", null));
+            Program.Route("battle_rob/battle_rob_info", req => W.D("battle_rob_info", RobInfo(req.Player, req.Now)));
             Program.Route("battle_rob/start_intercept", req =>
             {
                 req.Player.Battle = W.D("kind", "rob", "started_at", req.Now);
@@ -47,10 +47,22 @@ namespace GameServer
             });
             Program.Route("battle_rob/finish", req =>
             {
-                var before = Snapshot(req.Player);
-                req.Player.Battle = null;
+                var p = req.Player;
+                var before = Snapshot(p);
+                Dictionary<string, object> looted = null;
+                if (p.Robbery != null)
+                {
+                    // Half the damage or more drives the raider off; else (or given up, or too late) it takes the loot.
+                    if (req.Long("damage_ratio") < 50)
+                    {
+                        looted = Loot(p, (Dictionary<string, object>)((Dictionary<string, object>)p.Robbery["loot_full_set"])["resource_set"], p.Robbery["battle_rob_person"]);
+                    }
+                    p.Robbery = null;
+                    p.NextRobAt = req.Now + RobInterval();
+                }
+                p.Battle = null;
                 MiscApi.Achieve(req, req.Ids("objective_ids"));
-                return W.D("looted", null, "battle_result_rewards", Rewards(req.Player, before));
+                return W.D("looted", looted, "battle_result_rewards", Rewards(p, before));
             });
         }
 
@@ -59,6 +71,22 @@ namespace GameServer
             var p = req.Player;
             PutTreasure(p, req.Now);
             var rivals = Program.World.Players.Where(x => x != p && x.Decks.Count > 0).ToList();
+            // A change of rivals costs each of the four resources the square of the changes so far (this one
+            // included) times ASYNC_CHANGE_BASE_COST.
+            Func<long> cost = () => (long)Math.Pow(W.I(p.Person["matching_changed_counter"]) + 1, 2)
+                * W.L(Program.Master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0", "ASYNC_CHANGE_BASE_COST"));
+            if (req.Bool("change_flag") && resources.Any(r => W.L(p.Possession[r]) < cost()))
+            {
+                throw new ApiError(1004, "not enough resources to change rivals");
+            }
+            if (req.Bool("change_flag"))
+            {
+                long paid = cost();
+                foreach (var r in resources)
+                {
+                    p.Gain(r, -paid);
+                }
+            }
             if (req.Bool("change_flag") || !p.Person.ContainsKey("world_map_rival_ids"))
             {
                 p.Person["matching_changed_counter"] = W.I(p.Person["matching_changed_counter"]) + (req.Bool("change_flag") ? 1 : 0);
@@ -67,7 +95,7 @@ namespace GameServer
             var chosen = ((List<object>)p.Person["world_map_rival_ids"]).Select(id => Program.World.Find(W.I(id))).Where(x => x != null);
             return W.D(
                 "campaign_status", p.CampaignStatus,
-                "matching_change_cost", 0,
+                "matching_change_cost", cost(),
                 "person_world_map_treasures", p.WorldMapTreasures,
                 "possession", p.Possession,
                 "world_map_rivals", chosen.Select(x => (object)W.D("person_id", x.Id, "person", x.Other())).ToList());
@@ -182,6 +210,99 @@ namespace GameServer
                     hero["level"] = cap == null ? W.I(level) : Math.Min(W.I(level), W.I(cap));
                 }
             }
+        }
+
+        static long RobInterval()
+        {
+            Func<string, int> constant = k => W.I(Program.Master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0", k));
+            return random.Next(constant("BATTLE_ROB_INTERVAL_MIN"), constant("BATTLE_ROB_INTERVAL_MAX") + 1);
+        }
+
+        /// <summary>
+        /// The raid on the player's city: once its time has come, a raider (another player with a deck, or else one of the
+        /// master's NPCs) with its deck, heroes, technologies and soldiers, the tenth of each resource it would take, and
+        /// the seconds left before it arrives (the shortest interval between raids).
+        /// </summary>
+        static Dictionary<string, object> RobInfo(Player p, long now)
+        {
+            if (p.Robbery == null && now >= p.NextRobAt)
+            {
+                var others = Program.World.Players.Where(x => x != p && x.Decks.Count > 0).ToList();
+                var npcs = Program.Master.Query("SELECT battle_npc_id, name, level, icon_hero_m_id, title_m_id, civilization_m_id, civilization_level, civilization_age, tier_class_m_id, deck_pack_m_id, technology_pack_id FROM battle_npc_m");
+                var details = new List<object>();
+                var heroes = new List<object>();
+                var soldiers = new Dictionary<int, long>();
+                Dictionary<string, object> person;
+                List<object> technologies;
+                if (others.Count > 0)
+                {
+                    var raider = others[random.Next(others.Count)];
+                    person = raider.Other();
+                    technologies = (List<object>)raider.Interior["unlocked_technologies"];
+                    foreach (var member in DeckHeroes(raider))
+                    {
+                        var hero = PlayerApi.Hero(raider, W.L(member["hero_id"]));
+                        if (hero != null)
+                        {
+                            long lead = W.L(Program.Master.Scalar("SELECT max_number_of_soldier FROM hero_level_m WHERE hero_m_id = @p0 AND level = @p1", W.I(hero["hero_m_id"]), W.I(hero["level"])));
+                            AddRaider(details, heroes, soldiers, W.I(member["order_id"]), W.I(hero["hero_m_id"]), W.I(hero["level"]), W.I(member["soldier_id"]), lead);
+                        }
+                    }
+                }
+                else if (npcs.Count > 0)
+                {
+                    var n = npcs[random.Next(npcs.Count)];
+                    person = W.D("id", -W.I(n[0]), "name", n[1], "level", n[2], "icon_hero_m_id", n[3], "title_m_id", n[4], "main_civilization_id", n[5],
+                        "main_civilization_level", n[6], "main_age", n[7], "tier_class_m_id", n[8], "honor_points", 0, "alliance_id", null);
+                    technologies = Program.Master.Query("SELECT technology_m_id FROM technology_pack_m WHERE technology_pack_id = @p0", W.I(n[10])).Select(r => (object)W.I(r[0])).ToList();
+                    foreach (var d in Program.Master.Query("SELECT order_id, hero_m_id, hero_level, soldier_id, soldier_quantity FROM deck_pack_m WHERE deck_pack_m_id = @p0", W.I(n[9])))
+                    {
+                        AddRaider(details, heroes, soldiers, W.I(d[0]), W.I(d[1]), W.I(d[2]), W.I(d[3]), W.L(d[4]));
+                    }
+                }
+                else
+                {
+                    return null;
+                }
+                var have = p.Possession;
+                p.Robbery = W.D("is_disrupt", false, "battle_rob_person", person,
+                    "battle_rob_deck_heroes", W.D("deck_details", details), "battle_rob_heroes", W.D("heroes", heroes),
+                    "battle_rob_technologies", W.D("technologies", technologies),
+                    "battle_rob_decrease_soldier", W.D("battle_decrease_soldiers", soldiers.Select(x => (object)W.D("battle_soldier_m_id", x.Key, "amount", x.Value)).ToList()),
+                    "loot_full_set", W.D("resource_set", W.ResourceSet(W.L(have["food"]) / 10, W.L(have["wood"]) / 10, W.L(have["gold"]) / 10, W.L(have["stone"]) / 10)),
+                    "arrives_at", now + W.I(Program.Master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0", "BATTLE_ROB_INTERVAL_MIN")));
+            }
+            if (p.Robbery == null)
+            {
+                return null;
+            }
+            var info = new Dictionary<string, object>(p.Robbery);
+            info["remaining_time"] = Math.Max(0, W.L(p.Robbery["arrives_at"]) - now);
+            return info;
+        }
+
+        /// <summary>A member of the raider's deck: the deck names the hero by its master id, as the client looks it up.</summary>
+        static void AddRaider(List<object> details, List<object> heroes, Dictionary<int, long> soldiers, int order, int heroMId, int level, int soldier, long amount)
+        {
+            details.Add(W.D("order_id", order, "hero_id", heroMId, "soldier_id", soldier));
+            heroes.Add(W.D("hero_m_id", heroMId, "level", level));
+            long had;
+            soldiers.TryGetValue(soldier, out had);
+            soldiers[soldier] = had + amount;
+        }
+
+        /// <summary>The raider takes the loot from the player's resources, as far as they go.</summary>
+        static Dictionary<string, object> Loot(Player p, Dictionary<string, object> loot, object raider)
+        {
+            var taken = new Dictionary<string, object>();
+            foreach (var r in resources)
+            {
+                long before = W.L(p.Possession[r]);
+                p.Gain(r, -Math.Min(before, W.L(loot[r])));
+                taken[r] = W.Changes(before, W.L(p.Possession[r]));
+            }
+            taken["person"] = raider;
+            return taken;
         }
 
         /// <summary>

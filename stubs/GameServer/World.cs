@@ -47,6 +47,8 @@ namespace GameServer
         public Dictionary<string, object> Battle;
         public long LastTreasureRequestAt;
         public long LastWorldMapTreasureAt;
+        public Dictionary<string, object> Robbery;
+        public long NextRobAt;
 
         public Dictionary<string, object> Possession
         {
