@@ -9,7 +9,8 @@ using Sisters;
 /// </summary>
 public class AllianceEstablishDialog : UISceneNode
 {
-    public override UISceneAttributes Attributes { get { return UISceneAttributes.StrongDialog | UISceneAttributes.ButtonClose; } }
+    // Not a dialog of the scene manager, which lets a dialog over a dialog take its place: the refusals stand over it.
+    public override UISceneAttributes Attributes { get { return UISceneAttributes.SubMenu | UISceneAttributes.ButtonClose; } }
 
     [SerializeField] private UIInputAOE nameInput;
     [SerializeField] private UIInputAOE publicCommentInput;
@@ -18,7 +19,7 @@ public class AllianceEstablishDialog : UISceneNode
 
     public static void Show()
     {
-        UISceneManager.Instance.AddScreen(ResType.ALLIANCE_ESTABLISH_DIALOG, new TransitionDialog(), Daughters.CategoryEnum.Alliance, go =>
+        UISceneManager.Instance.AddScreen(ResType.ALLIANCE_ESTABLISH_DIALOG, new TransitionBottom(), Daughters.CategoryEnum.Alliance, go =>
         {
             go.GetComponent<AllianceEstablishDialog>().Setup();
         });

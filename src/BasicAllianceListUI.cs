@@ -30,6 +30,12 @@ public class BasicAllianceListUI : BasicAllianceWidget
         get { return listCtrl != null ? listCtrl.Name : base.Name; }
     }
 
+    /// <summary>A list opened from another alliance screen goes back to it.</summary>
+    public override UISceneAttributes Attributes
+    {
+        get { return UISceneAttributes.ButtonBack | UISceneAttributes.ResourcesUI | UISceneAttributes.WeakHeader | UISceneAttributes.WeakFrame; }
+    }
+
     protected override void OnShowing()
     {
         InitializeSet();

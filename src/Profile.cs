@@ -57,6 +57,9 @@ public class Profile : UISceneNode
 	[SerializeField] GameObject allianceRequestApprovalButton;
 	[SerializeField] GameObject revengeButton;
 	[SerializeField] UILabel revengeWinLabel;
+	[SerializeField] GameObject friendRequestButton;
+	[SerializeField] GameObject friendApprovalButton;
+	[SerializeField] GameObject friendRemoveButton;
 
 	#endregion visual common
 
@@ -278,10 +281,23 @@ public class Profile : UISceneNode
 		allianceLeaderTransferButton.SetActive (false);
 		revengeButton.SetActive (false);
 		revengeWinLabel.gameObject.SetActive (false);
+		friendRequestButton.SetActive (false);
+		friendApprovalButton.SetActive (false);
+		friendRemoveButton.SetActive (false);
 
 		switch (mode) {
 		case Mode.NORMAL:
 			cityButton.SetActive (true);
+			// The friend action beside the city button follows what the player is to this person.
+			if (person.ID == 0) {
+				break;
+			}
+			Model.Instance.D.FriendService.GetFriendType (person.ID, type => {
+				friendRequestButton.SetActive (type == FriendType.OTHER);
+				friendApprovalButton.SetActive (type == FriendType.APPROVAL);
+				friendRemoveButton.SetActive (type == FriendType.FRIEND);
+				FooterGrid.Reposition ();
+			});
 			break;
 		case Mode.ALLIANCE_LEADER:
 			allianceMemberDismissButton.SetActive (true);
@@ -887,6 +903,25 @@ public class Profile : UISceneNode
 				true
 		);
 	}
+
+	#region フレンド
+
+	public void OnClickFriendRequest()
+	{
+		Model.Instance.D.FriendService.SendFriendRequest (person.ID, request => SetFooterButtons (), SetFooterButtons, SetFooterButtons);
+	}
+
+	public void OnClickFriendApproval()
+	{
+		Model.Instance.D.FriendService.AcceptFriendRequest (person.ID, friend => SetFooterButtons ());
+	}
+
+	public void OnClickFriendRemove()
+	{
+		Model.Instance.D.FriendService.RemoveFriend (person.ID, SetFooterButtons);
+	}
+
+	#endregion フレンド
 
 	#region リベンジ
 

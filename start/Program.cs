@@ -71,6 +71,8 @@ namespace Start
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
             { "CiviDetail", "CivilizationDetail" },
             { "OtherAlliance", "OtherAllianceProfile" },
+            { "Applicants", "BasicAllianceListUI" },
+            { "AllianceRevenge", "BasicAllianceListUI" },
         };
 
         /// <summary>
@@ -168,6 +170,14 @@ namespace Start
                     new[] { "TitleButton", "UIButtonEvent", "onClick", "OnClickEditTitle" },
                     new[] { "AllianceButton", "UIButtonEvent", "onClick", "OnClickAlliance" },
                     new[] { "cityButton", "UIButtonEvent", "onClick", "OnClickCity" },
+                    new[] { "allianceMemberDismissButton", "UIButtonEvent", "onClick", "OnClickAllianceMemberDismiss" },
+                    new[] { "allianceLeaderTransferButton", "UIButtonEvent", "onClick", "OnClickAllianceLeaderTransfer" },
+                    new[] { "allianceRequestRejectButton", "UIButtonEvent", "onClick", "OnClickAllianceRequestReject" },
+                    new[] { "allianceRequestApprovalButton", "UIButtonEvent", "onClick", "OnClickAllianceRequestApprove" },
+                    new[] { "revengeButton", "UIButtonEvent", "onClick", "OnClickRevenge" },
+                    new[] { "friendRequestButton", "UIButtonEvent", "onClick", "OnClickFriendRequest" },
+                    new[] { "friendApprovalButton", "UIButtonEvent", "onClick", "OnClickFriendApproval" },
+                    new[] { "friendRemoveButton", "UIButtonEvent", "onClick", "OnClickFriendRemove" },
                 } },
             { "FacebookFriendBase", new[]
                 {
@@ -271,13 +281,45 @@ namespace Start
                     new[] { "scoutSettingButton", "UIButtonEvent", "onClick", "OnRecuitSettingClick" },
                     new[] { "leaveButton", "UIButtonEvent", "onClick", "OnLeaveClick" },
                     new[] { "dissolveButton", "UIButtonEvent", "onClick", "OnDissolveClick" },
+                    new[] { "donationButton", "UIButtonEvent", "onClick", "OnDonationClick" },
+                    new[] { "revengeButton", "UIButtonEvent", "onClick", "OnRevengeClick" },
                 } },
             { "AllianceBbs", new[]
                 {
                     new[] { "commentButton", "UIButtonEvent", "onClick", "OnCommentButtonClick" },
                     new[] { "commentInput", "UIInput", "onSubmit", "OnCommentSubmit" },
                     new[] { "refreshButton", "UIButtonEvent", "onClick", "OnRefresh" },
+                    new[] { "requestButton", "UIButtonEvent", "onClick", "OnResourceRequestButtonClick" },
                 } },
+            { "AllianceBbsCell", new[]
+                {
+                    new[] { "resourceReplyButton", "UIButtonEvent", "onClick", "OnResourceReplyClick" },
+                    new[] { "deleteButton", "UIButtonEvent", "onClick", "OnDeleteClick" },
+                } },
+            { "AllianceResourceRequest", new[]
+                {
+                    new[] { "foodButton", "UIButtonEvent", "onClick", "OnFoodClick" },
+                    new[] { "woodButton", "UIButtonEvent", "onClick", "OnWoodClick" },
+                    new[] { "stoneButton", "UIButtonEvent", "onClick", "OnStoneClick" },
+                    new[] { "goldButton", "UIButtonEvent", "onClick", "OnGoldClick" },
+                } },
+            { "AllianceContribution", new[]
+                {
+                    new[] { "contributeTab", "UIButtonEvent", "onClick", "OnContributeTabClick" },
+                    new[] { "logTab", "UIButtonEvent", "onClick", "OnLogTabClick" },
+                    new[] { "contributePanel/foodPlusButton", "UIButtonEvent", "onClick", "OnFoodPlusClick" },
+                    new[] { "contributePanel/foodMinusButton", "UIButtonEvent", "onClick", "OnFoodMinusClick" },
+                    new[] { "contributePanel/woodPlusButton", "UIButtonEvent", "onClick", "OnWoodPlusClick" },
+                    new[] { "contributePanel/woodMinusButton", "UIButtonEvent", "onClick", "OnWoodMinusClick" },
+                    new[] { "contributePanel/stonePlusButton", "UIButtonEvent", "onClick", "OnStonePlusClick" },
+                    new[] { "contributePanel/stoneMinusButton", "UIButtonEvent", "onClick", "OnStoneMinusClick" },
+                    new[] { "contributePanel/goldPlusButton", "UIButtonEvent", "onClick", "OnGoldPlusClick" },
+                    new[] { "contributePanel/goldMinusButton", "UIButtonEvent", "onClick", "OnGoldMinusClick" },
+                    new[] { "contributeButton", "UIButtonEvent", "onClick", "OnContributeClick" },
+                } },
+            { "AllyList", new[] { new[] { "applicationsButton", "UIButtonEvent", "onClick", "OnApplicantsTapped" } } },
+            { "AllyCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
+            { "AllianceRevengeCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
             { "HonorRankingUI", new[]
                 {
                     new[] { "rankingTab", "UIButtonEvent", "onClick", "OnRankingClick" },
@@ -291,6 +333,8 @@ namespace Start
                     new[] { "explorerRequestButton", "UIButtonEvent", "onClick", "OnSearchButton" },
                     new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButton" },
                 } },
+            { "HomeVisitorSuccessDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButton" } } },
+            { "HomeVisitorFailedDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButton" } } },
             { "AllianceScoutBoardCell", new[]
                 {
                     new[] { "", "UIButtonEvent", "onClick", "OnOtherAllianceClick" },

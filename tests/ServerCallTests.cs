@@ -135,12 +135,17 @@ public class ServerCallTests
             DeviceInfo.Uuid.Generate();
             DeviceInfo.Uuid.Save();
             var served = ServeOnce(listener, ServicesTests.Login, APIConfig.responseCommonKey);
+            // The campaign's statuses come with the world map, which the login asks for next.
+            var map = served.ContinueWith(t => ServeOnce(listener, "{\"error_code\":0,\"campaign_status\":[{\"campaign_scenario_id\":1,\"difficulty\":1}]," +
+                "\"world_map_rivals\":[],\"person_world_map_treasures\":[],\"matching_change_cost\":0}", APIConfig.responseCommonKey).Result);
             bool loggedIn = false;
             Model.Instance.Login(() => loggedIn = true);
             RunFrames(() => loggedIn);
 
             Assert.Equal("/account/login", served.Result.Path);
+            Assert.Equal("/battle/world_map", map.Result.Path);
             Assert.True(Model.Instance.LoggedIn);
+            Assert.True(G.battleSrvc.CanAsyncBattle);
             Assert.Equal("p", G.playerService.Name);
             Assert.Equal(2, G.deckService.GetOwnHeroes().Length);
         }

@@ -8,7 +8,7 @@ namespace DataModelImplements
 {
     /// <summary>
     /// Creates, logs in and transfers the player's account; each ends with a login, whose reply
-    /// becomes the data model. After a transfer the player is shown whose data came over.
+    /// becomes the data model with the campaign's statuses of the world map. After a transfer the player is shown whose data came over.
     /// </summary>
     public class AccountService : IAccountService, IEventTriggerable
     {
@@ -36,8 +36,13 @@ namespace DataModelImplements
         {
             G.accountServiceRemote.Login(new LoginRequest(), response =>
             {
-                G.composition.ApplyAccountLoginResponse(response);
-                onLoginResponse();
+                // The campaign's statuses come with the world map; the battle service built from the login reads them.
+                G.battleServiceRemote.CallWorldMap(false, map =>
+                {
+                    G.campaignService.SelfRefresh(map.campaign_status, map.world_map_rivals, map.person_world_map_treasures);
+                    G.composition.ApplyAccountLoginResponse(response);
+                    onLoginResponse();
+                }, null);
             });
         }
 

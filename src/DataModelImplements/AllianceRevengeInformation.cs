@@ -38,20 +38,22 @@ namespace DataModelImplements
     }
 
     /// <summary>
-    /// A member in the contribution list of the alliance; the member records carry no amounts,
-    /// so the gift and the points gained are empty.
+    /// A member in the contribution list of the alliance, with what the member record says it gave and the
+    /// points that brought.
     /// </summary>
     public class AllianceContributeLog : IAllianceContributeLog
     {
         public AllianceContributeLog(AllianceMemberWithPersonInfo member)
         {
             Person = member.person;
+            GiftResource = new DataModel.ResourceSet(member.contributed_food, member.contributed_wood, member.contributed_stone, member.contributed_gold);
+            GainAlliancePoint = member.contributed_alliance_point;
         }
 
         public OtherPerson Person { get; private set; }
 
-        public DataModel.ResourceSet GiftResource { get { return DataModel.ResourceSet.Empty; } }
+        public DataModel.ResourceSet GiftResource { get; private set; }
 
-        public int GainAlliancePoint { get { return 0; } }
+        public int GainAlliancePoint { get; private set; }
     }
 }

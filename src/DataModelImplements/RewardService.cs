@@ -70,6 +70,8 @@ namespace DataModelImplements
                     G.deckService.AddHero(hero);
                 }
                 G.itemService.UpdateItems(r.items);
+                G.playerService.SetOwningTitleMId(G.playerService.OwningTitleMId.Union(r.rewards
+                    .Where(x => x.GameElementType == GameElementType.person_title).Select(x => x.ElementId)).ToList());
                 var limitBreaks = new List<IHeroLimitBreak>();
                 foreach (var result in r.limit_break_results)
                 {

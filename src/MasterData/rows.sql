@@ -209,10 +209,11 @@ INSERT INTO secret_box_drop_group_m (secret_box_m_id, rarity, rate) VALUES (1, 1
 INSERT INTO secret_box_drop_m (secret_box_m_id, hero_m_id, sort) VALUES (1, 1, 1), (1, 2, 2), (1, 3, 3);
 INSERT INTO secret_box_ticket_m (secret_box_m_id, item_m_id) VALUES (1, 1);
 INSERT INTO objective_m (id, name, objective_group, group_sort_id, description, visible, criterion, reward_pack_id, title_id, visible_progress) VALUES
-(1, 'OBJECTIVE_NAME_1', 1620, 1, 'OBJECTIVE_DESCRIPTION_1', 1, 1, 1, NULL, 1);
+(1, 'OBJECTIVE_NAME_1', 1620, 1, 'OBJECTIVE_DESCRIPTION_1', 1, 1, 1, 1, 1);
 INSERT INTO objective_guide_m (objective_m_id, requires_objective_id) VALUES (1, NULL);
 INSERT INTO objective_guide_sequence_m (objective_m_id, sequence_no, command, target_value) VALUES (1, 1, 1, 2);
-INSERT INTO objective_reward_pack_m (reward_pack_id, sort_id, game_element_type, element_m_id, amount, show_delay) VALUES (1, 1, 6, 0, 10, 0);
+-- The first objective's rewards: gems and its title.
+INSERT INTO objective_reward_pack_m (reward_pack_id, sort_id, game_element_type, element_m_id, amount, show_delay) VALUES (1, 1, 6, 0, 10, 0), (1, 2, 60, 1, 1, 0);
 INSERT INTO login_bonus_m (consecutive_day, chance_count, bonus_pack_id, bonus_start, bonus_end) VALUES (1, 1, 1, 0, 2147483647);
 INSERT INTO login_bonus_pack_m (pack_id, box_index, reward_type, reward_id, reward_amount) VALUES
 (1, 1, 1, 0, 100), (1, 2, 3, 0, 100), (1, 3, 6, 0, 5);
@@ -238,10 +239,10 @@ INSERT INTO aoe_constant (constant_key, constant_value) VALUES
 ('EXPLORE_AMOUNT_RATE', 100000),
 ('EXPLORED_AMOUNT_RATE', 100000),
 ('MAX_EXPLORE_AMOUNT', 1000),
-('RESOURCE_CONTRIBUTION_WOOD_PROPORTION', 250000),
-('RESOURCE_CONTRIBUTION_FOOD_PROPORTION', 250000),
-('RESOURCE_CONTRIBUTION_GOLD_PROPORTION', 250000),
-('RESOURCE_CONTRIBUTION_STONE_PROPORTION', 250000),
+('RESOURCE_CONTRIBUTION_WOOD_PROPORTION', 4),
+('RESOURCE_CONTRIBUTION_FOOD_PROPORTION', 4),
+('RESOURCE_CONTRIBUTION_GOLD_PROPORTION', 4),
+('RESOURCE_CONTRIBUTION_STONE_PROPORTION', 4),
 ('RESOURCE_CONTRIBUTION_AMOUNT', 100),
 ('RESOURCE_CONTRIBUTION_NEXT_AMOUNT', 100),
 ('RESOURCE_CONTRIBUTION_PUSH_SECOND', 3600),
@@ -250,7 +251,7 @@ INSERT INTO aoe_constant (constant_key, constant_value) VALUES
 ('ALLIANCE_SCOUT_OPEN_INTERVAL', 3600),
 ('ALLIANCE_MEMBER_ASSIST_INTERVAL', 3600),
 ('ALLIANCE_MEMBER_ASSIST_RESOURCE', 100),
-('ALLIANCE_TRANSFER_LOCK_INTERVAL', 86400),
+('ALLIANCE_TRANSFER_LOCK_INTERVAL', 24),
 ('ALLIANCE_NAME_CHANGE_INTERVAL', 86400),
 ('ALLIANCE_REVENGE_TIME_LIMIT', 86400),
 ('ALLIANCE_REVENGE_LIST_LIMIT', 10),

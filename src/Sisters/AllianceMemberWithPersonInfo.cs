@@ -14,6 +14,11 @@ namespace Sisters
         public long? last_assist_requested_at;
         public int member_assist_count;
         public int member_assisted_count;
+        public int contributed_food;
+        public int contributed_wood;
+        public int contributed_stone;
+        public int contributed_gold;
+        public int contributed_alliance_point;
 
         public AllianceMemberWithPersonInfo(OtherPerson person, long joined_at, long? last_assist_requested_at, int member_assist_count, int member_assisted_count)
         {
@@ -31,6 +36,11 @@ namespace Sisters
             last_assist_requested_at = ParseNullableLong(GetItem(dict, "last_assist_requested_at"));
             member_assist_count = ParseInt(GetItem(dict, "member_assist_count"));
             member_assisted_count = ParseInt(GetItem(dict, "member_assisted_count"));
+            contributed_food = ParseInt(GetItem(dict, "contributed_food"));
+            contributed_wood = ParseInt(GetItem(dict, "contributed_wood"));
+            contributed_stone = ParseInt(GetItem(dict, "contributed_stone"));
+            contributed_gold = ParseInt(GetItem(dict, "contributed_gold"));
+            contributed_alliance_point = ParseInt(GetItem(dict, "contributed_alliance_point"));
         }
 
         public override Dictionary<string, object> Serialize()
@@ -41,7 +51,12 @@ namespace Sisters
                 { "joined_at", joined_at },
                 { "last_assist_requested_at", last_assist_requested_at },
                 { "member_assist_count", member_assist_count },
-                { "member_assisted_count", member_assisted_count }
+                { "member_assisted_count", member_assisted_count },
+                { "contributed_food", contributed_food },
+                { "contributed_wood", contributed_wood },
+                { "contributed_stone", contributed_stone },
+                { "contributed_gold", contributed_gold },
+                { "contributed_alliance_point", contributed_alliance_point }
             };
         }
 

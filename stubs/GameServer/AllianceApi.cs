@@ -20,7 +20,6 @@ namespace GameServer
                 "person_visitors_info", Visitors(req.Player)));
             Program.Route("alliance/treasure_request", req =>
             {
-                Mine(req, true);
                 req.Player.LastTreasureRequestAt = req.Now;
                 // The visitor asked goes exploring for a minute.
                 var visitor = req.Player.Footprints.Cast<Dictionary<string, object>>().First(f => W.I(f["person_id"]) == req.Int("target_person_id"));
@@ -349,7 +348,14 @@ namespace GameServer
                 "joined_at", p.Person.ContainsKey("alliance_joined_at") ? p.Person["alliance_joined_at"] : 0L,
                 "last_assist_requested_at", p.LastTreasureRequestAt,
                 "member_assist_count", World.BbsMessages.Count(m => ((List<object>)m["assisted_person_ids"]).Any(x => W.I(x) == p.Id)),
-                "member_assisted_count", World.BbsMessages.Where(m => W.I(m["person_id"]) == p.Id).Sum(m => ((List<object>)m["assisted_person_ids"]).Count));
+                "member_assisted_count", World.BbsMessages.Where(m => W.I(m["person_id"]) == p.Id).Sum(m => ((List<object>)m["assisted_person_ids"]).Count),
+                "contributed_food", Contributed(p, "food"), "contributed_wood", Contributed(p, "wood"), "contributed_stone", Contributed(p, "stone"),
+                "contributed_gold", Contributed(p, "gold"), "contributed_alliance_point", Contributed(p, "alliance_point"));
+        }
+
+        static long Contributed(Player p, string what)
+        {
+            return p.Person.ContainsKey("contributed_" + what) ? W.L(p.Person["contributed_" + what]) : 0;
         }
 
         public static List<object> Members(Dictionary<string, object> a)
@@ -365,6 +371,11 @@ namespace GameServer
             }
             p.AllianceId = W.L(a["id"]);
             p.Person["alliance_joined_at"] = now;
+            // What a member gave is counted in the alliance it gave to.
+            foreach (var k in p.Person.Keys.Where(k => k.StartsWith("contributed_")).ToList())
+            {
+                p.Person.Remove(k);
+            }
             p.JoinApplicationAllianceId = null;
             World.JoinApplications.RemoveAll(j => W.I(j["person_id"]) == p.Id);
         }
@@ -480,7 +491,12 @@ namespace GameServer
                 {
                     throw new ApiError(1004, "not enough " + r);
                 }
-                total += amount;
+                // Each resource brings points by the proportion of the master data, as the client reckons them.
+                long points = amount / Convert.ToInt64(Program.Master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0",
+                    "RESOURCE_CONTRIBUTION_" + r.ToUpperInvariant() + "_PROPORTION"));
+                p.Person["contributed_" + r] = Contributed(p, r) + amount;
+                p.Person["contributed_alliance_point"] = Contributed(p, "alliance_point") + points;
+                total += points;
             }
             a["exp"] = W.L(a["exp"]) + total;
             a["current_alliance_point"] = W.L(a["current_alliance_point"]) + total;

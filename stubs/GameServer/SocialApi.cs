@@ -131,7 +131,7 @@ namespace GameServer
         {
             int rank = 0;
             return World.Players.OrderByDescending(p => W.I(p.Person["honor_points"])).ThenBy(p => p.Id)
-                .Select(p => (object)W.D("rank", ++rank, "person_id", p.Id, "honor_points", p.Person["honor_points"], "person", p.Other())).ToList();
+                .Select(p => (object)W.D("rank", ++rank, "data_position", rank - 1, "person_id", p.Id, "points", p.Person["honor_points"], "person", p.Other())).ToList();
         }
 
         static Player Owner(int type, string serviceId)
