@@ -183,7 +183,7 @@ public class TutorialClearScreen : UISceneNode
 
     /// <summary>
     /// Re-enables the home picking, top buttons and header buttons for the time after the dialog
-    /// closes.
+    /// closes; the top UI counts the soldiers that the tutorial's end put in the pool.
     /// </summary>
     protected override void OnHidden()
     {
@@ -195,6 +195,7 @@ public class TutorialClearScreen : UISceneNode
         {
             HomeTopUI.Instance.UpdateShowStateIconBadge();
             HomeTopUI.Instance.ShowGuideObjective();
+            HomeTopUI.Instance.RefreshSoldierNum();
         }
 
         var headerUI = UISceneManager.Instance.ResourcesUI;

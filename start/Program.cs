@@ -70,29 +70,30 @@ namespace Start
             { "TownCenterMenu", "HomeTownCenterBuildMenuParts" },
             { "StoreHouseMenu", "HomeStoreHouseBuildMenuParts" },
             { "SoldierTrainMenu", "HomeSoldierTrainBuildMenuParts" },
-            { "TownCenterDetail", "HomeTownCenterDetailParts" },
-            { "StoreHouseDetail", "HomeStoreHouseDetailParts" },
-            { "SoldierTrainDetail", "HomeSoldierTrainDetailParts" },
-            { "ResourceDetail", "HomeResourceDetailParts" },
             { "HorizontalListDialog", "HomeHorizontalListUI" },
             { "SoldierListCell", "SoldierListItem" },
+            { "Soldier", "SoldierViewDetailDialogItem" },
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
             { "CiviDetail", "CivilizationDetail" },
             { "OtherAlliance", "OtherAllianceProfile" },
         };
 
-        /// <summary>The buttons of a building's detail, the same in each building's part.</summary>
-        static readonly string[][] BuildingDetailParts = new[]
+        /// <summary>The buttons of a building's detail, the same in each building's part (its class first, as it carries them).</summary>
+        static string[][] BuildingDetailParts(string partsClass)
         {
-            new[] { "levelUpButton", "UIButtonEvent", "onClick", "OnLevelUpClick" },
-            new[] { "demolishButton", "UIButtonEvent", "onClick", "OnDemolishClick" },
-            new[] { "exteriorButton", "UIButtonEvent", "onClick", "OnExteriorChangeClick" },
-            new[] { "buildButton", "UIButtonEvent", "onClick", "OnBuildClick" },
-            new[] { "", "HomeBuildingDetailPartsBase", "NormalButtons", "demolishButton" },
-            new[] { "", "HomeBuildingDetailPartsBase", "NormalButtons", "exteriorButton" },
-            new[] { "", "HomeBuildingDetailPartsBase", "LevelUpCheckButtons", "levelUpButton" },
-            new[] { "", "HomeBuildingDetailPartsBase", "BuildingListButtons", "buildButton" },
-        };
+            return new[]
+            {
+                new[] { "", partsClass },
+                new[] { "levelUpButton", "UIButtonEvent", "onClick", "OnLevelUpClick" },
+                new[] { "demolishButton", "UIButtonEvent", "onClick", "OnDemolishClick" },
+                new[] { "exteriorButton", "UIButtonEvent", "onClick", "OnExteriorChangeClick" },
+                new[] { "buildButton", "UIButtonEvent", "onClick", "OnBuildClick" },
+                new[] { "", "HomeBuildingDetailPartsBase", "NormalButtons", "demolishButton" },
+                new[] { "", "HomeBuildingDetailPartsBase", "NormalButtons", "exteriorButton" },
+                new[] { "", "HomeBuildingDetailPartsBase", "LevelUpCheckButtons", "levelUpButton" },
+                new[] { "", "HomeBuildingDetailPartsBase", "BuildingListButtons", "buildButton" },
+            };
+        }
 
         /// <summary>
         /// What the prefabs hold beyond their own component: objects under them (a path; "" for the prefab itself) with a
@@ -179,10 +180,10 @@ namespace Start
                     new[] { "", "HomeSoldierTrainBuildMenuParts", "NormalButtons", "levelUpButton" },
                     new[] { "", "HomeSoldierTrainBuildMenuParts", "RaisingLevelButtons", "levelUpShortenButton" },
                 } },
-            { "TownCenterDetail", BuildingDetailParts },
-            { "StoreHouseDetail", BuildingDetailParts },
-            { "SoldierTrainDetail", BuildingDetailParts },
-            { "ResourceDetail", BuildingDetailParts },
+            { "TownCenterDetail", BuildingDetailParts("HomeTownCenterDetailParts") },
+            { "StoreHouseDetail", BuildingDetailParts("HomeStoreHouseDetailParts") },
+            { "SoldierTrainDetail", BuildingDetailParts("HomeSoldierTrainDetailParts") },
+            { "ResourceDetail", BuildingDetailParts("HomeResourceDetailParts") },
             { "YesNoUI", new[]
                 {
                     new[] { "yesButton", "UIButtonEvent", "onClick", "OnYesButton" },
@@ -291,6 +292,12 @@ namespace Start
                     new[] { "levelContainter/TeckLevelIcon2", "UISprite" },
                     new[] { "levelContainter/TeckLevelIcon3", "UISprite" },
                     new[] { "levelContainter/TeckLevelIcon4", "UISprite" },
+                } },
+            { "Soldier", new[]
+                {
+                    new[] { "trainButton", "UIButtonEvent", "onClick", "OnClickTrain" },
+                    new[] { "discontinueButton", "UIButtonEvent", "onClick", "OnClickDiscontinue" },
+                    new[] { "dismissButton", "UIButtonEvent", "onClick", "OnClickDismiss" },
                 } },
             { "NodeSpinner", new[]
                 {

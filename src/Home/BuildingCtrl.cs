@@ -55,7 +55,8 @@ namespace Home
                     buildingObject.UpdateProgressGauge(data.PeriodRemove - data.RemainingTimeRemove, data.PeriodRemove);
                     break;
                 default:
-                    var training = Model.Instance.D.City.GetProduceSoldierBuilding(data.BuildingId);
+                    var training = data.BuildingCategory >= BuildingCategory.produce_soldier_militia && data.BuildingCategory <= BuildingCategory.produce_soldier_cavalry
+                        ? Model.Instance.D.City.GetProduceSoldierBuilding(data.BuildingId) : null;
                     if (training != null && training.NumberNotReady > 0)
                     {
                         int period = training.GetPeriod();

@@ -62,7 +62,7 @@ namespace Home
         }
 
         /// <summary>
-        /// Buildings under construction, raising their level or being removed show their progress; the player's own
+        /// Buildings under construction, raising their level, being removed or training show their progress; the player's own
         /// city gets its visitors.
         /// </summary>
         public void InitWorker()
@@ -90,6 +90,14 @@ namespace Home
                     case BuildingStatus.RAISING_LEVEL:
                     case BuildingStatus.REMOVING:
                         building.InitBuildingProgress();
+                        break;
+                    default:
+                        if (data.BuildingCategory >= BuildingCategory.produce_soldier_militia && data.BuildingCategory <= BuildingCategory.produce_soldier_cavalry
+                            && Model.Instance.D.City.GetProduceSoldierBuilding(data.BuildingId).NumberNotReady > 0)
+                        {
+                            building.InitTrainingProgress();
+                            WatchTraining(building);
+                        }
                         break;
                 }
             }
@@ -248,11 +256,29 @@ namespace Home
             if (isStart)
             {
                 building.InitTrainingProgress();
+                WatchTraining(building);
             }
             else
             {
                 building.HideProductionGauge();
             }
+        }
+
+        /// <summary>
+        /// Each soldier that finishes is counted off the building's training and joins the soldiers standing at the
+        /// barracks; the gauge goes with the last.
+        /// </summary>
+        private void WatchTraining(BuildingObject building)
+        {
+            Model.Instance.DObserver.AddOnProduceSoldierBuilding(building.BuildData.BuildingId, id =>
+            {
+                building.UpdateProduceSoldierRemainingNumber();
+                UpdateSoldier();
+                if (Model.Instance.D.City.GetProduceSoldierBuilding(id).NumberNotReady == 0)
+                {
+                    building.FadeOutProductionGauge();
+                }
+            });
         }
 
         /// <summary>The soldiers standing at the barracks follow the city's count.</summary>

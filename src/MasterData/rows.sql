@@ -131,7 +131,7 @@ INSERT INTO technology_civilization_m (technology_m_id, civilization_m_id) VALUE
 INSERT INTO technology_tile_mesh_m (category_id, technology_m_id, x, y, tile_type) VALUES (1, 1, 0, 0, 0), (1, 2, 1, 0, 0);
 INSERT INTO technology_pack_m (technology_pack_id, technology_m_id) VALUES (1, 1), (1, 2);
 
--- City buildings: town center, a farm, a barracks, three levels each; an embassy of one level; a store house of two.
+-- City buildings: town center, a farm, a barracks, three levels each; an embassy of one level; a store house of three.
 INSERT INTO building_m (building_m_id, name, civilization_m_id, age, graphic, size_x, size_y, destroy_enabled, storage_enabled, sort, release_start, release_end, building_category, select_se, ambient_se) VALUES
 (1, 'BUILDING_NAME_1', NULL, 1, 'towncenter', 4, 4, 0, 1, 1, 0, 2147483647, 1, 'building_select', 'building_ambient'),
 (2, 'BUILDING_NAME_2', NULL, 1, 'farm', 2, 2, 1, 0, 2, 0, 2147483647, 11, 'building_select', 'building_ambient'),
@@ -150,16 +150,17 @@ INSERT INTO building_level_m (building_m_id, building_level, cost_food, cost_woo
 (3, 3, 200, 400, 0, 0, 0, 600, 5, 30, 'BUILDING_SHORT_DESCRIPTION_3', 'BUILDING_DESCRIPTION_3'),
 (4, 1, 50, 50, 0, 0, 0, 10, 5, 10, 'BUILDING_SHORT_DESCRIPTION_4', 'BUILDING_DESCRIPTION_4'),
 (5, 1, 0, 50, 0, 0, 0, 10, 5, 10, 'BUILDING_SHORT_DESCRIPTION_5', 'BUILDING_DESCRIPTION_5'),
-(5, 2, 0, 100, 0, 0, 0, 30, 5, 20, 'BUILDING_SHORT_DESCRIPTION_5', 'BUILDING_DESCRIPTION_5');
+(5, 2, 0, 100, 0, 0, 0, 30, 5, 20, 'BUILDING_SHORT_DESCRIPTION_5', 'BUILDING_DESCRIPTION_5'),
+(5, 3, 0, 0, 1000, 0, 0, 60, 5, 30, 'BUILDING_SHORT_DESCRIPTION_5', 'BUILDING_DESCRIPTION_5');
 INSERT INTO building_graphic_m (building_m_id, age, grade, civilization_common) VALUES
 (1, 1, 1, 0), (2, 1, 0, 1), (3, 1, 0, 0), (4, 1, 0, 0), (5, 1, 0, 0);
 INSERT INTO building_limit_m (building_m_id, min_player_level, build_limit) VALUES
 (1, 1, 1), (2, 1, 2), (2, 3, 4), (3, 1, 1), (4, 1, 1), (5, 1, 1);
 INSERT INTO building_resource_gain_m (building_m_id, building_level, produce_per_hour, pool_amount) VALUES
-(2, 1, 100, 500), (2, 2, 200, 1000), (2, 3, 300, 1500);
+(2, 1, 3600, 100), (2, 2, 200, 1000), (2, 3, 300, 1500);
 INSERT INTO building_resource_stock_m (building_m_id, building_level, food, wood, stone, gold) VALUES
 (1, 1, 1000, 1000, 500, 500), (1, 2, 2000, 2000, 1000, 1000), (1, 3, 4000, 4000, 2000, 2000),
-(5, 1, 500, 500, 250, 250), (5, 2, 1000, 1000, 500, 500);
+(5, 1, 500, 500, 250, 250), (5, 2, 1000, 1000, 500, 500), (5, 3, 2000, 2000, 1000, 1000);
 INSERT INTO building_soldier_training_type_m (building_m_id, battle_soldier_m_id, cost_food, cost_wood, cost_stone, cost_gold, period_produce_sec) VALUES
 (3, 1, 20, 10, 0, 0, 30), (3, 2, 30, 20, 0, 0, 40), (3, 3, 25, 15, 0, 0, 40);
 INSERT INTO building_soldier_training_level_m (building_m_id, building_level, simultaneously_training_count, cost_resource_rate) VALUES
