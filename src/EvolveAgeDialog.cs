@@ -93,6 +93,7 @@ public class EvolveAgeDialog : UISceneNode
         // The model is advanced before the home scene starts the evolution and the screens are
         // cleared.
         Model.Instance.D.City.PlayerCivilization.CivilizationIncreaseAge();
+        UISceneManager.Instance.ResourcesUI.RefreshLabels();
         HomeCtrl.Instance.ObjManager.StartAgeEvolution();
         UISceneManager.Instance.RemoveUntilRoot(true, false);
         UISceneManager.Instance.ResourcesUI.RemoveHeader(false);

@@ -70,6 +70,8 @@ namespace Start
             { "HorizontalListDialog", "HomeHorizontalListUI" },
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
             { "CiviDetail", "CivilizationDetail" },
+            { "CiviSelectUI", "CivilizationUI" },
+            { "CiviSelectCell", "CivilizationSelectCell" },
             { "OtherAlliance", "OtherAllianceProfile" },
         };
 
@@ -93,6 +95,16 @@ namespace Start
             { "CivilizationFirstSelectScreen", new[] { new[] { "background/root", "UIWidget" } } },
             { "CiviDetail", new[] { new[] { "background/root", "UIWidget" } } },
             { "CivilizationFirstSelectCell", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnCellClicked" } } },
+            { "CiviSelectCell", new[]
+                {
+                    new[] { "button", "UIButtonEvent", "onClick", "OnCivilizationClicked" },
+                    new[] { "infoButton", "UIButtonEvent", "onClick", "OnInfoButtonClicked" },
+                } },
+            { "CivilizationChangeDialog", new[]
+                {
+                    new[] { "changeButton", "UIButtonEvent", "onClick", "OnClickChange" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnClickCancel" },
+                } },
             { "CommonDialog", new[]
                 {
                     new[] { "button0", "UIButtonEvent", "onClick", "OnButton0Click" },
@@ -148,6 +160,13 @@ namespace Start
                     new[] { "", "HeaderUI", "resourceButtons", "resourceGem" },
                 } },
             { "EvolveAgeDialog", new[] { new[] { "evolveButton", "UIButtonEvent", "onClick", "OnOkButtonClicked" } } },
+            { "ShorteningConfirmDialog", new[]
+                {
+                    new[] { "okButton", "UIButtonEvent", "onClick", "OnClickOk" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnClickCancel" },
+                } },
+            { "AgeAdvancedEffect", new[] { new[] { "background/root", "UIWidget" } } },
+            { "CivilizationUnlockEffect", new[] { new[] { "", "CivilizationUnlockEffect", "tweenFinishTrigger", "tweenColor" } } },
             { "TechnologyScreen", new[]
                 {
                     new[] { "transitionBackground/root", "UIWidget" },

@@ -62,8 +62,8 @@ namespace Home
         }
 
         /// <summary>
-        /// Buildings under construction, raising their level or being removed show their progress; the player's own
-        /// city gets its visitors.
+        /// Buildings under construction, raising their level or being removed show their progress, and the town centre
+        /// an age evolution under way; the player's own city gets its visitors.
         /// </summary>
         public void InitWorker()
         {
@@ -92,6 +92,10 @@ namespace Home
                         building.InitBuildingProgress();
                         break;
                 }
+            }
+            if (Util.IsAgeIncreasingCurrentCiv())
+            {
+                StartAgeEvolution();
             }
         }
 
@@ -215,7 +219,10 @@ namespace Home
             }
         }
 
-        /// <summary>When the evolution is over, the buildings take the new age's models.</summary>
+        /// <summary>
+        /// When the evolution is over, the age's effect is shown over its background; once it is tapped away the
+        /// buildings take the new age's models.
+        /// </summary>
         public void StartAgeEvoEvent(Action callback)
         {
             var townCenter = TownCenter();
@@ -223,11 +230,19 @@ namespace Home
             {
                 townCenter.HideProductionGauge();
             }
-            ChangeCivilization();
-            if (callback != null)
+            LoadBackgroundHelper.Load(Model.Instance.D.City.PlayerCivilization.CurrentCivilization, () =>
             {
-                callback();
-            }
+                var effect = AgeAdvancedEffectSpawner.Spawn();
+                effect.HandleUnspawn += () =>
+                {
+                    ChangeCivilization();
+                    if (callback != null)
+                    {
+                        callback();
+                    }
+                };
+                effect.Setup();
+            });
         }
 
         public void TrainSoldier(int buildId, bool isStart)

@@ -3,16 +3,26 @@
 -- Times are Unix seconds; rates are in millionths.
 INSERT INTO masterdata_version (id, version) VALUES (1, 1);
 
--- One civilization, its three ages and its first levels. An age's row holds what it takes to
--- reach that age.
+-- Two civilizations, their three ages, their first levels and the effect that each age raises. An age's row holds
+-- what it takes to reach that age.
 INSERT INTO civilization_m (civilization_m_id, name, graphic, feature_description, details_description, startup_description, sort) VALUES
-(1, 'CIVILIZATION_NAME_1', 'civ1', 'CIVILIZATION_FEATURE_1', 'CIVILIZATION_DETAILS_1', 'CIVILIZATION_STARTUP_1', 1);
+(1, 'CIVILIZATION_NAME_1', 'civ1', 'CIVILIZATION_FEATURE_1', 'CIVILIZATION_DETAILS_1', 'CIVILIZATION_STARTUP_1', 1),
+(2, 'CIVILIZATION_NAME_2', 'civ2', 'CIVILIZATION_FEATURE_2', 'CIVILIZATION_DETAILS_2', 'CIVILIZATION_STARTUP_2', 2);
 INSERT INTO civilization_age_m (civilization_m_id, age, increase_age_level, increase_age_period, increase_age_food, increase_age_wood, increase_age_stone, increase_age_gold) VALUES
 (1, 1, 0, 0, 0, 0, 0, 0),
-(1, 2, 1, 600, 500, 500, 0, 0),
-(1, 3, 6, 3600, 2000, 2000, 500, 500);
+(1, 2, 1, 60, 500, 500, 0, 0),
+(1, 3, 6, 3600, 2000, 2000, 500, 500),
+(2, 1, 0, 0, 0, 0, 0, 0),
+(2, 2, 1, 60, 500, 500, 0, 0),
+(2, 3, 6, 3600, 2000, 2000, 500, 500);
 INSERT INTO civilization_level_m (civilization_m_id, level, level_exp, civilization_point) VALUES
-(1, 1, 0, 1), (1, 2, 100, 1), (1, 3, 300, 1), (1, 4, 600, 2), (1, 5, 1000, 2), (1, 6, 1500, 2);
+(1, 1, 0, 1), (1, 2, 100, 1), (1, 3, 300, 1), (1, 4, 600, 2), (1, 5, 1000, 2), (1, 6, 1500, 2),
+(2, 1, 0, 1), (2, 2, 100, 1), (2, 3, 300, 1), (2, 4, 600, 2), (2, 5, 1000, 2), (2, 6, 1500, 2);
+INSERT INTO civilization_effect_m (effect_id, effect_target, description, effect_rate) VALUES
+(1, 1003, 'CIVILIZATION_EFFECT_1', 0), (2, 1002, 'CIVILIZATION_EFFECT_2', 0);
+INSERT INTO civilization_effect_age_m (civilization_m_id, age, effect_id, effect_rate) VALUES
+(1, 1, 1, 0), (1, 2, 1, 100000), (1, 3, 1, 200000),
+(2, 1, 2, 0), (2, 2, 2, 100000), (2, 3, 2, 200000);
 INSERT INTO person_level_m (level, level_exp, multi_build_limit, reward_civilization_point) VALUES
 (1, 0, 1, 0), (2, 100, 1, 1), (3, 300, 2, 1), (4, 600, 2, 1), (5, 1000, 3, 1);
 INSERT INTO person_title_m (id, name, grade, description) VALUES (1, 'TITLE_NAME_1', 1, 'TITLE_DESCRIPTION_1');
@@ -74,7 +84,7 @@ INSERT INTO alliance_activity_m (activity_id, activity_message) VALUES
 (1, 'ALLIANCE_ACTIVITY_MESSAGE_1'), (2, 'ALLIANCE_ACTIVITY_MESSAGE_2'), (3, 'ALLIANCE_ACTIVITY_MESSAGE_3'),
 (4, 'ALLIANCE_ACTIVITY_MESSAGE_4'), (5, 'ALLIANCE_ACTIVITY_MESSAGE_5');
 
--- Heroes: three of the first civilization, the ones a new player gets.
+-- Heroes: three of the first civilization, the ones a new player of either civilization gets.
 INSERT INTO hero_skill_m (id, name, short_description, description, graphic, skill_type, skill_category, skill_effect_type, skill_target_id, skill_time, skill_charge_time, skill_count_limit, skill_add_status1, skill_add_status2, skill_add_status3) VALUES
 (1, 'SKILL_NAME_1', 'SKILL_SHORT_DESCRIPTION_1', 'SKILL_DESCRIPTION_1', 'skill-1', 1, 1, 3000, 1, 10, 30, 1, 1, 0, 0);
 INSERT INTO hero_skill_target_m (id, target_type) VALUES (1, 1);
@@ -83,7 +93,7 @@ INSERT INTO hero_m (hero_m_id, name, civilization_m_id, rarity, graphic, hero_an
 (1, 'HERO_NAME_1', 1, 1, 'hero-1', 'hero-1', 1, 1, 1, 'HERO_DESCRIPTION_1', '1'),
 (2, 'HERO_NAME_2', 1, 2, 'hero-2', 'hero-2', 1, 1, 1, 'HERO_DESCRIPTION_2', '2'),
 (3, 'HERO_NAME_3', 1, 3, 'hero-3', 'hero-3', 2, 2, 1, 'HERO_DESCRIPTION_3', '3');
-INSERT INTO initial_heroes_m (civilization_m_id, sort_id, hero_m_id) VALUES (1, 1, 1), (1, 2, 2), (1, 3, 3);
+INSERT INTO initial_heroes_m (civilization_m_id, sort_id, hero_m_id) VALUES (1, 1, 1), (1, 2, 2), (1, 3, 3), (2, 1, 1), (2, 2, 2), (2, 3, 3);
 INSERT INTO hero_level_m (hero_m_id, level, level_exp, next_level_exp, soldier_type, soldier_category, bonus_parameter1, parameter1_rate, bonus_parameter2, parameter2_rate, bonus_parameter3, parameter3_rate, sortie_time, max_number_of_soldier) VALUES
 (1, 1, 0, 100, 10, 10, 1, 100000, 2, 100000, 0, NULL, 10, 5),
 (1, 2, 100, 300, 10, 10, 1, 110000, 2, 110000, 0, NULL, 10, 6),
@@ -118,7 +128,10 @@ INSERT INTO battle_soldier_m (id, name, soldier_type, required_technology_m_id, 
 INSERT INTO battle_soldier_graphic_m (battle_soldier_m_id, civilization_m_id, graphic, soldier_texture, graphic_2d, horse_model_type, horse_texture_type) VALUES
 (1, 1, 'soldier-1', 'soldier-1', 'soldier-1', 1, 1),
 (2, 1, 'soldier-2', 'soldier-2', 'soldier-2', 1, 1),
-(3, 1, 'soldier-3', 'soldier-3', 'soldier-3', 1, 1);
+(3, 1, 'soldier-3', 'soldier-3', 'soldier-3', 1, 1),
+(1, 2, 'soldier-1', 'soldier-1', 'soldier-1', 1, 1),
+(2, 2, 'soldier-2', 'soldier-2', 'soldier-2', 1, 1),
+(3, 2, 'soldier-3', 'soldier-3', 'soldier-3', 1, 1);
 
 -- Technology: one that unlocks the second soldier and one that shortens the first soldier's training, open to the
 -- first civilization for a civilization point each; the other soldiers' come with the first age.
@@ -128,7 +141,7 @@ INSERT INTO technology_m (technology_m_id, name, age, level, graphic, effect_des
 (3, 'TECHNOLOGY_NAME_3', 1, 1, 'tech-3', 'TECHNOLOGY_EFFECT_3', 0, 1, 1, 0, 1, 0, 0, 'tech-bg-3', 'tech-bg-confirm-3', 'tech-class-3'),
 (4, 'TECHNOLOGY_NAME_4', 1, 1, 'tech-4', 'TECHNOLOGY_EFFECT_4', 0, 1, 3, 0, 1, 0, 0, 'tech-bg-4', 'tech-bg-confirm-4', 'tech-class-4'),
 (5, 'TECHNOLOGY_NAME_5', 1, 1, 'tech-5', 'TECHNOLOGY_EFFECT_5', 100000, 6, 10, 1, 0, 0, 0, 'tech-bg-5', 'tech-bg-confirm-5', 'tech-class-5');
-INSERT INTO technology_civilization_m (technology_m_id, civilization_m_id) VALUES (1, 1), (2, 1), (3, 1), (4, 1), (5, 1);
+INSERT INTO technology_civilization_m (technology_m_id, civilization_m_id) VALUES (1, 1), (2, 1), (3, 1), (4, 1), (5, 1), (2, 2), (3, 2), (4, 2);
 INSERT INTO technology_tile_mesh_m (category_id, technology_m_id, x, y, tile_type) VALUES (1, 1, 0, 0, 0), (1, 2, 1, 0, 0), (1, 5, 0, 1, 0);
 INSERT INTO technology_interior_soldier_time_m (technology_m_id, soldier_category, effect_rate) VALUES (5, 10, 100000);
 INSERT INTO technology_pack_m (technology_pack_id, technology_m_id) VALUES (1, 1), (1, 2);
@@ -172,7 +185,7 @@ INSERT INTO battle_building_m (battle_building_m_id, name, size_x, size_y, build
 INSERT INTO battle_building_level_m (battle_building_m_id, level, required_technology_m_id, battle_build_cost, build_time, hp, base_battle_power, attack_power, field_view, min_attack_range, max_attack_range, attack_speed, defense_power, range_defense_power, description, range_attack_flag, battle_cap) VALUES
 (1, 1, 2, 0, 0, 1000, 10, 10, 10, 0, 5, 1000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_1', 1, 0);
 INSERT INTO battle_building_graphic_m (battle_building_m_id, level, civilization_m_id, graphic, common_bundle) VALUES
-(1, 1, 1, 'garrison-1', 0);
+(1, 1, 1, 'garrison-1', 0), (1, 1, 2, 'garrison-1', 0);
 INSERT INTO battle_building_preparation_m (battle_building_age, preparation_rate) VALUES (1, 1000000), (2, 1000000), (3, 1000000);
 INSERT INTO battle_map_m (id, map_data, description, weather, map_object, effect, time_limit_sec, use_target, size_x, size_y) VALUES
 (1, 1, 'MAP_DESCRIPTION_1', 1, 1, 3, 300, 1, 64, 64);

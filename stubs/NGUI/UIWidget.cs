@@ -198,9 +198,22 @@ public class UIWidget : UIRect
         set { mPanel = value; }
     }
 
+    /// <summary>
+    /// The batch its panel draws it with, made (hidden, as the panel's are) with the widget's material, or a blank one,
+    /// when it is first asked for.
+    /// </summary>
     public UIDrawCall drawCall
     {
-        get { return mDrawCall; }
+        get
+        {
+            if (mDrawCall == null && panel != null)
+            {
+                var go = new GameObject("_UIDrawCall") { hideFlags = HideFlags.HideInHierarchy };
+                mDrawCall = go.AddComponent<UIDrawCall>();
+                mDrawCall.baseMaterial = material ?? new Material(Shader.Find("Unlit/Transparent Colored"));
+            }
+            return mDrawCall;
+        }
     }
 
     public virtual Material material
