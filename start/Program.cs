@@ -159,7 +159,11 @@ namespace Start
                     new[] { "resourceGem", "HeaderResourceButton", "label", "labelGem" },
                     new[] { "", "HeaderUI", "resourceButtons", "resourceGem" },
                 } },
-            { "EvolveAgeDialog", new[] { new[] { "evolveButton", "UIButtonEvent", "onClick", "OnOkButtonClicked" } } },
+            { "EvolveAgeDialog", new[]
+                {
+                    new[] { "evolveButton", "UIButtonEvent", "onClick", "OnOkButtonClicked" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelButtonClicked" },
+                } },
             { "ShorteningConfirmDialog", new[]
                 {
                     new[] { "okButton", "UIButtonEvent", "onClick", "OnClickOk" },
@@ -171,6 +175,7 @@ namespace Start
                 {
                     new[] { "transitionBackground/root", "UIWidget" },
                     new[] { "transitionBackground", "UITextureBackground", "root", "transitionBackground/root" },
+                    new[] { "civilizationButton", "UIButtonEvent", "onClick", "OnCivilizationClick" },
                 } },
             { "DeepBackground", new[] { new[] { "background/root", "UIWidget" } } },
             { "TechnologyTreeCellUpgrade", new[] { new[] { "cellArea", "UIButtonEvent", "onClick", "OnCellClick" } } },
