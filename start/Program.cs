@@ -75,6 +75,8 @@ namespace Start
             { "Soldier", "SoldierViewDetailDialogItem" },
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
             { "CiviDetail", "CivilizationDetail" },
+            { "CiviSelectUI", "CivilizationUI" },
+            { "CiviSelectCell", "CivilizationSelectCell" },
             { "OtherAlliance", "OtherAllianceProfile" },
             { "PushNoticeSettingDialog", "PushNotificationSettingDialog" },
             { "Applicants", "BasicAllianceListUI" },
@@ -122,6 +124,16 @@ namespace Start
             { "CivilizationFirstSelectScreen", new[] { new[] { "background/root", "UIWidget" } } },
             { "CiviDetail", new[] { new[] { "background/root", "UIWidget" } } },
             { "CivilizationFirstSelectCell", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnCellClicked" } } },
+            { "CiviSelectCell", new[]
+                {
+                    new[] { "button", "UIButtonEvent", "onClick", "OnCivilizationClicked" },
+                    new[] { "infoButton", "UIButtonEvent", "onClick", "OnInfoButtonClicked" },
+                } },
+            { "CivilizationChangeDialog", new[]
+                {
+                    new[] { "changeButton", "UIButtonEvent", "onClick", "OnClickChange" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnClickCancel" },
+                } },
             { "CommonDialog", new[]
                 {
                     new[] { "button0", "UIButtonEvent", "onClick", "OnButton0Click" },
@@ -233,11 +245,23 @@ namespace Start
                     new[] { "resourceGem", "HeaderResourceButton", "label", "labelGem" },
                     new[] { "", "HeaderUI", "resourceButtons", "resourceGem" },
                 } },
-            { "EvolveAgeDialog", new[] { new[] { "evolveButton", "UIButtonEvent", "onClick", "OnOkButtonClicked" } } },
+            { "EvolveAgeDialog", new[]
+                {
+                    new[] { "evolveButton", "UIButtonEvent", "onClick", "OnOkButtonClicked" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelButtonClicked" },
+                } },
+            { "ShorteningConfirmDialog", new[]
+                {
+                    new[] { "okButton", "UIButtonEvent", "onClick", "OnClickOk" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnClickCancel" },
+                } },
+            { "AgeAdvancedEffect", new[] { new[] { "background/root", "UIWidget" } } },
+            { "CivilizationUnlockEffect", new[] { new[] { "", "CivilizationUnlockEffect", "tweenFinishTrigger", "tweenColor" } } },
             { "TechnologyScreen", new[]
                 {
                     new[] { "transitionBackground/root", "UIWidget" },
                     new[] { "transitionBackground", "UITextureBackground", "root", "transitionBackground/root" },
+                    new[] { "civilizationButton", "UIButtonEvent", "onClick", "OnCivilizationClick" },
                 } },
             { "DeepBackground", new[] { new[] { "background/root", "UIWidget" } } },
             { "TechnologyTreeCellUpgrade", new[] { new[] { "cellArea", "UIButtonEvent", "onClick", "OnCellClick" } } },
