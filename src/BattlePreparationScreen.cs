@@ -840,7 +840,7 @@ public partial class BattlePreparationScreen : UISceneNode, ISleeper
 	{
 		BattleRobLoseResultScreen.Show(checkTimeUpRob, person, new BattleResults(null, false, false, null), Daughters.CategoryEnum.Home, delegate
 		{
-			UISceneManager.Instance.RemoveUntilRoot(true, false);
+			UISceneManager.Instance.RemoveUntilRoot(false, false);
 		});
 	}
 

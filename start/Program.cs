@@ -256,6 +256,17 @@ namespace Start
                     new[] { "normalButton", "UIButtonEvent", "onClick", "OnNormalClick" },
                     new[] { "hardButton", "UIButtonEvent", "onClick", "OnHardClick" },
                 } },
+            { "ba063_prefab", new[] { new[] { "ray06", "Transform" } } },
+            { "BattleUIConditionCount", new[]
+                {
+                    new[] { "", "BattleUIConditionCount", "countImages", "countImages 0" },
+                    new[] { "", "BattleUIConditionCount", "countImages", "countImages 1" },
+                    new[] { "", "BattleUIConditionCount", "countImages", "countImages 2" },
+                    new[] { "", "BattleUIConditionCount", "countImages", "countImages 3" },
+                    new[] { "", "BattleUIConditionCount", "countImages", "countImages 4" },
+                    new[] { "", "BattleUIConditionCount", "countImages", "countImages 5" },
+                    new[] { "", "BattleUIConditionCount", "countImages", "countImages 6" },
+                } },
             { "BattlePreparation", new[]
                 {
                     new[] { "background/root", "UIWidget" },
@@ -511,6 +522,16 @@ namespace Start
 
         static void PrefabContent(string path, GameObject prefab)
         {
+            // A tree prefab's behaviour trees, one a file, serialised as the tree's asset holds them.
+            var trees = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BehaviorDesigner", "Trees", PrefabName(path));
+            if (Directory.Exists(trees))
+            {
+                var tree = Type.GetType("BehaviorDesigner.Runtime.BehaviorTree, BehaviorDesigner");
+                foreach (var file in Directory.GetFiles(trees, "*.json").OrderBy(f => f, StringComparer.Ordinal))
+                {
+                    tree.BaseType.GetField("serialization", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(prefab.AddComponent(tree), File.ReadAllText(file));
+                }
+            }
             string[][] parts;
             if (!PrefabParts.TryGetValue(PrefabName(path), out parts))
             {
@@ -572,16 +593,16 @@ namespace Start
 
         /// <summary>
         /// A field of a part, as the prefab's asset holds it: a value of its enum, or the object at a path of the prefab
-        /// (added to it where the field is a list, which then holds only those the parts name).
+        /// (added to it where the field is a list or an array, which then holds only those the parts name).
         /// </summary>
         static void SetField(Component component, FieldInfo field, Transform prefab, string value, HashSet<object> listsSet)
         {
-            var list = field.GetValue(component) as System.Collections.IList;
+            var list = field.FieldType.IsArray ? null : field.GetValue(component) as System.Collections.IList;
             if (list != null && listsSet.Add(list))
             {
                 list.Clear();
             }
-            var type = list != null && field.FieldType.IsGenericType ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
+            var type = field.FieldType.IsArray ? field.FieldType.GetElementType() : list != null && field.FieldType.IsGenericType ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
             object v;
             if (type.IsEnum)
             {
@@ -595,6 +616,16 @@ namespace Start
             if (list != null)
             {
                 list.Add(v);
+            }
+            else if (field.FieldType.IsArray)
+            {
+                var old = (Array)field.GetValue(component);
+                int n = old == null || listsSet.Add(old) ? 0 : old.Length;
+                var array = Array.CreateInstance(type, n + 1);
+                Array.Copy(old ?? array, array, n);
+                array.SetValue(v, n);
+                listsSet.Add(array);
+                field.SetValue(component, array);
             }
             else
             {

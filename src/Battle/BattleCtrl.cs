@@ -1559,6 +1559,9 @@ namespace Battle
 				case Status.LoadFiles:
 						break;
 				case Status.PreStart:
+						if (battleStartEffect != null) {
+								battleStartEffect.Update ();
+						}
 						break;
 				case Status.Start:
 						break;

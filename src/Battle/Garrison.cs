@@ -26,6 +26,16 @@ namespace Battle
             }
         }
 
+        /// <summary>A tap on the player's complete castle opens the menu that sends its heroes out.</summary>
+        public override void OnSimpleTap()
+        {
+            base.OnSimpleTap();
+            if (BuildingModel.Status == BattleModel.BattleBuildingModel.BuildingStatus.Completion)
+            {
+                Battle.UI.SpawnHeroRingMenu.Open(Thumb as Battle.UI.BattleBuildingThumb, BuildingModel);
+            }
+        }
+
         protected override void OnDestroy()
         {
             Garrison garrison;

@@ -112,9 +112,9 @@ INSERT INTO deck_pack_m (deck_pack_m_id, order_id, hero_m_id, hero_level, soldie
 INSERT INTO battle_soldier_category_m (soldier_type, soldier_category) VALUES
 (10, 10), (20, 20), (30, 40), (40, 40), (50, 50), (100, 50), (110, 10), (120, 50), (130, 10), (140, 40), (150, 10), (160, 40), (170, 10);
 INSERT INTO battle_soldier_m (id, name, soldier_type, required_technology_m_id, hp, base_battle_power, attack_power, move_speed, max_attack_range, attack_speed, defense_power, range_defense_power, description, short_description, cost, period_produce_sec, sort, range_attack_flag) VALUES
-(1, 'SOLDIER_NAME_1', 10, 3, 100, 10, 10, 100, 1, 1000, 5, 5, 'SOLDIER_DESCRIPTION_1', 'SOLDIER_SHORT_DESCRIPTION_1', 10, 30, 1, 0),
-(2, 'SOLDIER_NAME_2', 20, 1, 120, 12, 12, 100, 1, 1000, 6, 4, 'SOLDIER_DESCRIPTION_2', 'SOLDIER_SHORT_DESCRIPTION_2', 12, 40, 2, 0),
-(3, 'SOLDIER_NAME_3', 50, 4, 80, 10, 12, 100, 5, 1000, 4, 6, 'SOLDIER_DESCRIPTION_3', 'SOLDIER_SHORT_DESCRIPTION_3', 12, 40, 3, 1);
+(1, 'SOLDIER_NAME_1', 10, 3, 100, 10, 10, 100, 1, 1000, 5, 5, 'SOLDIER_DESCRIPTION_1', 'SOLDIER_SHORT_DESCRIPTION_1', 10, 10000000, 1, 0),
+(2, 'SOLDIER_NAME_2', 20, 1, 120, 12, 12, 100, 1, 1000, 6, 4, 'SOLDIER_DESCRIPTION_2', 'SOLDIER_SHORT_DESCRIPTION_2', 12, 12000000, 2, 0),
+(3, 'SOLDIER_NAME_3', 50, 4, 80, 10, 12, 100, 5, 1000, 4, 6, 'SOLDIER_DESCRIPTION_3', 'SOLDIER_SHORT_DESCRIPTION_3', 12, 12000000, 3, 1);
 INSERT INTO battle_soldier_graphic_m (battle_soldier_m_id, civilization_m_id, graphic, soldier_texture, graphic_2d, horse_model_type, horse_texture_type) VALUES
 (1, 1, 'soldier-1', 'soldier-1', 'soldier-1', 1, 1),
 (2, 1, 'soldier-2', 'soldier-2', 'soldier-2', 1, 1),
