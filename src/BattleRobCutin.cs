@@ -26,9 +26,13 @@ public class BattleRobCutin : MonoBehaviour
     {
         this.onComplete = onComplete;
         nameLabel.text = name;
-        iconSprite.atlas = LoadThumbnailHelper.Get(iconGraphic, Daughters.CategoryEnum.Home);
-        iconSprite.spriteName = iconGraphic;
-        StartCoroutine(Play());
+        // The hero thumbnails are loaded first: the raid's button takes its icon from them when the cut-in has gone.
+        LoadThumbnailHelper.Load(() =>
+        {
+            iconSprite.atlas = LoadThumbnailHelper.Get(iconGraphic, Daughters.CategoryEnum.Home);
+            iconSprite.spriteName = iconGraphic;
+            StartCoroutine(Play());
+        });
     }
 
     private IEnumerator Play()

@@ -170,6 +170,7 @@ namespace Start
                     new[] { "TitleButton", "UIButtonEvent", "onClick", "OnClickEditTitle" },
                     new[] { "AllianceButton", "UIButtonEvent", "onClick", "OnClickAlliance" },
                     new[] { "cityButton", "UIButtonEvent", "onClick", "OnClickCity" },
+                    new[] { "revengeButton", "UIButtonEvent", "onClick", "OnClickRevenge" },
                 } },
             { "FacebookFriendBase", new[]
                 {
@@ -325,6 +326,7 @@ namespace Start
                 {
                     new[] { "bbsButton", "UIButtonEvent", "onClick", "OnBBSClick" },
                     new[] { "memberButton", "UIButtonEvent", "onClick", "OnMemberClick" },
+                    new[] { "revengeButton", "UIButtonEvent", "onClick", "OnRevengeClick" },
                     new[] { "scoutSettingButton", "UIButtonEvent", "onClick", "OnRecuitSettingClick" },
                     new[] { "leaveButton", "UIButtonEvent", "onClick", "OnLeaveClick" },
                     new[] { "dissolveButton", "UIButtonEvent", "onClick", "OnDissolveClick" },
@@ -348,6 +350,7 @@ namespace Start
                     new[] { "explorerRequestButton", "UIButtonEvent", "onClick", "OnSearchButton" },
                     new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButton" },
                 } },
+            { "AllianceRevengeCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
             { "AllianceScoutBoardCell", new[]
                 {
                     new[] { "", "UIButtonEvent", "onClick", "OnOtherAllianceClick" },

@@ -56,9 +56,9 @@ namespace GameServer
                 "id", p.Id, "name", req.Str("name"), "level", 1, "exp", 0, "created_at", req.Now,
                 "deck_enable_page", 1, "device_token", "", "honor_points", 0, "icon_hero_m_id", 0,
                 "known_hero_m_ids", new List<object>(), "language", 0, "last_login_at", req.Now, "last_renamed_at", 0L,
-                "matching_changed_counter", 0, "object_id", "", "owning_title_m_id", new List<object>(),
+                "matching_changed_counter", 0, "object_id", "", "owning_title_m_id", FirstTitle() == 0 ? new List<object>() : new List<object> { FirstTitle() },
                 "remote_push_on", false, "sns_type", 0, "sns_id", "", "tier_class_m_id", FirstTierClass(),
-                "title_m_id", 0, "tutorial_progress", 0);
+                "title_m_id", FirstTitle(), "tutorial_progress", 0);
             p.Interior = W.D(
                 "last_command_id", 0L, "max_building_id", 0, "setting_data", new Dictionary<string, object>(),
                 "soldiers", new List<object>(),
@@ -218,6 +218,13 @@ namespace GameServer
                 return id == null ? 0 : Convert.ToInt32(id);
             }
             return 0;
+        }
+
+        /// <summary>A new player holds the first title (of the lowest grade), as the screens that show the player's title read it.</summary>
+        static int FirstTitle()
+        {
+            object id = Program.Master.Scalar("SELECT id FROM person_title_m ORDER BY grade, id LIMIT 1");
+            return id == null ? 0 : Convert.ToInt32(id);
         }
 
         static byte[] Unwrap(string mask)

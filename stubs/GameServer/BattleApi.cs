@@ -25,7 +25,7 @@ namespace GameServer
                 PlayerApi.Grant(p, W.I(t["game_element_type"]), W.I(t["element_m_id"]), W.I(t["amount"]), req.Now);
                 return W.D("possession", p.Possession);
             });
-            Program.Route("battle/rival_info", req => RivalInfo(Program.World.Require(req.Int("person_id"))));
+            Program.Route("battle/rival_info", req => req.Int("person_id") < 0 ? NpcInfo(-req.Int("person_id")) : RivalInfo(Program.World.Require(req.Int("person_id"))));
             Program.Route("battle/async_start", AsyncStart);
             Program.Route("battle/async_finish", AsyncFinish);
             Program.Route("battle/campaign_start", req =>
@@ -252,9 +252,9 @@ namespace GameServer
                 else if (npcs.Count > 0)
                 {
                     var n = npcs[random.Next(npcs.Count)];
-                    person = W.D("id", -W.I(n[0]), "name", n[1], "level", n[2], "icon_hero_m_id", n[3], "title_m_id", n[4], "main_civilization_id", n[5],
-                        "main_civilization_level", n[6], "main_age", n[7], "tier_class_m_id", n[8], "honor_points", 0, "alliance_id", null);
-                    technologies = Program.Master.Query("SELECT technology_m_id FROM technology_pack_m WHERE technology_pack_id = @p0", W.I(n[10])).Select(r => (object)W.I(r[0])).ToList();
+                    var npc = NpcInfo(W.I(n[0]));
+                    person = (Dictionary<string, object>)npc["person"];
+                    technologies = (List<object>)npc["technologies"];
                     foreach (var d in Program.Master.Query("SELECT order_id, hero_m_id, hero_level, soldier_id, soldier_quantity FROM deck_pack_m WHERE deck_pack_m_id = @p0", W.I(n[9])))
                     {
                         AddRaider(details, heroes, soldiers, W.I(d[0]), W.I(d[1]), W.I(d[2]), W.I(d[3]), W.L(d[4]));
@@ -279,6 +279,33 @@ namespace GameServer
             var info = new Dictionary<string, object>(p.Robbery);
             info["remaining_time"] = Math.Max(0, W.L(p.Robbery["arrives_at"]) - now);
             return info;
+        }
+
+        /// <summary>
+        /// One of the master's NPCs as a rival: its person (under the negative of its id, beside the players' own), its deck
+        /// pack as its favourite deck, and its technology pack; beating it takes nothing from anyone.
+        /// </summary>
+        static Dictionary<string, object> NpcInfo(int npcId)
+        {
+            var n = Program.Master.Query("SELECT battle_npc_id, name, level, icon_hero_m_id, title_m_id, civilization_m_id, civilization_level, civilization_age, tier_class_m_id, deck_pack_m_id, technology_pack_id FROM battle_npc_m WHERE battle_npc_id = @p0", npcId).FirstOrDefault();
+            if (n == null)
+            {
+                throw new ApiError(1009, "person " + -npcId + " not found");
+            }
+            var members = new List<object>();
+            var heroes = new List<object>();
+            foreach (var d in Program.Master.Query("SELECT order_id, hero_m_id, hero_level, soldier_id FROM deck_pack_m WHERE deck_pack_m_id = @p0", W.I(n[9])))
+            {
+                members.Add(W.D("order_id", W.I(d[0]), "hero_id", W.I(d[0]) + 1, "soldier_id", W.I(d[3])));
+                heroes.Add(W.D("id", W.I(d[0]) + 1, "exp", 0, "level_cap_up_count", 0, "level", W.I(d[2]), "hero_m_id", W.I(d[1]), "created_at", 0));
+            }
+            return W.D(
+                "person", W.D("id", -W.I(n[0]), "name", n[1], "level", n[2], "icon_hero_m_id", n[3], "title_m_id", n[4], "main_civilization_id", n[5],
+                    "main_civilization_level", n[6], "main_age", n[7], "tier_class_m_id", n[8], "honor_points", 0, "alliance_id", null),
+                "decks", new List<object> { W.D("id", -W.I(n[0]), "name", n[1], "is_favorite", true, "hero_list", members) },
+                "heroes", heroes,
+                "technologies", Program.Master.Query("SELECT technology_m_id FROM technology_pack_m WHERE technology_pack_id = @p0", W.I(n[10])).Select(r => (object)W.I(r[0])).ToList(),
+                "async_resource_reward", W.ResourceSet(0, 0, 0, 0));
         }
 
         /// <summary>A member of the raider's deck: the deck names the hero by its master id, as the client looks it up.</summary>
