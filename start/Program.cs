@@ -250,11 +250,6 @@ namespace Start
                     new[] { "evolveButton", "UIButtonEvent", "onClick", "OnOkButtonClicked" },
                     new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelButtonClicked" },
                 } },
-            { "ShorteningConfirmDialog", new[]
-                {
-                    new[] { "okButton", "UIButtonEvent", "onClick", "OnClickOk" },
-                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnClickCancel" },
-                } },
             { "AgeAdvancedEffect", new[] { new[] { "background/root", "UIWidget" } } },
             { "CivilizationUnlockEffect", new[] { new[] { "", "CivilizationUnlockEffect", "tweenFinishTrigger", "tweenColor" } } },
             { "TechnologyScreen", new[]
@@ -536,11 +531,11 @@ namespace Start
                 {
                     new[] { "bbsButton", "UIButtonEvent", "onClick", "OnBBSClick" },
                     new[] { "memberButton", "UIButtonEvent", "onClick", "OnMemberClick" },
+                    new[] { "revengeButton", "UIButtonEvent", "onClick", "OnRevengeClick" },
                     new[] { "scoutSettingButton", "UIButtonEvent", "onClick", "OnRecuitSettingClick" },
                     new[] { "leaveButton", "UIButtonEvent", "onClick", "OnLeaveClick" },
                     new[] { "dissolveButton", "UIButtonEvent", "onClick", "OnDissolveClick" },
                     new[] { "donationButton", "UIButtonEvent", "onClick", "OnDonationClick" },
-                    new[] { "revengeButton", "UIButtonEvent", "onClick", "OnRevengeClick" },
                 } },
             { "AllianceBbs", new[]
                 {
