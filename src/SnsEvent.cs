@@ -13,17 +13,12 @@ public class SnsEvent : CityEvent {
 	public override CityEventPriority Priority { get { return CityEventPriority.Sns; } }
 	
 	public override void Execute(Action callback) {
-		
-		UICommonDialog.Show(
-			string.Format("sns event: {0} (sample)", Text),
-			UICommonDialog.ButtonType.Positive,
-			(t) => {
-				// The event is recorded only after the dialog button is pressed, and callback runs
-				// after the save.
-				DataModelImplements.G.playerCivilization.Save(this);
-				callback.Invoke();
-		        return;
-			});
+		// The post dialog shows the captured picture; the event is recorded once it is open, and callback runs
+		// after the save.
+		UISceneManager.Instance.AddScreen("Prefabs/Common/SNSPostDialog", new TransitionDialog(), Daughters.CategoryEnum.Common, (go) => {
+			DataModelImplements.G.playerCivilization.Save(this);
+			callback.Invoke();
+		});
 	}
 
 	public override bool Equals (CityEvent cityEvent) {

@@ -72,6 +72,8 @@ namespace Start
             { "CiviDetail", "CivilizationDetail" },
             { "OtherAlliance", "OtherAllianceProfile" },
             { "PushNoticeSettingDialog", "PushNotificationSettingDialog" },
+            { "HelpBigCategoryCell", "HelpListBigCell" },
+            { "HelpSmallCategoryCell", "HelpListSmallCell" },
         };
 
         /// <summary>
@@ -271,8 +273,33 @@ namespace Start
                 {
                     new[] { "helpButton", "UIButtonEvent", "onClick", "OnHelpClick" },
                     new[] { "inquiryButton", "UIButtonEvent", "onClick", "OnInquiryClick" },
+                    new[] { "userPolicyButton", "UIButtonEvent", "onClick", "OnUserPolicyClick" },
+                    new[] { "copyrightButton", "UIButtonEvent", "onClick", "OnCopyrightClick" },
                 } },
+            { "HelpBigCategoryCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
+            { "HelpSmallCategoryCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
+            { "Inquiry", new[]
+                {
+                    new[] { "inputButton", "UIButtonEvent", "onClick", "OnInputAreaClick" },
+                    new[] { "inputArea", "UIInput", "onChange", "OnInputCheck" },
+                    new[] { "inputArea", "UIEventTrigger", "onDeselect", "InputAreaOff" },
+                    new[] { "titleChangeButton", "UIButtonEvent", "onClick", "OnInquiryTiTleChange" },
+                    new[] { "sendButton", "UIButtonEvent", "onClick", "OnSendMailButton" },
+                } },
+            { "InquirySelectDialog", new[]
+                {
+                    new[] { "okButton", "UIButtonEvent", "onClick", "OnOkButtonClick" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelButtonClick" },
+                } },
+            { "InquiryCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnClick" } } },
             { "RewardReceiptDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButtonTap" } } },
+            { "SNSPostDialog", new[]
+                {
+                    new[] { "facebookButton", "UIButtonEvent", "onClick", "OnFacebookTapped" },
+                    new[] { "twitterButton", "UIButtonEvent", "onClick", "OnTwitterTapped" },
+                    new[] { "googlePlusButton", "UIButtonEvent", "onClick", "OnGooglePlusTapped" },
+                    new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButtonTapped" },
+                } },
             { "WorldMapListCell", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnCellClick" } } },
             { "WorldMapScenarioDetailScreen", new[]
                 {

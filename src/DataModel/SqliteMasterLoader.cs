@@ -75,6 +75,8 @@ namespace DataModel
 
             G.secretboxMRepos = new SecretBoxMasterRepositorySqlite(conn);
 
+            G.snsShareWordMRepos = new SnsShareWordMasterRepositorySqlite(conn);
+
             G.ngWordMRepos = new NgWordMasterRepositorySqlite(conn);
 
             G.tireMRepos = new TireMasterRepositorySqlite(conn);

@@ -78,6 +78,7 @@ namespace DataModelImplements
 		public static IPlayerMasterRepository playerMRepos;
 		public static IObjectiveMasterRepository objectiveMRepos;
 		public static ISecretBoxMasterRepository secretboxMRepos;
+		public static ISnsShareWordMasterRepository snsShareWordMRepos;
 		public static INgWordMasterRepository ngWordMRepos;
 		public static ITireMasterRepository tireMRepos;
 		public static ISoundMasterRepository soundMRepos;
@@ -179,6 +180,7 @@ namespace DataModelImplements
 			playerMRepos = null;
 			objectiveMRepos = null;
 			secretboxMRepos = null;
+			snsShareWordMRepos = null;
 			ngWordMRepos = null;
 			tireMRepos = null; 
 			soundMRepos = null;

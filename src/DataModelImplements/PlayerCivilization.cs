@@ -94,8 +94,10 @@ namespace DataModelImplements
 			// every time events are requested.
 			TryTriggerAgeEvolvedEvent();
 			TryTriggerCivilizationUnlockEvent();
+			// A moment the SNS post service chose to capture asks the player to post its picture.
+			byte[] picture = G.snsPostService.ShouldPromptPosting ? SNSScreenCapture.ReadImage() : null;
 
-			if (existAgeEvent || unlockedCivId.Count > 0)
+			if (existAgeEvent || unlockedCivId.Count > 0 || picture != null)
 			{
 				List<CityEvent> list = new List<CityEvent>();
 				if (existAgeEvent)
@@ -105,6 +107,10 @@ namespace DataModelImplements
 				foreach (var civId in unlockedCivId)
 				{
 					list.Add(new CivilizationEvent(civId));
+				}
+				if (picture != null)
+				{
+					list.Add(new SnsEvent(G.snsPostService.GetDefaultText(), picture));
 				}
 				return list;
 			}
@@ -122,6 +128,10 @@ namespace DataModelImplements
 		{
 			var ageEvolveEvent = (cityEvent as AgeEvolveEvent);
 			var civEvent = (cityEvent as CivilizationEvent);
+			if (cityEvent is SnsEvent)
+			{
+				G.snsPostService.DidPromptPosting();
+			}
 
 			// The age-evolve event is recorded once: progress is saved for the current age, which
 			// stops TryTriggerAgeEvolvedEvent raising it again for the same age.
@@ -162,6 +172,11 @@ namespace DataModelImplements
 			if (this.CurrentCivilization.Age > 1 && unlocked < this.CurrentCivilization.Age)
 			{
 				existAgeEvent = true;
+				// The last age reached is a moment the player may share.
+				if (this.CurrentCivilization.GetIncreaseAgeStatus() == IncreaseAgeStatus.MAX_AGE && G.snsPostService.ShouldCaptureMaxAge())
+				{
+					Game.Instance.Launcher.Launch(SNSScreenCapture.CaptureScreen(null));
+				}
 				// Technologies for the new age are unlocked at the moment the event is flagged,
 				// not when it is saved.
 				G.technologyTree.AutoUnlockTechnoloiesByAge();

@@ -219,6 +219,9 @@ INSERT INTO login_bonus_m (consecutive_day, chance_count, bonus_pack_id, bonus_s
 INSERT INTO login_bonus_pack_m (pack_id, box_index, reward_type, reward_id, reward_amount) VALUES
 (1, 1, 1, 0, 100), (1, 2, 3, 0, 100), (1, 3, 6, 0, 5);
 INSERT INTO reward_reason_m (id, description) VALUES (0, 'REWARD_REASON_0');
+INSERT INTO sns_share_word_m (id, share_type, share_default_word) VALUES
+(1, 1, 'SNS_SHARE_DEFAULT_WORD_1'), (2, 2, 'SNS_SHARE_DEFAULT_WORD_2'), (3, 3, 'SNS_SHARE_DEFAULT_WORD_3'), (4, 4, 'SNS_SHARE_DEFAULT_WORD_4'),
+(5, 5, 'SNS_SHARE_DEFAULT_WORD_5');
 
 -- Tutorials: the city tutorial and the technology tutorial each have one step; the first battle's tutorial shows the
 -- win condition, sends the heroes to war, waits for them to reach the enemy and ends.

@@ -110,9 +110,11 @@ namespace UnityEngine
             Debug.Log("OpenURL: " + url);
         }
 
-        /// <summary>No rendering: nothing is captured.</summary>
+        /// <summary>No rendering: the screenshot is a blank image (a PNG of one black pixel), written where it is asked for.</summary>
         public static void CaptureScreenshot(string filename)
         {
+            File.WriteAllBytes(Path.Combine(persistentDataPath, filename), Convert.FromBase64String(
+                "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR4nGNgAAAAAgABSK+kcQAAAABJRU5ErkJggg=="));
         }
 
         public static void Quit()

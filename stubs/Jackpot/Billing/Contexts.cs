@@ -1,4 +1,6 @@
-// Stand-in for the Jackpot billing library: a purchase and a product query. There is no store: no purchase succeeds and no product is found.
+// Stand-in for the Jackpot billing library: a purchase and a product query. The store offers every product asked for, at a
+// price it does not know (0); a purchase runs the game's pre-purchase request and then ends unpaid, unless a test let the
+// store take the payment, when the game's purchased request checks it.
 using System;
 using System.Collections.Generic;
 
@@ -29,9 +31,36 @@ namespace Jackpot.Billing
 
         public void Execute()
         {
+            var billing = BillingService.Instance;
+            if (!billing.IsInitialized || product == null)
+            {
+                Fail(PurchaseError.BillingNotSupported(product == null ? null : product.Id));
+                return;
+            }
+            billing.PrePurchaseRequest(new PrePurchaseProduct(product), prePurchased =>
+            {
+                if (!billing.PaysNextPurchase)
+                {
+                    Fail(PurchaseError.Unpaid(product.Id));
+                    return;
+                }
+                billing.PaysNextPurchase = false;
+                var purchased = new PurchasedProduct(product.Id, prePurchased.Payload, prePurchased.Payload, "");
+                billing.PurchasedRequest(purchased, finished =>
+                {
+                    if (onSuccess != null)
+                    {
+                        onSuccess(product);
+                    }
+                }, Fail);
+            }, Fail);
+        }
+
+        void Fail(PurchaseError error)
+        {
             if (onFailure != null)
             {
-                onFailure(PurchaseError.BillingNotSupported(product == null ? null : product.Id));
+                onFailure(error);
             }
         }
     }
@@ -66,7 +95,13 @@ namespace Jackpot.Billing
             {
                 return;
             }
-            onRequest(ids => Fail(new QueryError("billing is not supported")), Fail);
+            onRequest(ids =>
+            {
+                if (onSuccess != null)
+                {
+                    onSuccess((ids ?? new List<string>()).ConvertAll(id => new Product(id, "0", "0", "")));
+                }
+            }, Fail);
         }
 
         void Fail(QueryError error)

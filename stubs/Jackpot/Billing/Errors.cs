@@ -10,6 +10,7 @@ namespace Jackpot.Billing
             DeferredOnPlatformPurchase,
             MaintenaceAppServer,
             FailedOnPurchasedRequest,
+            Unpaid,
         }
 
         readonly Kind kind;
@@ -38,6 +39,12 @@ namespace Jackpot.Billing
             return new PurchaseError(Kind.BillingNotSupported, productId, "billing is not supported");
         }
 
+        /// <summary>The store took no payment.</summary>
+        public static PurchaseError Unpaid(string productId)
+        {
+            return new PurchaseError(Kind.Unpaid, productId, "payment not made");
+        }
+
         public static PurchaseError FailedOnPurchasedRequest(string productId, string message)
         {
             return new PurchaseError(Kind.FailedOnPurchasedRequest, productId, message);
@@ -54,9 +61,9 @@ namespace Jackpot.Billing
         public string Message { get; private set; }
 
         /// <summary>
-        /// There is no store to ask, so every query fails on the platform's side.
+        /// A query fails only when the game's own request fails, before the store is asked.
         /// </summary>
-        public bool IsFailedOnPlatformRequest { get { return true; } }
+        public bool IsFailedOnPlatformRequest { get { return false; } }
 
         public bool IsFailedOnQueryRequest { get { return false; } }
 

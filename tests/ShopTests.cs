@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using DataModel;
+using DataModelImplements;
+using Mono.Data.Sqlite;
+using Xunit;
+
+/// <summary>
+/// The shop, the objectives and the reward inbox (jobs 15, 17 and 18) through the services as the program joins them:
+/// the shipped master data, a player logged in as Model logs in, and each call answered on loopback port 5000.
+/// </summary>
+public class ShopTests : IDisposable
+{
+    readonly SqliteConnection conn = ServicesTests.LoadMasterData();
+    readonly HttpListener listener = ServerCallTests.Listen();
+
+    /// <summary>Logs the player of the reply in, as the title does for a returning player.</summary>
+    internal static void LogIn(HttpListener listener, string reply)
+    {
+        DeviceInfo.Uuid.Generate();
+        DeviceInfo.Uuid.Save();
+        var served = ServerCallTests.ServeOnce(listener, reply, APIConfig.responseCommonKey);
+        bool loggedIn = false;
+        Model.Instance.Login(() => loggedIn = true);
+        ServerCallTests.RunFrames(() => loggedIn);
+        Assert.True(served.Wait(5000));
+        Assert.Equal("/account/login", served.Result.Path);
+    }
+
+    /// <summary>Makes the call, answers it with the reply and runs frames until the client has what it waits for.</summary>
+    internal static ServerCallTests.Received Answer(HttpListener listener, string reply, Action call, Func<bool> until)
+    {
+        var served = ServerCallTests.ServeOnce(listener, reply, APIConfig.responseCommonKey);
+        call();
+        ServerCallTests.RunFrames(until);
+        Assert.True(served.Wait(5000));
+        return served.Result;
+    }
+
+    public void Dispose()
+    {
+        listener.Close();
+        conn.Dispose();
+    }
+
+    /// <summary>The login reply of a player past the city tutorial, whose city is saved before each purchase and claim.</summary>
+    static readonly string TutorialCleared = ServicesTests.Login.Replace(@"""tutorial_progress"": 0", @"""tutorial_progress"": 3");
+
+    static string Possession(int money)
+    {
+        return @"""possession"": { ""money"": " + money + @", ""social_point"": 0, ""wood"": 100, ""stone"": 0, ""gold"": 0, ""food"": 150,
+            ""merge_success_bonus"": 0, ""obtained_civilization_point"": 0, ""consumed_civilization_point"": 0 }";
+    }
+
+    [Fact]
+    public void AnItemBoughtWithGemsIsPaidAndTheHoldingsShowWhatIsLeft()
+    {
+        LogIn(listener, TutorialCleared.Replace(@"""money"": 0", @"""money"": 10"));
+        Assert.Equal(DataModel.ShopClasses.BuyStatus.OK, G.shopService.GetStatusBuy(1, 5, 1));
+
+        DataModel.ShopClasses.BuyResponse bought = null;
+        var got = Answer(listener, "{\"error_code\": 0, " + Possession(5) + ", \"items\": [{ \"item_m_id\": 1, \"amount\": 1 }], \"rewards\": [],"
+            + " \"limited_commodity_counters\": [], \"alliance_limited_commodity_counters\": [], \"objective_statistics\": []}",
+            () => G.shopService.Buy(1, 5, 1, r => bought = r, null, null, null, null, null, null, null), () => bought != null);
+
+        Assert.Equal("/shop/buy", got.Path);
+        Assert.Equal("1", got.Form["shop_commodity_m_id"]);
+        Assert.Equal(5, G.playerService.VirtualMoney);
+        Assert.Equal(DataModel.ShopClasses.BuyStatus.MONEY_NOT_ENOUGH, G.shopService.GetStatusBuy(1, 5, 2));
+
+        // The buy history's holdings: the balance is read from the summary list of the money logs.
+        IMoneyBalance balance = null;
+        got = Answer(listener, "{\"error_code\": 0, \"received\": [], \"spent\": [], \"summary\": [{ \"platform\": 99, \"product_id\": \"\", \"money\": 5 }]}",
+            () => Model.Instance.D.PurchaseService.GetMoneyBalance(b => balance = b), () => balance != null);
+        Assert.Equal("/shop/money_logs", got.Path);
+        Assert.Equal(5, balance.TotalMoney);
+        Assert.Equal(0, balance.PaymentMoney);
+    }
+
+    [Fact]
+    public void ARealMoneyPurchaseEndsUnpaid()
+    {
+        LogIn(listener, ServicesTests.Login);
+        bool paid = false;
+        Jackpot.Billing.PurchaseError error = null;
+        DefaultPurchaseCommand.Instance.Purchase(new Jackpot.Billing.Product("gem_1", "0", "0", ""), () => paid = true, e => error = e);
+
+        Assert.False(paid);
+        Assert.NotNull(error);
+        Assert.False(error.IsCancelled);
+    }
+
+    [Fact]
+    public void AStandingFarmAchievesTheGuideObjectiveAndItsRewardGoesToTheInbox()
+    {
+        // The farm of the guide objective stands; the inbox is empty.
+        LogIn(listener, TutorialCleared.Replace(
+            @"""buildings"": [", @"""buildings"": [{ ""building_id"": 2, ""building_m_id"": 2, ""x"": 10, ""y"": 10, ""level"": 1, ""status"": 1,
+                ""civilization_id"": 1, ""civilization_age"": 1, ""started_at"": 0, ""end_at"": 0, ""harvested_at"": 0, ""civ_exp_received"": true }, "));
+        Assert.False(G.objectiveService.GetIsAchievedFlag(1));
+        List<IRewardElement> inbox = null;
+        Answer(listener, "{\"error_code\": 0, \"rewards\": []}", () => G.rewardService.GetNotOpenedList(l => inbox = l), () => inbox != null);
+
+        // The city is saved first, then the objective reported.
+        var saved = Answer(listener, "{\"error_code\": 0, \"last_command_id\": 0, " + Possession(0) + "}", () => G.objectiveService.GetEvents(), () => true);
+        var got = Answer(listener, "{\"error_code\": 0, \"achieved_objectives\": [{ \"objective_m_id\": 1, \"created_at\": 1000 }],"
+            + " \"rewards\": [" + Reward(5, 6, 10) + "]}", () => { }, () => G.objectiveService.GetIsAchievedFlag(1));
+
+        Assert.Equal("/interior/save", saved.Path);
+        Assert.Equal("/objective/achieve_objectives", got.Path);
+        Assert.Equal("1", got.Form["objective_ids"].Trim('[', ']'));
+        Assert.Contains(G.objectiveService.GetEvents(), e => e is ObjectiveEvent);
+        Assert.Equal(1, G.rewardService.GetCountNotOpenedList());
+    }
+
+    static string Reward(long id, int type, int amount)
+    {
+        return "{ \"id\": " + id + ", \"game_element_type\": " + type + ", \"element_m_id\": 0, \"amount\": " + amount
+            + ", \"reward_reason\": 0, \"show_start\": 0, \"show_end\": null, \"opened_at\": null }";
+    }
+
+    [Fact]
+    public void AClaimedRewardLeavesTheInboxAndItsGemsArePaidIn()
+    {
+        LogIn(listener, TutorialCleared);
+        List<IRewardElement> inbox = null;
+        Answer(listener, "{\"error_code\": 0, \"rewards\": [" + Reward(1, 6, 10) + ", " + Reward(2, 1, 100) + "]}",
+            () => G.rewardService.GetNotOpenedList(l => inbox = l), () => inbox != null);
+        Assert.Equal(2, inbox.Count);
+
+        IRewardRetrieveResult result = null;
+        var got = Answer(listener, "{\"error_code\": 0, " + Possession(10) + ", \"heroes\": [], \"items\": [], \"limit_break_results\": [],"
+            + " \"rewards\": [" + Reward(1, 6, 10).Replace("\"opened_at\": null", "\"opened_at\": 1000") + "]}",
+            () => G.rewardService.Retrieve(new List<long> { 1 }, r => result = r), () => result != null);
+
+        Assert.Equal("/reward/retrieve", got.Path);
+        Assert.Equal(10, G.playerService.VirtualMoney);
+        Assert.Equal(1, G.rewardService.GetCountNotOpenedList());
+        G.rewardService.GetNotOpenedList(l => inbox = l);
+        Assert.Equal(2, inbox.Single().ID);
+    }
+}
