@@ -22,10 +22,13 @@ public class ShopTests : IDisposable
         DeviceInfo.Uuid.Generate();
         DeviceInfo.Uuid.Save();
         var served = ServerCallTests.ServeOnce(listener, reply, APIConfig.responseCommonKey);
+        // The campaign's statuses come with the world map, which the login asks for next.
+        var map = served.ContinueWith(t => ServerCallTests.ServeOnce(listener, "{\"error_code\":0,\"campaign_status\":[],\"world_map_rivals\":[],"
+            + "\"person_world_map_treasures\":[],\"matching_change_cost\":0}", APIConfig.responseCommonKey).Result);
         bool loggedIn = false;
         Model.Instance.Login(() => loggedIn = true);
         ServerCallTests.RunFrames(() => loggedIn);
-        Assert.True(served.Wait(5000));
+        Assert.True(map.Wait(5000));
         Assert.Equal("/account/login", served.Result.Path);
     }
 
