@@ -701,6 +701,7 @@ namespace Start
             RegisterScenes();
             var first = Enum.GetNames(SceneType()).First(n => Convert.ToInt32(Enum.Parse(SceneType(), n)) == 0);
             Engine.LoadScene(first);
+            FillHeroTrimming();
 
             var lines = new Queue<string>();
             bool inputEnded = false;
@@ -991,6 +992,21 @@ namespace Start
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// The Opening's hero trimming asset: a datum for each hero picture that HeroTrimming/Data.txt names, one a line,
+        /// with blank rectangles, as the pictures are blank.
+        /// </summary>
+        static void FillHeroTrimming()
+        {
+            var trimming = UnityEngine.Object.FindObjectOfType<HeroTrimming>();
+            var data = trimming == null ? null : typeof(HeroTrimming).GetField("data", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(trimming) as HeroTrimmingData;
+            if (data != null)
+            {
+                var keys = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HeroTrimming", "Data.txt"));
+                data.Data = keys.Where(k => k.Length > 0).Select(k => new HeroTrimmingDatum { Key = k }).ToArray();
+            }
         }
 
         static void RegisterScenes()
