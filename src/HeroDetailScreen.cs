@@ -137,6 +137,12 @@ public class HeroDetailScreen : UISceneNode
         HeroEnchantViewCtrl.Show(ctrl.Hero, HeroEnchantViewCtrl.PrevScreen.HeroDetail);
     }
 
+    /// <summary>The skill icon opens the skill's detail above it.</summary>
+    public void OnSkillClick()
+    {
+        HeroSkillDialog.Show(skillIcon.transform, HeroSkillDialog.Position.Top, ctrl.Hero.Skill);
+    }
+
     /// <summary>Heroes in a deck cannot be sold; any other is sold once the player confirms.</summary>
     public void OnSellClick()
     {

@@ -143,6 +143,12 @@ public class HomeHorizontalListUI : UISceneNode, IGuideObjectiveNode
         UISceneManager.Instance.RemoveScreen(false);
     }
 
+    /// <summary>The back key closes the list, as its close button does.</summary>
+    public override void OnBackKey()
+    {
+        OnCloseClick();
+    }
+
     public void SetEmptyMessage(string key)
     {
         emptyLabel.gameObject.SetActive(!string.IsNullOrEmpty(key));

@@ -71,6 +71,17 @@ namespace Start
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
             { "CiviDetail", "CivilizationDetail" },
             { "OtherAlliance", "OtherAllianceProfile" },
+            { "SortDialog1", "SortDialog" },
+            { "SortDialog2", "SortDialog" },
+            { "SortDialog3", "SortDialog" },
+            { "DeckSoldierListItemStatus", "DeckListItemStatus" },
+            { "HeroEnchantItem", "HeroEnhantItemCtrl" },
+            { "SkillDetailPanel", "HeroSkillDialog" },
+            { "Gacha_NoMoney_N", "SecretBoxMovie" },
+            { "Gacha_NoMoney_R", "SecretBoxMovie" },
+            { "Gacha_Money_R", "SecretBoxMovie" },
+            { "Gacha_Money_Rplus", "SecretBoxMovie" },
+            { "Gacha_Money_SR", "SecretBoxMovie" },
         };
 
         /// <summary>
@@ -168,6 +179,8 @@ namespace Start
                     new[] { "TitleButton", "UIButtonEvent", "onClick", "OnClickEditTitle" },
                     new[] { "AllianceButton", "UIButtonEvent", "onClick", "OnClickAlliance" },
                     new[] { "cityButton", "UIButtonEvent", "onClick", "OnClickCity" },
+                    new[] { "AvatarTex", "BoxCollider" },
+                    new[] { "AvatarTex", "UIButtonEvent", "onClick", "OnClickAvatar" },
                 } },
             { "FacebookFriendBase", new[]
                 {
@@ -322,6 +335,9 @@ namespace Start
                     new[] { "switchButton", "UIButtonEvent", "onClick", "OnSwitchInfoClick" },
                     new[] { "detailButton", "UIButtonEvent", "onClick", "OnEffectDetailInfoClick" },
                     new[] { "batchTrainingButton", "UIButtonEvent", "onClick", "OnBatchTrainingSoldierClick" },
+                    new[] { "scrollView/eventList" },
+                    new[] { "", "DeckScreen", "scrollViewSetPage", "scrollView" },
+                    new[] { "scrollView", "UIScrollViewSetPage", "scrollView", "scrollView" },
                 } },
             { "DeckPanel", new[]
                 {
@@ -359,7 +375,50 @@ namespace Start
                 {
                     new[] { "footerButtons/sellButton", "UIButtonEvent", "onClick", "OnSellClick" },
                     new[] { "footerButtons/enchantButton", "UIButtonEvent", "onClick", "OnEnchantClick" },
+                    new[] { "skillIcon", "UIButtonEvent", "onClick", "OnSkillClick" },
+                    new[] { "payButton", "UIButtonEvent", "onClick", "OnButtonClick" },
                 } },
+            { "HeroLimitBreakDialog", new[] { new[] { "", "UIButtonEvent", "onClick", "OnTouchScreen" } } },
+            { "SkillDetailPanel", new[] { new[] { "screen", "UIButtonEvent", "onClick", "OnScreenClick" } } },
+            { "DeckSoldierListItemStatus", new[]
+                {
+                    new[] { "", "UIButtonEvent", "onClick", "OnCellClick" },
+                    new[] { "buttonDetail", "UIButtonEvent", "onClick", "OnDetailClick" },
+                } },
+            { "HomeHorizontalListUI", new[]
+                {
+                    new[] { "sortButton", "UIButtonEvent", "onClick", "OnSortClick" },
+                    new[] { "subButton", "UIButtonEvent", "onClick", "OnSubClick" },
+                    new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseClick" },
+                } },
+            { "SortDialog1", new[] { new[] { "decideButton", "UIButtonEvent", "onClick", "OnSelectedClick" } } },
+            { "SortDialog2", new[] { new[] { "decideButton", "UIButtonEvent", "onClick", "OnSelectedClick" } } },
+            { "SortDialog3", new[] { new[] { "decideButton", "UIButtonEvent", "onClick", "OnSelectedClick" } } },
+            { "HeroEnchantView", new[]
+                {
+                    new[] { "goEnchantButton", "UIButtonEvent", "onClick", "GoEnchantClick" },
+                    new[] { "tabClick", "UIButton", "onClick", "OnTabClick" },
+                    new[] { "", "Animator", "BgAniWhiteAndSuc", "OnHeroEnchantResult" },
+                } },
+            { "HeroEnchantItem", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
+            { "HeroEnchantConfirm", new[]
+                {
+                    new[] { "okButton", "UIButtonEvent", "onClick", "OnOkClick" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelClick" },
+                } },
+            { "SecretBoxScreen", new[]
+                {
+                    new[] { "scrollView/eventList" },
+                    new[] { "", "SecretBoxScreen", "scrollViewSetPage", "scrollView" },
+                    new[] { "scrollView", "UIScrollViewSetPage", "scrollView", "scrollView" },
+                    new[] { "", "SecretBoxScreen", "scrollViewPanel", "scrollView" },
+                    new[] { "payButton", "UIButtonEvent", "onClick", "OnButtonClick" },
+                    new[] { "leftArrowButton", "UIButtonEvent", "onClick", "LeftArrowButtonClick" },
+                    new[] { "rightArrowButton", "UIButtonEvent", "onClick", "RightArrowButtonClick" },
+                    new[] { "heroSkillButtonTransform", "UIButtonEvent", "onClick", "OnSkillButtonClick" },
+                    new[] { "probabilityButton", "UIButtonEvent", "onClick", "OnProbabilityClick" },
+                } },
+            { "SecretBoxTab", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnTabClick" } } },
         };
 
         static Assembly game;
@@ -802,6 +861,7 @@ namespace Start
             UICamera.Notify(go, "OnPress", true);
             UICamera.Notify(go, "OnPress", false);
             UICamera.Notify(go, "OnClick", null);
+            Engine.PressMouseButton();
         }
 
         static void Key(string name)

@@ -81,7 +81,7 @@ public class MasterDataTests
 
             // The secret box draws the heroes of a rarity; the shop sells its item.
             var secretBox = G.secretboxMRepos;
-            var box = secretBox.GetSecretBoxMasters(1000).Single();
+            var box = secretBox.GetSecretBoxMasters(1000).First(b => b.secret_box_m_id == 1);
             Assert.Equal("HERO_NAME_3", secretBox.GetSecretBoxDropMasterHerosByRarity(box.secret_box_m_id, 3).Single().Name);
             var shop = G.shopMRepos;
             Assert.Equal(Sisters.ShopType.item, shop.GetShopCommodityMasters().Single().shop_type);

@@ -729,6 +729,12 @@ namespace DataModelImplements
             case SoldierSortType.AttackSpeedDesc:
                 ret.Sort((a, b) => { return a.AttackSpeed == b.AttackSpeed ? b.ID.CompareTo(a.ID) : b.AttackSpeed.CompareTo(a.AttackSpeed); });
                 break;
+            case SoldierSortType.SortHeroNameAsc:
+                ret.Sort((a, b) => { return a.Name == b.Name ? b.ID.CompareTo(a.ID) : string.CompareOrdinal(a.Name, b.Name); });
+                break;
+            case SoldierSortType.SortHeroNameDesc:
+                ret.Sort((a, b) => { return a.Name == b.Name ? b.ID.CompareTo(a.ID) : string.CompareOrdinal(b.Name, a.Name); });
+                break;
             // Valid only while number_counter and ChoicedHeroes point at a hero (see
             // SetRecommendedDeck). Otherwise the score lookup can throw or use a stale hero.
             case SoldierSortType.Recommendation:

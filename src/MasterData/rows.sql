@@ -76,7 +76,7 @@ INSERT INTO alliance_activity_m (activity_id, activity_message) VALUES
 
 -- Heroes: three of the first civilization, the ones a new player gets.
 INSERT INTO hero_skill_m (id, name, short_description, description, graphic, skill_type, skill_category, skill_effect_type, skill_target_id, skill_time, skill_charge_time, skill_count_limit, skill_add_status1, skill_add_status2, skill_add_status3) VALUES
-(1, 'SKILL_NAME_1', 'SKILL_SHORT_DESCRIPTION_1', 'SKILL_DESCRIPTION_1', 'skill-1', 1, 1, 3000, 1, 10, 30, 1, 1, 0, 0);
+(1, 'SKILL_NAME_1', 'SKILL_SHORT_DESCRIPTION_1', 'SKILL_DESCRIPTION_1', 'skill-1', 1, 1, 3000, 1, 10000000, 30000000, 1, 1, 0, 0);
 INSERT INTO hero_skill_target_m (id, target_type) VALUES (1, 1);
 INSERT INTO skill_state_change_m (id, effect_target, effect_value, rate, effect_time) VALUES (1, 1, 100000, 1000000, 10);
 INSERT INTO hero_m (hero_m_id, name, civilization_m_id, rarity, graphic, hero_animation, horse_model_type, horse_texture_type, skill_id, description, voice_se) VALUES
@@ -85,21 +85,21 @@ INSERT INTO hero_m (hero_m_id, name, civilization_m_id, rarity, graphic, hero_an
 (3, 'HERO_NAME_3', 1, 3, 'hero-3', 'hero-3', 2, 2, 1, 'HERO_DESCRIPTION_3', '3');
 INSERT INTO initial_heroes_m (civilization_m_id, sort_id, hero_m_id) VALUES (1, 1, 1), (1, 2, 2), (1, 3, 3);
 INSERT INTO hero_level_m (hero_m_id, level, level_exp, next_level_exp, soldier_type, soldier_category, bonus_parameter1, parameter1_rate, bonus_parameter2, parameter2_rate, bonus_parameter3, parameter3_rate, sortie_time, max_number_of_soldier) VALUES
-(1, 1, 0, 100, 10, 10, 1, 100000, 2, 100000, 0, NULL, 10, 5),
-(1, 2, 100, 300, 10, 10, 1, 110000, 2, 110000, 0, NULL, 10, 6),
-(1, 3, 300, 600, 10, 10, 1, 120000, 2, 120000, 0, NULL, 10, 7),
-(1, 4, 600, 1000, 10, 10, 1, 130000, 2, 130000, 0, NULL, 10, 8),
-(1, 5, 1000, 1000, 10, 10, 1, 140000, 2, 140000, 0, NULL, 10, 9),
-(2, 1, 0, 100, 20, 20, 1, 100000, 3, 100000, 0, NULL, 10, 5),
-(2, 2, 100, 300, 20, 20, 1, 110000, 3, 110000, 0, NULL, 10, 6),
-(2, 3, 300, 600, 20, 20, 1, 120000, 3, 120000, 0, NULL, 10, 7),
-(2, 4, 600, 1000, 20, 20, 1, 130000, 3, 130000, 0, NULL, 10, 8),
-(2, 5, 1000, 1000, 20, 20, 1, 140000, 3, 140000, 0, NULL, 10, 9),
-(3, 1, 0, 100, 50, 50, 2, 100000, 5, 100000, 0, NULL, 10, 5),
-(3, 2, 100, 300, 50, 50, 2, 110000, 5, 110000, 0, NULL, 10, 6),
-(3, 3, 300, 600, 50, 50, 2, 120000, 5, 120000, 0, NULL, 10, 7),
-(3, 4, 600, 1000, 50, 50, 2, 130000, 5, 130000, 0, NULL, 10, 8),
-(3, 5, 1000, 1000, 50, 50, 2, 140000, 5, 140000, 0, NULL, 10, 9);
+(1, 1, 0, 100, 10, 10, 1, 1000000, 2, 1000000, 0, NULL, 10, 5),
+(1, 2, 100, 300, 10, 10, 1, 1100000, 2, 1100000, 0, NULL, 10, 6),
+(1, 3, 300, 600, 10, 10, 1, 1200000, 2, 1200000, 0, NULL, 10, 7),
+(1, 4, 600, 1000, 10, 10, 1, 1300000, 2, 1300000, 0, NULL, 10, 8),
+(1, 5, 1000, 1000, 10, 10, 1, 1400000, 2, 1400000, 0, NULL, 10, 9),
+(2, 1, 0, 100, 20, 20, 1, 1000000, 3, 1000000, 0, NULL, 10, 5),
+(2, 2, 100, 300, 20, 20, 1, 1100000, 3, 1100000, 0, NULL, 10, 6),
+(2, 3, 300, 600, 20, 20, 1, 1200000, 3, 1200000, 0, NULL, 10, 7),
+(2, 4, 600, 1000, 20, 20, 1, 1300000, 3, 1300000, 0, NULL, 10, 8),
+(2, 5, 1000, 1000, 20, 20, 1, 1400000, 3, 1400000, 0, NULL, 10, 9),
+(3, 1, 0, 100, 50, 50, 2, 1000000, 5, 1000000, 0, NULL, 10, 5),
+(3, 2, 100, 300, 50, 50, 2, 1100000, 5, 1100000, 0, NULL, 10, 6),
+(3, 3, 300, 600, 50, 50, 2, 1200000, 5, 1200000, 0, NULL, 10, 7),
+(3, 4, 600, 1000, 50, 50, 2, 1300000, 5, 1300000, 0, NULL, 10, 8),
+(3, 5, 1000, 1000, 50, 50, 2, 1400000, 5, 1400000, 0, NULL, 10, 9);
 INSERT INTO hero_level_cap_m (rarity, level_cap_up_count, level_cap) VALUES
 (1, 0, 3), (1, 1, 4), (1, 2, 5), (2, 0, 3), (2, 1, 4), (2, 2, 5), (3, 0, 4), (3, 1, 5);
 INSERT INTO merge_cost_m (hero_rarity, cost_food, cost_wood, cost_stone, cost_gold) VALUES
@@ -200,19 +200,23 @@ INSERT INTO campaign_reward_m (id, campaign_scenario_id, difficulty, is_first, g
 
 -- Shop, items, secret box, objective, login bonus.
 INSERT INTO item_m (item_m_id, name, effect_type, effect_value, graphic, atlas, description, use_message) VALUES
-(1, 'ITEM_NAME_1', 1, 1, 'item-ticket-1', 1, 'ITEM_DESCRIPTION_1', 'ITEM_USE_MESSAGE_1');
+(1, 'ITEM_NAME_1', 1, 1, 'item-ticket-1', 1, 'ITEM_DESCRIPTION_1', 'ITEM_USE_MESSAGE_1'),
+(2, 'ITEM_NAME_2', 2, 150, 'item-merge-1', 1, 'ITEM_DESCRIPTION_2', 'ITEM_USE_MESSAGE_2');
 INSERT INTO shop_commodity_m (id, shop_type, shop_title, description, release_start, release_end, game_element_type, element_m_id, cost_type, default_cost, buying_limit, num_days_reset_limit, commodity_amount, newcomer_hours, graphic, atlas) VALUES
 (1, 2, 'SHOP_TITLE_1', 'SHOP_DESCRIPTION_1', 0, 2147483647, 10, 1, 1, 10, 0, 0, 1, 0, 'item-ticket-1', 1);
 INSERT INTO secret_box_m (secret_box_m_id, secret_box_type, name, sort, cost_amount, time_start, time_end, bonus_item_id, quantity, event_description, asset) VALUES
-(1, 1, 'SECRET_BOX_NAME_1', 1, 10, 0, 2147483647, NULL, 1, 'SECRET_BOX_EVENT_DESCRIPTION_1', 'secretbox-1');
-INSERT INTO secret_box_drop_group_m (secret_box_m_id, rarity, rate) VALUES (1, 1, 700000), (1, 2, 250000), (1, 3, 50000);
-INSERT INTO secret_box_drop_m (secret_box_m_id, hero_m_id, sort) VALUES (1, 1, 1), (1, 2, 2), (1, 3, 3);
+(1, 1, 'SECRET_BOX_NAME_1', 1, 10, 0, 2147483647, NULL, 1, 'SECRET_BOX_EVENT_DESCRIPTION_1', 'secretbox-1'),
+(2, 2, 'SECRET_BOX_NAME_2', 2, 1, 0, 2147483647, NULL, 1, 'SECRET_BOX_EVENT_DESCRIPTION_2', 'secretbox-2');
+INSERT INTO secret_box_drop_group_m (secret_box_m_id, rarity, rate) VALUES (1, 1, 700000), (1, 2, 250000), (1, 3, 50000), (2, 1, 800000), (2, 2, 200000);
+INSERT INTO secret_box_drop_m (secret_box_m_id, hero_m_id, sort) VALUES (1, 1, 1), (1, 2, 2), (1, 3, 3), (2, 1, 1), (2, 2, 2);
 INSERT INTO secret_box_ticket_m (secret_box_m_id, item_m_id) VALUES (1, 1);
 INSERT INTO objective_m (id, name, objective_group, group_sort_id, description, visible, criterion, reward_pack_id, title_id, visible_progress) VALUES
-(1, 'OBJECTIVE_NAME_1', 1620, 1, 'OBJECTIVE_DESCRIPTION_1', 1, 1, 1, NULL, 1);
+(1, 'OBJECTIVE_NAME_1', 1620, 1, 'OBJECTIVE_DESCRIPTION_1', 1, 1, 1, NULL, 1),
+(2, 'OBJECTIVE_NAME_2', 6001, 1, 'OBJECTIVE_DESCRIPTION_2', 0, 1, 2, NULL, 1);
 INSERT INTO objective_guide_m (objective_m_id, requires_objective_id) VALUES (1, NULL);
 INSERT INTO objective_guide_sequence_m (objective_m_id, sequence_no, command, target_value) VALUES (1, 1, 1, 2);
-INSERT INTO objective_reward_pack_m (reward_pack_id, sort_id, game_element_type, element_m_id, amount, show_delay) VALUES (1, 1, 6, 0, 10, 0);
+INSERT INTO objective_reward_pack_m (reward_pack_id, sort_id, game_element_type, element_m_id, amount, show_delay) VALUES (1, 1, 6, 0, 10, 0),
+(2, 1, 6, 0, 110, 0), (2, 2, 10, 2, 3, 0);
 INSERT INTO login_bonus_m (consecutive_day, chance_count, bonus_pack_id, bonus_start, bonus_end) VALUES (1, 1, 1, 0, 2147483647);
 INSERT INTO login_bonus_pack_m (pack_id, box_index, reward_type, reward_id, reward_amount) VALUES
 (1, 1, 1, 0, 100), (1, 2, 3, 0, 100), (1, 3, 6, 0, 5);

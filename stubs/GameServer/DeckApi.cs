@@ -7,12 +7,22 @@ namespace GameServer
 {
     static class DeckApi
     {
+        static readonly Random random = new Random();
+
         public static void Register()
         {
             Program.Route("deck/set", SetDecks);
             Program.Route("deck/buy_enable_page", req =>
             {
                 var p = req.Player;
+                if (W.I(p.Person["deck_enable_page"]) >= Constant("MAX_DECK_ENABLE_PAGE"))
+                {
+                    throw new ApiError(1004, "no more deck pages");
+                }
+                if (!p.Pay("money", Constant("COST_DECK_ENABLE_PAGE")))
+                {
+                    throw new ApiError(1021, "not enough to pay");
+                }
                 p.Person["deck_enable_page"] = W.I(p.Person["deck_enable_page"]) + 1;
                 p.Decks.Add(W.D("id", Program.World.NextId(), "name", "", "is_favorite", false, "hero_list", new List<object>()));
                 return W.D("decks", p.Decks, "person", p.Person, "possession", p.Possession);
@@ -22,6 +32,10 @@ namespace GameServer
             {
                 var p = req.Player;
                 var ids = new HashSet<long>(req.Ids("hero_ids_json"));
+                foreach (var h in p.Heroes.Cast<Dictionary<string, object>>().Where(h => ids.Contains(W.L(h["id"]))))
+                {
+                    p.Gain("social_point", PlayerApi.Price(h));
+                }
                 p.Heroes.RemoveAll(h => ids.Contains(W.L(((Dictionary<string, object>)h)["id"])));
                 return W.D("possession", p.Possession, "heroes", p.Heroes);
             });
@@ -52,22 +66,55 @@ namespace GameServer
             }
             p.Decks.Clear();
             p.Decks.AddRange(kept);
+            // The decks saved count toward the save_deck objectives (ObjectiveGroup 6001).
+            var saved = p.ObjectiveStatistic.Cast<Dictionary<string, object>>().FirstOrDefault(s => W.I(s["objective_group"]) == 6001);
+            p.AddStatistics(W.D("6001", (saved == null ? 0 : W.L(saved["total_value"])) + 1));
             MiscApi.Achieve(req, req.Ids("objective_ids"));
             return W.D("decks", p.Decks, "objective_statistics", p.ObjectiveStatistic);
         }
 
+        /// <summary>An aoe_constant value.</summary>
+        public static int Constant(string key)
+        {
+            return W.I(Program.Master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0", key));
+        }
+
+        /// <summary>An aoe_parameter value (a rate in millionths).</summary>
+        static double Rate(string key)
+        {
+            return W.L(Program.Master.Scalar("SELECT parameter_value FROM aoe_parameter WHERE parameter_key = @p0", key)) * 1e-6;
+        }
+
         /// <summary>
-        /// Uses the items on the hero: each item used is taken from the player, and the hero goes up a level.
+        /// Uses the items on the hero: each item's effect_value is experience (times MERGE_EXP_RATE); the resources of
+        /// merge_cost_m for the hero's rarity, per item, times merge_cost_enchant_m's rate for its level and MERGE_COST_RATE,
+        /// are paid; the hero climbs the levels of hero_level_m that its total experience reaches, up to its level cap.
+        /// A great or ultimate success comes by the MERGE_BONUS_PROBABILITY_* rates.
         /// </summary>
         static Dictionary<string, object> Enchant(Request req)
         {
             var p = req.Player;
+            var master = Program.Master;
             var hero = PlayerApi.Hero(p, req.Long("person_hero_id"));
-            if (hero == null)
+            var itemIds = req.Ids("item_ids");
+            if (hero == null || itemIds.Count == 0)
             {
-                throw new ApiError(1004, "no such hero");
+                throw new ApiError(1004, "no such hero or no item");
             }
-            foreach (long itemId in req.Ids("item_ids"))
+            int heroMId = W.I(hero["hero_m_id"]);
+            int level = W.I(hero["level"]);
+            long exp = W.L(hero["exp"]);
+            int rarity = W.I(master.Scalar("SELECT rarity FROM hero_m WHERE hero_m_id = @p0", heroMId));
+            var cost = master.Query("SELECT cost_food, cost_wood, cost_stone, cost_gold FROM merge_cost_m WHERE hero_rarity = @p0", rarity).FirstOrDefault();
+            double rate = W.L(master.Scalar("SELECT rate FROM merge_cost_enchant_m WHERE hero_level = @p0", level)) * 1e-6 * Rate("MERGE_COST_RATE");
+            var fields = new[] { "food", "wood", "stone", "gold" };
+            var pay = fields.Select((f, i) => cost == null ? 0L : (long)Math.Ceiling(W.L(cost[i]) * itemIds.Count * rate)).ToArray();
+            if (fields.Where((f, i) => W.L(p.Possession[f]) < pay[i]).Any())
+            {
+                throw new ApiError(1004, "not enough resources");
+            }
+            long gained = 0;
+            foreach (long itemId in itemIds)
             {
                 var item = p.Items.Cast<Dictionary<string, object>>().FirstOrDefault(i => W.L(i["item_m_id"]) == itemId && W.I(i["amount"]) > 0);
                 if (item == null)
@@ -75,18 +122,39 @@ namespace GameServer
                     throw new ApiError(1004, "item " + itemId + " not owned");
                 }
                 item["amount"] = W.I(item["amount"]) - 1;
+                gained += W.L(master.Scalar("SELECT effect_value FROM item_m WHERE item_m_id = @p0", itemId));
             }
             p.Items.RemoveAll(i => W.I(((Dictionary<string, object>)i)["amount"]) <= 0);
-            int level = W.I(hero["level"]);
-            int exp = W.I(hero["exp"]);
-            hero["level"] = level + 1;
+            for (int i = 0; i < fields.Length; i++)
+            {
+                p.Pay(fields[i], pay[i]);
+            }
+            long total = exp + (long)Math.Ceiling(gained * Rate("MERGE_EXP_RATE"));
+            int cap = PlayerApi.LevelCap(hero);
+            int newLevel = level;
+            foreach (var row in master.Query("SELECT level, level_exp FROM hero_level_m WHERE hero_m_id = @p0 AND level > @p1 AND level <= @p2 ORDER BY level", heroMId, level, cap))
+            {
+                if (total < W.L(row[1]))
+                {
+                    break;
+                }
+                newLevel = W.I(row[0]);
+            }
+            if (newLevel == cap)
+            {
+                total = Math.Min(total, W.L(master.Scalar("SELECT next_level_exp FROM hero_level_m WHERE hero_m_id = @p0 AND level = @p1", heroMId, cap)));
+            }
+            hero["level"] = newLevel;
+            hero["exp"] = total;
+            double draw = random.NextDouble();
+            int result = draw < Rate("MERGE_BONUS_PROBABILITY_ULTIMATE") ? 3 : draw < Rate("MERGE_BONUS_PROBABILITY_ULTIMATE") + Rate("MERGE_BONUS_PROBABILITY_GREAT") ? 2 : 1;
             MiscApi.Achieve(req, req.Ids("objective_ids"));
             return W.D(
-                "merge_result_type", 1,
+                "merge_result_type", result,
                 "person_hero", hero,
                 "possession", p.Possession,
-                "exp_changes", W.Changes(exp, exp),
-                "level_changes", W.Changes(level, level + 1),
+                "exp_changes", W.Changes(exp, total),
+                "level_changes", W.Changes(level, newLevel),
                 "objective_statistics", p.ObjectiveStatistic);
         }
     }

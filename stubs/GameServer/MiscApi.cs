@@ -139,7 +139,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Draws a hero from the box's drop list, paid with money or with one of the box's tickets.
+        /// Draws a hero from the box, paid with money, social points or one of the box's tickets: a rarity by
+        /// secret_box_drop_group_m's rates, then one of the box's heroes of that rarity. A hero the player owns breaks its
+        /// limit instead.
         /// </summary>
         static Dictionary<string, object> SecretBox(Request req)
         {
@@ -153,10 +155,10 @@ namespace GameServer
             {
                 throw new ApiError(6001, "the secret box is not available");
             }
-            var drops = master.TableExists("secret_box_drop_m")
-                ? master.Query("SELECT hero_m_id FROM secret_box_drop_m WHERE secret_box_m_id = @p0", box)
-                : new List<object[]>();
-            if (drops.Count == 0)
+            var groups = master.Query("SELECT g.rarity, g.rate FROM secret_box_drop_group_m g WHERE g.secret_box_m_id = @p0 AND EXISTS "
+                + "(SELECT 1 FROM secret_box_drop_m d JOIN hero_m h ON h.hero_m_id = d.hero_m_id WHERE d.secret_box_m_id = g.secret_box_m_id AND h.rarity = g.rarity) ORDER BY g.rarity", box);
+            long total = groups.Sum(g => W.L(g[1]));
+            if (total <= 0)
             {
                 throw new ApiError(6001, "the secret box is empty");
             }
@@ -175,10 +177,14 @@ namespace GameServer
             {
                 throw new ApiError(1004, "not enough to pay");
             }
-            var hero = PlayerApi.AddHero(p, W.I(drops[random.Next(drops.Count)][0]), req.Now);
+            long draw = (long)(random.NextDouble() * total);
+            var rarity = groups.First(g => (draw -= W.L(g[1])) < 0)[0];
+            var drops = master.Query("SELECT d.hero_m_id FROM secret_box_drop_m d JOIN hero_m h ON h.hero_m_id = d.hero_m_id WHERE d.secret_box_m_id = @p0 AND h.rarity = @p1 ORDER BY d.sort", box, rarity);
+            var limitBreaks = new List<object>();
+            var hero = PlayerApi.GainHero(p, W.I(drops[random.Next(drops.Count)][0]), req.Now, limitBreaks);
             Achieve(req, req.Ids("objective_ids"));
-            return W.D("person_hero", hero, "heroes", new List<object> { hero }, "possession", p.Possession, "items", p.Items,
-                "person", p.Person, "objective_statistics", p.ObjectiveStatistic);
+            return W.D("person_hero", hero, "limit_break_result", limitBreaks.FirstOrDefault(), "heroes", new List<object> { hero },
+                "possession", p.Possession, "items", p.Items, "person", p.Person, "objective_statistics", p.ObjectiveStatistic);
         }
 
         /// <summary>

@@ -107,9 +107,65 @@ namespace GameServer
         }
 
         /// <summary>
+        /// Gives a hero of the master; a second copy of one the player owns breaks that one's limit instead (its level cap
+        /// goes up), or, where hero_level_cap_m has no further cap, pays its sale price in social points. The limit break's
+        /// result goes to the list given, as the replies carry it.
+        /// </summary>
+        public static Dictionary<string, object> GainHero(Player p, int heroMId, long now, List<object> limitBreaks)
+        {
+            var owned = p.Heroes.Cast<Dictionary<string, object>>().Where(h => W.I(h["hero_m_id"]) == heroMId)
+                .OrderByDescending(h => W.I(h["level_cap_up_count"])).FirstOrDefault();
+            if (owned == null)
+            {
+                return AddHero(p, heroMId, now);
+            }
+            int count = W.I(owned["level_cap_up_count"]);
+            int cap = LevelCap(owned);
+            bool breaks = Program.Master.Scalar("SELECT level_cap FROM hero_level_cap_m WHERE rarity = @p0 AND level_cap_up_count = @p1", Rarity(heroMId), count + 1) != null;
+            int price = Price(W.D("hero_m_id", heroMId, "level", 1, "level_cap_up_count", 0));
+            if (breaks)
+            {
+                owned["level_cap_up_count"] = count + 1;
+            }
+            else
+            {
+                p.Gain("social_point", price);
+            }
+            limitBreaks.Add(W.D("result_type", breaks ? 3 : 4, "hero_level_cap_changes", W.Changes(cap, LevelCap(owned)),
+                "hero_level_cap_up_count_changes", W.Changes(count, W.I(owned["level_cap_up_count"])), "sell_hero_price", breaks ? 0 : price,
+                "person_hero", owned));
+            return owned;
+        }
+
+        static int Rarity(int heroMId)
+        {
+            return W.I(Program.Master.Scalar("SELECT rarity FROM hero_m WHERE hero_m_id = @p0", heroMId));
+        }
+
+        /// <summary>The hero's level cap: hero_level_cap_m's for its rarity and limit breaks.</summary>
+        public static int LevelCap(Dictionary<string, object> hero)
+        {
+            return W.I(Program.Master.Scalar("SELECT level_cap FROM hero_level_cap_m WHERE rarity = @p0 AND level_cap_up_count = @p1",
+                Rarity(W.I(hero["hero_m_id"])), W.I(hero["level_cap_up_count"])));
+        }
+
+        /// <summary>
+        /// The hero's sale price in social points, by the HERO_SELL_CALC_* constants as the client shows it:
+        /// rarity^B × C × ((level-1)/(cap-1))² × F + rarity^B × C × (1 + limit breaks × H).
+        /// </summary>
+        public static int Price(Dictionary<string, object> hero)
+        {
+            double factor = Math.Pow(Rarity(W.I(hero["hero_m_id"])), DeckApi.Constant("HERO_SELL_CALC_B") * 1e-6);
+            double c = DeckApi.Constant("HERO_SELL_CALC_C") * 1e-6;
+            double levels = (W.I(hero["level"]) - 1.0) / (LevelCap(hero) - 1.0);
+            return (int)Math.Round(factor * c * levels * levels * DeckApi.Constant("HERO_SELL_CALC_F") * 1e-6
+                + factor * c * (1.0 + W.I(hero["level_cap_up_count"]) * DeckApi.Constant("HERO_SELL_CALC_H") * 1e-6));
+        }
+
+        /// <summary>
         /// Gives a game element (GameElementType: resources 1-7, item 10, hero 30, alliance point 51, title 60, technology 70).
         /// </summary>
-        public static void Grant(Player p, int type, int elementId, int amount, long now)
+        public static void Grant(Player p, int type, int elementId, int amount, long now, List<object> limitBreaks = null)
         {
             switch (type)
             {
@@ -124,7 +180,7 @@ namespace GameServer
                 case 30:
                     for (int i = 0; i < Math.Max(1, amount); i++)
                     {
-                        AddHero(p, elementId, now);
+                        GainHero(p, elementId, now, limitBreaks ?? new List<object>());
                     }
                     break;
                 case 51:
@@ -187,6 +243,7 @@ namespace GameServer
         {
             var p = req.Player;
             var taken = new List<object>();
+            var limitBreaks = new List<object>();
             foreach (long id in req.Ids("reward_ids"))
             {
                 var r = p.Rewards.Cast<Dictionary<string, object>>().FirstOrDefault(x => W.L(x["id"]) == id && x["opened_at"] == null);
@@ -195,12 +252,12 @@ namespace GameServer
                     continue;
                 }
                 r["opened_at"] = req.Now;
-                Grant(p, W.I(r["game_element_type"]), W.I(r["element_m_id"]), W.I(r["amount"]), req.Now);
+                Grant(p, W.I(r["game_element_type"]), W.I(r["element_m_id"]), W.I(r["amount"]), req.Now, limitBreaks);
                 taken.Add(r);
             }
             var achieved = MiscApi.Achieve(req, req.Ids("objective_ids"));
             return W.D("rewards", taken, "possession", p.Possession, "heroes", p.Heroes, "items", p.Items, "person", p.Person,
-                "limit_break_results", new List<object>(), "achieved_objectives", achieved, "objective_statistics", p.ObjectiveStatistic);
+                "limit_break_results", limitBreaks, "achieved_objectives", achieved, "objective_statistics", p.ObjectiveStatistic);
         }
 
         /// <summary>The day in the game's time (UTC-5), counted from the epoch, as the client's TimeUtil counts it.</summary>

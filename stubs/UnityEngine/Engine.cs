@@ -47,6 +47,12 @@ namespace UnityEngine
             Input.Press(key);
         }
 
+        /// <summary>A press and release of the mouse button over the next two frames, as a tap or click gives.</summary>
+        public static void PressMouseButton()
+        {
+            Input.PressMouseButton();
+        }
+
         /// <summary>The finger on the screen from the next frame on: down (Began), moved, lifted (Ended); null for none.</summary>
         public static void Touch(Vector2? position, TouchPhase phase)
         {

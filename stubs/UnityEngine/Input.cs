@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: input, fed by the host (a pressed key is down for one frame, then up the next; one
-// finger on the touch screen, where the host puts it).
+// Stand-in for the Unity engine: input, fed by the host (a pressed key or mouse button is down for one frame, then up
+// the next; one finger on the touch screen, where the host puts it).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,8 +16,19 @@ namespace UnityEngine
             queued.Add(key);
         }
 
+        static bool mouseQueued, mouseDown, mouseUp;
+
+        /// <summary>Presses the (left) mouse button: down in the next frame, released in the one after, as a tap.</summary>
+        internal static void PressMouseButton()
+        {
+            mouseQueued = true;
+        }
+
         internal static void NextFrame()
         {
+            mouseUp = mouseDown;
+            mouseDown = mouseQueued;
+            mouseQueued = false;
             up.Clear();
             up.AddRange(down);
             down.Clear();
@@ -48,10 +59,10 @@ namespace UnityEngine
             touch = value;
         }
 
-        /// <summary>No mouse: no mouse button changes.</summary>
+        /// <summary>True in the frame the (left, 0) mouse button is released.</summary>
         public static bool GetMouseButtonUp(int button)
         {
-            return false;
+            return button == 0 && mouseUp;
         }
 
         /// <summary>The finger's position, as the engine gives it on a touch screen.</summary>

@@ -381,17 +381,28 @@ namespace UnityEngine
                 }
                 else if (ft.IsArray && ft.GetArrayRank() == 1)
                 {
-                    // Positions, colours and other values come in a few default ones, beside the arrays of objects they go with.
+                    // Positions, colours, other values and serialisable classes come in a few default ones, beside the arrays
+                    // of objects they go with.
                     var e = ft.GetElementType();
-                    value = Array.CreateInstance(e, e.IsValueType && !e.IsPrimitive && !e.IsEnum ? PlaceholderArrayLength : 0);
+                    bool serialisable = depth < MaxPlaceholderDepth && e.IsClass && e.IsSerializable && !typeof(Delegate).IsAssignableFrom(e)
+                        && e.Assembly != typeof(object).Assembly && e.GetConstructor(Type.EmptyTypes) != null;
+                    var array = Array.CreateInstance(e, (e.IsValueType && !e.IsPrimitive && !e.IsEnum) || serialisable ? PlaceholderArrayLength : 0);
+                    for (int i = 0; serialisable && i < array.Length; i++)
+                    {
+                        var element = Activator.CreateInstance(e);
+                        FillPlaceholder(c, depth + 1, element);
+                        array.SetValue(element, i);
+                    }
+                    value = array;
                 }
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                 {
                     value = Activator.CreateInstance(ft);
                 }
-                else if (depth < MaxPlaceholderDepth && IsSceneObjectType(ft))
+                else if (depth < MaxPlaceholderDepth && (IsSceneObjectType(ft) || ft == typeof(Object)))
                 {
-                    value = BlankChild(c, f.Name, ft, depth);
+                    // A field of any object names, in the prefab, an object to make from: a blank one.
+                    value = BlankChild(c, f.Name, ft == typeof(Object) ? typeof(GameObject) : ft, depth);
                 }
                 else if (typeof(Object).IsAssignableFrom(ft) && ft != typeof(Object) && !ft.IsAbstract && !typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject))
                 {
