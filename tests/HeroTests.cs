@@ -18,6 +18,7 @@ public class HeroTests : System.IDisposable
     private static void LogIn(string login)
     {
         var reply = new AccountLoginResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(login));
+        G.Clock = new ServicesTests.Clock();
         G.composition = new DataModelComposition(reply);
     }
 

@@ -70,6 +70,8 @@ public class ServerCallTests
             new GameObject("Model").AddComponent<Model>();
         }
         Model.Instance.InitConnection();
+        // A new device: no city commands of an earlier test wait to be saved.
+        InteriorCommandManager.Instance.Cleanup();
         var listener = new HttpListener();
         listener.Prefixes.Add("http://localhost:5000/");
         listener.Start();
