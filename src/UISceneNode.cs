@@ -79,6 +79,8 @@ public class UISceneNode : MonoBehaviour, IStateBase, IState<BasicUIState, UISce
             {
                 return;
             }
+            // A node just spawned is put in place Hidden; it was never shown, so it is not hidden from view.
+            bool placed = status == BasicUIState.Undefined;
             status = value;
             if (onStatusChanged != null)
             {
@@ -101,7 +103,10 @@ public class UISceneNode : MonoBehaviour, IStateBase, IState<BasicUIState, UISce
                     OnHiding();
                     break;
                 case BasicUIState.Hidden:
-                    OnHidden();
+                    if (!placed)
+                    {
+                        OnHidden();
+                    }
                     break;
             }
         }

@@ -32,7 +32,7 @@ public class OptionsTests : IDisposable
     public void ThePushSettingIsSavedWithTheDevice()
     {
         bool done = false;
-        var got = ShopTests.Answer(listener, "{\"error_code\": 0}",
+        var got = ShopTests.Answer(listener, "/person/update_device", "{\"error_code\": 0}",
             () => Model.Instance.D.OptionService.SetRemotePushNotification(true, null, null, () => done = true), () => done);
 
         Assert.Equal("/person/update_device", got.Path);
@@ -57,7 +57,7 @@ public class OptionsTests : IDisposable
         Assert.False(sns.ShouldPromptPosting);
 
         bool posted = false;
-        var got = ShopTests.Answer(listener, "{\"error_code\": 0}", () => sns.PostContent(PostSnsType.facebook, asked.Picture, () => posted = true), () => posted);
+        var got = ShopTests.Answer(listener, "/person/update_sns", "{\"error_code\": 0}", () => sns.PostContent(PostSnsType.facebook, asked.Picture, () => posted = true), () => posted);
         Assert.Equal("/person/update_sns", got.Path);
         Assert.Equal(((int)Sisters.SnsType.facebook).ToString(), got.Form["sns_type"]);
         Assert.Equal(Sisters.SnsType.facebook, Model.Instance.D.PlayerService.SnsType);

@@ -35,13 +35,22 @@ public class ServerCallTests
     }
 
     /// <summary>
-    /// Answers one request on loopback port 5000 with the reply, signed with the key given.
+    /// Answers one request on loopback port 5000 with the reply, signed with the key given; where a path is given, the
+    /// requests before the one to that path are answered with a bare success.
     /// </summary>
-    internal static Task<Received> ServeOnce(HttpListener listener, string reply, string signingKey)
+    internal static Task<Received> ServeOnce(HttpListener listener, string reply, string signingKey, string path = null)
     {
         return Task.Run(() =>
         {
             var ctx = listener.GetContext();
+            while (path != null && ctx.Request.Url.AbsolutePath != path)
+            {
+                var ok = Encoding.UTF8.GetBytes("{\"error_code\": 0}");
+                ctx.Response.Headers["X-AUTH-SIGNATURE"] = Hmac("{\"error_code\": 0}", signingKey);
+                ctx.Response.OutputStream.Write(ok, 0, ok.Length);
+                ctx.Response.Close();
+                ctx = listener.GetContext();
+            }
             var got = new Received { Path = ctx.Request.Url.AbsolutePath, Signature = ctx.Request.Headers["X-AUTH-SIGNATURE"] };
             string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
             foreach (var pair in body.Split('&'))

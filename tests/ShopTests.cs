@@ -29,10 +29,12 @@ public class ShopTests : IDisposable
         Assert.Equal("/account/login", served.Result.Path);
     }
 
-    /// <summary>Makes the call, answers it with the reply and runs frames until the client has what it waits for.</summary>
-    internal static ServerCallTests.Received Answer(HttpListener listener, string reply, Action call, Func<bool> until)
+    /// <summary>
+    /// Makes the call, answers its request to the path with the reply and runs frames until the client has what it waits for.
+    /// </summary>
+    internal static ServerCallTests.Received Answer(HttpListener listener, string path, string reply, Action call, Func<bool> until)
     {
-        var served = ServerCallTests.ServeOnce(listener, reply, APIConfig.responseCommonKey);
+        var served = ServerCallTests.ServeOnce(listener, reply, APIConfig.responseCommonKey, path);
         call();
         ServerCallTests.RunFrames(until);
         Assert.True(served.Wait(5000));
@@ -61,7 +63,7 @@ public class ShopTests : IDisposable
         Assert.Equal(DataModel.ShopClasses.BuyStatus.OK, G.shopService.GetStatusBuy(1, 5, 1));
 
         DataModel.ShopClasses.BuyResponse bought = null;
-        var got = Answer(listener, "{\"error_code\": 0, " + Possession(5) + ", \"items\": [{ \"item_m_id\": 1, \"amount\": 1 }], \"rewards\": [],"
+        var got = Answer(listener, "/shop/buy", "{\"error_code\": 0, " + Possession(5) + ", \"items\": [{ \"item_m_id\": 1, \"amount\": 1 }], \"rewards\": [],"
             + " \"limited_commodity_counters\": [], \"alliance_limited_commodity_counters\": [], \"objective_statistics\": []}",
             () => G.shopService.Buy(1, 5, 1, r => bought = r, null, null, null, null, null, null, null), () => bought != null);
 
@@ -72,7 +74,7 @@ public class ShopTests : IDisposable
 
         // The buy history's holdings: the balance is read from the summary list of the money logs.
         IMoneyBalance balance = null;
-        got = Answer(listener, "{\"error_code\": 0, \"received\": [], \"spent\": [], \"summary\": [{ \"platform\": 99, \"product_id\": \"\", \"money\": 5 }]}",
+        got = Answer(listener, "/shop/money_logs", "{\"error_code\": 0, \"received\": [], \"spent\": [], \"summary\": [{ \"platform\": 99, \"product_id\": \"\", \"money\": 5 }]}",
             () => Model.Instance.D.PurchaseService.GetMoneyBalance(b => balance = b), () => balance != null);
         Assert.Equal("/shop/money_logs", got.Path);
         Assert.Equal(5, balance.TotalMoney);
@@ -101,11 +103,11 @@ public class ShopTests : IDisposable
                 ""civilization_id"": 1, ""civilization_age"": 1, ""started_at"": 0, ""end_at"": 0, ""harvested_at"": 0, ""civ_exp_received"": true }, "));
         Assert.False(G.objectiveService.GetIsAchievedFlag(1));
         List<IRewardElement> inbox = null;
-        Answer(listener, "{\"error_code\": 0, \"rewards\": []}", () => G.rewardService.GetNotOpenedList(l => inbox = l), () => inbox != null);
+        Answer(listener, "/reward/not_opened_list", "{\"error_code\": 0, \"rewards\": []}", () => G.rewardService.GetNotOpenedList(l => inbox = l), () => inbox != null);
 
         // The city is saved first, then the objective reported.
-        var saved = Answer(listener, "{\"error_code\": 0, \"last_command_id\": 0, " + Possession(0) + "}", () => G.objectiveService.GetEvents(), () => true);
-        var got = Answer(listener, "{\"error_code\": 0, \"achieved_objectives\": [{ \"objective_m_id\": 1, \"created_at\": 1000 }],"
+        var saved = Answer(listener, "/interior/save", "{\"error_code\": 0, \"last_command_id\": 0, " + Possession(0) + "}", () => G.objectiveService.GetEvents(), () => true);
+        var got = Answer(listener, "/objective/achieve_objectives", "{\"error_code\": 0, \"achieved_objectives\": [{ \"objective_m_id\": 1, \"created_at\": 1000 }],"
             + " \"rewards\": [" + Reward(5, 6, 10) + "]}", () => { }, () => G.objectiveService.GetIsAchievedFlag(1));
 
         Assert.Equal("/interior/save", saved.Path);
@@ -126,12 +128,12 @@ public class ShopTests : IDisposable
     {
         LogIn(listener, TutorialCleared);
         List<IRewardElement> inbox = null;
-        Answer(listener, "{\"error_code\": 0, \"rewards\": [" + Reward(1, 6, 10) + ", " + Reward(2, 1, 100) + "]}",
+        Answer(listener, "/reward/not_opened_list", "{\"error_code\": 0, \"rewards\": [" + Reward(1, 6, 10) + ", " + Reward(2, 1, 100) + "]}",
             () => G.rewardService.GetNotOpenedList(l => inbox = l), () => inbox != null);
         Assert.Equal(2, inbox.Count);
 
         IRewardRetrieveResult result = null;
-        var got = Answer(listener, "{\"error_code\": 0, " + Possession(10) + ", \"heroes\": [], \"items\": [], \"limit_break_results\": [],"
+        var got = Answer(listener, "/reward/retrieve", "{\"error_code\": 0, " + Possession(10) + ", \"heroes\": [], \"items\": [], \"limit_break_results\": [],"
             + " \"rewards\": [" + Reward(1, 6, 10).Replace("\"opened_at\": null", "\"opened_at\": 1000") + "]}",
             () => G.rewardService.Retrieve(new List<long> { 1 }, r => result = r), () => result != null);
 

@@ -204,7 +204,7 @@ INSERT INTO item_m (item_m_id, name, effect_type, effect_value, graphic, atlas, 
 (1, 'ITEM_NAME_1', 1, 1, 'item-ticket-1', 1, 'ITEM_DESCRIPTION_1', 'ITEM_USE_MESSAGE_1');
 INSERT INTO shop_commodity_m (id, shop_type, shop_title, description, release_start, release_end, game_element_type, element_m_id, cost_type, default_cost, buying_limit, num_days_reset_limit, commodity_amount, newcomer_hours, graphic, atlas) VALUES
 (1, 2, 'SHOP_TITLE_1', 'SHOP_DESCRIPTION_1', 0, 2147483647, 10, 1, 1, 5, 0, 0, 1, 0, 'item-ticket-1', 1),
-(2, 2, 'SHOP_TITLE_2', 'SHOP_DESCRIPTION_2', 0, 2147483647, 1, NULL, 1, 5, 5, 0, 1000, 0, 'item-food-1', 1);
+(2, 2, 'SHOP_TITLE_2', 'SHOP_DESCRIPTION_2', 0, 2147483647, 1, NULL, 1, 5, 5, 1, 1000, 0, 'item-food-1', 1);
 INSERT INTO secret_box_m (secret_box_m_id, secret_box_type, name, sort, cost_amount, time_start, time_end, bonus_item_id, quantity, event_description, asset) VALUES
 (1, 1, 'SECRET_BOX_NAME_1', 1, 10, 0, 2147483647, NULL, 1, 'SECRET_BOX_EVENT_DESCRIPTION_1', 'secretbox-1');
 INSERT INTO secret_box_drop_group_m (secret_box_m_id, rarity, rate) VALUES (1, 1, 700000), (1, 2, 250000), (1, 3, 50000);
