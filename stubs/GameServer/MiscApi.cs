@@ -63,7 +63,9 @@ namespace GameServer
             Program.Route("shop/buy", Buy);
             Program.Route("shop/logs", req => W.D("logs", req.Player.ShopLogs));
             Program.Route("shop/money_logs", req => W.D("received", new List<object>(), "spent", req.Player.ShopLogs
-                .Cast<Dictionary<string, object>>().Where(l => W.I(l["cost_type"]) == 1).Cast<object>().ToList(),
+                .Cast<Dictionary<string, object>>().Where(l => W.I(l["cost_type"]) == 1).Select(l => (object)W.D("platform", 99,
+                    "title", Program.Master.Scalar("SELECT shop_title FROM shop_commodity_m WHERE id = @p0", l["shop_commodity_m_id"]),
+                    "payment_money", 0, "free_money", l["cost"], "money", l["cost"], "consumed_at", l["created_at"], "is_deletion_by_gm", false)).ToList(),
                 "summary", new List<object> { W.D("platform", 99, "product_id", "", "money", req.Player.Possession["money"]) }));
             Program.Route("apple/purchase", req => { throw new ApiError(PurchaseFailure, "payment not made"); });
             Program.Route("google/pre_purchase", req => W.D("payload", Guid.NewGuid().ToString("N")));
@@ -233,7 +235,7 @@ namespace GameServer
             }
             else
             {
-                PlayerApi.Grant(p, type, W.I(row[3]), count == 0 ? req.Int("resource_amount") : count, req.Now);
+                PlayerApi.Grant(p, type, row[3] == DBNull.Value ? 0 : W.I(row[3]), count == 0 ? req.Int("resource_amount") : count, req.Now);
             }
             if (limit > 0)
             {
