@@ -14,7 +14,7 @@ namespace Start
     /// <summary>
     /// Plays the scenes of SceneName with the components their root objects carry, runs frames at about 30 a second,
     /// and reads commands from standard input, one a line: click &lt;path&gt;, key &lt;KeyCode&gt;, type &lt;path&gt; &lt;text&gt;,
-    /// wait &lt;frames&gt;, swipe &lt;x1&gt; &lt;y1&gt; &lt;x2&gt; &lt;y2&gt;, screen, scene &lt;name&gt;, add &lt;ClassName&gt;, quit. The end of
+    /// wait &lt;frames&gt;, swipe &lt;x1&gt; &lt;y1&gt; &lt;x2&gt; &lt;y2&gt; [frames], screen, scene &lt;name&gt;, add &lt;ClassName&gt;, quit. The end of
     /// input quits.
     /// </summary>
     public static class Program
@@ -67,20 +67,58 @@ namespace Start
             { "TermsUI", "TermsCtrl" },
             { "TechnologyScreen", "TechnologyTreeScreen" },
             { "BuildMenuUI", "HomeBuildMenuUI" },
+            { "TownCenterMenu", "HomeTownCenterBuildMenuParts" },
+            { "StoreHouseMenu", "HomeStoreHouseBuildMenuParts" },
+            { "SoldierTrainMenu", "HomeSoldierTrainBuildMenuParts" },
             { "HorizontalListDialog", "HomeHorizontalListUI" },
+            { "SoldierListCell", "SoldierListItem" },
+            { "Soldier", "SoldierViewDetailDialogItem" },
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
             { "CiviDetail", "CivilizationDetail" },
+            { "CiviSelectUI", "CivilizationUI" },
+            { "CiviSelectCell", "CivilizationSelectCell" },
             { "OtherAlliance", "OtherAllianceProfile" },
             { "PushNoticeSettingDialog", "PushNotificationSettingDialog" },
+            { "Applicants", "BasicAllianceListUI" },
+            { "AllianceRevenge", "BasicAllianceListUI" },
             { "HelpBigCategoryCell", "HelpListBigCell" },
             { "HelpSmallCategoryCell", "HelpListSmallCell" },
+            { "SortDialog1", "SortDialog" },
+            { "SortDialog2", "SortDialog" },
+            { "SortDialog3", "SortDialog" },
+            { "DeckSoldierListItemStatus", "DeckListItemStatus" },
+            { "HeroEnchantItem", "HeroEnhantItemCtrl" },
+            { "SkillDetailPanel", "HeroSkillDialog" },
+            { "Gacha_NoMoney_N", "SecretBoxMovie" },
+            { "Gacha_NoMoney_R", "SecretBoxMovie" },
+            { "Gacha_Money_R", "SecretBoxMovie" },
+            { "Gacha_Money_Rplus", "SecretBoxMovie" },
+            { "Gacha_Money_SR", "SecretBoxMovie" },
         };
+
+        /// <summary>The buttons of a building's detail, the same in each building's part (its class first, as it carries them).</summary>
+        static string[][] BuildingDetailParts(string partsClass)
+        {
+            return new[]
+            {
+                new[] { "", partsClass },
+                new[] { "levelUpButton", "UIButtonEvent", "onClick", "OnLevelUpClick" },
+                new[] { "demolishButton", "UIButtonEvent", "onClick", "OnDemolishClick" },
+                new[] { "exteriorButton", "UIButtonEvent", "onClick", "OnExteriorChangeClick" },
+                new[] { "buildButton", "UIButtonEvent", "onClick", "OnBuildClick" },
+                new[] { "", "HomeBuildingDetailPartsBase", "NormalButtons", "demolishButton" },
+                new[] { "", "HomeBuildingDetailPartsBase", "NormalButtons", "exteriorButton" },
+                new[] { "", "HomeBuildingDetailPartsBase", "LevelUpCheckButtons", "levelUpButton" },
+                new[] { "", "HomeBuildingDetailPartsBase", "BuildingListButtons", "buildButton" },
+            };
+        }
 
         /// <summary>
         /// What the prefabs hold beyond their own component: objects under them (a path; "" for the prefab itself) with a
         /// component each carries and, where given, the event list of that component and the method that the event calls, of
-        /// the nearest of the game's components above it (the prefab's own, or a part's such as a deck member's), or another
-        /// field of that component and its value (a value of its enum, or the path of an object of the prefab); for an
+        /// the nearest of the game's components above it (the prefab's own, or a part's such as a deck member's) with, where a
+        /// fifth is given, the field or property of that component which the method's parameter reads, or another
+        /// field of that component and its value (a value of its enum, a number, or the path of an object of the prefab); for an
         /// animator, the state whose clip calls the method at its end. A path alone moves the object named last under the one
         /// before it, where the prefab has it there.
         /// </summary>
@@ -91,11 +129,24 @@ namespace Start
                     new[] { "background/root", "UIWidget" },
                     new[] { "inputArea", "UIEventTrigger", "onSelect", "OnSelectInputText" },
                     new[] { "inputArea", "UIEventTrigger", "onDeselect", "OnDeselectInputText" },
+                    new[] { "inputArea", "UIInputAOE", "charactorLimitAOE", "12" },
+                    new[] { "inputArea/label", "UILabel", "mOverflow", "ClampContent" },
+                    new[] { "inputArea/label", "UILabel", "mMaxLineCount", "1" },
                     new[] { "confirmButton", "UIButtonEvent", "onClick", "OnConfirmClicked" },
                 } },
             { "CivilizationFirstSelectScreen", new[] { new[] { "background/root", "UIWidget" } } },
             { "CiviDetail", new[] { new[] { "background/root", "UIWidget" } } },
             { "CivilizationFirstSelectCell", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnCellClicked" } } },
+            { "CiviSelectCell", new[]
+                {
+                    new[] { "button", "UIButtonEvent", "onClick", "OnCivilizationClicked" },
+                    new[] { "infoButton", "UIButtonEvent", "onClick", "OnInfoButtonClicked" },
+                } },
+            { "CivilizationChangeDialog", new[]
+                {
+                    new[] { "changeButton", "UIButtonEvent", "onClick", "OnClickChange" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnClickCancel" },
+                } },
             { "CommonDialog", new[]
                 {
                     new[] { "button0", "UIButtonEvent", "onClick", "OnButton0Click" },
@@ -103,25 +154,82 @@ namespace Start
                     new[] { "button2", "UIButtonEvent", "onClick", "OnButton2Click" },
                 } },
             { "LoadingScreen", new[] { new[] { "background/root", "UIWidget" } } },
-            { "NotificationBanner", new[] { new[] { "", "BoxCollider" } } },
+            { "LoadingStoryScreen", new[]
+                {
+                    new[] { "leftSlider", "UIButtonEvent", "onClick", "OnLeftSliderClick" },
+                    new[] { "rightSlider", "UIButtonEvent", "onClick", "OnRightSliderClick" },
+                    new[] { "loadingStoryBackground", "LoadingStoryBackground", "loadingStoryScreen", "" },
+                } },
+            { "NotificationBanner", new[]
+                {
+                    new[] { "", "BoxCollider" },
+                    new[] { "", "UIButtonEvent", "onClick", "OnPanelClick" },
+                } },
             { "HomeTopUI", new[]
                 {
                     new[] { "", "LeftBadgesUpdate" },
+                    new[] { "infoBadge", "BadgeCtrl", "maxValue", "99" },
+                    new[] { "objectiveBadge", "BadgeCtrl", "maxValue", "99" },
+                    new[] { "rewardBadge", "BadgeCtrl", "maxValue", "99" },
                     new[] { "buildingButton", "UIButtonEvent", "onClick", "OnClickBuild" },
                     new[] { "objectiveButton", "UIButtonEvent", "onClick", "OnClickObjectiveIcon" },
                     new[] { "rewardButton", "UIButtonEvent", "onClick", "OnClickRewardButton" },
                     new[] { "infoButton", "UIButtonEvent", "onClick", "OnClickInfoButton" },
                     new[] { "guideObjective", "UIButtonEvent", "onClick", "OnGuidObjectiveClick" },
                     new[] { "battleButton", "UIButtonEvent", "onClick", "OnClickBattle" },
+                    new[] { "battleRobButton", "UIButtonEvent", "onClick", "OnClickBattleRob" },
                     new[] { "rankingButton", "UIButtonEvent", "onClick", "OnClickHonorRankButton" },
                     new[] { "deckButton", "UIButtonEvent", "onClick", "OnClickDeck" },
                     new[] { "secretBoxButton", "UIButtonEvent", "onClick", "OnClickSecretBox" },
+                    new[] { "unitListButton", "UIButtonEvent", "onClick", "OnUnitListClick" },
                 } },
             { "BuildingListCell", new[]
                 {
                     new[] { "executeButton", "UIButtonEvent", "onClick", "OnExecuteClick" },
                     new[] { "thumbnailButton", "UIButtonEvent", "onClick", "OnThumbnailClick" },
                 } },
+            { "TownCenterMenu", new[]
+                {
+                    new[] { "civilizationButton", "UIButtonEvent", "onClick", "OnCivilizationClick" },
+                    new[] { "technologyButton", "UIButtonEvent", "onClick", "OnTechnologyClick" },
+                    new[] { "evolveButton", "UIButtonEvent", "onClick", "OnEvolveClick" },
+                    new[] { "detailButton", "UIButtonEvent", "onClick", "OnDetailClick" },
+                    new[] { "shortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "", "HomeTownCenterBuildMenuParts", "NormalButtons", "civilizationButton" },
+                    new[] { "", "HomeTownCenterBuildMenuParts", "NormalButtons", "technologyButton" },
+                    new[] { "", "HomeTownCenterBuildMenuParts", "NormalButtons", "evolveButton" },
+                    new[] { "", "HomeTownCenterBuildMenuParts", "NormalButtons", "detailButton" },
+                    new[] { "", "HomeTownCenterBuildMenuParts", "RaisingLevelButtons", "shortenButton" },
+                } },
+            { "StoreHouseMenu", new[]
+                {
+                    new[] { "levelUpButton", "UIButtonEvent", "onClick", "OnLevelUpClick" },
+                    new[] { "detailButton", "UIButtonEvent", "onClick", "OnDetailClick" },
+                    new[] { "shortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "levelUpShortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "", "HomeStoreHouseBuildMenuParts", "BuildingButtons", "shortenButton" },
+                    new[] { "", "HomeStoreHouseBuildMenuParts", "NormalButtons", "levelUpButton" },
+                    new[] { "", "HomeStoreHouseBuildMenuParts", "NormalButtons", "detailButton" },
+                    new[] { "", "HomeStoreHouseBuildMenuParts", "RaisingLevelButtons", "levelUpShortenButton" },
+                } },
+            { "SoldierTrainMenu", new[]
+                {
+                    new[] { "detailButton", "UIButtonEvent", "onClick", "OnDetailClick" },
+                    new[] { "trainButton", "UIButtonEvent", "onClick", "OnTrainClick" },
+                    new[] { "levelUpButton", "UIButtonEvent", "onClick", "OnLevelUpClick" },
+                    new[] { "shortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "levelUpShortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "soldierThumb", "UIButtonEvent", "onClick", "OnSoldierThumbClick" },
+                    new[] { "", "HomeSoldierTrainBuildMenuParts", "BuildingButtons", "shortenButton" },
+                    new[] { "", "HomeSoldierTrainBuildMenuParts", "NormalButtons", "detailButton" },
+                    new[] { "", "HomeSoldierTrainBuildMenuParts", "NormalButtons", "trainButton" },
+                    new[] { "", "HomeSoldierTrainBuildMenuParts", "NormalButtons", "levelUpButton" },
+                    new[] { "", "HomeSoldierTrainBuildMenuParts", "RaisingLevelButtons", "levelUpShortenButton" },
+                } },
+            { "TownCenterDetail", BuildingDetailParts("HomeTownCenterDetailParts") },
+            { "StoreHouseDetail", BuildingDetailParts("HomeStoreHouseDetailParts") },
+            { "SoldierTrainDetail", BuildingDetailParts("HomeSoldierTrainDetailParts") },
+            { "ResourceDetail", BuildingDetailParts("HomeResourceDetailParts") },
             { "YesNoUI", new[]
                 {
                     new[] { "yesButton", "UIButtonEvent", "onClick", "OnYesButton" },
@@ -150,7 +258,23 @@ namespace Start
                     new[] { "resourceGem", "HeaderResourceButton", "label", "labelGem" },
                     new[] { "", "HeaderUI", "resourceButtons", "resourceGem" },
                 } },
-            { "EvolveAgeDialog", new[] { new[] { "evolveButton", "UIButtonEvent", "onClick", "OnOkButtonClicked" } } },
+            { "EvolveAgeDialog", new[]
+                {
+                    new[] { "evolveButton", "UIButtonEvent", "onClick", "OnOkButtonClicked" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelButtonClicked" },
+                } },
+            { "AgeAdvancedEffect", new[] { new[] { "background/root", "UIWidget" } } },
+            { "CivilizationUnlockEffect", new[] { new[] { "", "CivilizationUnlockEffect", "tweenFinishTrigger", "tweenColor" } } },
+            { "TechnologyScreen", new[]
+                {
+                    new[] { "transitionBackground/root", "UIWidget" },
+                    new[] { "transitionBackground", "UITextureBackground", "root", "transitionBackground/root" },
+                    new[] { "civilizationButton", "UIButtonEvent", "onClick", "OnCivilizationClick" },
+                } },
+            { "DeepBackground", new[] { new[] { "background/root", "UIWidget" } } },
+            { "TechnologyTreeCellUpgrade", new[] { new[] { "cellArea", "UIButtonEvent", "onClick", "OnCellClick" } } },
+            { "TechnologyTreeCellStrengthen", new[] { new[] { "cellArea", "UIButtonEvent", "onClick", "OnCellClick" } } },
+            { "TechnologyTreeCellAutoUnlock", new[] { new[] { "cellArea", "UIButtonEvent", "onClick", "OnCellClick" } } },
             { "HomeMenuDialog", new[]
                 {
                     new[] { "profileButton", "UIButtonEvent", "onClick", "OnProfileClick" },
@@ -163,6 +287,8 @@ namespace Start
                     new[] { "compositionButton", "UIButtonEvent", "onClick", "OnCompositionClick" },
                     new[] { "gachaButton", "UIButtonEvent", "onClick", "OnSecretBoxClick" },
                     new[] { "deckButton", "UIButtonEvent", "onClick", "OnDeckClick" },
+                    new[] { "technologyButton", "UIButtonEvent", "onClick", "OnTechnologyClick" },
+                    new[] { "civilizationButton", "UIButtonEvent", "onClick", "OnCivilizationClick" },
                 } },
             { "Profile", new[]
                 {
@@ -171,6 +297,16 @@ namespace Start
                     new[] { "TitleButton", "UIButtonEvent", "onClick", "OnClickEditTitle" },
                     new[] { "AllianceButton", "UIButtonEvent", "onClick", "OnClickAlliance" },
                     new[] { "cityButton", "UIButtonEvent", "onClick", "OnClickCity" },
+                    new[] { "allianceMemberDismissButton", "UIButtonEvent", "onClick", "OnClickAllianceMemberDismiss" },
+                    new[] { "allianceLeaderTransferButton", "UIButtonEvent", "onClick", "OnClickAllianceLeaderTransfer" },
+                    new[] { "allianceRequestRejectButton", "UIButtonEvent", "onClick", "OnClickAllianceRequestReject" },
+                    new[] { "allianceRequestApprovalButton", "UIButtonEvent", "onClick", "OnClickAllianceRequestApprove" },
+                    new[] { "revengeButton", "UIButtonEvent", "onClick", "OnClickRevenge" },
+                    new[] { "friendRequestButton", "UIButtonEvent", "onClick", "OnClickFriendRequest" },
+                    new[] { "friendApprovalButton", "UIButtonEvent", "onClick", "OnClickFriendApproval" },
+                    new[] { "friendRemoveButton", "UIButtonEvent", "onClick", "OnClickFriendRemove" },
+                    new[] { "AvatarTex", "BoxCollider" },
+                    new[] { "AvatarTex", "UIButtonEvent", "onClick", "OnClickAvatar" },
                 } },
             { "FacebookFriendBase", new[]
                 {
@@ -233,6 +369,41 @@ namespace Start
                     new[] { "okButton", "UIButtonEvent", "onClick", "OnBuyClick" },
                     new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelClick" },
                 } },
+            { "SoldierListCell", new[]
+                {
+                    new[] { "uiButton", "UIButtonEvent", "onClick", "OnExecuteClick" },
+                    new[] { "detailButton", "UIButtonEvent", "onClick", "OnDetailClick" },
+                    new[] { "levelContainter/TeckLevelIcon1", "UISprite" },
+                    new[] { "levelContainter/TeckLevelIcon2", "UISprite" },
+                    new[] { "levelContainter/TeckLevelIcon3", "UISprite" },
+                    new[] { "levelContainter/TeckLevelIcon4", "UISprite" },
+                } },
+            { "Soldier", new[]
+                {
+                    new[] { "trainButton", "UIButtonEvent", "onClick", "OnClickTrain" },
+                    new[] { "discontinueButton", "UIButtonEvent", "onClick", "OnClickDiscontinue" },
+                    new[] { "dismissButton", "UIButtonEvent", "onClick", "OnClickDismiss" },
+                } },
+            { "NodeSpinner", new[]
+                {
+                    new[] { "positiveButton", "UIButton", "onClick", "OnSpinnerClick" },
+                    new[] { "negativeButton", "UIButton", "onClick", "OnSpinnerClick" },
+                    new[] { "plusButton", "UIButton", "onClick", "OnPlusClick" },
+                    new[] { "minusButton", "UIButton", "onClick", "OnMinusClick" },
+                    new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseClick" },
+                } },
+            { "BatchTrainingSoldierDialog", new[]
+                {
+                    new[] { "trainButton", "UIButtonEvent", "onClick", "OnTrainClick" },
+                    new[] { "closeButton", "UIButtonEvent", "onClick", "OnCancelClick" },
+                    new[] { "plusButton", "UIButtonEvent", "onClick", "OnPlusButtonClick" },
+                    new[] { "minusButton", "UIButtonEvent", "onClick", "OnMinusButtonClick" },
+                } },
+            { "ShorteningConfirmDialog", new[]
+                {
+                    new[] { "okButton", "UIButtonEvent", "onClick", "OnClickOk" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnClickCancel" },
+                } },
             { "SimpleBuyingDialog", new[]
                 {
                     new[] { "buyButton", "UIButtonEvent", "onClick", "OnBuyClick" },
@@ -245,6 +416,21 @@ namespace Start
                     new[] { "tab/newsTab/button", "UIButton", "onClick", "OnNewsTabClicked" },
                 } },
             { "InformationCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnClickCell" } } },
+            { "InformationDetail", new[]
+                {
+                    new[] { "infoDetail/infoDescription" },
+                    new[] { "newsDetail/newsTitle" },
+                    new[] { "newsDetail/newsImageContainer" },
+                    new[] { "newsDetail/newsImageContainer/newsImage" },
+                    new[] { "newsDetail/newsTermsContainer" },
+                    new[] { "newsDetail/newsTermsContainer/newsStartTime" },
+                    new[] { "newsDetail/newsTermsContainer/newsEndTime" },
+                    new[] { "newsDetail/newsDescription" },
+                    new[] { "newsDetail/newsProvideTimeContainer" },
+                    new[] { "newsDetail/newsProvideTimeContainer/newsProvideTime" },
+                    new[] { "newsDetail/newsButton" },
+                    new[] { "newsDetail/newsButton/newsButtonLabel" },
+                } },
             { "MaintenanceDialog", new[] { new[] { "okButton", "UIButtonEvent", "onClick", "OnClickOkButton" } } },
             { "OptionBase", new[]
                 {
@@ -293,6 +479,24 @@ namespace Start
                 } },
             { "InquiryCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnClick" } } },
             { "RewardReceiptDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButtonTap" } } },
+            { "WorldMapScreen", new[]
+                {
+                    new[] { "", "WorldMapListCtrl" },
+                    new[] { "arrowBtn", "UIButtonEvent", "onClick", "OnOpenButtonClick" },
+                    new[] { "backBtn", "UIButtonEvent", "onClick", "OnWideButtonClick" },
+                    new[] { "ReflushButton", "UIButtonEvent", "onClick", "OnReflushClick" },
+                    new[] { "tierButton", "UIButtonEvent", "onClick", "OnDanRankClick" },
+                } },
+            { "WorldMapScenarioPin", new[] { new[] { "BaseButton", "UIButtonEvent", "onClick", "OnClickPin", "isEnabled" } } },
+            { "WorldMapCategoryPin", new[] { new[] { "BaseButton", "UIButtonEvent", "onClick", "OnPinClick", "isEnabled" } } },
+            { "WorldMapTreasure", new[] { new[] { "BaseButton", "UIButtonEvent", "onClick", "OnTap", "isEnabled" } } },
+            { "WorldMapOpponent", new[]
+                {
+                    new[] { "BaseButton", "UIButtonEvent", "onClick", "OnTap", "isEnabled" },
+                    new[] { "FightTag", "UIButtonEvent", "onClick", "OnTapBattle" },
+                } },
+            { "WorldMapRevivalChangeComfirm", new[] { new[] { "decideButton", "UIButtonEvent", "onClick", "OnDecideClick" } } },
+            { "WorldMapTierDialog", new[] { new[] { "", "UIButtonEvent", "onClick", "OnClickScreen" } } },
             { "SNSPostDialog", new[]
                 {
                     new[] { "facebookButton", "UIButtonEvent", "onClick", "OnFacebookTapped" },
@@ -307,28 +511,108 @@ namespace Start
                     new[] { "normalButton", "UIButtonEvent", "onClick", "OnNormalClick" },
                     new[] { "hardButton", "UIButtonEvent", "onClick", "OnHardClick" },
                 } },
+            { "ba063_prefab", new[] { new[] { "ray06", "Transform" } } },
+            { "BattleUIConditionCount", new[]
+                {
+                    new[] { "", "BattleUIConditionCount", "countImages", "countImages 0" },
+                    new[] { "", "BattleUIConditionCount", "countImages", "countImages 1" },
+                    new[] { "", "BattleUIConditionCount", "countImages", "countImages 2" },
+                    new[] { "", "BattleUIConditionCount", "countImages", "countImages 3" },
+                    new[] { "", "BattleUIConditionCount", "countImages", "countImages 4" },
+                    new[] { "", "BattleUIConditionCount", "countImages", "countImages 5" },
+                    new[] { "", "BattleUIConditionCount", "countImages", "countImages 6" },
+                } },
             { "BattlePreparation", new[]
                 {
                     new[] { "background/root", "UIWidget" },
                     new[] { "startButton", "UIButtonEvent", "onClick", "OnClickStart" },
+                    new[] { "armyChangeButton", "UIButtonEvent", "onClick", "OnClickArmyChange" },
+                    new[] { "conditionDetailButton", "UIButtonEvent", "onClick", "OnClickConditionDetail" },
+                    new[] { "mapInfoButton", "UIButtonEvent", "onClick", "OnClickMapInfo" },
+                    new[] { "battleRobButtonContent/expectButton", "UIButtonEvent", "onClick", "OnClickExpect" },
+                    new[] { "battleRobButtonContent/surrenderButton", "UIButtonEvent", "onClick", "OnClickSurrender" },
                     new[] { "", "Animator", "CampaignBattleIn", "OnInAnimationEnd" },
                     new[] { "", "Animator", "CampaignBattleOut", "OnOutAnimationEnd" },
+                } },
+            { "BattleResultScreen", new[]
+                {
+                    new[] { "background/root", "UIWidget" },
+                    new[] { "expResultWindow", "UIWidget" },
+                    new[] { "expResultWindow/expPanel", "UIWidget" },
+                    new[] { "rewardResultWindow", "RewardResultWindow" },
+                    new[] { "", "BattleResultScreen", "rewardResultWindow", "rewardResultWindow" },
+                    new[] { "rewardResultWindow", "UIWidget" },
+                    new[] { "tierResultWindow", "TierResultWindow" },
+                    new[] { "", "BattleResultScreen", "tierResultWindow", "tierResultWindow" },
+                    new[] { "tierResultWindow", "UIWidget" },
+                    new[] { "allianceResultWindow", "UIWidget" },
+                    new[] { "", "UIButtonEvent", "onClick", "OnScreenTapped" },
+                    new[] { "expResultWindow/expPanel/playerExp", "ExpUI", "type", "ValueAndGauge" },
+                    new[] { "expResultWindow/expPanel/playerExp", "ExpUI", "expValue", "expResultWindow/expPanel/playerExp/expValue" },
+                    new[] { "expResultWindow/expPanel/playerExp", "ExpUI", "nextValue", "expResultWindow/expPanel/playerExp/nextValue" },
+                    new[] { "expResultWindow/expPanel/playerExp", "ExpUI", "levelValue", "expResultWindow/expPanel/playerExp/levelValue" },
+                    new[] { "expResultWindow/expPanel/playerExp", "ExpUI", "levelUp", "expResultWindow/expPanel/playerExp/levelUp" },
+                    new[] { "expResultWindow/expPanel/playerExp/levelUp", "UIEffectSprite", "baseSprite", "expResultWindow/expPanel/playerExp/levelUp/baseSprite" },
+                    new[] { "expResultWindow/expPanel/playerExp/levelUp", "UIEffectSprite", "effectSprite", "expResultWindow/expPanel/playerExp/levelUp/effectSprite" },
+                    new[] { "expResultWindow/expPanel/playerExp/levelUp", "LvUpEffectUI", "blinkEffect", "expResultWindow/expPanel/playerExp/levelUp/blinkEffect" },
+                    new[] { "expResultWindow/expPanel/playerExp/levelUp/blinkEffect", "UISprite" },
+                    new[] { "expResultWindow/expPanel/civilExp", "ExpUI", "type", "ValueAndGauge" },
+                    new[] { "expResultWindow/expPanel/civilExp", "ExpUI", "expValue", "expResultWindow/expPanel/civilExp/expValue" },
+                    new[] { "expResultWindow/expPanel/civilExp", "ExpUI", "nextValue", "expResultWindow/expPanel/civilExp/nextValue" },
+                    new[] { "expResultWindow/expPanel/civilExp", "ExpUI", "levelValue", "expResultWindow/expPanel/civilExp/levelValue" },
+                    new[] { "expResultWindow/expPanel/civilExp", "ExpUI", "levelUp", "expResultWindow/expPanel/civilExp/levelUp" },
+                    new[] { "expResultWindow/expPanel/civilExp/levelUp", "UIEffectSprite", "baseSprite", "expResultWindow/expPanel/civilExp/levelUp/baseSprite" },
+                    new[] { "expResultWindow/expPanel/civilExp/levelUp", "UIEffectSprite", "effectSprite", "expResultWindow/expPanel/civilExp/levelUp/effectSprite" },
+                    new[] { "expResultWindow/expPanel/civilExp/levelUp", "LvUpEffectUI", "blinkEffect", "expResultWindow/expPanel/civilExp/levelUp/blinkEffect" },
+                    new[] { "expResultWindow/expPanel/civilExp/levelUp/blinkEffect", "UISprite" },
                 } },
             { "AllianceEstablishDialog", new[] { new[] { "establishButton", "UIButtonEvent", "onClick", "OnEstablishClick" } } },
             { "AllianceProfile", new[]
                 {
                     new[] { "bbsButton", "UIButtonEvent", "onClick", "OnBBSClick" },
                     new[] { "memberButton", "UIButtonEvent", "onClick", "OnMemberClick" },
+                    new[] { "revengeButton", "UIButtonEvent", "onClick", "OnRevengeClick" },
                     new[] { "scoutSettingButton", "UIButtonEvent", "onClick", "OnRecuitSettingClick" },
                     new[] { "leaveButton", "UIButtonEvent", "onClick", "OnLeaveClick" },
                     new[] { "dissolveButton", "UIButtonEvent", "onClick", "OnDissolveClick" },
+                    new[] { "donationButton", "UIButtonEvent", "onClick", "OnDonationClick" },
                 } },
             { "AllianceBbs", new[]
                 {
                     new[] { "commentButton", "UIButtonEvent", "onClick", "OnCommentButtonClick" },
                     new[] { "commentInput", "UIInput", "onSubmit", "OnCommentSubmit" },
                     new[] { "refreshButton", "UIButtonEvent", "onClick", "OnRefresh" },
+                    new[] { "requestButton", "UIButtonEvent", "onClick", "OnResourceRequestButtonClick" },
                 } },
+            { "AllianceBbsCell", new[]
+                {
+                    new[] { "resourceReplyButton", "UIButtonEvent", "onClick", "OnResourceReplyClick" },
+                    new[] { "deleteButton", "UIButtonEvent", "onClick", "OnDeleteClick" },
+                } },
+            { "AllianceResourceRequest", new[]
+                {
+                    new[] { "foodButton", "UIButtonEvent", "onClick", "OnFoodClick" },
+                    new[] { "woodButton", "UIButtonEvent", "onClick", "OnWoodClick" },
+                    new[] { "stoneButton", "UIButtonEvent", "onClick", "OnStoneClick" },
+                    new[] { "goldButton", "UIButtonEvent", "onClick", "OnGoldClick" },
+                } },
+            { "AllianceContribution", new[]
+                {
+                    new[] { "contributeTab", "UIButtonEvent", "onClick", "OnContributeTabClick" },
+                    new[] { "logTab", "UIButtonEvent", "onClick", "OnLogTabClick" },
+                    new[] { "contributePanel/foodPlusButton", "UIButtonEvent", "onClick", "OnFoodPlusClick" },
+                    new[] { "contributePanel/foodMinusButton", "UIButtonEvent", "onClick", "OnFoodMinusClick" },
+                    new[] { "contributePanel/woodPlusButton", "UIButtonEvent", "onClick", "OnWoodPlusClick" },
+                    new[] { "contributePanel/woodMinusButton", "UIButtonEvent", "onClick", "OnWoodMinusClick" },
+                    new[] { "contributePanel/stonePlusButton", "UIButtonEvent", "onClick", "OnStonePlusClick" },
+                    new[] { "contributePanel/stoneMinusButton", "UIButtonEvent", "onClick", "OnStoneMinusClick" },
+                    new[] { "contributePanel/goldPlusButton", "UIButtonEvent", "onClick", "OnGoldPlusClick" },
+                    new[] { "contributePanel/goldMinusButton", "UIButtonEvent", "onClick", "OnGoldMinusClick" },
+                    new[] { "contributeButton", "UIButtonEvent", "onClick", "OnContributeClick" },
+                } },
+            { "AllyList", new[] { new[] { "applicationsButton", "UIButtonEvent", "onClick", "OnApplicantsTapped" } } },
+            { "AllyCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
+            { "AllianceRevengeCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
             { "HonorRankingUI", new[]
                 {
                     new[] { "rankingTab", "UIButtonEvent", "onClick", "OnRankingClick" },
@@ -342,6 +626,8 @@ namespace Start
                     new[] { "explorerRequestButton", "UIButtonEvent", "onClick", "OnSearchButton" },
                     new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButton" },
                 } },
+            { "HomeVisitorSuccessDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButton" } } },
+            { "HomeVisitorFailedDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButton" } } },
             { "AllianceScoutBoardCell", new[]
                 {
                     new[] { "", "UIButtonEvent", "onClick", "OnOtherAllianceClick" },
@@ -373,6 +659,9 @@ namespace Start
                     new[] { "switchButton", "UIButtonEvent", "onClick", "OnSwitchInfoClick" },
                     new[] { "detailButton", "UIButtonEvent", "onClick", "OnEffectDetailInfoClick" },
                     new[] { "batchTrainingButton", "UIButtonEvent", "onClick", "OnBatchTrainingSoldierClick" },
+                    new[] { "scrollView/eventList" },
+                    new[] { "", "DeckScreen", "scrollViewSetPage", "scrollView" },
+                    new[] { "scrollView", "UIScrollViewSetPage", "scrollView", "scrollView" },
                 } },
             { "DeckPanel", new[]
                 {
@@ -410,7 +699,50 @@ namespace Start
                 {
                     new[] { "footerButtons/sellButton", "UIButtonEvent", "onClick", "OnSellClick" },
                     new[] { "footerButtons/enchantButton", "UIButtonEvent", "onClick", "OnEnchantClick" },
+                    new[] { "skillIcon", "UIButtonEvent", "onClick", "OnSkillClick" },
+                    new[] { "payButton", "UIButtonEvent", "onClick", "OnButtonClick" },
                 } },
+            { "HeroLimitBreakDialog", new[] { new[] { "", "UIButtonEvent", "onClick", "OnTouchScreen" } } },
+            { "SkillDetailPanel", new[] { new[] { "screen", "UIButtonEvent", "onClick", "OnScreenClick" } } },
+            { "DeckSoldierListItemStatus", new[]
+                {
+                    new[] { "", "UIButtonEvent", "onClick", "OnCellClick" },
+                    new[] { "buttonDetail", "UIButtonEvent", "onClick", "OnDetailClick" },
+                } },
+            { "HomeHorizontalListUI", new[]
+                {
+                    new[] { "sortButton", "UIButtonEvent", "onClick", "OnSortClick" },
+                    new[] { "subButton", "UIButtonEvent", "onClick", "OnSubClick" },
+                    new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseClick" },
+                } },
+            { "SortDialog1", new[] { new[] { "decideButton", "UIButtonEvent", "onClick", "OnSelectedClick" } } },
+            { "SortDialog2", new[] { new[] { "decideButton", "UIButtonEvent", "onClick", "OnSelectedClick" } } },
+            { "SortDialog3", new[] { new[] { "decideButton", "UIButtonEvent", "onClick", "OnSelectedClick" } } },
+            { "HeroEnchantView", new[]
+                {
+                    new[] { "goEnchantButton", "UIButtonEvent", "onClick", "GoEnchantClick" },
+                    new[] { "tabClick", "UIButton", "onClick", "OnTabClick" },
+                    new[] { "", "Animator", "BgAniWhiteAndSuc", "OnHeroEnchantResult" },
+                } },
+            { "HeroEnchantItem", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
+            { "HeroEnchantConfirm", new[]
+                {
+                    new[] { "okButton", "UIButtonEvent", "onClick", "OnOkClick" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelClick" },
+                } },
+            { "SecretBoxScreen", new[]
+                {
+                    new[] { "scrollView/eventList" },
+                    new[] { "", "SecretBoxScreen", "scrollViewSetPage", "scrollView" },
+                    new[] { "scrollView", "UIScrollViewSetPage", "scrollView", "scrollView" },
+                    new[] { "", "SecretBoxScreen", "scrollViewPanel", "scrollView" },
+                    new[] { "payButton", "UIButtonEvent", "onClick", "OnButtonClick" },
+                    new[] { "leftArrowButton", "UIButtonEvent", "onClick", "LeftArrowButtonClick" },
+                    new[] { "rightArrowButton", "UIButtonEvent", "onClick", "RightArrowButtonClick" },
+                    new[] { "heroSkillButtonTransform", "UIButtonEvent", "onClick", "OnSkillButtonClick" },
+                    new[] { "probabilityButton", "UIButtonEvent", "onClick", "OnProbabilityClick" },
+                } },
+            { "SecretBoxTab", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnTabClick" } } },
         };
 
         static Assembly game;
@@ -428,6 +760,7 @@ namespace Start
             RegisterScenes();
             var first = Enum.GetNames(SceneType()).First(n => Convert.ToInt32(Enum.Parse(SceneType(), n)) == 0);
             Engine.LoadScene(first);
+            FillHeroTrimming();
 
             var lines = new Queue<string>();
             bool inputEnded = false;
@@ -562,6 +895,16 @@ namespace Start
 
         static void PrefabContent(string path, GameObject prefab)
         {
+            // A tree prefab's behaviour trees, one a file, serialised as the tree's asset holds them.
+            var trees = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BehaviorDesigner", "Trees", PrefabName(path));
+            if (Directory.Exists(trees))
+            {
+                var tree = Type.GetType("BehaviorDesigner.Runtime.BehaviorTree, BehaviorDesigner");
+                foreach (var file in Directory.GetFiles(trees, "*.json").OrderBy(f => f, StringComparer.Ordinal))
+                {
+                    tree.BaseType.GetField("serialization", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(prefab.AddComponent(tree), File.ReadAllText(file));
+                }
+            }
             string[][] parts;
             if (!PrefabParts.TryGetValue(PrefabName(path), out parts))
             {
@@ -591,7 +934,7 @@ namespace Start
                 bool isEvent = field != null && field.FieldType == typeof(List<EventDelegate>);
                 var target = isEvent ? Target(holder, part[3]) : null;
                 bool isClip = type == typeof(Animator);
-                if (type == null || (part.Length == 4 && !isClip && (field == null || (isEvent && target == null))))
+                if (type == null || (part.Length >= 4 && !isClip && (field == null || (isEvent && target == null))))
                 {
                     Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");
                     continue;
@@ -603,7 +946,12 @@ namespace Start
                 }
                 else if (isEvent)
                 {
-                    ((List<EventDelegate>)field.GetValue(component)).Add(new EventDelegate(target, part[3]));
+                    var call = new EventDelegate(target, part[3]);
+                    if (part.Length == 5)
+                    {
+                        call.parameters[0] = new EventDelegate.Parameter(component, part[4]);
+                    }
+                    ((List<EventDelegate>)field.GetValue(component)).Add(call);
                 }
                 else if (field != null)
                 {
@@ -622,34 +970,55 @@ namespace Start
         }
 
         /// <summary>
-        /// A field of a part, as the prefab's asset holds it: a value of its enum, or the object at a path of the prefab
-        /// (added to it where the field is a list, which then holds only those the parts name).
+        /// A field of a part, as the prefab's asset holds it: a value of its enum, a number, or the object at a path of the
+        /// prefab (its last component of the field's type, so a part's own class stands before a placeholder's; added to it
+        /// where the field is a list or an array, which then holds only those the parts name).
         /// </summary>
         static void SetField(Component component, FieldInfo field, Transform prefab, string value, HashSet<object> listsSet)
         {
-            var list = field.GetValue(component) as System.Collections.IList;
+            var list = field.FieldType.IsArray ? null : field.GetValue(component) as System.Collections.IList;
             if (list != null && listsSet.Add(list))
             {
                 list.Clear();
             }
-            var type = list != null && field.FieldType.IsGenericType ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
+            var type = field.FieldType.IsArray ? field.FieldType.GetElementType() : list != null && field.FieldType.IsGenericType ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
             object v;
             if (type.IsEnum)
             {
                 v = Enum.Parse(type, value);
             }
+            else if (type.IsPrimitive)
+            {
+                v = Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+            }
             else
             {
                 var go = (prefab.Find(value) ?? Part(prefab, value)).gameObject;
-                v = type == typeof(GameObject) ? (object)go : go.GetComponent(type) ?? go.AddComponent(type);
+                v = type == typeof(GameObject) ? (object)go : go.GetComponents<Component>().LastOrDefault(type.IsInstanceOfType) ?? go.AddComponent(type);
             }
             if (list != null)
             {
                 list.Add(v);
             }
+            else if (field.FieldType.IsArray)
+            {
+                var old = (Array)field.GetValue(component);
+                int n = old == null || listsSet.Add(old) ? 0 : old.Length;
+                var array = Array.CreateInstance(type, n + 1);
+                Array.Copy(old ?? array, array, n);
+                array.SetValue(v, n);
+                listsSet.Add(array);
+                field.SetValue(component, array);
+            }
             else
             {
+                // The blank object that the engine made for the field is not in the prefab's asset.
+                var blank = field.GetValue(component) as Component;
                 field.SetValue(component, v);
+                if (blank != null && blank.name == field.Name && blank.transform.parent == component.transform && (object)blank != v)
+                {
+                    UnityEngine.Object.DestroyImmediate(blank.gameObject);
+                }
             }
         }
 
@@ -682,6 +1051,21 @@ namespace Start
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// The Opening's hero trimming asset: a datum for each hero picture that HeroTrimming/Data.txt names, one a line,
+        /// with blank rectangles, as the pictures are blank.
+        /// </summary>
+        static void FillHeroTrimming()
+        {
+            var trimming = UnityEngine.Object.FindObjectOfType<HeroTrimming>();
+            var data = trimming == null ? null : typeof(HeroTrimming).GetField("data", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(trimming) as HeroTrimmingData;
+            if (data != null)
+            {
+                var keys = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HeroTrimming", "Data.txt"));
+                data.Data = keys.Where(k => k.Length > 0).Select(k => new HeroTrimmingDatum { Key = k }).ToArray();
+            }
         }
 
         static void RegisterScenes()
@@ -791,13 +1175,16 @@ namespace Start
             return false;
         }
 
-        /// <summary>The active object at a path of names from a root, such as "UI Root/Camera/Button".</summary>
+        /// <summary>
+        /// The active object at a path of names from a root, such as "UI Root/Camera/Button"; a name also stands for the
+        /// engine's copy of that name, which ends in "(Clone)".
+        /// </summary>
         static GameObject Find(string path)
         {
             var parts = path.Trim('/').Split('/');
             foreach (var root in Engine.RootObjects())
             {
-                if (root.name == parts[0] && root.activeInHierarchy)
+                if ((root.name == parts[0] || root.name == parts[0] + "(Clone)") && root.activeInHierarchy)
                 {
                     var found = FindBelow(root.transform, parts, 1);
                     if (found != null)
@@ -828,7 +1215,7 @@ namespace Start
             }
             foreach (Transform child in t)
             {
-                if (child.name == name && child.gameObject.activeInHierarchy && (nth < 0 || seen++ == nth))
+                if ((child.name == name || child.name == name + "(Clone)") && child.gameObject.activeInHierarchy && (nth < 0 || seen++ == nth))
                 {
                     var found = FindBelow(child, parts, index + 1);
                     if (found != null)
@@ -843,9 +1230,13 @@ namespace Start
         static void Click(string path)
         {
             var go = Find(path);
+            if (go == null && Engine.PressGui(path))
+            {
+                return;
+            }
             if (go == null)
             {
-                Report("no active object at " + path);
+                Report("no active object or GUI control at " + path);
                 return;
             }
             UICamera.hoveredObject = go;
@@ -853,6 +1244,7 @@ namespace Start
             UICamera.Notify(go, "OnPress", true);
             UICamera.Notify(go, "OnPress", false);
             UICamera.Notify(go, "OnClick", null);
+            Engine.PressMouseButton();
         }
 
         static void Key(string name)
@@ -871,21 +1263,25 @@ namespace Start
         }
 
         /// <summary>
-        /// swipe &lt;x1&gt; &lt;y1&gt; &lt;x2&gt; &lt;y2&gt;: a finger goes down at the first screen point, moves to the second over
-        /// some frames and lifts; the next command waits for it.
+        /// swipe &lt;x1&gt; &lt;y1&gt; &lt;x2&gt; &lt;y2&gt; [frames]: a finger goes down at the first screen point, rests there the
+        /// frames given, moves to the second over some frames and lifts; the next command waits for it.
         /// </summary>
         static void Swipe(string rest)
         {
             const int Steps = 10;
             var n = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(v => { float f; return float.TryParse(v, out f) ? f : float.NaN; }).ToArray();
-            if (n.Length != 4 || n.Any(float.IsNaN))
+            if ((n.Length != 4 && n.Length != 5) || n.Any(float.IsNaN))
             {
-                Report("swipe needs two screen points: x1 y1 x2 y2");
+                Report("swipe needs two screen points and the frames the finger rests: x1 y1 x2 y2 [frames]");
                 return;
             }
             var from = new Vector2(n[0], n[1]);
             var to = new Vector2(n[2], n[3]);
             touches.Enqueue(() => Engine.Touch(from, TouchPhase.Began));
+            for (int i = 0; n.Length == 5 && i < n[4]; i++)
+            {
+                touches.Enqueue(() => Engine.Touch(from, TouchPhase.Moved));
+            }
             for (int i = 1; i <= Steps; i++)
             {
                 var at = from + (to - from) * (i / (float)Steps);
@@ -954,6 +1350,10 @@ namespace Start
             if (label != null && label.enabled && label.finalAlpha > 0f)
             {
                 text.Append(" \"").Append((label.text ?? "").Replace("\n", "\\n")).Append('"');
+            }
+            foreach (var gui in Engine.GuiTexts(t.gameObject))
+            {
+                text.Append(" [").Append(gui.Replace("\n", "\\n")).Append(']');
             }
             text.Append('\n');
             foreach (Transform child in t)

@@ -62,8 +62,8 @@ namespace Home
         }
 
         /// <summary>
-        /// Buildings under construction, raising their level or being removed show their progress; the player's own
-        /// city gets its visitors.
+        /// Buildings under construction, raising their level, being removed or training show their progress, and the town
+        /// centre an age evolution under way; the player's own city gets its visitors.
         /// </summary>
         public void InitWorker()
         {
@@ -91,7 +91,19 @@ namespace Home
                     case BuildingStatus.REMOVING:
                         building.InitBuildingProgress();
                         break;
+                    default:
+                        if (data.BuildingCategory >= BuildingCategory.produce_soldier_militia && data.BuildingCategory <= BuildingCategory.produce_soldier_cavalry
+                            && Model.Instance.D.City.GetProduceSoldierBuilding(data.BuildingId).NumberNotReady > 0)
+                        {
+                            building.InitTrainingProgress();
+                            WatchTraining(building);
+                        }
+                        break;
                 }
+            }
+            if (Util.IsAgeIncreasingCurrentCiv())
+            {
+                StartAgeEvolution();
             }
         }
 
@@ -185,6 +197,14 @@ namespace Home
             HomeCtrl.Instance.EnableAllGui();
         }
 
+        /// <summary>The object of the city's building that stands on the tile, if any.</summary>
+        public BuildingObject GetBuilding(int x, int y)
+        {
+            var data = Model.Instance.D.City.GetBuilding(x, y);
+            BuildingObject building;
+            return data != null && buildings.TryGetValue(data.BuildingId, out building) ? building : null;
+        }
+
         /// <summary>The object of the building being placed.</summary>
         public GameObject GetMoveTargetObject()
         {
@@ -215,7 +235,10 @@ namespace Home
             }
         }
 
-        /// <summary>When the evolution is over, the buildings take the new age's models.</summary>
+        /// <summary>
+        /// When the evolution is over, the age's effect is shown over its background; once it is tapped away the
+        /// buildings take the new age's models.
+        /// </summary>
         public void StartAgeEvoEvent(Action callback)
         {
             var townCenter = TownCenter();
@@ -223,11 +246,19 @@ namespace Home
             {
                 townCenter.HideProductionGauge();
             }
-            ChangeCivilization();
-            if (callback != null)
+            LoadBackgroundHelper.Load(Model.Instance.D.City.PlayerCivilization.CurrentCivilization, () =>
             {
-                callback();
-            }
+                var effect = AgeAdvancedEffectSpawner.Spawn();
+                effect.HandleUnspawn += () =>
+                {
+                    ChangeCivilization();
+                    if (callback != null)
+                    {
+                        callback();
+                    }
+                };
+                effect.Setup();
+            });
         }
 
         public void TrainSoldier(int buildId, bool isStart)
@@ -240,11 +271,29 @@ namespace Home
             if (isStart)
             {
                 building.InitTrainingProgress();
+                WatchTraining(building);
             }
             else
             {
                 building.HideProductionGauge();
             }
+        }
+
+        /// <summary>
+        /// Each soldier that finishes is counted off the building's training and joins the soldiers standing at the
+        /// barracks; the gauge goes with the last.
+        /// </summary>
+        private void WatchTraining(BuildingObject building)
+        {
+            Model.Instance.DObserver.AddOnProduceSoldierBuilding(building.BuildData.BuildingId, id =>
+            {
+                building.UpdateProduceSoldierRemainingNumber();
+                UpdateSoldier();
+                if (Model.Instance.D.City.GetProduceSoldierBuilding(id).NumberNotReady == 0)
+                {
+                    building.FadeOutProductionGauge();
+                }
+            });
         }
 
         /// <summary>The soldiers standing at the barracks follow the city's count.</summary>

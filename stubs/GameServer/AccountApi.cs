@@ -52,18 +52,20 @@ namespace GameServer
                 DeviceModel = req.Str("device_model"),
             };
             int civ = req.Int("main_civilization_id", 1);
+            // The civilization starts at its first level, which brings that level's civilization points.
+            object firstPoints = Program.Master.Scalar("SELECT civilization_point FROM civilization_level_m WHERE civilization_m_id = @p0 AND level = 1", civ);
             p.Person = W.D(
                 "id", p.Id, "name", req.Str("name"), "level", 1, "exp", 0, "created_at", req.Now,
                 "deck_enable_page", 1, "device_token", "", "honor_points", 0, "icon_hero_m_id", 0,
                 "known_hero_m_ids", new List<object>(), "language", 0, "last_login_at", req.Now, "last_renamed_at", 0L,
-                "matching_changed_counter", 0, "object_id", "", "owning_title_m_id", new List<object>(),
+                "matching_changed_counter", 0, "object_id", "", "owning_title_m_id", FirstTitle() == 0 ? new List<object>() : new List<object> { FirstTitle() },
                 "remote_push_on", false, "sns_type", 0, "sns_id", "", "tier_class_m_id", FirstTierClass(),
-                "title_m_id", 0, "tutorial_progress", 0);
+                "title_m_id", FirstTitle(), "tutorial_progress", 0);
             p.Interior = W.D(
                 "last_command_id", 0L, "max_building_id", 0, "setting_data", new Dictionary<string, object>(),
                 "soldiers", new List<object>(),
                 "possession", W.D("money", 0, "social_point", 0, "wood", 500, "stone", 200, "gold", 200, "food", 500,
-                    "merge_success_bonus", 0, "obtained_civilization_point", 0, "consumed_civilization_point", 0),
+                    "merge_success_bonus", 0, "obtained_civilization_point", firstPoints == null ? 0 : W.I(firstPoints), "consumed_civilization_point", 0),
                 "producing_soldiers", new List<object>(), "building_items", new List<object>(), "buildings", new List<object>(),
                 "resource_bonuses", new List<object>(), "unlocked_technologies", AgeUnlockTechnologies(civ, 1),
                 "civilization", W.D("main_civilization_id", civ, "changed_civilization_at", null,
@@ -88,7 +90,7 @@ namespace GameServer
             {
                 p.Person["icon_hero_m_id"] = ((Dictionary<string, object>)p.Heroes[0])["hero_m_id"];
             }
-            p.Decks.Add(W.D("id", World.NextId(), "name", "", "is_favorite", true, "hero_list", deckHeroes));
+            p.Decks.Add(W.D("id", World.NextId(), "name", (p.Decks.Count + 1).ToString(), "is_favorite", true, "hero_list", deckHeroes));
 
             if (req.Form.ContainsKey("service_type"))
             {
@@ -218,6 +220,13 @@ namespace GameServer
                 return id == null ? 0 : Convert.ToInt32(id);
             }
             return 0;
+        }
+
+        /// <summary>A new player holds the first title (of the lowest grade), as the screens that show the player's title read it.</summary>
+        static int FirstTitle()
+        {
+            object id = Program.Master.Scalar("SELECT id FROM person_title_m ORDER BY grade, id LIMIT 1");
+            return id == null ? 0 : Convert.ToInt32(id);
         }
 
         static byte[] Unwrap(string mask)

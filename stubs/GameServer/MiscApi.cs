@@ -50,7 +50,7 @@ namespace GameServer
             });
             Program.Route("information/maintenance_news_read", req =>
             {
-                req.Player.ReadNews.Add(req.Long("operation_news_id"));
+                req.Player.ReadMaintenanceNotices.Add(req.Long("operation_news_id") + ":" + req.Int("news_type"));
                 return null;
             });
             Program.Route("objective/achieve_objectives", req =>
@@ -82,12 +82,16 @@ namespace GameServer
             return news;
         }
 
-        /// <summary>The first unread information that announces a maintenance, as a notice; null when there is none.</summary>
-        public static Dictionary<string, object> MaintenanceNotice(Player p)
+        /// <summary>
+        /// The first information that announces a maintenance not yet over, as a notice with the maintenance's times and
+        /// the notice's type (news_type) of the news file, until that notice is read; null when there is none.
+        /// </summary>
+        public static Dictionary<string, object> MaintenanceNotice(Player p, long now)
         {
-            var n = news.FirstOrDefault(x => x.ContainsKey("is_maintenance_news") && true.Equals(x["is_maintenance_news"]) && !p.ReadNews.Contains(W.L(x["id"])));
+            var n = news.FirstOrDefault(x => x.ContainsKey("is_maintenance_news") && true.Equals(x["is_maintenance_news"])
+                && !p.ReadMaintenanceNotices.Contains(W.L(x["id"]) + ":" + W.I(x["news_type"])) && W.L(x["maintenance_end_at"]) > now);
             return n == null ? null : W.D("operation_news_id", n["id"], "start_time", n["maintenance_start_at"], "end_time", n["maintenance_end_at"],
-                "description", n["message"], "news_type", 1);
+                "description", n["message"], "news_type", n["news_type"]);
         }
 
         static Dictionary<string, object> InformationPage(Player p, int category, long fromId)
@@ -141,7 +145,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Draws a hero from the box's drop list, paid with money or with one of the box's tickets.
+        /// Draws a hero from the box, paid with money, social points or one of the box's tickets: a rarity by
+        /// secret_box_drop_group_m's rates, then one of the box's heroes of that rarity. A hero the player owns breaks its
+        /// limit instead.
         /// </summary>
         static Dictionary<string, object> SecretBox(Request req)
         {
@@ -155,10 +161,10 @@ namespace GameServer
             {
                 throw new ApiError(6001, "the secret box is not available");
             }
-            var drops = master.TableExists("secret_box_drop_m")
-                ? master.Query("SELECT hero_m_id FROM secret_box_drop_m WHERE secret_box_m_id = @p0", box)
-                : new List<object[]>();
-            if (drops.Count == 0)
+            var groups = master.Query("SELECT g.rarity, g.rate FROM secret_box_drop_group_m g WHERE g.secret_box_m_id = @p0 AND EXISTS "
+                + "(SELECT 1 FROM secret_box_drop_m d JOIN hero_m h ON h.hero_m_id = d.hero_m_id WHERE d.secret_box_m_id = g.secret_box_m_id AND h.rarity = g.rarity) ORDER BY g.rarity", box);
+            long total = groups.Sum(g => W.L(g[1]));
+            if (total <= 0)
             {
                 throw new ApiError(6001, "the secret box is empty");
             }
@@ -177,10 +183,14 @@ namespace GameServer
             {
                 throw new ApiError(1004, "not enough to pay");
             }
-            var hero = PlayerApi.AddHero(p, W.I(drops[random.Next(drops.Count)][0]), req.Now);
+            long draw = (long)(random.NextDouble() * total);
+            var rarity = groups.First(g => (draw -= W.L(g[1])) < 0)[0];
+            var drops = master.Query("SELECT d.hero_m_id FROM secret_box_drop_m d JOIN hero_m h ON h.hero_m_id = d.hero_m_id WHERE d.secret_box_m_id = @p0 AND h.rarity = @p1 ORDER BY d.sort", box, rarity);
+            var limitBreaks = new List<object>();
+            var hero = PlayerApi.GainHero(p, W.I(drops[random.Next(drops.Count)][0]), req.Now, limitBreaks);
             Achieve(req, req.Ids("objective_ids"));
-            return W.D("person_hero", hero, "heroes", new List<object> { hero }, "possession", p.Possession, "items", p.Items,
-                "person", p.Person, "objective_statistics", p.ObjectiveStatistic);
+            return W.D("person_hero", hero, "limit_break_result", limitBreaks.FirstOrDefault(), "heroes", new List<object> { hero },
+                "possession", p.Possession, "items", p.Items, "person", p.Person, "objective_statistics", p.ObjectiveStatistic);
         }
 
         /// <summary>

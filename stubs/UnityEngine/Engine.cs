@@ -47,6 +47,12 @@ namespace UnityEngine
             Input.Press(key);
         }
 
+        /// <summary>A press and release of the mouse button over the next two frames, as a tap or click gives.</summary>
+        public static void PressMouseButton()
+        {
+            Input.PressMouseButton();
+        }
+
         /// <summary>The finger on the screen from the next frame on: down (Began), moved, lifted (Ended); null for none.</summary>
         public static void Touch(Vector2? position, TouchPhase phase)
         {
@@ -57,6 +63,27 @@ namespace UnityEngine
         public static GameObject AddObject(string name, params Type[] components)
         {
             return Runtime.BuildObjects(new[] { new KeyValuePair<string, Type[]>(name, components) })[0];
+        }
+
+        /// <summary>The texts of the debug GUI controls that the object drew in the last frame's OnGUI.</summary>
+        public static string[] GuiTexts(GameObject go)
+        {
+            List<string> texts;
+            return GUI.Drawn.TryGetValue(go, out texts) ? texts.ToArray() : new string[0];
+        }
+
+        /// <summary>Presses the debug GUI control of that text, drawn in the last frame, on the next frame's pass.</summary>
+        public static bool PressGui(string text)
+        {
+            foreach (var texts in GUI.Drawn.Values)
+            {
+                if (texts.Contains(text))
+                {
+                    GUI.Pressed = text;
+                    return true;
+                }
+            }
+            return false;
         }
 
         public static GameObject[] RootObjects()
