@@ -18,6 +18,8 @@ public class HeroTests : System.IDisposable
     private static void LogIn(string login)
     {
         var reply = new AccountLoginResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(login));
+        // The game's clock, as Model's connection sets it; the secret boxes are on sale by it.
+        G.Clock = RuntimeClock.Instance;
         G.composition = new DataModelComposition(reply);
     }
 
