@@ -15,7 +15,7 @@ using Xunit;
 /// </summary>
 public class ServicesTests : System.IDisposable
 {
-    internal class Clock : IClock
+    private class Clock : IClock
     {
         public long Now { get; set; }
 
