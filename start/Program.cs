@@ -288,6 +288,10 @@ namespace Start
                     new[] { "battleRobButtonContent/surrenderButton", "UIButtonEvent", "onClick", "OnClickSurrender" },
                     new[] { "", "Animator", "CampaignBattleIn", "OnInAnimationEnd" },
                     new[] { "", "Animator", "CampaignBattleOut", "OnOutAnimationEnd" },
+                    new[] { "", "Animator", "AsyncBattleIn", "OnInAnimationEnd" },
+                    new[] { "", "Animator", "AsyncBattleOut", "OnOutAnimationEnd" },
+                    new[] { "", "Animator", "BattleRobIn", "OnInAnimationEnd" },
+                    new[] { "", "Animator", "BattleRobOut", "OnOutAnimationEnd" },
                 } },
             { "BattleResultScreen", new[]
                 {

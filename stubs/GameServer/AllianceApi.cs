@@ -212,7 +212,16 @@ namespace GameServer
                     "alliance_list", ranked.Skip(start).Take(count).Select(a => (object)Other(a)).ToList(), "total_count", ranked.Count);
             });
             Program.Route("alliance/get_revenge_list", req => W.D("revenge_list", Revenges(Mine(req, true)).Cast<object>().ToList()));
-            Program.Route("alliance/revenge_info", req => W.D("alliance_revenge", Revenge(req)));
+            Program.Route("alliance/revenge_info", req =>
+            {
+                // The attacker's army, as the raid's, and the resources the attack took.
+                var r = Revenge(req);
+                var attacker = World.Require(W.I(r["attacker_person_id"]));
+                var army = BattleApi.Army(attacker);
+                return W.D("alliance_revenge", W.D("as_other_person", attacker.Other(), "rival_deck_heroes", army["battle_rob_deck_heroes"],
+                    "rival_heroes", army["battle_rob_heroes"], "rival_technologies", army["battle_rob_technologies"],
+                    "rival_battle_decrease_soldier", army["battle_rob_decrease_soldier"], "resource_set", r["resource_set"]));
+            });
             Program.Route("alliance/revenge_start", req =>
             {
                 var r = Revenge(req);
@@ -221,6 +230,7 @@ namespace GameServer
                     throw new ApiError(6130, "revenge is over");
                 }
                 req.Player.Battle = W.D("kind", "revenge", "revenge_id", r["id"], "started_at", req.Now);
+                r["challenge_person_id"] = req.Player.Id;
                 return W.D("alliance_revenge", r, "decrease_soldiers", new List<object>());
             });
             Program.Route("alliance/revenge_finish", req =>
@@ -230,13 +240,18 @@ namespace GameServer
                 long ratio = Math.Max(0, Math.Min(100, req.Long("damage_ratio")));
                 if (ratio >= 50)
                 {
+                    // A won revenge brings back what the attack took.
                     r["finished"] = true;
                     r["finished_by_person_id"] = req.Player.Id;
+                    foreach (var kv in (Dictionary<string, object>)r["resource_set"])
+                    {
+                        req.Player.Gain(kv.Key, W.L(kv.Value));
+                    }
                 }
+                r.Remove("challenge_person_id");
                 req.Player.Battle = null;
                 MiscApi.Achieve(req, req.Ids("objective_ids"));
-                return W.D("revenge_result", W.D("alliance_revenge", r, "is_win", ratio >= 50, "damage_ratio", ratio,
-                    "battle_result_rewards", BattleApi.Rewards(req.Player, before)));
+                return W.D("revenge_result", BattleApi.Rewards(req.Player, before));
             });
         }
 
@@ -549,14 +564,19 @@ namespace GameServer
             return World.Revenges.Where(r => W.L(r["alliance_id"]) == W.L(a["id"])).Select(RevengeView);
         }
 
+        /// <summary>
+        /// A row of the revenge list: the revenge (open for a day after the attack, in battle while a member fights it, won
+        /// once one has), the attacker and its alliance, and the member who fights or won it.
+        /// </summary>
         static Dictionary<string, object> RevengeView(Dictionary<string, object> r)
         {
-            var d = new Dictionary<string, object>(r);
             var attacker = World.Find(W.I(r["attacker_person_id"]));
-            var victim = World.Find(W.I(r["victim_person_id"]));
-            d["attacker"] = attacker == null ? null : attacker.Other();
-            d["victim"] = victim == null ? null : victim.Other();
-            return d;
+            var challenger = World.Find(W.I(r.ContainsKey("finished_by_person_id") ? r["finished_by_person_id"] : r.ContainsKey("challenge_person_id") ? r["challenge_person_id"] : null));
+            var alliance = attacker == null ? null : World.Alliance(attacker.AllianceId);
+            int status = (bool)r["finished"] ? 3 : r.ContainsKey("challenge_person_id") ? 2 : 1;
+            return W.D("revenge", W.D("id", r["id"], "revenge_status", status, "expired_at", W.L(r["created_at"]) + 86400),
+                "rival_person", attacker == null ? null : attacker.Other(), "rival_alliance", alliance == null ? null : Other(alliance),
+                "challenge_person", challenger == null ? null : challenger.Other());
         }
 
         static Dictionary<string, object> Revenge(Request req)

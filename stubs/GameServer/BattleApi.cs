@@ -229,48 +229,34 @@ namespace GameServer
             {
                 var others = Program.World.Players.Where(x => x != p && x.Decks.Count > 0).ToList();
                 var npcs = Program.Master.Query("SELECT battle_npc_id, name, level, icon_hero_m_id, title_m_id, civilization_m_id, civilization_level, civilization_age, tier_class_m_id, deck_pack_m_id, technology_pack_id FROM battle_npc_m");
-                var details = new List<object>();
-                var heroes = new List<object>();
-                var soldiers = new Dictionary<int, long>();
-                Dictionary<string, object> person;
-                List<object> technologies;
                 if (others.Count > 0)
                 {
                     var raider = others[random.Next(others.Count)];
-                    person = raider.Other();
-                    technologies = (List<object>)raider.Interior["unlocked_technologies"];
-                    foreach (var member in DeckHeroes(raider))
-                    {
-                        var hero = PlayerApi.Hero(raider, W.L(member["hero_id"]));
-                        if (hero != null)
-                        {
-                            long lead = W.L(Program.Master.Scalar("SELECT max_number_of_soldier FROM hero_level_m WHERE hero_m_id = @p0 AND level = @p1", W.I(hero["hero_m_id"]), W.I(hero["level"])));
-                            AddRaider(details, heroes, soldiers, W.I(member["order_id"]), W.I(hero["hero_m_id"]), W.I(hero["level"]), W.I(member["soldier_id"]), lead);
-                        }
-                    }
+                    p.Robbery = Army(raider);
+                    p.Robbery["battle_rob_person"] = raider.Other();
                 }
                 else if (npcs.Count > 0)
                 {
                     var n = npcs[random.Next(npcs.Count)];
                     var npc = NpcInfo(W.I(n[0]));
-                    person = (Dictionary<string, object>)npc["person"];
-                    technologies = (List<object>)npc["technologies"];
+                    var details = new List<object>();
+                    var heroes = new List<object>();
+                    var soldiers = new Dictionary<int, long>();
                     foreach (var d in Program.Master.Query("SELECT order_id, hero_m_id, hero_level, soldier_id, soldier_quantity FROM deck_pack_m WHERE deck_pack_m_id = @p0", W.I(n[9])))
                     {
                         AddRaider(details, heroes, soldiers, W.I(d[0]), W.I(d[1]), W.I(d[2]), W.I(d[3]), W.L(d[4]));
                     }
+                    p.Robbery = ArmyOf(details, heroes, soldiers, (List<object>)npc["technologies"]);
+                    p.Robbery["battle_rob_person"] = npc["person"];
                 }
                 else
                 {
                     return null;
                 }
                 var have = p.Possession;
-                p.Robbery = W.D("is_disrupt", false, "battle_rob_person", person,
-                    "battle_rob_deck_heroes", W.D("deck_details", details), "battle_rob_heroes", W.D("heroes", heroes),
-                    "battle_rob_technologies", W.D("technologies", technologies),
-                    "battle_rob_decrease_soldier", W.D("battle_decrease_soldiers", soldiers.Select(x => (object)W.D("battle_soldier_m_id", x.Key, "amount", x.Value)).ToList()),
-                    "loot_full_set", W.D("resource_set", W.ResourceSet(W.L(have["food"]) / 10, W.L(have["wood"]) / 10, W.L(have["gold"]) / 10, W.L(have["stone"]) / 10)),
-                    "arrives_at", now + W.I(Program.Master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0", "BATTLE_ROB_INTERVAL_MIN")));
+                p.Robbery["is_disrupt"] = false;
+                p.Robbery["loot_full_set"] = W.D("resource_set", W.ResourceSet(W.L(have["food"]) / 10, W.L(have["wood"]) / 10, W.L(have["gold"]) / 10, W.L(have["stone"]) / 10));
+                p.Robbery["arrives_at"] = now + W.I(Program.Master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0", "BATTLE_ROB_INTERVAL_MIN"));
             }
             if (p.Robbery == null)
             {
@@ -306,6 +292,33 @@ namespace GameServer
                 "heroes", heroes,
                 "technologies", Program.Master.Query("SELECT technology_m_id FROM technology_pack_m WHERE technology_pack_id = @p0", W.I(n[10])).Select(r => (object)W.I(r[0])).ToList(),
                 "async_resource_reward", W.ResourceSet(0, 0, 0, 0));
+        }
+
+        /// <summary>
+        /// A player's favourite deck as an army that attacks: its members, heroes, technologies and the soldiers its heroes lead.
+        /// </summary>
+        public static Dictionary<string, object> Army(Player p)
+        {
+            var details = new List<object>();
+            var heroes = new List<object>();
+            var soldiers = new Dictionary<int, long>();
+            foreach (var member in DeckHeroes(p))
+            {
+                var hero = PlayerApi.Hero(p, W.L(member["hero_id"]));
+                if (hero != null)
+                {
+                    long lead = W.L(Program.Master.Scalar("SELECT max_number_of_soldier FROM hero_level_m WHERE hero_m_id = @p0 AND level = @p1", W.I(hero["hero_m_id"]), W.I(hero["level"])));
+                    AddRaider(details, heroes, soldiers, W.I(member["order_id"]), W.I(hero["hero_m_id"]), W.I(hero["level"]), W.I(member["soldier_id"]), lead);
+                }
+            }
+            return ArmyOf(details, heroes, soldiers, (List<object>)p.Interior["unlocked_technologies"]);
+        }
+
+        static Dictionary<string, object> ArmyOf(List<object> details, List<object> heroes, Dictionary<int, long> soldiers, List<object> technologies)
+        {
+            return W.D("battle_rob_deck_heroes", W.D("deck_details", details), "battle_rob_heroes", W.D("heroes", heroes),
+                "battle_rob_technologies", W.D("technologies", technologies),
+                "battle_rob_decrease_soldier", W.D("battle_decrease_soldiers", soldiers.Select(x => (object)W.D("battle_soldier_m_id", x.Key, "amount", x.Value)).ToList()));
         }
 
         /// <summary>A member of the raider's deck: the deck names the hero by its master id, as the client looks it up.</summary>
