@@ -268,6 +268,7 @@ namespace Start
                     new[] { "BaseButton", "UIButtonEvent", "onClick", "OnTap", "isEnabled" },
                     new[] { "FightTag", "UIButtonEvent", "onClick", "OnTapBattle" },
                 } },
+            { "AsyncBattleTutorialUI", new[] { new[] { "", "UIButtonEvent", "onClick", "OnScreenTapped" } } },
             { "WorldMapRevivalChangeComfirm", new[] { new[] { "decideButton", "UIButtonEvent", "onClick", "OnDecideClick" } } },
             { "WorldMapTierDialog", new[] { new[] { "", "UIButtonEvent", "onClick", "OnClickScreen" } } },
             { "WorldMapListCell", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnCellClick" } } },

@@ -479,7 +479,7 @@ namespace GameServer
                 "member_list", a == null ? new List<object>() : Members(a),
                 "join_application_list", a == null ? new List<object>() : Applications(a),
                 "my_join_application", JoinApplicationWithAlliance(p),
-                "alliance_new_revenge_count", a == null ? 0 : Revenges(a).Count(r => W.L(r["id"]) > readId),
+                "alliance_new_revenge_count", a == null ? 0 : Revenges(a).Count(r => W.L(((Dictionary<string, object>)r["revenge"])["id"]) > readId),
                 "objective_statistics", p.ObjectiveStatistic);
         }
 
