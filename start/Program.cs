@@ -71,6 +71,7 @@ namespace Start
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
             { "CiviDetail", "CivilizationDetail" },
             { "OtherAlliance", "OtherAllianceProfile" },
+            { "AllianceRevenge", "BasicAllianceListUI" },
         };
 
         /// <summary>
@@ -278,6 +279,7 @@ namespace Start
                     new[] { "normalButton", "UIButtonEvent", "onClick", "OnNormalClick" },
                     new[] { "hardButton", "UIButtonEvent", "onClick", "OnHardClick" },
                 } },
+            { "MapRoot", new[] { new[] { "PlayerBase", "Transform" }, new[] { "EnemyBase", "Transform" } } },
             { "BattlePreparation", new[]
                 {
                     new[] { "background/root", "UIWidget" },
