@@ -495,6 +495,7 @@ namespace Start
                     new[] { "BaseButton", "UIButtonEvent", "onClick", "OnTap", "isEnabled" },
                     new[] { "FightTag", "UIButtonEvent", "onClick", "OnTapBattle" },
                 } },
+            { "AsyncBattleTutorialUI", new[] { new[] { "", "UIButtonEvent", "onClick", "OnScreenTapped" } } },
             { "WorldMapRevivalChangeComfirm", new[] { new[] { "decideButton", "UIButtonEvent", "onClick", "OnDecideClick" } } },
             { "WorldMapTierDialog", new[] { new[] { "", "UIButtonEvent", "onClick", "OnClickScreen" } } },
             { "SNSPostDialog", new[]
@@ -522,6 +523,7 @@ namespace Start
                     new[] { "", "BattleUIConditionCount", "countImages", "countImages 5" },
                     new[] { "", "BattleUIConditionCount", "countImages", "countImages 6" },
                 } },
+            { "MapRoot", new[] { new[] { "PlayerBase", "Transform" }, new[] { "EnemyBase", "Transform" } } },
             { "BattlePreparation", new[]
                 {
                     new[] { "background/root", "UIWidget" },
@@ -533,6 +535,10 @@ namespace Start
                     new[] { "battleRobButtonContent/surrenderButton", "UIButtonEvent", "onClick", "OnClickSurrender" },
                     new[] { "", "Animator", "CampaignBattleIn", "OnInAnimationEnd" },
                     new[] { "", "Animator", "CampaignBattleOut", "OnOutAnimationEnd" },
+                    new[] { "", "Animator", "AsyncBattleIn", "OnInAnimationEnd" },
+                    new[] { "", "Animator", "AsyncBattleOut", "OnOutAnimationEnd" },
+                    new[] { "", "Animator", "BattleRobIn", "OnInAnimationEnd" },
+                    new[] { "", "Animator", "BattleRobOut", "OnOutAnimationEnd" },
                 } },
             { "BattleResultScreen", new[]
                 {
