@@ -203,6 +203,11 @@ namespace Home
             }
             draggedFromX = dragged.TileX;
             draggedFromY = dragged.TileY;
+            // A building dragged is no longer the one selected: its menu closes with the selection.
+            if (HomeCtrl.Instance.SelectBuildingObject != null)
+            {
+                HomeCtrl.Instance.ReleaseBuliding();
+            }
             dragged.OnLongTapStart();
         }
 
