@@ -203,11 +203,8 @@ namespace Home
             }
             draggedFromX = dragged.TileX;
             draggedFromY = dragged.TileY;
-            // A building dragged is no longer the one selected: its menu closes with the selection.
-            if (HomeCtrl.Instance.SelectBuildingObject != null)
-            {
-                HomeCtrl.Instance.ReleaseBuliding();
-            }
+            // The town's GUI rests while a building is dragged, as it does while a new one is placed.
+            HomeCtrl.Instance.DisableAllGui();
             dragged.OnLongTapStart();
         }
 
@@ -236,6 +233,7 @@ namespace Home
             }
             building.Ctrl.SetBuildGuide(false, true, -1);
             building.OnMoveEnd();
+            HomeCtrl.Instance.EnableAllGui();
         }
 
         private void OnSwipeStart(Gesture gesture)
