@@ -203,6 +203,8 @@ namespace Home
             }
             draggedFromX = dragged.TileX;
             draggedFromY = dragged.TileY;
+            // The town's GUI rests while a building is dragged, as it does while a new one is placed.
+            HomeCtrl.Instance.DisableAllGui();
             dragged.OnLongTapStart();
         }
 
@@ -231,6 +233,7 @@ namespace Home
             }
             building.Ctrl.SetBuildGuide(false, true, -1);
             building.OnMoveEnd();
+            HomeCtrl.Instance.EnableAllGui();
         }
 
         private void OnSwipeStart(Gesture gesture)
