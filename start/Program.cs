@@ -77,7 +77,8 @@ namespace Start
         /// What the prefabs hold beyond their own component: objects under them (a path; "" for the prefab itself) with a
         /// component each carries and, where given, the event list of that component and the method that the event calls, of
         /// the nearest of the game's components above it (the prefab's own, or a part's such as a deck member's), or another
-        /// field of that component and its value (a value of its enum, or the path of an object of the prefab); for an
+        /// field of that component and its value (a value of its enum, or the path of an object of the prefab), or a
+        /// transform's local position ("x y z"); for an
         /// animator, the state whose clip calls the method at its end. A path alone moves the object named last under the one
         /// before it, where the prefab has it there.
         /// </summary>
@@ -257,6 +258,11 @@ namespace Start
                     new[] { "hardButton", "UIButtonEvent", "onClick", "OnHardClick" },
                 } },
             { "ba063_prefab", new[] { new[] { "ray06", "Transform" } } },
+            { "MapRoot", new[]
+                {
+                    new[] { "PlayerBase", "Transform", "localPosition", "240 0 240" },
+                    new[] { "EnemyBase", "Transform", "localPosition", "1040 0 1040" },
+                } },
             { "BattleUIConditionCount", new[]
                 {
                     new[] { "", "BattleUIConditionCount", "countImages", "countImages 0" },
@@ -561,7 +567,8 @@ namespace Start
                 bool isEvent = field != null && field.FieldType == typeof(List<EventDelegate>);
                 var target = isEvent ? Target(holder, part[3]) : null;
                 bool isClip = type == typeof(Animator);
-                if (type == null || (part.Length == 4 && !isClip && (field == null || (isEvent && target == null))))
+                var position = part.Length == 4 && field == null && type == typeof(Transform) ? part[3].Split(' ').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
+                if (type == null || (part.Length == 4 && !isClip && position == null && (field == null || (isEvent && target == null))))
                 {
                     Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");
                     continue;
@@ -578,6 +585,10 @@ namespace Start
                 else if (field != null)
                 {
                     SetField(component, field, prefab.transform, part[3], listsSet);
+                }
+                else if (position != null)
+                {
+                    ((Transform)component).localPosition = new Vector3(position[0], position[1], position[2]);
                 }
             }
         }

@@ -1464,6 +1464,13 @@ namespace Battle
 				eyeSight.GetComponent<BattleEyeSightModel> ().Initialize ();
 
 				eyeSight.GetComponent<BattleEyeSightTexture> ().Initialize ();
+
+				// Without fog, each side sees the whole map from the start.
+				if (!BattleCondition.ExistsFog) {
+						foreach (var info in BattleEyeSightModel.EyeSightInfos.Values) {
+								info.OpenAllCell ();
+						}
+				}
 		}
 
 		/// <summary>

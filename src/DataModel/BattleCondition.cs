@@ -31,6 +31,7 @@ namespace DataModel
         public static int MapWidth { get { return Current.Map.size_x; } }
         public static int MapHeight { get { return Current.Map.size_y; } }
         public static int TimeLimit { get { return Current.TimeLimit; } }
+        public static bool ExistsFog { get { return Current.ExistsFog; } }
 
         public static ActiveArmy MyArmy { get { return Current.MyArmy; } }
         public static ActiveArmy EnemyArmy { get { return Current.EnemyArmy; } }
