@@ -257,6 +257,16 @@ namespace Start
                     new[] { "normalButton", "UIButtonEvent", "onClick", "OnNormalClick" },
                     new[] { "hardButton", "UIButtonEvent", "onClick", "OnHardClick" },
                 } },
+            { "BattleUIPause", new[]
+                {
+                    new[] { "battleObj/returnButton", "UIButtonEvent", "onClick", "OnReturnBattleClick" },
+                    new[] { "giveupButton", "UIButtonEvent", "onClick", "OnGiveUpClick" },
+                } },
+            { "BattleUIResultMenu", new[]
+                {
+                    new[] { "cityButton", "UIButtonEvent", "onClick", "OnCityClick" },
+                    new[] { "mapButton", "UIButtonEvent", "onClick", "OnMapClick" },
+                } },
             { "ba063_prefab", new[] { new[] { "ray06", "Transform" } } },
             { "MapRoot", new[]
                 {

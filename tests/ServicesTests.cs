@@ -15,7 +15,7 @@ using Xunit;
 /// </summary>
 public class ServicesTests : System.IDisposable
 {
-    private class Clock : IClock
+    internal class Clock : IClock
     {
         public long Now { get; set; }
 

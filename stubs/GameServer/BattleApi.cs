@@ -32,7 +32,7 @@ namespace GameServer
             {
                 var p = req.Player;
                 p.Battle = W.D("kind", "campaign", "id", Program.World.NextId(), "campaign_scenario_id", req.Int("campaign_scenario_id"), "difficulty", req.Int("difficulty"), "started_at", req.Now);
-                return W.D("campaign_battle_id", p.Battle["id"], "decrease_soldiers", new List<object>());
+                return W.D("campaign_battle_id", p.Battle["id"], "decrease_soldiers", Sortied(p));
             });
             Program.Route("battle/campaign_finish", CampaignFinish);
             Program.Route("battle_rob/battle_rob_info", req => W.D("battle_rob_info", null));
@@ -96,7 +96,7 @@ namespace GameServer
             }
             p.Battle = W.D("kind", "async", "rival", rivalId, "npc", req.Int("battle_npc_id"), "map_id", req.Int("map_id"), "started_at", req.Now);
             MiscApi.Achieve(req, req.Ids("objective_ids"));
-            return W.D("decrease_soldiers", new List<object>(), "objective_statistics", p.ObjectiveStatistic);
+            return W.D("decrease_soldiers", Sortied(p), "objective_statistics", p.ObjectiveStatistic);
         }
 
         /// <summary>
@@ -135,6 +135,7 @@ namespace GameServer
                 p.Person["honor_points"] = W.I(p.Person["honor_points"]) + 1;
             }
             p.Battle = null;
+            Sortie(req);
             MiscApi.Achieve(req, req.Ids("objective_ids"));
             return W.D(
                 "async_battle_results", W.D("is_win", ratio >= 50, "damage_ratio", ratio, "finished_reason", req.Int("finished_reason")),
@@ -159,8 +160,25 @@ namespace GameServer
                 unlocked.Add(status);
             }
             p.Battle = null;
+            Sortie(req);
             MiscApi.Achieve(req, req.Ids("objective_ids"));
             return W.D("battle_result_rewards", Rewards(p, before), "unlocked_campaigns", unlocked);
+        }
+
+        /// <summary>The soldiers that the player's last battle reports it sent out, which the next start takes from the stock.</summary>
+        static readonly Dictionary<Player, List<object>> sortied = new Dictionary<Player, List<object>>();
+
+        static void Sortie(Request req)
+        {
+            sortied[req.Player] = ((List<object>)req.JsonField("sortie_soldiers") ?? new List<object>()).Select(s => (Dictionary<string, object>)Json.Read((string)s)).Select(s => (object)W.D("battle_soldier_m_id", s["battle_soldier_m_id"], "amount", s["amount"])).ToList();
+        }
+
+        static List<object> Sortied(Player p)
+        {
+            List<object> soldiers;
+            sortied.TryGetValue(p, out soldiers);
+            sortied.Remove(p);
+            return soldiers ?? new List<object>();
         }
 
         public static Dictionary<string, object> Snapshot(Player p)

@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.Reflection;
+using BattleModel;
+using DataModel;
+using DataModelImplements;
+using Mono.Data.Sqlite;
+using Sisters;
+using Xunit;
+
+/// <summary>
+/// A campaign battle from the level the world map starts: its conditions come from the level, destroying the
+/// enemy's castle wins it, losing the own castle loses it, and the clock running out ends it in a loss.
+/// </summary>
+public class BattleTests : System.IDisposable
+{
+    private readonly SqliteConnection conn;
+    private readonly List<string> ends = new List<string>();
+
+    public BattleTests()
+    {
+        conn = ServicesTests.LoadMasterData();
+        G.Clock = new ServicesTests.Clock { Now = 1000 };
+        G.composition = new DataModelComposition(new AccountLoginResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(ServicesTests.Login)));
+        var level = G.campaignService.CampaignCategories[0].CampaignScenarios[0].Easy;
+        G.campaignService.SetUpDeckData(level);
+        // As InitializeCampaignBattle gives them from the level being fought.
+        System.Action<bool, bool, bool, BattleWinLoseCondition> onEnd = (isWin, isTimeup, isGiveup, last) => ends.Add(isWin + " " + isTimeup);
+        typeof(BattleWinLoseConditionModel).GetMethod("Initialize", BindingFlags.NonPublic | BindingFlags.Static)
+            .Invoke(null, new object[] { level.WinCampaignConditions, level.LoseCampaignConditions, null, onEnd });
+        BattleTimer.Initialize(level.TimeLimit, () => BattleWinLoseConditionModel.SendEvent(CampaignTargetType.none, CampaignActionType.timeout));
+    }
+
+    public void Dispose()
+    {
+        conn.Dispose();
+    }
+
+    [Fact]
+    public void DestroyingTheEnemyCastleWinsAndTheClocksEndLoses()
+    {
+        var win = BattleWinLoseConditionModel.GetCurrentWinCondition();
+        Assert.Equal(300f, BattleTimer.remainingTime);
+
+        BattleTimer.Update(120f);
+        BattleWinLoseConditionModel.SendEvent(win.TargetType, CampaignActionType.destroy);
+
+        Assert.Equal(new[] { "True False" }, ends);
+        Assert.True(BattleWinLoseConditionModel.IsWin);
+        Assert.Equal(180f, BattleTimer.remainingTime);
+    }
+
+    [Fact]
+    public void LosingTheOwnCastleLoses()
+    {
+        var lose = BattleWinLoseConditionModel.LoseConditions[0];
+
+        BattleWinLoseConditionModel.SendEvent(lose.TargetType, CampaignActionType.destroy);
+        BattleWinLoseConditionModel.SendEvent(BattleWinLoseConditionModel.WinConditions[0].TargetType, CampaignActionType.destroy);
+
+        Assert.Equal(new[] { "False False" }, ends);
+        Assert.False(BattleWinLoseConditionModel.IsWin);
+    }
+
+    [Fact]
+    public void TheClockRunningOutLoses()
+    {
+        BattleTimer.Update(299f);
+        Assert.Empty(ends);
+
+        BattleTimer.Update(2f);
+        BattleTimer.Update(2f);
+
+        Assert.Equal(new[] { "False True" }, ends);
+        Assert.True(BattleWinLoseConditionModel.IsFinish);
+    }
+}
