@@ -257,6 +257,12 @@ namespace Start
                     new[] { "normalButton", "UIButtonEvent", "onClick", "OnNormalClick" },
                     new[] { "hardButton", "UIButtonEvent", "onClick", "OnHardClick" },
                 } },
+            { "BattleSpawnHeroRingMenuItem", new[]
+                {
+                    new[] { "button", "UIButtonEvent" },
+                    new[] { "button", "UIButtonAOE" },
+                    new[] { "button", "UIButtonAnimation" },
+                } },
             { "BattleUIPause", new[]
                 {
                     new[] { "battleObj/returnButton", "UIButtonEvent", "onClick", "OnReturnBattleClick" },
