@@ -373,7 +373,7 @@ namespace GameServer
             }
             p.Battle = W.D("kind", "async", "rival", rivalId, "npc", req.Int("battle_npc_id"), "map_id", req.Int("map_id"), "started_at", req.Now);
             MiscApi.Achieve(req, req.Ids("objective_ids"));
-            return W.D("decrease_soldiers", new List<object>(), "objective_statistics", p.ObjectiveStatistic);
+            return W.D("decrease_soldiers", TakeDeckSoldiers(p), "objective_statistics", p.ObjectiveStatistic);
         }
 
         /// <summary>
