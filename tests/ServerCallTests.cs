@@ -19,7 +19,7 @@ using Xunit;
 /// </summary>
 public class ServerCallTests
 {
-    class Received
+    internal class Received
     {
         public string Path;
         public Dictionary<string, string> Form = new Dictionary<string, string>();
@@ -37,7 +37,7 @@ public class ServerCallTests
     /// <summary>
     /// Answers one request on loopback port 5000 with the reply, signed with the key given.
     /// </summary>
-    static Task<Received> ServeOnce(HttpListener listener, string reply, string signingKey)
+    internal static Task<Received> ServeOnce(HttpListener listener, string reply, string signingKey)
     {
         return Task.Run(() =>
         {
@@ -57,7 +57,7 @@ public class ServerCallTests
         });
     }
 
-    static HttpListener Listen()
+    internal static HttpListener Listen()
     {
         Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "client-tests-" + Guid.NewGuid().ToString("N"));
         ApiEndPoint.server = ApiEndPoint.Server.Localhost;
@@ -76,7 +76,7 @@ public class ServerCallTests
         return listener;
     }
 
-    static void RunFrames(Func<bool> until)
+    internal static void RunFrames(Func<bool> until)
     {
         for (int i = 0; i < 500 && !until(); i++)
         {

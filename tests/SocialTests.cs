@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+using System.Linq;
+using DataModel;
+using DataModelImplements;
+using Sisters;
+using Xunit;
+
+/// <summary>
+/// The honor ranks, the alliance, friends and titles through the services as the game joins them: a login reply applied
+/// by DataModelComposition and the calls answered over loopback as the server answers them.
+/// </summary>
+public class SocialTests
+{
+    const string Person = "{\"id\":9,\"name\":\"b\",\"level\":1,\"tier_class_m_id\":1}";
+
+    /// <summary>A player past the tutorials (whose interior is saved, when it has changed, before the calls that need it), in the alliance given.</summary>
+    static void ApplyLogin(string alliance, string members)
+    {
+        var login = ServicesTests.Login.Replace("\"alliance\": null, \"alliance_member_list\": []",
+            "\"alliance\": " + alliance + ", \"alliance_member_list\": " + members).Replace("\"tutorial_progress\": 0", "\"tutorial_progress\": 3");
+        G.composition.ApplyAccountLoginResponse(new AccountLoginResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(login)));
+    }
+
+    static string Reply(string fields)
+    {
+        return "{\"error_code\":0," + fields + "}";
+    }
+
+    [Fact]
+    public void HonorRanksArriveWithTheirPointsAndPlaces()
+    {
+        using (ServicesTests.LoadMasterData())
+        using (var listener = ServerCallTests.Listen())
+        {
+            var served = ServerCallTests.ServeOnce(listener, Reply("\"honor_ranks\":[{\"rank\":1,\"data_position\":0,\"points\":3,\"person\":" + Person + "}," +
+                "{\"rank\":2,\"data_position\":1,\"points\":1,\"person\":" + Person.Replace("\"id\":9", "\"id\":7") + "}]"), APIConfig.responseCommonKey);
+            DataModel.HonorRanksResponse ranks = null;
+            Model.Instance.D.TireServices.GetHonorRanks(0, 10, r => ranks = r);
+            ServerCallTests.RunFrames(() => ranks != null);
+
+            Assert.Equal("/tire/honor_ranks", served.Result.Path);
+            Assert.Equal(new[] { 3, 1 }, ranks.honor_ranks.Select(r => r.Points));
+            Assert.Equal(new[] { 0, 1 }, ranks.honor_ranks.Select(r => r.DataPosition));
+        }
+    }
+
+    [Fact]
+    public void AContributionIsPreviewedInPointsLoggedPerMemberAndLeavingWaitsADay()
+    {
+        using (ServicesTests.LoadMasterData())
+        using (ServerCallTests.Listen())
+        {
+            long now = G.Clock.Now;
+            ApplyLogin("{\"id\":3,\"name\":\"k\",\"level\":1,\"master_person\":" + Person + ",\"emblems\":[]}",
+                "[{\"person\":" + Person + ",\"joined_at\":" + (now - 100) + "}," +
+                "{\"person\":{\"id\":7,\"name\":\"p\"},\"joined_at\":" + (now - 50) + ",\"contributed_food\":200,\"contributed_wood\":100,\"contributed_alliance_point\":75}]");
+            var alliance = G.composition.AllianceService;
+
+            Assert.Equal(75, alliance.CalcAlliancePointFromResource(200, 100, 0, 0));
+            IList<IAllianceContributeLog> logs = null;
+            alliance.GetContributeLogs(l => logs = l);
+            var mine = logs.Single(l => l.Person.ID == 7);
+            Assert.Equal(new[] { 200, 100, 0, 0 }, new[] { mine.GiftResource.Food, mine.GiftResource.Wood, mine.GiftResource.Stone, mine.GiftResource.Gold });
+            Assert.Equal(75, mine.GainAlliancePoint);
+
+            bool coolingDown = false;
+            alliance.LeaveAlliance(() => { }, () => { }, () => { }, () => coolingDown = true);
+            Assert.True(coolingDown);
+            Assert.InRange(alliance.CanLeaveRemainTime, 24 * 3600 - 60, 24 * 3600);
+        }
+    }
+
+    [Fact]
+    public void AFriendRequestToThePlayerIsApprovedAsTheProfileFindsIt()
+    {
+        using (ServicesTests.LoadMasterData())
+        using (var listener = ServerCallTests.Listen())
+        {
+            ApplyLogin("null", "[]");
+            string toMe = Reply("\"friend_requests\":[{\"id\":40,\"from_person_id\":9,\"to_person_id\":7,\"created_at\":0,\"person\":" + Person + "}]");
+            var calls = ServerCallTests.ServeOnce(listener, Reply("\"friends\":[]"), APIConfig.responseCommonKey)
+                .ContinueWith(t => ServerCallTests.ServeOnce(listener, Reply("\"friend_requests\":[]"), APIConfig.responseCommonKey).Result)
+                .ContinueWith(t => ServerCallTests.ServeOnce(listener, toMe, APIConfig.responseCommonKey).Result);
+            FriendType? type = null;
+            Model.Instance.D.FriendService.GetFriendType(9, t => type = t);
+            ServerCallTests.RunFrames(() => type != null);
+            Assert.Equal(FriendType.APPROVAL, type);
+
+            var accepted = ServerCallTests.ServeOnce(listener, toMe, APIConfig.responseCommonKey)
+                .ContinueWith(t => ServerCallTests.ServeOnce(listener, Reply("\"friend\":{\"person\":" + Person + ",\"is_sns_friend\":false}"), APIConfig.responseCommonKey).Result);
+            FriendWithPersonInfo friend = null;
+            Model.Instance.D.FriendService.AcceptFriendRequest(9, f => friend = f);
+            ServerCallTests.RunFrames(() => friend != null);
+
+            Assert.Equal("/friend/accept_friend_request", accepted.Result.Path);
+            Assert.Equal("40", accepted.Result.Form["friend_request_id"]);
+            Assert.Equal(9, friend.person.id);
+        }
+    }
+
+    [Fact]
+    public void ATitleReceivedAsARewardIsOwned()
+    {
+        using (ServicesTests.LoadMasterData())
+        using (var listener = ServerCallTests.Listen())
+        {
+            ApplyLogin("null", "[]");
+            var retrieved = ServerCallTests.ServeOnce(listener, Reply("\"rewards\":[{\"id\":5,\"game_element_type\":60,\"element_m_id\":1,\"amount\":1}]," +
+                "\"heroes\":[],\"items\":[],\"limit_break_results\":[]"), APIConfig.responseCommonKey);
+            IRewardRetrieveResult result = null;
+            Model.Instance.D.RewardService.Retrieve(new List<long> { 5 }, r => result = r);
+            ServerCallTests.RunFrames(() => result != null);
+
+            Assert.Equal("/reward/retrieve", retrieved.Result.Path);
+            Assert.Equal(new[] { 1 }, Model.Instance.D.PlayerService.OwningTitles.Select(t => t.id));
+        }
+    }
+}
