@@ -49,7 +49,15 @@ namespace Start
                 } },
             { "RebootTrampoline", new[] { new[] { "RebootController", "RebootController" } } },
             { "Cleanup", new[] { new[] { "CleanupCtrl", "CleanupCtrl" } } },
-            { "TestBattleSetting", new[] { new[] { "TestBattleSettingSceneNode", "TestBattleSettingSceneNode" } } },
+            { "TestBattleSetting", new[]
+                {
+                    new[] { "TestBattleSettingSceneNode", "TestBattleSettingSceneNode" },
+                    new[] { "TestBattleSettingSceneNode/Grid", "UIGrid" },
+                    new[] { "TestBattleSettingSceneNode/Grid/Stage1", "TestBattleSettingBtn" },
+                    new[] { "TestBattleSettingSceneNode/Grid/Stage1/Label", "UILabel" },
+                    new[] { "TestBattleSettingSceneNode/Grid/Stage2", "TestBattleSettingBtn" },
+                    new[] { "TestBattleSettingSceneNode/Grid/Stage2/Label", "UILabel" },
+                } },
             { "Title", new string[0][] },
             { "Simple", new[]
                 {
