@@ -960,10 +960,10 @@ namespace Start
             }
             else
             {
-                // The blank object that the engine made for the field is not in the prefab's asset.
+                // The blank object that the engine made for the field is not in the prefab's asset, unless a part stands on it.
                 var blank = field.GetValue(component) as Component;
                 field.SetValue(component, v);
-                if (blank != null && blank.name == field.Name && blank.transform.parent == component.transform && (object)blank != v)
+                if (blank != null && blank.name == field.Name && blank.transform.parent == component.transform && blank.gameObject != (v as Component ?? blank).gameObject)
                 {
                     UnityEngine.Object.DestroyImmediate(blank.gameObject);
                 }
