@@ -49,7 +49,15 @@ namespace Start
                 } },
             { "RebootTrampoline", new[] { new[] { "RebootController", "RebootController" } } },
             { "Cleanup", new[] { new[] { "CleanupCtrl", "CleanupCtrl" } } },
-            { "TestBattleSetting", new[] { new[] { "TestBattleSettingSceneNode", "TestBattleSettingSceneNode" } } },
+            { "TestBattleSetting", new[]
+                {
+                    new[] { "TestBattleSettingSceneNode", "TestBattleSettingSceneNode" },
+                    new[] { "TestBattleSettingSceneNode/Grid", "UIGrid" },
+                    new[] { "TestBattleSettingSceneNode/Grid/Stage1", "TestBattleSettingBtn" },
+                    new[] { "TestBattleSettingSceneNode/Grid/Stage1/Label", "UILabel" },
+                    new[] { "TestBattleSettingSceneNode/Grid/Stage2", "TestBattleSettingBtn" },
+                    new[] { "TestBattleSettingSceneNode/Grid/Stage2/Label", "UILabel" },
+                } },
             { "Title", new string[0][] },
             { "Simple", new[]
                 {
@@ -1044,10 +1052,10 @@ namespace Start
             }
             else
             {
-                // The blank object that the engine made for the field is not in the prefab's asset.
+                // The blank object that the engine made for the field is not in the prefab's asset, unless a part stands on it.
                 var blank = field.GetValue(component) as Component;
                 field.SetValue(component, v);
-                if (blank != null && blank.name == field.Name && blank.transform.parent == component.transform && (object)blank != v)
+                if (blank != null && blank.name == field.Name && blank.transform.parent == component.transform && blank.gameObject != (v as Component ?? blank).gameObject)
                 {
                     UnityEngine.Object.DestroyImmediate(blank.gameObject);
                 }
