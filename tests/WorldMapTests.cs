@@ -27,20 +27,7 @@ public class WorldMapTests : IDisposable
     {
         conn = ServicesTests.LoadMasterData();
         G.composition = new DataModelComposition(new AccountLoginResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(ServicesTests.Login)));
-        Engine.PersistentDataPath = Path.Combine(Path.GetTempPath(), "client-tests-" + Guid.NewGuid().ToString("N"));
-        ApiEndPoint.server = ApiEndPoint.Server.Localhost;
-        if (LoadDB.Instance == null)
-        {
-            new GameObject("LoadDB").AddComponent<LoadDB>();
-        }
-        if (Model.Instance == null)
-        {
-            new GameObject("Model").AddComponent<Model>();
-        }
-        Model.Instance.InitConnection();
-        listener = new HttpListener();
-        listener.Prefixes.Add("http://localhost:5000/");
-        listener.Start();
+        listener = ServerCallTests.Listen();
     }
 
     public void Dispose()
