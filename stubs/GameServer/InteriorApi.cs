@@ -107,6 +107,12 @@ namespace GameServer
                 }
                 p.Civilization["main_civilization_id"] = civ;
                 p.Civilization["changed_civilization_at"] = now;
+                // The town centre takes the new civilization, as the client corrects it.
+                var townCenters = Program.Master.Query("SELECT building_m_id FROM building_m WHERE building_category = 1").Select(r => Convert.ToInt32(r[0])).ToList();
+                foreach (var b in buildings.Cast<Dictionary<string, object>>().Where(b => townCenters.Contains(W.I(b["building_m_id"]))))
+                {
+                    b["civilization_id"] = civ;
+                }
             }
             if (name.Contains("civilization") && (name.Contains("age") || name.Contains("shorten")))
             {
