@@ -81,6 +81,7 @@ namespace Start
             { "HorizontalListDialog", "HomeHorizontalListUI" },
             { "SoldierListCell", "SoldierListItem" },
             { "Soldier", "SoldierViewDetailDialogItem" },
+            { "ShopDetail", "ShopDetailItem" },
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
             { "CiviDetail", "CivilizationDetail" },
             { "CiviSelectUI", "CivilizationUI" },
@@ -373,6 +374,7 @@ namespace Start
                     new[] { "cellButton", "UIButtonEvent", "onClick", "OnCellClick" },
                     new[] { "informationButton", "UIButtonEvent", "onClick", "OnInformationClick" },
                 } },
+            { "ShopDetail", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnButtonClick" } } },
             { "ShopPurchaseDialog", new[]
                 {
                     new[] { "okButton", "UIButtonEvent", "onClick", "OnBuyClick" },
@@ -790,6 +792,8 @@ namespace Start
             Console.OutputEncoding = new UTF8Encoding(false);
             game = Assembly.Load("Assembly-CSharp");
             SetLocalServer();
+            // The game is built for phones: it plays as the Android player, whose store its purchase code asks.
+            Engine.Platform = RuntimePlatform.Android;
             Resources.PrefabComponents = PrefabComponents;
             Resources.PrefabContent = PrefabContent;
             RegisterScenes();

@@ -85,16 +85,33 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
-    public void ARealMoneyPurchaseEndsUnpaid()
+    public void ARealMoneyPurchaseOfAProductOfTheMasterDataEndsUnpaid()
     {
         LogIn(listener, ServicesTests.Login);
-        bool paid = false;
-        Jackpot.Billing.PurchaseError error = null;
-        DefaultPurchaseCommand.Instance.Purchase(new Jackpot.Billing.Product("gem_1", "0", "0", ""), () => paid = true, e => error = e);
+        var host = UnityEngine.Engine.Platform;
+        UnityEngine.Engine.Platform = UnityEngine.RuntimePlatform.Android;
+        try
+        {
+            // The store is asked for the products of google_product_m on sale, in their order.
+            IList<PurchaseProduct> products = null;
+            DefaultPurchaseCommand.Instance.GetProductList(p => products = p, e => { });
+            Assert.Equal(new[] { "gem_1", "gem_2" }, products.Select(p => p.ID));
+            Assert.Equal(100, products[0].Amount);
 
-        Assert.False(paid);
-        Assert.NotNull(error);
-        Assert.False(error.IsCancelled);
+            // The pre-purchase payload is asked of the server; the store takes no payment.
+            bool paid = false;
+            Jackpot.Billing.PurchaseError error = null;
+            var got = Answer(listener, "/google/pre_purchase", "{\"error_code\": 0, \"payload\": \"p1\"}",
+                () => DefaultPurchaseCommand.Instance.Purchase(products[0].Product, () => paid = true, e => error = e), () => error != null);
+            Assert.Equal("/google/pre_purchase", got.Path);
+            Assert.False(paid);
+            Assert.False(error.IsCancelled);
+            Assert.False(error.IsBillingNotSupported);
+        }
+        finally
+        {
+            UnityEngine.Engine.Platform = host;
+        }
     }
 
     [Fact]

@@ -230,6 +230,9 @@ INSERT INTO campaign_reward_m (id, campaign_scenario_id, difficulty, is_first, g
 INSERT INTO item_m (item_m_id, name, effect_type, effect_value, graphic, atlas, description, use_message) VALUES
 (1, 'ITEM_NAME_1', 1, 1, 'item-ticket-1', 1, 'ITEM_DESCRIPTION_1', 'ITEM_USE_MESSAGE_1'),
 (2, 'ITEM_NAME_2', 2, 150, 'item-merge-1', 1, 'ITEM_DESCRIPTION_2', 'ITEM_USE_MESSAGE_2');
+INSERT INTO google_product_m (product_id, price, amount, name, start, end, graphic) VALUES
+('gem_1', 120, 100, 'PRODUCT_NAME_1', 0, 2147483647, 'item-gem-1'),
+('gem_2', 600, 550, 'PRODUCT_NAME_2', 0, 2147483647, 'item-gem-2');
 INSERT INTO shop_commodity_m (id, shop_type, shop_title, description, release_start, release_end, game_element_type, element_m_id, cost_type, default_cost, buying_limit, num_days_reset_limit, commodity_amount, newcomer_hours, graphic, atlas) VALUES
 (1, 2, 'SHOP_TITLE_1', 'SHOP_DESCRIPTION_1', 0, 2147483647, 10, 1, 1, 5, 0, 0, 1, 0, 'item-ticket-1', 1),
 (2, 2, 'SHOP_TITLE_2', 'SHOP_DESCRIPTION_2', 0, 2147483647, 1, NULL, 1, 5, 5, 1, 1000, 0, 'item-food-1', 1);

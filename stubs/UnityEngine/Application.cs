@@ -11,6 +11,7 @@ namespace UnityEngine
 
         static LogCallback logCallback;
         static string dataPath;
+        static RuntimePlatform? player;
 
         public static bool isEditor
         {
@@ -39,10 +40,15 @@ namespace UnityEngine
             internal set { dataPath = value; }
         }
 
+        /// <summary>The player the game runs as: the host may name it before the first scene, else the host's system.</summary>
         public static RuntimePlatform platform
         {
             get
             {
+                if (player.HasValue)
+                {
+                    return player.Value;
+                }
                 switch (Environment.OSVersion.Platform)
                 {
                     case PlatformID.Win32NT:
@@ -53,6 +59,7 @@ namespace UnityEngine
                         return RuntimePlatform.LinuxPlayer;
                 }
             }
+            internal set { player = value; }
         }
 
         public static SystemLanguage systemLanguage

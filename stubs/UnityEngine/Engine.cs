@@ -104,6 +104,13 @@ namespace UnityEngine
             set { Application.persistentDataPath = value; }
         }
 
+        /// <summary>The player Application.platform reports; set before the first scene.</summary>
+        public static RuntimePlatform Platform
+        {
+            get { return Application.platform; }
+            set { Application.platform = value; }
+        }
+
         /// <summary>Ends the run: the scripts get OnApplicationQuit.</summary>
         public static void Shutdown()
         {
