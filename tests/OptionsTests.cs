@@ -44,7 +44,8 @@ public class OptionsTests : IDisposable
     public void ACapturedMomentAsksThePlayerToPostItAndAFacebookPostBindsThePlayer()
     {
         ISnsPostService sns = Model.Instance.D.SnsPostService;
-        Assert.True(sns.ShouldCaptureMaxAge());
+        // The last age is captured at SNS_SHARE_AGE_MAX_RATE, one in two.
+        Assert.Contains(true, Enumerable.Range(0, 64).Select(i => sns.ShouldCaptureMaxAge()).ToList());
         var capture = SNSScreenCapture.CaptureScreen(null);
         while (capture.MoveNext())
         {

@@ -80,11 +80,11 @@ namespace DataModelImplements
         }
 
         /// <summary>
-        /// The rate is in percent; a hit also marks that the player is to be asked to post.
+        /// The rate is in parts per million (Permillion); a hit also marks that the player is to be asked to post.
         /// </summary>
-        private bool Roll(int ratePercent, SnsShareType type)
+        private bool Roll(int rate, SnsShareType type)
         {
-            if (random.Next(100) >= ratePercent)
+            if (random.Next(Permillion.MILLION) >= rate)
             {
                 return false;
             }
