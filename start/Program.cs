@@ -580,6 +580,8 @@ namespace Start
                     new[] { "tierResultWindow", "TierResultWindow" },
                     new[] { "", "BattleResultScreen", "tierResultWindow", "tierResultWindow" },
                     new[] { "tierResultWindow", "UIWidget" },
+                    new[] { "allianceResultWindow", "AllianceResultWindow" },
+                    new[] { "", "BattleResultScreen", "allianceResultWindow", "allianceResultWindow" },
                     new[] { "allianceResultWindow", "UIWidget" },
                     new[] { "", "UIButtonEvent", "onClick", "OnScreenTapped" },
                     new[] { "expResultWindow/expPanel/playerExp", "ExpUI", "type", "ValueAndGauge" },

@@ -90,6 +90,21 @@ public class WorldMapTests : IDisposable
     }
 
     [Fact]
+    public void OnceTheFirstScenarioIsClearedTheRivalTutorialsPinsAreTheOpenCategorysNpcs()
+    {
+        G.campaignService.SelfRefresh(new List<CampaignStatus> { new CampaignStatus(new Dictionary<string, object> { { "campaign_scenario_id", 1L }, { "difficulty", 1L } }) },
+            new List<WorldMapRival>(), new List<PersonWorldMapTreasure>());
+        G.battleSrvc = new BattleService(new AsyncOffensiveBattleCount(0, 0));
+
+        IWorldMapRival rival = G.campaignService.GetNewestCategory().RivalPersons.Single();
+
+        Assert.True(G.battleSrvc.IsAsyncBattleTutorial);
+        Assert.True(rival.IsNPC);
+        Assert.Equal(1, rival.PersonId);
+        Assert.Equal("NPC_NAME_1", rival.Name);
+    }
+
+    [Fact]
     public void TheRivalsPreparationSetsUpTheRivalsFavouriteDeckAsTheEnemy()
     {
         var served = Serve(@"{ ""person"": { ""id"": 8, ""name"": ""r"", ""level"": 3, ""main_civilization_id"": 1, ""main_civilization_level"": 1, ""main_age"": 1,

@@ -275,19 +275,26 @@ namespace DataModelImplements
             public IList<ICampaignScenario> CampaignScenarios { get; private set; }
 
             /// <summary>
-            /// The rivals stand in the newest category, each at the next rival position of it.
+            /// The rivals stand in the newest category, each at the next rival position of it;
+            /// during the asynchronous battle tutorial they are the NPCs of each open category.
             /// </summary>
             public List<IWorldMapRival> RivalPersons
             {
                 get
                 {
+                    var positions = Positions(CampaignCategoryID, WorldMapPositionType.rival);
+                    if (G.battleSrvc.IsAsyncBattleTutorial)
+                    {
+                        return !IsUnlocked ? new List<IWorldMapRival>() : G.battleMRepos.GetBattleNPCMastersByCampaignCategoryId(CampaignCategoryID).Select((n, i) => (IWorldMapRival)new Rival(n.battle_npc_id,
+                            new OtherPerson(0, n.name, n.level, n.title_m_id, n.civilization_m_id, n.civilization_age, n.civilization_level, 0, SnsType.no_sns, n.icon_hero_m_id, 0, n.tier_class_m_id),
+                            true, CampaignCategoryID, positions.Count == 0 ? null : positions[i % positions.Count])).ToList();
+                    }
                     var newest = service.GetNewestCategory();
                     if (newest == null || newest.CampaignCategoryID != CampaignCategoryID)
                     {
                         return new List<IWorldMapRival>();
                     }
-                    var positions = Positions(CampaignCategoryID, WorldMapPositionType.rival);
-                    return service.rivals.Select((r, i) => (IWorldMapRival)new Rival(r, CampaignCategoryID, positions.Count == 0 ? null : positions[i % positions.Count])).ToList();
+                    return service.rivals.Select((r, i) => (IWorldMapRival)new Rival(r.person_id, r.person, false, CampaignCategoryID, positions.Count == 0 ? null : positions[i % positions.Count])).ToList();
                 }
             }
 
@@ -413,39 +420,41 @@ namespace DataModelImplements
 
         private class Rival : IWorldMapRival
         {
-            private readonly WorldMapRival rival;
+            private readonly OtherPerson person;
             private readonly WorldMapCampaignCategoryPositionMaster position;
 
-            public Rival(WorldMapRival rival, int categoryId, WorldMapCampaignCategoryPositionMaster position)
+            public Rival(int personId, OtherPerson person, bool isNpc, int categoryId, WorldMapCampaignCategoryPositionMaster position)
             {
-                this.rival = rival;
+                PersonId = personId;
+                this.person = person;
+                IsNPC = isNpc;
                 this.position = position;
                 CampaignCategoryId = categoryId;
             }
 
-            public int PersonId { get { return rival.person_id; } }
+            public int PersonId { get; private set; }
 
-            public string Name { get { return rival.person.Name; } }
+            public string Name { get { return person.Name; } }
 
-            public string IconGraphic { get { return rival.person.IconGraphic; } }
+            public string IconGraphic { get { return person.IconGraphic; } }
 
-            public int Age { get { return rival.person.Age; } }
+            public int Age { get { return person.Age; } }
 
-            public int CivilizationId { get { return rival.person.MainCivilizationID; } }
+            public int CivilizationId { get { return person.MainCivilizationID; } }
 
-            public string CivilizationName { get { return rival.person.Civilization.Name; } }
+            public string CivilizationName { get { return person.Civilization.Name; } }
 
-            public string TierName { get { return rival.person.TierText; } }
+            public string TierName { get { return person.TierText; } }
 
-            public string TierClassNumber { get { return rival.person.TireClassMaster.class_number.ToString(); } }
+            public string TierClassNumber { get { return person.TireClassMaster.class_number.ToString(); } }
 
-            public string TierSpriteName { get { return rival.person.TierLargeSpriteName; } }
+            public string TierSpriteName { get { return person.TierLargeSpriteName; } }
 
-            public string TierIconSpriteName { get { return rival.person.TierLargeIconSpriteName; } }
+            public string TierIconSpriteName { get { return person.TierLargeIconSpriteName; } }
 
             public int CampaignCategoryId { get; private set; }
 
-            public bool IsNPC { get { return false; } }
+            public bool IsNPC { get; private set; }
 
             public int PinX { get { return position == null ? 0 : position.x; } }
 

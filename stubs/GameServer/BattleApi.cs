@@ -517,7 +517,7 @@ namespace GameServer
             s["civ_level"] = civ == null ? 1 : civ["level"];
             s["civ_exp"] = civ == null ? 0 : civ["level_exp"];
             var alliance = Program.World.Alliance(p.AllianceId);
-            s["alliance_level"] = alliance == null ? 0 : alliance["level"];
+            s["alliance_level"] = alliance == null ? -1 : alliance["level"];
             s["alliance_point"] = alliance == null ? 0 : alliance["current_alliance_point"];
             s["heroes"] = DeckHeroes(p).Select(m => PlayerApi.Hero(p, W.L(m["hero_id"]))).Where(h => h != null)
                 .Select(h => (object)W.D("person_hero_id", h["id"], "exp", h["exp"], "level", h["level"])).ToList();
