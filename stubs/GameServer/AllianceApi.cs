@@ -236,7 +236,7 @@ namespace GameServer
             {
                 var r = Revenge(req);
                 var before = BattleApi.Snapshot(req.Player);
-                long ratio = Math.Max(0, Math.Min(100, req.Long("damage_ratio")));
+                long ratio = Math.Max(0, Math.Min(100, req.Long("damage_ratio") / 10000));
                 if (ratio >= 50)
                 {
                     // A won revenge brings back what the attack took.

@@ -53,7 +53,7 @@ namespace GameServer
                 if (p.Robbery != null)
                 {
                     // Half the damage or more drives the raider off; else (or given up, or too late) it takes the loot.
-                    if (req.Long("damage_ratio") < 50)
+                    if (req.Long("damage_ratio") / 10000 < 50)
                     {
                         looted = Loot(p, (Dictionary<string, object>)((Dictionary<string, object>)p.Robbery["loot_full_set"])["resource_set"], p.Robbery["battle_rob_person"]);
                     }
@@ -377,7 +377,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Ends the asynchronous battle: the damage ratio (percent) of the rival's reward is taken from the rival and
+        /// Ends the asynchronous battle: the damage ratio (sent in millionths, taken in percent) of the rival's reward is taken from the rival and
         /// given to the player; half or more counts as a win.
         /// </summary>
         static Dictionary<string, object> AsyncFinish(Request req)
@@ -388,7 +388,7 @@ namespace GameServer
                 throw new ApiError(5002, "no asynchronous battle going on");
             }
             var before = Snapshot(p);
-            long ratio = Math.Max(0, Math.Min(100, req.Long("damage_ratio")));
+            long ratio = Math.Max(0, Math.Min(100, req.Long("damage_ratio") / 10000));
             var rival = Program.World.Find(W.I(p.Battle["rival"]));
             if (rival != null)
             {
