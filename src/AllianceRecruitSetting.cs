@@ -8,7 +8,8 @@ using Sisters;
 /// </summary>
 public class AllianceRecruitSetting : UISceneNode
 {
-    public override UISceneAttributes Attributes { get { return UISceneAttributes.StrongDialog | UISceneAttributes.ButtonClose; } }
+    // Not a dialog of the scene manager, which lets a dialog over a dialog take its place: the refusal stands over it.
+    public override UISceneAttributes Attributes { get { return UISceneAttributes.SubMenu | UISceneAttributes.ButtonClose; } }
 
     [SerializeField] private UIToggle recruitToggle;
     [SerializeField] private UILabel playStyleLabel;
@@ -20,7 +21,7 @@ public class AllianceRecruitSetting : UISceneNode
 
     public static void Show()
     {
-        UISceneManager.Instance.AddScreen(ResType.ALLIANCE_RECRUIT_SETTING, new TransitionDialog(), Daughters.CategoryEnum.Alliance, go =>
+        UISceneManager.Instance.AddScreen(ResType.ALLIANCE_RECRUIT_SETTING, new TransitionBottom(), Daughters.CategoryEnum.Alliance, go =>
         {
             go.GetComponent<AllianceRecruitSetting>().Setup(Model.Instance.D.AllianceService.MyAlliance);
         });

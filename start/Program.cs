@@ -602,6 +602,12 @@ namespace Start
                     new[] { "expResultWindow/expPanel/civilExp/levelUp/blinkEffect", "UISprite" },
                 } },
             { "AllianceEstablishDialog", new[] { new[] { "establishButton", "UIButtonEvent", "onClick", "OnEstablishClick" } } },
+            { "AllianceRecruitSetting", new[]
+                {
+                    new[] { "playStyleButton", "UIButtonEvent", "onClick", "OnPlayStyleClick" },
+                    new[] { "playMotivationButton", "UIButtonEvent", "onClick", "OnPlayMotivationClick" },
+                    new[] { "decideButton", "UIButtonEvent", "onClick", "OnDecideClick" },
+                } },
             { "AllianceProfile", new[]
                 {
                     new[] { "bbsButton", "UIButtonEvent", "onClick", "OnBBSClick" },

@@ -7,6 +7,10 @@ namespace GameServer
 {
     static class AllianceApi
     {
+        static readonly Random random = new Random();
+        // The resources by their game element type (1 to 4).
+        static readonly string[] resources = { "food", "gold", "wood", "stone" };
+
         static World World
         {
             get { return Program.World; }
@@ -31,15 +35,23 @@ namespace GameServer
                 var p = req.Player;
                 var from = p.Footprints.Cast<Dictionary<string, object>>().FirstOrDefault(f => W.I(f["person_id"]) == req.Int("target_person_id") && f.ContainsKey("explore_end"));
                 var found = new List<object>();
+                bool success = false;
                 if (from != null)
                 {
                     from.Remove("explore_end");
-                    // The search brings social points and food, kept in the inbox.
+                    // The search succeeds at EXPLORE_BASE_RATE (millionths), a friend's more often by EXPLORE_BE_FRIEND_AT_RATE; it
+                    // always brings a social point and, when it succeeds, EXPLORE_AMOUNT_RATE of one of the player's resources.
+                    int rate = DeckApi.Constant("EXPLORE_BASE_RATE") + (p.Friends.Contains(req.Int("target_person_id")) ? DeckApi.Constant("EXPLORE_BE_FRIEND_AT_RATE") : 0);
+                    success = random.Next(1000000) < rate;
                     found.Add(PlayerApi.AddReward(p, 5, 0, 1, 0, req.Now));
-                    found.Add(PlayerApi.AddReward(p, 1, 0, 100, 0, req.Now));
+                    if (success)
+                    {
+                        int kind = random.Next(resources.Length);
+                        found.Add(PlayerApi.AddReward(p, kind + 1, 0, (int)(W.L(p.Possession[resources[kind]]) * DeckApi.Constant("EXPLORE_AMOUNT_RATE") / 1000000), 0, req.Now));
+                    }
                 }
                 var visitor = World.Find(req.Int("target_person_id"));
-                return W.D("person_visitors_info", Visitors(p), "possession", p.Possession, "is_success", from != null,
+                return W.D("person_visitors_info", Visitors(p), "possession", p.Possession, "is_success", success,
                     "target_person", visitor == null ? null : visitor.Other(), "new_rewards", found);
             });
             Program.Route("alliance/get_other_alliance_info", req => W.D("alliance", Other(Find(req.Long("target_alliance_id")))));
