@@ -182,7 +182,7 @@ namespace GameServer
                     "is_assist_request", assist, "assisted_person_ids", new List<object>()));
                 if (assist)
                 {
-                    p.LastTreasureRequestAt = req.Now;
+                    p.LastAssistRequestAt = req.Now;
                 }
                 MiscApi.Achieve(req, req.Ids("objective_ids"));
                 var reply = Board(a, 0);
@@ -373,7 +373,7 @@ namespace GameServer
         {
             return W.D("person", p.Other(), "person_id", p.Id, "alliance_id", p.AllianceId,
                 "joined_at", p.Person.ContainsKey("alliance_joined_at") ? p.Person["alliance_joined_at"] : 0L,
-                "last_assist_requested_at", p.LastTreasureRequestAt,
+                "last_assist_requested_at", p.LastAssistRequestAt,
                 "member_assist_count", World.BbsMessages.Count(m => ((List<object>)m["assisted_person_ids"]).Any(x => W.I(x) == p.Id)),
                 "member_assisted_count", World.BbsMessages.Where(m => W.I(m["person_id"]) == p.Id).Sum(m => ((List<object>)m["assisted_person_ids"]).Count),
                 "contributed_food", Contributed(p, "food"), "contributed_wood", Contributed(p, "wood"), "contributed_stone", Contributed(p, "stone"),

@@ -48,6 +48,7 @@ namespace GameServer
         public List<object> CampaignStatus = new List<object>();
         public Dictionary<string, object> Battle;
         public long LastTreasureRequestAt;
+        public long LastAssistRequestAt;
         public long LastWorldMapTreasureAt;
         public Dictionary<string, object> Robbery;
         public long NextRobAt;
