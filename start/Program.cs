@@ -792,6 +792,7 @@ namespace Start
             SetLocalServer();
             Resources.PrefabComponents = PrefabComponents;
             Resources.PrefabContent = PrefabContent;
+            Resources.AssetContent = AssetContent;
             RegisterScenes();
             var first = Enum.GetNames(SceneType()).First(n => Convert.ToInt32(Enum.Parse(SceneType(), n)) == 0);
             Engine.LoadScene(first);
@@ -1004,9 +1005,34 @@ namespace Start
         static void AddClipEvent(Animator animator, string state, string method)
         {
             var controller = animator.runtimeAnimatorController ?? (animator.runtimeAnimatorController = new RuntimeAnimatorController());
+            controller.animationClips = controller.animationClips.Concat(new[] { Clip(state, method) }).ToArray();
+        }
+
+        static AnimationClip Clip(string state, string method)
+        {
             var clip = new AnimationClip { name = state };
-            clip.AddEvent(new AnimationEvent { functionName = method, time = clip.length });
-            controller.animationClips = controller.animationClips.Concat(new[] { clip }).ToArray();
+            if (method != null)
+            {
+                clip.AddEvent(new AnimationEvent { functionName = method, time = clip.length });
+            }
+            return clip;
+        }
+
+        /// <summary>
+        /// What a blank asset holds beyond its type: a unit's motion controller starts idle and its death states (a hero's
+        /// or a soldier's Damage, a weapon's Dead) end the unit when they end; a building's collapse ends it likewise.
+        /// </summary>
+        static void AssetContent(string path, UnityEngine.Object asset)
+        {
+            var controller = asset as RuntimeAnimatorController;
+            if (controller != null && path.StartsWith("Motions/Motions_Mechanim/AnimatorControllers/", StringComparison.Ordinal))
+            {
+                controller.animationClips = new[] { Clip("Idle", null), Clip("Damage", "OnDestroyFromMotionEvent"), Clip("Dead", "OnDestroyFromMotionEvent") };
+            }
+            else if (controller != null && path.StartsWith("Motions/Collapse/", StringComparison.Ordinal))
+            {
+                controller.animationClips = new[] { Clip("Collapse", "OnDestroyFromMotionEvent") };
+            }
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: animators (the state played and its normalised time, running at one clip-length per second;
-// the events of the state's clip call their methods on the animator's object as the state plays), particle systems.
+// Stand-in for the Unity engine: animators (the state played and its normalised time, running at one clip-length per second
+// times the speed, a controller set starting at its first state; the events of the state's clip call their methods on the
+// animator's object as the state plays past them), particle systems.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -33,8 +34,22 @@ namespace UnityEngine
         float startNormalizedTime;
         float startTime;
         float speedValue = 1f;
+        RuntimeAnimatorController controller;
+        List<object> pendingEvents = new List<object>();
 
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        /// <summary>A controller set starts at its first state (the entry state).</summary>
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get { return controller; }
+            set
+            {
+                controller = value;
+                if (value != null && value.animationClips.Length > 0)
+                {
+                    Play(value.animationClips[0].name, 0, 0f);
+                }
+            }
+        }
 
         public float speed
         {
@@ -44,6 +59,7 @@ namespace UnityEngine
                 startNormalizedTime = NormalizedTime;
                 startTime = Time.time;
                 speedValue = value;
+                ScheduleEvents();
             }
         }
 
@@ -62,16 +78,28 @@ namespace UnityEngine
             stateHash = stateNameHash;
             startNormalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
             startTime = Time.time;
-            var clips = runtimeAnimatorController == null ? new AnimationClip[0] : runtimeAnimatorController.animationClips;
+            ScheduleEvents();
+        }
+
+        /// <summary>The events of the state's clip still ahead, due as the state plays on at its speed (none while stopped).</summary>
+        void ScheduleEvents()
+        {
+            Runtime.CancelInvokes(pendingEvents);
+            pendingEvents = new List<object>();
+            var clips = controller == null || speedValue <= 0f ? new AnimationClip[0] : controller.animationClips;
             foreach (var clip in clips)
             {
-                if (StringToHash(clip.name) != stateNameHash)
+                if (StringToHash(clip.name) != stateHash)
                 {
                     continue;
                 }
                 foreach (var evt in clip.events)
                 {
-                    Runtime.SendMessageAfter(gameObject, evt.functionName, (evt.time / clip.length - startNormalizedTime) / speedValue);
+                    float ahead = evt.time / clip.length - NormalizedTime;
+                    if (ahead >= 0f)
+                    {
+                        pendingEvents.AddRange(Runtime.SendMessageAfter(gameObject, evt.functionName, ahead / speedValue));
+                    }
                 }
             }
         }

@@ -18,15 +18,19 @@ namespace UnityEngine
         /// <summary>Sets on a new placeholder prefab, once its components are added, what else its asset holds (the start hands this in).</summary>
         public static Action<string, GameObject> PrefabContent;
 
+        /// <summary>Sets on a new blank asset that is not a prefab what its asset holds (the start hands this in).</summary>
+        public static Action<string, Object> AssetContent;
+
         public static T Load<T>(string path) where T : Object
         {
             return (T)Load(path, typeof(T));
         }
 
-        /// <summary>An asset of unknown type: a prefab (a placeholder game object), or a material when the path names one.</summary>
+        /// <summary>An asset of unknown type: a prefab (a placeholder game object), a material when the path names one, or an animator controller under the motions.</summary>
         public static Object Load(string path)
         {
-            return Load(path, path.IndexOf("Material", StringComparison.OrdinalIgnoreCase) >= 0 ? typeof(Material) : typeof(GameObject));
+            return Load(path, path.IndexOf("Material", StringComparison.OrdinalIgnoreCase) >= 0 ? typeof(Material)
+                : path.StartsWith("Motions/", StringComparison.Ordinal) ? typeof(RuntimeAnimatorController) : typeof(GameObject));
         }
 
         public static Object Load(string path, Type type)
@@ -93,6 +97,10 @@ namespace UnityEngine
                 asset = (Object)FormatterServices.GetUninitializedObject(type);
             }
             asset.name = name;
+            if (AssetContent != null)
+            {
+                AssetContent(path, asset);
+            }
             return asset;
         }
     }

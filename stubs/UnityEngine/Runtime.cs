@@ -879,15 +879,24 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the method on each of the object's scripts that has it, after the delay (an animation event).</summary>
-        internal static void SendMessageAfter(GameObject go, string name, float delay)
+        internal static List<object> SendMessageAfter(GameObject go, string name, float delay)
         {
+            var added = new List<object>();
             foreach (var mb in go.GetComponents<MonoBehaviour>())
             {
                 if (FindMethod(mb.GetType(), name) != null)
                 {
                     AddInvoke(mb, name, delay, 0f);
+                    added.Add(invokes[invokes.Count - 1]);
                 }
             }
+            return added;
+        }
+
+        /// <summary>Drops calls that SendMessageAfter made and that have not run yet.</summary>
+        internal static void CancelInvokes(List<object> calls)
+        {
+            invokes.RemoveAll(i => calls.Contains(i));
         }
 
         internal static void CancelInvoke(MonoBehaviour mb, string name)
