@@ -66,6 +66,24 @@ public class OptionsTests : IDisposable
     }
 
     [Fact]
+    public void ANewPlayersPossessionReachesTheLastAge()
+    {
+        // A new account's food and wood pay the second age, its stone and gold the last; each evolution is sped up.
+        G.playerService.Resource = new ResourceSet(500, 500, 200, 200);
+        G.playerService.VirtualMoney = 2;
+        IPlayerCivilization civilizations = G.playerCivilization;
+        for (int age = 2; age <= 3; age++)
+        {
+            civilizations.CivilizationIncreaseAge();
+            civilizations.CivilizationShortenTime();
+            Assert.Equal(age, civilizations.CurrentCivilization.Age);
+        }
+
+        Assert.Equal(IncreaseAgeStatus.MAX_AGE, civilizations.CurrentCivilization.GetIncreaseAgeStatus());
+        Assert.Equal(0, G.playerService.VirtualMoney);
+    }
+
+    [Fact]
     public void TheInquiryTypesAreTheDictionarysInquiryEntriesInOrder()
     {
         var types = Model.Instance.D.InquiryService.GetInquiries();

@@ -4,17 +4,17 @@
 INSERT INTO masterdata_version (id, version) VALUES (1, 1);
 
 -- Two civilizations, their three ages, their first levels and the effect that each age raises. An age's row holds
--- what it takes to reach that age.
+-- what it takes to reach that age: a new player has the food and wood of the second and the stone and gold of the last.
 INSERT INTO civilization_m (civilization_m_id, name, graphic, feature_description, details_description, startup_description, sort) VALUES
 (1, 'CIVILIZATION_NAME_1', 'civ1', 'CIVILIZATION_FEATURE_1', 'CIVILIZATION_DETAILS_1', 'CIVILIZATION_STARTUP_1', 1),
 (2, 'CIVILIZATION_NAME_2', 'civ2', 'CIVILIZATION_FEATURE_2', 'CIVILIZATION_DETAILS_2', 'CIVILIZATION_STARTUP_2', 2);
 INSERT INTO civilization_age_m (civilization_m_id, age, increase_age_level, increase_age_period, increase_age_food, increase_age_wood, increase_age_stone, increase_age_gold) VALUES
 (1, 1, 0, 0, 0, 0, 0, 0),
 (1, 2, 1, 60, 500, 500, 0, 0),
-(1, 3, 6, 3600, 2000, 2000, 500, 500),
+(1, 3, 1, 60, 0, 0, 200, 200),
 (2, 1, 0, 0, 0, 0, 0, 0),
 (2, 2, 1, 60, 500, 500, 0, 0),
-(2, 3, 6, 3600, 2000, 2000, 500, 500);
+(2, 3, 1, 60, 0, 0, 200, 200);
 INSERT INTO civilization_level_m (civilization_m_id, level, level_exp, civilization_point) VALUES
 (1, 1, 0, 1), (1, 2, 100, 1), (1, 3, 300, 1), (1, 4, 600, 2), (1, 5, 1000, 2), (1, 6, 1500, 2),
 (2, 1, 0, 1), (2, 2, 100, 1), (2, 3, 300, 1), (2, 4, 600, 2), (2, 5, 1000, 2), (2, 6, 1500, 2);
