@@ -118,7 +118,8 @@ INSERT INTO merge_cost_m (hero_rarity, cost_food, cost_wood, cost_stone, cost_go
 (1, 100, 100, 0, 0), (2, 200, 200, 0, 0), (3, 400, 400, 100, 100);
 INSERT INTO merge_cost_enchant_m (hero_level, rate) VALUES (1, 1000000), (2, 1000000), (3, 1000000), (4, 1000000), (5, 1000000);
 INSERT INTO deck_pack_m (deck_pack_m_id, order_id, hero_m_id, hero_level, soldier_id, soldier_quantity, enemy_ai) VALUES
-(1, 0, 1, 1, 1, 5, 1), (1, 1, 2, 1, 2, 5, 1);
+(1, 0, 1, 1, 1, 5, 1), (1, 1, 2, 1, 2, 5, 1),
+(2, 0, 1, 1, 1, 3, 1);
 
 -- Soldiers: every soldier type has its category; two soldiers are trained.
 INSERT INTO battle_soldier_category_m (soldier_type, soldier_category) VALUES
@@ -202,7 +203,8 @@ INSERT INTO battle_tutorial_m (battle_tutorial_id, tutorial_id, player_civ, play
 (1, 3, 1, 1, 1, 1, 1000, 1, 1, 1, 1, 500, 300, 1, 0, 100, 10);
 
 -- Campaign: one category, two scenarios, their easy, normal and hard levels, their conditions and rewards; the
--- treasures the world map holds.
+-- treasures the world map holds. The first easy level's opponent is one hero of three soldiers (deck 2), which a new
+-- player's one trained hero can beat.
 INSERT INTO world_map_campaign_category_m (campaign_category_id, name, sort) VALUES (1, 'CAMPAIGN_CATEGORY_NAME_1', 1);
 INSERT INTO world_map_campaign_category_position_m (id, campaign_category_id, position_type, x, y) VALUES (1, 1, 1, 0, 0);
 INSERT INTO world_map_campaign_scenario_m (id, campaign_scenario_id, campaign_category_id, name, sort) VALUES (1, 1, 1, 'CAMPAIGN_SCENARIO_NAME_1', 1),
@@ -215,7 +217,7 @@ INSERT INTO campaign_win_condition_pack_m (win_condition_pack_id, campaign_condi
 INSERT INTO campaign_lose_condition_pack_m (lose_condition_pack_id, campaign_condition_id) VALUES (1, 2);
 INSERT INTO campaign_level_m (id, campaign_scenario_id, difficulty, battle_map_id, time_limit_sec, enemy_civilization_m_id, enemy_age, enemy_technology_pack_id, enemy_deck_id, reinforcement_deck_id, enemy_hero_name, enemy_hero_level, win_condition_pack_id, lose_condition_pack_id, victory_condition, victory_condition_detail, battle_tutorial_id, fog_enable) VALUES
 (1, 1, 2, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
-(2, 1, 1, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
+(2, 1, 1, 1, 300, 1, 1, 1, 2, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (3, 1, 3, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (4, 2, 1, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (5, 2, 2, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
