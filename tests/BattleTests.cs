@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using BattleModel;
 using DataModel;
@@ -8,8 +9,8 @@ using Sisters;
 using Xunit;
 
 /// <summary>
-/// A campaign battle from the level the world map starts: its conditions come from the level, destroying the
-/// enemy's castle wins it, losing the own castle loses it, and the clock running out ends it in a loss.
+/// A campaign battle from the level the world map starts: its conditions come from the level, a hero's attacks
+/// destroying the enemy's castle win it, losing the own castle loses it, and the clock running out ends it in a loss.
 /// </summary>
 public class BattleTests : System.IDisposable
 {
@@ -36,13 +37,41 @@ public class BattleTests : System.IDisposable
     }
 
     [Fact]
-    public void DestroyingTheEnemyCastleWinsAndTheClocksEndLoses()
+    public void AHerosAttacksDestroyingTheEnemyCastleWin()
     {
-        var win = BattleWinLoseConditionModel.GetCurrentWinCondition();
         Assert.Equal(300f, BattleTimer.remainingTime);
+        // The player's side with a trained hero, as the tutorial battle fields it.
+        var trained = new BattleSetting();
+        G.tutorialService.BattlePreparation(1, trained);
+        BattleCondition.SetUpMyArmyData(trained.MyArmy);
+        var composition = G.composition;
+        if (Model.Instance == null)
+        {
+            new UnityEngine.GameObject("Model").AddComponent<Model>();
+        }
+        G.composition = composition;
+        BattleBasicModel.Initialize();
+        BattleBuildingModel.Initialize();
+        BattleGarrisonModel.Initialize();
+        BattleBattalionModel.Initialize();
+        BattleMapModel.Initialize();
+        new UnityEngine.GameObject("BattleEyeSight").AddComponent<BattleEyeSightModel>().Initialize();
+        int me = BattleCondition.MyArmy.GroupID, enemy = BattleCondition.EnemyArmy.GroupID;
+        new BattleBattalionModel(me, BattleCondition.MyArmy);
+        new BattleBattalionModel(enemy, BattleCondition.EnemyArmy);
+        var hero = BattleBattalionModel.Get(me).AddHero(0, me);
+        var castle = new BattleGarrisonModel(enemy, BattleCondition.EnemyArmy.AvailableBattleBuildings.Keys.First(), UnityEngine.Vector3.zero);
+        castle.Build();
+        var targets = new List<BattleBasicModel> { castle };
 
         BattleTimer.Update(120f);
-        BattleWinLoseConditionModel.SendEvent(win.TargetType, CampaignActionType.destroy);
+        hero.Attack(targets);
+        Assert.InRange(castle.ParameterModel.HP, 1, castle.ParameterModel.MaxHP - 1);
+        Assert.Empty(ends);
+        for (int i = 0; i < 1000 && !castle.ParameterModel.IsDead; i++)
+        {
+            hero.Attack(targets);
+        }
 
         Assert.Equal(new[] { "True False" }, ends);
         Assert.True(BattleWinLoseConditionModel.IsWin);
