@@ -236,8 +236,8 @@ namespace GameServer
             {
                 var r = Revenge(req);
                 var before = BattleApi.Snapshot(req.Player);
-                long ratio = Math.Max(0, Math.Min(100, req.Long("damage_ratio") / 10000));
-                if (ratio >= 50)
+                // The finish reason tells the outcome (the winning reasons are 1 to 5): the damage ratio is always sent whole.
+                if (req.Int("finished_reason") <= 5)
                 {
                     // A won revenge brings back what the attack took.
                     r["finished"] = true;
