@@ -142,6 +142,12 @@ public class CameraBaseCtrl : MonoBehaviour
         inertiaTime = 0f;
     }
 
+    /// <summary>A camera that goes stops listening to gestures.</summary>
+    protected virtual void OnDestroy()
+    {
+        SetUpEvent(false);
+    }
+
     /// <summary>
     /// Moves to pos at scale scl, both kept inside the bounds. False when the camera is already there.
     /// </summary>

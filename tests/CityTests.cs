@@ -32,7 +32,8 @@ public class CityTests : System.IDisposable
         G.Clock = clock;
         string login = ServicesTests.Login.Replace(@"""wood"": 100", @"""wood"": 500")
             .Replace(@"""unlocked_technologies"": []", @"""unlocked_technologies"": [2, 3, 4]")
-            .Replace(@"""tutorial_progress"": 0", @"""tutorial_progress"": 3");
+            .Replace(@"""tutorial_progress"": 0", @"""tutorial_progress"": 3")
+            .Replace(@"""soldier_id"": 0", @"""soldier_id"": 1");
         G.composition = new DataModelComposition(new AccountLoginResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(login)));
     }
 
@@ -93,5 +94,27 @@ public class CityTests : System.IDisposable
 
         city.ReduceSoldiers(1, 1);
         Assert.Equal(0, city.SoldierCount);
+    }
+
+    [Fact]
+    public void BatchTrainingPlansTheDecksSoldiersAtAFinishedBarracksAndStartsThem()
+    {
+        ICity city = G.composition.City;
+        city.Build(3, 10, 10);
+        IBuilding barracks = city.GetBuilding(10, 10);
+        // A barracks under construction trains nothing.
+        Assert.Equal(BatchTrainingError.NoAvailableBuilding, city.GetBatchTrainingSoldierBudget().Error);
+
+        clock.Now += barracks.PeriodBuild;
+        IBatchTrainingResult result = city.GetBatchTrainingSoldierBudget();
+        Assert.Equal(BatchTrainingError.NoError, result.Error);
+        IBatchTrainingPlan plan = Assert.Single(result.Budgets[0].Plan);
+        Assert.Equal(1, plan.SoliderId);
+        Assert.Equal(5, plan.DistributedAmount);
+        Assert.Equal(new DataModel.ResourceSet(5 * 20, 5 * 10, 0, 0), result.Budgets[0].ResourceCost);
+
+        plan.Building.StartTraining(plan.SoliderId, plan.DistributedAmount);
+        Assert.Equal(5, city.GetProduceSoldierBuilding(barracks.BuildingId).NumberNotReady);
+        Assert.Equal(CommandCode.produce_soldier_start_training, G.commandQueue.GetLastCommand().code);
     }
 }

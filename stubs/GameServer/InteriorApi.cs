@@ -201,9 +201,11 @@ namespace GameServer
                 case "produce_soldier_start_training":
                     var building = ((List<object>)p.Interior["buildings"]).Cast<Dictionary<string, object>>()
                         .First(b => W.L(b["building_id"]) == W.L(a["building_id"]));
+                    // A building whose construction or level raising is over by now trains at its next level, as the client counts it.
+                    int level = W.I(building["level"]) + ((W.I(building["status"]) == 0 || W.I(building["status"]) == 2) && W.L(building["end_at"]) <= now ? 1 : 0);
                     var cost = Program.Master.Query(
                         "SELECT t.cost_food * (1000000 - l.cost_resource_rate) / 1000000, t.cost_wood * (1000000 - l.cost_resource_rate) / 1000000, t.cost_stone * (1000000 - l.cost_resource_rate) / 1000000, t.cost_gold * (1000000 - l.cost_resource_rate) / 1000000 FROM building_soldier_training_type_m t JOIN building_soldier_training_level_m l ON l.building_m_id = t.building_m_id WHERE t.building_m_id = @p0 AND t.battle_soldier_m_id = @p1 AND l.building_level = @p2",
-                        W.I(building["building_m_id"]), soldier, W.I(building["level"])).FirstOrDefault();
+                        W.I(building["building_m_id"]), soldier, level).FirstOrDefault();
                     if (cost == null || Enumerable.Range(0, 4).Any(i => W.L(cost[i]) * number > W.L(p.Possession[TrainingResources[i]])))
                     {
                         return;
