@@ -44,7 +44,8 @@ namespace Start
                     new[] { "World/Ground", "BattleMapLoader" },
                     new[] { "World/Objects" },
                     new[] { "AOEPathFinder", "AOEPathFinder", "AstarPath" },
-                    new[] { "Main Camera", "Battle.BattleCamera" },
+                    new[] { "CameraRig" },
+                    new[] { "CameraRig/Main Camera", "Battle.BattleCamera" },
                     new[] { "Directional light", "UnityEngine.Light" },
                 } },
             { "RebootTrampoline", new[] { new[] { "RebootController", "RebootController" } } },
@@ -64,6 +65,15 @@ namespace Start
                     new[] { "SceneSimple", "SceneSimple" },
                     new[] { "SceneSimpleCtrl", "SceneSimpleCtrl" },
                 } },
+        };
+
+        /// <summary>
+        /// The scene objects that stand turned (local Euler angles): the battle camera, which MapCamera places in its
+        /// parent's frame turned back 45 degrees (ConvWorldToLocal) and aims along its CameraRotation (30, 45, 0).
+        /// </summary>
+        static readonly Dictionary<string, Dictionary<string, Vector3>> SceneRotations = new Dictionary<string, Dictionary<string, Vector3>>
+        {
+            { "Battle", new Dictionary<string, Vector3> { { "CameraRig", new Vector3(0f, 45f, 0f) }, { "CameraRig/Main Camera", new Vector3(30f, 0f, 0f) } } },
         };
 
         /// <summary>
@@ -524,6 +534,12 @@ namespace Start
                     new[] { "hardButton", "UIButtonEvent", "onClick", "OnHardClick" },
                 } },
             { "BattleSpawnHeroRingMenuItem", new[]
+                {
+                    new[] { "button", "UIButtonEvent" },
+                    new[] { "button", "UIButtonAOE" },
+                    new[] { "button", "UIButtonAnimation" },
+                } },
+            { "BattleHeroRingMenuSkillItem", new[]
                 {
                     new[] { "button", "UIButtonEvent" },
                     new[] { "button", "UIButtonAOE" },
@@ -1160,7 +1176,7 @@ namespace Start
                 foreach (var root in roots)
                 {
                     var types = new List<Type>();
-                    if (root[0] == "Main Camera")
+                    if (root[0].Split('/').Last() == "Main Camera")
                     {
                         types.Add(typeof(Camera));
                     }
@@ -1179,11 +1195,13 @@ namespace Start
                     objects.Add(new KeyValuePair<string, Type[]>(root[0], types.ToArray()));
                 }
                 // Every scene has its camera, tagged as the main one.
-                if (!objects.Any(o => o.Key == "Main Camera"))
+                if (!objects.Any(o => o.Key.Split('/').Last() == "Main Camera"))
                 {
                     objects.Add(new KeyValuePair<string, Type[]>("Main Camera", new[] { typeof(Camera) }));
                 }
-                Engine.RegisterScene(index, name, objects);
+                Dictionary<string, Vector3> rotations;
+                SceneRotations.TryGetValue(name, out rotations);
+                Engine.RegisterScene(index, name, objects, rotations);
             }
         }
 

@@ -88,7 +88,7 @@ public class UISprite : UIBasicSprite
         get { return mAtlas != null ? mAtlas.pixelSize : 1f; }
     }
 
-    /// <summary>The atlas's sprite of this sprite's name; with no name, the atlas's first sprite.</summary>
+    /// <summary>The atlas's sprite of this sprite's name; with no name, the atlas's first sprite (a blank atlas's is blank).</summary>
     public UISpriteData GetAtlasSprite()
     {
         if (!mSpriteSet) mSprite = null;
@@ -105,6 +105,11 @@ public class UISprite : UIBasicSprite
                 UISpriteData sp = mAtlas.spriteList[0];
                 if (sp == null) return null;
                 SetAtlasSprite(sp);
+            }
+            else if (mSprite == null)
+            {
+                // A blank atlas's first sprite is a blank one.
+                SetAtlasSprite(new UISpriteData { name = "" });
             }
         }
         return mSprite;

@@ -12,13 +12,14 @@ namespace UnityEngine
     public static class Engine
     {
         /// <summary>
-        /// Adds a scene to the table: its build index, its name and its root objects (name, component classes). The
-        /// objects are placeholders; one named "Main Camera" is tagged MainCamera, as in a new scene of the engine.
+        /// Adds a scene to the table: its build index, its name and its root objects (name, component classes), and
+        /// where given the local rotations (Euler angles) of objects by name. The objects are placeholders; one named
+        /// "Main Camera" is tagged MainCamera, as in a new scene of the engine.
         /// </summary>
-        public static void RegisterScene(int index, string name, IEnumerable<KeyValuePair<string, Type[]>> roots)
+        public static void RegisterScene(int index, string name, IEnumerable<KeyValuePair<string, Type[]>> roots, IDictionary<string, Vector3> rotations = null)
         {
             Runtime.Scenes.RemoveAll(s => s.Name == name);
-            Runtime.Scenes.Add(new Runtime.Scene { Index = index, Name = name, Roots = new List<KeyValuePair<string, Type[]>>(roots) });
+            Runtime.Scenes.Add(new Runtime.Scene { Index = index, Name = name, Roots = new List<KeyValuePair<string, Type[]>>(roots), Rotations = rotations });
         }
 
         /// <summary>Loads a scene now (outside the frame loop), as the player does with the first scene.</summary>

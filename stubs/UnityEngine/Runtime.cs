@@ -32,6 +32,7 @@ namespace UnityEngine
             public int Index;
             public string Name;
             public List<KeyValuePair<string, Type[]>> Roots;
+            public IDictionary<string, Vector3> Rotations;
         }
 
         [ThreadStatic] static GameObject pendingOwner;
@@ -1034,7 +1035,7 @@ namespace UnityEngine
             LoadedLevelName = scene.Name;
             LoadedLevel = scene.Index;
             Time.levelLoadTime = Time.time;
-            BuildObjects(scene.Roots);
+            BuildObjects(scene.Roots, scene.Rotations);
             if (op != null)
             {
                 op.Complete();
@@ -1043,9 +1044,10 @@ namespace UnityEngine
 
         /// <summary>
         /// Builds scene objects (placeholders) with their components; they wake up once all are built. A name with
-        /// slashes ("World/Ground") is a child of the object built before it under that path.
+        /// slashes ("World/Ground") is a child of the object built before it under that path; one of the rotations (by
+        /// that name) stands turned.
         /// </summary>
-        internal static List<GameObject> BuildObjects(IEnumerable<KeyValuePair<string, Type[]>> roots)
+        internal static List<GameObject> BuildObjects(IEnumerable<KeyValuePair<string, Type[]>> roots, IDictionary<string, Vector3> rotations = null)
         {
             var made = new List<GameObject>();
             var paths = new Dictionary<string, GameObject>();
@@ -1062,9 +1064,14 @@ namespace UnityEngine
                     {
                         go.transform.SetParent(paths[root.Key.Substring(0, slash)].transform, false);
                     }
-                    if (root.Key == "Main Camera")
+                    if (go.name == "Main Camera")
                     {
                         go.tag = "MainCamera";
+                    }
+                    Vector3 rotation;
+                    if (rotations != null && rotations.TryGetValue(root.Key, out rotation))
+                    {
+                        go.transform.localEulerAngles = rotation;
                     }
                     foreach (var t in root.Value)
                     {
