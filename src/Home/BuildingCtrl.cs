@@ -68,7 +68,8 @@ namespace Home
 
         /// <summary>
         /// Enters the state and tells the building object of the new mode: a level-up or removal shows its gauge, which
-        /// goes when the work is over; a removed building goes from the town.
+        /// goes when the work is over; a level-up brings a builder from beside the town centre, who leaves when the
+        /// building stands again; a removed building goes from the town.
         /// </summary>
         public void Change(State state)
         {
@@ -80,6 +81,14 @@ namespace Home
             else if (state == State.STATIC || state == State.REMOVED)
             {
                 buildingObject.FadeOutProductionGauge();
+            }
+            if (state == State.RAISING_LEVEL)
+            {
+                HomeCtrl.Instance.ObjManager.CreateWorker(buildingObject.BuildData, Random.Range(1, 4));
+            }
+            else if (state == State.STATIC)
+            {
+                HomeCtrl.Instance.ObjManager.LeaveWorker(buildingObject.BuildData);
             }
             if (state == State.REMOVED)
             {

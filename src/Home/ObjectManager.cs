@@ -13,6 +13,7 @@ namespace Home
     public class ObjectManager : MonoBehaviour
     {
         private readonly Dictionary<int, BuildingObject> buildings = new Dictionary<int, BuildingObject>();
+        private readonly List<WorkerObject> workers = new List<WorkerObject>();
         private int pending;
         private BuildingObject moveTarget;
         private bool isResourceIconActive = true;
@@ -62,8 +63,9 @@ namespace Home
         }
 
         /// <summary>
-        /// Buildings under construction, raising their level, being removed or training show their progress, and the town
-        /// centre an age evolution under way; the player's own city gets its visitors.
+        /// Buildings under construction, raising their level, being removed or training show their progress (a level
+        /// raising with its builder at work), and the town centre an age evolution under way; the player's own city gets
+        /// its visitors.
         /// </summary>
         public void InitWorker()
         {
@@ -90,6 +92,10 @@ namespace Home
                     case BuildingStatus.RAISING_LEVEL:
                     case BuildingStatus.REMOVING:
                         building.InitBuildingProgress();
+                        if (data.Status == BuildingStatus.RAISING_LEVEL)
+                        {
+                            CreateWorker(data, 0);
+                        }
                         break;
                     default:
                         if (data.BuildingCategory >= BuildingCategory.produce_soldier_militia && data.BuildingCategory <= BuildingCategory.produce_soldier_cavalry
@@ -104,6 +110,34 @@ namespace Home
             if (Util.IsAgeIncreasingCurrentCiv())
             {
                 StartAgeEvolution();
+            }
+        }
+
+        /// <summary>
+        /// A builder comes to a building raising its level, from the start position given (0: at the building, 1 to 3:
+        /// beside the town centre), and works there.
+        /// </summary>
+        public void CreateWorker(IBuilding data, int startPosIndex)
+        {
+            StartCoroutine(WorkerObject.Create(Model.Instance.D.City.PlayerCivilization.CurrentCivilization.CivilizationID, worker =>
+            {
+                workers.Add(worker);
+                worker.Ctrl.LinkTargetBuilding(data);
+                worker.Ctrl.SetStartPosition(startPosIndex);
+                worker.Ctrl.Change((int)CarpenterCtrl.Mode.GoTarget);
+            }));
+        }
+
+        /// <summary>The builders of a building whose level raising is over leave it.</summary>
+        public void LeaveWorker(IBuilding data)
+        {
+            workers.RemoveAll(worker => worker == null);
+            foreach (var worker in workers)
+            {
+                if (worker.Ctrl.CheckTargetBuilding(data))
+                {
+                    worker.Ctrl.Change((int)CarpenterCtrl.Mode.Leave);
+                }
             }
         }
 
