@@ -138,7 +138,7 @@ namespace Start
         /// the nearest of the game's components above it (the prefab's own, or a part's such as a deck member's) with, where a
         /// fifth is given, the field or property of that component which the method's parameter reads, or another
         /// field of that component and its value (a value of its enum, a number, or the path of an object of the prefab), or a
-        /// transform's local position ("x y z"); for an
+        /// transform's local position ("x y z"), or "layer" and the layer of the object; for an
         /// animator, the state whose clip calls the method at its end. A path alone moves the object named last under the one
         /// before it, where the prefab has it there.
         /// </summary>
@@ -556,6 +556,8 @@ namespace Start
                     new[] { "mapButton", "UIButtonEvent", "onClick", "OnMapClick" },
                 } },
             { "ba063_prefab", new[] { new[] { "ray06", "Transform" } } },
+            // A building's (and a map object's) model holds its box on the PathCollision layer, which the paths go around.
+            { "model", new[] { new[] { "pathCollision", "BoxCollider", "layer", "30" } } },
             { "MapRoot", new[]
                 {
                     new[] { "PlayerBase", "Transform", "localPosition", "240 0 240" },
@@ -999,7 +1001,8 @@ namespace Start
                 var target = isEvent ? Target(holder, part[3]) : null;
                 bool isClip = type == typeof(Animator);
                 var position = part.Length == 4 && field == null && type == typeof(Transform) ? part[3].Split(' ').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
-                if (type == null || (part.Length >= 4 && !isClip && position == null && (field == null || (isEvent && target == null))))
+                bool isLayer = part.Length == 4 && field == null && part[2] == "layer";
+                if (type == null || (part.Length >= 4 && !isClip && !isLayer && position == null && (field == null || (isEvent && target == null))))
                 {
                     Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");
                     continue;
@@ -1025,6 +1028,10 @@ namespace Start
                 else if (position != null)
                 {
                     ((Transform)component).localPosition = new Vector3(position[0], position[1], position[2]);
+                }
+                else if (isLayer)
+                {
+                    holder.gameObject.layer = int.Parse(part[3]);
                 }
             }
         }
