@@ -10,7 +10,7 @@ using Xunit;
 
 /// <summary>
 /// A campaign battle from the level the world map starts: its conditions come from the level, a hero's attacks
-/// destroying the enemy's castle win it, losing the own castle loses it, and the clock running out ends it in a loss.
+/// destroying the enemy's castle win it, a sortied hero uses its skill once, losing the own castle loses it, and the clock running out ends it in a loss.
 /// </summary>
 public class BattleTests : System.IDisposable
 {
@@ -40,26 +40,9 @@ public class BattleTests : System.IDisposable
     public void AHerosAttacksDestroyingTheEnemyCastleWin()
     {
         Assert.Equal(300f, BattleTimer.remainingTime);
-        // The player's side with a trained hero, as the tutorial battle fields it.
-        var trained = new BattleSetting();
-        G.tutorialService.BattlePreparation(1, trained);
-        BattleCondition.SetUpMyArmyData(trained.MyArmy);
-        var composition = G.composition;
-        if (Model.Instance == null)
-        {
-            new UnityEngine.GameObject("Model").AddComponent<Model>();
-        }
-        G.composition = composition;
-        BattleBasicModel.Initialize();
-        BattleBuildingModel.Initialize();
-        BattleGarrisonModel.Initialize();
-        BattleBattalionModel.Initialize();
-        BattleMapModel.Initialize();
-        new UnityEngine.GameObject("BattleEyeSight").AddComponent<BattleEyeSightModel>().Initialize();
-        int me = BattleCondition.MyArmy.GroupID, enemy = BattleCondition.EnemyArmy.GroupID;
-        new BattleBattalionModel(me, BattleCondition.MyArmy);
+        var hero = FieldTrainedHero();
+        int enemy = BattleCondition.EnemyArmy.GroupID;
         new BattleBattalionModel(enemy, BattleCondition.EnemyArmy);
-        var hero = BattleBattalionModel.Get(me).AddHero(0, me);
         var castle = new BattleGarrisonModel(enemy, BattleCondition.EnemyArmy.AvailableBattleBuildings.Keys.First(), UnityEngine.Vector3.zero);
         castle.Build();
         var targets = new List<BattleBasicModel> { castle };
@@ -76,6 +59,48 @@ public class BattleTests : System.IDisposable
         Assert.Equal(new[] { "True False" }, ends);
         Assert.True(BattleWinLoseConditionModel.IsWin);
         Assert.Equal(180f, BattleTimer.remainingTime);
+    }
+
+    /// <summary>The player's side with a trained hero, as the tutorial battle fields it, and that hero.</summary>
+    private static BattleHeroModel FieldTrainedHero()
+    {
+        var trained = new BattleSetting();
+        G.tutorialService.BattlePreparation(1, trained);
+        BattleCondition.SetUpMyArmyData(trained.MyArmy);
+        var composition = G.composition;
+        if (Model.Instance == null)
+        {
+            new UnityEngine.GameObject("Model").AddComponent<Model>();
+        }
+        G.composition = composition;
+        BattleBasicModel.Initialize();
+        BattleBuildingModel.Initialize();
+        BattleGarrisonModel.Initialize();
+        BattleBattalionModel.Initialize();
+        BattleMapModel.Initialize();
+        new UnityEngine.GameObject("BattleEyeSight").AddComponent<BattleEyeSightModel>().Initialize();
+        int me = BattleCondition.MyArmy.GroupID;
+        new BattleBattalionModel(me, BattleCondition.MyArmy);
+        return BattleBattalionModel.Get(me).AddHero(0, me);
+    }
+
+    [Fact]
+    public void ASortiedHeroUsesItsSkillOnceAndGetsItsEffect()
+    {
+        var hero = FieldTrainedHero();
+        var param = hero.HeroParam;
+
+        // Still preparing at its castle.
+        hero.Prepare(1f);
+        Assert.False(hero.CanUseSkill());
+
+        hero.Prepare(0f);
+        Assert.True(hero.CanUseSkill());
+        Assert.True(hero.UseSkill());
+        // The first skill raises the hero's attack power by a tenth while it lasts.
+        Assert.Equal(1100000, param.BuffStatuses.GetBuffValue(SkillStateChangeTarget.attack_power));
+        Assert.Equal(0, param.SkillRemainCount);
+        Assert.False(hero.CanUseSkill());
     }
 
     [Fact]
