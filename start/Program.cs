@@ -115,6 +115,14 @@ namespace Start
             { "Gacha_Money_SR", "SecretBoxMovie" },
         };
 
+        /// <summary>The game's scripts that a prefab does not hold, though the code asks each item of its menu for them.</summary>
+        static readonly Dictionary<string, string[]> PrefabLacked = new Dictionary<string, string[]>
+        {
+            { "BattleHeroRingMenuAIItem", new[] { "HeroRingMenuSkillItem" } },
+            { "BattleHeroRingMenuSkillItem", new[] { "HeroRingMenuAIItem" } },
+            { "BattleEmptyMenuItem", new[] { "HeroRingMenuAIItem", "HeroRingMenuSkillItem" } },
+        };
+
         /// <summary>The buttons of a building's detail, the same in each building's part (its class first, as it carries them).</summary>
         static string[][] BuildingDetailParts(string partsClass)
         {
@@ -823,6 +831,7 @@ namespace Start
             Resources.PrefabComponents = PrefabComponents;
             Resources.PrefabContent = PrefabContent;
             Resources.AssetContent = AssetContent;
+            Resources.PrefabLacks = (path, type) => { string[] lacked; return PrefabLacked.TryGetValue(PrefabName(path), out lacked) && lacked.Contains(type.Name); };
             RegisterScenes();
             var first = Enum.GetNames(SceneType()).First(n => Convert.ToInt32(Enum.Parse(SceneType(), n)) == 0);
             Engine.LoadScene(first);

@@ -14,6 +14,8 @@ namespace UnityEngine
         /// <summary>A blank stand-in for a missing prefab or scene object: it gains the components asked of it.</summary>
         internal bool placeholder;
         internal int placeholderDepth;
+        /// <summary>The path of the prefab that this object is (a copy of) the root of.</summary>
+        internal string prefabPath;
         /// <summary>Marked by DontDestroyOnLoad: survives scene loads.</summary>
         internal bool persistent;
 

@@ -18,6 +18,12 @@ namespace UnityEngine
         /// <summary>Sets on a new placeholder prefab, once its components are added, what else its asset holds (the start hands this in).</summary>
         public static Action<string, GameObject> PrefabContent;
 
+        /// <summary>
+        /// Whether the prefab at a path lacks a component of the type, so that its placeholder gains none when asked (the
+        /// start hands this in).
+        /// </summary>
+        public static Func<string, Type, bool> PrefabLacks;
+
         /// <summary>Sets on a new blank asset that is not a prefab what its asset holds (the start hands this in).</summary>
         public static Action<string, Object> AssetContent;
 
@@ -64,6 +70,7 @@ namespace UnityEngine
                 var go = new GameObject(name);
                 go.assetRoot = true;
                 go.placeholder = true;
+                go.prefabPath = path;
                 foreach (var t in (PrefabComponents == null ? null : PrefabComponents(path)) ?? Type.EmptyTypes)
                 {
                     go.AddComponent(t);

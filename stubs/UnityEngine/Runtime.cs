@@ -268,10 +268,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A placeholder gains a component of the type it is asked for; others have none to give.</summary>
+        /// <summary>A placeholder gains a component of the type it is asked for, unless its prefab lacks it; others have none to give.</summary>
         internal static Component GainComponent(GameObject go, Type type)
         {
-            if (!go.placeholder || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || go.destroyed)
+            if (!go.placeholder || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || go.destroyed
+                || (go.prefabPath != null && Resources.PrefabLacks != null && Resources.PrefabLacks(go.prefabPath, type)))
             {
                 return null;
             }
@@ -602,6 +603,7 @@ namespace UnityEngine
             go.tag = source.tag;
             go.placeholder = source.placeholder;
             go.placeholderDepth = source.placeholderDepth;
+            go.prefabPath = source.prefabPath;
             if (!source.activeSelf)
             {
                 go.SetActive(false);
