@@ -124,6 +124,8 @@ public class HomeBuildMenuUI : UISceneNode, IGuideObjectiveNode
             case BuildingCategory.produce_soldier_archer:
             case BuildingCategory.produce_soldier_cavalry:
                 return typeof(HomeSoldierTrainBuildMenuParts);
+            case BuildingCategory.expand_object:
+                return typeof(HomeExpandBuildMenuParts);
             default:
                 return null;
         }

@@ -87,6 +87,7 @@ namespace Start
             { "BuildMenuUI", "HomeBuildMenuUI" },
             { "TownCenterMenu", "HomeTownCenterBuildMenuParts" },
             { "StoreHouseMenu", "HomeStoreHouseBuildMenuParts" },
+            { "ExpandMenu", "HomeExpandBuildMenuParts" },
             { "SoldierTrainMenu", "HomeSoldierTrainBuildMenuParts" },
             { "HorizontalListDialog", "HomeHorizontalListUI" },
             { "SoldierListCell", "SoldierListItem" },
@@ -231,6 +232,13 @@ namespace Start
                     new[] { "", "HomeStoreHouseBuildMenuParts", "NormalButtons", "levelUpButton" },
                     new[] { "", "HomeStoreHouseBuildMenuParts", "NormalButtons", "detailButton" },
                     new[] { "", "HomeStoreHouseBuildMenuParts", "RaisingLevelButtons", "levelUpShortenButton" },
+                } },
+            { "ExpandMenu", new[]
+                {
+                    new[] { "removeButton", "UIButtonEvent", "onClick", "OnRemoveClick" },
+                    new[] { "removeMoneyButton", "UIButtonEvent", "onClick", "OnRemoveMoneyClick" },
+                    new[] { "", "HomeExpandBuildMenuParts", "NormalButtons", "removeButton" },
+                    new[] { "", "HomeExpandBuildMenuParts", "NormalButtons", "removeMoneyButton" },
                 } },
             { "SoldierTrainMenu", new[]
                 {

@@ -71,6 +71,34 @@ public class CityTests : System.IDisposable
     }
 
     [Fact]
+    public void AnExpandObjectClearedForGoldFreesItsGroundAndRaisesTheCostOfTheNextOfItsSize()
+    {
+        const string expand = @"{ ""building_id"": {0}, ""building_m_id"": 7, ""x"": {1}, ""y"": 0, ""level"": 1, ""status"": 1, ""civilization_id"": 1,
+            ""civilization_age"": 1, ""started_at"": 0, ""end_at"": 0, ""harvested_at"": 0, ""civ_exp_received"": true }";
+        string login = ServicesTests.Login.Replace(@"""gold"": 0", @"""gold"": 150").Replace(@"""soldier_id"": 0", @"""soldier_id"": 1").Replace(@"""civ_exp_received"": true }]",
+            @"""civ_exp_received"": true }, " + expand.Replace("{0}", "2").Replace("{1}", "5") + ", " + expand.Replace("{0}", "3").Replace("{1}", "7") + "]");
+        G.composition = new DataModelComposition(new AccountLoginResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(login)));
+        ICity city = G.composition.City;
+        IBuilding first = city.GetBuilding(5, 0);
+        IBuilding second = city.GetBuilding(7, 0);
+        Assert.False(city.CanBuild(2, 5, 0));
+        Assert.Equal(100, first.RemoveGoldCost);
+        // The home asks each building object for its training, as BuildingObject.UpdateProduceSoldierRemainingNumber does.
+        city.GetProduceSoldierBuilding(first.BuildingId);
+
+        first.RemoveExpand(false);
+        Assert.Equal(50, G.playerService.Resource.Gold);
+        Assert.Null(city.GetBuilding(5, 0));
+        Assert.True(city.CanBuild(2, 5, 0));
+        Assert.Equal(CommandCode.destroy_expand_object, G.commandQueue.GetLastCommand().code);
+        // The top UI prices the deck's missing soldiers over the trainings left.
+        Assert.True(G.composition.BattleService.ChargeSoldierCost > 0);
+        // The next of its size costs more, more than the gold left.
+        Assert.Equal(200, second.RemoveGoldCost);
+        Assert.Equal(DataModel.BuildingClasses.RemoveExpandStatus.NOT_ENOUGH_RESOURCE, second.GetStatusRemoveExpand(false));
+    }
+
+    [Fact]
     public void SoldiersTrainedAtTheBarracksJoinThePoolAndAStoppedTrainingGivesItsCostBack()
     {
         ICity city = G.composition.City;

@@ -535,13 +535,19 @@ namespace DataModelImplements
         }
 
         /// <summary>
-        /// The training of a soldier building; one is made for a building that has not trained yet.
+        /// The training of a soldier building; one is made for a building that has not trained yet. Other buildings
+        /// have none.
         /// </summary>
         public IProduceSoldierBuilding GetProduceSoldierBuilding(int buildingId)
         {
             ProduceSoldierBuilding produce;
             if (!ProducingSoldiers.TryGetValue(buildingId, out produce))
             {
+                var building = GetBuilding(buildingId);
+                if (building == null || building.BuildingCategory < BuildingCategory.produce_soldier_militia || building.BuildingCategory > BuildingCategory.produce_soldier_cavalry)
+                {
+                    return null;
+                }
                 produce = new ProduceSoldierBuilding(new PersonSoldierProduce(buildingId, 0, 0, 0, 0, G.Clock.Now, 0, 0, 0, 0));
                 ProducingSoldiers[buildingId] = produce;
             }

@@ -149,13 +149,17 @@ INSERT INTO technology_tile_mesh_m (category_id, technology_m_id, x, y, tile_typ
 INSERT INTO technology_interior_soldier_time_m (technology_m_id, soldier_category, effect_rate) VALUES (5, 10, 100000);
 INSERT INTO technology_pack_m (technology_pack_id, technology_m_id) VALUES (1, 1), (1, 2);
 
--- City buildings: town center, a farm, a barracks, three levels each; an embassy of one level; a store house of three.
+-- City buildings: town center, a farm, a barracks, three levels each; an embassy of one level; a store house of three;
+-- expand objects of the three sizes, whose removal costs gold, more for each of the size removed before.
 INSERT INTO building_m (building_m_id, name, civilization_m_id, age, graphic, size_x, size_y, destroy_enabled, storage_enabled, sort, release_start, release_end, building_category, select_se, ambient_se) VALUES
 (1, 'BUILDING_NAME_1', NULL, 1, 'towncenter', 4, 4, 0, 1, 1, 0, 2147483647, 1, 'building_select', 'building_ambient'),
 (2, 'BUILDING_NAME_2', NULL, 1, 'farm', 2, 2, 1, 0, 2, 0, 2147483647, 11, 'building_select', 'building_ambient'),
 (3, 'BUILDING_NAME_3', NULL, 1, 'barracks', 2, 2, 1, 0, 3, 0, 2147483647, 31, 'building_select', 'building_ambient'),
 (4, 'BUILDING_NAME_4', NULL, 1, 'embassy', 2, 2, 1, 0, 4, 0, 2147483647, 60, 'building_select', 'building_ambient'),
-(5, 'BUILDING_NAME_5', NULL, 1, 'storehouse', 2, 2, 1, 1, 5, 0, 2147483647, 20, 'building_select', 'building_ambient');
+(5, 'BUILDING_NAME_5', NULL, 1, 'storehouse', 2, 2, 1, 1, 5, 0, 2147483647, 20, 'building_select', 'building_ambient'),
+(6, 'BUILDING_NAME_6', NULL, 1, 'expand-1x1', 1, 1, 0, 0, 6, 0, 2147483647, 90, 'building_select', 'building_ambient'),
+(7, 'BUILDING_NAME_7', NULL, 1, 'expand-2x2', 2, 2, 0, 0, 7, 0, 2147483647, 90, 'building_select', 'building_ambient'),
+(8, 'BUILDING_NAME_8', NULL, 1, 'expand-4x4', 4, 4, 0, 0, 8, 0, 2147483647, 90, 'building_select', 'building_ambient');
 INSERT INTO building_level_m (building_m_id, building_level, cost_food, cost_wood, cost_stone, cost_gold, cost_money, period_build_sec, destroy_cost_sec, gain_civ_exp, short_description, description) VALUES
 (1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 'BUILDING_SHORT_DESCRIPTION_1', 'BUILDING_DESCRIPTION_1'),
 (1, 2, 500, 500, 0, 0, 0, 600, 0, 50, 'BUILDING_SHORT_DESCRIPTION_1', 'BUILDING_DESCRIPTION_1'),
@@ -186,6 +190,8 @@ INSERT INTO building_soldier_training_level_m (building_m_id, building_level, si
 INSERT INTO building_soldier_stock_m (building_m_id, building_level, capacity) VALUES
 (1, 1, 20), (1, 2, 40), (3, 1, 20), (3, 2, 40), (3, 3, 60);
 INSERT INTO building_technology_m (building_m_id, technology_m_id, building_level_limit) VALUES (3, 1, 2);
+INSERT INTO city_expand_object_cost_m (destroyed_count, size_x, size_y, cost_food, cost_wood, cost_stone, cost_gold) VALUES
+(0, 1, 1, 0, 0, 0, 50), (1, 1, 1, 0, 0, 0, 100), (0, 2, 2, 0, 0, 0, 100), (1, 2, 2, 0, 0, 0, 200), (0, 4, 4, 0, 0, 0, 200), (1, 4, 4, 0, 0, 0, 400);
 
 -- Battle: a garrison, a map, an opponent.
 INSERT INTO battle_building_m (battle_building_m_id, name, size_x, size_y, building_type, sort) VALUES

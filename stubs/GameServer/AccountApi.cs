@@ -71,6 +71,7 @@ namespace GameServer
                 "civilization", W.D("main_civilization_id", civ, "changed_civilization_at", null,
                     "civilizations", new List<object> { NewCivilization(civ) }));
             AddTownCenter(p, civ, req.Now);
+            AddExpandObjects(p, civ, req.Now);
             p.LoginBonus = W.D("fetched_today", false, "consecutive_days", 0, "last_bonus_aoe_date", null, "chance_count", 0, "shuffled_boxes", new List<object>());
             p.DataLink = W.D("game_center", false, "google_play", false, "reported_achievements", new List<object>());
 
@@ -199,6 +200,25 @@ namespace GameServer
                 "civilization_id", civ, "civilization_age", 1, "started_at", now, "end_at", now, "harvested_at", now,
                 "civ_exp_received", true));
             p.Interior["max_building_id"] = 1;
+        }
+
+        /// <summary>
+        /// A new city has the master's expand objects (category 90) on the ground beside its town center (4 tiles wide),
+        /// in a row along the city's edge, a tile apart.
+        /// </summary>
+        static void AddExpandObjects(Player p, int civ, long now)
+        {
+            int x = 5;
+            foreach (var row in Program.Master.Query("SELECT building_m_id, size_x FROM building_m WHERE building_category = 90 ORDER BY sort"))
+            {
+                int id = W.I(p.Interior["max_building_id"]) + 1;
+                ((List<object>)p.Interior["buildings"]).Add(W.D(
+                    "building_id", id, "building_m_id", Convert.ToInt32(row[0]), "x", x, "y", 0, "level", 1, "status", 1,
+                    "civilization_id", civ, "civilization_age", 1, "started_at", now, "end_at", now, "harvested_at", now,
+                    "civ_exp_received", true));
+                p.Interior["max_building_id"] = id;
+                x += Convert.ToInt32(row[1]) + 1;
+            }
         }
 
         public static Dictionary<string, object> NewCivilization(int civ)

@@ -81,6 +81,11 @@ namespace GameServer
                 Train(p, name, a, now);
                 return;
             }
+            if (name == "destroy_expand_object")
+            {
+                DestroyExpandObject(p, a);
+                return;
+            }
             ApplyResources(p, a);
             if (a.ContainsKey("tutorial_progress"))
             {
@@ -258,6 +263,28 @@ namespace GameServer
                     var have = ((List<object>)p.Interior["soldiers"]).Cast<Dictionary<string, object>>().FirstOrDefault(x => W.I(x["soldier_m_id"]) == soldier);
                     MergeSoldiers(p, new List<object> { W.D("soldier_m_id", soldier, "amount", -Math.Min(number, have == null ? 0 : W.I(have["amount"]))) });
                     break;
+            }
+        }
+
+        static readonly int[] ExpandObjectSizes = { 1, 2, 4 };
+
+        /// <summary>
+        /// An expand object cleared: its cost in resources or money is taken (never below zero), it leaves the city and
+        /// is counted by its size.
+        /// </summary>
+        static void DestroyExpandObject(Player p, Dictionary<string, object> a)
+        {
+            var cost = (a.ContainsKey("used_resource") ? a["used_resource"] as Dictionary<string, object> : null) ?? new Dictionary<string, object>();
+            foreach (var r in resourceKeys.Where(cost.ContainsKey).Concat(a.ContainsKey("used_money") ? new[] { "money" } : new string[0]))
+            {
+                p.Possession[r] = (int)Math.Max(0, W.L(p.Possession[r]) - W.L(r == "money" ? a["used_money"] : cost[r]));
+            }
+            UpsertBy((List<object>)p.Interior["buildings"], a, "building_id", true);
+            var size = Program.Master.Scalar("SELECT size_x FROM building_m WHERE building_m_id = @p0", W.I(a["building_m_id"]));
+            int i = size == null ? -1 : Array.IndexOf(ExpandObjectSizes, W.I(size));
+            if (i >= 0)
+            {
+                p.ExpandDestroyed[i]++;
             }
         }
 
