@@ -124,6 +124,14 @@ namespace Start
             { "BattleEmptyMenuItem", new[] { "HeroRingMenuAIItem", "HeroRingMenuSkillItem" } },
         };
 
+        /// <summary>The button of a battle ring menu's item, with the parts that the item reads from it.</summary>
+        static readonly string[][] RingMenuItemParts =
+        {
+            new[] { "button", "UIButtonEvent" },
+            new[] { "button", "UIButtonAOE" },
+            new[] { "button", "UIButtonAnimation" },
+        };
+
         /// <summary>The buttons of a building's detail, the same in each building's part (its class first, as it carries them).</summary>
         static string[][] BuildingDetailParts(string partsClass)
         {
@@ -549,18 +557,8 @@ namespace Start
                     new[] { "normalButton", "UIButtonEvent", "onClick", "OnNormalClick" },
                     new[] { "hardButton", "UIButtonEvent", "onClick", "OnHardClick" },
                 } },
-            { "BattleSpawnHeroRingMenuItem", new[]
-                {
-                    new[] { "button", "UIButtonEvent" },
-                    new[] { "button", "UIButtonAOE" },
-                    new[] { "button", "UIButtonAnimation" },
-                } },
-            { "BattleHeroRingMenuSkillItem", new[]
-                {
-                    new[] { "button", "UIButtonEvent" },
-                    new[] { "button", "UIButtonAOE" },
-                    new[] { "button", "UIButtonAnimation" },
-                } },
+            { "BattleSpawnHeroRingMenuItem", RingMenuItemParts },
+            { "BattleHeroRingMenuSkillItem", RingMenuItemParts },
             { "BattleUIPause", new[]
                 {
                     new[] { "battleObj/returnButton", "UIButtonEvent", "onClick", "OnReturnBattleClick" },

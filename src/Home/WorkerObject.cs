@@ -19,7 +19,8 @@ namespace Home
         {
             WaitForEndOfFrame weof = new WaitForEndOfFrame();
 
-            string abName = DMUtility.CivilizationToWorkerBundleName(civilizationId) + ".unity3d";
+            string bundleName = DMUtility.CivilizationToWorkerBundleName(civilizationId);
+            string abName = bundleName + ".unity3d";
             if (!ResourceManager.Contains(abName))
             {
                 var isLoading = true;
@@ -35,7 +36,7 @@ namespace Home
 
             GameObject rootModel = new GameObject("Worker");
             var createResult = MoveObject.MaterialManager.CreateUnitModel(
-                DMUtility.CivilizationToWorkerBundleName(civilizationId),
+                bundleName,
                 DMUtility.CivilizationToWorkerBundleName(civilizationId, true, false, true),
                 HorseModelType.none, HorseTextureType.none, rootModel, UnitMaterialManager.ColorType.None, 2.4f);
 

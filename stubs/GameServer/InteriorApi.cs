@@ -269,16 +269,11 @@ namespace GameServer
         static readonly int[] ExpandObjectSizes = { 1, 2, 4 };
 
         /// <summary>
-        /// An expand object cleared: its cost in resources or money is taken (never below zero), it leaves the city and
-        /// is counted by its size.
+        /// An expand object cleared: its cost in resources or money is taken, it leaves the city and is counted by its size.
         /// </summary>
         static void DestroyExpandObject(Player p, Dictionary<string, object> a)
         {
-            var cost = (a.ContainsKey("used_resource") ? a["used_resource"] as Dictionary<string, object> : null) ?? new Dictionary<string, object>();
-            foreach (var r in resourceKeys.Where(cost.ContainsKey).Concat(a.ContainsKey("used_money") ? new[] { "money" } : new string[0]))
-            {
-                p.Possession[r] = (int)Math.Max(0, W.L(p.Possession[r]) - W.L(r == "money" ? a["used_money"] : cost[r]));
-            }
+            ApplyResources(p, a);
             UpsertBy((List<object>)p.Interior["buildings"], a, "building_id", true);
             var size = Program.Master.Scalar("SELECT size_x FROM building_m WHERE building_m_id = @p0", W.I(a["building_m_id"]));
             int i = size == null ? -1 : Array.IndexOf(ExpandObjectSizes, W.I(size));
