@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using BattleModel;
 using DataModel;
 using DataModelImplements;
@@ -20,15 +19,19 @@ public class BattleTests : System.IDisposable
     public BattleTests()
     {
         conn = ServicesTests.LoadMasterData();
-        G.Clock = new ServicesTests.Clock { Now = 1000 };
-        G.composition = new DataModelComposition(new AccountLoginResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(ServicesTests.Login)));
-        var level = G.campaignService.CampaignCategories[0].CampaignScenarios[0].Easy;
+        G.Clock = new Clock { Now = 1000 };
+        if (Model.Instance == null)
+        {
+            new UnityEngine.GameObject("Model").AddComponent<Model>();
+        }
+        TestHost.Compose(ServicesTests.Login);
+        // The level the world map starts, being fought as the campaign's start reply leaves it and set up as its preparation
+        // sets it up; the timer and the conditions as BattleMainModel starts them.
+        var level = (CampaignLevel)G.campaignService.CampaignCategories[0].CampaignScenarios[0].Easy;
+        G.campaignService.StartBattle(level, 9);
         G.campaignService.SetUpDeckData(level);
-        // As InitializeCampaignBattle gives them from the level being fought.
-        System.Action<bool, bool, bool, BattleWinLoseCondition> onEnd = (isWin, isTimeup, isGiveup, last) => ends.Add(isWin + " " + isTimeup);
-        typeof(BattleWinLoseConditionModel).GetMethod("Initialize", BindingFlags.NonPublic | BindingFlags.Static)
-            .Invoke(null, new object[] { level.WinCampaignConditions, level.LoseCampaignConditions, null, onEnd });
-        BattleTimer.Initialize(level.TimeLimit, () => BattleWinLoseConditionModel.SendEvent(CampaignTargetType.none, CampaignActionType.timeout));
+        BattleTimer.Initialize(BattleCondition.TimeLimit, () => BattleWinLoseConditionModel.SendEvent(CampaignTargetType.none, CampaignActionType.timeout));
+        BattleWinLoseConditionModel.InitializeCampaignBattle(null, (isWin, isTimeup, isGiveup, last) => ends.Add(isWin + " " + isTimeup));
     }
 
     public void Dispose()
@@ -67,12 +70,6 @@ public class BattleTests : System.IDisposable
         var trained = new BattleSetting();
         G.tutorialService.BattlePreparation(1, trained);
         BattleCondition.SetUpMyArmyData(trained.MyArmy);
-        var composition = G.composition;
-        if (Model.Instance == null)
-        {
-            new UnityEngine.GameObject("Model").AddComponent<Model>();
-        }
-        G.composition = composition;
         BattleBasicModel.Initialize();
         BattleBuildingModel.Initialize();
         BattleGarrisonModel.Initialize();

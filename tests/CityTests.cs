@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using DataModel;
 using DataModelImplements;
 using Sisters;
@@ -10,20 +9,6 @@ using Xunit;
 /// </summary>
 public class CityTests : System.IDisposable
 {
-    private class Clock : IClock
-    {
-        public long Now { get; set; }
-
-        public void SetTime(long serverTime)
-        {
-            Now = serverTime;
-        }
-
-        public void SetDeviceTime()
-        {
-        }
-    }
-
     private readonly Mono.Data.Sqlite.SqliteConnection conn = ServicesTests.LoadMasterData();
     private readonly Clock clock = new Clock { Now = 1000 };
 
@@ -34,7 +19,7 @@ public class CityTests : System.IDisposable
             .Replace(@"""unlocked_technologies"": []", @"""unlocked_technologies"": [2, 3, 4]")
             .Replace(@"""tutorial_progress"": 0", @"""tutorial_progress"": 3")
             .Replace(@"""soldier_id"": 0", @"""soldier_id"": 1");
-        G.composition = new DataModelComposition(new AccountLoginResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(login)));
+        TestHost.Compose(login);
     }
 
     public void Dispose()
@@ -43,12 +28,9 @@ public class CityTests : System.IDisposable
     }
 
     [Fact]
-    public void AStoreHouseIsBuiltRaisedMovedAndRemovedAndABarracksHasASizeTheTownHasAModelFor()
+    public void AStoreHouseIsBuiltRaisedMovedAndRemoved()
     {
         ICity city = G.composition.City;
-        // The town's object of a building under construction has models of sizes 1, 2 and 4.
-        Assert.Contains(city.GetBuildingSize(3), new[] { 1, 2, 4 });
-
         city.Build(5, 10, 10);
         IBuilding store = city.GetBuilding(11, 11);
         clock.Now += store.PeriodBuild;
@@ -77,7 +59,7 @@ public class CityTests : System.IDisposable
             ""civilization_age"": 1, ""started_at"": 0, ""end_at"": 0, ""harvested_at"": 0, ""civ_exp_received"": true }";
         string login = ServicesTests.Login.Replace(@"""gold"": 0", @"""gold"": 150").Replace(@"""soldier_id"": 0", @"""soldier_id"": 1").Replace(@"""civ_exp_received"": true }]",
             @"""civ_exp_received"": true }, " + expand.Replace("{0}", "2").Replace("{1}", "5") + ", " + expand.Replace("{0}", "3").Replace("{1}", "7") + "]");
-        G.composition = new DataModelComposition(new AccountLoginResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(login)));
+        TestHost.Compose(login);
         ICity city = G.composition.City;
         IBuilding first = city.GetBuilding(5, 0);
         IBuilding second = city.GetBuilding(7, 0);

@@ -30,14 +30,9 @@ public class OpeningTests : IDisposable
     public OpeningTests()
     {
         File.WriteAllText(newsFile, News);
-        var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "Client.slnx")))
-        {
-            dir = dir.Parent;
-        }
-        var exe = Path.Combine(dir.FullName, "stubs", "GameServer", "bin", "Debug", "net48", "GameServer.exe");
+        var exe = TestHost.ProjectFile("stubs", "GameServer", "bin", "Debug", "net48", "GameServer.exe");
         server = new Process { StartInfo = new ProcessStartInfo("mono", "\"" + exe + "\" \"" + newsFile + "\"")
-            { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = dir.FullName } };
+            { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = TestHost.ProjectFile() } };
         var listening = new ManualResetEvent(false);
         server.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.StartsWith("listening")) listening.Set(); };
         server.Start();
@@ -69,26 +64,16 @@ public class OpeningTests : IDisposable
         File.Delete(newsFile);
     }
 
-    static void RunFrames(Func<bool> until)
-    {
-        for (int i = 0; i < 1000 && !until(); i++)
-        {
-            Engine.Frame();
-            Thread.Sleep(10);
-        }
-        Assert.True(until());
-    }
-
     /// <summary>The title's master data: the version asked for, then LoadDB's download, decryption, checksum and load.</summary>
     static void LoadMasterData()
     {
         GetMasterVersionResponse version = null;
         G.accountServiceRemote.GetMasterDataVersion(BundleUrlManager.AbPlatformType, r => version = r);
-        RunFrames(() => version != null);
+        TestHost.RunFrames(() => version != null);
         bool loaded = false;
         LoadDB.Instance.Setup(version.version, version.hash, LanguageCode.en,
             () => LoadDB.Instance.Load(APIServerConnection.PlatformCode, () => loaded = true));
-        RunFrames(() => loaded);
+        TestHost.RunFrames(() => loaded);
     }
 
     /// <summary>The registration's name and the first civilization's choice, then the account, as the new player's screens join them.</summary>
@@ -98,7 +83,7 @@ public class OpeningTests : IDisposable
         Model.Instance.PreDataModel.SelectCivilization(CivilizationType.BRITONS);
         bool created = false;
         Model.Instance.PreDataModel.CreateAccount(() => created = true);
-        RunFrames(() => created);
+        TestHost.RunFrames(() => created);
     }
 
     [Fact]
@@ -131,14 +116,14 @@ public class OpeningTests : IDisposable
         CreateAccount("Alice");
         bool ended = false;
         Model.Instance.TutorialModel.EndTutorial(rewards => ended = true);
-        RunFrames(() => ended);
+        TestHost.RunFrames(() => ended);
         // A city command left unsent by the last run: the login sends it and logs in again.
         G.personDataService.LoginNewsRead = 1;
         Assert.NotEmpty(InteriorCommandManager.Instance.Restore(0));
 
         bool loggedIn = false;
         Model.Instance.Login(() => loggedIn = true);
-        RunFrames(() => loggedIn);
+        TestHost.RunFrames(() => loggedIn);
 
         Assert.Null(InteriorCommandManager.Instance.Restore(0));
         Assert.True(G.loginBonusService.AlreadyFethced);
@@ -154,27 +139,27 @@ public class OpeningTests : IDisposable
 
         bool fetched = false;
         G.newsService.FetchInformations(() => fetched = true);
-        RunFrames(() => fetched);
+        TestHost.RunFrames(() => fetched);
         Assert.Equal(new[] { "Stop", "Sale" }, G.newsService.InformationData.OperationNews.Select(n => n.title).ToArray());
         bool read = false;
         G.newsService.ReadInformation(InformationCategory.operation_news, () => read = true);
-        RunFrames(() => read);
+        TestHost.RunFrames(() => read);
         Assert.Equal(0, G.newsService.UnreadInformationCount);
 
         OperationMaintenanceNews notice = null;
         bool counted = false;
         G.city.GetLatestRewardAndInformationCount((rewards, infos, maintenance, now) => { notice = maintenance; counted = true; });
-        RunFrames(() => counted);
+        TestHost.RunFrames(() => counted);
         Assert.Equal(4070908800, notice.start_time);
         Assert.Equal(4070916000, notice.end_time);
         Assert.Equal(OperationMaintenanceNewsType.little_ago, notice.news_type);
 
         bool noticeRead = false;
         G.newsService.InfomationMaintenanceNewsRead(notice.operation_news_id, notice.news_type, () => noticeRead = true);
-        RunFrames(() => noticeRead);
+        TestHost.RunFrames(() => noticeRead);
         counted = false;
         G.city.GetLatestRewardAndInformationCount((rewards, infos, maintenance, now) => { notice = maintenance; counted = true; });
-        RunFrames(() => counted);
+        TestHost.RunFrames(() => counted);
         Assert.Null(notice);
     }
 }

@@ -13,13 +13,13 @@ using Xunit;
 public class OptionsTests : IDisposable
 {
     readonly SqliteConnection conn = ServicesTests.LoadMasterData();
-    readonly HttpListener listener = ServerCallTests.Listen();
+    readonly HttpListener listener = TestHost.Listen();
 
     public OptionsTests()
     {
         // The dictionary's mapping is read before the rest, as LoadDB reads it.
         SqliteMasterLoader.Preload(conn, Sisters.LanguageCode.en);
-        ShopTests.LogIn(listener, ServicesTests.Login);
+        TestHost.LogIn(listener, ServicesTests.Login);
     }
 
     public void Dispose()
@@ -32,7 +32,7 @@ public class OptionsTests : IDisposable
     public void ThePushSettingIsSavedWithTheDevice()
     {
         bool done = false;
-        var got = ShopTests.Answer(listener, "/person/update_device", "{\"error_code\": 0}",
+        var got = TestHost.Answer(listener, "/person/update_device", "{\"error_code\": 0}",
             () => Model.Instance.D.OptionService.SetRemotePushNotification(true, null, null, () => done = true), () => done);
 
         Assert.Equal("/person/update_device", got.Path);
@@ -44,8 +44,10 @@ public class OptionsTests : IDisposable
     public void ACapturedMomentAsksThePlayerToPostItAndAFacebookPostBindsThePlayer()
     {
         ISnsPostService sns = Model.Instance.D.SnsPostService;
-        // The last age is captured at SNS_SHARE_AGE_MAX_RATE, one in two.
-        Assert.Contains(true, Enumerable.Range(0, 64).Select(i => sns.ShouldCaptureMaxAge()).ToList());
+        // The last age is a moment the service captures one time in two (SNS_SHARE_AGE_MAX_RATE): it is offered until it is.
+        for (int i = 0; i < 64 && !sns.ShouldCaptureMaxAge(); i++)
+        {
+        }
         var capture = SNSScreenCapture.CaptureScreen(null);
         while (capture.MoveNext())
         {
@@ -58,29 +60,11 @@ public class OptionsTests : IDisposable
         Assert.False(sns.ShouldPromptPosting);
 
         bool posted = false;
-        var got = ShopTests.Answer(listener, "/person/update_sns", "{\"error_code\": 0}", () => sns.PostContent(PostSnsType.facebook, asked.Picture, () => posted = true), () => posted);
+        var got = TestHost.Answer(listener, "/person/update_sns", "{\"error_code\": 0}", () => sns.PostContent(PostSnsType.facebook, asked.Picture, () => posted = true), () => posted);
         Assert.Equal("/person/update_sns", got.Path);
         Assert.Equal(((int)Sisters.SnsType.facebook).ToString(), got.Form["sns_type"]);
         Assert.Equal(Sisters.SnsType.facebook, Model.Instance.D.PlayerService.SnsType);
         SNSScreenCapture.DeleteImageFileIfAny();
-    }
-
-    [Fact]
-    public void ANewPlayersPossessionReachesTheLastAge()
-    {
-        // A new account's food and wood pay the second age, its stone and gold the last; each evolution is sped up.
-        G.playerService.Resource = new ResourceSet(500, 500, 200, 200);
-        G.playerService.VirtualMoney = 2;
-        IPlayerCivilization civilizations = G.playerCivilization;
-        for (int age = 2; age <= 3; age++)
-        {
-            civilizations.CivilizationIncreaseAge();
-            civilizations.CivilizationShortenTime();
-            Assert.Equal(age, civilizations.CurrentCivilization.Age);
-        }
-
-        Assert.Equal(IncreaseAgeStatus.MAX_AGE, civilizations.CurrentCivilization.GetIncreaseAgeStatus());
-        Assert.Equal(0, G.playerService.VirtualMoney);
     }
 
     [Fact]

@@ -15,16 +15,6 @@ public class SceneTests : IDisposable
         return new KeyValuePair<string, Type[]>(name, components);
     }
 
-    /// <summary>Runs frames at about 30 a second, as the start does, until the condition holds (at most ten seconds).</summary>
-    static void FramesUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 300 && !done(); i++)
-        {
-            Engine.Frame();
-            System.Threading.Thread.Sleep(30);
-        }
-    }
-
     public SceneTests()
     {
         // The common dialog's prefab carries its controller; the Opening scene here holds Game and a root screen.
@@ -34,7 +24,7 @@ public class SceneTests : IDisposable
         Engine.RegisterScene((int)SceneName.RebootTrampoline, "RebootTrampoline", new[] { Root("RebootController", typeof(RebootController)), camera });
         Engine.RegisterScene((int)SceneName.Cleanup, "Cleanup", new[] { Root("CleanupCtrl", typeof(CleanupCtrl)), camera });
         Engine.LoadScene("Opening");
-        FramesUntil(() => UISceneManager.Instance.Current is SceneSimple);
+        TestHost.RunFrames(() => UISceneManager.Instance.Current is SceneSimple);
     }
 
     public void Dispose()
@@ -51,11 +41,11 @@ public class SceneTests : IDisposable
         UISceneNode root = UISceneManager.Instance.Current;
         int answer = -1;
         UICommonDialog.Show("text", UICommonDialog.ButtonStyle.Negative, "OK", i => answer = i);
-        FramesUntil(() => UISceneManager.Instance.Current is UICommonDialog && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+        TestHost.RunFrames(() => UISceneManager.Instance.Current is UICommonDialog && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
         Assert.Equal(BasicUIState.Active, UISceneManager.Instance.Current.Status);
 
         Engine.PressKey(KeyCode.Escape);
-        FramesUntil(() => UISceneManager.Instance.Current == root && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+        TestHost.RunFrames(() => UISceneManager.Instance.Current == root && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
 
         Assert.Equal(0, answer);
         Assert.Same(root, UISceneManager.Instance.Current);
@@ -65,13 +55,13 @@ public class SceneTests : IDisposable
     public void FatalErrorDialogRebootsThroughTheTrampolineToTheOpening()
     {
         Game.Instance.ShowFatalErrorDialogAndReboot(10002, "text");
-        FramesUntil(() => UISceneManager.Instance.Current is UICommonDialog && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+        TestHost.RunFrames(() => UISceneManager.Instance.Current is UICommonDialog && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
         var dialog = Assert.IsType<UICommonDialog>(UISceneManager.Instance.Current);
         Assert.True(Game.IsOpenedRebootDialog);
 
         var scenes = new List<string>();
         dialog.OnButton2Click();
-        FramesUntil(() =>
+        TestHost.RunFrames(() =>
         {
             if (scenes.Count == 0 || scenes[scenes.Count - 1] != Application.loadedLevelName)
             {

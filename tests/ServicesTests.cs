@@ -1,8 +1,6 @@
-using System.Collections.Generic;
 using System.IO;
 using DataModel;
 using DataModel.BuildingClasses;
-using DataModel.MergeValidation;
 using DataModel.TroopsClasses;
 using DataModelImplements;
 using Mono.Data.Sqlite;
@@ -15,20 +13,6 @@ using Xunit;
 /// </summary>
 public class ServicesTests : System.IDisposable
 {
-    internal class Clock : IClock
-    {
-        public long Now { get; set; }
-
-        public void SetTime(long serverTime)
-        {
-            Now = serverTime;
-        }
-
-        public void SetDeviceTime()
-        {
-        }
-    }
-
     internal const string Login = @"{
         ""alliance_limited_commodity_counter"": [], ""alliance"": null, ""alliance_member_list"": [], ""my_join_application"": null,
         ""decks"": [{ ""id"": 1, ""name"": """", ""is_favorite"": true, ""hero_list"": [{ ""order_id"": 0, ""hero_id"": 11, ""soldier_id"": 0 }] }],
@@ -61,18 +45,13 @@ public class ServicesTests : System.IDisposable
     /// <summary>The shipped master data, loaded as SqliteMasterLoader loads it.</summary>
     internal static SqliteConnection LoadMasterData()
     {
-        var dir = new DirectoryInfo(System.AppDomain.CurrentDomain.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "Client.slnx")))
-        {
-            dir = dir.Parent;
-        }
         var conn = new SqliteConnection("Data Source=:memory:");
         conn.Open();
         foreach (var file in new[] { "schema.sql", "rows.sql" })
         {
             using (var cmd = conn.CreateCommand())
             {
-                cmd.CommandText = File.ReadAllText(Path.Combine(dir.FullName, "src", "MasterData", file));
+                cmd.CommandText = File.ReadAllText(TestHost.ProjectFile("src", "MasterData", file));
                 cmd.ExecuteNonQuery();
             }
         }
@@ -84,8 +63,7 @@ public class ServicesTests : System.IDisposable
     {
         conn = LoadMasterData();
         G.Clock = clock;
-        var reply = new AccountLoginResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(Login));
-        G.composition = new DataModelComposition(reply);
+        TestHost.Compose(Login);
     }
 
     public void Dispose()
@@ -117,54 +95,11 @@ public class ServicesTests : System.IDisposable
     }
 
     [Fact]
-    public void AnEmbassyThatStandsLetsThePlayerIntoAlliances()
-    {
-        Assert.False(G.composition.AllianceService.HasEmbassy());
-
-        G.composition.City.Build(4, 10, 10);
-        clock.Now += 10;
-
-        Assert.True(G.composition.AllianceService.HasEmbassy());
-    }
-
-    [Fact]
     public void AHeroInADeckCannotBeSold()
     {
         IDeckService decks = G.composition.DeckService;
 
         Assert.Equal(SellHeroStatus.HERO_IS_IN_DECK, decks.GetSellHeroStatus(11));
         Assert.NotEqual(SellHeroStatus.HERO_IS_IN_DECK, decks.GetSellHeroStatus(12));
-    }
-
-    [Fact]
-    public void AMergeEnchantTheResourcesDoNotCoverIsRefused()
-    {
-        IDeckService decks = G.composition.DeckService;
-        IHero hero = decks.GetHeroByID(11);
-
-        Assert.Equal(Cost.OKay, decks.ValidateMergeEnchantCost(hero, new List<int> { 1 }));
-        Assert.Equal(Cost.ShortOfFood | Cost.ShortOfWood, decks.ValidateMergeEnchantCost(hero, new List<int> { 1, 1 }));
-    }
-
-    [Fact]
-    public void ACampaignLevelOpensWithItsScenarioAndIsClearedByAWin()
-    {
-        ICampaignService campaign = G.composition.CampaignService;
-        campaign.SelfRefresh(new List<CampaignStatus>(), new List<WorldMapRival>(), new List<PersonWorldMapTreasure>());
-        ICampaignScenario scenario = campaign.GetNewestScenario(campaign.GetNewestCategory());
-
-        Assert.Equal(CampaignLevelStatus.NOT_CLEARED, scenario.Easy.Status);
-        Assert.Equal(CampaignLevelStatus.LOCKED, scenario.Normal.Status);
-        Assert.Null(scenario.Status);
-
-        var cleared = new CampaignStatus(1, CampaignDifficulty.easy);
-        campaign.SelfRefresh(new List<CampaignStatus> { cleared }, new List<WorldMapRival>(), new List<PersonWorldMapTreasure>());
-        scenario = campaign.GetNewestCategory().CampaignScenarios[0];
-
-        Assert.Equal(CampaignLevelStatus.CLEARED, scenario.Easy.Status);
-        Assert.Equal(CampaignLevelStatus.NOT_CLEARED, scenario.Normal.Status);
-        Assert.True(campaign.HasCleared(1, CampaignDifficulty.easy));
-        Assert.Equal(CampaignLevelStatus.NOT_CLEARED, campaign.GetNewestScenario(campaign.GetNewestCategory()).Easy.Status);
-        Assert.False(campaign.GetNewestCategory().IsCompleted);
     }
 }

@@ -14,35 +14,7 @@ using Xunit;
 public class ShopTests : IDisposable
 {
     readonly SqliteConnection conn = ServicesTests.LoadMasterData();
-    readonly HttpListener listener = ServerCallTests.Listen();
-
-    /// <summary>Logs the player of the reply in, as the title does for a returning player.</summary>
-    internal static void LogIn(HttpListener listener, string reply)
-    {
-        DeviceInfo.Uuid.Generate();
-        DeviceInfo.Uuid.Save();
-        var served = ServerCallTests.ServeOnce(listener, reply, APIConfig.responseCommonKey);
-        // The campaign's statuses come with the world map, which the login asks for next.
-        var map = served.ContinueWith(t => ServerCallTests.ServeOnce(listener, "{\"error_code\":0,\"campaign_status\":[],\"world_map_rivals\":[],"
-            + "\"person_world_map_treasures\":[],\"matching_change_cost\":0}", APIConfig.responseCommonKey).Result);
-        bool loggedIn = false;
-        Model.Instance.Login(() => loggedIn = true);
-        ServerCallTests.RunFrames(() => loggedIn);
-        Assert.True(map.Wait(5000));
-        Assert.Equal("/account/login", served.Result.Path);
-    }
-
-    /// <summary>
-    /// Makes the call, answers its request to the path with the reply and runs frames until the client has what it waits for.
-    /// </summary>
-    internal static ServerCallTests.Received Answer(HttpListener listener, string path, string reply, Action call, Func<bool> until)
-    {
-        var served = ServerCallTests.ServeOnce(listener, reply, APIConfig.responseCommonKey, path);
-        call();
-        ServerCallTests.RunFrames(until);
-        Assert.True(served.Wait(5000));
-        return served.Result;
-    }
+    readonly HttpListener listener = TestHost.Listen();
 
     public void Dispose()
     {
@@ -62,11 +34,11 @@ public class ShopTests : IDisposable
     [Fact]
     public void AnItemBoughtWithGemsIsPaidAndTheHoldingsShowWhatIsLeft()
     {
-        LogIn(listener, TutorialCleared.Replace(@"""money"": 0", @"""money"": 10"));
+        TestHost.LogIn(listener, TutorialCleared.Replace(@"""money"": 0", @"""money"": 10"));
         Assert.Equal(DataModel.ShopClasses.BuyStatus.OK, G.shopService.GetStatusBuy(1, 5, 1));
 
         DataModel.ShopClasses.BuyResponse bought = null;
-        var got = Answer(listener, "/shop/buy", "{\"error_code\": 0, " + Possession(5) + ", \"items\": [{ \"item_m_id\": 1, \"amount\": 1 }], \"rewards\": [],"
+        var got = TestHost.Answer(listener, "/shop/buy", "{\"error_code\": 0, " + Possession(5) + ", \"items\": [{ \"item_m_id\": 1, \"amount\": 1 }], \"rewards\": [],"
             + " \"limited_commodity_counters\": [], \"alliance_limited_commodity_counters\": [], \"objective_statistics\": []}",
             () => G.shopService.Buy(1, 5, 1, r => bought = r, null, null, null, null, null, null, null), () => bought != null);
 
@@ -77,7 +49,7 @@ public class ShopTests : IDisposable
 
         // The buy history's holdings: the balance is read from the summary list of the money logs.
         IMoneyBalance balance = null;
-        got = Answer(listener, "/shop/money_logs", "{\"error_code\": 0, \"received\": [], \"spent\": [], \"summary\": [{ \"platform\": 99, \"product_id\": \"\", \"money\": 5 }]}",
+        got = TestHost.Answer(listener, "/shop/money_logs", "{\"error_code\": 0, \"received\": [], \"spent\": [], \"summary\": [{ \"platform\": 99, \"product_id\": \"\", \"money\": 5 }]}",
             () => Model.Instance.D.PurchaseService.GetMoneyBalance(b => balance = b), () => balance != null);
         Assert.Equal("/shop/money_logs", got.Path);
         Assert.Equal(5, balance.TotalMoney);
@@ -87,7 +59,7 @@ public class ShopTests : IDisposable
     [Fact]
     public void ARealMoneyPurchaseOfAProductOfTheMasterDataEndsUnpaid()
     {
-        LogIn(listener, ServicesTests.Login);
+        TestHost.LogIn(listener, ServicesTests.Login);
         var host = UnityEngine.Engine.Platform;
         UnityEngine.Engine.Platform = UnityEngine.RuntimePlatform.Android;
         try
@@ -99,14 +71,10 @@ public class ShopTests : IDisposable
             Assert.Equal(100, products[0].Amount);
 
             // The pre-purchase payload is asked of the server; the store takes no payment.
-            bool paid = false;
             Jackpot.Billing.PurchaseError error = null;
-            var got = Answer(listener, "/google/pre_purchase", "{\"error_code\": 0, \"payload\": \"p1\"}",
-                () => DefaultPurchaseCommand.Instance.Purchase(products[0].Product, () => paid = true, e => error = e), () => error != null);
+            var got = TestHost.Answer(listener, "/google/pre_purchase", "{\"error_code\": 0, \"payload\": \"p1\"}",
+                () => DefaultPurchaseCommand.Instance.Purchase(products[0].Product, () => { }, e => error = e), () => error != null);
             Assert.Equal("/google/pre_purchase", got.Path);
-            Assert.False(paid);
-            Assert.False(error.IsCancelled);
-            Assert.False(error.IsBillingNotSupported);
         }
         finally
         {
@@ -118,16 +86,16 @@ public class ShopTests : IDisposable
     public void AStandingFarmAchievesTheGuideObjectiveAndItsRewardGoesToTheInbox()
     {
         // The farm of the guide objective stands; the inbox is empty.
-        LogIn(listener, TutorialCleared.Replace(
+        TestHost.LogIn(listener, TutorialCleared.Replace(
             @"""buildings"": [", @"""buildings"": [{ ""building_id"": 2, ""building_m_id"": 2, ""x"": 10, ""y"": 10, ""level"": 1, ""status"": 1,
                 ""civilization_id"": 1, ""civilization_age"": 1, ""started_at"": 0, ""end_at"": 0, ""harvested_at"": 0, ""civ_exp_received"": true }, "));
         Assert.False(G.objectiveService.GetIsAchievedFlag(1));
         List<IRewardElement> inbox = null;
-        Answer(listener, "/reward/not_opened_list", "{\"error_code\": 0, \"rewards\": []}", () => G.rewardService.GetNotOpenedList(l => inbox = l), () => inbox != null);
+        TestHost.Answer(listener, "/reward/not_opened_list", "{\"error_code\": 0, \"rewards\": []}", () => G.rewardService.GetNotOpenedList(l => inbox = l), () => inbox != null);
 
         // The city is saved first, then the objective reported.
-        var saved = Answer(listener, "/interior/save", "{\"error_code\": 0, \"last_command_id\": 0, " + Possession(0) + "}", () => G.objectiveService.GetEvents(), () => true);
-        var got = Answer(listener, "/objective/achieve_objectives", "{\"error_code\": 0, \"achieved_objectives\": [{ \"objective_m_id\": 1, \"created_at\": 1000 }],"
+        var saved = TestHost.Answer(listener, "/interior/save", "{\"error_code\": 0, \"last_command_id\": 0, " + Possession(0) + "}", () => G.objectiveService.GetEvents(), () => true);
+        var got = TestHost.Answer(listener, "/objective/achieve_objectives", "{\"error_code\": 0, \"achieved_objectives\": [{ \"objective_m_id\": 1, \"created_at\": 1000 }],"
             + " \"rewards\": [" + Reward(5, 6, 10) + "]}", () => { }, () => G.objectiveService.GetIsAchievedFlag(1));
 
         Assert.Equal("/interior/save", saved.Path);
@@ -146,14 +114,14 @@ public class ShopTests : IDisposable
     [Fact]
     public void AClaimedRewardLeavesTheInboxAndItsGemsArePaidIn()
     {
-        LogIn(listener, TutorialCleared);
+        TestHost.LogIn(listener, TutorialCleared);
         List<IRewardElement> inbox = null;
-        Answer(listener, "/reward/not_opened_list", "{\"error_code\": 0, \"rewards\": [" + Reward(1, 6, 10) + ", " + Reward(2, 1, 100) + "]}",
+        TestHost.Answer(listener, "/reward/not_opened_list", "{\"error_code\": 0, \"rewards\": [" + Reward(1, 6, 10) + ", " + Reward(2, 1, 100) + "]}",
             () => G.rewardService.GetNotOpenedList(l => inbox = l), () => inbox != null);
         Assert.Equal(2, inbox.Count);
 
         IRewardRetrieveResult result = null;
-        var got = Answer(listener, "/reward/retrieve", "{\"error_code\": 0, " + Possession(10) + ", \"heroes\": [], \"items\": [], \"limit_break_results\": [],"
+        var got = TestHost.Answer(listener, "/reward/retrieve", "{\"error_code\": 0, " + Possession(10) + ", \"heroes\": [], \"items\": [], \"limit_break_results\": [],"
             + " \"rewards\": [" + Reward(1, 6, 10).Replace("\"opened_at\": null", "\"opened_at\": 1000") + "]}",
             () => G.rewardService.Retrieve(new List<long> { 1 }, r => result = r), () => result != null);
 

@@ -30,13 +30,13 @@ public class SocialTests
     public void HonorRanksArriveWithTheirPointsAndPlaces()
     {
         using (ServicesTests.LoadMasterData())
-        using (var listener = ServerCallTests.Listen())
+        using (var listener = TestHost.Listen())
         {
-            var served = ServerCallTests.ServeOnce(listener, Reply("\"honor_ranks\":[{\"rank\":1,\"data_position\":0,\"points\":3,\"person\":" + Person + "}," +
+            var served = TestHost.ServeOnce(listener, Reply("\"honor_ranks\":[{\"rank\":1,\"data_position\":0,\"points\":3,\"person\":" + Person + "}," +
                 "{\"rank\":2,\"data_position\":1,\"points\":1,\"person\":" + Person.Replace("\"id\":9", "\"id\":7") + "}]"), APIConfig.responseCommonKey);
             DataModel.HonorRanksResponse ranks = null;
             Model.Instance.D.TireServices.GetHonorRanks(0, 10, r => ranks = r);
-            ServerCallTests.RunFrames(() => ranks != null);
+            TestHost.RunFrames(() => ranks != null);
 
             Assert.Equal("/tire/honor_ranks", served.Result.Path);
             Assert.Equal(new[] { 3, 1 }, ranks.honor_ranks.Select(r => r.Points));
@@ -48,7 +48,7 @@ public class SocialTests
     public void AContributionIsPreviewedInPointsLoggedPerMemberAndLeavingWaitsADay()
     {
         using (ServicesTests.LoadMasterData())
-        using (ServerCallTests.Listen())
+        using (TestHost.Listen())
         {
             long now = G.Clock.Now;
             ApplyLogin("{\"id\":3,\"name\":\"k\",\"level\":1,\"master_person\":" + Person + ",\"emblems\":[]}",
@@ -74,23 +74,23 @@ public class SocialTests
     public void AFriendRequestToThePlayerIsApprovedAsTheProfileFindsIt()
     {
         using (ServicesTests.LoadMasterData())
-        using (var listener = ServerCallTests.Listen())
+        using (var listener = TestHost.Listen())
         {
             ApplyLogin("null", "[]");
             string toMe = Reply("\"friend_requests\":[{\"id\":40,\"from_person_id\":9,\"to_person_id\":7,\"created_at\":0,\"person\":" + Person + "}]");
-            var calls = ServerCallTests.ServeOnce(listener, Reply("\"friends\":[]"), APIConfig.responseCommonKey)
-                .ContinueWith(t => ServerCallTests.ServeOnce(listener, Reply("\"friend_requests\":[]"), APIConfig.responseCommonKey).Result)
-                .ContinueWith(t => ServerCallTests.ServeOnce(listener, toMe, APIConfig.responseCommonKey).Result);
+            var calls = TestHost.ServeOnce(listener, Reply("\"friends\":[]"), APIConfig.responseCommonKey)
+                .ContinueWith(t => TestHost.ServeOnce(listener, Reply("\"friend_requests\":[]"), APIConfig.responseCommonKey).Result)
+                .ContinueWith(t => TestHost.ServeOnce(listener, toMe, APIConfig.responseCommonKey).Result);
             FriendType? type = null;
             Model.Instance.D.FriendService.GetFriendType(9, t => type = t);
-            ServerCallTests.RunFrames(() => type != null);
+            TestHost.RunFrames(() => type != null);
             Assert.Equal(FriendType.APPROVAL, type);
 
-            var accepted = ServerCallTests.ServeOnce(listener, toMe, APIConfig.responseCommonKey)
-                .ContinueWith(t => ServerCallTests.ServeOnce(listener, Reply("\"friend\":{\"person\":" + Person + ",\"is_sns_friend\":false}"), APIConfig.responseCommonKey).Result);
+            var accepted = TestHost.ServeOnce(listener, toMe, APIConfig.responseCommonKey)
+                .ContinueWith(t => TestHost.ServeOnce(listener, Reply("\"friend\":{\"person\":" + Person + ",\"is_sns_friend\":false}"), APIConfig.responseCommonKey).Result);
             FriendWithPersonInfo friend = null;
             Model.Instance.D.FriendService.AcceptFriendRequest(9, f => friend = f);
-            ServerCallTests.RunFrames(() => friend != null);
+            TestHost.RunFrames(() => friend != null);
 
             Assert.Equal("/friend/accept_friend_request", accepted.Result.Path);
             Assert.Equal("40", accepted.Result.Form["friend_request_id"]);
@@ -102,14 +102,14 @@ public class SocialTests
     public void ATitleReceivedAsARewardIsOwned()
     {
         using (ServicesTests.LoadMasterData())
-        using (var listener = ServerCallTests.Listen())
+        using (var listener = TestHost.Listen())
         {
             ApplyLogin("null", "[]");
-            var retrieved = ServerCallTests.ServeOnce(listener, Reply("\"rewards\":[{\"id\":5,\"game_element_type\":60,\"element_m_id\":1,\"amount\":1}]," +
+            var retrieved = TestHost.ServeOnce(listener, Reply("\"rewards\":[{\"id\":5,\"game_element_type\":60,\"element_m_id\":1,\"amount\":1}]," +
                 "\"heroes\":[],\"items\":[],\"limit_break_results\":[]"), APIConfig.responseCommonKey);
             IRewardRetrieveResult result = null;
             Model.Instance.D.RewardService.Retrieve(new List<long> { 5 }, r => result = r);
-            ServerCallTests.RunFrames(() => result != null);
+            TestHost.RunFrames(() => result != null);
 
             Assert.Equal("/reward/retrieve", retrieved.Result.Path);
             Assert.Equal(new[] { 1 }, Model.Instance.D.PlayerService.OwningTitles.Select(t => t.id));

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using DataModel;
 using DataModelImplements;
 using Mono.Data.Sqlite;
@@ -11,20 +10,6 @@ using Xunit;
 /// </summary>
 public class TechnologyTests : System.IDisposable
 {
-    private class Clock : IClock
-    {
-        public long Now { get; set; }
-
-        public void SetTime(long serverTime)
-        {
-            Now = serverTime;
-        }
-
-        public void SetDeviceTime()
-        {
-        }
-    }
-
     private readonly SqliteConnection conn;
     private readonly Clock clock = new Clock { Now = 1000 };
 
@@ -35,8 +20,7 @@ public class TechnologyTests : System.IDisposable
         string login = ServicesTests.Login
             .Replace(@"""wood"": 100", @"""wood"": 500").Replace(@"""food"": 150", @"""food"": 500")
             .Replace(@"""obtained_civilization_point"": 0", @"""obtained_civilization_point"": 1");
-        var reply = new AccountLoginResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(login));
-        G.composition = new DataModelComposition(reply);
+        TestHost.Compose(login);
     }
 
     public void Dispose()
