@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using DataModel;
 using DataModelImplements;
 using Mono.Data.Sqlite;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -68,10 +70,48 @@ public class OptionsTests : IDisposable
     }
 
     [Fact]
-    public void TheInquiryTypesAreTheDictionarysInquiryEntriesInOrder()
+    public void AnInquiryFromTheHelpMenuMailsTheTypePickedAndTheTextTyped()
     {
-        var types = Model.Instance.D.InquiryService.GetInquiries();
+        // The screens' prefabs carry their controllers; they open over a root screen, as over Home.
+        var prefabs = new Dictionary<string, Type> { { "CommonDialog", typeof(UICommonDialog) }, { "HelpMenu", typeof(HelpMenuScreen) },
+            { "Inquiry", typeof(InquiryScreen) }, { "InquirySelectDialog", typeof(InquirySelectDialog) } };
+        Type prefab;
+        Resources.PrefabComponents = path => prefabs.TryGetValue(path.Substring(path.LastIndexOf('/') + 1), out prefab) ? new[] { prefab } : null;
+        UISceneManager.Destroy();
+        var root = new GameObject("Root").AddComponent<SceneSimple>();
+        var log = new List<string>();
+        InquiryCell type;
+        try
+        {
+            HelpMenuScreen.Show();
+            Open<HelpMenuScreen>().OnInquiryClick();
+            Open<UICommonDialog>().OnButton1Click();
+            var dialog = Open<InquirySelectDialog>();
+            type = dialog.GetComponentsInChildren<InquiryCell>().Last();
+            type.OnClick();
+            dialog.OnOkButtonClick();
+            var form = Open<InquiryScreen>();
+            form.GetComponentInChildren<UIInputAOE>().value = "The shop";
+            form.OnInputCheck();
+            Application.RegisterLogCallback((condition, stack, logType) => log.Add(condition));
+            form.OnSendMailButton();
+        }
+        finally
+        {
+            Application.RegisterLogCallback(null);
+            UnityEngine.Object.Destroy(root.gameObject);
+            UISceneManager.Destroy();
+            Resources.PrefabComponents = null;
+        }
 
-        Assert.Equal(new[] { "HELP_INQUIRY_TYPE_1", "HELP_INQUIRY_TYPE_2" }, types.Select(t => t.Title));
+        Assert.StartsWith("OpenURL: mailto:", log.Single());
+        Assert.Contains("?subject=" + Uri.EscapeDataString(type.Title) + "&body=The%20shop%0A", log.Single());
+    }
+
+    /// <summary>The screen of the type, once it is on top and idle.</summary>
+    static T Open<T>() where T : UISceneNode
+    {
+        TestHost.RunFrames(() => UISceneManager.Instance.Current is T && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+        return (T)UISceneManager.Instance.Current;
     }
 }
