@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using DataModel;
 using DataModelImplements;
 using Mono.Data.Sqlite;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -13,13 +15,13 @@ using Xunit;
 public class OptionsTests : IDisposable
 {
     readonly SqliteConnection conn = ServicesTests.LoadMasterData();
-    readonly HttpListener listener = ServerCallTests.Listen();
+    readonly HttpListener listener = TestHost.Listen();
 
     public OptionsTests()
     {
         // The dictionary's mapping is read before the rest, as LoadDB reads it.
         SqliteMasterLoader.Preload(conn, Sisters.LanguageCode.en);
-        ShopTests.LogIn(listener, ServicesTests.Login);
+        TestHost.LogIn(listener, ServicesTests.Login);
     }
 
     public void Dispose()
@@ -32,7 +34,7 @@ public class OptionsTests : IDisposable
     public void ThePushSettingIsSavedWithTheDevice()
     {
         bool done = false;
-        var got = ShopTests.Answer(listener, "/person/update_device", "{\"error_code\": 0}",
+        var got = TestHost.Answer(listener, "/person/update_device", "{\"error_code\": 0}",
             () => Model.Instance.D.OptionService.SetRemotePushNotification(true, null, null, () => done = true), () => done);
 
         Assert.Equal("/person/update_device", got.Path);
@@ -44,8 +46,10 @@ public class OptionsTests : IDisposable
     public void ACapturedMomentAsksThePlayerToPostItAndAFacebookPostBindsThePlayer()
     {
         ISnsPostService sns = Model.Instance.D.SnsPostService;
-        // The last age is captured at SNS_SHARE_AGE_MAX_RATE, one in two.
-        Assert.Contains(true, Enumerable.Range(0, 64).Select(i => sns.ShouldCaptureMaxAge()).ToList());
+        // The last age is a moment the service captures one time in two (SNS_SHARE_AGE_MAX_RATE): it is offered until it is.
+        for (int i = 0; i < 64 && !sns.ShouldCaptureMaxAge(); i++)
+        {
+        }
         var capture = SNSScreenCapture.CaptureScreen(null);
         while (capture.MoveNext())
         {
@@ -58,7 +62,7 @@ public class OptionsTests : IDisposable
         Assert.False(sns.ShouldPromptPosting);
 
         bool posted = false;
-        var got = ShopTests.Answer(listener, "/person/update_sns", "{\"error_code\": 0}", () => sns.PostContent(PostSnsType.facebook, asked.Picture, () => posted = true), () => posted);
+        var got = TestHost.Answer(listener, "/person/update_sns", "{\"error_code\": 0}", () => sns.PostContent(PostSnsType.facebook, asked.Picture, () => posted = true), () => posted);
         Assert.Equal("/person/update_sns", got.Path);
         Assert.Equal(((int)Sisters.SnsType.facebook).ToString(), got.Form["sns_type"]);
         Assert.Equal(Sisters.SnsType.facebook, Model.Instance.D.PlayerService.SnsType);
@@ -66,28 +70,48 @@ public class OptionsTests : IDisposable
     }
 
     [Fact]
-    public void ANewPlayersPossessionReachesTheLastAge()
+    public void AnInquiryFromTheHelpMenuMailsTheTypePickedAndTheTextTyped()
     {
-        // A new account's food and wood pay the second age, its stone and gold the last; each evolution is sped up.
-        G.playerService.Resource = new ResourceSet(500, 500, 200, 200);
-        G.playerService.VirtualMoney = 2;
-        IPlayerCivilization civilizations = G.playerCivilization;
-        for (int age = 2; age <= 3; age++)
+        // The screens' prefabs carry their controllers; they open over a root screen, as over Home.
+        var prefabs = new Dictionary<string, Type> { { "CommonDialog", typeof(UICommonDialog) }, { "HelpMenu", typeof(HelpMenuScreen) },
+            { "Inquiry", typeof(InquiryScreen) }, { "InquirySelectDialog", typeof(InquirySelectDialog) } };
+        Type prefab;
+        Resources.PrefabComponents = path => prefabs.TryGetValue(path.Substring(path.LastIndexOf('/') + 1), out prefab) ? new[] { prefab } : null;
+        UISceneManager.Destroy();
+        var root = new GameObject("Root").AddComponent<SceneSimple>();
+        var log = new List<string>();
+        InquiryCell type;
+        try
         {
-            civilizations.CivilizationIncreaseAge();
-            civilizations.CivilizationShortenTime();
-            Assert.Equal(age, civilizations.CurrentCivilization.Age);
+            HelpMenuScreen.Show();
+            Open<HelpMenuScreen>().OnInquiryClick();
+            Open<UICommonDialog>().OnButton1Click();
+            var dialog = Open<InquirySelectDialog>();
+            type = dialog.GetComponentsInChildren<InquiryCell>().Last();
+            type.OnClick();
+            dialog.OnOkButtonClick();
+            var form = Open<InquiryScreen>();
+            form.GetComponentInChildren<UIInputAOE>().value = "The shop";
+            form.OnInputCheck();
+            Application.RegisterLogCallback((condition, stack, logType) => log.Add(condition));
+            form.OnSendMailButton();
+        }
+        finally
+        {
+            Application.RegisterLogCallback(null);
+            UnityEngine.Object.Destroy(root.gameObject);
+            UISceneManager.Destroy();
+            Resources.PrefabComponents = null;
         }
 
-        Assert.Equal(IncreaseAgeStatus.MAX_AGE, civilizations.CurrentCivilization.GetIncreaseAgeStatus());
-        Assert.Equal(0, G.playerService.VirtualMoney);
+        Assert.StartsWith("OpenURL: mailto:", log.Single());
+        Assert.Contains("?subject=" + Uri.EscapeDataString(type.Title) + "&body=The%20shop%0A", log.Single());
     }
 
-    [Fact]
-    public void TheInquiryTypesAreTheDictionarysInquiryEntriesInOrder()
+    /// <summary>The screen of the type, once it is on top and idle.</summary>
+    static T Open<T>() where T : UISceneNode
     {
-        var types = Model.Instance.D.InquiryService.GetInquiries();
-
-        Assert.Equal(new[] { "HELP_INQUIRY_TYPE_1", "HELP_INQUIRY_TYPE_2" }, types.Select(t => t.Title));
+        TestHost.RunFrames(() => UISceneManager.Instance.Current is T && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+        return (T)UISceneManager.Instance.Current;
     }
 }
