@@ -88,6 +88,13 @@ public class AllianceListContent : AllianceContentProvide
         applicants = list ?? new List<AllianceJoinAppWithPersonInfo>();
     }
 
+    /// <summary>Takes the applicants again from the service, which has dropped those approved or refused since.</summary>
+    public void RefreshApplicants()
+    {
+        Model.Instance.D.AllianceService.GetAllianceJoinApplicationList(list => applicants = list, delegate { }, delegate { });
+        AdjustStartIndex();
+    }
+
     /// <summary>The list was filled for opening the screen.</summary>
     public void MarkFirstSetup()
     {

@@ -39,6 +39,11 @@ public class BasicAllianceListUI : BasicAllianceWidget
     protected override void OnShowing()
     {
         InitializeSet();
+        var list = listCtrl as AllianceListContent;
+        if (list != null && list.IsApplicants)
+        {
+            list.RefreshApplicants();
+        }
         if (listCtrl != null)
         {
             listCtrl.SetupListView();
