@@ -567,8 +567,15 @@ namespace GameServer
             {
                 throw new ApiError(6119, "already assisted");
             }
+            // The helper sends ALLIANCE_MEMBER_ASSIST_RESOURCE of the resource asked for to the member who asked.
+            var resource = resources[W.I(m["game_element_type"]) - 1];
+            int amount = DeckApi.Constant("ALLIANCE_MEMBER_ASSIST_RESOURCE");
+            if (!p.Pay(resource, amount))
+            {
+                throw new ApiError(1004, "not enough " + resource);
+            }
+            World.Find(W.I(m["person_id"]))?.Gain(resource, amount);
             assisted.Add(p.Id);
-            p.Gain("social_point", 1);
             MiscApi.Achieve(req, req.Ids("objective_ids"));
             var reply = Board(a, 0);
             reply["objective_statistics"] = p.ObjectiveStatistic;
