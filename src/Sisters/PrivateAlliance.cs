@@ -26,7 +26,7 @@ namespace Sisters
 
         public int CurrentAlliancePoint { get { return current_alliance_point; } }
         public int CurrentExp { get { return exp; } }
-        public int NextExp { get { return DataModelImplements.G.allianceMRepos.GetAllianceLevelMaster(level).need_exp; } }
+        public int NextExp { get { return DataModelImplements.G.levelUpService.AccumAllianceExp(level + 1); } }
         public long? NameChangedAt { get { return name_changed_at; } }
 
         public override Dictionary<string, object> Serialize()
