@@ -102,7 +102,7 @@ namespace GameServer
         {
             return World.FriendRequests.Where(filter).Select(r => new { r, o = World.Find(W.I(r[otherKey])) }).Where(x => x.o != null)
                 .Select(x => (object)W.D("id", x.r["id"], "friend_request_id", x.r["id"], "from_person_id", x.r["from_person_id"],
-                    "to_person_id", x.r["to_person_id"], "created_at", x.r["created_at"], "person", x.o.Other())).ToList();
+                    "to_person_id", x.r["to_person_id"], "sent_at", x.r["sent_at"], "person", x.o.Other())).ToList();
         }
 
         static Dictionary<string, object> SendRequest(Request req)
@@ -118,13 +118,13 @@ namespace GameServer
                 throw new ApiError(8003, "the friend request list is full");
             }
             var existing = World.FriendRequests.FirstOrDefault(r => W.I(r["from_person_id"]) == p.Id && W.I(r["to_person_id"]) == to.Id);
-            var request = existing ?? W.D("id", World.NextId(), "from_person_id", p.Id, "to_person_id", to.Id, "created_at", req.Now);
+            var request = existing ?? W.D("id", World.NextId(), "from_person_id", p.Id, "to_person_id", to.Id, "sent_at", req.Now);
             if (existing == null)
             {
                 World.FriendRequests.Add(request);
             }
             return W.D("friend_request", W.D("id", request["id"], "friend_request_id", request["id"], "from_person_id", p.Id, "to_person_id", to.Id,
-                "created_at", request["created_at"], "person", to.Other()));
+                "sent_at", request["sent_at"], "person", to.Other()));
         }
 
         static List<object> Ranks()
