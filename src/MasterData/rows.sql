@@ -25,7 +25,7 @@ INSERT INTO civilization_effect_age_m (civilization_m_id, age, effect_id, effect
 (2, 1, 2, 0), (2, 2, 2, 100000), (2, 3, 2, 200000);
 INSERT INTO person_level_m (level, level_exp, multi_build_limit, reward_civilization_point) VALUES
 (1, 0, 1, 0), (2, 100, 1, 1), (3, 300, 2, 1), (4, 600, 2, 1), (5, 1000, 3, 1);
-INSERT INTO person_title_m (id, name, grade, description) VALUES (1, 'TITLE_NAME_1', 1, 'TITLE_DESCRIPTION_1');
+INSERT INTO person_title_m (id, name, grade, description) VALUES (1, 'TITLE_NAME_1', 1, 'TITLE_DESCRIPTION_1'), (2, 'TITLE_NAME_2', 2, 'TITLE_DESCRIPTION_2');
 INSERT INTO tier_classes_m (id, tier_type, class_number, title, promotion_point, demotion_point, resources_bonus, enemy_ai, battle_resource_get_base, battle_resource_add_interval, battle_resource_start_value) VALUES
 (1, 3, 1, 'TIER_TITLE_1', 100, 0, 0, 1, 10, 10, 100),
 (2, 2, 1, 'TIER_TITLE_2', 300, 50, 100000, 1, 10, 10, 100),
@@ -251,12 +251,12 @@ INSERT INTO secret_box_drop_group_m (secret_box_m_id, rarity, rate) VALUES (1, 1
 INSERT INTO secret_box_drop_m (secret_box_m_id, hero_m_id, sort) VALUES (1, 1, 1), (1, 2, 2), (1, 3, 3), (2, 1, 1), (2, 2, 2);
 INSERT INTO secret_box_ticket_m (secret_box_m_id, item_m_id) VALUES (1, 1);
 INSERT INTO objective_m (id, name, objective_group, group_sort_id, description, visible, criterion, reward_pack_id, title_id, visible_progress) VALUES
-(1, 'OBJECTIVE_NAME_1', 1620, 1, 'OBJECTIVE_DESCRIPTION_1', 1, 1, 1, 1, 1),
+(1, 'OBJECTIVE_NAME_1', 1620, 1, 'OBJECTIVE_DESCRIPTION_1', 1, 1, 1, 2, 1),
 (2, 'OBJECTIVE_NAME_2', 6001, 1, 'OBJECTIVE_DESCRIPTION_2', 0, 1, 2, NULL, 1);
 INSERT INTO objective_guide_m (objective_m_id, requires_objective_id) VALUES (1, NULL);
 INSERT INTO objective_guide_sequence_m (objective_m_id, sequence_no, command, target_value) VALUES (1, 1, 1, 2);
--- The first objective's rewards: gems and its title; the second's, for a deck saved: gems and enchant materials.
-INSERT INTO objective_reward_pack_m (reward_pack_id, sort_id, game_element_type, element_m_id, amount, show_delay) VALUES (1, 1, 6, 0, 10, 0), (1, 2, 60, 1, 1, 0),
+-- The first objective's rewards: gems and its title, the second (every account holds the first); the second's, for a deck saved: gems and enchant materials.
+INSERT INTO objective_reward_pack_m (reward_pack_id, sort_id, game_element_type, element_m_id, amount, show_delay) VALUES (1, 1, 6, 0, 10, 0), (1, 2, 60, 2, 1, 0),
 (2, 1, 6, 0, 110, 0), (2, 2, 10, 2, 3, 0);
 INSERT INTO login_bonus_m (consecutive_day, chance_count, bonus_pack_id, bonus_start, bonus_end) VALUES (1, 1, 1, 0, 2147483647);
 INSERT INTO login_bonus_pack_m (pack_id, box_index, reward_type, reward_id, reward_amount) VALUES
