@@ -351,6 +351,17 @@ namespace Start
                     new[] { "friendRemoveButton", "UIButtonEvent", "onClick", "OnClickFriendRemove" },
                     new[] { "AvatarTex", "BoxCollider" },
                     new[] { "AvatarTex", "UIButtonEvent", "onClick", "OnClickAvatar" },
+                    new[] { "FooterArea/FooterGrid" },
+                    new[] { "FooterArea/FooterGrid/cityButton" },
+                    new[] { "FooterArea/FooterGrid/allianceMemberDismissButton" },
+                    new[] { "FooterArea/FooterGrid/allianceLeaderTransferButton" },
+                    new[] { "FooterArea/FooterGrid/allianceRequestRejectButton" },
+                    new[] { "FooterArea/FooterGrid/allianceRequestApprovalButton" },
+                    new[] { "FooterArea/FooterGrid/revengeButton" },
+                    new[] { "FooterArea/FooterGrid/revengeWinLabel" },
+                    new[] { "FooterArea/FooterGrid/friendRequestButton" },
+                    new[] { "FooterArea/FooterGrid/friendApprovalButton" },
+                    new[] { "FooterArea/FooterGrid/friendRemoveButton" },
                 } },
             { "FacebookFriendBase", new[]
                 {
