@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>
 /// The scenes as Game and UISceneManager join them: the back key reaches the screen on top, and the fatal error
-/// dialog's button reboots through the RebootTrampoline scene back to the Opening scene.
+/// dialog shows its message and code and its button reboots through the RebootTrampoline scene back to the Opening scene.
 /// </summary>
 [Collection("Engine")]
 public class SceneTests : IDisposable
@@ -64,10 +64,17 @@ public class SceneTests : IDisposable
     [Fact]
     public void FatalErrorDialogRebootsThroughTheTrampolineToTheOpening()
     {
-        Game.Instance.ShowFatalErrorDialogAndReboot(10002, "text");
+        // Once the master data is loaded, the message is the connection error's text and the error code's label, both
+        // through the UI dictionary mapping, with the code.
+        using (var conn = ServicesTests.LoadMasterData())
+        {
+            DataModel.SqliteMasterLoader.Preload(conn, Sisters.LanguageCode.en);
+        }
+        Game.Instance.ShowFatalErrorDialogAndReboot(10002, Model.Instance.D.UIDicMapping.Get("ERROR_DIALOG_CONNECT_DES"));
         FramesUntil(() => UISceneManager.Instance.Current is UICommonDialog && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
         var dialog = Assert.IsType<UICommonDialog>(UISceneManager.Instance.Current);
         Assert.True(Game.IsOpenedRebootDialog);
+        Assert.Equal("ERROR_DIALOG_CONNECT_DES\n ERROR_DIALOG_ERROR_CODE: 10002", dialog.transform.Find("textArea").GetComponent<UILabel>().text);
 
         var scenes = new List<string>();
         dialog.OnButton2Click();
