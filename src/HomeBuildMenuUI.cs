@@ -124,6 +124,11 @@ public class HomeBuildMenuUI : UISceneNode, IGuideObjectiveNode
             case BuildingCategory.produce_soldier_archer:
             case BuildingCategory.produce_soldier_cavalry:
                 return typeof(HomeSoldierTrainBuildMenuParts);
+            case BuildingCategory.produce_resource_food:
+            case BuildingCategory.produce_resource_wood:
+            case BuildingCategory.produce_resource_stone:
+            case BuildingCategory.produce_resource_gold:
+                return typeof(HomeResourceBuildMenuParts);
             case BuildingCategory.expand_object:
                 return typeof(HomeExpandBuildMenuParts);
             default:

@@ -87,6 +87,7 @@ namespace Start
             { "BuildMenuUI", "HomeBuildMenuUI" },
             { "TownCenterMenu", "HomeTownCenterBuildMenuParts" },
             { "StoreHouseMenu", "HomeStoreHouseBuildMenuParts" },
+            { "ResourceMenu", "HomeResourceBuildMenuParts" },
             { "ExpandMenu", "HomeExpandBuildMenuParts" },
             { "SoldierTrainMenu", "HomeSoldierTrainBuildMenuParts" },
             { "HorizontalListDialog", "HomeHorizontalListUI" },
@@ -248,6 +249,17 @@ namespace Start
                     new[] { "", "HomeStoreHouseBuildMenuParts", "NormalButtons", "levelUpButton" },
                     new[] { "", "HomeStoreHouseBuildMenuParts", "NormalButtons", "detailButton" },
                     new[] { "", "HomeStoreHouseBuildMenuParts", "RaisingLevelButtons", "levelUpShortenButton" },
+                } },
+            { "ResourceMenu", new[]
+                {
+                    new[] { "levelUpButton", "UIButtonEvent", "onClick", "OnLevelUpClick" },
+                    new[] { "detailButton", "UIButtonEvent", "onClick", "OnDetailClick" },
+                    new[] { "shortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "levelUpShortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "", "HomeResourceBuildMenuParts", "BuildingButtons", "shortenButton" },
+                    new[] { "", "HomeResourceBuildMenuParts", "NormalButtons", "levelUpButton" },
+                    new[] { "", "HomeResourceBuildMenuParts", "NormalButtons", "detailButton" },
+                    new[] { "", "HomeResourceBuildMenuParts", "RaisingLevelButtons", "levelUpShortenButton" },
                 } },
             { "ExpandMenu", new[]
                 {
