@@ -1038,6 +1038,7 @@ namespace Home
         public virtual void OnLevelUpStart()
         {
             buildData.RaiseLevel();
+            UISceneManager.Instance.ResourcesUI.RefreshLabels();
         }
 
         public virtual void OnRemoveStart()
