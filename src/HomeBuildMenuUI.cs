@@ -56,6 +56,12 @@ public class HomeBuildMenuUI : UISceneNode, IGuideObjectiveNode
         }
     }
 
+    /// <summary>The back key drops the selected building, which closes its menu.</summary>
+    public override void OnBackKey()
+    {
+        HomeCtrl.Instance.ReleaseBuliding();
+    }
+
     public object GetGuideTarget()
     {
         return parts == null ? null : parts.GetGuideTarget();

@@ -175,22 +175,32 @@ namespace Home
         /// </summary>
         private BuildingObject PickBuilding(Vector2 screenPosition)
         {
-            var home = HomeCtrl.Instance;
-            if (moving || !home.IsMyHome || !home.IsPickObjectEnable || !home.CanReceiveInput() ||
-                (home.CurrentStatus != HomeCtrl.Status.Home && home.CurrentStatus != HomeCtrl.Status.SelectBuilding))
+            if (!CanPick())
             {
                 return null;
             }
             var point = Util.ConvScreenToMapPos(screenPosition, LayerConst.FieldMask, groundPoint);
-            return home.ObjManager.GetBuilding(Mathf.FloorToInt(point.x / 10f), Mathf.FloorToInt(point.z / 10f));
+            return HomeCtrl.Instance.ObjManager.GetBuilding(Mathf.FloorToInt(point.x / 10f), Mathf.FloorToInt(point.z / 10f));
         }
 
+        private bool CanPick()
+        {
+            var home = HomeCtrl.Instance;
+            return !moving && home.IsMyHome && home.IsPickObjectEnable && home.CanReceiveInput() &&
+                (home.CurrentStatus == HomeCtrl.Status.Home || home.CurrentStatus == HomeCtrl.Status.SelectBuilding);
+        }
+
+        /// <summary>A tap on a building is the building's; a tap on the ground drops the selected one, closing its menu.</summary>
         private void OnSimpleTap(Gesture gesture)
         {
             var building = PickBuilding(gesture.position);
             if (building != null)
             {
                 building.OnSimpleTap();
+            }
+            else if (CanPick() && HomeBuildMenuUI.IsShow())
+            {
+                HomeCtrl.Instance.ReleaseBuliding();
             }
         }
 
