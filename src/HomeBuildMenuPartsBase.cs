@@ -138,6 +138,12 @@ public abstract class HomeBuildMenuPartsBase : MonoBehaviour
 
     protected void ExecShorten(ShortenType type)
     {
+        // An age evolution's time is the civilization's, priced and shortened as the header's speed-up does.
+        if (type == ShortenType.AgeEvolve)
+        {
+            CivilizationUIHelper.ShowShorteningConfirmDialog();
+            return;
+        }
         var data = TargetObject.BuildData;
         var player = Model.Instance.D.PlayerService;
         UISceneManager.Instance.AddScreen(

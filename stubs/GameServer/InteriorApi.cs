@@ -133,6 +133,11 @@ namespace GameServer
                     civ["age"] = W.I(civ["age"]) + 1;
                     civ["increase_age_time"] = now + W.L(a["time"]);
                 }
+                else if (civ != null && name == "civilization_shorten_time")
+                {
+                    // The evolution ends the time the command skipped sooner.
+                    civ["increase_age_time"] = W.L(civ["increase_age_time"]) - W.L(a["time"]);
+                }
                 else if (civ != null)
                 {
                     foreach (var key in new[] { "age", "level", "level_exp", "increase_age_time" })
