@@ -192,6 +192,7 @@ namespace Start
                     new[] { "button2", "UIButtonEvent", "onClick", "OnButton2Click" },
                 } },
             { "LoadingScreen", new[] { new[] { "background/root", "UIWidget" } } },
+            { "LoadingIndicator", new[] { new[] { "", "LoadingIndicator", "panel", "" } } },
             { "LoadingStoryScreen", new[]
                 {
                     new[] { "leftSlider", "UIButtonEvent", "onClick", "OnLeftSliderClick" },
