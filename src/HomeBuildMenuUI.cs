@@ -56,6 +56,12 @@ public class HomeBuildMenuUI : UISceneNode, IGuideObjectiveNode
         }
     }
 
+    /// <summary>The back key drops the selected building, which closes its menu.</summary>
+    public override void OnBackKey()
+    {
+        HomeCtrl.Instance.ReleaseBuliding();
+    }
+
     public object GetGuideTarget()
     {
         return parts == null ? null : parts.GetGuideTarget();
@@ -124,6 +130,11 @@ public class HomeBuildMenuUI : UISceneNode, IGuideObjectiveNode
             case BuildingCategory.produce_soldier_archer:
             case BuildingCategory.produce_soldier_cavalry:
                 return typeof(HomeSoldierTrainBuildMenuParts);
+            case BuildingCategory.produce_resource_food:
+            case BuildingCategory.produce_resource_wood:
+            case BuildingCategory.produce_resource_stone:
+            case BuildingCategory.produce_resource_gold:
+                return typeof(HomeResourceBuildMenuParts);
             case BuildingCategory.expand_object:
                 return typeof(HomeExpandBuildMenuParts);
             default:
