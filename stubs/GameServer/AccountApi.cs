@@ -182,7 +182,7 @@ namespace GameServer
                 "objective_statistic", p.ObjectiveStatistic,
                 "interior", p.Interior,
                 "data_link", p.DataLink,
-                "rob_req", p.RobReq,
+                "rob_req", BattleApi.RobRequest(p, DateTimeOffset.UtcNow.ToUnixTimeSeconds()),
                 "is_in_japan", false);
         }
 

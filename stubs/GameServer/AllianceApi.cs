@@ -242,7 +242,7 @@ namespace GameServer
                 }
                 req.Player.Battle = W.D("kind", "revenge", "revenge_id", r["id"], "started_at", req.Now);
                 r["challenge_person_id"] = req.Player.Id;
-                return W.D("alliance_revenge", r, "decrease_soldiers", new List<object>());
+                return W.D("alliance_revenge", r, "decrease_soldiers", BattleApi.TakeDeckSoldiers(req.Player));
             });
             Program.Route("alliance/revenge_finish", req =>
             {

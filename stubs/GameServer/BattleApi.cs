@@ -43,17 +43,24 @@ namespace GameServer
             Program.Route("battle_rob/start_intercept", req =>
             {
                 req.Player.Battle = W.D("kind", "rob", "started_at", req.Now);
-                return W.D("decrease_soldiers", new List<object>());
+                return W.D("decrease_soldiers", TakeDeckSoldiers(req.Player));
             });
             Program.Route("battle_rob/finish", req =>
             {
                 var p = req.Player;
                 var before = Snapshot(p);
                 Dictionary<string, object> looted = null;
+                var items = new List<object>();
+                var heroes = new List<object>();
                 if (p.Robbery != null)
                 {
-                    // Half the damage or more drives the raider off; else (or given up, or too late) it takes the loot.
-                    if (req.Long("damage_ratio") / 10000 < 50)
+                    // The finish reason tells the outcome (the winning reasons are 1 to 5), as the client sends it: a raider
+                    // driven off leaves the rewards of the player's tier; else (or given up, or too late) it takes the loot.
+                    if (req.Int("finished_reason") <= 5)
+                    {
+                        GrantRewards(p, Program.Master.Query("SELECT game_element_type, element_m_id, amount, rate FROM battle_rob_reward_m WHERE tier_class_m_id = @p0", W.I(p.Person["tier_class_m_id"])), items, heroes, req.Now);
+                    }
+                    else
                     {
                         looted = Loot(p, (Dictionary<string, object>)((Dictionary<string, object>)p.Robbery["loot_full_set"])["resource_set"], p.Robbery["battle_rob_person"]);
                     }
@@ -62,7 +69,10 @@ namespace GameServer
                 }
                 p.Battle = null;
                 MiscApi.Achieve(req, req.Ids("objective_ids"));
-                return W.D("looted", looted, "battle_result_rewards", Rewards(p, before));
+                var rewards = Rewards(p, before);
+                rewards["item_rewards"] = items;
+                rewards["hero_rewards"] = heroes;
+                return W.D("looted", looted, "battle_result_rewards", rewards);
             });
         }
 
@@ -212,10 +222,24 @@ namespace GameServer
             }
         }
 
+        static int RobMinutes(string key)
+        {
+            return W.I(Program.Master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0", key));
+        }
+
+        /// <summary>The seconds between raids: BATTLE_ROB_INTERVAL_MIN to _MAX minutes, as the client reads them.</summary>
         static long RobInterval()
         {
-            Func<string, int> constant = k => W.I(Program.Master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0", k));
-            return random.Next(constant("BATTLE_ROB_INTERVAL_MIN"), constant("BATTLE_ROB_INTERVAL_MAX") + 1);
+            return 60 * random.Next(RobMinutes("BATTLE_ROB_INTERVAL_MIN"), RobMinutes("BATTLE_ROB_INTERVAL_MAX") + 1);
+        }
+
+        /// <summary>
+        /// The login's countdown to the raid request: the client asks once it has run BATTLE_ROB_INTERVAL_MIN minutes
+        /// below zero, so it asks when the next raid can come.
+        /// </summary>
+        public static long RobRequest(Player p, long now)
+        {
+            return Math.Max(0, p.NextRobAt - now) - 60 * RobMinutes("BATTLE_ROB_INTERVAL_MIN");
         }
 
         /// <summary>
@@ -256,7 +280,7 @@ namespace GameServer
                 var have = p.Possession;
                 p.Robbery["is_disrupt"] = false;
                 p.Robbery["loot_full_set"] = W.D("resource_set", W.ResourceSet(W.L(have["food"]) / 10, W.L(have["wood"]) / 10, W.L(have["gold"]) / 10, W.L(have["stone"]) / 10));
-                p.Robbery["arrives_at"] = now + W.I(Program.Master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0", "BATTLE_ROB_INTERVAL_MIN"));
+                p.Robbery["arrives_at"] = now + 60 * RobMinutes("BATTLE_ROB_INTERVAL_MIN");
             }
             if (p.Robbery == null)
             {
@@ -472,24 +496,9 @@ namespace GameServer
             var heroes = new List<object>();
             if (win)
             {
-                // The level's rewards: those of a first clear, or the others, each by its rate (millionths).
+                // The level's rewards: those of a first clear, or the others.
                 bool first = !Cleared(p, scenario, difficulty);
-                foreach (var r in Program.Master.Query("SELECT game_element_type, element_m_id, amount, rate FROM campaign_reward_m WHERE campaign_scenario_id = @p0 AND difficulty = @p1 AND is_first = @p2", scenario, difficulty, first ? 1 : 0))
-                {
-                    if (random.Next(1000000) >= W.I(r[3]))
-                    {
-                        continue;
-                    }
-                    PlayerApi.Grant(p, W.I(r[0]), W.I(r[1]), W.I(r[2]), req.Now);
-                    if (W.I(r[0]) == 10)
-                    {
-                        items.Add(W.D("item_m_id", W.I(r[1]), "amount", W.I(r[2])));
-                    }
-                    else if (W.I(r[0]) == 30)
-                    {
-                        heroes.Add(W.I(r[1]));
-                    }
-                }
+                GrantRewards(p, Program.Master.Query("SELECT game_element_type, element_m_id, amount, rate FROM campaign_reward_m WHERE campaign_scenario_id = @p0 AND difficulty = @p1 AND is_first = @p2", scenario, difficulty, first ? 1 : 0), items, heroes, req.Now);
             }
             if (win && !Cleared(p, scenario, difficulty))
             {
@@ -506,6 +515,30 @@ namespace GameServer
             rewards["item_rewards"] = items;
             rewards["hero_rewards"] = heroes;
             return W.D("battle_result_rewards", rewards, "unlocked_campaigns", unlocked);
+        }
+
+        /// <summary>
+        /// Grants reward rows (type, element, amount, rate), each by its rate (millionths); the items and heroes granted
+        /// are listed as the result shows them.
+        /// </summary>
+        static void GrantRewards(Player p, List<object[]> rows, List<object> items, List<object> heroes, long now)
+        {
+            foreach (var r in rows)
+            {
+                if (random.Next(1000000) >= W.I(r[3]))
+                {
+                    continue;
+                }
+                PlayerApi.Grant(p, W.I(r[0]), W.I(r[1]), W.I(r[2]), now);
+                if (W.I(r[0]) == 10)
+                {
+                    items.Add(W.D("item_m_id", W.I(r[1]), "amount", W.I(r[2])));
+                }
+                else if (W.I(r[0]) == 30)
+                {
+                    heroes.Add(W.I(r[1]));
+                }
+            }
         }
 
         public static Dictionary<string, object> Snapshot(Player p)

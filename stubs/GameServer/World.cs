@@ -35,7 +35,6 @@ namespace GameServer
         public Dictionary<int, string[]> Links = new Dictionary<int, string[]>();
         public int AsyncWinCount;
         public int[] ExpandDestroyed = new int[3];
-        public int RobReq;
         public long? AllianceId;
         public long? JoinApplicationAllianceId;
         public long AllianceBbsReadId;
