@@ -326,7 +326,7 @@ namespace GameServer
             return World.Alliances.OrderByDescending(a => W.L(a["total_alliance_point"])).ThenBy(a => W.L(a["id"])).ToList();
         }
 
-        static Dictionary<string, object> Rank(Dictionary<string, object> a)
+        public static Dictionary<string, object> Rank(Dictionary<string, object> a)
         {
             int at = Ranked().IndexOf(a);
             return W.D("rank", at + 1, "offset", at, "alliance_id", a["id"], "total_alliance_point", a["total_alliance_point"]);
@@ -525,9 +525,17 @@ namespace GameServer
                 p.Person["contributed_alliance_point"] = Contributed(p, "alliance_point") + points;
                 total += points;
             }
-            a["exp"] = W.L(a["exp"]) + total;
+            GainExp(a, total);
             a["current_alliance_point"] = W.L(a["current_alliance_point"]) + total;
             a["total_alliance_point"] = W.L(a["total_alliance_point"]) + total;
+            MiscApi.Achieve(req, req.Ids("objective_ids"));
+            return W.D("alliance", Private(a), "member_list", Members(a), "objective_statistics", p.ObjectiveStatistic, "possession", p.Possession);
+        }
+
+        /// <summary>The alliance gains experience, and the level that alliance_level_m gives it.</summary>
+        public static void GainExp(Dictionary<string, object> a, long exp)
+        {
+            a["exp"] = W.L(a["exp"]) + exp;
             if (Program.Master.TableExists("alliance_level_m"))
             {
                 var next = Program.Master.Scalar("SELECT MAX(level) FROM alliance_level_m WHERE need_exp <= @p0", W.L(a["exp"]));
@@ -536,8 +544,6 @@ namespace GameServer
                     a["level"] = Convert.ToInt32(next);
                 }
             }
-            MiscApi.Achieve(req, req.Ids("objective_ids"));
-            return W.D("alliance", Private(a), "member_list", Members(a), "objective_statistics", p.ObjectiveStatistic, "possession", p.Possession);
         }
 
         static Dictionary<string, object> Board(Dictionary<string, object> a, long beforeId)

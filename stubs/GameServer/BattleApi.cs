@@ -197,13 +197,22 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The battle's experience for the player and each hero of the favourite deck, whose levels follow person_level_m
-        /// and hero_level_m (up to the hero's level cap).
+        /// The battle's experience for the player, the main civilization, the alliance and each hero of the favourite deck,
+        /// whose levels follow person_level_m (each level reached bringing its civilization points), civilization_level_m,
+        /// alliance_level_m and hero_level_m (up to the hero's level cap).
         /// </summary>
         public static void GainExp(Player p, int exp)
         {
+            int personLevel = W.I(p.Person["level"]);
             p.Person["exp"] = W.L(p.Person["exp"]) + exp;
             p.Person["level"] = W.I(Program.Master.Scalar("SELECT MAX(level) FROM person_level_m WHERE level_exp <= @p0", W.L(p.Person["exp"])) ?? p.Person["level"]);
+            p.Gain("obtained_civilization_point", W.L(Program.Master.Scalar("SELECT COALESCE(SUM(reward_civilization_point), 0) FROM person_level_m WHERE level > @p0 AND level <= @p1", personLevel, p.Person["level"])));
+            InteriorApi.GainCivilizationExp(p, exp);
+            var alliance = Program.World.Alliance(p.AllianceId);
+            if (alliance != null)
+            {
+                AllianceApi.GainExp(alliance, exp);
+            }
             foreach (var member in DeckHeroes(p))
             {
                 var hero = PlayerApi.Hero(p, W.L(member["hero_id"]));
@@ -551,6 +560,8 @@ namespace GameServer
             s["civ_exp"] = civ == null ? 0 : civ["level_exp"];
             var alliance = Program.World.Alliance(p.AllianceId);
             s["alliance_level"] = alliance == null ? -1 : alliance["level"];
+            s["alliance_exp"] = alliance == null ? 0 : alliance["exp"];
+            s["alliance_rank"] = alliance == null ? 0 : AllianceApi.Rank(alliance)["rank"];
             s["alliance_point"] = alliance == null ? 0 : alliance["current_alliance_point"];
             s["heroes"] = DeckHeroes(p).Select(m => PlayerApi.Hero(p, W.L(m["hero_id"]))).Where(h => h != null)
                 .Select(h => (object)W.D("person_hero_id", h["id"], "exp", h["exp"], "level", h["level"])).ToList();
@@ -574,14 +585,16 @@ namespace GameServer
             return W.D(
                 "person_level", ch("level"), "person_exp", ch("exp"),
                 "civilization_level", ch("civ_level"), "civilization_exp", ch("civ_exp"),
-                "alliance_level", ch("alliance_level"), "alliance_exp", W.Changes(0, 0),
+                "alliance_level", ch("alliance_level"), "alliance_exp", ch("alliance_exp"),
                 "hero_level", heroes("level"), "hero_exp", heroes("exp"),
                 "food", ext("food"), "gold", ext("gold"), "wood", ext("wood"), "stone", ext("stone"),
                 "money", ch("money"), "social_point", ch("social_point"),
-                "civilization_point", 0, "alliance_point", ch("alliance_point"), "alliance_rank", W.Changes(0, 0),
+                "civilization_point", W.L(after["obtained_civilization_point"]) - W.L(before["obtained_civilization_point"]),
+                "alliance_point", ch("alliance_point"), "alliance_rank", ch("alliance_rank"),
                 "technologies", new List<object>(), "limit_break_results", new List<object>(), "hero_rewards", new List<object>(),
                 "item_rewards", new List<object>(), "resource_bonuses", new List<object>(),
-                "reward_person_exp", exp, "reward_hero_exp", exp, "reward_alliance_exp", 0, "reward_civilization_exp", 0,
+                "reward_person_exp", exp, "reward_hero_exp", exp, "reward_alliance_exp", W.L(after["alliance_exp"]) - W.L(before["alliance_exp"]),
+                "reward_civilization_exp", p.MainCivilization == null ? 0 : exp,
                 "objective_statistics", p.ObjectiveStatistic, "repatriated_soldiers", new List<object>());
         }
     }

@@ -144,17 +144,9 @@ namespace GameServer
                     }
                 }
             }
-            if (a.ContainsKey("added_civ_exp") && p.MainCivilization != null)
+            if (a.ContainsKey("added_civ_exp"))
             {
-                var civ = p.MainCivilization;
-                civ["level_exp"] = W.I(civ["level_exp"]) + W.I(a["added_civ_exp"]);
-                // Each level that the experience reaches is gained with its civilization points, as the client does.
-                foreach (var row in Program.Master.Query("SELECT level, civilization_point FROM civilization_level_m WHERE civilization_m_id = @p0 AND level > @p1 AND level_exp <= @p2 ORDER BY level",
-                    W.I(civ["civilization_m_id"]), W.I(civ["level"]), W.I(civ["level_exp"])))
-                {
-                    civ["level"] = Convert.ToInt32(row[0]);
-                    p.Gain("obtained_civilization_point", Convert.ToInt64(row[1]));
-                }
+                GainCivilizationExp(p, W.I(a["added_civ_exp"]));
             }
             if (a.ContainsKey("added_soldiers_list"))
             {
@@ -263,6 +255,26 @@ namespace GameServer
                     var have = ((List<object>)p.Interior["soldiers"]).Cast<Dictionary<string, object>>().FirstOrDefault(x => W.I(x["soldier_m_id"]) == soldier);
                     MergeSoldiers(p, new List<object> { W.D("soldier_m_id", soldier, "amount", -Math.Min(number, have == null ? 0 : W.I(have["amount"]))) });
                     break;
+            }
+        }
+
+        /// <summary>
+        /// The main civilization gains experience; each level that it reaches is gained with its civilization points, as
+        /// the client does.
+        /// </summary>
+        public static void GainCivilizationExp(Player p, int exp)
+        {
+            var civ = p.MainCivilization;
+            if (civ == null)
+            {
+                return;
+            }
+            civ["level_exp"] = W.I(civ["level_exp"]) + exp;
+            foreach (var row in Program.Master.Query("SELECT level, civilization_point FROM civilization_level_m WHERE civilization_m_id = @p0 AND level > @p1 AND level_exp <= @p2 ORDER BY level",
+                W.I(civ["civilization_m_id"]), W.I(civ["level"]), W.I(civ["level_exp"])))
+            {
+                civ["level"] = Convert.ToInt32(row[0]);
+                p.Gain("obtained_civilization_point", Convert.ToInt64(row[1]));
             }
         }
 
