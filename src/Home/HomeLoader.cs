@@ -5,7 +5,7 @@ namespace Home
 {
     /// <summary>
     /// Loads what the home needs behind the loading screen, which is the scene's root meanwhile: the visited
-    /// player's city, the shaders and the building atlases.
+    /// player's city, the shaders, the building atlases and, for the player's own home, the hero thumbnails.
     /// </summary>
     public class HomeLoader : MonoBehaviour
     {
@@ -54,7 +54,8 @@ namespace Home
             {
                 if (HomeCtrl.Instance.IsMyHome)
                 {
-                    LoadBuildingAtlasHelper.Load(false, LoadEnd);
+                    // The hero thumbnails too, whose atlas the top UI's raid button shows.
+                    LoadBuildingAtlasHelper.Load(false, () => LoadThumbnailHelper.Load(LoadEnd));
                 }
                 else
                 {
