@@ -27,20 +27,28 @@ public class SocialTests
     }
 
     [Fact]
-    public void HonorRanksArriveWithTheirPointsAndPlaces()
+    public void TheRankingScreensFirstPageAndTheNeighbourhoodOfThePlayerArriveWithTheirPointsPlacesAndTiers()
     {
         using (ServicesTests.LoadMasterData())
         using (var listener = ServerCallTests.Listen())
         {
-            var served = ServerCallTests.ServeOnce(listener, Reply("\"honor_ranks\":[{\"rank\":1,\"data_position\":0,\"points\":3,\"person\":" + Person + "}," +
-                "{\"rank\":2,\"data_position\":1,\"points\":1,\"person\":" + Person.Replace("\"id\":9", "\"id\":7") + "}]"), APIConfig.responseCommonKey);
-            DataModel.HonorRanksResponse ranks = null;
-            Model.Instance.D.TireServices.GetHonorRanks(0, 10, r => ranks = r);
-            ServerCallTests.RunFrames(() => ranks != null);
+            string ranks = Reply("\"honor_ranks\":[{\"rank\":1,\"data_position\":0,\"points\":100,\"person\":" + Person.Replace("\"tier_class_m_id\":1", "\"tier_class_m_id\":2") + "}," +
+                "{\"rank\":2,\"data_position\":1,\"points\":20,\"person\":" + Person.Replace("\"id\":9", "\"id\":7") + "}]");
+            // As the ranking screen's preload asks for them: the first page, then the player's neighbourhood.
+            var top = ServerCallTests.ServeOnce(listener, ranks, APIConfig.responseCommonKey);
+            DataModel.HonorRanksResponse page = null;
+            Model.Instance.D.TireServices.GetHonorRanks(0, HonorRankingUI.fetchSizeOneReq, r => page = r);
+            ServerCallTests.RunFrames(() => page != null);
+            var near = ServerCallTests.ServeOnce(listener, ranks, APIConfig.responseCommonKey);
+            DataModel.HonorMyRanksResponse mine = null;
+            Model.Instance.D.TireServices.GetHonorMyRanks(r => mine = r);
+            ServerCallTests.RunFrames(() => mine != null);
 
-            Assert.Equal("/tire/honor_ranks", served.Result.Path);
-            Assert.Equal(new[] { 3, 1 }, ranks.honor_ranks.Select(r => r.Points));
-            Assert.Equal(new[] { 0, 1 }, ranks.honor_ranks.Select(r => r.DataPosition));
+            Assert.Equal(new[] { "/tire/honor_ranks", "0", "10" }, new[] { top.Result.Path, top.Result.Form["offset"], top.Result.Form["limit"] });
+            Assert.Equal("/tire/honor_my_ranks", near.Result.Path);
+            Assert.Equal(new[] { 100, 20 }, page.honor_ranks.Select(r => r.Points));
+            Assert.Equal(new[] { "TIER_TITLE_2", "TIER_TITLE_1" }, page.honor_ranks.Select(r => r.TierTitle));
+            Assert.Equal(new[] { 0, 1 }, mine.honor_ranks.Select(r => r.DataPosition));
         }
     }
 
