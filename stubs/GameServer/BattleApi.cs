@@ -43,17 +43,24 @@ namespace GameServer
             Program.Route("battle_rob/start_intercept", req =>
             {
                 req.Player.Battle = W.D("kind", "rob", "started_at", req.Now);
-                return W.D("decrease_soldiers", new List<object>());
+                return W.D("decrease_soldiers", TakeDeckSoldiers(req.Player));
             });
             Program.Route("battle_rob/finish", req =>
             {
                 var p = req.Player;
                 var before = Snapshot(p);
                 Dictionary<string, object> looted = null;
+                var items = new List<object>();
+                var heroes = new List<object>();
                 if (p.Robbery != null)
                 {
-                    // Half the damage or more drives the raider off; else (or given up, or too late) it takes the loot.
-                    if (req.Long("damage_ratio") / 10000 < 50)
+                    // The finish reason tells the outcome (the winning reasons are 1 to 5), as the client sends it: a raider
+                    // driven off leaves the rewards of the player's tier; else (or given up, or too late) it takes the loot.
+                    if (req.Int("finished_reason") <= 5)
+                    {
+                        GrantRewards(p, Program.Master.Query("SELECT game_element_type, element_m_id, amount, rate FROM battle_rob_reward_m WHERE tier_class_m_id = @p0", W.I(p.Person["tier_class_m_id"])), items, heroes, req.Now);
+                    }
+                    else
                     {
                         looted = Loot(p, (Dictionary<string, object>)((Dictionary<string, object>)p.Robbery["loot_full_set"])["resource_set"], p.Robbery["battle_rob_person"]);
                     }
@@ -62,7 +69,10 @@ namespace GameServer
                 }
                 p.Battle = null;
                 MiscApi.Achieve(req, req.Ids("objective_ids"));
-                return W.D("looted", looted, "battle_result_rewards", Rewards(p, before));
+                var rewards = Rewards(p, before);
+                rewards["item_rewards"] = items;
+                rewards["hero_rewards"] = heroes;
+                return W.D("looted", looted, "battle_result_rewards", rewards);
             });
         }
 
@@ -187,13 +197,22 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The battle's experience for the player and each hero of the favourite deck, whose levels follow person_level_m
-        /// and hero_level_m (up to the hero's level cap).
+        /// The battle's experience for the player, the main civilization, the alliance and each hero of the favourite deck,
+        /// whose levels follow person_level_m (each level reached bringing its civilization points), civilization_level_m,
+        /// alliance_level_m and hero_level_m (up to the hero's level cap).
         /// </summary>
         public static void GainExp(Player p, int exp)
         {
+            int personLevel = W.I(p.Person["level"]);
             p.Person["exp"] = W.L(p.Person["exp"]) + exp;
             p.Person["level"] = W.I(Program.Master.Scalar("SELECT MAX(level) FROM person_level_m WHERE level_exp <= @p0", W.L(p.Person["exp"])) ?? p.Person["level"]);
+            p.Gain("obtained_civilization_point", W.L(Program.Master.Scalar("SELECT COALESCE(SUM(reward_civilization_point), 0) FROM person_level_m WHERE level > @p0 AND level <= @p1", personLevel, p.Person["level"])));
+            InteriorApi.GainCivilizationExp(p, exp);
+            var alliance = Program.World.Alliance(p.AllianceId);
+            if (alliance != null)
+            {
+                AllianceApi.GainExp(alliance, exp);
+            }
             foreach (var member in DeckHeroes(p))
             {
                 var hero = PlayerApi.Hero(p, W.L(member["hero_id"]));
@@ -212,10 +231,24 @@ namespace GameServer
             }
         }
 
+        static int RobMinutes(string key)
+        {
+            return W.I(Program.Master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0", key));
+        }
+
+        /// <summary>The seconds between raids: BATTLE_ROB_INTERVAL_MIN to _MAX minutes, as the client reads them.</summary>
         static long RobInterval()
         {
-            Func<string, int> constant = k => W.I(Program.Master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0", k));
-            return random.Next(constant("BATTLE_ROB_INTERVAL_MIN"), constant("BATTLE_ROB_INTERVAL_MAX") + 1);
+            return 60 * random.Next(RobMinutes("BATTLE_ROB_INTERVAL_MIN"), RobMinutes("BATTLE_ROB_INTERVAL_MAX") + 1);
+        }
+
+        /// <summary>
+        /// The login's countdown to the raid request: the client asks once it has run BATTLE_ROB_INTERVAL_MIN minutes
+        /// below zero, so it asks when the next raid can come.
+        /// </summary>
+        public static long RobRequest(Player p, long now)
+        {
+            return Math.Max(0, p.NextRobAt - now) - 60 * RobMinutes("BATTLE_ROB_INTERVAL_MIN");
         }
 
         /// <summary>
@@ -256,7 +289,7 @@ namespace GameServer
                 var have = p.Possession;
                 p.Robbery["is_disrupt"] = false;
                 p.Robbery["loot_full_set"] = W.D("resource_set", W.ResourceSet(W.L(have["food"]) / 10, W.L(have["wood"]) / 10, W.L(have["gold"]) / 10, W.L(have["stone"]) / 10));
-                p.Robbery["arrives_at"] = now + W.I(Program.Master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0", "BATTLE_ROB_INTERVAL_MIN"));
+                p.Robbery["arrives_at"] = now + 60 * RobMinutes("BATTLE_ROB_INTERVAL_MIN");
             }
             if (p.Robbery == null)
             {
@@ -472,24 +505,9 @@ namespace GameServer
             var heroes = new List<object>();
             if (win)
             {
-                // The level's rewards: those of a first clear, or the others, each by its rate (millionths).
+                // The level's rewards: those of a first clear, or the others.
                 bool first = !Cleared(p, scenario, difficulty);
-                foreach (var r in Program.Master.Query("SELECT game_element_type, element_m_id, amount, rate FROM campaign_reward_m WHERE campaign_scenario_id = @p0 AND difficulty = @p1 AND is_first = @p2", scenario, difficulty, first ? 1 : 0))
-                {
-                    if (random.Next(1000000) >= W.I(r[3]))
-                    {
-                        continue;
-                    }
-                    PlayerApi.Grant(p, W.I(r[0]), W.I(r[1]), W.I(r[2]), req.Now);
-                    if (W.I(r[0]) == 10)
-                    {
-                        items.Add(W.D("item_m_id", W.I(r[1]), "amount", W.I(r[2])));
-                    }
-                    else if (W.I(r[0]) == 30)
-                    {
-                        heroes.Add(W.I(r[1]));
-                    }
-                }
+                GrantRewards(p, Program.Master.Query("SELECT game_element_type, element_m_id, amount, rate FROM campaign_reward_m WHERE campaign_scenario_id = @p0 AND difficulty = @p1 AND is_first = @p2", scenario, difficulty, first ? 1 : 0), items, heroes, req.Now);
             }
             if (win && !Cleared(p, scenario, difficulty))
             {
@@ -508,6 +526,30 @@ namespace GameServer
             return W.D("battle_result_rewards", rewards, "unlocked_campaigns", unlocked);
         }
 
+        /// <summary>
+        /// Grants reward rows (type, element, amount, rate), each by its rate (millionths); the items and heroes granted
+        /// are listed as the result shows them.
+        /// </summary>
+        static void GrantRewards(Player p, List<object[]> rows, List<object> items, List<object> heroes, long now)
+        {
+            foreach (var r in rows)
+            {
+                if (random.Next(1000000) >= W.I(r[3]))
+                {
+                    continue;
+                }
+                PlayerApi.Grant(p, W.I(r[0]), W.I(r[1]), W.I(r[2]), now);
+                if (W.I(r[0]) == 10)
+                {
+                    items.Add(W.D("item_m_id", W.I(r[1]), "amount", W.I(r[2])));
+                }
+                else if (W.I(r[0]) == 30)
+                {
+                    heroes.Add(W.I(r[1]));
+                }
+            }
+        }
+
         public static Dictionary<string, object> Snapshot(Player p)
         {
             var s = new Dictionary<string, object>(p.Possession);
@@ -518,6 +560,8 @@ namespace GameServer
             s["civ_exp"] = civ == null ? 0 : civ["level_exp"];
             var alliance = Program.World.Alliance(p.AllianceId);
             s["alliance_level"] = alliance == null ? -1 : alliance["level"];
+            s["alliance_exp"] = alliance == null ? 0 : alliance["exp"];
+            s["alliance_rank"] = alliance == null ? 0 : AllianceApi.Rank(alliance)["rank"];
             s["alliance_point"] = alliance == null ? 0 : alliance["current_alliance_point"];
             s["heroes"] = DeckHeroes(p).Select(m => PlayerApi.Hero(p, W.L(m["hero_id"]))).Where(h => h != null)
                 .Select(h => (object)W.D("person_hero_id", h["id"], "exp", h["exp"], "level", h["level"])).ToList();
@@ -541,14 +585,16 @@ namespace GameServer
             return W.D(
                 "person_level", ch("level"), "person_exp", ch("exp"),
                 "civilization_level", ch("civ_level"), "civilization_exp", ch("civ_exp"),
-                "alliance_level", ch("alliance_level"), "alliance_exp", W.Changes(0, 0),
+                "alliance_level", ch("alliance_level"), "alliance_exp", ch("alliance_exp"),
                 "hero_level", heroes("level"), "hero_exp", heroes("exp"),
                 "food", ext("food"), "gold", ext("gold"), "wood", ext("wood"), "stone", ext("stone"),
                 "money", ch("money"), "social_point", ch("social_point"),
-                "civilization_point", 0, "alliance_point", ch("alliance_point"), "alliance_rank", W.Changes(0, 0),
+                "civilization_point", W.L(after["obtained_civilization_point"]) - W.L(before["obtained_civilization_point"]),
+                "alliance_point", ch("alliance_point"), "alliance_rank", ch("alliance_rank"),
                 "technologies", new List<object>(), "limit_break_results", new List<object>(), "hero_rewards", new List<object>(),
                 "item_rewards", new List<object>(), "resource_bonuses", new List<object>(),
-                "reward_person_exp", exp, "reward_hero_exp", exp, "reward_alliance_exp", 0, "reward_civilization_exp", 0,
+                "reward_person_exp", exp, "reward_hero_exp", exp, "reward_alliance_exp", W.L(after["alliance_exp"]) - W.L(before["alliance_exp"]),
+                "reward_civilization_exp", p.MainCivilization == null ? 0 : exp,
                 "objective_statistics", p.ObjectiveStatistic, "repatriated_soldiers", new List<object>());
         }
     }
