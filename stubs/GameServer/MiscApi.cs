@@ -203,7 +203,7 @@ namespace GameServer
             int id = req.Int("shop_commodity_m_id");
             int amount = Math.Max(1, req.Int("amount", 1));
             var row = master.TableExists("shop_commodity_m")
-                ? master.Query("SELECT cost_type, default_cost, game_element_type, element_m_id, commodity_amount, buying_limit, release_start, release_end FROM shop_commodity_m WHERE id = @p0", id).FirstOrDefault()
+                ? master.Query("SELECT cost_type, default_cost, game_element_type, element_m_id, commodity_amount, buying_limit, release_start, release_end, num_days_reset_limit FROM shop_commodity_m WHERE id = @p0", id).FirstOrDefault()
                 : null;
             if (row == null)
             {
@@ -214,6 +214,12 @@ namespace GameServer
                 throw new ApiError(1019, "not on sale");
             }
             var counter = p.LimitedCommodityCounter.Cast<Dictionary<string, object>>().FirstOrDefault(c => W.I(c["shop_commodity_m_id"]) == id);
+            // A counter counts from its last reset (Unix seconds) for num_days_reset_limit days, as ShopCommodity reads it.
+            if (counter != null && req.Now >= W.L(counter["last_reset_date"]) + (row[8] == DBNull.Value ? 0 : W.L(row[8])) * 24 * 60 * 60)
+            {
+                p.LimitedCommodityCounter.Remove(counter);
+                counter = null;
+            }
             int limit = row[5] == DBNull.Value ? 0 : W.I(row[5]);
             if (limit > 0 && (counter == null ? 0 : W.I(counter["amount"])) + amount > limit)
             {
@@ -251,7 +257,7 @@ namespace GameServer
             {
                 if (counter == null)
                 {
-                    counter = W.D("shop_commodity_m_id", id, "amount", 0, "last_reset_date", int.Parse(DateTime.UtcNow.ToString("yyyyMMdd")));
+                    counter = W.D("shop_commodity_m_id", id, "amount", 0, "last_reset_date", req.Now);
                     p.LimitedCommodityCounter.Add(counter);
                 }
                 counter["amount"] = W.I(counter["amount"]) + amount;
