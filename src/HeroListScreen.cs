@@ -1278,6 +1278,8 @@ public class HeroListScreen : UISceneNode, IGuideObjectiveNode
 			thumbnailEffect.Dispose();
 		}
 		StopCoroutine("WaitLoad");
+		// The hero's fade-in stops too: its end fades the effect disposed here.
+		Go.killAllTweensWithTarget(heroTexture.GetComponent<UIWidget>());
 	}
 
 	/// <summary>
