@@ -819,7 +819,11 @@ namespace Start
                     new[] { "heroSkillButtonTransform", "UIButtonEvent", "onClick", "OnSkillButtonClick" },
                     new[] { "probabilityButton", "UIButtonEvent", "onClick", "OnProbabilityClick" },
                 } },
-            { "SecretBoxTab", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnTabClick" } } },
+            { "SecretBoxTab", new[]
+                {
+                    new[] { "button", "UIButtonEvent", "onClick", "OnTabClick" },
+                    new[] { "playableCountBadge", "BadgeCtrl", "maxValue", "99" },
+                } },
         };
 
         static Assembly game;
