@@ -484,6 +484,7 @@ namespace Start
                     new[] { "voiceToggle", "UIToggle", "onChange", "OnVoiceChange" },
                     new[] { "facebookToggle", "UIToggle", "onChange", "OnFacebookChange" },
                     new[] { "googlePlayToggle", "UIToggle", "onChange", "OnGooglePlayChange" },
+                    new[] { "googlePlayAchievementBtn", "UIButtonEvent", "onClick", "OnGooglePlayAchievement" },
                     new[] { "languageButton", "UIButtonEvent", "onClick", "OnChangeLanguageClick" },
                     new[] { "pushNotificationButton", "UIButtonEvent", "onClick", "OnPushNotificationClick" },
                     new[] { "graphicsQualityButton", "UIButtonEvent", "onClick", "OnGraphicsQualitySettingClick" },
