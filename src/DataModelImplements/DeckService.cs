@@ -1041,10 +1041,10 @@ namespace DataModelImplements
                     }
                 }
 
-                // HeroExp is the exp gained within the reached level, and HeroNextExp is what is
-                // still needed for the next one.
+                // HeroExp is the exp gained within the reached level, and HeroNextExp the exp that
+                // level spans, as the hero's NextLevelExp gives it.
                 hero_exp_level_data.HeroExp = total_exp - currentMater.level_exp;
-                hero_exp_level_data.HeroNextExp = currentMater.NextLevelExp - hero_exp_level_data.HeroExp;
+                hero_exp_level_data.HeroNextExp = currentMater.NextLevelExp - currentMater.level_exp;
                 hero_exp_level_data.HeroNextLevel = level;
             }
             return hero_exp_level_data;
