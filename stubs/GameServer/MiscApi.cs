@@ -190,7 +190,7 @@ namespace GameServer
             var hero = PlayerApi.GainHero(p, W.I(drops[random.Next(drops.Count)][0]), req.Now, limitBreaks);
             Achieve(req, req.Ids("objective_ids"));
             return W.D("person_hero", hero, "limit_break_result", limitBreaks.FirstOrDefault(), "heroes", new List<object> { hero },
-                "possession", p.Possession, "items", p.Items, "person", p.Person, "objective_statistics", p.ObjectiveStatistic);
+                "possession", PlayerApi.PossessionBeforeSales(p, limitBreaks), "items", p.Items, "person", p.Person, "objective_statistics", p.ObjectiveStatistic);
         }
 
         /// <summary>

@@ -137,6 +137,17 @@ namespace GameServer
             return owned;
         }
 
+        /// <summary>
+        /// The possession that a reply with limit break results carries: without the sale prices they hold, which the
+        /// client adds itself (DeckService.UpdateMergeHeroAndSocialPoint).
+        /// </summary>
+        public static Dictionary<string, object> PossessionBeforeSales(Player p, List<object> limitBreaks)
+        {
+            var possession = new Dictionary<string, object>(p.Possession);
+            possession["social_point"] = W.L(possession["social_point"]) - limitBreaks.Sum(l => W.L(((Dictionary<string, object>)l)["sell_hero_price"]));
+            return possession;
+        }
+
         static int Rarity(int heroMId)
         {
             return W.I(Program.Master.Scalar("SELECT rarity FROM hero_m WHERE hero_m_id = @p0", heroMId));
@@ -256,7 +267,7 @@ namespace GameServer
                 taken.Add(r);
             }
             var achieved = MiscApi.Achieve(req, req.Ids("objective_ids"));
-            return W.D("rewards", taken, "possession", p.Possession, "heroes", p.Heroes, "items", p.Items, "person", p.Person,
+            return W.D("rewards", taken, "possession", PossessionBeforeSales(p, limitBreaks), "heroes", p.Heroes, "items", p.Items, "person", p.Person,
                 "limit_break_results", limitBreaks, "achieved_objectives", achieved, "objective_statistics", p.ObjectiveStatistic);
         }
 
