@@ -48,6 +48,28 @@ public class HeroTests : System.IDisposable
     }
 
     [Fact]
+    public void AnEditedDeckIsSavedWithTheHeroLeftOutAndIsNoLongerChanged()
+    {
+        LogIn(ServicesTests.Login.Replace(@"""tutorial_progress"": 0", @"""tutorial_progress"": 3")
+            .Replace(@"""soldier_id"": 0 }]", @"""soldier_id"": 0 }, { ""order_id"": 1, ""hero_id"": 12, ""soldier_id"": 0 }]"));
+        IDeckService decks = G.composition.DeckService;
+        var remote = new Remote();
+        G.deckServiceRemote = remote;
+
+        // The deck screen's hero list: the member's own hero, picked again, leaves the deck.
+        Assert.True(decks.SetHero(0, 1, null));
+        Assert.True(decks.IsChanged);
+        bool saved = false;
+        decks.SaveDeck(() => saved = true);
+
+        Assert.True(saved);
+        Assert.Equal(new long[] { 11 }, remote.Decks.Decks.Single().hero_list.Select(h => h.hero_id).ToArray());
+        Assert.False(decks.IsChanged);
+        // The last hero of a deck stays.
+        Assert.False(decks.SetHero(0, 0, null));
+    }
+
+    [Fact]
     public void ADeckPageIsBoughtOnlyWithTheGemsItCostsAndUpToTheLastPage()
     {
         LogIn(ServicesTests.Login);
@@ -64,7 +86,7 @@ public class HeroTests : System.IDisposable
     }
 
     [Fact]
-    public void TheSecretBoxesDrawByTheirRatesAndASecondCopyBreaksTheLimitOfTheOwnedHero()
+    public void TheSecretBoxesDrawByTheirRatesAndArePaidByWhatThePlayerHolds()
     {
         LogIn(ServicesTests.Login);
         ISecretBoxService boxes = G.composition.SecretBoxService;
@@ -74,13 +96,56 @@ public class HeroTests : System.IDisposable
         Assert.Equal(new[] { 5.0, 25.0, 70.0 }, boxes.GetSecretBoxDrops(1).Select(d => System.Math.Round(d.Probability, 6)).ToArray());
         Assert.Equal(SecretBoxUseStatus.NOT_ENOUGH_VIRTUAL_MONEY, boxes.GetSecretBoxUseStatus(1));
         Assert.Equal(SecretBoxUseStatus.NOT_ENOUGH_SOCIAL_POINT, boxes.GetSecretBoxUseStatus(2));
+    }
 
-        var broken = new LimitBreakResult(LimitBreakResultType.limit_break, new Changes(3, 4), new Changes(0, 1), 0,
-            new PersonHero(11, 0, 1, 1, 1, 0));
-        G.composition.DeckService.UpdateMergeHeroAndSocialPoint(broken);
-        var limitBreak = new HeroLimitBreak(broken);
+    [Fact]
+    public void ADrawOfAHeroPastItsLastLimitBreakPaysItsPriceOnceOnTopOfThePossessionReplied()
+    {
+        LogIn(ServicesTests.Login.Replace(@"""social_point"": 0", @"""social_point"": 3").Replace(@"""level_cap_up_count"": 0, ""level"": 1, ""hero_m_id"": 1",
+            @"""level_cap_up_count"": 2, ""level"": 1, ""hero_m_id"": 1"));
+        var remote = new Remote { Reply = @"{ ""person_hero"": " + Hero11 + @", ""heroes"": [" + Hero11 + @"], ""items"": [], ""objective_statistics"": [],
+            ""possession"": { ""money"": 0, ""social_point"": 2, ""wood"": 100, ""stone"": 0, ""gold"": 0, ""food"": 150 },
+            ""limit_break_result"": { ""result_type"": 4, ""hero_level_cap_changes"": { ""before"": 5, ""after"": 5 },
+                ""hero_level_cap_up_count_changes"": { ""before"": 2, ""after"": 2 }, ""sell_hero_price"": 1, ""person_hero"": " + Hero11 + " } }" };
+        G.secretBoxServiceRemote = remote;
+        ISecretBox box = G.composition.SecretBoxService.GetActiveSecretBoxes()[1];
 
-        Assert.False(limitBreak.IsAlreadyMaxLimitBreak);
-        Assert.Equal(4, limitBreak.Hero.CurrentLevelCap);
+        SecretBoxResult drawn = null;
+        G.composition.SecretBoxService.SecretBoxUse(box, r => drawn = r, null);
+
+        Assert.Equal(GameElementType.social_point, remote.Draw.CostType);
+        Assert.True(drawn.HeroLimitBreak.IsAlreadyMaxLimitBreak);
+        Assert.Equal(11, drawn.GainHero.person_hero_id);
+        // The server's 3 - 1 + 1: the reply's possession has paid the draw, the result brings the price.
+        Assert.Equal(3, G.playerService.SocialPoint);
+        Assert.Equal(3, box.OwnValue);
+    }
+
+    const string Hero11 = @"{ ""id"": 11, ""exp"": 0, ""level_cap_up_count"": 2, ""level"": 1, ""hero_m_id"": 1, ""created_at"": 0 }";
+
+    /// <summary>The server's side of a draw and a deck's save, answered as the remote services hand replies on.</summary>
+    class Remote : DataModelRemote.ISecretBoxServiceRemote, DataModelRemote.IDeckServiceRemote
+    {
+        public string Reply;
+        public DataModelRemote.SecretBoxUseRequest Draw;
+        public DataModelRemote.DeckSetRequest Decks;
+
+        public void SecretBoxUse(DataModelRemote.SecretBoxUseRequest request, System.Action<SecretBoxUseResponse> callback, Dictionary<ErrorCode, System.Action> errorCallback)
+        {
+            Draw = request;
+            callback(new SecretBoxUseResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(Reply)));
+        }
+
+        public void DeckSet(DataModelRemote.DeckSetRequest request, List<int> preAchievedIds, System.Action<DeckSetResponse> callback)
+        {
+            Decks = request;
+            callback(new DeckSetResponse(new Dictionary<string, object> { { "objective_statistics", new List<object>() } }));
+        }
+
+        public void DeckBuyEnablePage(DataModelRemote.DeckBuyEnablePageRequest request, System.Action<DeckBuyEnablePageResponse> callback) => throw new System.NotSupportedException();
+
+        public void MergeEnchant(DataModelRemote.MergeEnchantRequest request, System.Action<MergeEnchantResponse> callback, Dictionary<ErrorCode, System.Action> errorCallback) => throw new System.NotSupportedException();
+
+        public void SellHero(DataModelRemote.SellHeroRequest request, System.Action<HeroSellResponse> callback) => throw new System.NotSupportedException();
     }
 }
