@@ -508,6 +508,7 @@ namespace Start
                     new[] { "voiceToggle", "UIToggle", "onChange", "OnVoiceChange" },
                     new[] { "facebookToggle", "UIToggle", "onChange", "OnFacebookChange" },
                     new[] { "googlePlayToggle", "UIToggle", "onChange", "OnGooglePlayChange" },
+                    new[] { "googlePlayAchievementBtn", "UIButtonEvent", "onClick", "OnGooglePlayAchievement" },
                     new[] { "languageButton", "UIButtonEvent", "onClick", "OnChangeLanguageClick" },
                     new[] { "pushNotificationButton", "UIButtonEvent", "onClick", "OnPushNotificationClick" },
                     new[] { "graphicsQualityButton", "UIButtonEvent", "onClick", "OnGraphicsQualitySettingClick" },
@@ -843,7 +844,11 @@ namespace Start
                     new[] { "heroSkillButtonTransform", "UIButtonEvent", "onClick", "OnSkillButtonClick" },
                     new[] { "probabilityButton", "UIButtonEvent", "onClick", "OnProbabilityClick" },
                 } },
-            { "SecretBoxTab", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnTabClick" } } },
+            { "SecretBoxTab", new[]
+                {
+                    new[] { "button", "UIButtonEvent", "onClick", "OnTabClick" },
+                    new[] { "playableCountBadge", "BadgeCtrl", "maxValue", "99" },
+                } },
         };
 
         static Assembly game;
