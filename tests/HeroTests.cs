@@ -17,10 +17,9 @@ public class HeroTests : System.IDisposable
 
     private static void LogIn(string login)
     {
-        var reply = new AccountLoginResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(login));
         // The game's clock, as Model's connection sets it; the secret boxes are on sale by it.
         G.Clock = RuntimeClock.Instance;
-        G.composition = new DataModelComposition(reply);
+        TestHost.Compose(login);
     }
 
     public void Dispose()
@@ -50,23 +49,25 @@ public class HeroTests : System.IDisposable
     [Fact]
     public void AnEditedDeckIsSavedWithTheHeroLeftOutAndIsNoLongerChanged()
     {
-        LogIn(ServicesTests.Login.Replace(@"""tutorial_progress"": 0", @"""tutorial_progress"": 3")
-            .Replace(@"""soldier_id"": 0 }]", @"""soldier_id"": 0 }, { ""order_id"": 1, ""hero_id"": 12, ""soldier_id"": 0 }]"));
-        IDeckService decks = G.composition.DeckService;
-        var remote = new Remote();
-        G.deckServiceRemote = remote;
+        using (var listener = TestHost.Listen())
+        {
+            TestHost.LogIn(listener, ServicesTests.Login.Replace(@"""tutorial_progress"": 0", @"""tutorial_progress"": 3")
+                .Replace(@"""soldier_id"": 0 }]", @"""soldier_id"": 0 }, { ""order_id"": 1, ""hero_id"": 12, ""soldier_id"": 0 }]"));
+            IDeckService decks = G.composition.DeckService;
 
-        // The deck screen's hero list: the member's own hero, picked again, leaves the deck.
-        Assert.True(decks.SetHero(0, 1, null));
-        Assert.True(decks.IsChanged);
-        bool saved = false;
-        decks.SaveDeck(() => saved = true);
+            // The deck screen's hero list: the member's own hero, picked again, leaves the deck.
+            Assert.True(decks.SetHero(0, 1, null));
+            Assert.True(decks.IsChanged);
+            bool saved = false;
+            var got = TestHost.Answer(listener, "/deck/set", "{\"error_code\": 0, \"objective_statistics\": []}", () => decks.SaveDeck(() => saved = true), () => saved);
 
-        Assert.True(saved);
-        Assert.Equal(new long[] { 11 }, remote.Decks.Decks.Single().hero_list.Select(h => h.hero_id).ToArray());
-        Assert.False(decks.IsChanged);
-        // The last hero of a deck stays.
-        Assert.False(decks.SetHero(0, 0, null));
+            var sent = (List<object>)((Dictionary<string, object>)MiniJSON.Json.Deserialize(got.Form["decks_json"]))["decks"];
+            var members = (List<object>)((Dictionary<string, object>)sent[0])["hero_list"];
+            Assert.Equal(new object[] { 11L }, members.Select(m => ((Dictionary<string, object>)m)["hero_id"]).ToArray());
+            Assert.False(decks.IsChanged);
+            // The last hero of a deck stays.
+            Assert.False(decks.SetHero(0, 0, null));
+        }
     }
 
     [Fact]
@@ -101,51 +102,27 @@ public class HeroTests : System.IDisposable
     [Fact]
     public void ADrawOfAHeroPastItsLastLimitBreakPaysItsPriceOnceOnTopOfThePossessionReplied()
     {
-        LogIn(ServicesTests.Login.Replace(@"""social_point"": 0", @"""social_point"": 3").Replace(@"""level_cap_up_count"": 0, ""level"": 1, ""hero_m_id"": 1",
-            @"""level_cap_up_count"": 2, ""level"": 1, ""hero_m_id"": 1"));
-        var remote = new Remote { Reply = @"{ ""person_hero"": " + Hero11 + @", ""heroes"": [" + Hero11 + @"], ""items"": [], ""objective_statistics"": [],
-            ""possession"": { ""money"": 0, ""social_point"": 2, ""wood"": 100, ""stone"": 0, ""gold"": 0, ""food"": 150 },
-            ""limit_break_result"": { ""result_type"": 4, ""hero_level_cap_changes"": { ""before"": 5, ""after"": 5 },
-                ""hero_level_cap_up_count_changes"": { ""before"": 2, ""after"": 2 }, ""sell_hero_price"": 1, ""person_hero"": " + Hero11 + " } }" };
-        G.secretBoxServiceRemote = remote;
-        ISecretBox box = G.composition.SecretBoxService.GetActiveSecretBoxes()[1];
+        using (var listener = TestHost.Listen())
+        {
+            TestHost.LogIn(listener, ServicesTests.Login.Replace(@"""tutorial_progress"": 0", @"""tutorial_progress"": 3").Replace(@"""social_point"": 0", @"""social_point"": 3").Replace(@"""level_cap_up_count"": 0, ""level"": 1, ""hero_m_id"": 1",
+                @"""level_cap_up_count"": 2, ""level"": 1, ""hero_m_id"": 1"));
+            ISecretBox box = G.composition.SecretBoxService.GetActiveSecretBoxes()[1];
 
-        SecretBoxResult drawn = null;
-        G.composition.SecretBoxService.SecretBoxUse(box, r => drawn = r, null);
+            SecretBoxResult drawn = null;
+            var got = TestHost.Answer(listener, "/secret_box/use", @"{ ""error_code"": 0, ""person_hero"": " + Hero11 + @", ""heroes"": [" + Hero11 + @"], ""items"": [], ""objective_statistics"": [],
+                ""possession"": { ""money"": 0, ""social_point"": 2, ""wood"": 100, ""stone"": 0, ""gold"": 0, ""food"": 150 },
+                ""limit_break_result"": { ""result_type"": 4, ""hero_level_cap_changes"": { ""before"": 5, ""after"": 5 },
+                    ""hero_level_cap_up_count_changes"": { ""before"": 2, ""after"": 2 }, ""sell_hero_price"": 1, ""person_hero"": " + Hero11 + " } }",
+                () => G.composition.SecretBoxService.SecretBoxUse(box, r => drawn = r, null), () => drawn != null);
 
-        Assert.Equal(GameElementType.social_point, remote.Draw.CostType);
-        Assert.True(drawn.HeroLimitBreak.IsAlreadyMaxLimitBreak);
-        Assert.Equal(11, drawn.GainHero.person_hero_id);
-        // The server's 3 - 1 + 1: the reply's possession has paid the draw, the result brings the price.
-        Assert.Equal(3, G.playerService.SocialPoint);
-        Assert.Equal(3, box.OwnValue);
+            Assert.Equal(((int)GameElementType.social_point).ToString(), got.Form["cost_type"]);
+            Assert.True(drawn.HeroLimitBreak.IsAlreadyMaxLimitBreak);
+            Assert.Equal(11, drawn.GainHero.person_hero_id);
+            // The server's 3 - 1 + 1: the reply's possession has paid the draw, the result brings the price.
+            Assert.Equal(3, G.playerService.SocialPoint);
+            Assert.Equal(3, box.OwnValue);
+        }
     }
 
     const string Hero11 = @"{ ""id"": 11, ""exp"": 0, ""level_cap_up_count"": 2, ""level"": 1, ""hero_m_id"": 1, ""created_at"": 0 }";
-
-    /// <summary>The server's side of a draw and a deck's save, answered as the remote services hand replies on.</summary>
-    class Remote : DataModelRemote.ISecretBoxServiceRemote, DataModelRemote.IDeckServiceRemote
-    {
-        public string Reply;
-        public DataModelRemote.SecretBoxUseRequest Draw;
-        public DataModelRemote.DeckSetRequest Decks;
-
-        public void SecretBoxUse(DataModelRemote.SecretBoxUseRequest request, System.Action<SecretBoxUseResponse> callback, Dictionary<ErrorCode, System.Action> errorCallback)
-        {
-            Draw = request;
-            callback(new SecretBoxUseResponse((Dictionary<string, object>)MiniJSON.Json.Deserialize(Reply)));
-        }
-
-        public void DeckSet(DataModelRemote.DeckSetRequest request, List<int> preAchievedIds, System.Action<DeckSetResponse> callback)
-        {
-            Decks = request;
-            callback(new DeckSetResponse(new Dictionary<string, object> { { "objective_statistics", new List<object>() } }));
-        }
-
-        public void DeckBuyEnablePage(DataModelRemote.DeckBuyEnablePageRequest request, System.Action<DeckBuyEnablePageResponse> callback) => throw new System.NotSupportedException();
-
-        public void MergeEnchant(DataModelRemote.MergeEnchantRequest request, System.Action<MergeEnchantResponse> callback, Dictionary<ErrorCode, System.Action> errorCallback) => throw new System.NotSupportedException();
-
-        public void SellHero(DataModelRemote.SellHeroRequest request, System.Action<HeroSellResponse> callback) => throw new System.NotSupportedException();
-    }
 }
