@@ -40,6 +40,7 @@ namespace Start
             { "Battle", new[]
                 {
                     new[] { "BattleCtrl", "Battle.BattleCtrl" },
+                    new[] { "BattleCtrl/guiCamera", "UICamera" },
                     new[] { "World" },
                     new[] { "World/Ground", "BattleMapLoader" },
                     new[] { "World/Objects" },

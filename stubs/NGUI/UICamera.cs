@@ -1,4 +1,5 @@
 // Stand-in for the UI toolkit: the UI's event source: which object is hovered and selected, and the messages sent to it.
+using System.Collections.Generic;
 using UnityEngine;
 
 [RequireComponent(typeof(Camera))]
@@ -35,6 +36,8 @@ public class UICamera : MonoBehaviour
     public static GameObject hoveredObject;
 
     static GameObject mSelected;
+    /// <summary>The enabled event cameras, in the order they were enabled.</summary>
+    static readonly List<UICamera> list = new List<UICamera>();
     static int mNotifying = 0;
 
     /// <summary>The object that has the focus; changing it sends OnSelect(false) to the old one and OnSelect(true) to the new.</summary>
@@ -87,13 +90,17 @@ public class UICamera : MonoBehaviour
 
     protected virtual void OnEnable()
     {
+        list.Add(this);
         if (current == null) current = this;
         if (currentCamera == null) currentCamera = cachedCamera;
     }
 
+    /// <summary>Another enabled event camera, if any, stays current.</summary>
     protected virtual void OnDisable()
     {
-        if (current == this) current = null;
-        if (currentCamera != null && currentCamera == cachedCamera) currentCamera = null;
+        list.Remove(this);
+        UICamera next = list.Count > 0 ? list[0] : null;
+        if (current == this) current = next;
+        if (currentCamera != null && currentCamera == cachedCamera) currentCamera = next != null ? next.cachedCamera : null;
     }
 }
