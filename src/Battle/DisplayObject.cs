@@ -110,11 +110,17 @@ namespace Battle
             {
                 if (path == null)
                 {
-                    // The path searches with the seeker beside it, one that keeps to the enabled area.
+                    // The path searches with the seeker beside it, one that keeps to the enabled area; a
+                    // hero's path is straightened, so on open ground it runs from start to end in one
+                    // segment, as the scouting task's check of the path's next point expects.
                     path = GetSpecifiedComponent<AOEPath>(CachedGameObject);
                     if (path.Seeker == null)
                     {
                         path.Seeker = CachedGameObject.AddComponent<AOESeeker>();
+                        if (this is Hero)
+                        {
+                            CachedGameObject.AddComponent<FunnelModifier>();
+                        }
                     }
                 }
                 return path;

@@ -8,33 +8,12 @@ namespace Pathfinding
     public abstract class PathModifier
     {
         /// <summary>
-        /// The longest segment a finished path keeps (world units); longer ones are split evenly.
-        /// 0 splits none. One setting for every seeker.
+        /// The segment length of the steering hero's AI mode (world units), one setting for every
+        /// seeker; the game reads it back as the distance within which a path counts as complete.
         /// </summary>
         public static int maxSegmentLength;
 
         public abstract void Apply(Path p);
-
-        internal static void SplitSegments(List<Vector3> points)
-        {
-            if (maxSegmentLength <= 0 || points.Count < 2)
-            {
-                return;
-            }
-            var result = new List<Vector3>(points.Count);
-            result.Add(points[0]);
-            for (int i = 1; i < points.Count; i++)
-            {
-                int parts = Mathf.CeilToInt(Vector3.Distance(points[i - 1], points[i]) / maxSegmentLength);
-                for (int j = 1; j < parts; j++)
-                {
-                    result.Add(Vector3.Lerp(points[i - 1], points[i], (float)j / parts));
-                }
-                result.Add(points[i]);
-            }
-            points.Clear();
-            points.AddRange(result);
-        }
     }
 
     /// <summary>

@@ -82,7 +82,6 @@ public class Seeker : MonoBehaviour
             {
                 modifiers[i].Apply(p);
             }
-            PathModifier.SplitSegments(p.vectorPath);
         }
         if (p.callback != null)
         {
