@@ -397,7 +397,7 @@ INSERT INTO battle_building_preparation_m (battle_building_age, preparation_rate
 INSERT INTO battle_map_m (id, map_data, description, weather, map_object, effect, time_limit_sec, use_target, size_x, size_y) VALUES
 (1, 1, 'MAP_DESCRIPTION_1', 1, 1, 3, 300, 1, 1280, 1280);
 INSERT INTO battle_npc_m (battle_npc_id, campaign_category_id, name, level, icon_hero_m_id, title_m_id, civilization_m_id, civilization_level, civilization_age, tier_class_m_id, deck_pack_m_id, technology_pack_id) VALUES
-(1, 1, 'NPC_NAME_1', 1, 1, 1, 1, 1, 1, 1, 1, 1);
+(1, 1, 'NPC_NAME_1', 1, 1, 1, 1, 1, 1, 1, 2, 1);
 INSERT INTO battle_tutorial_m (battle_tutorial_id, tutorial_id, player_civ, player_age, player_technology_pack_id, player_deck_id, player_garrison_hp, enemy_civ, enemy_age, enemy_technology_pack_id, enemy_deck_id, enemy_garrison_hp, time_limit_sec, battle_map_id, fog_enable, initial_battle_resource, battle_resource_add_interval) VALUES
 (1, 3, 1, 1, 1, 1, 1000, 1, 1, 1, 1, 500, 300, 1, 0, 100, 10);
 
