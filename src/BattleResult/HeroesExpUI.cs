@@ -15,7 +15,10 @@ namespace BattleResult
         private int[] remain;
         private ILevelUpService levelUpService;
 
-        /// <summary>The smallest amount any still-filling row needs to reach its next level.</summary>
+        /// <summary>
+        /// The smallest amount any still-filling row needs to reach its next level; with no row filling, no bound, so
+        /// the panel's shared hero counter still runs out.
+        /// </summary>
         public int NeedExp
         {
             get
@@ -28,7 +31,7 @@ namespace BattleResult
                         need = Mathf.Min(need, heroRows[i].NeedExp);
                     }
                 }
-                return need == int.MaxValue ? 0 : need;
+                return need;
             }
         }
 
