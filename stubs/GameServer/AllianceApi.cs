@@ -225,13 +225,15 @@ namespace GameServer
             Program.Route("alliance/get_revenge_list", req => W.D("revenge_list", Revenges(Mine(req, true)).Cast<object>().ToList()));
             Program.Route("alliance/revenge_info", req =>
             {
-                // The attacker's army, as the raid's, and the resources the attack took.
+                // The attacker's army, as the raid's, with the soldiers its attack took, and the resources the attack took.
                 var r = Revenge(req);
                 var attacker = World.Require(W.I(r["attacker_person_id"]));
                 var army = BattleApi.Army(attacker);
+                var soldiers = ((List<object>)r["soldiers"]).Cast<Dictionary<string, object>>().GroupBy(s => W.I(s["battle_soldier_m_id"]))
+                    .Select(g => (object)W.D("battle_soldier_m_id", g.Key, "amount", g.Sum(s => W.L(s["amount"])))).ToList();
                 return W.D("alliance_revenge", W.D("as_other_person", attacker.Other(), "rival_deck_heroes", army["battle_rob_deck_heroes"],
                     "rival_heroes", army["battle_rob_heroes"], "rival_technologies", army["battle_rob_technologies"],
-                    "rival_battle_decrease_soldier", army["battle_rob_decrease_soldier"], "resource_set", r["resource_set"]));
+                    "rival_battle_decrease_soldier", W.D("battle_decrease_soldiers", soldiers), "resource_set", r["resource_set"]));
             });
             Program.Route("alliance/revenge_start", req =>
             {

@@ -404,9 +404,9 @@ namespace GameServer
             {
                 Program.World.Require(rivalId);
             }
-            p.Battle = W.D("kind", "async", "rival", rivalId, "npc", req.Int("battle_npc_id"), "map_id", req.Int("map_id"), "started_at", req.Now);
+            p.Battle = W.D("kind", "async", "rival", rivalId, "npc", req.Int("battle_npc_id"), "map_id", req.Int("map_id"), "started_at", req.Now, "soldiers", TakeDeckSoldiers(p));
             MiscApi.Achieve(req, req.Ids("objective_ids"));
-            return W.D("decrease_soldiers", TakeDeckSoldiers(p), "objective_statistics", p.ObjectiveStatistic);
+            return W.D("decrease_soldiers", p.Battle["soldiers"], "objective_statistics", p.ObjectiveStatistic);
         }
 
         /// <summary>
@@ -436,7 +436,7 @@ namespace GameServer
                 if (ratio > 0 && rival.AllianceId != null)
                 {
                     Program.World.Revenges.Add(W.D("id", Program.World.NextId(), "alliance_id", rival.AllianceId, "victim_person_id", rival.Id,
-                        "attacker_person_id", p.Id, "damage_ratio", ratio, "resource_set", lost, "created_at", req.Now, "finished", false));
+                        "attacker_person_id", p.Id, "damage_ratio", ratio, "resource_set", lost, "soldiers", p.Battle["soldiers"], "created_at", req.Now, "finished", false));
                 }
             }
             bool win = ratio >= 50;
