@@ -7,7 +7,8 @@ namespace BattleResult
 {
     /// <summary>
     /// The result of a lost raid, or of one whose time ran out: who raided and the resources they
-    /// took. The button hands control back through the close callback, which removes the screen.
+    /// took. It lies over the screen it was raised from, so the town and its top UI stay up beneath
+    /// it; the button hands control back through the close callback, which removes the screen.
     /// </summary>
     public class BattleRobLoseResultScreen : UISceneNode
     {
@@ -27,11 +28,11 @@ namespace BattleResult
 
         public override string Name { get { return "BattleRobLoseResult"; } }
 
-        public override UISceneAttributes Attributes { get { return UISceneAttributes.SubRoot; } }
+        public override UISceneAttributes Attributes { get { return UISceneAttributes.Overlay; } }
 
         public static void Show(bool isTimeUp, OtherPerson person, BattleResults results, Daughters.CategoryEnum category, Action onClose)
         {
-            UISceneManager.Instance.AddScreen(ResType.BATTLE_ROB_LOSE_RESULT_UI_PREFAB, new TransitionFade(), category, go =>
+            UISceneManager.Instance.AddScreen(ResType.BATTLE_ROB_LOSE_RESULT_UI_PREFAB, new TransitionOverlayFade(), category, go =>
             {
                 go.GetComponent<BattleRobLoseResultScreen>().Setup(isTimeUp, person, results, category, onClose);
             });
