@@ -100,15 +100,21 @@ namespace GameServer
             if (req.Bool("change_flag") || !p.Person.ContainsKey("world_map_rival_ids"))
             {
                 p.Person["matching_changed_counter"] = W.I(p.Person["matching_changed_counter"]) + (req.Bool("change_flag") ? 1 : 0);
-                p.Person["world_map_rival_ids"] = rivals.OrderBy(x => random.Next()).Take(5).Select(x => (object)x.Id).ToList();
+                // Other players with a deck, or else the master's NPCs under their negative ids, as a raider is chosen.
+                var ids = rivals.Select(x => x.Id).ToList();
+                if (ids.Count == 0)
+                {
+                    ids = Program.Master.Query("SELECT battle_npc_id FROM battle_npc_m").Select(r => -W.I(r[0])).ToList();
+                }
+                p.Person["world_map_rival_ids"] = ids.OrderBy(x => random.Next()).Take(5).Select(x => (object)x).ToList();
             }
-            var chosen = ((List<object>)p.Person["world_map_rival_ids"]).Select(id => Program.World.Find(W.I(id))).Where(x => x != null);
+            var chosen = ((List<object>)p.Person["world_map_rival_ids"]).Select(id => W.I(id) < 0 ? (Dictionary<string, object>)NpcInfo(-W.I(id))["person"] : Program.World.Find(W.I(id))?.Other()).Where(x => x != null);
             return W.D(
                 "campaign_status", p.CampaignStatus,
                 "matching_change_cost", cost(),
                 "person_world_map_treasures", p.WorldMapTreasures,
                 "possession", p.Possession,
-                "world_map_rivals", chosen.Select(x => (object)W.D("person_id", x.Id, "person", x.Other())).ToList());
+                "world_map_rivals", chosen.Select(x => (object)W.D("person_id", x["id"], "person", x)).ToList());
         }
 
         /// <summary>
@@ -400,7 +406,7 @@ namespace GameServer
                 throw new ApiError(5003, "an asynchronous battle is already going on");
             }
             int rivalId = req.Int("person_id");
-            if (rivalId != 0)
+            if (rivalId > 0)
             {
                 Program.World.Require(rivalId);
             }
