@@ -467,19 +467,23 @@ namespace GameServer
 
         /// <summary>
         /// The honour points, tier class and promotion counter after an asynchronous battle: a win brings a fifth of the
-        /// damage ratio and counts towards promotion, a loss costs five and ends the run of wins. At its class's
-        /// promotion point the player moves up to the next class (tier_classes_m by id); at or under its demotion point,
-        /// after a loss, down to the one before.
+        /// damage ratio, a loss costs five. At its class's promotion point the player moves up to the next class
+        /// (tier_classes_m by id), but in a gold class only after TIRE_GOLD_WIN_CONSECUTIVE_AMOUNT wins in a row there
+        /// (the promotion counter, which a loss ends); at or under its demotion point, after a loss, down to the one before.
         /// </summary>
         static Dictionary<string, object> Tier(Player p, bool win, long ratio)
         {
             long points = W.L(p.Person["honor_points"]), classId = W.L(p.Person["tier_class_m_id"]);
             long counter = p.Person.ContainsKey("tier_promotion_counter") ? W.L(p.Person["tier_promotion_counter"]) : 0;
-            long newPoints = win ? points + ratio / 5 : Math.Max(0, points - 5), newCounter = win ? counter + 1 : 0, newClass = classId;
-            var current = Program.Master.Query("SELECT promotion_point, demotion_point FROM tier_classes_m WHERE id = @p0", classId).FirstOrDefault();
+            var current = Program.Master.Query("SELECT promotion_point, demotion_point, tier_type FROM tier_classes_m WHERE id = @p0", classId).FirstOrDefault();
             var higher = Program.Master.Scalar("SELECT MIN(id) FROM tier_classes_m WHERE id > @p0", classId);
             var lower = Program.Master.Scalar("SELECT MAX(id) FROM tier_classes_m WHERE id < @p0", classId);
-            if (current != null && win && higher != DBNull.Value && newPoints >= W.L(current[0]))
+            // Gold is tier type 1: its wins count once the points stood at the promotion point before the battle.
+            bool gold = current != null && W.I(current[2]) == 1;
+            long streak = W.L(Program.Master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0", "TIRE_GOLD_WIN_CONSECUTIVE_AMOUNT"));
+            long newPoints = win ? points + ratio / 5 : Math.Max(0, points - 5), newClass = classId;
+            long newCounter = win && gold && higher != DBNull.Value && points >= W.L(current[0]) ? counter + 1 : 0;
+            if (current != null && win && higher != DBNull.Value && newPoints >= W.L(current[0]) && (!gold || newCounter >= streak))
             {
                 newClass = W.L(higher);
                 newCounter = 0;
