@@ -82,6 +82,25 @@ public class WorldMapTests : IDisposable
     }
 
     [Fact]
+    public void AWinThatCrossesThePromotionPointEndsTheResultsTierWindowOnTheClassReached()
+    {
+        // As the battle result reads an asynchronous battle's tier reply: the class before the battle first.
+        var tier = new TierResults(new Changes(80, 100), new Changes(1, 2), new Changes(0, 0));
+        tier.SetBeforeMasterData();
+        var anim = UnityEngine.Engine.AddObject("anim", typeof(BattleResult.HonorPointAnimator)).GetComponent<BattleResult.HonorPointAnimator>();
+        var effect = anim.transform.Find("tierEffect").gameObject;
+        bool finished = false;
+        anim.HandleFinish = () => finished = true;
+        anim.Initialize(tier);
+        anim.Show();
+        TestHost.RunFrames(() => effect.activeSelf);
+
+        Assert.Equal("TIER_TITLE_2", anim.transform.Find("classLabel").GetComponent<UILabel>().text);
+        TestHost.RunFrames(() => finished);
+        Assert.Equal("TIER_TITLE_1", tier.CurrentClassName);
+    }
+
+    [Fact]
     public void ACampaignFinishGivesTheDecksHeroesTheirExperienceAndLevelsAsTheResultShowsThem()
     {
         TestHost.LogIn(listener, ServicesTests.Login);

@@ -6,7 +6,7 @@ namespace BattleResult
 {
     /// <summary>
     /// Counts the honor points of a battle result from their value before the battle to the one
-    /// after, then shows the tier promotion or demotion effect when the tier changed.
+    /// after, then shows the tier promotion or demotion effect and the class reached when the tier changed.
     /// HandleFinish is called once all of it is over.
     /// </summary>
     public class HonorPointAnimator : MonoBehaviour
@@ -33,7 +33,7 @@ namespace BattleResult
 
         public void Initialize(TierResults results)
         {
-            data = results == null ? null : new HPAnimData(results.BeforePoint, results.AfterPoint, results);
+            data = results == null ? null : new HPAnimData(results.BeforePoint, results.AfterPoint, results.Clone());
             isCounting = false;
             isTierEffect = false;
             if (tierEffect != null)
@@ -73,6 +73,10 @@ namespace BattleResult
             {
                 data.CurrentPoint = data.EndPoint;
             }
+            if (isCounting)
+            {
+                StepClass();
+            }
             UpdateLabels();
             bool wasRunning = isCounting || isTierEffect;
             isCounting = false;
@@ -97,7 +101,7 @@ namespace BattleResult
                 if (t >= 1f)
                 {
                     isCounting = false;
-                    if (data.TierResults.IsPromoteOrDemote && tierEffect != null)
+                    if (StepClass() && tierEffect != null)
                     {
                         isTierEffect = true;
                         time = 0f;
@@ -127,6 +131,26 @@ namespace BattleResult
                 tierEffect.SetActive(false);
             }
             Finish();
+        }
+
+        /// <summary>Moves the class shown to the one promoted or demoted to; false when the class stays.</summary>
+        private bool StepClass()
+        {
+            var results = data.TierResults;
+            if (results.IsClassPromote || results.IsTierPromote)
+            {
+                results.PromoteMasterData();
+            }
+            else if (results.IsClassDemote || results.IsTierDemote)
+            {
+                results.DemoteMasterData();
+            }
+            else
+            {
+                return false;
+            }
+            UpdateLabels();
+            return true;
         }
 
         private void UpdateLabels()
