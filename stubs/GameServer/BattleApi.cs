@@ -100,15 +100,21 @@ namespace GameServer
             if (req.Bool("change_flag") || !p.Person.ContainsKey("world_map_rival_ids"))
             {
                 p.Person["matching_changed_counter"] = W.I(p.Person["matching_changed_counter"]) + (req.Bool("change_flag") ? 1 : 0);
-                p.Person["world_map_rival_ids"] = rivals.OrderBy(x => random.Next()).Take(5).Select(x => (object)x.Id).ToList();
+                // Other players with a deck, or else the master's NPCs under their negative ids, as a raider is chosen.
+                var ids = rivals.Select(x => x.Id).ToList();
+                if (ids.Count == 0)
+                {
+                    ids = Program.Master.Query("SELECT battle_npc_id FROM battle_npc_m").Select(r => -W.I(r[0])).ToList();
+                }
+                p.Person["world_map_rival_ids"] = ids.OrderBy(x => random.Next()).Take(5).Select(x => (object)x).ToList();
             }
-            var chosen = ((List<object>)p.Person["world_map_rival_ids"]).Select(id => Program.World.Find(W.I(id))).Where(x => x != null);
+            var chosen = ((List<object>)p.Person["world_map_rival_ids"]).Select(id => W.I(id) < 0 ? (Dictionary<string, object>)NpcInfo(-W.I(id))["person"] : Program.World.Find(W.I(id))?.Other()).Where(x => x != null);
             return W.D(
                 "campaign_status", p.CampaignStatus,
                 "matching_change_cost", cost(),
                 "person_world_map_treasures", p.WorldMapTreasures,
                 "possession", p.Possession,
-                "world_map_rivals", chosen.Select(x => (object)W.D("person_id", x.Id, "person", x.Other())).ToList());
+                "world_map_rivals", chosen.Select(x => (object)W.D("person_id", x["id"], "person", x)).ToList());
         }
 
         /// <summary>
@@ -400,7 +406,7 @@ namespace GameServer
                 throw new ApiError(5003, "an asynchronous battle is already going on");
             }
             int rivalId = req.Int("person_id");
-            if (rivalId != 0)
+            if (rivalId > 0)
             {
                 Program.World.Require(rivalId);
             }
@@ -461,19 +467,23 @@ namespace GameServer
 
         /// <summary>
         /// The honour points, tier class and promotion counter after an asynchronous battle: a win brings a fifth of the
-        /// damage ratio and counts towards promotion, a loss costs five and ends the run of wins. At its class's
-        /// promotion point the player moves up to the next class (tier_classes_m by id); at or under its demotion point,
-        /// after a loss, down to the one before.
+        /// damage ratio, a loss costs five. At its class's promotion point the player moves up to the next class
+        /// (tier_classes_m by id), but in a gold class only after TIRE_GOLD_WIN_CONSECUTIVE_AMOUNT wins in a row there
+        /// (the promotion counter, which a loss ends); at or under its demotion point, after a loss, down to the one before.
         /// </summary>
         static Dictionary<string, object> Tier(Player p, bool win, long ratio)
         {
             long points = W.L(p.Person["honor_points"]), classId = W.L(p.Person["tier_class_m_id"]);
             long counter = p.Person.ContainsKey("tier_promotion_counter") ? W.L(p.Person["tier_promotion_counter"]) : 0;
-            long newPoints = win ? points + ratio / 5 : Math.Max(0, points - 5), newCounter = win ? counter + 1 : 0, newClass = classId;
-            var current = Program.Master.Query("SELECT promotion_point, demotion_point FROM tier_classes_m WHERE id = @p0", classId).FirstOrDefault();
+            var current = Program.Master.Query("SELECT promotion_point, demotion_point, tier_type FROM tier_classes_m WHERE id = @p0", classId).FirstOrDefault();
             var higher = Program.Master.Scalar("SELECT MIN(id) FROM tier_classes_m WHERE id > @p0", classId);
             var lower = Program.Master.Scalar("SELECT MAX(id) FROM tier_classes_m WHERE id < @p0", classId);
-            if (current != null && win && higher != DBNull.Value && newPoints >= W.L(current[0]))
+            // Gold is tier type 1: its wins count once the points stood at the promotion point before the battle.
+            bool gold = current != null && W.I(current[2]) == 1;
+            long streak = W.L(Program.Master.Scalar("SELECT constant_value FROM aoe_constant WHERE constant_key = @p0", "TIRE_GOLD_WIN_CONSECUTIVE_AMOUNT"));
+            long newPoints = win ? points + ratio / 5 : Math.Max(0, points - 5), newClass = classId;
+            long newCounter = win && gold && higher != DBNull.Value && points >= W.L(current[0]) ? counter + 1 : 0;
+            if (current != null && win && higher != DBNull.Value && newPoints >= W.L(current[0]) && (!gold || newCounter >= streak))
             {
                 newClass = W.L(higher);
                 newCounter = 0;
