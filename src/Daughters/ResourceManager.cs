@@ -113,7 +113,7 @@ namespace Daughters
             Impl.KillByLifetime(lifeTime);
         }
 
-        /// <summary>Frees the copies spawned for the categories, and what only they used.</summary>
+        /// <summary>Frees the copies spawned for the categories that are no longer in use, and what only they used.</summary>
         public static void KillByCategory(CategoryEnum category)
         {
             Impl.KillByCategory(category);

@@ -344,10 +344,12 @@ namespace Daughters
 
         public void KillByCategory(CategoryEnum category)
         {
+            // A copy still in use (a screen spawned and waiting in the screen queue) stays, with what it was made from.
+            var used = new HashSet<string>(copies.Where(c => c.Value.Used && c.Key != null).Select(c => c.Value.Path));
             var killed = new List<GameObject>();
             foreach (var pair in copies)
             {
-                if ((pair.Value.Category & category) != 0)
+                if ((pair.Value.Category & category) != 0 && !used.Contains(pair.Value.Path))
                 {
                     killed.Add(pair.Key);
                 }
@@ -357,7 +359,7 @@ namespace Daughters
                 Forget(obj);
             }
             // An asset goes when every category that used it is killed.
-            Kill(entries.Values.Where(e => e.Categories != 0 && (e.Categories & ~category) == 0).Select(e => e.Path).ToList());
+            Kill(entries.Values.Where(e => e.Categories != 0 && (e.Categories & ~category) == 0 && !used.Contains(e.Path)).Select(e => e.Path).ToList());
             foreach (var name in bundles.Where(b => b.Value.Category != CategoryEnum.Default && (b.Value.Category & ~category) == 0).Select(b => b.Key).ToList())
             {
                 bundles[name].Bundle.Unload(false);
