@@ -1,6 +1,10 @@
-// Stand-in for the Jackpot library's platform game service (sign-in, cloud shared data, achievements): never signed in.
+// Stand-in for the Jackpot library's platform game service (sign-in, cloud shared data, achievements): it signs in to no
+// real service. Where PLATFORM_GAME_ACCOUNT names an account, Authenticate signs in as that account, whose cloud shared data
+// is a file of it in the folder that PLATFORM_GAME_FOLDER names (the system's temporary folder where it names none), so
+// devices signed in to one account share it; without an account it is never signed in. Achievements are never reported.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace Jackpot.Social.GameService
 {
@@ -22,7 +26,10 @@ namespace Jackpot.Social.GameService
     public class PlatformGameService
     {
         static readonly PlatformGameService instance = new PlatformGameService();
+        Action onSuccessAuth;
         Action<GameServiceError> onFailureAuth;
+        readonly string account = Environment.GetEnvironmentVariable("PLATFORM_GAME_ACCOUNT");
+        bool signedIn;
 
         public static PlatformGameService Instance
         {
@@ -31,17 +38,26 @@ namespace Jackpot.Social.GameService
 
         public void Initialize(Action onSuccessAuth, Action<GameServiceError> onFailureAuth, bool enableSavedGames, bool debugLog)
         {
+            this.onSuccessAuth = onSuccessAuth;
             this.onFailureAuth = onFailureAuth;
         }
 
         public bool IsSignedIn()
         {
-            return false;
+            return signedIn;
         }
 
         public void Authenticate()
         {
-            if (onFailureAuth != null)
+            signedIn = !string.IsNullOrEmpty(account);
+            if (signedIn)
+            {
+                if (onSuccessAuth != null)
+                {
+                    onSuccessAuth();
+                }
+            }
+            else if (onFailureAuth != null)
             {
                 onFailureAuth(GameServiceError.NotSignedIn());
             }
@@ -49,12 +65,28 @@ namespace Jackpot.Social.GameService
 
         public string PlayerIdentifier()
         {
-            return null;
+            return signedIn ? account : null;
         }
 
+        /// <summary>The shared data saved under the key in the account's file; empty where none was saved yet.</summary>
         public void LoadSharedData(string key, Action<GameServiceSharedData> onSuccess, Action<GameServiceError> onFailure)
         {
-            onFailure(GameServiceError.NotSignedIn());
+            if (!signedIn)
+            {
+                onFailure(GameServiceError.NotSignedIn());
+                return;
+            }
+            var folder = Environment.GetEnvironmentVariable("PLATFORM_GAME_FOLDER");
+            var data = new GameServiceSharedData { Path = System.IO.Path.Combine(string.IsNullOrEmpty(folder) ? System.IO.Path.GetTempPath() : folder, account + "." + key) };
+            if (File.Exists(data.Path))
+            {
+                foreach (var line in File.ReadAllLines(data.Path))
+                {
+                    int at = line.IndexOf('=');
+                    data.Dictionary[line.Substring(0, at)] = line.Substring(at + 1);
+                }
+            }
+            onSuccess(data);
         }
 
         public void ShowAchievements()
@@ -71,9 +103,24 @@ namespace Jackpot.Social.GameService
 
         public Dictionary<string, object> Dictionary { get; private set; }
 
+        internal string Path { get; set; }
+
+        /// <summary>Writes the entries to the account's file, one "key=value" a line.</summary>
         public void Save(Action onSuccess, Action<GameServiceError> onFailure)
         {
-            onFailure(GameServiceError.NotSignedIn());
+            if (Path == null)
+            {
+                onFailure(GameServiceError.NotSignedIn());
+                return;
+            }
+            var lines = new List<string>();
+            foreach (var entry in Dictionary)
+            {
+                lines.Add(entry.Key + "=" + entry.Value);
+            }
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path));
+            File.WriteAllLines(Path, lines);
+            onSuccess();
         }
     }
 
