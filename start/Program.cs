@@ -529,6 +529,11 @@ namespace Start
                 } },
             { "LanguageCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnLanguageCellSelected" } } },
             { "LanguageSelectDialog", new[] { new[] { "okButton", "UIButtonEvent", "onClick", "OnOKButtonClick" } } },
+            { "LinkDeviceConfirmDialog", new[]
+                {
+                    new[] { "okButton", "UIButtonEvent", "onClick", "OnComplete" },
+                    new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancel" },
+                } },
             { "HelpMenu", new[]
                 {
                     new[] { "helpButton", "UIButtonEvent", "onClick", "OnHelpClick" },
