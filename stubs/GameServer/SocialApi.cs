@@ -80,11 +80,13 @@ namespace GameServer
             }, true);
             Program.Route("data_link/overwrite", req =>
             {
+                // The device gives up its player for the linked one (person_id): account/transfer, which the client calls next,
+                // finds the link there.
                 var owner = World.Require(req.Int("person_id"));
-                owner.Links.Remove(req.Int("service_type"));
-                AccountApi.DataLinkFlags(owner);
-                req.Player.Links[req.Int("service_type")] = new[] { req.Str("service_id"), req.Str("passcode") };
+                req.Player.Links.Remove(req.Int("service_type"));
                 AccountApi.DataLinkFlags(req.Player);
+                owner.Links[req.Int("service_type")] = new[] { req.Str("service_id"), req.Str("passcode") };
+                AccountApi.DataLinkFlags(owner);
                 return null;
             });
             Program.Route("data_link/achievement_reported", req =>
