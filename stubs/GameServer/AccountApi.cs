@@ -146,7 +146,8 @@ namespace GameServer
             p.Uuid = req.Str("uuid");
             p.DeviceId = req.Str("device_id");
             p.DeviceModel = req.Str("device_model");
-            p.AuthCount = 0;
+            // The device keeps its count of logins across players, so it goes on from that of the device's player, if any.
+            p.AuthCount = req.Player == null ? 0 : req.Player.AuthCount;
             p.Token = null;
             p.CommonKey = NewKey();
             return W.D("person_id", p.Id, "common_key", Masked(p.CommonKey, mask));
