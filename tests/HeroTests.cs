@@ -94,7 +94,7 @@ public class HeroTests : System.IDisposable
 
         var active = boxes.GetActiveSecretBoxes();
         Assert.Equal(new[] { DataModel.SecretBoxType.Premium, DataModel.SecretBoxType.Normal }, active.Select(b => b.Type).ToArray());
-        Assert.Equal(new[] { 5.0, 25.0, 70.0 }, boxes.GetSecretBoxDrops(1).Select(d => System.Math.Round(d.Probability, 6)).ToArray());
+        Assert.Equal(new[] { 0.05, 0.25, 0.7 }, boxes.GetSecretBoxDrops(1).Select(d => System.Math.Round(d.Probability, 6)).ToArray());
         Assert.Equal(SecretBoxUseStatus.NOT_ENOUGH_VIRTUAL_MONEY, boxes.GetSecretBoxUseStatus(1));
         Assert.Equal(SecretBoxUseStatus.NOT_ENOUGH_SOCIAL_POINT, boxes.GetSecretBoxUseStatus(2));
     }

@@ -30,7 +30,7 @@ namespace DataModelImplements
         }
 
         /// <summary>
-        /// One entry per rarity; the probability is the rarity's rate in percent of all rates.
+        /// One entry per rarity; the probability is the rarity's share of all rates (0 to 1; the screen shows it as a percent).
         /// </summary>
         public ISecretBoxDrop[] GetSecretBoxDrops(int secretBoxId)
         {
@@ -40,7 +40,7 @@ namespace DataModelImplements
                 .OrderByDescending(g => g.rarity)
                 .Select(g => (ISecretBoxDrop)new SecretBoxDrop(
                     g.rarity,
-                    total == 0 ? 0 : g.rate * 100.0 / total,
+                    total == 0 ? 0 : g.rate / total,
                     G.secretboxMRepos.GetSecretBoxDropMasterHerosByRarity(secretBoxId, g.rarity).Select(h => (IHero)new Hero(h.hero_m_id)).ToArray()))
                 .ToArray();
         }
