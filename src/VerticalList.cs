@@ -15,6 +15,9 @@ public class VerticalList : MonoBehaviour
     private ItemRequestHandler requestHandler;
     private VerticalListItem first;
     private VerticalListItem last;
+    /// <summary>The handler gave no cell past the first (above) or the last (below): the list ends there.</summary>
+    private bool endAbove;
+    private bool endBelow;
     private Transform mTrans;
     private UIPanel mPanel;
 
@@ -69,6 +72,8 @@ public class VerticalList : MonoBehaviour
         item.next = null;
         first = item;
         last = item;
+        endAbove = false;
+        endBelow = false;
     }
 
     /// <summary>Gives back every linked cell: to the resource manager, or destroyed.</summary>
@@ -89,6 +94,8 @@ public class VerticalList : MonoBehaviour
         first = null;
         last = null;
         ExpandedItem = null;
+        endAbove = false;
+        endBelow = false;
     }
 
     private void OnDrag(Vector2 delta)
@@ -107,22 +114,24 @@ public class VerticalList : MonoBehaviour
             return;
         }
         Bounds clip = clipping;
-        // Fill the view above the first cell and below the last.
-        while (first.CalculateBounds().max.y < clip.max.y)
+        // Fill the view above the first cell and below the last, up to where the list ends.
+        while (!endAbove && first.CalculateBounds().max.y < clip.max.y)
         {
             VerticalListItem item = requestHandler(first.dataID, -1);
             if (item == null)
             {
+                endAbove = true;
                 break;
             }
             Link(item, null, first);
             first = item;
         }
-        while (last.CalculateBounds().min.y > clip.min.y)
+        while (!endBelow && last.CalculateBounds().min.y > clip.min.y)
         {
             VerticalListItem item = requestHandler(last.dataID, 1);
             if (item == null)
             {
+                endBelow = true;
                 break;
             }
             Link(item, last, null);
@@ -134,6 +143,7 @@ public class VerticalList : MonoBehaviour
             VerticalListItem item = first;
             first = item.next;
             first.prev = null;
+            endAbove = false;
             Retire(item);
         }
         while (last != first && last != ExpandedItem && last.CalculateBounds().max.y < clip.min.y)
@@ -141,6 +151,7 @@ public class VerticalList : MonoBehaviour
             VerticalListItem item = last;
             last = item.prev;
             last.next = null;
+            endBelow = false;
             Retire(item);
         }
     }
