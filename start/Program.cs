@@ -1428,18 +1428,19 @@ namespace Start
             }
             var from = new Vector2(n[0], n[1]);
             var to = new Vector2(n[2], n[3]);
-            touches.Enqueue(() => Engine.Touch(from, TouchPhase.Began));
+            // Each step of the finger goes to the engine's input and to the UI toolkit, which hands it to the object under it.
+            Action<Vector2?, TouchPhase> touch = (at, phase) => touches.Enqueue(() => { Engine.Touch(at, phase); UICamera.ProcessTouches(); });
+            touch(from, TouchPhase.Began);
             for (int i = 0; n.Length == 5 && i < n[4]; i++)
             {
-                touches.Enqueue(() => Engine.Touch(from, TouchPhase.Moved));
+                touch(from, TouchPhase.Moved);
             }
             for (int i = 1; i <= Steps; i++)
             {
-                var at = from + (to - from) * (i / (float)Steps);
-                touches.Enqueue(() => Engine.Touch(at, TouchPhase.Moved));
+                touch(from + (to - from) * (i / (float)Steps), TouchPhase.Moved);
             }
-            touches.Enqueue(() => Engine.Touch(to, TouchPhase.Ended));
-            touches.Enqueue(() => Engine.Touch(null, TouchPhase.Ended));
+            touch(to, TouchPhase.Ended);
+            touch(null, TouchPhase.Ended);
             waitFrames = touches.Count;
         }
 

@@ -1,4 +1,5 @@
-// Stand-in for the UI toolkit: the UI's event source: which object is hovered and selected, and the messages sent to it.
+// Stand-in for the UI toolkit: the UI's event source: which object is hovered and selected, and the messages sent to it;
+// a touch's press, drags and release go to the object under the finger.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -25,6 +26,11 @@ public class UICamera : MonoBehaviour
     public static MouseOrTouch currentTouch = new MouseOrTouch();
 
     public static int currentTouchID = -1;
+
+    /// <summary>How far, in pixels, a touch moves before it drags.</summary>
+    public static float touchDragThreshold = 40f;
+
+    static bool mDragStarted;
 
     /// <summary>The event camera that sends the current event.</summary>
     public static UICamera current;
@@ -85,6 +91,107 @@ public class UICamera : MonoBehaviour
         finally
         {
             --mNotifying;
+        }
+    }
+
+    /// <summary>
+    /// Finds the object under the screen point and makes it the hovered object. Of the objects of the UI that take
+    /// touches (a collider, or a component that answers OnPress or OnDrag) and whose area holds the point, one that takes
+    /// drags comes first (a list under its cells, which here carry nothing that hands it their drags), then the highest
+    /// depth, then the smallest area, then the first in the hierarchy. An area is the collider's box, else the widget's
+    /// rectangle, else (a blank part of a placeholder, whose collider is not here) what its parent's widgets cover. The UI
+    /// root's origin is at the screen's centre and a screen pixel is pixelSizeAdjustment of its units.
+    /// </summary>
+    public static bool Raycast(Vector3 inPos)
+    {
+        hoveredObject = null;
+        UIRoot root = UIRoot.list.Count > 0 ? UIRoot.list[0] : null;
+        if (root == null) return false;
+        Vector3 p = root.transform.TransformPoint((inPos - new Vector3(Screen.width, Screen.height) * 0.5f) * root.pixelSizeAdjustment);
+        int best = 0;
+        bool bestDrags = false;
+        float bestArea = 0f;
+        foreach (Transform t in root.GetComponentsInChildren<Transform>())
+        {
+            Collider[] c = t.gameObject.GetComponents<Collider>();
+            UIWidget[] w = t.gameObject.GetComponents<UIWidget>();
+            bool takes = c.Length > 0 && c[0].enabled, drags = false;
+            foreach (MonoBehaviour mb in t.gameObject.GetComponents<MonoBehaviour>())
+            {
+                takes |= Answers(mb.GetType(), "OnPress");
+                drags |= Answers(mb.GetType(), "OnDrag");
+            }
+            if (!takes && !drags) continue;
+            Vector3 min, max;
+            if (c.Length > 0) { min = c[0].bounds.min; max = c[0].bounds.max; }
+            else if (w.Length > 0) { min = w[0].worldCorners[0]; max = w[0].worldCorners[2]; }
+            else if (t.parent != null)
+            {
+                Bounds b = NGUIMath.CalculateRelativeWidgetBounds(t.parent);
+                min = t.parent.TransformPoint(b.min);
+                max = t.parent.TransformPoint(b.max);
+            }
+            else continue;
+            if (p.x < min.x || p.x > max.x || p.y < min.y || p.y > max.y) continue;
+            UIWidget d = w.Length > 0 ? w[0] : NGUITools.FindInParents<UIWidget>(t.gameObject);
+            int depth = d == null ? 0 : d.depth + (d.panel != null ? d.panel.depth * 1000 : 0);
+            float area = (max.x - min.x) * (max.y - min.y);
+            if (hoveredObject == null || (drags != bestDrags ? drags : depth != best ? depth > best : area < bestArea))
+            {
+                best = depth;
+                bestDrags = drags;
+                bestArea = area;
+                hoveredObject = t.gameObject;
+            }
+        }
+        return hoveredObject != null;
+    }
+
+    /// <summary>Whether the class or one of its bases has a method of that name, as SendMessage finds it.</summary>
+    static bool Answers(System.Type type, string method)
+    {
+        for (; type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+        {
+            if (type.GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly) != null) return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Hands the engine's touch of this frame to the object under the finger, as the toolkit does for a touch: the
+    /// press where it goes down, the drags (once it has moved touchDragThreshold) and the release where it lifts.
+    /// </summary>
+    public static void ProcessTouches()
+    {
+        if (Input.touchCount == 0) return;
+        Touch touch = Input.GetTouch(0);
+        MouseOrTouch t = currentTouch;
+        if (touch.phase == TouchPhase.Began)
+        {
+            t.pos = t.lastPos = touch.position;
+            t.delta = t.totalDelta = Vector2.zero;
+            mDragStarted = false;
+            Raycast(touch.position);
+            t.dragged = hoveredObject;
+            Notify(hoveredObject, "OnPress", true);
+            return;
+        }
+        if (t.dragged == null) return;
+        t.lastPos = t.pos;
+        t.pos = touch.position;
+        t.delta = t.pos - t.lastPos;
+        t.totalDelta += t.delta;
+        if (!mDragStarted && t.totalDelta.magnitude > touchDragThreshold)
+        {
+            mDragStarted = true;
+            Notify(t.dragged, "OnDragStart", null);
+        }
+        if (mDragStarted && t.delta != Vector2.zero) Notify(t.dragged, "OnDrag", t.delta);
+        if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
+        {
+            if (mDragStarted) Notify(t.dragged, "OnDragEnd", null);
+            Notify(t.dragged, "OnPress", false);
+            t.dragged = null;
         }
     }
 
