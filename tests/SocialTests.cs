@@ -1,8 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using DataModel;
 using DataModelImplements;
 using Sisters;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -75,6 +78,51 @@ public class SocialTests
             alliance.LeaveAlliance(() => { }, () => { }, () => { }, () => coolingDown = true);
             Assert.True(coolingDown);
             Assert.InRange(alliance.CanLeaveRemainTime, 24 * 3600 - 60, 24 * 3600);
+        }
+    }
+
+    [Fact]
+    public void APullAtTheBoardsTailAsksForThePostsOlderThanTheLastShownAndAppendsThem()
+    {
+        using (ServicesTests.LoadMasterData())
+        using (var listener = TestHost.Listen())
+        {
+            string me = "{\"id\":7,\"name\":\"p\",\"icon_hero_m_id\":1}", alliance = "{\"id\":3,\"name\":\"k\",\"level\":1,\"master_person\":" + me + ",\"emblems\":[]}",
+                members = "[{\"person\":" + me + ",\"joined_at\":0}]";
+            ApplyLogin(alliance, members);
+            Func<int, int, string> page = (from, to) => Reply("\"assist_list\":[],\"message_list\":[" + string.Join(",", Enumerable.Range(to, from - to + 1).Reverse().Select(id =>
+                "{\"id\":" + id + ",\"alliance_id\":3,\"person_id\":7,\"message\":\"m\",\"activity_id\":0,\"game_element_type\":0,\"sent_at\":0,\"is_assist_request\":false,\"assisted_person_ids\":[],\"person\":" + me + "}")) + "]");
+            // The server's side: each page after the alliance's info, the newest 30 posts, then the four older ones.
+            Func<string, Task<TestHost.Received>> pageAfterInfo = reply => TestHost.ServeOnce(listener, Reply("\"alliance\":" + alliance + ",\"member_list\":" + members + ",\"join_application_list\":[],\"objective_statistics\":[]"), APIConfig.responseCommonKey)
+                .ContinueWith(t => TestHost.ServeOnce(listener, reply, APIConfig.responseCommonKey).Result);
+            var older = pageAfterInfo(page(100, 71)).ContinueWith(t => pageAfterInfo(page(70, 67)).Result);
+            Resources.PrefabComponents = path => path == ResType.ALLIANCE_BBS_PREFAB ? new[] { typeof(AllianceBbsCtrl) }
+                : path.EndsWith("/LoadingIndicator", StringComparison.Ordinal) ? new[] { typeof(LoadingIndicator) } : null;
+            UISceneManager.Destroy();
+            var root = new GameObject("Root").AddComponent<SceneSimple>();
+            var game = new GameObject("Game");
+            game.AddComponent<CoroutineLauncher>();
+            game.AddComponent<Game>();
+            try
+            {
+                BasicAllianceListUI.ShowBbsBoard();
+                TestHost.RunFrames(() => UISceneManager.Instance.Current is AllianceBbsCtrl && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+                var board = (AllianceBbsCtrl)UISceneManager.Instance.Current;
+                // The finger drags the list up past the pull's threshold and lifts, as the UI toolkit hands it to the pull control.
+                var pull = board.GetComponentInChildren<UIPullToRefresh>().gameObject;
+                UICamera.Notify(pull, "OnPress", true);
+                UICamera.Notify(pull, "OnDrag", new Vector2(0f, 120f));
+                UICamera.Notify(pull, "OnPress", false);
+                TestHost.RunFrames(() => board.GetContent<AllianceBbsContent>().Count == 34);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(root.gameObject);
+                UnityEngine.Object.Destroy(game);
+                UISceneManager.Destroy();
+                Resources.PrefabComponents = null;
+            }
+            Assert.Equal(new[] { "/alliance/get_next_bbs_message_list", "71" }, new[] { older.Result.Path, older.Result.Form["message_id"] });
         }
     }
 
