@@ -125,13 +125,7 @@ public class UICamera : MonoBehaviour
             Vector3 min, max;
             if (c.Length > 0) { min = c[0].bounds.min; max = c[0].bounds.max; }
             else if (w.Length > 0) { min = w[0].worldCorners[0]; max = w[0].worldCorners[2]; }
-            else if (t.parent != null)
-            {
-                Bounds b = NGUIMath.CalculateRelativeWidgetBounds(t.parent);
-                min = t.parent.TransformPoint(b.min);
-                max = t.parent.TransformPoint(b.max);
-            }
-            else continue;
+            else if (!ParentCover(t, out min, out max)) continue;
             if (p.x < min.x || p.x > max.x || p.y < min.y || p.y > max.y) continue;
             UIWidget d = w.Length > 0 ? w[0] : NGUITools.FindInParents<UIWidget>(t.gameObject);
             int depth = d == null ? 0 : d.depth + (d.panel != null ? d.panel.depth * 1000 : 0);
@@ -145,6 +139,26 @@ public class UICamera : MonoBehaviour
             }
         }
         return hoveredObject != null;
+    }
+
+    /// <summary>What the widgets under the object's parent cover, looked up without the engine adding a missing one.</summary>
+    static bool ParentCover(Transform t, out Vector3 min, out Vector3 max)
+    {
+        min = max = Vector3.zero;
+        bool found = false;
+        if (t.parent == null) return false;
+        foreach (Transform u in t.parent.GetComponentsInChildren<Transform>())
+        {
+            foreach (UIWidget w in u.gameObject.GetComponents<UIWidget>())
+            {
+                if (!w.enabled) continue;
+                Vector3[] wc = w.worldCorners;
+                min = found ? Vector3.Min(min, wc[0]) : wc[0];
+                max = found ? Vector3.Max(max, wc[2]) : wc[2];
+                found = true;
+            }
+        }
+        return found;
     }
 
     /// <summary>Whether the class or one of its bases has a method of that name, as SendMessage finds it.</summary>
