@@ -331,6 +331,11 @@ namespace Start
                     new[] { "transitionBackground/root", "UIWidget" },
                     new[] { "transitionBackground", "UITextureBackground", "root", "transitionBackground/root" },
                     new[] { "civilizationButton", "UIButtonEvent", "onClick", "OnCivilizationClick" },
+                    new[] { "badgeUnit", "BadgeCtrl", "maxValue", "99" },
+                    new[] { "badgeUniqueUnits", "BadgeCtrl", "maxValue", "99" },
+                    new[] { "badgeFortification", "BadgeCtrl", "maxValue", "99" },
+                    new[] { "badgeSiege", "BadgeCtrl", "maxValue", "99" },
+                    new[] { "badgeCity", "BadgeCtrl", "maxValue", "99" },
                 } },
             { "DeepBackground", new[] { new[] { "background/root", "UIWidget" } } },
             { "TechnologyTreeCellUpgrade", new[] { new[] { "cellArea", "UIButtonEvent", "onClick", "OnCellClick" } } },
@@ -435,6 +440,9 @@ namespace Start
                 {
                     new[] { "cellButton", "UIButtonEvent", "onClick", "OnCellClick" },
                     new[] { "informationButton", "UIButtonEvent", "onClick", "OnInformationClick" },
+                    new[] { "goRestNum/restNumLabel" },
+                    new[] { "goRestTime/restTimeLabel" },
+                    new[] { "outOfStockLabelParent/OutOfStockTimeLabel" },
                 } },
             { "ShopDetail", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnButtonClick" } } },
             { "ShopPurchaseDialog", new[]
@@ -586,8 +594,20 @@ namespace Start
                     new[] { "normalButton", "UIButtonEvent", "onClick", "OnNormalClick" },
                     new[] { "hardButton", "UIButtonEvent", "onClick", "OnHardClick" },
                 } },
-            { "BattleSpawnHeroRingMenuItem", RingMenuItemParts },
+            { "BattleSpawnHeroRingMenuItem", RingMenuItemParts.Concat(new[]
+                {
+                    new[] { "", "SpawnHeroRingMenuItem" },
+                    new[] { "reserveIcon", "BadgeCtrl", "maxValue", "99" },
+                }).ToArray() },
             { "BattleHeroRingMenuSkillItem", RingMenuItemParts },
+            { "BattleUIProductionGauge", new[]
+                {
+                    new[] { "reserveIcons 0", "BadgeCtrl", "maxValue", "99" },
+                    new[] { "reserveIcons 1", "BadgeCtrl", "maxValue", "99" },
+                    new[] { "reserveIcons 2", "BadgeCtrl", "maxValue", "99" },
+                    new[] { "reserveIcons 3", "BadgeCtrl", "maxValue", "99" },
+                    new[] { "reserveIcons 4", "BadgeCtrl", "maxValue", "99" },
+                } },
             { "BattleUIPause", new[]
                 {
                     new[] { "battleObj/returnButton", "UIButtonEvent", "onClick", "OnReturnBattleClick" },
@@ -682,6 +702,8 @@ namespace Start
                     new[] { "leaveButton", "UIButtonEvent", "onClick", "OnLeaveClick" },
                     new[] { "dissolveButton", "UIButtonEvent", "onClick", "OnDissolveClick" },
                     new[] { "donationButton", "UIButtonEvent", "onClick", "OnDonationClick" },
+                    new[] { "newRequestBadge", "BadgeCtrl", "maxValue", "99" },
+                    new[] { "revengeCountBadge", "BadgeCtrl", "maxValue", "99" },
                 } },
             { "AllianceBbs", new[]
                 {
@@ -716,7 +738,11 @@ namespace Start
                     new[] { "contributePanel/goldMinusButton", "UIButtonEvent", "onClick", "OnGoldMinusClick" },
                     new[] { "contributeButton", "UIButtonEvent", "onClick", "OnContributeClick" },
                 } },
-            { "AllyList", new[] { new[] { "applicationsButton", "UIButtonEvent", "onClick", "OnApplicantsTapped" } } },
+            { "AllyList", new[]
+                {
+                    new[] { "applicationsButton", "UIButtonEvent", "onClick", "OnApplicantsTapped" },
+                    new[] { "applicationsBadge", "BadgeCtrl", "maxValue", "99" },
+                } },
             { "AllyCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
             { "AllianceRevengeCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
             { "HonorRankingUI", new[]
@@ -807,6 +833,8 @@ namespace Start
                     new[] { "footerButtons/enchantButton", "UIButtonEvent", "onClick", "OnEnchantClick" },
                     new[] { "skillIcon", "UIButtonEvent", "onClick", "OnSkillClick" },
                     new[] { "payButton", "UIButtonEvent", "onClick", "OnButtonClick" },
+                    new[] { "secretBoxFooter/ownValue" },
+                    new[] { "secretBoxFooter/payButton" },
                 } },
             { "HeroLimitBreakDialog", new[] { new[] { "", "UIButtonEvent", "onClick", "OnTouchScreen" } } },
             { "SkillDetailPanel", new[] { new[] { "screen", "UIButtonEvent", "onClick", "OnScreenClick" } } },
@@ -852,6 +880,8 @@ namespace Start
                 {
                     new[] { "button", "UIButtonEvent", "onClick", "OnTabClick" },
                     new[] { "playableCountBadge", "BadgeCtrl", "maxValue", "99" },
+                    new[] { "playableArea/playableCountBadge" },
+                    new[] { "playableArea/gachaTypeIcon" },
                 } },
         };
 
