@@ -110,7 +110,7 @@ public class OpeningTests : IDisposable
     }
 
     [Fact]
-    public void ReturningPlayerWithUnsentCommandsLogsInTwiceAndStillGetsTheDaysBonusAndNews()
+    public void ReturningPlayerWithUnsentCommandsLogsInTwiceAndGetsTheNewsButNotTheDaysBonusAgain()
     {
         LoadMasterData();
         CreateAccount("Alice");
@@ -126,8 +126,8 @@ public class OpeningTests : IDisposable
         TestHost.RunFrames(() => loggedIn);
 
         Assert.Null(InteriorCommandManager.Instance.Restore(0));
-        Assert.True(G.loginBonusService.AlreadyFethced);
-        G.loginBonusService.GetLoginBonus(bonus => Assert.True(bonus.ChanceCount > 0));
+        // The day's bonus came with the account's login, which the player went on from: the same day offers it no more.
+        Assert.False(G.loginBonusService.AlreadyFethced);
         Assert.Equal("Welcome", G.newsService.LoginNewses.Single().title);
     }
 

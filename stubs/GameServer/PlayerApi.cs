@@ -279,7 +279,8 @@ namespace GameServer
 
         /// <summary>
         /// On the first login of a day: counts the consecutive days, opens that day's chances and shuffles its boxes,
-        /// whose won ones go to the reward inbox. Later logins of that day keep the day's chances and win nothing more.
+        /// whose won ones go to the reward inbox. Later logins of that day win nothing more, and have no chance left once the
+        /// client has taken the day's bonus.
         /// </summary>
         public static List<object> DailyLoginBonus(Player p, long now)
         {
@@ -288,6 +289,10 @@ namespace GameServer
             var won = new List<object>();
             if (info["last_bonus_aoe_date"] != null && W.I(info["last_bonus_aoe_date"]) == today)
             {
+                if (p.LoginBonusTaken)
+                {
+                    info["chance_count"] = 0;
+                }
                 return won;
             }
             int days = info["last_bonus_aoe_date"] != null && W.I(info["last_bonus_aoe_date"]) == today - 1 ? W.I(info["consecutive_days"]) + 1 : 1;
@@ -295,6 +300,7 @@ namespace GameServer
             var boxes = row == null ? new List<object[]>() : Program.Master.Query("SELECT box_index, reward_type, reward_id, reward_amount FROM login_bonus_pack_m WHERE pack_id = @p0 ORDER BY box_index", row[2]);
             var shuffled = boxes.OrderBy(b => random.Next()).ToList();
             info["fetched_today"] = true;
+            p.LoginBonusTaken = false;
             info["consecutive_days"] = days;
             info["last_bonus_aoe_date"] = today;
             info["chance_count"] = row == null ? 0 : Convert.ToInt32(row[1]);

@@ -257,6 +257,7 @@ namespace GameServer
                 throw new ApiError(1005, "invalid token");
             }
             req.Player.LastSeen = req.Now;
+            req.Player.LoginBonusTaken |= req.Path != "/interior/save";
         }
 
         static string SignedText(Request req)

@@ -18,6 +18,8 @@ namespace GameServer
         public string DeviceId;
         public string DeviceModel;
         public long LastSeen;
+        /// <summary>The day's login bonus, handed with a login, is taken: the client went on from that login (any call but the save that a login sends before it logs in again).</summary>
+        public bool LoginBonusTaken;
 
         public Dictionary<string, object> Person;
         public Dictionary<string, object> Interior;
