@@ -2,12 +2,17 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Asks whether to draw new rivals on the world map; the decide button closes the dialog and runs
-/// the callback, the close button and the back key only close it.
+/// Asks whether to draw new rivals on the world map and shows what it costs of each resource; the
+/// decide button closes the dialog and runs the callback, or, when the change can't be paid, offers
+/// the missing resources and runs it once they are bought. The close button and the back key only
+/// close it.
 /// </summary>
 public class WorldMapRevivalChangeComfirm : UISceneNode
 {
     public override UISceneAttributes Attributes { get { return UISceneAttributes.StrongDialog | UISceneAttributes.ButtonClose; } }
+
+    [SerializeField]
+    private UILabel costLabel;
 
     private Action onDecide;
 
@@ -18,7 +23,9 @@ public class WorldMapRevivalChangeComfirm : UISceneNode
             new TransitionDialog(),
             Daughters.CategoryEnum.PreBattle,
             (GameObject go) => {
-                go.GetComponent<WorldMapRevivalChangeComfirm>().onDecide = onDecide;
+                var dialog = go.GetComponent<WorldMapRevivalChangeComfirm>();
+                dialog.onDecide = onDecide;
+                dialog.costLabel.text = Model.Instance.D.BattleService.Cost.ToString();
             });
     }
 
@@ -31,9 +38,17 @@ public class WorldMapRevivalChangeComfirm : UISceneNode
         UISceneManager.Instance.RemoveScreen(false);
         var callback = onDecide;
         onDecide = null;
-        if (callback != null)
+        if (callback == null)
         {
-            callback();
+            return;
         }
+        var battleService = Model.Instance.D.BattleService;
+        int cost = battleService.Cost;
+        if (!battleService.HaveEnoughChangeCost())
+        {
+            SimpleBuyingDialog.ShowResource(Home.Util.GetInsufficientResource(new DataModel.ResourceSet(cost, cost, cost, cost)), callback);
+            return;
+        }
+        callback();
     }
 }
