@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A tab of a tab bar. Choosing a tab (Value = true) clears the other tabs under the same parent;
+/// A tab of a tab bar. Choosing a tab (Value = true, or a click on it) clears the other tabs under the same parent;
 /// the chosen tab shows its active look, the others their inactive one.
 /// </summary>
 public class UITab : MonoBehaviour
@@ -54,6 +54,17 @@ public class UITab : MonoBehaviour
             {
                 this.button.isEnabled = value;
             }
+        }
+    }
+
+    /// <summary>
+    /// A click on an enabled tab chooses it.
+    /// </summary>
+    private void OnClick()
+    {
+        if (this.isEnabled)
+        {
+            this.Value = true;
         }
     }
 
