@@ -38,12 +38,18 @@ namespace BattleResult
             });
         }
 
+        /// <summary>
+        /// The raid is over once its result is seen: its record goes, as a raid battle's result
+        /// clears it, so the town offers it no more, and the header shows what the raider left.
+        /// </summary>
         public void OnClickOk()
         {
             var callback = closeCallback;
             closeCallback = null;
             if (callback != null)
             {
+                Model.Instance.D.BattleRobService.ClearBattleRobInfo();
+                UISceneManager.Instance.ResourcesUI.RefreshLabels();
                 callback();
             }
         }
