@@ -221,6 +221,7 @@ namespace Start
                     new[] { "guideObjective", "UIButtonEvent", "onClick", "OnGuidObjectiveClick" },
                     new[] { "battleButton", "UIButtonEvent", "onClick", "OnClickBattle" },
                     new[] { "battleRobButton", "UIButtonEvent", "onClick", "OnClickBattleRob" },
+                    new[] { "battleRobButton/battleRobLabel" },
                     new[] { "rankingButton", "UIButtonEvent", "onClick", "OnClickHonorRankButton" },
                     new[] { "deckButton", "UIButtonEvent", "onClick", "OnClickDeck" },
                     new[] { "secretBoxButton", "UIButtonEvent", "onClick", "OnClickSecretBox" },
