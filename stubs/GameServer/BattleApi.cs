@@ -417,7 +417,7 @@ namespace GameServer
 
         /// <summary>
         /// Ends the asynchronous battle: the damage ratio (sent in millionths, taken in percent) of the rival's reward is taken from the rival and
-        /// given to the player; half or more counts as a win.
+        /// given to the player; the finish reason tells the outcome, as the client decided it (the winning reasons are 1 to 5).
         /// </summary>
         static Dictionary<string, object> AsyncFinish(Request req)
         {
@@ -445,7 +445,7 @@ namespace GameServer
                         "attacker_person_id", p.Id, "damage_ratio", ratio, "resource_set", lost, "soldiers", p.Battle["soldiers"], "created_at", req.Now, "finished", false));
                 }
             }
-            bool win = ratio >= 50;
+            bool win = req.Int("finished_reason") <= 5;
             if (win)
             {
                 p.AsyncWinCount++;
