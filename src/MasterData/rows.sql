@@ -397,9 +397,9 @@ INSERT INTO deck_pack_m (deck_pack_m_id, order_id, hero_m_id, hero_level, soldie
 INSERT INTO battle_soldier_category_m (soldier_type, soldier_category) VALUES
 (10, 10), (20, 20), (30, 40), (40, 40), (50, 50), (100, 50), (110, 10), (120, 50), (130, 10), (140, 40), (150, 10), (160, 40), (170, 10);
 INSERT INTO battle_soldier_m (id, name, soldier_type, required_technology_m_id, hp, base_battle_power, attack_power, move_speed, max_attack_range, attack_speed, defense_power, range_defense_power, description, short_description, cost, period_produce_sec, sort, range_attack_flag) VALUES
-(1, 'SOLDIER_NAME_1', 10, 3, 100, 10, 10, 100, 1, 1000, 5, 5, 'SOLDIER_DESCRIPTION_1', 'SOLDIER_SHORT_DESCRIPTION_1', 10, 10000000, 1, 0),
-(2, 'SOLDIER_NAME_2', 20, 1, 120, 12, 12, 100, 1, 1000, 6, 4, 'SOLDIER_DESCRIPTION_2', 'SOLDIER_SHORT_DESCRIPTION_2', 12, 12000000, 2, 0),
-(3, 'SOLDIER_NAME_3', 50, 4, 80, 10, 12, 100, 5, 1000, 4, 6, 'SOLDIER_DESCRIPTION_3', 'SOLDIER_SHORT_DESCRIPTION_3', 12, 12000000, 3, 1);
+(1, 'SOLDIER_NAME_1', 10, 3, 100, 10, 10, 100, 1, 1000000, 5, 5, 'SOLDIER_DESCRIPTION_1', 'SOLDIER_SHORT_DESCRIPTION_1', 10, 10000000, 1, 0),
+(2, 'SOLDIER_NAME_2', 20, 1, 120, 12, 12, 100, 1, 1000000, 6, 4, 'SOLDIER_DESCRIPTION_2', 'SOLDIER_SHORT_DESCRIPTION_2', 12, 12000000, 2, 0),
+(3, 'SOLDIER_NAME_3', 50, 4, 80, 10, 12, 100, 5, 1000000, 4, 6, 'SOLDIER_DESCRIPTION_3', 'SOLDIER_SHORT_DESCRIPTION_3', 12, 12000000, 3, 1);
 INSERT INTO battle_soldier_graphic_m (battle_soldier_m_id, civilization_m_id, graphic, soldier_texture, graphic_2d, horse_model_type, horse_texture_type) VALUES
 (1, 1, 'soldier-1', 'soldier-1', 'soldier-1', 1, 1),
 (2, 1, 'soldier-2', 'soldier-2', 'soldier-2', 1, 1),
@@ -469,7 +469,7 @@ INSERT INTO city_expand_object_cost_m (destroyed_count, size_x, size_y, cost_foo
 INSERT INTO battle_building_m (battle_building_m_id, name, size_x, size_y, building_type, sort) VALUES
 (1, 'BATTLE_BUILDING_NAME_1', 4, 4, 1, 1);
 INSERT INTO battle_building_level_m (battle_building_m_id, level, required_technology_m_id, battle_build_cost, build_time, hp, base_battle_power, attack_power, field_view, min_attack_range, max_attack_range, attack_speed, defense_power, range_defense_power, description, range_attack_flag, battle_cap) VALUES
-(1, 1, 2, 0, 0, 1000, 10, 10, 10, 0, 5, 1000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_1', 1, 0);
+(1, 1, 2, 0, 0, 1000, 10, 10, 10, 0, 5, 1000000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_1', 1, 0);
 INSERT INTO battle_building_graphic_m (battle_building_m_id, level, civilization_m_id, graphic, common_bundle) VALUES
 (1, 1, 1, 'garrison-1', 0), (1, 1, 2, 'garrison-1', 0);
 INSERT INTO battle_building_preparation_m (battle_building_age, preparation_rate) VALUES (1, 1000000), (2, 1000000), (3, 1000000);
