@@ -42,9 +42,38 @@ public class Title : UISceneNode
 
         if (DeviceInfo.Instance.PersonId > 0)
         {
-            Model.Instance.Login(() => Game.Instance.ChangeScene(SceneName.Home));
+            Login();
         }
-        else if (Model.Instance.TutorialModel.Progress == TutorialModel.ProgressEnum.InputPlayerInfo)
+        else
+        {
+            // A device with no player signs in to the platform game service first: a player linked to its account is
+            // moved to the device, which then logs in as that player; else the new account is created with the link.
+            SocialServiceManager.PlatformGameService.Authenticate(StartNewPlayer, Login, false);
+        }
+    }
+
+    /// <summary>
+    /// A player logs in and goes Home, signing in again first where the player was linked on this device, so that
+    /// the link shows (the sign-in reads the link from the login).
+    /// </summary>
+    private void Login()
+    {
+        Model.Instance.Login(() =>
+        {
+            if (string.IsNullOrEmpty(SocialServiceManager.PlatformGameService.LinkedServiceID))
+            {
+                Game.Instance.ChangeScene(SceneName.Home);
+            }
+            else
+            {
+                SocialServiceManager.PlatformGameService.Authenticate(() => Game.Instance.ChangeScene(SceneName.Home), null, false);
+            }
+        });
+    }
+
+    private void StartNewPlayer()
+    {
+        if (Model.Instance.TutorialModel.Progress == TutorialModel.ProgressEnum.InputPlayerInfo)
         {
             // The battle tutorial is over but the name was never registered: the title makes way, so that the
             // registration stands on the root as it does after the battle.
