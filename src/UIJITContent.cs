@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// A list whose cells its protocol makes when the list is populated and takes back when it is emptied; the
-/// cells stand one under the other from the start index on.
+/// cells stand one under the other, and the view opens at the start index.
 /// </summary>
 public class UIJITContent : MonoBehaviour
 {
@@ -41,8 +41,8 @@ public class UIJITContent : MonoBehaviour
     }
 
     /// <summary>
-    /// Makes the cells from the start index to the end, laid out one under the other; the offset (a share of the
-    /// view) and the duration say how the view moves to the start index.
+    /// Makes every cell, laid out one under the other, and moves the view at once so that the start index stands
+    /// at the offset, a share of the view (0 its top, 1 its bottom); the scroll view takes no duration.
     /// </summary>
     public virtual void Populate(int startIndex = 0, float offset = 0f, float duration = 0f)
     {
@@ -52,7 +52,8 @@ public class UIJITContent : MonoBehaviour
             return;
         }
         float y = 0f;
-        for (int i = Mathf.Max(startIndex, 0); i < proto.Len; i++)
+        UIWidget start = null;
+        for (int i = 0; i < proto.Len; i++)
         {
             UIWidget cell = proto.CellAt(i);
             if (cell == null)
@@ -63,6 +64,17 @@ public class UIJITContent : MonoBehaviour
             cell.transform.localPosition = new Vector3(0f, y, 0f);
             y -= cell.height + padding;
             cells.Add(cell);
+            if (i == startIndex)
+            {
+                start = cell;
+            }
+        }
+        UIScrollView scrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
+        if (start != null && scrollView != null)
+        {
+            Vector4 clip = scrollView.panel.finalClipRegion;
+            float top = scrollView.transform.InverseTransformPoint(start.transform.position).y;
+            scrollView.MoveRelative(new Vector3(0f, clip.y + clip.w * 0.5f - offset * (clip.w - start.height) - top, 0f));
         }
     }
 }

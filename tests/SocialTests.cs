@@ -114,6 +114,8 @@ public class SocialTests
                 UICamera.Notify(pull, "OnDrag", new Vector2(0f, 120f));
                 UICamera.Notify(pull, "OnPress", false);
                 TestHost.RunFrames(() => board.GetContent<AllianceBbsContent>().Count == 34);
+                // The board's list holds every post: the 30 it showed and the four older ones under them.
+                Assert.Equal(34, board.GetComponentInChildren<UIJITContent>().Cells.Count);
             }
             finally
             {
