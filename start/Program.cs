@@ -832,6 +832,14 @@ namespace Start
                     new[] { "skillButtonIcon", "UIButtonEvent", "onClick", "StatusSkillClick" },
                     new[] { "leftButton", "UIButtonEvent", "onClick", "LeftButtonClick" },
                     new[] { "rightButton", "UIButtonEvent", "onClick", "RightButtonClick" },
+                    new[] { "goSellSP/sellSPLabel" },
+                    new[] { "goSellSP/totalheroSellSP" },
+                    new[] { "heroSellLabelArea/sellSpTable" },
+                    new[] { "heroSellLabelArea/sellSpTable/heroSellSP" },
+                    new[] { "leftButton/leftButtonSprite" },
+                    new[] { "leftButton/leftButtonLabel" },
+                    new[] { "rightButton/rightButtonSprite" },
+                    new[] { "rightButton/rightButtonLabel" },
                 } },
             { "HeroDetail", new[]
                 {
