@@ -850,7 +850,14 @@ namespace Start
                     new[] { "secretBoxFooter/ownValue" },
                     new[] { "secretBoxFooter/payButton" },
                 } },
-            { "HeroLimitBreakDialog", new[] { new[] { "", "UIButtonEvent", "onClick", "OnTouchScreen" } } },
+            { "HeroLimitBreakDialog", new[]
+                {
+                    new[] { "", "UIButtonEvent", "onClick", "OnTouchScreen" },
+                    new[] { "LimitBreakObj/beforeLevelCapLabel" },
+                    new[] { "LimitBreakObj/afterLevelCapLabel" },
+                    new[] { "LimitBreakObj/transcendLabel" },
+                    new[] { "GainPointObj/pointLabel" },
+                } },
             { "SkillDetailPanel", new[] { new[] { "screen", "UIButtonEvent", "onClick", "OnScreenClick" } } },
             { "DeckSoldierListItemStatus", new[]
                 {
