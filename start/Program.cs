@@ -437,6 +437,19 @@ namespace Start
                     new[] { "holdingsTab/button", "UIButton", "onClick", "OnHoldingsClick" },
                     new[] { "goButton", "UIButtonEvent", "onClick", "OnShopClick" },
                 } },
+            { "ShopHistoryCell", new[]
+                {
+                    new[] { "goShop/thumbnail" },
+                    new[] { "goShop/itemNameLabel" },
+                    new[] { "goShop/costLabel" },
+                    new[] { "goShop/costIcon" },
+                    new[] { "goUse/usePlaceLabel" },
+                    new[] { "goUse/useNumLabel" },
+                    new[] { "goUse/useNumTitleLabel" },
+                    new[] { "goReceipt/receiptPlaceLabel" },
+                    new[] { "goReceipt/buyNumLabel" },
+                    new[] { "goReceipt/buyNumTitleLabel" },
+                } },
             { "ShopCell", new[]
                 {
                     new[] { "cellButton", "UIButtonEvent", "onClick", "OnCellClick" },
