@@ -143,6 +143,7 @@ namespace Start
             return new[]
             {
                 new[] { "", partsClass },
+                new[] { "", "DetailDialogItem", "countIconType", "Building" },
                 new[] { "levelUpButton", "UIButtonEvent", "onClick", "OnLevelUpClick" },
                 new[] { "demolishButton", "UIButtonEvent", "onClick", "OnDemolishClick" },
                 new[] { "exteriorButton", "UIButtonEvent", "onClick", "OnExteriorChangeClick" },
@@ -292,6 +293,8 @@ namespace Start
             { "StoreHouseDetail", BuildingDetailParts("HomeStoreHouseDetailParts") },
             { "SoldierTrainDetail", BuildingDetailParts("HomeSoldierTrainDetailParts") },
             { "ResourceDetail", BuildingDetailParts("HomeResourceDetailParts") },
+            { "ArmyHouseDetail", new[] { new[] { "", "HomeArmyHouseDetailParts" }, new[] { "", "DetailDialogItem", "countIconType", "Building" } } },
+            { "DecorationDetail", new[] { new[] { "", "HomeDecorationDetailParts" }, new[] { "", "DetailDialogItem", "countIconType", "Building" } } },
             { "YesNoUI", new[]
                 {
                     new[] { "yesButton", "UIButtonEvent", "onClick", "OnYesButton" },
@@ -459,6 +462,20 @@ namespace Start
                     new[] { "outOfStockLabelParent/OutOfStockTimeLabel" },
                 } },
             { "ShopDetail", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnButtonClick" } } },
+            { "DetailDialog", new[]
+                {
+                    new[] { "headArea/headCivIcon" },
+                    new[] { "headArea/headBuildNameLabel" },
+                    new[] { "headLevelArea/headLevelLabel" },
+                    new[] { "countInfoArea/countIcon" },
+                    new[] { "countInfoArea/countLabel" },
+                    new[] { "countInfoArea/maxCountLabel" },
+                    new[] { "technologyLevelArea/technologyLevelIcons 0" },
+                    new[] { "technologyLevelArea/technologyLevelIcons 1" },
+                    new[] { "technologyLevelArea/technologyLevelIcons 2" },
+                    new[] { "technologyLevelArea/technologyLevelIcons 3" },
+                    new[] { "technologyLevelArea/technologyLevelIcons 4" },
+                } },
             { "ShopPurchaseDialog", new[]
                 {
                     new[] { "okButton", "UIButtonEvent", "onClick", "OnBuyClick" },
