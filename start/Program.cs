@@ -740,6 +740,8 @@ namespace Start
                     new[] { "donationButton", "UIButtonEvent", "onClick", "OnDonationClick" },
                     new[] { "newRequestBadge", "BadgeCtrl", "maxValue", "99" },
                     new[] { "revengeCountBadge", "BadgeCtrl", "maxValue", "99" },
+                    new[] { "newRequestObj/newRequestBadge" },
+                    new[] { "revengeCountObj/revengeCountBadge" },
                 } },
             { "AllianceBbs", new[]
                 {
@@ -752,6 +754,9 @@ namespace Start
                 {
                     new[] { "resourceReplyButton", "UIButtonEvent", "onClick", "OnResourceReplyClick" },
                     new[] { "deleteButton", "UIButtonEvent", "onClick", "OnDeleteClick" },
+                    new[] { "resourceRequestArea/messageRequestLabel" },
+                    new[] { "resourceRequestArea/resourceReplyButton" },
+                    new[] { "resourceRequestArea/resourceReplyIcon" },
                 } },
             { "AllianceResourceRequest", new[]
                 {
