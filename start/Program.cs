@@ -405,6 +405,9 @@ namespace Start
                     new[] { "requestedTabButton", "UIButton", "onClick", "OnRequestedTabClick" },
                     new[] { "applovalTabButton", "UIButton", "onClick", "OnApprovalTabClick" },
                     new[] { "logBookTabButton", "UIButton", "onClick", "OnLogBookTabClick" },
+                    new[] { "buttonObj/button" },
+                    new[] { "buttonObj/buttonIcon" },
+                    new[] { "buttonObj/buttonLocalize" },
                 } },
             { "FriendCell", new[] { new[] { "", "UIButton", "onClick", "OnClickPanel" } } },
             { "RewardList", new[]
