@@ -137,6 +137,9 @@ namespace Start
             new[] { "button", "UIButtonAnimation" },
         };
 
+        /// <summary>The rows of a civilization's effects (the same in each screen that lists them), each with the number that its header shows.</summary>
+        static readonly string[][] EffectRowParts = Enumerable.Range(0, 5).Select(i => new[] { "effectCtrls " + i, "CivilizationEffectCtrl", "index", (i + 1).ToString() }).ToArray();
+
         /// <summary>The buttons of a building's detail, the same in each building's part (its class first, as it carries them).</summary>
         static string[][] BuildingDetailParts(string partsClass)
         {
@@ -178,7 +181,7 @@ namespace Start
                     new[] { "confirmButton", "UIButtonEvent", "onClick", "OnConfirmClicked" },
                 } },
             { "CivilizationFirstSelectScreen", new[] { new[] { "background/root", "UIWidget" } } },
-            { "CiviDetail", new[] { new[] { "background/root", "UIWidget" } } },
+            { "CiviDetail", EffectRowParts.Concat(new[] { new[] { "background/root", "UIWidget" } }).ToArray() },
             { "CivilizationFirstSelectCell", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnCellClicked" } } },
             { "CiviSelectCell", new[]
                 {
@@ -323,12 +326,12 @@ namespace Start
                     new[] { "resourceGem", "HeaderResourceButton", "label", "labelGem" },
                     new[] { "", "HeaderUI", "resourceButtons", "resourceGem" },
                 } },
-            { "EvolveAgeDialog", new[]
+            { "EvolveAgeDialog", EffectRowParts.Concat(new[]
                 {
                     new[] { "evolveButton", "UIButtonEvent", "onClick", "OnOkButtonClicked" },
                     new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelButtonClicked" },
-                } },
-            { "AgeAdvancedEffect", new[] { new[] { "background/root", "UIWidget" } } },
+                }).ToArray() },
+            { "AgeAdvancedEffect", EffectRowParts.Concat(new[] { new[] { "background/root", "UIWidget" } }).ToArray() },
             { "CivilizationUnlockEffect", new[] { new[] { "", "CivilizationUnlockEffect", "tweenFinishTrigger", "tweenColor" } } },
             { "TechnologyScreen", new[]
                 {
