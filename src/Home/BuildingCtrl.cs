@@ -6,8 +6,8 @@ namespace Home
 {
     /// <summary>
     /// The state of a building object in the town: placed, standing, levelling up or being removed,
-    /// whether it is being dragged, the grid guide under it, and the gauge of its construction, level-up, removal or
-    /// training.
+    /// whether it is being dragged, the grid guide under it, and the gauge of its construction, level-up, removal,
+    /// training or age evolution.
     /// </summary>
     public class BuildingCtrl : ObjectCtrl
     {
@@ -55,6 +55,12 @@ namespace Home
                     buildingObject.UpdateProgressGauge(data.PeriodRemove - data.RemainingTimeRemove, data.PeriodRemove);
                     break;
                 default:
+                    var civ = Model.Instance.D.City.PlayerCivilization.CurrentCivilization;
+                    if (data.BuildingCategory == BuildingCategory.town_center && civ.RemainingTimeIncreaseAge > 0)
+                    {
+                        buildingObject.UpdateProgressGauge(civ.IncreaseAgePeriod - civ.RemainingTimeIncreaseAge, civ.IncreaseAgePeriod);
+                        break;
+                    }
                     var training = data.BuildingCategory >= BuildingCategory.produce_soldier_militia && data.BuildingCategory <= BuildingCategory.produce_soldier_cavalry
                         ? Model.Instance.D.City.GetProduceSoldierBuilding(data.BuildingId) : null;
                     if (training != null && training.NumberNotReady > 0)
