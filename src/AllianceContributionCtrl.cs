@@ -87,6 +87,7 @@ public class AllianceContributionCtrl : BasicAllianceListUI
                 UISceneManager.StopIndicator();
                 food = wood = stone = gold = 0;
                 UpdateAmounts();
+                UISceneManager.Instance.ResourcesUI.RefreshLabels();
                 Model.Instance.D.AllianceService.GetContributeLogs(list =>
                 {
                     listCtrl = new LogContent(scrollArea.transform, scrollArea, list);
