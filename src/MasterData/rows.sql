@@ -362,7 +362,7 @@ INSERT INTO alliance_activity_m (activity_id, activity_message) VALUES
 INSERT INTO hero_skill_m (id, name, short_description, description, graphic, skill_type, skill_category, skill_effect_type, skill_target_id, skill_time, skill_charge_time, skill_count_limit, skill_add_status1, skill_add_status2, skill_add_status3) VALUES
 (1, 'SKILL_NAME_1', 'SKILL_SHORT_DESCRIPTION_1', 'SKILL_DESCRIPTION_1', 'skill-1', 1, 1, 3000, 1, 10000000, 30000000, 1, 1, 0, 0);
 INSERT INTO hero_skill_target_m (id, target_type) VALUES (1, 1);
-INSERT INTO skill_state_change_m (id, effect_target, effect_value, rate, effect_time) VALUES (1, 100, 1100000, 1000000, 10);
+INSERT INTO skill_state_change_m (id, effect_target, effect_value, rate, effect_time) VALUES (1, 100, 1100000, 1000000, 10000000);
 INSERT INTO hero_m (hero_m_id, name, civilization_m_id, rarity, graphic, hero_animation, horse_model_type, horse_texture_type, skill_id, description, voice_se) VALUES
 (1, 'HERO_NAME_1', 1, 1, 'hero-1', 'hero-1', 1, 1, 1, 'HERO_DESCRIPTION_1', '1'),
 (2, 'HERO_NAME_2', 1, 2, 'hero-2', 'hero-2', 1, 1, 1, 'HERO_DESCRIPTION_2', '2'),
