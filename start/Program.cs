@@ -936,6 +936,7 @@ namespace Start
                     new[] { "LimitBreakObj/afterLevelCapLabel" },
                     new[] { "LimitBreakObj/transcendLabel" },
                     new[] { "GainPointObj/pointLabel" },
+                    new[] { "gainHero/gainHeroThumbnail" },
                 } },
             { "SkillDetailPanel", new[] { new[] { "screen", "UIButtonEvent", "onClick", "OnScreenClick" } } },
             { "DeckSoldierListItemStatus", new[]
