@@ -763,6 +763,18 @@ namespace Start
                     new[] { "resourceRequestArea/messageRequestLabel" },
                     new[] { "resourceRequestArea/resourceReplyButton" },
                     new[] { "resourceRequestArea/resourceReplyIcon" },
+                    new[] { "playerMessageArea/playerAvaterSprite" },
+                    new[] { "playerMessageArea/youBG" },
+                    new[] { "playerMessageArea/sentTimeLabel" },
+                    new[] { "playerMessageArea/playerNameLabel" },
+                    new[] { "playerMessageArea/messageLabel" },
+                    new[] { "playerMessageArea/resourceRequestArea" },
+                    new[] { "activityArea/activitySentTimeLabel" },
+                    new[] { "activityArea/activityNameLabel" },
+                    new[] { "activityArea/activityMessageLabel" },
+                    new[] { "revengeActivityArea/revengeActivitySentTimeLabel" },
+                    new[] { "revengeActivityArea/revengeActivityNameLabel" },
+                    new[] { "revengeActivityArea/revengeActivityMessageLabel" },
                 } },
             { "AllianceResourceRequest", new[]
                 {
