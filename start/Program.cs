@@ -481,6 +481,8 @@ namespace Start
                     new[] { "technologyLevelArea/technologyLevelIcons 2" },
                     new[] { "technologyLevelArea/technologyLevelIcons 3" },
                     new[] { "technologyLevelArea/technologyLevelIcons 4" },
+                    new[] { "infoBarArea/infoBarLabel" },
+                    new[] { "infoBarArea/infoBarValueLabel" },
                 } },
             { "ShopPurchaseDialog", new[]
                 {
