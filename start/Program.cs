@@ -140,6 +140,10 @@ namespace Start
         /// <summary>The rows of a civilization's effects (the same in each screen that lists them), each with the number that its header shows.</summary>
         static readonly string[][] EffectRowParts = Enumerable.Range(0, 5).Select(i => new[] { "effectCtrls " + i, "CivilizationEffectCtrl", "index", (i + 1).ToString() }).ToArray();
 
+        /// <summary>The labels of a building's level-up cost and time (its levelUpInfo), under the area that its level-up check shows.</summary>
+        static readonly string[][] LevelUpInfoParts = new[] { "Wood", "Food", "Gold", "Stone" }.SelectMany(r => new[] { r + "CostLabel", r + "CostLabelAOE" })
+            .Concat(new[] { "LevelUpTimeLabel" }).Select(p => new[] { "levelUpInfoArea/" + p }).ToArray();
+
         /// <summary>The buttons of a building's detail, the same in each building's part (its class first, as it carries them).</summary>
         static string[][] BuildingDetailParts(string partsClass)
         {
@@ -293,10 +297,40 @@ namespace Start
                     new[] { "", "HomeSoldierTrainBuildMenuParts", "RaisingLevelButtons", "levelUpShortenButton" },
                 } },
             { "TownCenterDetail", BuildingDetailParts("HomeTownCenterDetailParts") },
-            { "StoreHouseDetail", BuildingDetailParts("HomeStoreHouseDetailParts") },
-            { "SoldierTrainDetail", BuildingDetailParts("HomeSoldierTrainDetailParts") },
-            { "ResourceDetail", BuildingDetailParts("HomeResourceDetailParts") },
-            { "ArmyHouseDetail", new[] { new[] { "", "HomeArmyHouseDetailParts" }, new[] { "", "DetailDialogItem", "countIconType", "Building" } } },
+            { "StoreHouseDetail", BuildingDetailParts("HomeStoreHouseDetailParts").Concat(LevelUpInfoParts).Concat(new[]
+                {
+                    new[] { "normalInfoArea/descriptionLabel" },
+                    new[] { "normalInfoArea/Food" },
+                    new[] { "normalInfoArea/Wood" },
+                    new[] { "normalInfoArea/Stone" },
+                    new[] { "normalInfoArea/Gold" },
+                    new[] { "levelUpInfoArea/Food" },
+                    new[] { "levelUpInfoArea/Wood" },
+                    new[] { "levelUpInfoArea/Stone" },
+                    new[] { "levelUpInfoArea/Gold" },
+                }).ToArray() },
+            { "SoldierTrainDetail", BuildingDetailParts("HomeSoldierTrainDetailParts").Concat(LevelUpInfoParts).Concat(new[]
+                {
+                    new[] { "normalInfoArea/descriptionLabel" },
+                    new[] { "normalInfoArea/limitTrainingLabel" },
+                    new[] { "normalInfoArea/costFactorLabel" },
+                    new[] { "levelUpInfoArea/levelUpLimitTrainingInfo" },
+                    new[] { "levelUpInfoArea/levelUpCostFactorInfo" },
+                }).ToArray() },
+            { "ResourceDetail", BuildingDetailParts("HomeResourceDetailParts").Concat(LevelUpInfoParts).Concat(new[]
+                {
+                    new[] { "normalInfoArea/descriptionLabel" },
+                    new[] { "normalInfoArea/producePerHourLabel" },
+                    new[] { "normalInfoArea/storageCapacityLabel" },
+                    new[] { "levelUpInfoArea/levelUpProducePerHourInfo" },
+                    new[] { "levelUpInfoArea/levelUpStorageCapacityInfo" },
+                }).ToArray() },
+            { "ArmyHouseDetail", new[] { new[] { "", "HomeArmyHouseDetailParts" }, new[] { "", "DetailDialogItem", "countIconType", "Building" } }.Concat(LevelUpInfoParts).Concat(new[]
+                {
+                    new[] { "normalInfoArea/descriptionLabel" },
+                    new[] { "normalInfoArea/unitCapacityLabel" },
+                    new[] { "levelUpInfoArea/levelUpUnitCapatityInfo" },
+                }).ToArray() },
             { "DecorationDetail", new[] { new[] { "", "HomeDecorationDetailParts" }, new[] { "", "DetailDialogItem", "countIconType", "Building" } } },
             { "YesNoUI", new[]
                 {
