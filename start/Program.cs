@@ -95,6 +95,7 @@ namespace Start
             { "SoldierListCell", "SoldierListItem" },
             { "Soldier", "SoldierViewDetailDialogItem" },
             { "ShopDetail", "ShopDetailItem" },
+            { "ItemDetail", "ItemDetailItem" },
             { "BattleRobLoseResultUI", "BattleRobLoseResultScreen" },
             { "PlayerLevelUp", "PlayerLevelUpUI" },
             { "CivilLevelUp", "CivilLevelUpUI" },
@@ -396,6 +397,9 @@ namespace Start
                     new[] { "deckButton", "UIButtonEvent", "onClick", "OnDeckClick" },
                     new[] { "technologyButton", "UIButtonEvent", "onClick", "OnTechnologyClick" },
                     new[] { "civilizationButton", "UIButtonEvent", "onClick", "OnCivilizationClick" },
+                    new[] { "itemButton", "UIButtonEvent", "onClick", "OnItemClick" },
+                    new[] { "cityButton", "UIButtonEvent", "onClick", "OnCityClick" },
+                    new[] { "officialSiteButton", "UIButtonEvent", "onClick", "OnOfficialSiteClick" },
                 } },
             { "Profile", new[]
                 {
@@ -502,6 +506,11 @@ namespace Start
                     new[] { "outOfStockLabelParent/OutOfStockTimeLabel" },
                 } },
             { "ShopDetail", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnButtonClick" } } },
+            { "ItemDetail", new[]
+                {
+                    new[] { "", "DetailDialogItem", "countIconType", "Item" },
+                    new[] { "btnBuild", "UIButtonEvent", "onClick", "OnBuildClick" },
+                } },
             { "DetailDialog", new[]
                 {
                     new[] { "headArea/headCivIcon" },
