@@ -326,13 +326,13 @@ namespace Start
                     new[] { "levelUpInfoArea/levelUpProducePerHourInfo" },
                     new[] { "levelUpInfoArea/levelUpStorageCapacityInfo" },
                 }).ToArray() },
-            { "ArmyHouseDetail", new[] { new[] { "", "HomeArmyHouseDetailParts" }, new[] { "", "DetailDialogItem", "countIconType", "Building" } }.Concat(LevelUpInfoParts).Concat(new[]
+            { "ArmyHouseDetail", BuildingDetailParts("HomeArmyHouseDetailParts").Concat(LevelUpInfoParts).Concat(new[]
                 {
                     new[] { "normalInfoArea/descriptionLabel" },
                     new[] { "normalInfoArea/unitCapacityLabel" },
                     new[] { "levelUpInfoArea/levelUpUnitCapatityInfo" },
                 }).ToArray() },
-            { "DecorationDetail", new[] { new[] { "", "HomeDecorationDetailParts" }, new[] { "", "DetailDialogItem", "countIconType", "Building" } } },
+            { "DecorationDetail", BuildingDetailParts("HomeDecorationDetailParts") },
             { "YesNoUI", new[]
                 {
                     new[] { "yesButton", "UIButtonEvent", "onClick", "OnYesButton" },
