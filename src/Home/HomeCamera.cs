@@ -6,7 +6,8 @@ namespace Home
     /// <summary>
     /// The home's camera: it looks down on a point of the ground from a distance. A swipe moves the point, a pinch
     /// the distance, and the code moves and zooms it to a target over a time in milliseconds. A tap picks the
-    /// building on the tapped tile; a long tap on one drags it to another tile.
+    /// building on the tapped tile; a long tap on one drags it to another tile, and a swipe that starts on a new
+    /// building being placed drags that building instead of the view.
     /// </summary>
     public class HomeCamera : MonoBehaviour
     {
@@ -21,6 +22,7 @@ namespace Home
         private bool attached;
         private Vector2 lastSwipePosition;
         private BuildingObject dragged;
+        private BuildingObject swiped;
         private int draggedFromX;
         private int draggedFromY;
 
@@ -246,14 +248,41 @@ namespace Home
             HomeCtrl.Instance.EnableAllGui();
         }
 
+        /// <summary>The new building being placed, where the screen point is on its footprint.</summary>
+        private BuildingObject PickPlacingBuilding(Vector2 screenPosition)
+        {
+            var target = HomeCtrl.Instance.ObjManager.GetMoveTargetObject();
+            if (moving || target == null || HomeCtrl.Instance.CurrentStatus != HomeCtrl.Status.MoveBuilding)
+            {
+                return null;
+            }
+            var building = target.GetComponent<BuildingObject>();
+            var point = Util.ConvScreenToMapPos(screenPosition, LayerConst.FieldMask, groundPoint) - building.CachedTransform.position;
+            var size = building.CenterOffset * 2f;
+            return building.Ctrl.IsMove && point.x >= 0f && point.z >= 0f && point.x <= size.x && point.z <= size.z ? building : null;
+        }
+
         private void OnSwipeStart(Gesture gesture)
         {
             lastSwipePosition = gesture.position;
+            swiped = PickPlacingBuilding(gesture.startPosition);
+            if (swiped != null)
+            {
+                swiped.OnSwipeStart();
+            }
         }
 
-        /// <summary>The ground follows the finger: the further the camera, the further a pixel moves it.</summary>
+        /// <summary>
+        /// The building being placed follows the finger that started on it; else the ground does: the further the
+        /// camera, the further a pixel moves it.
+        /// </summary>
         private void OnSwipe(Gesture gesture)
         {
+            if (swiped != null)
+            {
+                swiped.OnSwipe();
+                return;
+            }
             if (moving || !HomeCtrl.Instance.CanReceiveInput())
             {
                 return;
