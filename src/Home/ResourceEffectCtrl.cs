@@ -12,9 +12,10 @@ namespace Home
     {
         private const float HarvestFadeTime = 1.0f;
 
-        /// <summary>Shows "+value" over the building, then fades it out.</summary>
+        /// <summary>Shows "+value" over the building, then fades it out; the header shows what the player holds now.</summary>
         public void ResourcePlay(int value)
         {
+            UISceneManager.Instance.ResourcesUI.RefreshLabels();
             GameObject go = ResourceManager.Spawn(ResType.HOME_RESOURCE_HARVEST_EFFECT_PREFAB, NGUIToolsAOE.GetUIRoot().transform);
             UILabel label = go.GetComponentInChildren<UILabel>();
             if (label != null)
