@@ -169,7 +169,8 @@ namespace Start
         /// the nearest of the game's components above it (the prefab's own, or a part's such as a deck member's) with, where a
         /// fifth is given, the field or property of that component which the method's parameter reads, or another
         /// field of that component and its value (a value of its enum, a number, or the path of an object of the prefab), or a
-        /// transform's local position ("x y z"), or "layer" and the layer of the object; for an
+        /// transform's local position ("x y z"), or "layer" and the layer of the object, or "active" and false for an
+        /// object that starts inactive; for an
         /// animator, the state whose clip calls the method at its end. A path alone moves the object named last under the one
         /// before it, where the prefab has it there.
         /// </summary>
@@ -780,6 +781,10 @@ namespace Start
                     new[] { "expResultWindow/expPanel/civilExp/levelUp", "UIEffectSprite", "effectSprite", "expResultWindow/expPanel/civilExp/levelUp/effectSprite" },
                     new[] { "expResultWindow/expPanel/civilExp/levelUp", "LvUpEffectUI", "blinkEffect", "expResultWindow/expPanel/civilExp/levelUp/blinkEffect" },
                     new[] { "expResultWindow/expPanel/civilExp/levelUp/blinkEffect", "UISprite" },
+                    new[] { "expResultWindow", "ExpResultWindow", "active", "false" },
+                    new[] { "rewardResultWindow", "RewardResultWindow", "active", "false" },
+                    new[] { "tierResultWindow", "TierResultWindow", "active", "false" },
+                    new[] { "allianceResultWindow", "AllianceResultWindow", "active", "false" },
                 } },
             { "AllianceEstablishDialog", new[] { new[] { "establishButton", "UIButtonEvent", "onClick", "OnEstablishClick" } } },
             { "AllianceRecruitSetting", new[]
@@ -1246,7 +1251,8 @@ namespace Start
                 bool isClip = type == typeof(Animator);
                 var position = part.Length == 4 && field == null && type == typeof(Transform) ? part[3].Split(' ').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
                 bool isLayer = part.Length == 4 && field == null && part[2] == "layer";
-                if (type == null || (part.Length >= 4 && !isClip && !isLayer && position == null && (field == null || (isEvent && target == null))))
+                bool isActive = part.Length == 4 && field == null && part[2] == "active";
+                if (type == null || (part.Length >= 4 && !isClip && !isLayer && !isActive && position == null && (field == null || (isEvent && target == null))))
                 {
                     Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");
                     continue;
@@ -1276,6 +1282,10 @@ namespace Start
                 else if (isLayer)
                 {
                     holder.gameObject.layer = int.Parse(part[3]);
+                }
+                else if (isActive)
+                {
+                    holder.gameObject.SetActive(bool.Parse(part[3]));
                 }
             }
         }
