@@ -696,6 +696,11 @@ namespace Start
                     new[] { "reserveIcon", "BadgeCtrl", "maxValue", "99" },
                 }).ToArray() },
             { "BattleHeroRingMenuSkillItem", RingMenuItemParts },
+            { "battle_skill_cutin", new[]
+                {
+                    new[] { "backGround", "TweenAlpha" },
+                    new[] { "", "Skill", "backGround", "backGround" },
+                } },
             { "BattleUIProductionGauge", new[]
                 {
                     new[] { "reserveIcons 0", "BadgeCtrl", "maxValue", "99" },
