@@ -696,6 +696,11 @@ namespace Start
                     new[] { "reserveIcon", "BadgeCtrl", "maxValue", "99" },
                 }).ToArray() },
             { "BattleHeroRingMenuSkillItem", RingMenuItemParts },
+            { "BattleUIFooter", new[]
+                {
+                    new[] { "buildButton", "BuildButton" },
+                    new[] { "buildButton", "UIButtonEvent", "onClick", "OnBuildClick" },
+                } },
             { "battle_skill_cutin", new[]
                 {
                     new[] { "backGround", "TweenAlpha" },
