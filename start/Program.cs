@@ -221,6 +221,11 @@ namespace Start
                     new[] { "", "BoxCollider" },
                     new[] { "", "UIButtonEvent", "onClick", "OnPanelClick" },
                 } },
+            { "ScreenClickPanel", new[]
+                {
+                    new[] { "", "ScreenClickPanel", "panelButton", "" },
+                    new[] { "", "UIButtonEvent", "onClick", "OnScreenButtonClick" },
+                } },
             { "HomeTopUI", new[]
                 {
                     new[] { "", "LeftBadgesUpdate" },
@@ -371,7 +376,11 @@ namespace Start
                     new[] { "cancelButton", "UIButtonEvent", "onClick", "OnCancelButtonClicked" },
                 }).ToArray() },
             { "AgeAdvancedEffect", EffectRowParts.Concat(new[] { new[] { "background/root", "UIWidget" } }).ToArray() },
-            { "CivilizationUnlockEffect", new[] { new[] { "", "CivilizationUnlockEffect", "tweenFinishTrigger", "tweenColor" } } },
+            { "CivilizationUnlockEffect", new[]
+                {
+                    new[] { "", "CivilizationUnlockEffect", "tweenFinishTrigger", "tweenColor" },
+                    new[] { "detailButton", "UIButtonEvent", "onClick", "OnClickDetail" },
+                } },
             { "TechnologyScreen", new[]
                 {
                     new[] { "transitionBackground/root", "UIWidget" },
@@ -812,6 +821,9 @@ namespace Start
                     new[] { "leaveButton", "UIButtonEvent", "onClick", "OnLeaveClick" },
                     new[] { "dissolveButton", "UIButtonEvent", "onClick", "OnDissolveClick" },
                     new[] { "donationButton", "UIButtonEvent", "onClick", "OnDonationClick" },
+                    new[] { "reNameButton", "UIButtonEvent", "onClick", "OnRenameClick" },
+                    new[] { "aoeNameInput", "UIInputAOE", "onSubmit", "OnAllianceNameSubmit" },
+                    new[] { "emblemButton", "UIButtonEvent", "onClick", "OnChangeEmblemClick" },
                     new[] { "newRequestBadge", "BadgeCtrl", "maxValue", "99" },
                     new[] { "revengeCountBadge", "BadgeCtrl", "maxValue", "99" },
                     new[] { "newRequestObj/newRequestBadge" },
@@ -887,6 +899,13 @@ namespace Start
                 } },
             { "HomeVisitorSuccessDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButton" } } },
             { "HomeVisitorFailedDialog", new[] { new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButton" } } },
+            { "AllianceScoutBoard", new[]
+                {
+                    new[] { "filterButton", "UIButtonEvent", "onClick", "OnFilterClick" },
+                    new[] { "BGSearchBox", "UIEventTrigger", "onSelect", "OnInputSearchSelected" },
+                    new[] { "BGSearchBox", "UIInputAOE", "onSubmit", "OnInputSearchSubmit" },
+                    new[] { "myJoinAppButton", "UIButtonEvent", "onClick", "OnMyJoinAllianceApplicationClick" },
+                } },
             { "AllianceScoutBoardCell", new[]
                 {
                     new[] { "", "UIButtonEvent", "onClick", "OnOtherAllianceClick" },

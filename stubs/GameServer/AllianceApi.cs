@@ -75,6 +75,10 @@ namespace GameServer
                 Master(req, a);
                 if (req.Form.ContainsKey("alliance_name") && req.Str("alliance_name") != (string)a["name"])
                 {
+                    if (req.Now - W.L(a["name_changed_at"]) <= DeckApi.Constant("ALLIANCE_NAME_CHANGE_INTERVAL"))
+                    {
+                        throw new ApiError(6108, "the name was changed within its interval");
+                    }
                     a["name"] = req.Str("alliance_name");
                     a["name_changed_at"] = req.Now;
                 }
@@ -162,9 +166,9 @@ namespace GameServer
                 {
                     list = list.Where(a => W.I(a["play_motivation"]) == req.Int("play_motivation"));
                 }
-                if (req.Bool("auto_join"))
+                if (req.Form.ContainsKey("auto_join"))
                 {
-                    list = list.Where(a => (bool)a["auto_join"]);
+                    list = list.Where(a => (bool)a["auto_join"] == req.Bool("auto_join"));
                 }
                 return W.D("alliance_scout_board", list.Take(20).Select(a => (object)Scout(a)).ToList());
             });
