@@ -53,14 +53,14 @@ public class Title : UISceneNode
     }
 
     /// <summary>
-    /// A player logs in and goes Home, signing in again first where the player was linked on this device, so that
-    /// the link shows (the sign-in reads the link from the login).
+    /// A player logs in and goes Home, signing in again first where the login says the player is linked, so that
+    /// the link shows (an unlinked player stays unlinked).
     /// </summary>
     private void Login()
     {
         Model.Instance.Login(() =>
         {
-            if (string.IsNullOrEmpty(SocialServiceManager.PlatformGameService.LinkedServiceID))
+            if (!Model.Instance.D.DataLinkService.IsPersonDataLinked(SocialServiceManager.PlatformGameService.ServiceType))
             {
                 Game.Instance.ChangeScene(SceneName.Home);
             }
