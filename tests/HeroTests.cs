@@ -97,6 +97,9 @@ public class HeroTests : System.IDisposable
         Assert.Equal(new[] { 0.05, 0.25, 0.7 }, boxes.GetSecretBoxDrops(1).Select(d => System.Math.Round(d.Probability, 6)).ToArray());
         Assert.Equal(SecretBoxUseStatus.NOT_ENOUGH_VIRTUAL_MONEY, boxes.GetSecretBoxUseStatus(1));
         Assert.Equal(SecretBoxUseStatus.NOT_ENOUGH_SOCIAL_POINT, boxes.GetSecretBoxUseStatus(2));
+        // A box listed before points come (as its tab keeps it) reads what the player holds now.
+        G.playerService.SocialPoint = 4;
+        Assert.Equal(4, active[1].OwnValue);
     }
 
     [Fact]

@@ -144,7 +144,23 @@ namespace DataModelImplements
 
             public int DiscountRate { get { return 0; } }
 
-            public int OwnValue { get; private set; }
+            /// <summary>What the player holds now of what pays the box.</summary>
+            public int OwnValue
+            {
+                get
+                {
+                    switch (PayType)
+                    {
+                        case SecretBoxPayType.Ticket:
+                            var ticketItem = G.itemService.GetItemById(ticket.item_m_id);
+                            return ticketItem == null ? 0 : ticketItem.Amount;
+                        case SecretBoxPayType.GachaPoint:
+                            return G.playerService.SocialPoint;
+                        default:
+                            return G.playerService.VirtualMoney;
+                    }
+                }
+            }
 
             public long TimeStartSeconds { get { return master.time_start; } }
 
@@ -187,24 +203,11 @@ namespace DataModelImplements
                     PayType = master.secret_box_type == Sisters.SecretBoxType.social_point ? SecretBoxPayType.GachaPoint : SecretBoxPayType.Gem;
                     PayValue = master.cost_amount;
                 }
-                RefreshOwnValue();
             }
 
+            /// <summary>OwnValue reads the holding when asked: nothing to refresh.</summary>
             public void RefreshOwnValue()
             {
-                switch (PayType)
-                {
-                    case SecretBoxPayType.Ticket:
-                        var ticketItem = G.itemService.GetItemById(ticket.item_m_id);
-                        OwnValue = ticketItem == null ? 0 : ticketItem.Amount;
-                        break;
-                    case SecretBoxPayType.GachaPoint:
-                        OwnValue = G.playerService.SocialPoint;
-                        break;
-                    default:
-                        OwnValue = G.playerService.VirtualMoney;
-                        break;
-                }
             }
         }
 
