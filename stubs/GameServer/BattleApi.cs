@@ -398,13 +398,10 @@ namespace GameServer
                 "async_resource_reward", W.ResourceSet(W.L(have["food"]) / 10, W.L(have["wood"]) / 10, W.L(have["gold"]) / 10, W.L(have["stone"]) / 10));
         }
 
+        /// <summary>A new start replaces an open battle, as campaign_start does.</summary>
         static Dictionary<string, object> AsyncStart(Request req)
         {
             var p = req.Player;
-            if (p.Battle != null && (string)p.Battle["kind"] == "async" && W.L(p.Battle["started_at"]) > req.Now - 600)
-            {
-                throw new ApiError(5003, "an asynchronous battle is already going on");
-            }
             int rivalId = req.Int("person_id");
             if (rivalId > 0)
             {
