@@ -409,7 +409,8 @@ INSERT INTO battle_soldier_graphic_m (battle_soldier_m_id, civilization_m_id, gr
 (3, 2, 'soldier-3', 'soldier-3', 'soldier-3', 1, 1);
 
 -- Technology: one that unlocks the second soldier and one that shortens the first soldier's training, open to the
--- first civilization for a civilization point each; the other soldiers' come with the first age.
+-- first civilization for a civilization point each; the other soldiers' come with the first age. Each stands in the tree
+-- of its kind: the soldier's in the units', the garrison's in the fortifications', the training's in the research's.
 INSERT INTO technology_m (technology_m_id, name, age, level, graphic, effect_description, effect_rate, target_category, target_id, civilization_point, age_unlock, campaign_unlock, common_bundle, background_graphic, confirm_background_graphic, class_icon_graphic) VALUES
 (1, 'TECHNOLOGY_NAME_1', 1, 1, 'tech-1', 'TECHNOLOGY_EFFECT_1', 0, 1, 2, 1, 0, 0, 0, 'tech-bg-1', 'tech-bg-confirm-1', 'tech-class-1'),
 (2, 'TECHNOLOGY_NAME_2', 1, 1, 'tech-2', 'TECHNOLOGY_EFFECT_2', 0, 2, 1, 0, 1, 0, 0, 'tech-bg-1', 'tech-bg-confirm-1', 'tech-class-1'),
@@ -417,7 +418,7 @@ INSERT INTO technology_m (technology_m_id, name, age, level, graphic, effect_des
 (4, 'TECHNOLOGY_NAME_4', 1, 1, 'tech-4', 'TECHNOLOGY_EFFECT_4', 0, 1, 3, 0, 1, 0, 0, 'tech-bg-4', 'tech-bg-confirm-4', 'tech-class-4'),
 (5, 'TECHNOLOGY_NAME_5', 1, 1, 'tech-5', 'TECHNOLOGY_EFFECT_5', 100000, 6, 10, 1, 0, 0, 0, 'tech-bg-5', 'tech-bg-confirm-5', 'tech-class-5');
 INSERT INTO technology_civilization_m (technology_m_id, civilization_m_id) VALUES (1, 1), (2, 1), (3, 1), (4, 1), (5, 1), (2, 2), (3, 2), (4, 2);
-INSERT INTO technology_tile_mesh_m (category_id, technology_m_id, x, y, tile_type) VALUES (1, 1, 0, 0, 0), (1, 2, 1, 0, 0), (1, 5, 0, 1, 0);
+INSERT INTO technology_tile_mesh_m (category_id, technology_m_id, x, y, tile_type) VALUES (1, 1, 0, 0, 0), (3, 2, 0, 0, 0), (5, 5, 0, 0, 0);
 INSERT INTO technology_interior_soldier_time_m (technology_m_id, soldier_category, effect_rate) VALUES (5, 10, 100000);
 INSERT INTO technology_pack_m (technology_pack_id, technology_m_id) VALUES (1, 1), (1, 2);
 
