@@ -481,13 +481,15 @@ INSERT INTO battle_npc_m (battle_npc_id, campaign_category_id, name, level, icon
 INSERT INTO battle_tutorial_m (battle_tutorial_id, tutorial_id, player_civ, player_age, player_technology_pack_id, player_deck_id, player_garrison_hp, enemy_civ, enemy_age, enemy_technology_pack_id, enemy_deck_id, enemy_garrison_hp, time_limit_sec, battle_map_id, fog_enable, initial_battle_resource, battle_resource_add_interval) VALUES
 (1, 3, 1, 1, 1, 1, 1000, 1, 1, 1, 1, 500, 300, 1, 0, 100, 10);
 
--- Campaign: one category, two scenarios, their easy, normal and hard levels, their conditions and rewards; the
--- treasures the world map holds. The first easy level's opponent is one hero of three soldiers (deck 2), which a new
--- player's one trained hero can beat.
-INSERT INTO world_map_campaign_category_m (campaign_category_id, name, sort) VALUES (1, 'CAMPAIGN_CATEGORY_NAME_1', 1);
-INSERT INTO world_map_campaign_category_position_m (id, campaign_category_id, position_type, x, y) VALUES (1, 1, 1, 0, 0);
+-- Campaign: two categories, the first of two scenarios and the second, which opens once they are cleared, of one; their
+-- easy, normal and hard levels, their conditions and rewards; the treasures the world map holds. The first easy level's
+-- opponent is one hero of three soldiers (deck 2), which a new player's one trained hero can beat.
+INSERT INTO world_map_campaign_category_m (campaign_category_id, name, sort) VALUES (1, 'CAMPAIGN_CATEGORY_NAME_1', 1),
+(2, 'CAMPAIGN_CATEGORY_NAME_2', 2);
+INSERT INTO world_map_campaign_category_position_m (id, campaign_category_id, position_type, x, y) VALUES (1, 1, 1, 0, 0), (2, 2, 1, 0, 0);
 INSERT INTO world_map_campaign_scenario_m (id, campaign_scenario_id, campaign_category_id, name, sort) VALUES (1, 1, 1, 'CAMPAIGN_SCENARIO_NAME_1', 1),
-(2, 2, 1, 'CAMPAIGN_SCENARIO_NAME_2', 2);
+(2, 2, 1, 'CAMPAIGN_SCENARIO_NAME_2', 2),
+(3, 3, 2, 'CAMPAIGN_SCENARIO_NAME_3', 1);
 INSERT INTO world_map_treasure_m (game_element_type, graphic) VALUES (1, 'worldmap-treasure-1'), (3, 'worldmap-treasure-3');
 INSERT INTO campaign_condition_m (id, title, description, target_type, target_id, target_quantity, action_type, ai_priority, ai_action_id) VALUES
 (1, 'CAMPAIGN_CONDITION_TITLE_1', 'CAMPAIGN_CONDITION_DESCRIPTION_1', 101, -1, 1, 2, 0, 0),
@@ -500,7 +502,10 @@ INSERT INTO campaign_level_m (id, campaign_scenario_id, difficulty, battle_map_i
 (3, 1, 3, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (4, 2, 1, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (5, 2, 2, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
-(6, 2, 3, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0);
+(6, 2, 3, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
+(7, 3, 1, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
+(8, 3, 2, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
+(9, 3, 3, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0);
 INSERT INTO campaign_reward_m (id, campaign_scenario_id, difficulty, is_first, game_element_type, element_m_id, amount, rate) VALUES
 (1, 1, 2, 1, 1, 0, 100, 1000000),
 (2, 1, 2, 0, 3, 0, 50, 1000000),
