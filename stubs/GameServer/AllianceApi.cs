@@ -75,10 +75,6 @@ namespace GameServer
                 Master(req, a);
                 if (req.Form.ContainsKey("alliance_name") && req.Str("alliance_name") != (string)a["name"])
                 {
-                    if (req.Now - W.L(a["name_changed_at"]) <= DeckApi.Constant("ALLIANCE_NAME_CHANGE_INTERVAL"))
-                    {
-                        throw new ApiError(6108, "the name was changed within its interval");
-                    }
                     a["name"] = req.Str("alliance_name");
                     a["name_changed_at"] = req.Now;
                 }
