@@ -221,6 +221,11 @@ namespace Start
                     new[] { "", "BoxCollider" },
                     new[] { "", "UIButtonEvent", "onClick", "OnPanelClick" },
                 } },
+            { "wmap002", new[]
+                {
+                    new[] { "back-ground", "UITexture" },
+                    new[] { "txt-description", "UILabel" },
+                } },
             { "ScreenClickPanel", new[]
                 {
                     new[] { "", "ScreenClickPanel", "panelButton", "" },

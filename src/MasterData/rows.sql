@@ -482,7 +482,7 @@ INSERT INTO battle_tutorial_m (battle_tutorial_id, tutorial_id, player_civ, play
 (1, 3, 1, 1, 1, 1, 1000, 1, 1, 1, 1, 500, 300, 1, 0, 100, 10);
 
 -- Campaign: two categories, the first of two scenarios and the second, which opens once they are cleared, of one; their
--- easy, normal and hard levels, their conditions and rewards; the treasures the world map holds. The first easy level's
+-- easy, normal and hard levels, their conditions and rewards; the treasures the world map holds. An easy level's
 -- opponent is one hero of three soldiers (deck 2), which a new player's one trained hero can beat.
 INSERT INTO world_map_campaign_category_m (campaign_category_id, name, sort) VALUES (1, 'CAMPAIGN_CATEGORY_NAME_1', 1),
 (2, 'CAMPAIGN_CATEGORY_NAME_2', 2);
@@ -500,10 +500,10 @@ INSERT INTO campaign_level_m (id, campaign_scenario_id, difficulty, battle_map_i
 (1, 1, 2, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (2, 1, 1, 1, 300, 1, 1, 1, 2, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (3, 1, 3, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
-(4, 2, 1, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
+(4, 2, 1, 1, 300, 1, 1, 1, 2, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (5, 2, 2, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (6, 2, 3, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
-(7, 3, 1, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
+(7, 3, 1, 1, 300, 1, 1, 1, 2, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (8, 3, 2, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (9, 3, 3, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0);
 INSERT INTO campaign_reward_m (id, campaign_scenario_id, difficulty, is_first, game_element_type, element_m_id, amount, rate) VALUES
