@@ -491,6 +491,10 @@ INSERT INTO world_map_campaign_scenario_m (id, campaign_scenario_id, campaign_ca
 (2, 2, 1, 'CAMPAIGN_SCENARIO_NAME_2', 2),
 (3, 3, 2, 'CAMPAIGN_SCENARIO_NAME_3', 1);
 INSERT INTO world_map_treasure_m (game_element_type, graphic) VALUES (1, 'worldmap-treasure-1'), (3, 'worldmap-treasure-3');
+-- The world map's ground, three tiles by two (each of 512 placed by its centre), and one layer over it.
+INSERT INTO world_map_graphic_m (id, graphic_type, graphic, x, y) VALUES (1, 1, 'worldmap-base-1', 256, 256), (2, 1, 'worldmap-base-2', 768, 256),
+(3, 1, 'worldmap-base-3', 1280, 256), (4, 1, 'worldmap-base-4', 256, 768), (5, 1, 'worldmap-base-5', 768, 768),
+(6, 1, 'worldmap-base-6', 1280, 768), (7, 2, 'worldmap-layer-1', 768, 512);
 INSERT INTO campaign_condition_m (id, title, description, target_type, target_id, target_quantity, action_type, ai_priority, ai_action_id) VALUES
 (1, 'CAMPAIGN_CONDITION_TITLE_1', 'CAMPAIGN_CONDITION_DESCRIPTION_1', 101, -1, 1, 2, 0, 0),
 (2, 'CAMPAIGN_CONDITION_TITLE_2', 'CAMPAIGN_CONDITION_DESCRIPTION_2', 1, -1, 1, 2, 0, 0);
