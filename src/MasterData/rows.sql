@@ -23,6 +23,9 @@ INSERT INTO civilization_effect_m (effect_id, effect_target, description, effect
 INSERT INTO civilization_effect_age_m (civilization_m_id, age, effect_id, effect_rate) VALUES
 (1, 1, 1, 0), (1, 2, 1, 100000), (1, 3, 1, 200000),
 (2, 1, 2, 0), (2, 2, 2, 100000), (2, 3, 2, 200000);
+-- The platform achievement of each civilization's age advance (build_empire: the civilization, the age reached).
+INSERT INTO achievement_m (achievement_m_id, achievement_type, custom_value, incremental_value, google_play_id, game_center_id) VALUES
+(1, 1, 1, 2, 'ACHIEVEMENT_BUILD_EMPIRE_1', 'ACHIEVEMENT_BUILD_EMPIRE_1'), (2, 1, 2, 2, 'ACHIEVEMENT_BUILD_EMPIRE_2', 'ACHIEVEMENT_BUILD_EMPIRE_2');
 INSERT INTO person_level_m (level, level_exp, multi_build_limit, reward_civilization_point) VALUES
 (1, 0, 1, 0), (2, 100, 1, 1), (3, 300, 2, 1), (4, 600, 2, 1), (5, 1000, 3, 1);
 INSERT INTO person_title_m (id, name, grade, description) VALUES (1, 'TITLE_NAME_1', 1, 'TITLE_DESCRIPTION_1'), (2, 'TITLE_NAME_2', 2, 'TITLE_DESCRIPTION_2');

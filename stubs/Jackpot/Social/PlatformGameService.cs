@@ -1,7 +1,8 @@
 // Stand-in for the Jackpot library's platform game service (sign-in, cloud shared data, achievements): it signs in to no
 // real service. Where PLATFORM_GAME_ACCOUNT names an account, Authenticate signs in as that account, whose cloud shared data
 // is a file of it in the folder that PLATFORM_GAME_FOLDER names (the system's temporary folder where it names none), so
-// devices signed in to one account share it; without an account it is never signed in. Achievements are never reported.
+// devices signed in to one account share it; without an account it is never signed in. An achievement is reported (its
+// unlock logged) only while signed in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -126,7 +127,9 @@ namespace Jackpot.Social.GameService
 
     public class ReportAchievementContext
     {
+        Action onSuccess;
         Action<GameServiceError> onFailure;
+        string achievementId;
 
         ReportAchievementContext()
         {
@@ -134,11 +137,12 @@ namespace Jackpot.Social.GameService
 
         public static ReportAchievementContext CreateUnlockContext(string achievementId)
         {
-            return new ReportAchievementContext();
+            return new ReportAchievementContext { achievementId = achievementId };
         }
 
         public ReportAchievementContext OnSuccessReport(Action callback)
         {
+            onSuccess = callback;
             return this;
         }
 
@@ -150,7 +154,15 @@ namespace Jackpot.Social.GameService
 
         public void Execute()
         {
-            if (onFailure != null)
+            if (PlatformGameService.Instance.IsSignedIn())
+            {
+                Logger.Get<PlatformGameService>().Debug("achievement unlocked: " + achievementId + " for " + PlatformGameService.Instance.PlayerIdentifier());
+                if (onSuccess != null)
+                {
+                    onSuccess();
+                }
+            }
+            else if (onFailure != null)
             {
                 onFailure(GameServiceError.NotSignedIn());
             }
