@@ -829,11 +829,26 @@ namespace Start
                     new[] { "reNameButton", "UIButtonEvent", "onClick", "OnRenameClick" },
                     new[] { "aoeNameInput", "UIInputAOE", "onSubmit", "OnAllianceNameSubmit" },
                     new[] { "emblemButton", "UIButtonEvent", "onClick", "OnChangeEmblemClick" },
+                    new[] { "rankingButton", "UIButtonEvent", "onClick", "OnRankingClick" },
                     new[] { "newRequestBadge", "BadgeCtrl", "maxValue", "99" },
                     new[] { "revengeCountBadge", "BadgeCtrl", "maxValue", "99" },
                     new[] { "newRequestObj/newRequestBadge" },
                     new[] { "revengeCountObj/revengeCountBadge" },
                 } },
+            { "AllianceRanking", new[]
+                {
+                    new[] { "topButton", "UIButtonEvent", "onClick", "OnTopClick" },
+                    new[] { "myAllianceButton", "UIButtonEvent", "onClick", "OnMyAllianceClick" },
+                } },
+            { "AllianceRankingCell", new[]
+                {
+                    new[] { "RankLabel", "UILabel" },
+                    new[] { "AllianceEmblem", "UISprite" },
+                    new[] { "AllianceName", "UILabel" },
+                    new[] { "LevelLabel", "UILabel" },
+                    new[] { "PointLabel", "UILabel" },
+                } },
+            { "AllianceEmblemCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
             { "AllianceBbs", new[]
                 {
                     new[] { "commentButton", "UIButtonEvent", "onClick", "OnCommentButtonClick" },
