@@ -357,6 +357,8 @@ INSERT INTO asset_bundle_list_m (platform, filename, filesize, hash, asset_bundl
 INSERT INTO alliance_level_m (level, max_member, need_exp) VALUES (1, 10, 0), (2, 20, 1000);
 INSERT INTO alliance_emblem_m (id, name, description, graphic, obtain_type, alliance_level) VALUES
 (1, 'ALLIANCE_EMBLEM_NAME_1', 'ALLIANCE_EMBLEM_DESCRIPTION_1', 'emblem-1', 0, 1);
+-- The second emblem, for alliance points in the shop.
+INSERT INTO alliance_emblem_m (id, name, description, graphic, obtain_type, alliance_level) VALUES (2, 'ALLIANCE_EMBLEM_NAME_2', 'ALLIANCE_EMBLEM_DESCRIPTION_2', 'emblem-2', 0, 0);
 INSERT INTO alliance_activity_m (activity_id, activity_message) VALUES
 (1, 'ALLIANCE_ACTIVITY_MESSAGE_1'), (2, 'ALLIANCE_ACTIVITY_MESSAGE_2'), (3, 'ALLIANCE_ACTIVITY_MESSAGE_3'),
 (4, 'ALLIANCE_ACTIVITY_MESSAGE_4'), (5, 'ALLIANCE_ACTIVITY_MESSAGE_5');
@@ -529,6 +531,8 @@ INSERT INTO google_product_m (product_id, price, amount, name, start, end, graph
 INSERT INTO shop_commodity_m (id, shop_type, shop_title, description, release_start, release_end, game_element_type, element_m_id, cost_type, default_cost, buying_limit, num_days_reset_limit, commodity_amount, newcomer_hours, graphic, atlas) VALUES
 (1, 2, 'SHOP_TITLE_1', 'SHOP_DESCRIPTION_1', 0, 2147483647, 10, 1, 1, 5, 0, 0, 1, 0, 'item-ticket-1', 1),
 (2, 2, 'SHOP_TITLE_2', 'SHOP_DESCRIPTION_2', 0, 2147483647, 1, NULL, 1, 5, 5, 1, 1000, 0, 'item-food-1', 1);
+INSERT INTO shop_commodity_m (id, shop_type, shop_title, description, release_start, release_end, game_element_type, element_m_id, cost_type, default_cost, buying_limit, num_days_reset_limit, commodity_amount, newcomer_hours, graphic, atlas) VALUES
+(3, 4, 'SHOP_TITLE_3', 'SHOP_DESCRIPTION_3', 0, 2147483647, 50, 2, 3, 100, 0, 0, 1, 0, 'emblem-2', 1);
 INSERT INTO secret_box_m (secret_box_m_id, secret_box_type, name, sort, cost_amount, time_start, time_end, bonus_item_id, quantity, event_description, asset) VALUES
 (1, 1, 'SECRET_BOX_NAME_1', 1, 10, 0, 2147483647, NULL, 1, 'SECRET_BOX_EVENT_DESCRIPTION_1', 'secretbox-1'),
 (2, 2, 'SECRET_BOX_NAME_2', 2, 1, 0, 2147483647, NULL, 1, 'SECRET_BOX_EVENT_DESCRIPTION_2', 'secretbox-2');
