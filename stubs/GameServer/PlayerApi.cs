@@ -174,7 +174,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Gives a game element (GameElementType: resources 1-7, item 10, hero 30, alliance point 51, title 60, technology 70).
+        /// Gives a game element (GameElementType: resources 1-7, item 10, hero 30, alliance emblem 50, alliance point 51, title 60, technology 70).
         /// </summary>
         public static void Grant(Player p, int type, int elementId, int amount, long now, List<object> limitBreaks = null)
         {
@@ -192,6 +192,13 @@ namespace GameServer
                     for (int i = 0; i < Math.Max(1, amount); i++)
                     {
                         GainHero(p, elementId, now, limitBreaks ?? new List<object>());
+                    }
+                    break;
+                case 50:
+                    var owner = Program.World.Alliance(p.AllianceId);
+                    if (owner != null && !((List<object>)owner["emblems"]).Any(e => W.I(e) == elementId))
+                    {
+                        ((List<object>)owner["emblems"]).Add(elementId);
                     }
                     break;
                 case 51:
