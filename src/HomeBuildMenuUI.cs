@@ -125,6 +125,8 @@ public class HomeBuildMenuUI : UISceneNode, IGuideObjectiveNode
                 return typeof(HomeTownCenterBuildMenuParts);
             case BuildingCategory.pool_resource:
                 return typeof(HomeStoreHouseBuildMenuParts);
+            case BuildingCategory.pool_soldier:
+                return typeof(HomeArmyHouseBuildMenuParts);
             case BuildingCategory.produce_soldier_militia:
             case BuildingCategory.produce_soldier_spearman:
             case BuildingCategory.produce_soldier_archer:
@@ -135,6 +137,9 @@ public class HomeBuildMenuUI : UISceneNode, IGuideObjectiveNode
             case BuildingCategory.produce_resource_stone:
             case BuildingCategory.produce_resource_gold:
                 return typeof(HomeResourceBuildMenuParts);
+            case BuildingCategory.embassy:
+            case BuildingCategory.decoration:
+                return typeof(HomeDecorationBuildMenuParts);
             case BuildingCategory.expand_object:
                 return typeof(HomeExpandBuildMenuParts);
             default:

@@ -89,6 +89,9 @@ namespace Start
             { "TownCenterMenu", "HomeTownCenterBuildMenuParts" },
             { "StoreHouseMenu", "HomeStoreHouseBuildMenuParts" },
             { "ResourceMenu", "HomeResourceBuildMenuParts" },
+            { "ArmyHouseMenu", "HomeArmyHouseBuildMenuParts" },
+            { "EmbassyMenu", "HomeDecorationBuildMenuParts" },
+            { "DecorationMenu", "HomeDecorationBuildMenuParts" },
             { "ExpandMenu", "HomeExpandBuildMenuParts" },
             { "SoldierTrainMenu", "HomeSoldierTrainBuildMenuParts" },
             { "HorizontalListDialog", "HomeHorizontalListUI" },
@@ -289,6 +292,31 @@ namespace Start
                     new[] { "", "HomeResourceBuildMenuParts", "NormalButtons", "levelUpButton" },
                     new[] { "", "HomeResourceBuildMenuParts", "NormalButtons", "detailButton" },
                     new[] { "", "HomeResourceBuildMenuParts", "RaisingLevelButtons", "levelUpShortenButton" },
+                } },
+            { "ArmyHouseMenu", new[]
+                {
+                    new[] { "levelUpButton", "UIButtonEvent", "onClick", "OnLevelUpClick" },
+                    new[] { "detailButton", "UIButtonEvent", "onClick", "OnDetailClick" },
+                    new[] { "shortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "levelUpShortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "", "HomeArmyHouseBuildMenuParts", "BuildingButtons", "shortenButton" },
+                    new[] { "", "HomeArmyHouseBuildMenuParts", "NormalButtons", "levelUpButton" },
+                    new[] { "", "HomeArmyHouseBuildMenuParts", "NormalButtons", "detailButton" },
+                    new[] { "", "HomeArmyHouseBuildMenuParts", "RaisingLevelButtons", "levelUpShortenButton" },
+                } },
+            { "EmbassyMenu", new[]
+                {
+                    new[] { "detailButton", "UIButtonEvent", "onClick", "OnDetailClick" },
+                    new[] { "shortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "", "HomeDecorationBuildMenuParts", "BuildingButtons", "shortenButton" },
+                    new[] { "", "HomeDecorationBuildMenuParts", "NormalButtons", "detailButton" },
+                } },
+            { "DecorationMenu", new[]
+                {
+                    new[] { "detailButton", "UIButtonEvent", "onClick", "OnDetailClick" },
+                    new[] { "shortenButton", "UIButtonEvent", "onClick", "OnShortenClick" },
+                    new[] { "", "HomeDecorationBuildMenuParts", "BuildingButtons", "shortenButton" },
+                    new[] { "", "HomeDecorationBuildMenuParts", "NormalButtons", "detailButton" },
                 } },
             { "ExpandMenu", new[]
                 {
