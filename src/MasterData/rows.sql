@@ -482,6 +482,17 @@ INSERT INTO battle_building_level_m (battle_building_m_id, level, required_techn
 (1, 1, 2, 0, 0, 1000, 10, 10, 10, 0, 5, 1000000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_1', 1, 0);
 INSERT INTO battle_building_graphic_m (battle_building_m_id, level, civilization_m_id, graphic, common_bundle) VALUES
 (1, 1, 1, 'garrison-1', 0), (1, 1, 2, 'garrison-1', 0);
+-- The buildings an army puts up in battle, one of each kind: a watchtower, a frontline base, a siege workshop, a resource building.
+INSERT INTO battle_building_m (battle_building_m_id, name, size_x, size_y, building_type, sort) VALUES
+(2, 'BATTLE_BUILDING_NAME_2', 2, 2, 2, 2), (3, 'BATTLE_BUILDING_NAME_3', 2, 2, 3, 3), (4, 'BATTLE_BUILDING_NAME_4', 2, 2, 4, 4), (5, 'BATTLE_BUILDING_NAME_5', 2, 2, 5, 5);
+INSERT INTO battle_building_level_m (battle_building_m_id, level, required_technology_m_id, battle_build_cost, build_time, hp, base_battle_power, attack_power, field_view, min_attack_range, max_attack_range, attack_speed, defense_power, range_defense_power, description, range_attack_flag, battle_cap) VALUES
+(2, 1, 2, 50, 10000000, 500, 10, 10, 10, 0, 5, 1000000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_2', 1, 1),
+(3, 1, 2, 50, 10000000, 500, 10, 0, 10, 0, 0, 1000000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_3', 0, 1),
+(4, 1, 2, 50, 10000000, 500, 10, 0, 10, 0, 0, 1000000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_4', 0, 1),
+(5, 1, 2, 50, 10000000, 500, 10, 0, 10, 0, 0, 1000000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_5', 0, 1);
+INSERT INTO battle_building_graphic_m (battle_building_m_id, level, civilization_m_id, graphic, common_bundle) VALUES
+(2, 1, 1, 'watchtower-1', 0), (2, 1, 2, 'watchtower-1', 0), (3, 1, 1, 'frontline-1', 0), (3, 1, 2, 'frontline-1', 0),
+(4, 1, 1, 'workshop-1', 0), (4, 1, 2, 'workshop-1', 0), (5, 1, 1, 'resource-building-1', 0), (5, 1, 2, 'resource-building-1', 0);
 INSERT INTO battle_building_preparation_m (battle_building_age, preparation_rate) VALUES (1, 1000000), (2, 1000000), (3, 1000000);
 INSERT INTO battle_map_m (id, map_data, description, weather, map_object, effect, time_limit_sec, use_target, size_x, size_y) VALUES
 (1, 1, 'MAP_DESCRIPTION_1', 1, 1, 3, 300, 1, 1280, 1280);
