@@ -738,6 +738,8 @@ namespace Start
                     new[] { "reserveIcon", "BadgeCtrl", "maxValue", "99" },
                 }).ToArray() },
             { "BattleHeroRingMenuSkillItem", RingMenuItemParts },
+            { "BattleBuildRingMenuItem", RingMenuItemParts.Concat(new[] { new[] { "", "BuildRingMenuItem" } }).ToArray() },
+            { "BattleDestroyBuildingRingMenuItem", RingMenuItemParts.Concat(new[] { new[] { "", "DestroyBuildingRingMenuItem" } }).ToArray() },
             { "BattleUIFooter", new[]
                 {
                     new[] { "buildButton", "BuildButton" },

@@ -69,6 +69,18 @@ namespace Battle
                 {
                     BattleUIController.Instance.ChangeLayer(buildingThumb.CachedTransform, BattleUIController.BattleUILayer.SelectedThumbnail);
                 }
+                if (BuildingModel is BattleFrontlineBaseModel)
+                {
+                    SpawnHeroRingMenu.Open(buildingThumb, BuildingModel);
+                }
+                else if (BuildingModel is BattleWorkshopModel)
+                {
+                    SpawnWeaponRingMenu.Open(buildingThumb, BuildingModel);
+                }
+                else if (!isGarrison)
+                {
+                    DestroyBuildingRingMenu.Open(buildingThumb, BuildingModel);
+                }
             }
         }
 
