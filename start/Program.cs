@@ -769,8 +769,9 @@ namespace Start
                     new[] { "mapButton", "UIButtonEvent", "onClick", "OnMapClick" },
                 } },
             { "ba063_prefab", new[] { new[] { "ray06", "Transform" } } },
-            // A building's (and a map object's) model holds its box on the PathCollision layer, which the paths go around.
-            { "model", new[] { new[] { "pathCollision", "BoxCollider", "layer", "30" } } },
+            // A building's (and a map object's) model holds its box on the PathCollision layer, which the paths go around,
+            // and the animator that plays a battle building's collapse.
+            { "model", new[] { new[] { "pathCollision", "BoxCollider", "layer", "30" }, new[] { "", "Animator" } } },
             { "MapRoot", new[]
                 {
                     new[] { "PlayerBase", "Transform", "localPosition", "240 0 240" },
