@@ -716,6 +716,7 @@ namespace Start
                     new[] { "FightTag", "UIButtonEvent", "onClick", "OnTapBattle" },
                 } },
             { "AsyncBattleTutorialUI", new[] { new[] { "", "UIButtonEvent", "onClick", "OnScreenTapped" } } },
+            { "EasyTutorialUI", new[] { new[] { "", "UIButtonEvent", "onClick", "OnScreenTapped" } } },
             { "WorldMapRevivalChangeComfirm", new[] { new[] { "decideButton", "UIButtonEvent", "onClick", "OnDecideClick" } } },
             { "WorldMapTierDialog", new[] { new[] { "", "UIButtonEvent", "onClick", "OnClickScreen" } } },
             { "SNSPostDialog", new[]
@@ -725,7 +726,16 @@ namespace Start
                     new[] { "googlePlusButton", "UIButtonEvent", "onClick", "OnGooglePlusTapped" },
                     new[] { "closeButton", "UIButtonEvent", "onClick", "OnCloseButtonTapped" },
                 } },
-            { "WorldMapListCell", new[] { new[] { "button", "UIButtonEvent", "onClick", "OnCellClick" } } },
+            { "WorldMapListCell", new[]
+                {
+                    new[] { "button", "UIButtonEvent", "onClick", "OnCellClick" },
+                    new[] { "goCategory/categoryIndexLabel" }, new[] { "goCategory/categoryLabel" },
+                    new[] { "goCategory/categoryIndexLabelAOE" }, new[] { "goCategory/categoryLabelAOE" },
+                    new[] { "goScenario/scenarioIndexLabel" }, new[] { "goScenario/scenarioLabel" },
+                    new[] { "goScenario/scenarioIndexLabelAOE" }, new[] { "goScenario/scenarioLabelAOE" },
+                    new[] { "goScenario/easyStarParent" }, new[] { "goScenario/normalStarParent" }, new[] { "goScenario/hardStarParent" },
+                    new[] { "goScenario/easyStarParent/easyStar" }, new[] { "goScenario/normalStarParent/normalStar" }, new[] { "goScenario/hardStarParent/hardStar" },
+                } },
             { "WorldMapScenarioDetailScreen", new[]
                 {
                     new[] { "easyButton", "UIButtonEvent", "onClick", "OnEasyClick" },

@@ -579,6 +579,16 @@ INSERT INTO tutorial_sequence_m (tutorial_id, sequence_no, command, target_value
 (3, 2, 117, NULL, 'TUTORIAL_MESSAGE_3_2', 2, 0),
 (3, 3, 108, NULL, 'TUTORIAL_MESSAGE_3_3', 1, 0),
 (3, 4, 118, NULL, 'TUTORIAL_MESSAGE_3_4', 1, 0);
+-- The first-visit pages: one for each kind a screen shows (secret box, enchant, technology, objective, deck, world map,
+-- ranking).
+INSERT INTO easy_tutorial_m (tutorial_category, page_no, asset_bundle, graphic, description) VALUES
+(1, 1, 'ui-easy-tutorial.unity3d', 'easy-tutorial-1', 'EASY_TUTORIAL_DESCRIPTION_1'),
+(2, 1, 'ui-easy-tutorial.unity3d', 'easy-tutorial-2', 'EASY_TUTORIAL_DESCRIPTION_2'),
+(3, 1, 'ui-easy-tutorial.unity3d', 'easy-tutorial-3', 'EASY_TUTORIAL_DESCRIPTION_3'),
+(4, 1, 'ui-easy-tutorial.unity3d', 'easy-tutorial-4', 'EASY_TUTORIAL_DESCRIPTION_4'),
+(5, 1, 'ui-easy-tutorial.unity3d', 'easy-tutorial-5', 'EASY_TUTORIAL_DESCRIPTION_5'),
+(6, 1, 'ui-easy-tutorial.unity3d', 'easy-tutorial-6', 'EASY_TUTORIAL_DESCRIPTION_6'),
+(8, 1, 'ui-easy-tutorial.unity3d', 'easy-tutorial-8', 'EASY_TUTORIAL_DESCRIPTION_8');
 
 -- Constants and parameters that the client reads when it loads.
 INSERT INTO aoe_constant (constant_key, constant_value) VALUES
