@@ -750,6 +750,7 @@ namespace Start
             { "BattleHeroRingMenuSkillItem", RingMenuItemParts },
             { "BattleBuildRingMenuItem", RingMenuItemParts.Concat(new[] { new[] { "", "BuildRingMenuItem" } }).ToArray() },
             { "BattleDestroyBuildingRingMenuItem", RingMenuItemParts.Concat(new[] { new[] { "", "DestroyBuildingRingMenuItem" } }).ToArray() },
+            { "BattleSpawnWeaponRingMenuItem", RingMenuItemParts.Concat(new[] { new[] { "", "SpawnWeaponRingMenuItem" } }).ToArray() },
             { "BattleUIFooter", new[]
                 {
                     new[] { "buildButton", "BuildButton" },
