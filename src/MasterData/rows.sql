@@ -30,9 +30,9 @@ INSERT INTO person_level_m (level, level_exp, multi_build_limit, reward_civiliza
 (1, 0, 1, 0), (2, 100, 1, 1), (3, 300, 2, 1), (4, 600, 2, 1), (5, 1000, 3, 1);
 INSERT INTO person_title_m (id, name, grade, description) VALUES (1, 'TITLE_NAME_1', 1, 'TITLE_DESCRIPTION_1'), (2, 'TITLE_NAME_2', 2, 'TITLE_DESCRIPTION_2');
 INSERT INTO tier_classes_m (id, tier_type, class_number, title, promotion_point, demotion_point, resources_bonus, enemy_ai, battle_resource_get_base, battle_resource_add_interval, battle_resource_start_value) VALUES
-(1, 3, 1, 'TIER_TITLE_1', 100, 0, 0, 0, 10, 10, 100),
-(2, 2, 1, 'TIER_TITLE_2', 300, 50, 100000, 0, 10, 10, 100),
-(3, 1, 1, 'TIER_TITLE_3', 1000, 200, 200000, 0, 10, 10, 100);
+(1, 3, 1, 'TIER_TITLE_1', 100, 0, 0, 0, 10, 1000000, 100),
+(2, 2, 1, 'TIER_TITLE_2', 300, 50, 100000, 0, 10, 1000000, 100),
+(3, 1, 1, 'TIER_TITLE_3', 1000, 200, 200000, 0, 10, 1000000, 100);
 INSERT INTO battle_rob_reward_m (id, tier_class_m_id, game_element_type, element_m_id, amount, rate) VALUES
 (1, 1, 1, 0, 100, 1000000), (2, 2, 1, 0, 200, 1000000), (3, 3, 1, 0, 300, 1000000);
 INSERT INTO country_m (id, name, graphic, sort_id) VALUES (1, 'COUNTRY_NAME_1', 'country-1', 1);
