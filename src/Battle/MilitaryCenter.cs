@@ -939,8 +939,8 @@ namespace Battle
                     BattleSound.PlaySE("Stop_AMB_FIRE_A", this.gameObject);
                     BattleSound.PlaySE("Stop_AMB_FIRE_B", this.gameObject);
                     break;
-                // On Breakage, the fire sounds stop, the thumbnail shows its death state, and the
-                // ring menu closes only if it belongs to this building.
+                // On Breakage, the fire sounds stop, the thumbnail shows its death state, the
+                // ring menu closes only if it belongs to this building, and the building collapses.
                 case BattleBuildingModel.BuildingStatus.Breakage:
                     // 壊れるとエフェクトは消える
                     BattleSound.PlaySE("Stop_AMB_FIRE_A", this.gameObject);
@@ -951,6 +951,7 @@ namespace Battle
                         CloseRingMenu();
                     }
                     DestroyAiTree();
+                    StartCollapseAnime();
                     break;
                 default:
                     break;
