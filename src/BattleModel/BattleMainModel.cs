@@ -138,6 +138,7 @@ namespace BattleModel
 
 		void OnConditionAchieved()
 		{
+			BattleUICondition.ShowClear(BattleWinLoseConditionModel.WinConditions, BattleWinLoseConditionModel.GetCurrentWinCondition().ConditionIndex - 1);
 		}
 
 		void OnTimeLimit()
@@ -200,7 +201,14 @@ namespace BattleModel
 
 			if (this.status == Status.Battle)
 			{
+				float before = BattleTimer.elapsedTime;
 				BattleTimer.Update(elapsedTime);
+				// A campaign reinforcement whose time was passed in this step is sent.
+				foreach (var reinforcement in DataModel.BattleCondition.ReinforcementEvents.FindAll(e => before < e.TimeSec && e.TimeSec <= BattleTimer.elapsedTime))
+				{
+					var hero = BattleBattalionModel.Get(DataModel.BattleCondition.EnemyArmy.GroupID).GetReinforcementHero(reinforcement.OrderId);
+					new Battle.ReinforcementSortieCommand(hero, (float)hero.ParameterModel.ProductionTime, true);
+				}
 			}
 		}
 

@@ -7,7 +7,7 @@ namespace BattleModel
 {
     /// <summary>
     /// Decides the battle from its conditions. The win conditions are met one after another: the
-    /// first is released at the start, each met one releases the next, and meeting the last wins.
+    /// first is released at the start, each met one releases the next and is reported, and meeting the last wins.
     /// Meeting any lose condition loses. The battle's events (a building or squad destroyed, a
     /// building or weapon made, resources gathered, fog opened, a point reached, time up) count
     /// towards the released win condition and towards every lose condition they match.
@@ -117,11 +117,15 @@ namespace BattleModel
             var current = GetCurrentWinCondition();
             if (current != null && Count(current, type, action, value, model, isReinforcement))
             {
-                Achieve(current);
+                current.IsAchieved = true;
                 int next = WinConditions.IndexOf(current) + 1;
                 if (next < WinConditions.Count)
                 {
                     WinConditions[next].IsReleased = true;
+                    if (onAchieved != null)
+                    {
+                        onAchieved();
+                    }
                 }
                 else
                 {
@@ -134,7 +138,7 @@ namespace BattleModel
                 var lose = LoseConditions[i];
                 if (!lose.IsAchieved && Count(lose, type, action, value, model, isReinforcement))
                 {
-                    Achieve(lose);
+                    lose.IsAchieved = true;
                     Finish(false, action == CampaignActionType.timeout, lose);
                     return;
                 }
@@ -143,15 +147,6 @@ namespace BattleModel
             if (action == CampaignActionType.timeout)
             {
                 Finish(false, true, null);
-            }
-        }
-
-        private static void Achieve(BattleWinLoseCondition condition)
-        {
-            condition.IsAchieved = true;
-            if (onAchieved != null)
-            {
-                onAchieved();
             }
         }
 

@@ -38,6 +38,7 @@ namespace DataModel
         public static ActiveArmy ReinforcementArmy { get { return Current.ReinforcementArmy; } }
         public static Dictionary<int, int> EnemyAI { get { return Current.EnemyAI; } }
         public static Dictionary<int, int> ReinforcementAI { get { return Current.ReinforcementAI; } }
+        public static List<CampaignReinforcementEvent> ReinforcementEvents { get { return Current.ReinforcementEvents; } }
 
         /// <summary>The objects placed on the current setting's map, by kind.</summary>
         public static Dictionary<int, List<object>> MapObjectPlacement { get { return Current.MapObjectPlacement; } }

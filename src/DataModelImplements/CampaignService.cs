@@ -178,6 +178,7 @@ namespace DataModelImplements
             }
             var reinforcement = G.campaignMRepos.GetEnemyReinforcementMaster(level.ReinforcementDeckId).Select(r => (int?)r.deck_pack_m_id).FirstOrDefault();
             BattleCondition.SetUpReinforcementArmyData(TutorialService.Army(reinforcement, level.EnemyCivilizationId, level.EnemyAge, level.EnemyTechnologyPackId, BattleCondition.ReinforcementAI, level.EnemyHeroName, level.EnemyHeroLevel));
+            BattleCondition.ReinforcementEvents.AddRange(G.campaignMRepos.GetEnemyReinforcementMaster(level.ReinforcementDeckId).Select(r => new CampaignReinforcementEvent { TimeSec = r.time_sec, OrderId = r.order_id }));
             BattleCondition.SetCampaignMode(true);
             BattleCondition.SetRobMode(false);
             BattleCondition.SetRevengeMode(false);

@@ -397,6 +397,8 @@ INSERT INTO merge_cost_enchant_m (hero_level, rate) VALUES (1, 1000000), (2, 100
 INSERT INTO deck_pack_m (deck_pack_m_id, order_id, hero_m_id, hero_level, soldier_id, soldier_quantity, enemy_ai) VALUES
 (1, 0, 1, 1, 1, 5, 1), (1, 1, 2, 1, 2, 5, 1),
 (2, 0, 1, 1, 1, 3, 1);
+-- The reinforcement of scenario 1's normal level: one hero of three spearmen.
+INSERT INTO deck_pack_m (deck_pack_m_id, order_id, hero_m_id, hero_level, soldier_id, soldier_quantity, enemy_ai) VALUES (3, 0, 2, 1, 2, 3, 1);
 
 -- Soldiers: every soldier type has its category; two soldiers are trained.
 INSERT INTO battle_soldier_category_m (soldier_type, soldier_category) VALUES
@@ -412,6 +414,8 @@ INSERT INTO battle_soldier_graphic_m (battle_soldier_m_id, civilization_m_id, gr
 (1, 2, 'soldier-1', 'soldier-1', 'soldier-1', 1, 1),
 (2, 2, 'soldier-2', 'soldier-2', 'soldier-2', 1, 1),
 (3, 2, 'soldier-3', 'soldier-3', 'soldier-3', 1, 1);
+-- Each soldier kind counters one other: militia the archer, the archer the spearman, the spearman the militia.
+INSERT INTO battle_anti_unit_m (attack_side_soldier_type, defence_side_soldier_type, attack_rate) VALUES (10, 50, 1500000), (50, 20, 1500000), (20, 10, 1500000);
 
 -- Siege weapons: a mangonel that any army may send from its siege workshop, with no technology, a graphic per civilization;
 -- it throws farther than a castle shoots.
@@ -527,8 +531,14 @@ INSERT INTO campaign_condition_m (id, title, description, target_type, target_id
 (2, 'CAMPAIGN_CONDITION_TITLE_2', 'CAMPAIGN_CONDITION_DESCRIPTION_2', 1, -1, 1, 2, 0, 0);
 INSERT INTO campaign_win_condition_pack_m (win_condition_pack_id, campaign_condition_id) VALUES (1, 1);
 INSERT INTO campaign_lose_condition_pack_m (lose_condition_pack_id, campaign_condition_id) VALUES (1, 2);
+-- Scenario 1's normal level fights the easy opponent (deck 2) and its reinforcement, whose hero comes at 60 seconds;
+-- it is won by destroying two enemy squads (the reinforcement's counts), then the enemy garrison.
+INSERT INTO campaign_condition_m (id, title, description, target_type, target_id, target_quantity, action_type, ai_priority, ai_action_id) VALUES
+(3, 'CAMPAIGN_CONDITION_TITLE_3', 'CAMPAIGN_CONDITION_DESCRIPTION_3', 102, -1, 2, 2, 0, 0);
+INSERT INTO campaign_win_condition_pack_m (win_condition_pack_id, campaign_condition_id) VALUES (2, 3), (2, 1);
+INSERT INTO campaign_reinforcement_m (id, reinforcement_id, order_id, time_sec, deck_pack_m_id) VALUES (1, 1, 0, 60, 3);
 INSERT INTO campaign_level_m (id, campaign_scenario_id, difficulty, battle_map_id, time_limit_sec, enemy_civilization_m_id, enemy_age, enemy_technology_pack_id, enemy_deck_id, reinforcement_deck_id, enemy_hero_name, enemy_hero_level, win_condition_pack_id, lose_condition_pack_id, victory_condition, victory_condition_detail, battle_tutorial_id, fog_enable) VALUES
-(1, 1, 2, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
+(1, 1, 2, 1, 300, 1, 1, 1, 2, 1, 'NPC_NAME_1', 1, 2, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (2, 1, 1, 1, 300, 1, 1, 1, 2, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (3, 1, 3, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (4, 2, 1, 1, 300, 1, 1, 1, 2, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
