@@ -417,10 +417,9 @@ INSERT INTO battle_soldier_graphic_m (battle_soldier_m_id, civilization_m_id, gr
 -- Each soldier kind counters one other: militia the archer, the archer the spearman, the spearman the militia.
 INSERT INTO battle_anti_unit_m (attack_side_soldier_type, defence_side_soldier_type, attack_rate) VALUES (10, 50, 1500000), (50, 20, 1500000), (20, 10, 1500000);
 
--- Siege weapons: a mangonel that any army may send from its siege workshop, with no technology, a graphic per civilization;
--- it throws farther than a castle shoots.
+-- Siege weapons: a mangonel that any army may send from its siege workshop, with no technology, a graphic per civilization.
 INSERT INTO battle_weapon_siege_m (id, battle_weapon_siege_m_id, name, weapon_siege_type, weapon_siege_category, grouping, level, technology_m_id, hp, base_battle_power, attack_power, move_speed, field_view, scouting_range, min_attack_range, max_attack_range, attack_speed, defense_power, range_defense_power, cost, period_produce_sec, description, sort, range_attack_flag, battle_cap) VALUES
-(1, 1, 'WEAPON_SIEGE_NAME_1', 2020, 3020, 1, 1, 0, 200, 10, 50, 100, 10, 0, 0, 100, 1000000, 5, 5, 30, 10000000, 'WEAPON_SIEGE_DESCRIPTION_1', 1, 1, 1);
+(1, 1, 'WEAPON_SIEGE_NAME_1', 2020, 3020, 1, 1, 0, 200, 10, 20, 100, 10, 0, 0, 5, 1000000, 5, 5, 30, 10000000, 'WEAPON_SIEGE_DESCRIPTION_1', 1, 1, 1);
 INSERT INTO battle_weapon_siege_graphic_m (battle_weapon_siege_m_id, civilization_m_id, graphic, weapon_siege_texture, graphic_2d) VALUES
 (1, 1, 'weapon-1', 'weapon-1', 'weapon-1'), (1, 2, 'weapon-1', 'weapon-1', 'weapon-1');
 
