@@ -125,3 +125,59 @@ public class BattleTests : System.IDisposable
         Assert.True(BattleWinLoseConditionModel.IsFinish);
     }
 }
+
+/// <summary>
+/// The campaign level of two win conditions and a reinforcement: the reinforcement's time and slot reach the battle, the
+/// win conditions are met in their order, meeting the first (a reinforcement's squad counting) is reported and goes on
+/// to the second, and meeting the second wins.
+/// </summary>
+public class BattleOfTwoWinConditionsTests : System.IDisposable
+{
+    private readonly SqliteConnection conn;
+    private readonly List<string> ends = new List<string>();
+    private int achieved;
+
+    public BattleOfTwoWinConditionsTests()
+    {
+        conn = ServicesTests.LoadMasterData();
+        G.Clock = new Clock { Now = 1000 };
+        if (Model.Instance == null)
+        {
+            new UnityEngine.GameObject("Model").AddComponent<Model>();
+        }
+        TestHost.Compose(ServicesTests.Login);
+        var level = (CampaignLevel)G.campaignService.CampaignCategories[0].CampaignScenarios[0].Normal;
+        G.campaignService.StartBattle(level, 9);
+        G.campaignService.SetUpDeckData(level);
+        BattleWinLoseConditionModel.InitializeCampaignBattle(() => achieved++, (isWin, isTimeup, isGiveup, last) => ends.Add(isWin + " " + isTimeup));
+    }
+
+    public void Dispose()
+    {
+        conn.Dispose();
+    }
+
+    [Fact]
+    public void TheReinforcementComesAtItsTimeAndTheWinConditionsAreMetInOrder()
+    {
+        var reinforcement = Assert.Single(BattleCondition.ReinforcementEvents);
+        Assert.Equal(60, reinforcement.TimeSec);
+        Assert.Equal(0, reinforcement.OrderId);
+        var squads = BattleWinLoseConditionModel.WinConditions[0];
+        var castle = BattleWinLoseConditionModel.WinConditions[1];
+
+        // The castle counts for nothing before the squads' condition is met.
+        BattleWinLoseConditionModel.SendEvent(castle.TargetType, CampaignActionType.destroy);
+        BattleWinLoseConditionModel.SendEvent(squads.TargetType, CampaignActionType.destroy, 0, null, true);
+        Assert.Equal(0, achieved);
+        BattleWinLoseConditionModel.SendEvent(squads.TargetType, CampaignActionType.destroy, 0, null, true);
+        Assert.Equal(1, achieved);
+        Assert.Empty(ends);
+        Assert.Same(castle, BattleWinLoseConditionModel.GetCurrentWinCondition());
+
+        BattleWinLoseConditionModel.SendEvent(castle.TargetType, CampaignActionType.destroy);
+
+        Assert.Equal(new[] { "True False" }, ends);
+        Assert.Equal(1, achieved);
+    }
+}
