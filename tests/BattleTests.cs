@@ -181,3 +181,56 @@ public class BattleOfTwoWinConditionsTests : System.IDisposable
         Assert.Equal(1, achieved);
     }
 }
+
+/// <summary>
+/// The army's battle buildings: the four kinds but the castle are buildable, a kind is built while the resource covers
+/// its cost and refused at its cap.
+/// </summary>
+public class BattleBuildingTests : System.IDisposable
+{
+    private readonly SqliteConnection conn;
+
+    public BattleBuildingTests()
+    {
+        conn = ServicesTests.LoadMasterData();
+        G.Clock = new Clock { Now = 1000 };
+        if (Model.Instance == null)
+        {
+            new UnityEngine.GameObject("Model").AddComponent<Model>();
+        }
+        TestHost.Compose(ServicesTests.Login);
+        var level = (CampaignLevel)G.campaignService.CampaignCategories[0].CampaignScenarios[0].Easy;
+        G.campaignService.StartBattle(level, 9);
+        G.campaignService.SetUpDeckData(level);
+        // The player's side as the tutorial battle fields it.
+        var trained = new BattleSetting();
+        G.tutorialService.BattlePreparation(1, trained);
+        BattleCondition.SetUpMyArmyData(trained.MyArmy);
+        BattleBasicModel.Initialize();
+        BattleBuildingModel.Initialize();
+        BattleBattalionModel.Initialize();
+        BattleMapModel.Initialize();
+    }
+
+    public void Dispose()
+    {
+        conn.Dispose();
+    }
+
+    [Fact]
+    public void AKindIsBuiltWithinTheResourceAndRefusedAtItsCap()
+    {
+        int me = BattleCondition.MyArmy.GroupID;
+        var battalion = new BattleBattalionModel(me, BattleCondition.MyArmy);
+        Assert.Equal(new[] { BattleBuildingType.watchtower, BattleBuildingType.frontline, BattleBuildingType.siege_workshop, BattleBuildingType.resource_building },
+            BattleCondition.MyArmy.BuildableBuildingDict.Keys.OrderBy(k => k).ToArray());
+        var tower = BattleCondition.MyArmy.BuildableBuildingDict[BattleBuildingType.watchtower];
+        Assert.True(battalion.CanBuildBuilding(BattleBuildingType.watchtower));
+
+        battalion.ConsumeResources(battalion.BattleResources - (int)System.Math.Round(tower.BattleBuildCost) + 1);
+        Assert.False(battalion.CanBuildBuilding(BattleBuildingType.watchtower));
+        new BattleWatchTowerModel(me, tower.BattleBuildingMId, UnityEngine.Vector3.zero);
+        Assert.False(battalion.CheckBuildingCountLimit(BattleBuildingType.watchtower));
+        Assert.True(battalion.CheckBuildingCountLimit(BattleBuildingType.frontline));
+    }
+}
