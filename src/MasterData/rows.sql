@@ -531,9 +531,9 @@ INSERT INTO campaign_condition_m (id, title, description, target_type, target_id
 INSERT INTO campaign_win_condition_pack_m (win_condition_pack_id, campaign_condition_id) VALUES (1, 1);
 INSERT INTO campaign_lose_condition_pack_m (lose_condition_pack_id, campaign_condition_id) VALUES (1, 2);
 -- Scenario 1's normal level fights the easy opponent (deck 2) and its reinforcement, whose hero comes at 60 seconds;
--- it is won by destroying two enemy squads (the reinforcement's counts), then the enemy garrison.
+-- it is won by destroying three enemy squads (the reinforcement's counts), then the enemy garrison.
 INSERT INTO campaign_condition_m (id, title, description, target_type, target_id, target_quantity, action_type, ai_priority, ai_action_id) VALUES
-(3, 'CAMPAIGN_CONDITION_TITLE_3', 'CAMPAIGN_CONDITION_DESCRIPTION_3', 102, -1, 2, 2, 0, 0);
+(3, 'CAMPAIGN_CONDITION_TITLE_3', 'CAMPAIGN_CONDITION_DESCRIPTION_3', 102, -1, 3, 2, 0, 0);
 INSERT INTO campaign_win_condition_pack_m (win_condition_pack_id, campaign_condition_id) VALUES (2, 3), (2, 1);
 INSERT INTO campaign_reinforcement_m (id, reinforcement_id, order_id, time_sec, deck_pack_m_id) VALUES (1, 1, 0, 60, 3);
 INSERT INTO campaign_level_m (id, campaign_scenario_id, difficulty, battle_map_id, time_limit_sec, enemy_civilization_m_id, enemy_age, enemy_technology_pack_id, enemy_deck_id, reinforcement_deck_id, enemy_hero_name, enemy_hero_level, win_condition_pack_id, lose_condition_pack_id, victory_condition, victory_condition_detail, battle_tutorial_id, fog_enable) VALUES
