@@ -169,6 +169,7 @@ public class BattleOfTwoWinConditionsTests : System.IDisposable
         // The castle counts for nothing before the squads' condition is met.
         BattleWinLoseConditionModel.SendEvent(castle.TargetType, CampaignActionType.destroy);
         BattleWinLoseConditionModel.SendEvent(squads.TargetType, CampaignActionType.destroy, 0, null, true);
+        BattleWinLoseConditionModel.SendEvent(squads.TargetType, CampaignActionType.destroy, 0, null, true);
         Assert.Equal(0, achieved);
         BattleWinLoseConditionModel.SendEvent(squads.TargetType, CampaignActionType.destroy, 0, null, true);
         Assert.Equal(1, achieved);
