@@ -9,7 +9,7 @@ using Xunit;
 
 /// <summary>
 /// A campaign battle from the level the world map starts: its conditions come from the level, a hero's attacks
-/// destroying the enemy's castle win it, a sortied hero uses its skill once, losing the own castle loses it, and the clock running out ends it in a loss.
+/// destroying the enemy's castle win it, a sortied hero uses its skill once, a battle building is built within the resource and its kind's cap, losing the own castle loses it, and the clock running out ends it in a loss.
 /// </summary>
 public class BattleTests : System.IDisposable
 {
@@ -113,6 +113,24 @@ public class BattleTests : System.IDisposable
     }
 
     [Fact]
+    public void AKindIsBuiltWithinTheResourceAndRefusedAtItsCap()
+    {
+        FieldTrainedHero();
+        int me = BattleCondition.MyArmy.GroupID;
+        var battalion = BattleBattalionModel.Get(me);
+        Assert.Equal(new[] { BattleBuildingType.watchtower, BattleBuildingType.frontline, BattleBuildingType.siege_workshop, BattleBuildingType.resource_building },
+            BattleCondition.MyArmy.BuildableBuildingDict.Keys.OrderBy(k => k).ToArray());
+        var tower = BattleCondition.MyArmy.BuildableBuildingDict[BattleBuildingType.watchtower];
+        Assert.True(battalion.CanBuildBuilding(BattleBuildingType.watchtower));
+
+        battalion.ConsumeResources(battalion.BattleResources - (int)System.Math.Round(tower.BattleBuildCost) + 1);
+        Assert.False(battalion.CanBuildBuilding(BattleBuildingType.watchtower));
+        new BattleWatchTowerModel(me, tower.BattleBuildingMId, UnityEngine.Vector3.zero);
+        Assert.False(battalion.CheckBuildingCountLimit(BattleBuildingType.watchtower));
+        Assert.True(battalion.CheckBuildingCountLimit(BattleBuildingType.frontline));
+    }
+
+    [Fact]
     public void TheClockRunningOutLoses()
     {
         BattleTimer.Update(299f);
@@ -180,58 +198,5 @@ public class BattleOfTwoWinConditionsTests : System.IDisposable
 
         Assert.Equal(new[] { "True False" }, ends);
         Assert.Equal(1, achieved);
-    }
-}
-
-/// <summary>
-/// The army's battle buildings: the four kinds but the castle are buildable, a kind is built while the resource covers
-/// its cost and refused at its cap.
-/// </summary>
-public class BattleBuildingTests : System.IDisposable
-{
-    private readonly SqliteConnection conn;
-
-    public BattleBuildingTests()
-    {
-        conn = ServicesTests.LoadMasterData();
-        G.Clock = new Clock { Now = 1000 };
-        if (Model.Instance == null)
-        {
-            new UnityEngine.GameObject("Model").AddComponent<Model>();
-        }
-        TestHost.Compose(ServicesTests.Login);
-        var level = (CampaignLevel)G.campaignService.CampaignCategories[0].CampaignScenarios[0].Easy;
-        G.campaignService.StartBattle(level, 9);
-        G.campaignService.SetUpDeckData(level);
-        // The player's side as the tutorial battle fields it.
-        var trained = new BattleSetting();
-        G.tutorialService.BattlePreparation(1, trained);
-        BattleCondition.SetUpMyArmyData(trained.MyArmy);
-        BattleBasicModel.Initialize();
-        BattleBuildingModel.Initialize();
-        BattleBattalionModel.Initialize();
-        BattleMapModel.Initialize();
-    }
-
-    public void Dispose()
-    {
-        conn.Dispose();
-    }
-
-    [Fact]
-    public void AKindIsBuiltWithinTheResourceAndRefusedAtItsCap()
-    {
-        int me = BattleCondition.MyArmy.GroupID;
-        var battalion = new BattleBattalionModel(me, BattleCondition.MyArmy);
-        Assert.Equal(new[] { BattleBuildingType.watchtower, BattleBuildingType.frontline, BattleBuildingType.siege_workshop, BattleBuildingType.resource_building },
-            BattleCondition.MyArmy.BuildableBuildingDict.Keys.OrderBy(k => k).ToArray());
-        var tower = BattleCondition.MyArmy.BuildableBuildingDict[BattleBuildingType.watchtower];
-        Assert.True(battalion.CanBuildBuilding(BattleBuildingType.watchtower));
-
-        battalion.ConsumeResources(battalion.BattleResources - (int)System.Math.Round(tower.BattleBuildCost) + 1);
-        Assert.False(battalion.CanBuildBuilding(BattleBuildingType.watchtower));
-        new BattleWatchTowerModel(me, tower.BattleBuildingMId, UnityEngine.Vector3.zero);
-        Assert.False(battalion.CheckBuildingCountLimit(BattleBuildingType.watchtower));
-        Assert.True(battalion.CheckBuildingCountLimit(BattleBuildingType.frontline));
     }
 }
