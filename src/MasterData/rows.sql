@@ -424,18 +424,24 @@ INSERT INTO battle_weapon_siege_graphic_m (battle_weapon_siege_m_id, civilizatio
 (1, 1, 'weapon-1', 'weapon-1', 'weapon-1'), (1, 2, 'weapon-1', 'weapon-1', 'weapon-1');
 
 -- Technology: one that unlocks the second soldier and one that shortens the first soldier's training, open to the
--- first civilization for a civilization point each; the other soldiers' come with the first age. Each stands in the tree
+-- first civilization for a civilization point each; the other soldiers' and the battle buildings' come with the first age. Each stands in the tree
 -- of its kind: the soldier's in the units', the garrison's in the fortifications', the training's in the research's.
 INSERT INTO technology_m (technology_m_id, name, age, level, graphic, effect_description, effect_rate, target_category, target_id, civilization_point, age_unlock, campaign_unlock, common_bundle, background_graphic, confirm_background_graphic, class_icon_graphic) VALUES
 (1, 'TECHNOLOGY_NAME_1', 1, 1, 'tech-1', 'TECHNOLOGY_EFFECT_1', 0, 1, 2, 1, 0, 0, 0, 'tech-bg-1', 'tech-bg-confirm-1', 'tech-class-1'),
 (2, 'TECHNOLOGY_NAME_2', 1, 1, 'tech-2', 'TECHNOLOGY_EFFECT_2', 0, 2, 1, 0, 1, 0, 0, 'tech-bg-1', 'tech-bg-confirm-1', 'tech-class-1'),
 (3, 'TECHNOLOGY_NAME_3', 1, 1, 'tech-3', 'TECHNOLOGY_EFFECT_3', 0, 1, 1, 0, 1, 0, 0, 'tech-bg-3', 'tech-bg-confirm-3', 'tech-class-3'),
 (4, 'TECHNOLOGY_NAME_4', 1, 1, 'tech-4', 'TECHNOLOGY_EFFECT_4', 0, 1, 3, 0, 1, 0, 0, 'tech-bg-4', 'tech-bg-confirm-4', 'tech-class-4'),
-(5, 'TECHNOLOGY_NAME_5', 1, 1, 'tech-5', 'TECHNOLOGY_EFFECT_5', 100000, 6, 10, 1, 0, 0, 0, 'tech-bg-5', 'tech-bg-confirm-5', 'tech-class-5');
-INSERT INTO technology_civilization_m (technology_m_id, civilization_m_id) VALUES (1, 1), (2, 1), (3, 1), (4, 1), (5, 1), (2, 2), (3, 2), (4, 2);
+(5, 'TECHNOLOGY_NAME_5', 1, 1, 'tech-5', 'TECHNOLOGY_EFFECT_5', 100000, 6, 10, 1, 0, 0, 0, 'tech-bg-5', 'tech-bg-confirm-5', 'tech-class-5'),
+(6, 'TECHNOLOGY_NAME_6', 1, 1, 'tech-6', 'TECHNOLOGY_EFFECT_6', 0, 2, 2, 0, 1, 0, 0, 'tech-bg-1', 'tech-bg-confirm-1', 'tech-class-1'),
+(7, 'TECHNOLOGY_NAME_7', 1, 1, 'tech-7', 'TECHNOLOGY_EFFECT_7', 0, 2, 3, 0, 1, 0, 0, 'tech-bg-1', 'tech-bg-confirm-1', 'tech-class-1'),
+(8, 'TECHNOLOGY_NAME_8', 1, 1, 'tech-8', 'TECHNOLOGY_EFFECT_8', 0, 2, 4, 0, 1, 0, 0, 'tech-bg-1', 'tech-bg-confirm-1', 'tech-class-1'),
+(9, 'TECHNOLOGY_NAME_9', 1, 1, 'tech-9', 'TECHNOLOGY_EFFECT_9', 0, 2, 5, 0, 1, 0, 0, 'tech-bg-1', 'tech-bg-confirm-1', 'tech-class-1');
+INSERT INTO technology_civilization_m (technology_m_id, civilization_m_id) VALUES (1, 1), (2, 1), (3, 1), (4, 1), (5, 1), (2, 2), (3, 2), (4, 2),
+(6, 1), (7, 1), (8, 1), (9, 1), (6, 2), (7, 2), (8, 2), (9, 2);
 INSERT INTO technology_tile_mesh_m (category_id, technology_m_id, x, y, tile_type) VALUES (1, 1, 0, 0, 0), (3, 2, 0, 0, 0), (5, 5, 0, 0, 0);
 INSERT INTO technology_interior_soldier_time_m (technology_m_id, soldier_category, effect_rate) VALUES (5, 10, 100000);
-INSERT INTO technology_pack_m (technology_pack_id, technology_m_id) VALUES (1, 1), (1, 2);
+-- Pack 2 is an army that may also put up the battle buildings.
+INSERT INTO technology_pack_m (technology_pack_id, technology_m_id) VALUES (1, 1), (1, 2), (2, 1), (2, 2), (2, 6), (2, 7), (2, 8), (2, 9);
 
 -- City buildings: town center, a farm, a barracks, three levels each; an embassy of one level; a store house of three;
 -- an army house of two, which holds soldiers;
@@ -493,13 +499,14 @@ INSERT INTO battle_building_level_m (battle_building_m_id, level, required_techn
 INSERT INTO battle_building_graphic_m (battle_building_m_id, level, civilization_m_id, graphic, common_bundle) VALUES
 (1, 1, 1, 'garrison-1', 0), (1, 1, 2, 'garrison-1', 0);
 -- The buildings an army puts up in battle, one of each kind: a watchtower, a frontline base, a siege workshop, a resource building.
+-- Each is unlocked by a technology of its own (6 to 9); the armies of technology pack 1 have none of them.
 INSERT INTO battle_building_m (battle_building_m_id, name, size_x, size_y, building_type, sort) VALUES
 (2, 'BATTLE_BUILDING_NAME_2', 2, 2, 2, 2), (3, 'BATTLE_BUILDING_NAME_3', 2, 2, 3, 3), (4, 'BATTLE_BUILDING_NAME_4', 2, 2, 4, 4), (5, 'BATTLE_BUILDING_NAME_5', 2, 2, 5, 5);
 INSERT INTO battle_building_level_m (battle_building_m_id, level, required_technology_m_id, battle_build_cost, build_time, hp, base_battle_power, attack_power, field_view, min_attack_range, max_attack_range, attack_speed, defense_power, range_defense_power, description, range_attack_flag, battle_cap) VALUES
-(2, 1, 2, 50, 10000000, 500, 10, 10, 10, 0, 5, 1000000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_2', 1, 1),
-(3, 1, 2, 50, 10000000, 500, 10, 0, 10, 0, 0, 1000000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_3', 0, 1),
-(4, 1, 2, 50, 10000000, 500, 10, 0, 10, 0, 0, 1000000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_4', 0, 1),
-(5, 1, 2, 50, 10000000, 500, 10, 0, 10, 0, 0, 1000000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_5', 0, 1);
+(2, 1, 6, 50, 10000000, 500, 10, 10, 10, 0, 5, 1000000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_2', 1, 1),
+(3, 1, 7, 50, 10000000, 500, 10, 0, 10, 0, 0, 1000000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_3', 0, 1),
+(4, 1, 8, 50, 10000000, 500, 10, 0, 10, 0, 0, 1000000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_4', 0, 1),
+(5, 1, 9, 50, 10000000, 500, 10, 0, 10, 0, 0, 1000000, 10, 10, 'BATTLE_BUILDING_DESCRIPTION_5', 0, 1);
 INSERT INTO battle_building_graphic_m (battle_building_m_id, level, civilization_m_id, graphic, common_bundle) VALUES
 (2, 1, 1, 'watchtower-1', 0), (2, 1, 2, 'watchtower-1', 0), (3, 1, 1, 'frontline-1', 0), (3, 1, 2, 'frontline-1', 0),
 (4, 1, 1, 'workshop-1', 0), (4, 1, 2, 'workshop-1', 0), (5, 1, 1, 'resource-building-1', 0), (5, 1, 2, 'resource-building-1', 0);
@@ -509,7 +516,7 @@ INSERT INTO battle_map_m (id, map_data, description, weather, map_object, effect
 INSERT INTO battle_npc_m (battle_npc_id, campaign_category_id, name, level, icon_hero_m_id, title_m_id, civilization_m_id, civilization_level, civilization_age, tier_class_m_id, deck_pack_m_id, technology_pack_id) VALUES
 (1, 1, 'NPC_NAME_1', 1, 1, 1, 1, 1, 1, 1, 2, 1);
 INSERT INTO battle_tutorial_m (battle_tutorial_id, tutorial_id, player_civ, player_age, player_technology_pack_id, player_deck_id, player_garrison_hp, enemy_civ, enemy_age, enemy_technology_pack_id, enemy_deck_id, enemy_garrison_hp, time_limit_sec, battle_map_id, fog_enable, initial_battle_resource, battle_resource_add_interval) VALUES
-(1, 3, 1, 1, 1, 1, 1000, 1, 1, 1, 1, 500, 300, 1, 0, 100, 10);
+(1, 3, 1, 1, 2, 1, 1000, 1, 1, 1, 1, 500, 300, 1, 0, 100, 10);
 
 -- Campaign: two categories, the first of two scenarios and the second, which opens once they are cleared, of one; their
 -- easy, normal and hard levels, their conditions and rewards; the treasures the world map holds. An easy level's
@@ -532,6 +539,7 @@ INSERT INTO campaign_win_condition_pack_m (win_condition_pack_id, campaign_condi
 INSERT INTO campaign_lose_condition_pack_m (lose_condition_pack_id, campaign_condition_id) VALUES (1, 2);
 -- Scenario 1's normal level fights the easy opponent (deck 2) and its reinforcement, whose hero comes at 60 seconds;
 -- it is won by destroying three enemy squads (the reinforcement's counts), then the enemy garrison.
+-- Its hard level's opponent (technology pack 2) puts up battle buildings and sends siege weapons.
 INSERT INTO campaign_condition_m (id, title, description, target_type, target_id, target_quantity, action_type, ai_priority, ai_action_id) VALUES
 (3, 'CAMPAIGN_CONDITION_TITLE_3', 'CAMPAIGN_CONDITION_DESCRIPTION_3', 102, -1, 3, 2, 0, 0);
 INSERT INTO campaign_win_condition_pack_m (win_condition_pack_id, campaign_condition_id) VALUES (2, 3), (2, 1);
@@ -539,7 +547,7 @@ INSERT INTO campaign_reinforcement_m (id, reinforcement_id, order_id, time_sec, 
 INSERT INTO campaign_level_m (id, campaign_scenario_id, difficulty, battle_map_id, time_limit_sec, enemy_civilization_m_id, enemy_age, enemy_technology_pack_id, enemy_deck_id, reinforcement_deck_id, enemy_hero_name, enemy_hero_level, win_condition_pack_id, lose_condition_pack_id, victory_condition, victory_condition_detail, battle_tutorial_id, fog_enable) VALUES
 (1, 1, 2, 1, 300, 1, 1, 1, 2, 1, 'NPC_NAME_1', 1, 2, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (2, 1, 1, 1, 300, 1, 1, 1, 2, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
-(3, 1, 3, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
+(3, 1, 3, 1, 300, 1, 1, 2, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (4, 2, 1, 1, 300, 1, 1, 1, 2, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (5, 2, 2, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
 (6, 2, 3, 1, 300, 1, 1, 1, 1, 0, 'NPC_NAME_1', 1, 1, 1, 'CAMPAIGN_VICTORY_CONDITION_1', 'CAMPAIGN_VICTORY_CONDITION_DETAIL_1', NULL, 0),
