@@ -783,6 +783,8 @@ namespace Start
             // A building's (and a map object's) model holds its box on the PathCollision layer, which the paths go around,
             // and the animator that plays a battle building's collapse.
             { "model", new[] { new[] { "pathCollision", "BoxCollider", "layer", "30" }, new[] { "", "Animator" } } },
+            // A siege weapon's model holds the animator whose Dead state ends it.
+            { "weapon-1", new[] { new[] { "", "Animator" } } },
             { "MapRoot", new[]
                 {
                     new[] { "PlayerBase", "Transform", "localPosition", "240 0 240" },
