@@ -1,26 +1,11 @@
-using Home;
-using UnityEngine;
-
 /// <summary>
-/// Menu part of an army house: the construction's and the level raising's speed-up, the level raising and the
-/// detail, which shows its soldier capacity.
+/// Menu part of an army house: the resource building's menu, whose level raising and detail show the army house's
+/// detail with its soldier capacity.
 /// </summary>
-public class HomeArmyHouseBuildMenuParts : HomeBuildMenuPartsBase
+public class HomeArmyHouseBuildMenuParts : HomeResourceBuildMenuParts
 {
-    //ボタンたち
-    [SerializeField] UIButtonAOE levelUpButton;
-
-    protected override string BuildingInfoTitleLocalizeKey { get { return "CITY_BUILDING_MENU_BUILD_TIME"; } }
-    protected override string RaisingLevelInfoTitleLocalizeKey { get { return "CITY_BUILDING_MENU_LV_UP_TIME"; } }
-
-    //建設・レベルアップを短縮
-    public void OnShortenClick()
-    {
-        ExecShorten(TargetObject.BuildData.Status == Sisters.BuildingStatus.CONSTRUCTION ? ShortenType.Construction : ShortenType.LevelUp);
-    }
-
     //レベルアップ表示
-    public void OnLevelUpClick()
+    public override void OnLevelUpClick()
     {
         OnCommonLevelUpClick<HomeArmyHouseDetailParts>();
     }
@@ -29,31 +14,5 @@ public class HomeArmyHouseBuildMenuParts : HomeBuildMenuPartsBase
     public override void OnDetailClick()
     {
         OpenDetailWindow<HomeArmyHouseDetailParts>(false);
-    }
-
-    // 初期化
-    protected override void InitializeCommon()
-    {
-    }
-
-    // 建設中
-    protected override void InitializeBuilding()
-    {
-        UpdateHandler = CreateUpdateTimeLabelHandler(Sisters.BuildingStatus.UNDER_CONSTRUCTION);
-        base.InitializeBuilding();
-    }
-
-    // 通常
-    protected override void InitializeNormal()
-    {
-        base.InitializeNormal();
-        CtrlLevelUpButton(levelUpButton);
-    }
-
-    // レベルアップ中
-    protected override void InitializeRaisingLevel()
-    {
-        UpdateHandler = CreateUpdateTimeLabelHandler(Sisters.BuildingStatus.RAISING_LEVEL);
-        base.InitializeRaisingLevel();
     }
 }

@@ -20,7 +20,7 @@ public class HomeResourceBuildMenuParts : HomeBuildMenuPartsBase
     }
 
     //レベルアップ表示
-    public void OnLevelUpClick()
+    public virtual void OnLevelUpClick()
     {
         OnCommonLevelUpClick<HomeResourceDetailParts>();
     }
