@@ -789,6 +789,10 @@ namespace Start
                 {
                     new[] { "PlayerBase", "Transform", "localPosition", "240 0 240" },
                     new[] { "EnemyBase", "Transform", "localPosition", "1040 0 1040" },
+                    new[] { "ResourceLand 0", "Transform", "localPosition", "440 0 280" },
+                    new[] { "ResourceLand 1", "Transform", "localPosition", "280 0 440" },
+                    new[] { "ResourceLand 2", "Transform", "localPosition", "840 0 1000" },
+                    new[] { "ResourceLand 3", "Transform", "localPosition", "1000 0 840" },
                 } },
             { "BattleUIConditionCount", new[]
                 {
