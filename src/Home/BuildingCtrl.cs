@@ -34,7 +34,7 @@ namespace Home
             buildingObject = GetComponent<BuildingObject>();
         }
 
-        /// <summary>The gauge follows the time left of the work under way.</summary>
+        /// <summary>The gauge follows the time left of the work under way; a construction begun enters the placed state.</summary>
         protected override void Update()
         {
             base.Update();
@@ -46,6 +46,10 @@ namespace Home
             switch (data.Status)
             {
                 case BuildingStatus.UNDER_CONSTRUCTION:
+                    if (!IsMode((int)State.PLACED))
+                    {
+                        Change(State.PLACED);
+                    }
                     buildingObject.UpdateProgressGauge(data.PeriodBuild - data.RemainingTimeBuild, data.PeriodBuild);
                     break;
                 case BuildingStatus.RAISING_LEVEL:
@@ -75,7 +79,8 @@ namespace Home
         /// <summary>
         /// Enters the state and tells the building object of the new mode: a level-up or removal shows its gauge, which
         /// goes when the work is over; a level-up brings a builder from beside the town centre, who leaves when the
-        /// building stands again; a removed building goes from the town.
+        /// building stands again; a removed building goes from the town. The top UI's soldier and builder counts follow
+        /// the work's start and end.
         /// </summary>
         public void Change(State state)
         {
@@ -95,6 +100,11 @@ namespace Home
             else if (state == State.STATIC)
             {
                 HomeCtrl.Instance.ObjManager.LeaveWorker(buildingObject.BuildData);
+            }
+            if (HomeTopUI.Instance != null)
+            {
+                HomeTopUI.Instance.RefreshSoldierNum();
+                HomeTopUI.Instance.RefreshBuildableNum();
             }
             if (state == State.REMOVED)
             {
