@@ -18,7 +18,7 @@ public abstract class HomeBuildMenuPartsBase : MonoBehaviour
     [SerializeField] protected List<UIButtonAOE> NormalButtons = new List<UIButtonAOE>();
     [SerializeField] protected List<UIButtonAOE> RaisingLevelButtons = new List<UIButtonAOE>();
     [SerializeField] private UILabel infoTitleLabel;
-    [SerializeField] private UILabel infoValueLabel;
+    [SerializeField] protected UILabel infoValueLabel;
     [SerializeField] private UIGrid buttonGrid;
 
     protected BuildingObject TargetObject { get; private set; }
@@ -104,6 +104,7 @@ public abstract class HomeBuildMenuPartsBase : MonoBehaviour
             default: key = NormalInfoTitleLocalizeKey; break;
         }
         infoTitleLabel.text = string.IsNullOrEmpty(key) ? string.Empty : DMUtility.GetDicMappedString(key);
+        infoValueLabel.text = string.Empty;
     }
 
     protected void ButtonReposition()

@@ -148,6 +148,7 @@ public class HomeSoldierTrainBuildMenuParts : HomeBuildMenuPartsBase
         // Base setup runs first. SetSoldierTrainInfo then hides the normal buttons that base setup
         // turned on.
         base.InitializeNormal();
+        infoValueLabel.text = Model.Instance.D.City.GetProduceSoldierBuilding(TargetObject.BuildData.BuildingId).LimitTraining.ToString();
         SetSoldierTrainInfo();
         CtrlLevelUpButton(levelUpButton);
     }

@@ -53,6 +53,8 @@ public class HomeStoreHouseBuildMenuParts : HomeBuildMenuPartsBase
     protected override void InitializeNormal()
     {
         base.InitializeNormal();
+        var capacity = TargetObject.BuildData.StockerCapacity.GetValueOrDefault();
+        infoValueLabel.text = string.Format("{0} / {1} / {2} / {3}", capacity.Food, capacity.Wood, capacity.Stone, capacity.Gold);
         CtrlLevelUpButton(levelUpButton);
     }
 

@@ -95,6 +95,8 @@ public class HomeTownCenterBuildMenuParts : HomeBuildMenuPartsBase
         DisplayTutorialBadge();
         DisplayTechnologyUnlockableIcon();
         base.InitializeNormal();
+        var capacity = TargetObject.BuildData.StockerCapacity.GetValueOrDefault();
+        infoValueLabel.text = string.Format("{0} / {1} / {2} / {3}", capacity.Food, capacity.Wood, capacity.Stone, capacity.Gold);
 
 
         // At the maximum age the button is dimmed but stays clickable, so OnEvolveClick can show
@@ -126,9 +128,10 @@ public class HomeTownCenterBuildMenuParts : HomeBuildMenuPartsBase
 
     private void ObservedTownCenterMenuState()
     {
-        // Polled every tick. Nothing changes until the age increase finishes.
+        // Polled every tick. Shows the age's time left until the age increase finishes.
         if (Util.IsAgeIncreasingCurrentCiv())
         {
+            infoValueLabel.text = TimeFormat.BuildingTime(Model.Instance.D.City.PlayerCivilization.CurrentCivilization.RemainingTimeIncreaseAge);
             return;
         }
 
