@@ -444,7 +444,7 @@ INSERT INTO technology_interior_soldier_time_m (technology_m_id, soldier_categor
 INSERT INTO technology_pack_m (technology_pack_id, technology_m_id) VALUES (1, 1), (1, 2), (2, 1), (2, 2), (2, 6), (2, 7), (2, 8), (2, 9);
 
 -- City buildings: town center, a farm, a barracks, three levels each; an embassy of one level; a store house of three;
--- an army house of two, which holds soldiers;
+-- an army house of two, which holds soldiers; a decoration of one level, common to the civilizations;
 -- expand objects of the three sizes, whose removal costs gold, more for each of the size removed before.
 INSERT INTO building_m (building_m_id, name, civilization_m_id, age, graphic, size_x, size_y, destroy_enabled, storage_enabled, sort, release_start, release_end, building_category, select_se, ambient_se) VALUES
 (1, 'BUILDING_NAME_1', NULL, 1, 'towncenter', 4, 4, 0, 1, 1, 0, 2147483647, 1, 'building_select', 'building_ambient'),
@@ -455,7 +455,8 @@ INSERT INTO building_m (building_m_id, name, civilization_m_id, age, graphic, si
 (6, 'BUILDING_NAME_6', NULL, 1, 'expand-1x1', 1, 1, 0, 0, 6, 0, 2147483647, 90, 'building_select', 'building_ambient'),
 (7, 'BUILDING_NAME_7', NULL, 1, 'expand-2x2', 2, 2, 0, 0, 7, 0, 2147483647, 90, 'building_select', 'building_ambient'),
 (8, 'BUILDING_NAME_8', NULL, 1, 'expand-4x4', 4, 4, 0, 0, 8, 0, 2147483647, 90, 'building_select', 'building_ambient'),
-(9, 'BUILDING_NAME_9', NULL, 1, 'armyhouse', 2, 2, 1, 0, 9, 0, 2147483647, 40, 'building_select', 'building_ambient');
+(9, 'BUILDING_NAME_9', NULL, 1, 'armyhouse', 2, 2, 1, 0, 9, 0, 2147483647, 40, 'building_select', 'building_ambient'),
+(10, 'BUILDING_NAME_10', NULL, 1, 'decoration', 2, 2, 1, 0, 10, 0, 2147483647, 80, 'building_select', 'building_ambient');
 INSERT INTO building_level_m (building_m_id, building_level, cost_food, cost_wood, cost_stone, cost_gold, cost_money, period_build_sec, destroy_cost_sec, gain_civ_exp, short_description, description) VALUES
 (1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 'BUILDING_SHORT_DESCRIPTION_1', 'BUILDING_DESCRIPTION_1'),
 (1, 2, 500, 500, 0, 0, 0, 600, 0, 50, 'BUILDING_SHORT_DESCRIPTION_1', 'BUILDING_DESCRIPTION_1'),
@@ -471,11 +472,12 @@ INSERT INTO building_level_m (building_m_id, building_level, cost_food, cost_woo
 (5, 2, 0, 100, 0, 0, 0, 30, 5, 20, 'BUILDING_SHORT_DESCRIPTION_5', 'BUILDING_DESCRIPTION_5'),
 (5, 3, 0, 0, 1000, 0, 0, 60, 5, 30, 'BUILDING_SHORT_DESCRIPTION_5', 'BUILDING_DESCRIPTION_5'),
 (9, 1, 50, 100, 0, 0, 0, 10, 5, 10, 'BUILDING_SHORT_DESCRIPTION_9', 'BUILDING_DESCRIPTION_9'),
-(9, 2, 100, 300, 0, 0, 0, 30, 5, 20, 'BUILDING_SHORT_DESCRIPTION_9', 'BUILDING_DESCRIPTION_9');
+(9, 2, 100, 300, 0, 0, 0, 30, 5, 20, 'BUILDING_SHORT_DESCRIPTION_9', 'BUILDING_DESCRIPTION_9'),
+(10, 1, 0, 20, 0, 0, 0, 10, 5, 5, 'BUILDING_SHORT_DESCRIPTION_10', 'BUILDING_DESCRIPTION_10');
 INSERT INTO building_graphic_m (building_m_id, age, grade, civilization_common) VALUES
-(1, 1, 1, 0), (2, 1, 0, 1), (3, 1, 0, 0), (4, 1, 0, 0), (5, 1, 0, 0), (9, 1, 0, 0);
+(1, 1, 1, 0), (2, 1, 0, 1), (3, 1, 0, 0), (4, 1, 0, 0), (5, 1, 0, 0), (9, 1, 0, 0), (10, 1, 0, 1);
 INSERT INTO building_limit_m (building_m_id, min_player_level, build_limit) VALUES
-(1, 1, 1), (2, 1, 2), (2, 3, 4), (3, 1, 1), (4, 1, 1), (5, 1, 1), (9, 1, 1);
+(1, 1, 1), (2, 1, 2), (2, 3, 4), (3, 1, 1), (4, 1, 1), (5, 1, 1), (9, 1, 1), (10, 1, 1);
 INSERT INTO building_resource_gain_m (building_m_id, building_level, produce_per_hour, pool_amount) VALUES
 (2, 1, 3600, 100), (2, 2, 200, 1000), (2, 3, 300, 1500);
 INSERT INTO building_resource_stock_m (building_m_id, building_level, food, wood, stone, gold) VALUES
@@ -487,7 +489,10 @@ INSERT INTO building_soldier_training_level_m (building_m_id, building_level, si
 (3, 1, 5, 0), (3, 2, 10, 0), (3, 3, 15, 0);
 INSERT INTO building_soldier_stock_m (building_m_id, building_level, capacity) VALUES
 (1, 1, 20), (1, 2, 40), (3, 1, 20), (3, 2, 40), (3, 3, 60), (9, 1, 30), (9, 2, 60);
-INSERT INTO building_technology_m (building_m_id, technology_m_id, building_level_limit) VALUES (3, 1, 2);
+-- Each building of more than one level reaches its highest with the first age's technology (the barracks once the
+-- technology that gives its second level is had).
+INSERT INTO building_technology_m (building_m_id, technology_m_id, building_level_limit) VALUES (3, 1, 2),
+(1, 2, 3), (2, 2, 3), (3, 2, 3), (5, 2, 3), (9, 2, 2);
 INSERT INTO city_expand_object_cost_m (destroyed_count, size_x, size_y, cost_food, cost_wood, cost_stone, cost_gold) VALUES
 (0, 1, 1, 0, 0, 0, 50), (1, 1, 1, 0, 0, 0, 100), (0, 2, 2, 0, 0, 0, 100), (1, 2, 2, 0, 0, 0, 200), (0, 4, 4, 0, 0, 0, 200), (1, 4, 4, 0, 0, 0, 400);
 
