@@ -18,6 +18,29 @@ public class BuildingListContent : HomeHorizontalListContentBase
 
     private int startIndex;
 
+    /// <summary>
+    /// Static so the filter survives reopening the list. The rows follow BuildingFilterType, so the
+    /// chosen row is the filter's value.
+    /// </summary>
+    private static int filterIndex = 0;
+
+    private static readonly MultipleSelectedColumn[] filterSetting = new MultipleSelectedColumn[]
+    {
+        new SingleSelectedColumn(
+            "SEARCH_TITLE_BUILDING_CATEGORY",
+            new List<SortDialog.SortCellParam>()
+            {
+                SortDialog.CreateParam("SEARCH_BUILDING_ALL",           SortDialog.IconType.None,          false),
+                SortDialog.CreateParam("SEARCH_BUILDING_BUILDABLE_ALL", SortDialog.IconType.BuildableAll,  false),
+                SortDialog.CreateParam("SEARCH_BUILDING_RESOURCE",      SortDialog.IconType.Resource,      false),
+                SortDialog.CreateParam("SEARCH_BUILDING_SOLDIER",       SortDialog.IconType.Soldier,       false),
+                SortDialog.CreateParam("SEARCH_BUILDING_DECORATION",    SortDialog.IconType.Decoration,    false),
+                SortDialog.CreateParam("SEARCH_BUILDING_OTHER",         SortDialog.IconType.CityOther,     false),
+            },
+            isLabelDicKey: true, startSelectIndex: 0
+        ),
+    };
+
     public BuildingListContent(UIEffectLoader effectLoader)
     {
         this.effectLoader = effectLoader;
@@ -26,6 +49,8 @@ public class BuildingListContent : HomeHorizontalListContentBase
     public override string Name { get { return string.Empty; } }
 
     public override string CellPrefabPath { get { return ResType.HOME_BUILDING_LIST_CELL; } }
+
+    public override string SortButtonKey { get { return "CITY_LIST_BUTTON_FILTER"; } }
 
     public override int Len { get { return buildings == null ? 0 : buildings.Count; } }
 
@@ -36,7 +61,27 @@ public class BuildingListContent : HomeHorizontalListContentBase
     public override void SetupHomeHorizontalListContent(UIJITContent listView, UILabel informationValueLabel, UISmartGrid informationGrid, bool showResourceUI)
     {
         base.SetupHomeHorizontalListContent(listView, informationValueLabel, informationGrid, showResourceUI);
-        buildings = Model.Instance.D.City.GetAvailableBuildingClassData();
+        buildings = Model.Instance.D.City.GetAvailableFilteringBuildingClassData((BuildingFilterType)filterIndex);
+    }
+
+    public override MultipleSelectedColumn[] CreateSortDialogContents()
+    {
+        return filterSetting;
+    }
+
+    /// <summary>
+    /// An unchanged filter skips the rebuild and keeps the scroll position.
+    /// </summary>
+    public override void OnSortContentDecide(SortDialog.SelectedResult result)
+    {
+        if (result.Column1Indexes[0] == filterIndex)
+        {
+            return;
+        }
+        filterIndex = result.Column1Indexes[0];
+        buildings = Model.Instance.D.City.GetAvailableFilteringBuildingClassData((BuildingFilterType)filterIndex);
+        startIndex = 0;
+        base.SetupListView();
     }
 
     public override void HiddenScreen()
