@@ -10,6 +10,8 @@ namespace GameServer
         static readonly Random random = new Random();
         // The resources by their game element type (1 to 4).
         static readonly string[] resources = { "food", "gold", "wood", "stone" };
+        // The rows of a page of the alliance ranking, as the client pages it.
+        const int RankingPageSize = 5;
 
         static World World
         {
@@ -208,7 +210,7 @@ namespace GameServer
             Program.Route("alliance/get_alliance_ranking_list", req =>
             {
                 var ranked = Ranked();
-                return W.D("alliance_list", ranked.Skip(Math.Max(0, req.Int("start") - 1)).Take(Math.Max(1, req.Int("page_count", 20))).Select(a => (object)Other(a)).ToList(),
+                return W.D("alliance_list", ranked.Skip(Math.Max(0, req.Int("start") - 1)).Take(Math.Max(1, req.Int("page_count", 20)) * RankingPageSize).Select(a => (object)Other(a)).ToList(),
                     "total_count", ranked.Count);
             });
             Program.Route("alliance/get_my_alliance_ranking_list", req =>
@@ -216,8 +218,9 @@ namespace GameServer
                 var ranked = Ranked();
                 var mine = Mine(req, false);
                 int at = mine == null ? 0 : ranked.IndexOf(mine);
-                int count = Math.Max(1, req.Int("page_count", 20));
-                int start = Math.Max(0, at - req.Int("padding_page") * count);
+                int count = Math.Max(1, req.Int("page_count", 20)) * RankingPageSize;
+                // From the page padding_page pages before the own alliance's page.
+                int start = Math.Max(0, at / RankingPageSize - req.Int("padding_page")) * RankingPageSize;
                 return W.D("alliance", mine == null ? null : Private(mine), "member_list", mine == null ? new List<object>() : Members(mine),
                     "my_join_application", JoinApplicationWithAlliance(req.Player),
                     "alliance_list", ranked.Skip(start).Take(count).Select(a => (object)Other(a)).ToList(), "total_count", ranked.Count);
@@ -331,7 +334,7 @@ namespace GameServer
         public static Dictionary<string, object> Rank(Dictionary<string, object> a)
         {
             int at = Ranked().IndexOf(a);
-            return W.D("rank", at + 1, "offset", at, "alliance_id", a["id"], "total_alliance_point", a["total_alliance_point"]);
+            return W.D("rank", at + 1, "offset", at + 1, "alliance_id", a["id"], "total_alliance_point", a["total_alliance_point"]);
         }
 
         /// <summary>
