@@ -131,6 +131,7 @@ namespace Start
             { "BattleHeroRingMenuAIItem", new[] { "HeroRingMenuSkillItem" } },
             { "BattleHeroRingMenuSkillItem", new[] { "HeroRingMenuAIItem" } },
             { "BattleEmptyMenuItem", new[] { "HeroRingMenuAIItem", "HeroRingMenuSkillItem" } },
+            { "ObjectiveSubtitle", new[] { "ObjectiveCell" } },
         };
 
         /// <summary>The button of a battle ring menu's item, with the parts that the item reads from it.</summary>
