@@ -414,9 +414,9 @@ namespace DataModelImplements
 
             public List<IWorldMapTreasure> PersonWorldMapTreasures { get { return new List<IWorldMapTreasure>(); } }
 
-            public int PinX { get { return 0; } }
+            public int PinX { get { return master.x; } }
 
-            public int PinY { get { return 0; } }
+            public int PinY { get { return master.y; } }
         }
 
         private class Rival : IWorldMapRival

@@ -528,10 +528,13 @@ INSERT INTO battle_tutorial_m (battle_tutorial_id, tutorial_id, player_civ, play
 -- opponent is one hero of three soldiers (deck 2), which a new player's one trained hero can beat.
 INSERT INTO world_map_campaign_category_m (campaign_category_id, name, sort) VALUES (1, 'CAMPAIGN_CATEGORY_NAME_1', 1),
 (2, 'CAMPAIGN_CATEGORY_NAME_2', 2);
-INSERT INTO world_map_campaign_category_position_m (id, campaign_category_id, position_type, x, y) VALUES (1, 1, 1, 0, 0), (2, 2, 1, 0, 0);
-INSERT INTO world_map_campaign_scenario_m (id, campaign_scenario_id, campaign_category_id, name, sort) VALUES (1, 1, 1, 'CAMPAIGN_SCENARIO_NAME_1', 1),
-(2, 2, 1, 'CAMPAIGN_SCENARIO_NAME_2', 2),
-(3, 3, 2, 'CAMPAIGN_SCENARIO_NAME_3', 1);
+-- The pins of the scenarios, the rival and the treasure of each category stand on the ground (1536 by 1024), the
+-- first category's in its middle, the second's in its right part.
+INSERT INTO world_map_campaign_category_position_m (id, campaign_category_id, position_type, x, y) VALUES (1, 1, 1, 760, 640),
+(2, 2, 1, 1280, 700), (3, 1, 2, 860, 380), (4, 2, 2, 1180, 300);
+INSERT INTO world_map_campaign_scenario_m (id, campaign_scenario_id, campaign_category_id, name, sort, x, y) VALUES (1, 1, 1, 'CAMPAIGN_SCENARIO_NAME_1', 1, 660, 400),
+(2, 2, 1, 'CAMPAIGN_SCENARIO_NAME_2', 2, 700, 540),
+(3, 3, 2, 'CAMPAIGN_SCENARIO_NAME_3', 1, 1100, 440);
 INSERT INTO world_map_treasure_m (game_element_type, graphic) VALUES (1, 'worldmap-treasure-1'), (3, 'worldmap-treasure-3');
 -- The world map's ground, three tiles by two (each of 512 placed by its centre), and one layer over it.
 INSERT INTO world_map_graphic_m (id, graphic_type, graphic, x, y) VALUES (1, 1, 'worldmap-base-1', 256, 256), (2, 1, 'worldmap-base-2', 768, 256),

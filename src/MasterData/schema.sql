@@ -115,6 +115,6 @@ CREATE TABLE tutorial_sequence_m (tutorial_id INTEGER NOT NULL, sequence_no INTE
 CREATE TABLE ui_dic_mapping_m (ui_key TEXT, dic_key TEXT);
 CREATE TABLE world_map_campaign_category_m (campaign_category_id INTEGER NOT NULL, name TEXT, sort INTEGER NOT NULL);
 CREATE TABLE world_map_campaign_category_position_m (id INTEGER NOT NULL, campaign_category_id INTEGER NOT NULL, position_type INTEGER NOT NULL, x INTEGER NOT NULL, y INTEGER NOT NULL);
-CREATE TABLE world_map_campaign_scenario_m (id INTEGER NOT NULL, campaign_scenario_id INTEGER NOT NULL, campaign_category_id INTEGER NOT NULL, name TEXT, sort INTEGER NOT NULL);
+CREATE TABLE world_map_campaign_scenario_m (id INTEGER NOT NULL, campaign_scenario_id INTEGER NOT NULL, campaign_category_id INTEGER NOT NULL, name TEXT, sort INTEGER NOT NULL, x INTEGER NOT NULL, y INTEGER NOT NULL);
 CREATE TABLE world_map_graphic_m (id INTEGER NOT NULL, graphic_type INTEGER NOT NULL, graphic TEXT, x INTEGER NOT NULL, y INTEGER NOT NULL);
 CREATE TABLE world_map_treasure_m (game_element_type INTEGER NOT NULL, graphic TEXT);

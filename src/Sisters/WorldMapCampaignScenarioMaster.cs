@@ -8,7 +8,7 @@ namespace Sisters
     /// </summary>
     public class WorldMapCampaignScenarioMaster
     {
-        private const string SELECT_STMT = "SELECT id, campaign_scenario_id, campaign_category_id, name, sort FROM world_map_campaign_scenario_m";
+        private const string SELECT_STMT = "SELECT id, campaign_scenario_id, campaign_category_id, name, sort, x, y FROM world_map_campaign_scenario_m";
 
         public readonly int id;
 
@@ -20,18 +20,26 @@ namespace Sisters
 
         public readonly int sort;
 
+        public readonly int x;
+
+        public readonly int y;
+
         public WorldMapCampaignScenarioMaster(
                 int id,
                 int campaign_scenario_id,
                 int campaign_category_id,
                 string name,
-                int sort)
+                int sort,
+                int x,
+                int y)
         {
             this.id = id;
             this.campaign_scenario_id = campaign_scenario_id;
             this.campaign_category_id = campaign_category_id;
             this.name = name;
             this.sort = sort;
+            this.x = x;
+            this.y = y;
         }
 
         public static IEnumerable<WorldMapCampaignScenarioMaster> LoadAll(IDbConnection conn, string whereClause = "")
@@ -56,7 +64,9 @@ namespace Sisters
                             reader.GetInt32(1),
                             reader.GetInt32(2),
                             reader.IsDBNull(3) ? null : reader.GetString(3),
-                            reader.GetInt32(4));
+                            reader.GetInt32(4),
+                            reader.GetInt32(5),
+                            reader.GetInt32(6));
                     }
                 }
             }
@@ -66,7 +76,7 @@ namespace Sisters
 
         public override string ToString()
         {
-            return "WorldMapCampaignScenarioMaster(id=" + id + ", campaign_scenario_id=" + campaign_scenario_id + ", campaign_category_id=" + campaign_category_id + ", name=" + name + ", sort=" + sort + ")";
+            return "WorldMapCampaignScenarioMaster(id=" + id + ", campaign_scenario_id=" + campaign_scenario_id + ", campaign_category_id=" + campaign_category_id + ", name=" + name + ", sort=" + sort + ", x=" + x + ", y=" + y + ")";
         }
     }
 }
