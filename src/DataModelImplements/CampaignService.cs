@@ -325,7 +325,7 @@ namespace DataModelImplements
                 }
             }
 
-            public string FogAssetBundle { get { return string.Empty; } }
+            public string FogAssetBundle { get { return "worldmap-area" + CampaignCategoryID.ToString("000"); } }
 
             public ICampaignScenario BlinkingCampaignScenario
             {
