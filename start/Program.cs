@@ -125,7 +125,7 @@ namespace Start
             { "Gacha_Money_SR", "SecretBoxMovie" },
         };
 
-        /// <summary>The game's scripts that a prefab does not hold, though the code asks each item of its menu for them.</summary>
+        /// <summary>The game's scripts that a prefab does not hold, though the code asks each item of its menu or list for them.</summary>
         static readonly Dictionary<string, string[]> PrefabLacked = new Dictionary<string, string[]>
         {
             { "BattleHeroRingMenuAIItem", new[] { "HeroRingMenuSkillItem" } },
