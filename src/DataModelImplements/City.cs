@@ -350,6 +350,8 @@ namespace DataModelImplements
                     return d.BuildingCategory >= BuildingCategory.produce_soldier_militia && d.BuildingCategory <= BuildingCategory.pool_soldier;
                 case BuildingFilterType.Decoration:
                     return d.BuildingCategory == BuildingCategory.decoration;
+                case BuildingFilterType.Other:
+                    return !Matches(d, BuildingFilterType.Resources) && !Matches(d, BuildingFilterType.Soldier) && !Matches(d, BuildingFilterType.Decoration);
                 default:
                     return true;
             }
