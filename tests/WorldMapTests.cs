@@ -33,13 +33,15 @@ public class WorldMapTests : IDisposable
         ""merge_success_bonus"": 0, ""obtained_civilization_point"": 0, ""consumed_civilization_point"": 0 }";
 
     [Fact]
-    public void TheWorldMapShowsTwoScenariosOpeningInTurnAndATreasureTheMapHoldsIsReceived()
+    public void TheWorldMapShowsTwoScenariosApartOpeningInTurnAndATreasureTheMapHoldsIsReceived()
     {
         TestHost.LogIn(listener, ServicesTests.Login, treasures: "[{\"id\": 5, \"game_element_type\": 1, \"amount\": 300, \"campaign_category_id\": 1}]");
         ICampaignCategory category = G.campaignService.GetNewestCategory();
 
         Assert.Equal(2, category.CampaignScenarios.Count);
         Assert.Equal(CampaignLevelStatus.LOCKED, category.CampaignScenarios[1].Easy.Status);
+        Assert.NotEqual(new[] { category.CampaignScenarios[0].PinX, category.CampaignScenarios[0].PinY },
+            new[] { category.CampaignScenarios[1].PinX, category.CampaignScenarios[1].PinY });
         Assert.Equal(300, category.PersonWorldMapTreasures.Single().Amount);
 
         bool received = false;
