@@ -1420,7 +1420,7 @@ namespace DataModelImplements {
 				this.allianceInited = true;
 				// Offset is the alliance's own rank position. Example with size 5 and offset 12:
 				// startRankInThisPage 2, startPage 3, focusPage 2. The focus index passed on is 5
-				// + 2 - 1 = 6.
+				// + (12 - 1) % 5 = 6.
 				int offset = this.myAlliance.Rank.Offset;
 				int startRankInThisPage = offset % rankingPageSize;
 				// A nonzero remainder rounds the page up, so offsets 11 to 15 all fall on page 3
@@ -1440,7 +1440,7 @@ namespace DataModelImplements {
 
 				// On the first page the index is relative to the window start. On any other page
 				// it is shifted by one page, because the window begins a page earlier.
-				callback (res.alliance_list, res.total_count, startPage == 1 ? startRankInThisPage - 1 : rankingPageSize + startRankInThisPage - 1);
+				callback (res.alliance_list, res.total_count, startPage == 1 ? (offset - 1) % rankingPageSize : rankingPageSize + (offset - 1) % rankingPageSize);
 			}, null);
 		}
 
