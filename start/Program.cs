@@ -888,9 +888,13 @@ namespace Start
                 {
                     new[] { "topButton", "UIButtonEvent", "onClick", "OnTopClick" },
                     new[] { "myAllianceButton", "UIButtonEvent", "onClick", "OnMyAllianceClick" },
+                    new[] { "scrollView", "UIPanel", "mClipping", "SoftClip" },
+                    new[] { "scrollView", "UIScrollView", "movement", "Vertical" },
+                    new[] { "scrollView/scrollArea" },
                 } },
             { "AllianceRankingCell", new[]
                 {
+                    new[] { "", "UIWidget", "mPivot", "Top" },
                     new[] { "RankLabel", "UILabel" },
                     new[] { "AllianceEmblem", "UISprite" },
                     new[] { "AllianceName", "UILabel" },
