@@ -56,6 +56,31 @@ public class SocialTests
     }
 
     [Fact]
+    public void TheOwnAlliancesRankingPageFocusesItsRowWhereverItStandsInItsPage()
+    {
+        using (ServicesTests.LoadMasterData())
+        using (var listener = TestHost.Listen())
+        {
+            var focus = new List<int>();
+            foreach (int offset in new[] { 5, 12 })
+            {
+                string alliance = "{\"id\":3,\"name\":\"k\",\"level\":1,\"master_person\":" + Person + ",\"emblems\":[],\"ranking\":{\"rank\":" + offset + ",\"offset\":" + offset + "}}";
+                string members = "[{\"person\":" + Person + ",\"joined_at\":0}]";
+                ApplyLogin(alliance, members);
+                string rows = string.Join(",", Enumerable.Range(1, 15).Select(i => "{\"id\":" + i + ",\"name\":\"a\",\"level\":1}"));
+                TestHost.ServeOnce(listener, Reply("\"alliance\":" + alliance + ",\"member_list\":" + members + ",\"alliance_list\":[" + rows + "],\"total_count\":20"), APIConfig.responseCommonKey);
+                int index = -2;
+                G.composition.AllianceService.GetMyAllianceRankingPage((list, total, i) => index = i);
+                TestHost.RunFrames(() => index != -2);
+                focus.Add(index);
+            }
+
+            // Rank 5 is the last row of the first page; rank 12 the second row of the page after the one shown before it.
+            Assert.Equal(new[] { 4, 6 }, focus);
+        }
+    }
+
+    [Fact]
     public void AContributionIsPreviewedInPointsLoggedPerMemberAndLeavingWaitsADay()
     {
         using (ServicesTests.LoadMasterData())
