@@ -9,7 +9,7 @@ using Xunit;
 
 /// <summary>
 /// A campaign battle from the level the world map starts: its conditions come from the level, a hero's attacks
-/// destroying the enemy's castle win it, a sortied hero uses its skill once, a battle building is built within the resource and its kind's cap, losing the own castle loses it, and the clock running out ends it in a loss.
+/// destroying the enemy's castle win it, a sortied hero uses its skill once, a battle building is built within the resource and its kind's cap, a harvester whose building is lost goes home to its castle, losing the own castle loses it, and the clock running out ends it in a loss.
 /// </summary>
 public class BattleTests : System.IDisposable
 {
@@ -128,6 +128,23 @@ public class BattleTests : System.IDisposable
         new BattleWatchTowerModel(me, tower.BattleBuildingMId, UnityEngine.Vector3.zero);
         Assert.False(battalion.CheckBuildingCountLimit(BattleBuildingType.watchtower));
         Assert.True(battalion.CheckBuildingCountLimit(BattleBuildingType.frontline));
+    }
+
+    [Fact]
+    public void AHarvesterWhoseBuildingIsLostGoesHomeToItsCastleAndNotToABuildingOfTheLastBattle()
+    {
+        FieldTrainedHero();
+        int me = BattleCondition.MyArmy.GroupID;
+        var kind = BattleCondition.MyArmy.BuildableBuildingDict[BattleBuildingType.resource_building];
+        new BattleResourceBuildingModel(me, kind.BattleBuildingMId, UnityEngine.Vector3.zero, true).Build();
+
+        // The next battle, started as the battle scene starts it, and its castle.
+        BattleMainModel.Instance.Initialize(null, null, null);
+        var castle = new BattleGarrisonModel(me, BattleCondition.MyArmy.AvailableBattleBuildings.Keys.First(), UnityEngine.Vector3.zero);
+        var harvester = new BattleHarvesterModel(me);
+
+        Assert.True(harvester.ForceReturnHome());
+        Assert.Same(castle, harvester.SpawnBuilding);
     }
 
     [Fact]

@@ -70,6 +70,7 @@ namespace BattleModel
 			BattleBuildingModel.Initialize();
 			BattleWatchTowerModel.Initialize();
 			BattleFrontlineBaseModel.Initialize();
+			BattleResourceBuildingModel.Initialize();
 			BattleHeroModel.Initialize();
 			BattleResourceLandModel.Initialize();
 			BattleWeaponModel.Initialize();
