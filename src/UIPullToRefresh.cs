@@ -42,12 +42,15 @@ public class UIPullToRefresh : MonoBehaviour
             dragged = 0f;
             return;
         }
-        if (loading || onPull == null || Mathf.Abs(dragged) < threshold)
+        // The list's scroll view, on this object or above it, tells how far its content was dragged past its head
+        // (down) or its tail (up); without one the list stands at both, and the whole drag counts.
+        UIScrollView list = NGUITools.FindInParents<UIScrollView>(gameObject);
+        float pulled = list != null ? -list.CalculateConstrainOffset().y : dragged;
+        if (loading || onPull == null || Mathf.Abs(pulled) < threshold)
         {
             return;
         }
-        // Dragging down pulls the head of the list, dragging up its tail.
-        if (onPull(dragged < 0f ? Direction.Back : Direction.Forward))
+        if (onPull(pulled < 0f ? Direction.Back : Direction.Forward))
         {
             loading = true;
             if (loadingIndicator != null)

@@ -890,6 +890,7 @@ namespace Start
                     new[] { "myAllianceButton", "UIButtonEvent", "onClick", "OnMyAllianceClick" },
                     new[] { "scrollView", "UIPanel", "mClipping", "SoftClip" },
                     new[] { "scrollView", "UIScrollView", "movement", "Vertical" },
+                    new[] { "", "AllianceRankingCtrl", "pullToRefresh", "scrollView" },
                     new[] { "scrollView/scrollArea" },
                 } },
             { "AllianceRankingCell", new[]
@@ -1325,7 +1326,7 @@ namespace Start
             string[][] parts;
             if (!PrefabParts.TryGetValue(PrefabName(path), out parts))
             {
-                return;
+                parts = new string[0][];
             }
             var listsSet = new HashSet<object>();
             foreach (var part in parts)
@@ -1389,6 +1390,11 @@ namespace Start
                 {
                     holder.gameObject.SetActive(bool.Parse(part[3]));
                 }
+            }
+            // A press and the drags on a list's area go to its scroll view, through the toolkit's part that hands them on.
+            foreach (var scrollView in prefab.GetComponentsInChildren<UIScrollView>(true))
+            {
+                scrollView.gameObject.AddComponent<UIDragScrollView>();
             }
         }
 

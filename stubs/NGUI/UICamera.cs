@@ -99,8 +99,8 @@ public class UICamera : MonoBehaviour
     /// touches (a collider, or a component that answers OnPress or OnDrag) and whose area holds the point, one that takes
     /// drags comes first (a list under its cells, which here carry nothing that hands it their drags), then the highest
     /// depth, then the smallest area, then the first in the hierarchy. An area is the collider's box, else the widget's
-    /// rectangle, else (a blank part of a placeholder, whose collider is not here) what its parent's widgets cover. The UI
-    /// root's origin is at the screen's centre and a screen pixel is pixelSizeAdjustment of its units.
+    /// rectangle, else a panel's clipped area (a list's), else (a blank part of a placeholder, whose collider is not here)
+    /// what its parent's widgets cover. The UI root's origin is at the screen's centre and a screen pixel is pixelSizeAdjustment of its units.
     /// </summary>
     public static bool Raycast(Vector3 inPos)
     {
@@ -125,6 +125,7 @@ public class UICamera : MonoBehaviour
             Vector3 min, max;
             if (c.Length > 0) { min = c[0].bounds.min; max = c[0].bounds.max; }
             else if (w.Length > 0) { min = w[0].worldCorners[0]; max = w[0].worldCorners[2]; }
+            else if (t.gameObject.GetComponents<UIPanel>().Length > 0) { Vector3[] pc = t.gameObject.GetComponents<UIPanel>()[0].worldCorners; min = pc[0]; max = pc[2]; }
             else if (!ParentCover(t, out min, out max)) continue;
             if (p.x < min.x || p.x > max.x || p.y < min.y || p.y > max.y) continue;
             UIWidget d = w.Length > 0 ? w[0] : NGUITools.FindInParents<UIWidget>(t.gameObject);

@@ -106,6 +106,8 @@ public class UIScrollView : MonoBehaviour
     public void Drag(Vector2 delta)
     {
         if (!mPressed) return;
+        UIRoot root = NGUITools.FindInParents<UIRoot>(gameObject);
+        if (root != null) delta *= root.pixelSizeAdjustment;
         Vector3 move = new Vector3(canMoveHorizontally ? delta.x : 0f, canMoveVertically ? delta.y : 0f, 0f);
         if (move == Vector3.zero) return;
         if (!mDragStarted)
@@ -126,12 +128,38 @@ public class UIScrollView : MonoBehaviour
         if (mMomentum.sqrMagnitude > 1f)
         {
             MoveRelative(mMomentum * dt);
+            MoveRelative(CalculateConstrainOffset());
             if (onMomentumMove != null) onMomentumMove();
             return;
         }
         mMomentum = Vector3.zero;
         mMoving = false;
+        MoveRelative(CalculateConstrainOffset());
+        if (centerOnChild != null) centerOnChild.Recenter();
         if (onStoppedMoving != null) onStoppedMoving();
+    }
+
+    /// <summary>
+    /// The move that brings a clipped content back over the clipped area, along the axes it may move on: a content
+    /// smaller than the area to the area's left and top, a larger one by its edge that has come inside the area.
+    /// </summary>
+    public Vector3 CalculateConstrainOffset()
+    {
+        UIPanel p = panel;
+        Bounds b = bounds;
+        if (p == null || p.clipping == UIDrawCall.Clipping.None || b.size == Vector3.zero) return Vector3.zero;
+        Vector4 clip = p.finalClipRegion;
+        Vector3 move = Vector3.zero;
+        if (canMoveHorizontally) move.x = -Constrain(-b.max.x, -b.min.x, -clip.x - clip.z * 0.5f, -clip.x + clip.z * 0.5f);
+        if (canMoveVertically) move.y = Constrain(b.min.y, b.max.y, clip.y - clip.w * 0.5f, clip.y + clip.w * 0.5f);
+        return move;
+    }
+
+    /// <summary>The move along one axis that keeps the content's span over the area's, a shorter one at the area's top.</summary>
+    static float Constrain(float min, float max, float low, float high)
+    {
+        if (max - min <= high - low || max < high) return high - max;
+        return min > low ? low - min : 0f;
     }
 
     /// <summary>Moves the content to the place that the vertical scroll bar shows.</summary>
