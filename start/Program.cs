@@ -1391,8 +1391,9 @@ namespace Start
                     holder.gameObject.SetActive(bool.Parse(part[3]));
                 }
             }
-            // A press and the drags on a list's area go to its scroll view, through the toolkit's part that hands them on.
-            foreach (var scrollView in prefab.GetComponentsInChildren<UIScrollView>(true))
+            // A press and the drags on a list's area go to its scroll view, through the toolkit's part that hands them on;
+            // the prefab's own scroll views, looked up without a placeholder gaining one (every screen would take the drags).
+            foreach (var scrollView in prefab.GetComponentsInChildren<Transform>(true).SelectMany(t => t.GetComponents<UIScrollView>()))
             {
                 scrollView.gameObject.AddComponent<UIDragScrollView>();
             }
