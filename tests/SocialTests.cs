@@ -154,6 +154,55 @@ public class SocialTests
     }
 
     [Fact]
+    public void AFingersDragScrollsAListAndAPullCountsOnlyPastItsTailOrHead()
+    {
+        // The alliance ranking's list: a scroll view clipped two rows high over seven rows, with the part that hands it
+        // the finger's press and drags and the pull control, as the start puts them on it.
+        var list = new GameObject("scrollView");
+        var panel = list.AddComponent<UIPanel>();
+        panel.clipping = UIDrawCall.Clipping.SoftClip;
+        panel.baseClipRegion = new Vector4(0f, -50f, 300f, 100f);
+        list.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+        list.AddComponent<UIDragScrollView>();
+        var pulls = new List<UIPullToRefresh.Direction>();
+        list.AddComponent<UIPullToRefresh>().onPull += d => { pulls.Add(d); return false; };
+        for (int i = 0; i < 7; i++)
+        {
+            var row = new GameObject("row" + i).AddComponent<UIWidget>();
+            row.transform.parent = list.transform;
+            row.height = 50;
+            row.transform.localPosition = new Vector3(0f, -25f - 50f * i, 0f);
+        }
+        Func<float, float> drag = up =>
+        {
+            UICamera.Notify(list, "OnPress", true);
+            for (int i = 0; i < 5; i++)
+            {
+                UICamera.Notify(list, "OnDrag", new Vector2(0f, up / 5));
+                Engine.Frame();
+            }
+            UICamera.Notify(list, "OnPress", false);
+            var place = float.NaN;
+            TestHost.RunFrames(() => { float was = place; place = list.transform.localPosition.y; return place == was; });
+            return place;
+        };
+        try
+        {
+            // Up within the list: ranks 3 and on come into the view, and nothing is asked.
+            Assert.InRange(drag(150f), 100f, 250f);
+            Assert.Empty(pulls);
+            // On up past the last row, then down past the first: each pull asks once, and the list comes back over its area.
+            Assert.Equal(250f, drag(400f), 3);
+            Assert.Equal(0f, drag(-600f), 3);
+            Assert.Equal(new[] { UIPullToRefresh.Direction.Forward, UIPullToRefresh.Direction.Back }, pulls.ToArray());
+        }
+        finally
+        {
+            UnityEngine.Object.Destroy(list);
+        }
+    }
+
+    [Fact]
     public void AFriendRequestToThePlayerIsApprovedAsTheProfileFindsIt()
     {
         using (ServicesTests.LoadMasterData())
