@@ -246,6 +246,7 @@ namespace Start
                     new[] { "rewardButton", "UIButtonEvent", "onClick", "OnClickRewardButton" },
                     new[] { "infoButton", "UIButtonEvent", "onClick", "OnClickInfoButton" },
                     new[] { "guideObjective", "UIButtonEvent", "onClick", "OnGuidObjectiveClick" },
+                    new[] { "guideObjective", "GuideObjectiveEffect", "active", "false" },
                     new[] { "battleButton", "UIButtonEvent", "onClick", "OnClickBattle" },
                     new[] { "battleRobButton", "UIButtonEvent", "onClick", "OnClickBattleRob" },
                     new[] { "battleRobButton/battleRobLabel" },
