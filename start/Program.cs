@@ -77,6 +77,16 @@ namespace Start
             { "Battle", new Dictionary<string, Vector3> { { "CameraRig", new Vector3(0f, 45f, 0f) }, { "CameraRig/Main Camera", new Vector3(30f, 0f, 0f) } } },
         };
 
+        /// <summary>The fields that a scene sets on its objects (the object, the component's class, the field, its value): the test scene's stage buttons, each with its stage.</summary>
+        static readonly Dictionary<string, string[][]> SceneFields = new Dictionary<string, string[][]>
+        {
+            { "TestBattleSetting", new[]
+                {
+                    new[] { "TestBattleSettingSceneNode/Grid/Stage1", "TestBattleSettingBtn", "index", "1" },
+                    new[] { "TestBattleSettingSceneNode/Grid/Stage2", "TestBattleSettingBtn", "index", "2" },
+                } },
+        };
+
         /// <summary>
         /// The screens whose prefab is named otherwise than their class; any other prefab carries the class named as the
         /// prefab (or that name with Ctrl, Screen or a leading UI), as the project names them.
@@ -1176,6 +1186,7 @@ namespace Start
             Resources.PrefabContent = PrefabContent;
             Resources.AssetContent = AssetContent;
             Resources.PrefabLacks = (path, type) => { string[] lacked; return PrefabLacked.TryGetValue(PrefabName(path), out lacked) && lacked.Contains(type.Name); };
+            Engine.SceneContent = SceneContent;
             RegisterScenes();
             var first = Enum.GetNames(SceneType()).First(n => Convert.ToInt32(Enum.Parse(SceneType(), n)) == 0);
             Engine.LoadScene(first);
@@ -1573,6 +1584,20 @@ namespace Start
                 Dictionary<string, Vector3> rotations;
                 SceneRotations.TryGetValue(name, out rotations);
                 Engine.RegisterScene(index, name, objects, rotations);
+            }
+        }
+
+        /// <summary>Sets the fields that the scene just loaded gives its objects.</summary>
+        static void SceneContent(string scene)
+        {
+            string[][] fields;
+            if (SceneFields.TryGetValue(scene, out fields))
+            {
+                foreach (var f in fields)
+                {
+                    var component = Find(f[0]).GetComponent(FindComponentType(f[1]));
+                    SetField(component, component.GetType().GetField(f[2]), component.transform, f[3], new HashSet<object>());
+                }
             }
         }
 

@@ -22,6 +22,9 @@ namespace UnityEngine
             Runtime.Scenes.Add(new Runtime.Scene { Index = index, Name = name, Roots = new List<KeyValuePair<string, Type[]>>(roots), Rotations = rotations });
         }
 
+        /// <summary>Sets on a loaded scene's objects, once they are built and before they start, what else the scene holds (the host hands this in).</summary>
+        public static Action<string> SceneContent;
+
         /// <summary>Loads a scene now (outside the frame loop), as the player does with the first scene.</summary>
         public static bool LoadScene(string name)
         {

@@ -1038,6 +1038,10 @@ namespace UnityEngine
             LoadedLevel = scene.Index;
             Time.levelLoadTime = Time.time;
             BuildObjects(scene.Roots, scene.Rotations);
+            if (Engine.SceneContent != null)
+            {
+                Engine.SceneContent(scene.Name);
+            }
             if (op != null)
             {
                 op.Complete();
