@@ -100,7 +100,8 @@ public class UICamera : MonoBehaviour
     /// drags comes first (a list under its cells, which here carry nothing that hands it their drags), then the highest
     /// depth, then the smallest area, then the first in the hierarchy. An area is the collider's box, else the widget's
     /// rectangle, else a panel's clipped area (a list's), else (a blank part of a placeholder, whose collider is not here)
-    /// what its parent's widgets cover. The UI root's origin is at the screen's centre and a screen pixel is pixelSizeAdjustment of its units.
+    /// what its parent's widgets cover. The UI root's origin is at the screen's centre and a screen pixel is
+    /// pixelSizeAdjustment of its units.
     /// </summary>
     public static bool Raycast(Vector3 inPos)
     {
