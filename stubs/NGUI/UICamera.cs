@@ -116,6 +116,7 @@ public class UICamera : MonoBehaviour
         {
             Collider[] c = t.gameObject.GetComponents<Collider>();
             UIWidget[] w = t.gameObject.GetComponents<UIWidget>();
+            UIPanel[] panels = t.gameObject.GetComponents<UIPanel>();
             bool takes = c.Length > 0 && c[0].enabled, drags = false;
             foreach (MonoBehaviour mb in t.gameObject.GetComponents<MonoBehaviour>())
             {
@@ -126,7 +127,7 @@ public class UICamera : MonoBehaviour
             Vector3 min, max;
             if (c.Length > 0) { min = c[0].bounds.min; max = c[0].bounds.max; }
             else if (w.Length > 0) { min = w[0].worldCorners[0]; max = w[0].worldCorners[2]; }
-            else if (t.gameObject.GetComponents<UIPanel>().Length > 0) { Vector3[] pc = t.gameObject.GetComponents<UIPanel>()[0].worldCorners; min = pc[0]; max = pc[2]; }
+            else if (panels.Length > 0) { min = panels[0].worldCorners[0]; max = panels[0].worldCorners[2]; }
             else if (!ParentCover(t, out min, out max)) continue;
             if (p.x < min.x || p.x > max.x || p.y < min.y || p.y > max.y) continue;
             UIWidget d = w.Length > 0 ? w[0] : NGUITools.FindInParents<UIWidget>(t.gameObject);
