@@ -182,7 +182,8 @@ namespace Start
         /// component each carries and, where given, the event list of that component and the method that the event calls, of
         /// the nearest of the game's components above it (the prefab's own, or a part's such as a deck member's) with, where a
         /// fifth is given, the field or property of that component which the method's parameter reads, or another
-        /// field of that component and its value (a value of its enum, a number, or the path of an object of the prefab), or a
+        /// field of that component ("field.member" for a member of a struct it holds) and its value (a value of its enum, a
+        /// number, or the path of an object of the prefab), or a
         /// transform's local position ("x y z"), or "layer" and the layer of the object, or "active" and false for an
         /// object that starts inactive; for an
         /// animator, the state whose clip calls the method at its end. A path alone moves the object named last under the one
@@ -1155,6 +1156,8 @@ namespace Start
                     new[] { "", "SecretBoxScreen", "scrollViewSetPage", "scrollView" },
                     new[] { "scrollView", "UIScrollViewSetPage", "scrollView", "scrollView" },
                     new[] { "", "SecretBoxScreen", "scrollViewPanel", "scrollView" },
+                    new[] { "", "SecretBoxScreen", "sliderAnimation.waitTime", "3" },
+                    new[] { "", "SecretBoxScreen", "sliderAnimation.fadeDuration", "0.3" },
                     new[] { "payButton", "UIButtonEvent", "onClick", "OnButtonClick" },
                     new[] { "leftArrowButton", "UIButtonEvent", "onClick", "LeftArrowButtonClick" },
                     new[] { "rightArrowButton", "UIButtonEvent", "onClick", "RightArrowButtonClick" },
@@ -1360,14 +1363,16 @@ namespace Start
                 var holder = part[0].Length == 0 ? prefab.transform : prefab.transform.Find(part[0]) ?? Part(prefab.transform, part[0]);
                 var type = new[] { game, typeof(UIButton).Assembly, typeof(Component).Assembly }
                     .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == part[1] && typeof(Component).IsAssignableFrom(t));
-                var field = part.Length < 4 || type == null ? null : type.GetField(part[2], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                var names = part.Length < 4 ? null : part[2].Split('.');
+                var field = part.Length < 4 || type == null ? null : type.GetField(names[0], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                var member = field == null || names.Length < 2 ? null : field.FieldType.GetField(names[1]);
                 bool isEvent = field != null && field.FieldType == typeof(List<EventDelegate>);
                 var target = isEvent ? Target(holder, part[3]) : null;
                 bool isClip = type == typeof(Animator);
                 var position = part.Length == 4 && field == null && type == typeof(Transform) ? part[3].Split(' ').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
                 bool isLayer = part.Length == 4 && field == null && part[2] == "layer";
                 bool isActive = part.Length == 4 && field == null && part[2] == "active";
-                if (type == null || (part.Length >= 4 && !isClip && !isLayer && !isActive && position == null && (field == null || (isEvent && target == null))))
+                if (type == null || (part.Length >= 4 && !isClip && !isLayer && !isActive && position == null && (field == null || (isEvent && target == null) || (names.Length > 1 && member == null))))
                 {
                     Report("prefab " + path + ": " + string.Join(" ", part) + " is not there");
                     continue;
@@ -1385,6 +1390,12 @@ namespace Start
                         call.parameters[0] = new EventDelegate.Parameter(component, part[4]);
                     }
                     ((List<EventDelegate>)field.GetValue(component)).Add(call);
+                }
+                else if (member != null)
+                {
+                    var value = field.GetValue(component);
+                    member.SetValue(value, Convert.ChangeType(part[3], member.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                    field.SetValue(component, value);
                 }
                 else if (field != null)
                 {
