@@ -84,6 +84,20 @@ public class BuildingListContent : HomeHorizontalListContentBase
         base.SetupListView();
     }
 
+    /// <summary>
+    /// The guide's target: the list's cells, by the master id of the building each shows.
+    /// </summary>
+    public override object GetGuideTarget()
+    {
+        var cells = new Dictionary<int, BuildingListCell>();
+        foreach (var cell in ListView.Cells)
+        {
+            var item = cell.GetComponent<BuildingListCell>();
+            cells[buildings[item.Index].BuildingClassID] = item;
+        }
+        return cells;
+    }
+
     public override void HiddenScreen()
     {
         effectLoader.Dispose();

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Guide step: tap the button that opens the next screen; done once the screen has changed.
+/// Guide step: tap the button that opens the next screen.
 /// </summary>
 public class GuideScreenTransitionCommand : GuideTargetCommand
 {

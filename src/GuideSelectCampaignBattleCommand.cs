@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Guide step: choose the campaign battle on the world map; done once the map has been left for it.
+/// Guide step: choose the campaign battle on the world map.
 /// </summary>
 public class GuideSelectCampaignBattleCommand : GuideTargetCommand
 {

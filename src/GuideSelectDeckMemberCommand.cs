@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Guide step: tap the member slot in the deck screen; done once the deck screen has been left.
+/// Guide step: tap the member slot in the deck screen.
 /// </summary>
 public class GuideSelectDeckMemberCommand : GuideTargetCommand
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Guide step: choose the level on the enchant screen; done once that screen has been left.
+/// Guide step: choose the level on the enchant screen.
 /// </summary>
 public class GuideSelectEnchantCommand : GuideTargetCommand
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Guide step: choose the soldier type in the list; done once the list has been left.
+/// Guide step: choose the soldier type in the list.
 /// </summary>
 public class GuideSelectSoldierCommand : GuideTargetCommand
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Guide step: tap the training of the selected building; done once its screen has opened.
+/// Guide step: tap the training of the selected building.
 /// </summary>
 public class GuideSelectTrainingCommand : GuideTargetCommand
 {

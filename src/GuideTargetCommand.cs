@@ -2,34 +2,45 @@ using UnityEngine;
 
 /// <summary>
 /// A guide step that points the guide finger at what the player must tap - the target that the
-/// current screen gives through IGuideObjectiveNode - and completes once the player has done it,
-/// which by default is when the screen the step started on has been left.
+/// current screen gives through IGuideObjectiveNode, else its own target - and completes once the
+/// player has tapped it; a tap on anything else leaves the step waiting.
 /// </summary>
 public abstract class GuideTargetCommand : AbstractGuideObjectiveCommand
 {
     private const string FingerPath = "Prefabs/Tutorial/tuto001/tuto001";
 
     private readonly Transform parent;
-    private readonly UISceneNode startNode;
     private GameObject finger;
+    private UIButton tapTarget;
+    private bool tapped;
+
+    /// <summary>The target id of the step's sequence row.</summary>
+    protected long? TargetValue { get; private set; }
 
     protected GuideTargetCommand(Transform parent, long? targetValue)
     {
         this.parent = parent;
-        this.startNode = UISceneManager.Instance.Current;
+        this.TargetValue = targetValue;
     }
 
     /// <summary>Whether the player has done what the step asks.</summary>
     protected virtual bool IsDone()
     {
-        return UISceneManager.Instance.Current != startNode;
+        return tapped;
     }
 
-    /// <summary>What to point at: the guide target of the current screen, or null for none.</summary>
+    /// <summary>What to point at: the target that the current screen gives, or null for none.</summary>
     protected virtual Transform FindTarget()
     {
-        var node = UISceneManager.Instance.Current as IGuideObjectiveNode;
-        return node == null ? null : ToTransform(node.GetGuideTarget());
+        return ToTransform(GetScreenTarget());
+    }
+
+    /// <summary>The current screen's guide target (IGuideObjectiveNode), else its own (UISceneNode.GetTarget).</summary>
+    protected static object GetScreenTarget()
+    {
+        var current = UISceneManager.Instance.Current;
+        var node = current as IGuideObjectiveNode;
+        return node != null ? node.GetGuideTarget() : current == null ? null : current.GetTarget();
     }
 
     private static Transform ToTransform(object target)
@@ -71,6 +82,7 @@ public abstract class GuideTargetCommand : AbstractGuideObjectiveCommand
             return;
         }
         var target = FindTarget();
+        Watch(target);
         if (target == null)
         {
             if (finger != null)
@@ -91,8 +103,33 @@ public abstract class GuideTargetCommand : AbstractGuideObjectiveCommand
         finger.transform.position = target.position;
     }
 
+    /// <summary>Listens for a tap on the button that the finger points at, and on no other.</summary>
+    private void Watch(Transform target)
+    {
+        var button = target == null ? null : target.GetComponent<UIButton>();
+        if (button == tapTarget)
+        {
+            return;
+        }
+        if (tapTarget != null)
+        {
+            EventDelegate.Remove(tapTarget.onClick, OnTargetClick);
+        }
+        tapTarget = button;
+        if (tapTarget != null)
+        {
+            EventDelegate.Add(tapTarget.onClick, OnTargetClick);
+        }
+    }
+
+    private void OnTargetClick()
+    {
+        tapped = true;
+    }
+
     public override void Hide()
     {
+        Watch(null);
         if (finger != null)
         {
             ResourceManager.Unspawn(finger);
