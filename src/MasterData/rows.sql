@@ -591,7 +591,8 @@ INSERT INTO objective_m (id, name, objective_group, group_sort_id, description, 
 (1, 'OBJECTIVE_NAME_1', 1620, 1, 'OBJECTIVE_DESCRIPTION_1', 1, 1, 1, 2, 1),
 (2, 'OBJECTIVE_NAME_2', 6001, 1, 'OBJECTIVE_DESCRIPTION_2', 0, 1, 2, NULL, 1);
 INSERT INTO objective_guide_m (objective_m_id, requires_objective_id) VALUES (1, NULL);
-INSERT INTO objective_guide_sequence_m (objective_m_id, sequence_no, command, target_value) VALUES (1, 1, 1, 2);
+-- The first objective's guide (a farm, building 2): Home's build list button (screen_transition), then the farm's cell in the list (select_building_cell).
+INSERT INTO objective_guide_sequence_m (objective_m_id, sequence_no, command, target_value) VALUES (1, 1, 7, 2), (1, 2, 5, 2);
 -- The first objective's rewards: gems and its title, the second (every account holds the first); the second's, for a deck saved: gems and enchant materials.
 INSERT INTO objective_reward_pack_m (reward_pack_id, sort_id, game_element_type, element_m_id, amount, show_delay) VALUES (1, 1, 6, 0, 10, 0), (1, 2, 60, 2, 1, 0),
 (2, 1, 6, 0, 110, 0), (2, 2, 10, 2, 3, 0);
