@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// A list whose cells its protocol makes when the list is populated and takes back when it is emptied; the
-/// cells stand one under the other, and the view opens at the start index.
+/// cells stand one under the other in the order of their indices, those of negative indices (a protocol's rows
+/// before its first) above that of index 0, and the view opens at the start index.
 /// </summary>
 public class UIJITContent : MonoBehaviour
 {
@@ -41,8 +42,10 @@ public class UIJITContent : MonoBehaviour
     }
 
     /// <summary>
-    /// Makes every cell, laid out one under the other, and moves the view at once so that the start index stands
-    /// at the offset, a share of the view (0 its top, 1 its bottom); the scroll view takes no duration.
+    /// Makes every cell, laid out one under the other: those of indices 0 to Len - 1, then, while the protocol has
+    /// cells for them and Len is not reached, those of -1, -2... above index 0; and moves the view at once so that
+    /// the start index stands at the offset, a share of the view (0 its top, 1 its bottom); the scroll view takes no
+    /// duration.
     /// </summary>
     public virtual void Populate(int startIndex = 0, float offset = 0f, float duration = 0f)
     {
@@ -64,6 +67,23 @@ public class UIJITContent : MonoBehaviour
             cell.transform.localPosition = new Vector3(0f, y, 0f);
             y -= cell.height + padding;
             cells.Add(cell);
+            if (i == startIndex)
+            {
+                start = cell;
+            }
+        }
+        float above = 0f;
+        for (int i = -1; cells.Count < proto.Len; i--)
+        {
+            UIWidget cell = proto.CellAt(i);
+            if (cell == null)
+            {
+                break;
+            }
+            cell.transform.parent = transform;
+            above += cell.height + padding;
+            cell.transform.localPosition = new Vector3(0f, above, 0f);
+            cells.Insert(0, cell);
             if (i == startIndex)
             {
                 start = cell;

@@ -154,6 +154,56 @@ public class SocialTests
     }
 
     [Fact]
+    public void APullPastTheHeadOfTheOwnRanksShowsTheRankAboveTheFirstRowAboveIt()
+    {
+        using (ServicesTests.LoadMasterData())
+        using (var listener = TestHost.Listen())
+        {
+            ApplyLogin("null", "[]");
+            // Rank r is the person r, named r: the player (7) is seventh, so its neighbourhood starts at the second rank.
+            Func<int, int, string> ranks = (from, to) => Reply("\"honor_ranks\":[" + string.Join(",", Enumerable.Range(from, to - from + 1).Select(r =>
+                "{\"rank\":" + r + ",\"data_position\":" + (r - 1) + ",\"points\":" + (100 - r) + ",\"person\":{\"id\":" + r + ",\"name\":\"" + r + "\",\"level\":1,\"icon_hero_m_id\":1,\"tier_class_m_id\":1}}")) + "]");
+            TestHost.ServeOnce(listener, ranks(1, 10), APIConfig.responseCommonKey)
+                .ContinueWith(t => TestHost.ServeOnce(listener, ranks(2, 12), APIConfig.responseCommonKey).Result)
+                .ContinueWith(t => TestHost.ServeOnce(listener, ranks(1, 1), APIConfig.responseCommonKey).Result);
+            Resources.PrefabComponents = path => path == ResType.HONOR_RANKING_LIST_UI ? new[] { typeof(HonorRankingUI) } : path == ResType.EASY_TUTORIAL_UI ? new[] { typeof(EasyTutorialUI) }
+                : path.EndsWith("/LoadingIndicator", StringComparison.Ordinal) ? new[] { typeof(LoadingIndicator) } : null;
+            UISceneManager.Destroy();
+            var root = new GameObject("Root").AddComponent<SceneSimple>();
+            var game = new GameObject("Game");
+            game.AddComponent<CoroutineLauncher>();
+            game.AddComponent<Game>();
+            try
+            {
+                HonorRankingUI.Show();
+                // The ranking's first visit shows its tutorial over it, which a tap closes.
+                TestHost.RunFrames(() => UISceneManager.Instance.Current is EasyTutorialUI && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+                ((EasyTutorialUI)UISceneManager.Instance.Current).OnScreenTapped();
+                TestHost.RunFrames(() => UISceneManager.Instance.Current is HonorRankingUI && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+                var ui = (HonorRankingUI)UISceneManager.Instance.Current;
+                ui.OnMyRankingClick();
+                // The finger drags the list down past the pull's threshold and lifts.
+                var pull = ui.GetComponentInChildren<UIPullToRefresh>().gameObject;
+                UICamera.Notify(pull, "OnPress", true);
+                UICamera.Notify(pull, "OnDrag", new Vector2(0f, -120f));
+                UICamera.Notify(pull, "OnPress", false);
+                var cells = ui.GetComponentInChildren<UIJITContent>().Cells;
+                TestHost.RunFrames(() => cells.Count == 12);
+                // From the top down: the first rank loaded above the eleven rows that were there.
+                Assert.Equal(Enumerable.Range(1, 12).Select(r => r.ToString()), cells.OrderByDescending(c => c.transform.localPosition.y)
+                    .Select(c => c.GetComponentsInChildren<UILabel>().First(l => l.name == "playerName").text));
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(root.gameObject);
+                UnityEngine.Object.Destroy(game);
+                UISceneManager.Destroy();
+                Resources.PrefabComponents = null;
+            }
+        }
+    }
+
+    [Fact]
     public void AFingersDragScrollsAListAndAPullCountsOnlyPastItsTailOrHead()
     {
         // The alliance ranking's list: a scroll view clipped two rows high over seven rows, with the part that hands it
