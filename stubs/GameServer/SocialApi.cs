@@ -58,7 +58,7 @@ namespace GameServer
                 }
                 return null;
             });
-            Program.Route("tire/honor_ranks", req => W.D("honor_ranks", Ranks().Skip(req.Int("offset")).Take(Math.Max(1, req.Int("limit", 20))).ToList()));
+            Program.Route("tire/honor_ranks", req => W.D("honor_ranks", Ranks().Skip(req.Int("offset")).Take(req.Int("limit", 20)).ToList()));
             Program.Route("tire/honor_my_ranks", req =>
             {
                 var ranks = Ranks();
