@@ -163,7 +163,8 @@ public class SocialTests
             // Rank r is the person r, named r: the player (7) is seventh, so its neighbourhood starts at the second rank.
             Func<int, int, string> ranks = (from, to) => Reply("\"honor_ranks\":[" + string.Join(",", Enumerable.Range(from, to - from + 1).Select(r =>
                 "{\"rank\":" + r + ",\"data_position\":" + (r - 1) + ",\"points\":" + (100 - r) + ",\"person\":{\"id\":" + r + ",\"name\":\"" + r + "\",\"level\":1,\"icon_hero_m_id\":1,\"tier_class_m_id\":1}}")) + "]");
-            TestHost.ServeOnce(listener, ranks(1, 10), APIConfig.responseCommonKey)
+            // The top ranks and the own are asked at once, in either order: both get the own.
+            TestHost.ServeOnce(listener, ranks(2, 12), APIConfig.responseCommonKey)
                 .ContinueWith(t => TestHost.ServeOnce(listener, ranks(2, 12), APIConfig.responseCommonKey).Result)
                 .ContinueWith(t => TestHost.ServeOnce(listener, ranks(1, 1), APIConfig.responseCommonKey).Result);
             Resources.PrefabComponents = path => path == ResType.HONOR_RANKING_LIST_UI ? new[] { typeof(HonorRankingUI) } : path == ResType.EASY_TUTORIAL_UI ? new[] { typeof(EasyTutorialUI) }
