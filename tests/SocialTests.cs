@@ -29,6 +29,27 @@ public class SocialTests
         return "{\"error_code\":0," + fields + "}";
     }
 
+    /// <summary>Runs the call over a root screen with the game's object, as over Home, and clears the screens and prefabs after it.</summary>
+    static void InGame(Action call)
+    {
+        UISceneManager.Destroy();
+        var root = new GameObject("Root").AddComponent<SceneSimple>();
+        var game = new GameObject("Game");
+        game.AddComponent<CoroutineLauncher>();
+        game.AddComponent<Game>();
+        try
+        {
+            call();
+        }
+        finally
+        {
+            UnityEngine.Object.Destroy(root.gameObject);
+            UnityEngine.Object.Destroy(game);
+            UISceneManager.Destroy();
+            Resources.PrefabComponents = null;
+        }
+    }
+
     [Fact]
     public void TheRankingScreensFirstPageAndTheNeighbourhoodOfThePlayerArriveWithTheirPointsPlacesAndTiers()
     {
@@ -123,12 +144,7 @@ public class SocialTests
             var older = pageAfterInfo(page(100, 71)).ContinueWith(t => pageAfterInfo(page(70, 67)).Result);
             Resources.PrefabComponents = path => path == ResType.ALLIANCE_BBS_PREFAB ? new[] { typeof(AllianceBbsCtrl) }
                 : path.EndsWith("/LoadingIndicator", StringComparison.Ordinal) ? new[] { typeof(LoadingIndicator) } : null;
-            UISceneManager.Destroy();
-            var root = new GameObject("Root").AddComponent<SceneSimple>();
-            var game = new GameObject("Game");
-            game.AddComponent<CoroutineLauncher>();
-            game.AddComponent<Game>();
-            try
+            InGame(() =>
             {
                 BasicAllianceListUI.ShowBbsBoard();
                 TestHost.RunFrames(() => UISceneManager.Instance.Current is AllianceBbsCtrl && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
@@ -141,14 +157,7 @@ public class SocialTests
                 TestHost.RunFrames(() => board.GetContent<AllianceBbsContent>().Count == 34);
                 // The board's list holds every post: the 30 it showed and the four older ones under them.
                 Assert.Equal(34, board.GetComponentInChildren<UIJITContent>().Cells.Count);
-            }
-            finally
-            {
-                UnityEngine.Object.Destroy(root.gameObject);
-                UnityEngine.Object.Destroy(game);
-                UISceneManager.Destroy();
-                Resources.PrefabComponents = null;
-            }
+            });
             Assert.Equal(new[] { "/alliance/get_next_bbs_message_list", "71" }, new[] { older.Result.Path, older.Result.Form["message_id"] });
         }
     }
@@ -169,12 +178,7 @@ public class SocialTests
                 .ContinueWith(t => TestHost.ServeOnce(listener, ranks(1, 1), APIConfig.responseCommonKey).Result);
             Resources.PrefabComponents = path => path == ResType.HONOR_RANKING_LIST_UI ? new[] { typeof(HonorRankingUI) } : path == ResType.EASY_TUTORIAL_UI ? new[] { typeof(EasyTutorialUI) }
                 : path.EndsWith("/LoadingIndicator", StringComparison.Ordinal) ? new[] { typeof(LoadingIndicator) } : null;
-            UISceneManager.Destroy();
-            var root = new GameObject("Root").AddComponent<SceneSimple>();
-            var game = new GameObject("Game");
-            game.AddComponent<CoroutineLauncher>();
-            game.AddComponent<Game>();
-            try
+            InGame(() =>
             {
                 HonorRankingUI.Show();
                 // The ranking's first visit shows its tutorial over it, which a tap closes.
@@ -193,14 +197,7 @@ public class SocialTests
                 // From the top down: the first rank loaded above the eleven rows that were there.
                 Assert.Equal(Enumerable.Range(1, 12).Select(r => r.ToString()), cells.OrderByDescending(c => c.transform.localPosition.y)
                     .Select(c => c.GetComponentsInChildren<UILabel>().First(l => l.name == "playerName").text));
-            }
-            finally
-            {
-                UnityEngine.Object.Destroy(root.gameObject);
-                UnityEngine.Object.Destroy(game);
-                UISceneManager.Destroy();
-                Resources.PrefabComponents = null;
-            }
+            });
         }
     }
 
