@@ -5,7 +5,16 @@ using UnityEngine;
 /// </summary>
 public class GuideScreenTransitionCommand : GuideTargetCommand
 {
+    private readonly UISceneNode screen = UISceneManager.Instance.Current;
+
     public GuideScreenTransitionCommand(Transform parent, long? targetValue) : base(parent, targetValue)
     {
+    }
+
+    /// <summary>The own target (UISceneNode.GetTarget) of the screen that the step began on, while that screen is current.</summary>
+    protected override Transform FindTarget()
+    {
+        var current = UISceneManager.Instance.Current;
+        return current != null && current == screen ? ToTransform(current.GetTarget()) : null;
     }
 }

@@ -43,7 +43,7 @@ public abstract class GuideTargetCommand : AbstractGuideObjectiveCommand
         return node != null ? node.GetGuideTarget() : current == null ? null : current.GetTarget();
     }
 
-    private static Transform ToTransform(object target)
+    protected static Transform ToTransform(object target)
     {
         var component = target as Component;
         if (component != null)
