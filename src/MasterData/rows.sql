@@ -576,9 +576,10 @@ INSERT INTO item_m (item_m_id, name, effect_type, effect_value, graphic, atlas, 
 INSERT INTO google_product_m (product_id, price, amount, name, start, end, graphic) VALUES
 ('gem_1', 120, 100, 'PRODUCT_NAME_1', 0, 2147483647, 'item-gem-1'),
 ('gem_2', 600, 550, 'PRODUCT_NAME_2', 0, 2147483647, 'item-gem-2');
+-- The limited commodity (2) is on sale from the start of a game day (05:00 UTC), where the periods of its limit begin.
 INSERT INTO shop_commodity_m (id, shop_type, shop_title, description, release_start, release_end, game_element_type, element_m_id, cost_type, default_cost, buying_limit, num_days_reset_limit, commodity_amount, newcomer_hours, graphic, atlas) VALUES
 (1, 2, 'SHOP_TITLE_1', 'SHOP_DESCRIPTION_1', 0, 2147483647, 10, 1, 1, 5, 0, 0, 1, 0, 'item-ticket-1', 1),
-(2, 2, 'SHOP_TITLE_2', 'SHOP_DESCRIPTION_2', 0, 2147483647, 1, NULL, 1, 5, 5, 1, 1000, 0, 'item-food-1', 1);
+(2, 2, 'SHOP_TITLE_2', 'SHOP_DESCRIPTION_2', 18000, 2147483647, 1, NULL, 1, 5, 5, 1, 1000, 0, 'item-food-1', 1);
 INSERT INTO shop_commodity_m (id, shop_type, shop_title, description, release_start, release_end, game_element_type, element_m_id, cost_type, default_cost, buying_limit, num_days_reset_limit, commodity_amount, newcomer_hours, graphic, atlas) VALUES
 (3, 4, 'SHOP_TITLE_3', 'SHOP_DESCRIPTION_3', 0, 2147483647, 50, 2, 3, 100, 0, 0, 1, 0, 'emblem-2', 1);
 INSERT INTO secret_box_m (secret_box_m_id, secret_box_type, name, sort, cost_amount, time_start, time_end, bonus_item_id, quantity, event_description, asset) VALUES
