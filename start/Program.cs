@@ -974,8 +974,15 @@ namespace Start
                 {
                     new[] { "rankingTab", "UIButtonEvent", "onClick", "OnRankingClick" },
                     new[] { "myRankingTab", "UIButtonEvent", "onClick", "OnMyRankingClick" },
+                    new[] { "uiPullToRefresh", "UIPanel", "mClipping", "SoftClip" },
+                    new[] { "uiPullToRefresh", "UIScrollView", "movement", "Vertical" },
+                    new[] { "uiPullToRefresh/uiJITContent" },
                 } },
-            { "HonorRankingCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClicked" } } },
+            { "HonorRankingCell", new[]
+                {
+                    new[] { "", "UIWidget", "mPivot", "Top" },
+                    new[] { "", "UIButtonEvent", "onClick", "OnCellClicked" },
+                } },
             { "ProfileTitleCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
             { "WorkerHeadIcon", new[] { new[] { "", "UIButtonEvent", "onClick", "OnSimpleTap" } } },
             { "HomeVisitorFriendDialog", new[]
