@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The scenes as Game and UISceneManager join them: the back key reaches the screen on top, and the fatal error
-/// dialog shows its message and code and its button reboots through the RebootTrampoline scene back to the Opening scene.
+/// dialog shows its message and code and its button reboots through the RebootTrampoline scene back to the Opening scene,
+/// and its inquiry lists the inquiry types before the master data loads and reboots when cancelled.
 /// </summary>
 [Collection("Engine")]
 public class SceneTests : IDisposable
@@ -80,5 +82,25 @@ public class SceneTests : IDisposable
         Assert.False(Game.IsOpenedRebootDialog);
         Assert.Equal(new[] { "Opening", "Cleanup", "RebootTrampoline", "Opening" }, scenes);
         Assert.IsType<SceneSimple>(UISceneManager.Instance.Current);
+    }
+
+    [Fact]
+    public void FatalErrorDialogsInquiryListsTheInquiryTypesBeforeTheMasterDataLoadsAndRebootsWhenCancelled()
+    {
+        // The inquiry's prefabs carry their controllers too.
+        var screens = new Dictionary<string, Type> { { "CommonDialog", typeof(UICommonDialog) }, { "Inquiry", typeof(InquiryScreen) }, { "InquirySelectDialog", typeof(InquirySelectDialog) } };
+        Type screen;
+        Resources.PrefabComponents = path => screens.TryGetValue(path.Substring(path.LastIndexOf('/') + 1), out screen) ? new[] { screen } : null;
+        Game.Instance.ShowFatalErrorDialogAndReboot(10002, "ERROR_DIALOG_CONNECT_DES");
+        TestHost.RunFrames(() => UISceneManager.Instance.Current is UICommonDialog && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+        ((UICommonDialog)UISceneManager.Instance.Current).OnButton1Click();
+        TestHost.RunFrames(() => UISceneManager.Instance.Current is InquirySelectDialog && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+        var dialog = (InquirySelectDialog)UISceneManager.Instance.Current;
+        var types = dialog.GetComponentsInChildren<InquiryCell>().Select(cell => cell.Title).ToArray();
+
+        dialog.OnCancelButtonClick();
+        TestHost.RunFrames(() => Application.loadedLevelName == "RebootTrampoline");
+        TestHost.RunFrames(() => Application.loadedLevelName == "Opening" && UISceneManager.Instance.Current is SceneSimple);
+        Assert.Equal(new[] { "HELP_INQUIRY_TYPE_1", "HELP_INQUIRY_TYPE_2" }, types);
     }
 }
