@@ -57,6 +57,20 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
+    public void ASoldOutLimitedItemComesBackAtTheEndOfTheGameDay()
+    {
+        // At 02:00 UTC the game day began at 05:00 UTC the day before, and with it the counter's period.
+        const long day = 20000 * 86400L;
+        TestHost.LogIn(listener, TutorialCleared.Replace(@"""limited_commodity_counter"": []",
+            @"""limited_commodity_counter"": [{ ""shop_commodity_m_id"": 2, ""amount"": 5, ""last_reset_date"": " + (day - 86400 + 18000) + " }]"));
+        G.Clock = new Clock { Now = day + 7200 };
+
+        var item = new ShopCommodity(G.shopMRepos.GetShopCommodityMaster(2));
+        Assert.True(item.IsOutOfStock);
+        Assert.Equal(3 * 3600, item.LimitedRemainingTimeInToday);
+    }
+
+    [Fact]
     public void ARealMoneyPurchaseOfAProductOfTheMasterDataEndsUnpaid()
     {
         TestHost.LogIn(listener, ServicesTests.Login);
