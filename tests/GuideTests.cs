@@ -17,7 +17,8 @@ public class GuideTests : IDisposable
     public GuideTests()
     {
         Resources.PrefabComponents = path => path.EndsWith("/HomeHorizontalListUI", StringComparison.Ordinal) ? new[] { typeof(HomeHorizontalListUI) }
-            : path == ResType.HOME_BUILDING_LIST_CELL ? new[] { typeof(BuildingListCell) } : null;
+            : path == ResType.HOME_BUILDING_LIST_CELL ? new[] { typeof(BuildingListCell) }
+            : path.EndsWith("/HomeMenuDialog", StringComparison.Ordinal) ? new[] { typeof(HomeMenuDialog) } : null;
         Engine.RegisterScene((int)SceneName.Opening, "Opening", new[] { new KeyValuePair<string, Type[]>("Game", new[] { typeof(Game), typeof(Model) }),
             new KeyValuePair<string, Type[]>("Root", new[] { typeof(SceneSimple) }) });
         Engine.LoadScene("Opening");
@@ -54,5 +55,20 @@ public class GuideTests : IDisposable
         UICamera.Notify(farm.executeButton.gameObject, "OnClick", null);
         step.Update();
         Assert.True(step.IsComplete);
+    }
+
+    [Fact]
+    public void TheScreenTransitionStepPointsAtNothingOnAnotherScreenAndItsTargetsTapLeavesItWaiting()
+    {
+        var guide = new GameObject("guide").transform;
+        var step = new GuideScreenTransitionCommand(guide, 2);
+        HomeMenuDialog.Show();
+        TestHost.RunFrames(() => UISceneManager.Instance.Current is HomeMenuDialog && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+        step.Update();
+
+        Assert.Equal(0, guide.childCount);
+        UICamera.Notify(((Component)((IGuideObjectiveNode)UISceneManager.Instance.Current).GetGuideTarget()).gameObject, "OnClick", null);
+        step.Update();
+        Assert.False(step.IsComplete);
     }
 }
