@@ -980,7 +980,7 @@ namespace Start
                 } },
             { "HonorRankingCell", new[]
                 {
-                    new[] { "", "UIWidget", "mPivot", "Top" },
+                    new[] { "", "UISprite", "mPivot", "Top" },
                     new[] { "", "UIButtonEvent", "onClick", "OnCellClicked" },
                 } },
             { "ProfileTitleCell", new[] { new[] { "", "UIButtonEvent", "onClick", "OnCellClick" } } },
