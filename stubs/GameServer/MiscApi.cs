@@ -257,9 +257,8 @@ namespace GameServer
             {
                 if (counter == null)
                 {
-                    // The counter's period starts as ShopCommodity.LastResetDate counts it: whole periods of game days
-                    // (from 05:00 UTC) after release_start.
-                    long days = W.L(row[8]), start = W.L(row[6]), gameDays = (req.Now - 18000) / 86400 - (start - 18000) / 86400;
+                    // The counter's period starts as ShopCommodity.LastResetDate counts it: whole periods of game days after release_start.
+                    long days = W.L(row[8]), start = W.L(row[6]), gameDays = PlayerApi.Today(req.Now) - PlayerApi.Today(start);
                     counter = W.D("shop_commodity_m_id", id, "amount", 0, "last_reset_date", gameDays <= 0 ? start : start + gameDays / days * days * 86400);
                     p.LimitedCommodityCounter.Add(counter);
                 }

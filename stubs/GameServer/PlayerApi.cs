@@ -279,7 +279,7 @@ namespace GameServer
         }
 
         /// <summary>The day in the game's time (UTC-5), counted from the epoch, as the client's TimeUtil counts it.</summary>
-        static int Today(long now)
+        internal static int Today(long now)
         {
             return (int)Math.Floor((now - 5 * 3600) / 86400.0);
         }
