@@ -17,4 +17,10 @@ public class GuideScreenTransitionCommand : GuideTargetCommand
         var current = UISceneManager.Instance.Current;
         return current != null && current == screen ? ToTransform(current.GetTarget()) : null;
     }
+
+    /// <summary>That screen's own target also while another screen stands over it.</summary>
+    protected override Transform FindTapTarget(Transform target)
+    {
+        return screen != null ? ToTransform(screen.GetTarget()) : null;
+    }
 }

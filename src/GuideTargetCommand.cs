@@ -35,6 +35,12 @@ public abstract class GuideTargetCommand : AbstractGuideObjectiveCommand
         return ToTransform(GetScreenTarget());
     }
 
+    /// <summary>The button whose tap ends the step: what the finger points at.</summary>
+    protected virtual Transform FindTapTarget(Transform target)
+    {
+        return target;
+    }
+
     /// <summary>The current screen's guide target (IGuideObjectiveNode), else its own (UISceneNode.GetTarget).</summary>
     protected static object GetScreenTarget()
     {
@@ -82,7 +88,7 @@ public abstract class GuideTargetCommand : AbstractGuideObjectiveCommand
             return;
         }
         var target = FindTarget();
-        Watch(target);
+        Watch(FindTapTarget(target));
         if (target == null)
         {
             if (finger != null)
@@ -103,7 +109,7 @@ public abstract class GuideTargetCommand : AbstractGuideObjectiveCommand
         finger.transform.position = target.position;
     }
 
-    /// <summary>Listens for a tap on the button that the finger points at, and on no other.</summary>
+    /// <summary>Listens for a tap on the step's button (FindTapTarget), and on no other.</summary>
     private void Watch(Transform target)
     {
         var button = target == null ? null : target.GetComponent<UIButton>();
