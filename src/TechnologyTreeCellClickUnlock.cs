@@ -49,7 +49,6 @@ public class TechnologyTreeCellClickUnlock : TechnologyTreeCell
             unlockIconAnim = null;
         }
         if (unlockCellAnim != null) {
-            unlockCellAnim.complete();
             unlockCellAnim.destroy();
             unlockCellAnim = null;
         }
