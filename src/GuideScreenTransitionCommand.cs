@@ -6,6 +6,7 @@ using UnityEngine;
 public class GuideScreenTransitionCommand : GuideTargetCommand
 {
     private readonly UISceneNode screen = UISceneManager.Instance.Current;
+    private Transform screenTarget;
 
     public GuideScreenTransitionCommand(Transform parent, long? targetValue) : base(parent, targetValue)
     {
@@ -15,12 +16,12 @@ public class GuideScreenTransitionCommand : GuideTargetCommand
     protected override Transform FindTarget()
     {
         var current = UISceneManager.Instance.Current;
-        return current != null && current == screen ? ToTransform(current.GetTarget()) : null;
+        return current != null && current == screen ? screenTarget = ToTransform(current.GetTarget()) : null;
     }
 
-    /// <summary>That screen's own target also while another screen stands over it.</summary>
+    /// <summary>That screen's target, as it was when last current, also while another screen stands over it.</summary>
     protected override Transform FindTapTarget(Transform target)
     {
-        return screen != null ? ToTransform(screen.GetTarget()) : null;
+        return screenTarget;
     }
 }
