@@ -18,7 +18,8 @@ public class GuideTests : IDisposable
     {
         Resources.PrefabComponents = path => path.EndsWith("/HomeHorizontalListUI", StringComparison.Ordinal) ? new[] { typeof(HomeHorizontalListUI) }
             : path == ResType.HOME_BUILDING_LIST_CELL ? new[] { typeof(BuildingListCell) }
-            : path.EndsWith("/HomeMenuDialog", StringComparison.Ordinal) ? new[] { typeof(HomeMenuDialog) } : null;
+            : path.EndsWith("/HomeMenuDialog", StringComparison.Ordinal) ? new[] { typeof(HomeMenuDialog) }
+            : path.EndsWith("/CommonDialog", StringComparison.Ordinal) ? new[] { typeof(UICommonDialog) } : null;
         Engine.RegisterScene((int)SceneName.Opening, "Opening", new[] { new KeyValuePair<string, Type[]>("Game", new[] { typeof(Game), typeof(Model) }),
             new KeyValuePair<string, Type[]>("Root", new[] { typeof(SceneSimple) }) });
         Engine.LoadScene("Opening");
@@ -70,5 +71,27 @@ public class GuideTests : IDisposable
         UICamera.Notify(((Component)((IGuideObjectiveNode)UISceneManager.Instance.Current).GetGuideTarget()).gameObject, "OnClick", null);
         step.Update();
         Assert.False(step.IsComplete);
+    }
+
+    [Fact]
+    public void TheScreenTransitionStepUnderADialogHidesItsFingerAndEndsAtItsOwnScreensTargetAlone()
+    {
+        HomeMenuDialog.Show();
+        TestHost.RunFrames(() => UISceneManager.Instance.Current is HomeMenuDialog && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+        var menu = UISceneManager.Instance.Current;
+        var guide = new GameObject("guide").transform;
+        var step = new GuideScreenTransitionCommand(guide, 2);
+        step.Update();
+        UICommonDialog.Show("", UICommonDialog.ButtonStyle.Positive, "OK");
+        TestHost.RunFrames(() => UISceneManager.Instance.Current is UICommonDialog && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+        step.Update();
+
+        Assert.False(guide.GetChild(0).gameObject.activeSelf);
+        UICamera.Notify(UISceneManager.Instance.Current.transform.Find("button0").gameObject, "OnClick", null);
+        step.Update();
+        Assert.False(step.IsComplete);
+        UICamera.Notify(((Component)((List<object>)menu.GetTarget())[0]).gameObject, "OnClick", null);
+        step.Update();
+        Assert.True(step.IsComplete);
     }
 }
