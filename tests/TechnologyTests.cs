@@ -1,7 +1,9 @@
+using Daughters;
 using DataModel;
 using DataModelImplements;
 using Mono.Data.Sqlite;
 using Sisters;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -46,6 +48,28 @@ public class TechnologyTests : System.IDisposable
         Assert.Equal(1, System.Convert.ToInt32(command.data["technology_m_id"]));
         Assert.Equal(1, System.Convert.ToInt32(command.data["civilization_point"]));
         Assert.Equal(TechnologyUnlockStatus.CIVILIZATION_POINT_SHORTAGE, second.UnlockStatus);
+    }
+
+    [Fact]
+    public void ACellDisposedInTheLastStepOfItsUnlockThrowsNothingAndDoesNotCallBack()
+    {
+        // The unlock's sounds go through the sound manager that Model sets up.
+        if (Model.Instance == null)
+        {
+            new GameObject("Model").AddComponent<Model>();
+        }
+        var cell = Engine.AddObject("TechnologyTreeCellUpgrade", typeof(TechnologyTreeCellUpgrade)).GetComponent<TechnologyTreeCellUpgrade>();
+        bool calledBack = false;
+        float start = Time.time;
+        cell.Unlock(new EffectBase(TechnologyTreeScreen.EfPaths[0], CategoryEnum.Technology), () => calledBack = true);
+        // The 1.75 s wait and the 0.2 s elastic scale are over and the 1 s scale back is half done.
+        TestHost.RunFrames(() => Time.time > start + 2.45f);
+
+        cell.Dispose();
+        TestHost.RunFrames(() => Time.time > start + 3.5f);
+
+        Assert.False(calledBack);
+        Object.Destroy(cell.gameObject);
     }
 
     [Fact]
