@@ -351,6 +351,11 @@ namespace Start
                     new[] { "", "HomeSoldierTrainBuildMenuParts", "NormalButtons", "trainButton" },
                     new[] { "", "HomeSoldierTrainBuildMenuParts", "NormalButtons", "levelUpButton" },
                     new[] { "", "HomeSoldierTrainBuildMenuParts", "RaisingLevelButtons", "levelUpShortenButton" },
+                    new[] { "trainNode/soldierThumbLight" },
+                    new[] { "trainNode/soldierThumb" },
+                    new[] { "trainNode/soldierNameLabel" },
+                    new[] { "trainNode/countLabel" },
+                    new[] { "trainNode/soldierTrainRemainTime" },
                 } },
             { "TownCenterDetail", BuildingDetailParts("HomeTownCenterDetailParts") },
             { "StoreHouseDetail", BuildingDetailParts("HomeStoreHouseDetailParts").Concat(LevelUpInfoParts).Concat(new[]
