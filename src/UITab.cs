@@ -60,7 +60,7 @@ public class UITab : MonoBehaviour
     /// <summary>
     /// A click on an enabled tab chooses it.
     /// </summary>
-    private void OnClick()
+    public void OnClick()
     {
         if (this.isEnabled)
         {

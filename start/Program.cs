@@ -538,9 +538,13 @@ namespace Start
                 {
                     new[] { "background/root", "UIWidget" },
                     new[] { "gemTab/button", "UIButton", "onClick", "OnGemClick" },
+                    new[] { "gemTab/button", "UIButton", "onClick", "OnClick" },
                     new[] { "itemTab/button", "UIButton", "onClick", "OnItemClick" },
+                    new[] { "itemTab/button", "UIButton", "onClick", "OnClick" },
                     new[] { "pointTab/button", "UIButton", "onClick", "OnPointClick" },
+                    new[] { "pointTab/button", "UIButton", "onClick", "OnClick" },
                     new[] { "saleTab/button", "UIButton", "onClick", "OnSaleClick" },
+                    new[] { "saleTab/button", "UIButton", "onClick", "OnClick" },
                     new[] { "goButton/purchaseLogButton", "UIButtonEvent", "onClick", "OnPurchaseLogClick" },
                     new[] { "goButton/shopLogButton", "UIButtonEvent", "onClick", "OnShopLogClick" },
                 } },
