@@ -89,7 +89,7 @@ public class NodeSpinner : UISceneNode
         this.minNum = minNum;
         this.maxNum = maxNum;
         this.checkResources = checkResources;
-        this.currentNum = initialNum;
+        this.currentNum = Mathf.Max(initialNum, minNum);
 
         if (this.iconSprite != null) { this.iconSprite.spriteName = iconName; }
         if (this.buttonLabel != null) { this.buttonLabel.text = buttonText; }
