@@ -30,11 +30,13 @@ public class UITab : MonoBehaviour
             {
                 foreach (Transform child in this.transform.parent)
                 {
-                    UITab other = child.GetComponent<UITab>();
-                    if (other != null && other != this && other.value)
+                    foreach (UITab other in child.GetComponents<UITab>())
                     {
-                        other.value = false;
-                        other.UpdateImmediate();
+                        if (other != this && other.value)
+                        {
+                            other.value = false;
+                            other.UpdateImmediate();
+                        }
                     }
                 }
             }
@@ -55,6 +57,11 @@ public class UITab : MonoBehaviour
                 this.button.isEnabled = value;
             }
         }
+    }
+
+    private void Start()
+    {
+        this.UpdateImmediate();
     }
 
     /// <summary>
