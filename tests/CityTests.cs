@@ -107,6 +107,29 @@ public class CityTests : System.IDisposable
     }
 
     [Fact]
+    public void TheTrainingSpinnerStartsAtOneSoldierAndReportsTheShortageWhenTheResourcesPayForNone()
+    {
+        if (Model.Instance == null)
+        {
+            new UnityEngine.GameObject("Model").AddComponent<Model>();
+        }
+        ICity city = G.composition.City;
+        city.Build(3, 10, 10);
+        IBuilding barracks = city.GetBuilding(10, 10);
+        clock.Now += barracks.PeriodBuild;
+        // Food for no soldier of 20.
+        G.playerService.Resource = new DataModel.ResourceSet(10, 500, 0, 0);
+        var trainSpinner = new SoldierForTrainSpinner();
+        trainSpinner.Setup(city.GetProduceSoldierBuilding(barracks.BuildingId), 1, null, null);
+        var spinner = new UnityEngine.GameObject("NodeSpinner").AddComponent<NodeSpinner>();
+
+        trainSpinner.SetupSpinner(spinner);
+        Assert.Equal(1, spinner.currentNum);
+        Assert.Equal(20, spinner.CostRes.Food);
+        Assert.True(spinner.CheckFlag(spinner.UpdateNumLabels(), (int)NumChecker.Flag.ResourceNotEnough));
+    }
+
+    [Fact]
     public void BatchTrainingPlansTheDecksSoldiersAtAFinishedBarracksAndStartsThem()
     {
         ICity city = G.composition.City;

@@ -7,7 +7,8 @@ using Xunit;
 /// <summary>
 /// The scenes as Game and UISceneManager join them: the back key reaches the screen on top, and the fatal error
 /// dialog shows its message and code and its button reboots through the RebootTrampoline scene back to the Opening scene,
-/// and its inquiry lists the inquiry types before the master data loads and reboots when cancelled.
+/// and its inquiry lists the inquiry types before the master data loads and reboots when cancelled; choosing a tab clears
+/// the tab chosen before, the bar's other parts gain no tab, and a tab never chosen shows its inactive look.
 /// </summary>
 [Collection("Engine")]
 public class SceneTests : IDisposable
@@ -102,5 +103,29 @@ public class SceneTests : IDisposable
         TestHost.RunFrames(() => Application.loadedLevelName == "RebootTrampoline");
         TestHost.RunFrames(() => Application.loadedLevelName == "Opening" && UISceneManager.Instance.Current is SceneSimple);
         Assert.Equal(new[] { "HELP_INQUIRY_TYPE_1", "HELP_INQUIRY_TYPE_2" }, types);
+    }
+
+    [Fact]
+    public void ChoosingATabClearsTheChosenOneAloneAndATabNeverChosenShowsItsInactiveLook()
+    {
+        var bar = new GameObject("RewardList").transform;
+        // Blank parts of a prefab, as the engine stand-in loads them, gain what is asked of them.
+        Func<string, GameObject> part = name =>
+        {
+            var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(name));
+            go.transform.parent = bar;
+            return go;
+        };
+        UITab unclaimed = part("unclaimedTab").GetComponent<UITab>();
+        UITab log = part("logTab").GetComponent<UITab>();
+        GameObject receiveAll = part("receiveAllButton");
+
+        unclaimed.Value = true;
+        Engine.Frame();
+        Assert.False(log.transform.Find("activeObject").gameObject.activeSelf);
+        log.Value = true;
+        Assert.False(unclaimed.Value);
+        Assert.Empty(receiveAll.GetComponents<UITab>());
+        UnityEngine.Object.Destroy(bar.gameObject);
     }
 }
