@@ -49,6 +49,11 @@ public class NodeSpinner : UISceneNode
     private int maxNum;
     private bool checkResources;
 
+    public override UISceneAttributes Attributes
+    {
+        get { return UISceneAttributes.SmallMenu; }
+    }
+
     public int currentNum { get; set; }
 
     public ResourceSet CostRes { get; set; }
