@@ -1040,6 +1040,8 @@ namespace Start
                     new[] { "detailButton", "UIButtonEvent", "onClick", "OnEffectDetailInfoClick" },
                     new[] { "batchTrainingButton", "UIButtonEvent", "onClick", "OnBatchTrainingSoldierClick" },
                     new[] { "scrollView/eventList" },
+                    new[] { "scrollView", "UIScrollView", "centerOnChild", "scrollView/eventList" },
+                    new[] { "scrollView", "UIScrollView", "verticalScrollBar", "verticalScrollBar" },
                     new[] { "", "DeckScreen", "scrollViewSetPage", "scrollView" },
                     new[] { "scrollView", "UIScrollViewSetPage", "scrollView", "scrollView" },
                 } },
