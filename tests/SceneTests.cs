@@ -8,7 +8,8 @@ using Xunit;
 /// The scenes as Game and UISceneManager join them: the back key reaches the screen on top, and the fatal error
 /// dialog shows its message and code and its button reboots through the RebootTrampoline scene back to the Opening scene,
 /// and its inquiry lists the inquiry types before the master data loads and reboots when cancelled; choosing a tab clears
-/// the tab chosen before, the bar's other parts gain no tab, and a tab never chosen shows its inactive look.
+/// the tab chosen before, the bar's other parts gain no tab, and a tab never chosen shows its inactive look; the soldier
+/// spinner comes in over the soldier list, which stays under it.
 /// </summary>
 [Collection("Engine")]
 public class SceneTests : IDisposable
@@ -103,6 +104,30 @@ public class SceneTests : IDisposable
         TestHost.RunFrames(() => Application.loadedLevelName == "RebootTrampoline");
         TestHost.RunFrames(() => Application.loadedLevelName == "Opening" && UISceneManager.Instance.Current is SceneSimple);
         Assert.Equal(new[] { "HELP_INQUIRY_TYPE_1", "HELP_INQUIRY_TYPE_2" }, types);
+    }
+
+    [Fact]
+    public void TheSoldierSpinnerComesInOverTheSoldierListAndItsCloseReturnsToTheList()
+    {
+        var screens = new Dictionary<string, Type> { { "HomeHorizontalListUI", typeof(HomeHorizontalListUI) }, { "NodeSpinner", typeof(NodeSpinner) } };
+        Type screen;
+        Resources.PrefabComponents = path => screens.TryGetValue(path.Substring(path.LastIndexOf('/') + 1), out screen) ? new[] { screen } : null;
+        using (var conn = ServicesTests.LoadMasterData())
+        {
+            DataModelImplements.G.Clock = new Clock { Now = 1000 };
+            TestHost.Compose(ServicesTests.Login);
+        }
+        HomeHorizontalListUI.ShowOwnerSoldierList();
+        TestHost.RunFrames(() => UISceneManager.Instance.Current is HomeHorizontalListUI && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+        UISceneNode list = UISceneManager.Instance.Current;
+
+        new SoldierForDismissSpinner(1, null, null, null).Show();
+        TestHost.RunFrames(() => UISceneManager.Instance.Current is NodeSpinner && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+        Assert.Same(list, UISceneManager.Instance.Current.Prev);
+        ((NodeSpinner)UISceneManager.Instance.Current).OnCloseClick();
+        TestHost.RunFrames(() => UISceneManager.Instance.State == UISceneManager.StateEnum.Idle && !(UISceneManager.Instance.Current is NodeSpinner));
+        Assert.Same(list, UISceneManager.Instance.Current);
+        Assert.True(list.gameObject.activeInHierarchy);
     }
 
     [Fact]
