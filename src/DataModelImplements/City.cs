@@ -572,11 +572,13 @@ namespace DataModelImplements
         }
 
         /// <summary>
-        /// The soldier types that the town's soldier buildings can train, each with its cost and period.
+        /// The soldier types that the town's soldier buildings can train, each with its cost and period, then those held in
+        /// the pool that no finished building trains, with no cost and no period.
         /// </summary>
         public IList<ISoldierTypeData> GetAvailableSoldierTypeData(SoldierSortType sortType = SoldierSortType.IDDesc, SoldierGroupType? groupType = null)
         {
             var list = new List<ISoldierTypeData>();
+            Func<int, bool> outOfGroup = id => groupType != null && !DeckService.SoldierGroup[groupType.Value].Contains(G.unitMRepos.GetBattleSoldierMaster(id).soldier_type);
             foreach (var b in Completed.Where(b => b.BuildingCategory >= BuildingCategory.produce_soldier_militia && b.BuildingCategory <= BuildingCategory.produce_soldier_cavalry))
             {
                 var produce = (ProduceSoldierBuilding)GetProduceSoldierBuilding(b.BuildingId);
@@ -586,12 +588,16 @@ namespace DataModelImplements
                     {
                         continue;
                     }
-                    if (groupType != null && !DeckService.SoldierGroup[groupType.Value].Contains(G.unitMRepos.GetBattleSoldierMaster(id).soldier_type))
+                    if (outOfGroup(id))
                     {
                         continue;
                     }
                     list.Add(new SoldierTypeData(id, produce.GetCost(id), produce.GetPeriod(id)));
                 }
+            }
+            foreach (int id in soldierPool.Keys.Where(id => !outOfGroup(id) && !list.Any(s => s.SoldierTypeId == id)))
+            {
+                list.Add(new SoldierTypeData(id, new DataModel.ResourceSet(0, 0, 0, 0), 0));
             }
             return Sort(list, sortType);
         }
