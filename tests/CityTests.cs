@@ -107,6 +107,19 @@ public class CityTests : System.IDisposable
     }
 
     [Fact]
+    public void HeldSoldiersThatNoFinishedBuildingTrainsAreListedOnceUnderTheirGroup()
+    {
+        TestHost.Compose(ServicesTests.Login.Replace(@"""soldiers"": []", @"""soldiers"": [{ ""soldier_m_id"": 1, ""amount"": 20 }]"));
+        ICity city = G.composition.City;
+        Assert.Equal(20, Assert.Single(city.GetAvailableSoldierTypeData()).SoldierCount);
+        Assert.Empty(city.GetAvailableSoldierTypeData(DataModel.TroopsClasses.SoldierSortType.IDDesc, DataModel.TroopsClasses.SoldierGroupType.archer));
+
+        city.Build(3, 10, 10);
+        clock.Now += city.GetBuilding(10, 10).PeriodBuild;
+        Assert.Single(city.GetAvailableSoldierTypeData(), s => s.SoldierTypeId == 1);
+    }
+
+    [Fact]
     public void TheTrainingSpinnerStartsAtOneSoldierAndReportsTheShortageWhenTheResourcesPayForNone()
     {
         if (Model.Instance == null)
