@@ -159,6 +159,23 @@ namespace Start
         static readonly string[][] LevelUpInfoParts = new[] { "Wood", "Food", "Gold", "Stone" }.SelectMany(r => new[] { r + "CostLabel", r + "CostLabelAOE" })
             .Concat(new[] { "LevelUpTimeLabel" }).Select(p => new[] { "levelUpInfoArea/" + p }).ToArray();
 
+        /// <summary>
+        /// A deck member's widgets where their names put them (each of the five members alike): the basic and the detailed
+        /// status under their objects, those and the hero's and soldier's pictures and buttons under the member's active object.
+        /// </summary>
+        static readonly string[][] DeckMemberParts = Enumerable.Range(0, 5).SelectMany(i => new[]
+            {
+                "activeObject: basicHeroStatusObject basicSoldierStatusObject detailHeroStatusObject detailSoldierStatusObject heroTexture heroButton soldierSprite soldierLightSprite soldierButton",
+                "activeObject/basicHeroStatusObject: basicHeroClassMatchingCtrl basicHeroRarityIcons basicHeroLevelLabel basicHeroSkillIcon basicHeroSkillIconFrame",
+                "activeObject/basicSoldierStatusObject: basicSoldierCountLabel basicSoldierAgeLevel basicSoldierClassIcon basicSoldierClassEffect",
+                "activeObject/detailHeroStatusObject: detailHeroClassMatchingCtrl detailHeroRarityIcons detailHeroLevelLabel detailHeroSkillIcon detailHeroSkillIconFrame goBonus1 goBonus2 goBonus3",
+                "activeObject/detailHeroStatusObject/goBonus1: bonus1Sprite bonusParam1",
+                "activeObject/detailHeroStatusObject/goBonus2: bonus2Sprite bonusParam2",
+                "activeObject/detailHeroStatusObject/goBonus3: bonus3Sprite bonusParam3",
+                "activeObject/detailSoldierStatusObject: detailSoldierCountLabel detailSoldierAgeLevel detailSoldierClassIcon detailSoldierClassEffect costParameter healthParameter"
+                    + " attackParameter defenseParameter rangeDefenseParameter moveSpeedParameter maxAttackRangeParameter attackSpeedParameter",
+            }.SelectMany(row => row.Split(':')[1].Trim().Split(' ').Select(p => new[] { "deckMembers " + i + "/" + row.Split(':')[0] + "/" + p }))).ToArray();
+
         /// <summary>The buttons of a building's detail, the same in each building's part (its class first, as it carries them).</summary>
         static string[][] BuildingDetailParts(string partsClass)
         {
@@ -1063,7 +1080,7 @@ namespace Start
                     new[] { "deckMembers 4/emptyHeroButton", "UIButtonEvent", "onClick", "OnHeroClick" },
                     new[] { "deckMembers 4/heroButton", "UIButtonEvent", "onClick", "OnHeroClick" },
                     new[] { "deckMembers 4/soldierButton", "UIButtonEvent", "onClick", "OnSoldierClick" },
-                } },
+                }.Concat(DeckMemberParts).ToArray() },
             { "HeroListScreen", new[]
                 {
                     new[] { "background/root", "UIWidget" },
@@ -1366,9 +1383,10 @@ namespace Start
             {
                 if (part.Length == 1)
                 {
-                    // An object that stands under another: the blank child of that name moves there.
+                    // An object that stands under another: the blank child of that name (of the prefab's root, else of the part that
+                    // the path starts at, such as a deck member) moves there.
                     int slash = part[0].LastIndexOf('/');
-                    var child = prefab.transform.Find(part[0].Substring(slash + 1));
+                    var child = prefab.transform.Find(part[0].Substring(slash + 1)) ?? prefab.transform.Find(part[0].Substring(0, part[0].IndexOf('/') + 1) + part[0].Substring(slash + 1));
                     var parent = slash < 0 ? null : prefab.transform.Find(part[0].Substring(0, slash));
                     if (child == null || parent == null)
                     {
