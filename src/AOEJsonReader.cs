@@ -79,7 +79,7 @@ public class AOEJsonReader
 	//fieldに含まれる要素（float型）を配列で取得
 	public List<float> GetFloatList(string name)
 	{
-        List<object> list = GetList(name);
+        List<object> list = GetList(name) ?? new List<object>();
 		List<float> floatList = new List<float> ();
 		var enumerator = list.GetEnumerator();
 		while (enumerator.MoveNext())
@@ -95,7 +95,7 @@ public class AOEJsonReader
 	//fieldに含まれる要素（bool型）を配列で取得
 	public List<bool> GetBoolList(string name)
 	{
-        List<object> list = GetList(name);
+        List<object> list = GetList(name) ?? new List<object>();
 		List<bool> boolList = new List<bool>();
 		var enumerator = list.GetEnumerator();
 		while (enumerator.MoveNext())
@@ -182,7 +182,7 @@ public class AOEJsonReader
     //fieldに含まれる要素（int型）を配列で取得
     public List<int> GetIntList(string name)
     {
-        List<object> list = GetList(name);
+        List<object> list = GetList(name) ?? new List<object>();
         List<int> intList = new List<int>();
         var enumerator = list.GetEnumerator();
         while (enumerator.MoveNext())
@@ -196,7 +196,7 @@ public class AOEJsonReader
     //fieldに含まれる要素（string型）を配列で取得
     public List<string> GetStringList(string name)
     {
-        List<object> list = GetList(name);
+        List<object> list = GetList(name) ?? new List<object>();
         List<string> stringList = new List<string>();
         var enumerator = list.GetEnumerator();
         while (enumerator.MoveNext())
