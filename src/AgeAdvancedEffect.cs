@@ -251,8 +251,11 @@ public class AgeAdvancedEffect : MonoBehaviour
 		// finish callback; they share timing, so it marks the end of all of them.
 		int i = 0;
 		int count = this.goAnimTarget.Count;
-		// If goAnimTarget is empty no callback is ever registered, so effectFinished stays false
-		// and taps are ignored.
+		// If goAnimTarget is empty there is nothing to fade in, so the effect finishes at once.
+		if (count == 0)
+		{
+			this.OnTweenAlphaFinished();
+		}
 		while (i < count)
 		{
 			if (i == count - 1)
