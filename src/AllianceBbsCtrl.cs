@@ -207,6 +207,7 @@ public class AllianceBbsCtrl : BasicAllianceListUI {
 			null,
 			null,
 			() => {
+				UISceneManager.StopIndicator();
 				UICommonDialog.Show(DMUtility.GetDicMappedString("INPUT_DIALOG_ERROR_OVER_NUMBER_OF_CHARACTERS"), UICommonDialog.ButtonStyle.Positive, DMUtility.GetDicMappedString("INPUT_DIALOG_ERROR_OVER_NUMBER_OF_CHARACTERS_OK"), null);
 			});
 	}
