@@ -45,6 +45,7 @@ public class AllianceScoutBoardCtrl : BasicAllianceListUI {
 	}
 
 	public override void OnUnspawn() {
+		SoundManager.CanPlaySound = true;
 		myJoinApp = null;
 		base.OnUnspawn ();
 	}
@@ -69,7 +70,7 @@ public class AllianceScoutBoardCtrl : BasicAllianceListUI {
 	}
 
 	public void OnInputSearchSelected() {
-		// Sound stays muted while the search box is being edited and comes back on submit.
+		// Sound stays muted while the search box is being edited and comes back on submit or when the board closes.
 		SoundManager.CanPlaySound = false;
 		Map.GetItem<UIInputAOE>("BGSearchBox").value = string.Empty;
 	}
