@@ -61,9 +61,9 @@ public class AllyCell : MonoBehaviour {
 		else {
 			honorLabel.Label.text = person.Title.Name;
 			honorLabel.FontColor = DMUtility.TitleGradeToFontColor(person.Title.grade);
-			// Only the background sprite is turned back on here; the icon sprite keeps whatever
-			// enabled state it had, even after an untitled setup hid it.
+			// Both sprites are turned back on here, since an untitled setup may have hidden them.
 			honorSprite.enabled = true;
+			honorIconSprite.enabled = true;
 			honorSprite.spriteName = person.TitleBackgroundSpriteName;
 			honorIconSprite.spriteName = person.TitleIconSpriteName;
 		}
