@@ -109,7 +109,12 @@ namespace AtlasManager
 					}
 
 					// If the holder was cleaned before the load completed, material is null here
-					// and this throws.
+					// and the loaded texture is not applied.
+					if (material == null)
+					{
+						return;
+					}
+
 					material.mainTexture = texture;
 				});
 			}
