@@ -53,6 +53,10 @@ namespace Battle
 				// clears the old areas.
 				AstarPath.RegisterSafeUpdate (() => {
 
+					if (this.isAlreadyDispose) {
+						return;
+					}
+
 					if (this.prevUpdates != null && this.prevUpdates.Count > 0) {
 						for (var i = 0; i < this.prevUpdates.Count; i++) {
 							this.prevUpdates [i].modifyTag = true;
