@@ -313,6 +313,7 @@ namespace Battle
                 isSwipingHero = false;
                 SendDeviateMessageToDisplayObject();
             }
+            isSwipingHero = false;
 
             base.HandleEasyTouchOn_SwipeEnd(gesture);
         }
@@ -565,7 +566,7 @@ namespace Battle
                     {
                         // Once a ground hit is seen it stays true, even when a DisplayObject is
                         // also hit.
-                        isHitOnly = (groundLayerMask & go.layer) != 0;
+                        isHitOnly = (groundLayerMask & (1 << go.layer)) != 0;
                     }
                     continue;
                 }
