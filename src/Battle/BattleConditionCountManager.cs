@@ -22,7 +22,7 @@ namespace Battle
 
         /// <summary>
         /// Y offsets for up to four counters: one win counter plus at most three shown lose
-        /// conditions. More shown conditions overflow this array in Setup.
+        /// conditions. Setup shows no lose conditions beyond these slots.
         /// </summary>
         readonly int[] counterPosition = { 0, -90, -180, -270 };
 
@@ -119,6 +119,11 @@ namespace Battle
                     (con.ActionType == CampaignActionType.destroy && con.TargetType == CampaignTargetType.player_garrison))
                 {
                     continue;
+                }
+
+                if (condition_count >= counterPosition.Length)
+                {
+                    break;
                 }
 
                 condition_count++;
