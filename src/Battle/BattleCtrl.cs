@@ -1671,6 +1671,7 @@ namespace Battle
 
 						// Resume only acts on Pause, so a suspend before the start must clear the
 						// flag here. Otherwise Update would stay blocked.
+						case Status.LoadFiles:
 						case Status.PreStart:
 								//ゲーム開始前の停止の場合(LOAD_FILESも入る場合があるけれど)
 								isApplicationSuspend = false;
