@@ -846,7 +846,10 @@ namespace Battle
         {
             // Reuses an EffectLoader that is already on the object and adds one only when it is
             // missing.
-            effectLoader = GetComponent<EffectLoader>() ?? gameObject.AddComponent<EffectLoader>();
+            effectLoader = GetComponent<EffectLoader>();
+            if (effectLoader == null) {
+                effectLoader = gameObject.AddComponent<EffectLoader>();
+            }
         }
 
         void LoadEnd()
