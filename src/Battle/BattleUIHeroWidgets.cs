@@ -291,9 +291,12 @@ namespace Battle
 
             // lift the point slightly
             destinationTrans.localPosition += destinationPointOffset;
-            // Reset each update. Both branches below set their own scale after choosing a
-            // material.
-            line.material.mainTextureScale = Vector2.one;
+            // Reset each update except while targeting, whose scale is kept when the line is not
+            // redrawn. Both branches below set their own scale after choosing a material.
+            if (!isTargeting)
+            {
+                line.material.mainTextureScale = Vector2.one;
+            }
             Vector3 from = hero.ModelAdaptor.CenterPosition;
             Vector3 to = from;
             if (isTargeting)
