@@ -1037,8 +1037,8 @@ namespace Battle
             // Bit 0 (the default tag) is always walkable; the avoidance agent's own tag is added
             // so this hero can path through its own area. For example, with Tag 3 the mask is 1 |
             // 8 = 9. This needs avoidanceUnit, which is only set when AvoidanceManager.Instance
-            // exists.
-            int walkableTag = 1 | 1 << avoidanceUnit.Tag;
+            // exists; without it only bit 0 is used.
+            int walkableTag = avoidanceUnit != null ? 1 | 1 << avoidanceUnit.Tag : 1;
             Path.Seeker.traversableTags.tagsChange = walkableTag;
             putableNnConstraint.tags = walkableTag;
             // 出撃時に指定座標から歩ける場所に移動させる。
@@ -1333,9 +1333,9 @@ namespace Battle
         {
             int resultCount = 0;
 
-            // The loop assigns every living soldier from commandedCount to the end of the list,
-            // regardless of the per-target share passed in.
-            for (int i = commandedCount; i < soldierList.Count; ++i)
+            // The loop assigns living soldiers from commandedCount onwards, up to the per-target
+            // share passed in.
+            for (int i = commandedCount; i < soldierList.Count && resultCount < dispatchCount; ++i)
             {
                 var soldier = soldierList[i];
 
