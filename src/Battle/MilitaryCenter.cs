@@ -1008,7 +1008,10 @@ namespace Battle
             }
 
             // Pathing is refreshed so that the tiles freed by the building become walkable again.
-            BattleCtrl.Instance.OnAStarPathUpdate(pathCollider.bounds);
+            if (pathCollider != null)
+            {
+                BattleCtrl.Instance.OnAStarPathUpdate(pathCollider.bounds);
+            }
 
             if (assetBundleModel != null && ResourceManager.IsPoolManaged(assetBundleModel))
             {
