@@ -55,6 +55,9 @@ namespace Battle
 		public void PlayLastConditionDeadMotion()
 		{
 			// Resumes a possibly paused motion at 0.4 before the damage animation.
+			if (this.unitMotion == null) {
+				return;
+			}
 			this.unitMotion.Resume(0.4f);
 			this.unitMotion.PlayDamage();
 		}
