@@ -114,9 +114,9 @@ public class ReinforcementCutin
         var displayEnd = 1.3f + displayTime;
         timeline.insert(displayEnd, CreateFadeTween(text, 0.3f, false));
         timeline.insert(displayEnd+0.1f, heroImage.cachedTransform.localPositionTo(0.1f, tmp, false));
-        timeline.insert(displayEnd+0.1f, CreateFadeTween(heroImageShadow, 0.2f, false));
+        timeline.insert(displayEnd+0.1f, CreateFadeTween(heroImageShadow, 0.2f, false, 0.3f));
         timeline.insert(displayEnd+0.4f, CreateMoveTween(belt.cachedTransform, -belt.width, 0.15f));
-        timeline.insert(displayEnd+0.5f, CreateFadeTween(background, 0.1f, false));
+        timeline.insert(displayEnd+0.5f, CreateFadeTween(background, 0.1f, false, 0.7f));
     }
 
     private void Play()
@@ -142,7 +142,7 @@ public class ReinforcementCutin
 
     private GoTween CreateFadeTween(UIWidget target, float duration, bool isFadeIn, float endAlpha = 1)
     {
-        float startAlpha = (isFadeIn ? 0 : 1);
+        float startAlpha = (isFadeIn ? 0 : endAlpha);
         if (!isFadeIn)
         {
             endAlpha = 0;
