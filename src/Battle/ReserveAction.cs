@@ -53,8 +53,8 @@ namespace Battle
 
 			for (int i = 0, c = actionList.Count; i < c; i++)
 			{
-				// Returns the first match, which may be an entry already flagged for removal.
-				if (actionList[i].spawnHero == heroModel)
+				// Returns the first match that is not already flagged for removal.
+				if (actionList[i].spawnHero == heroModel && !actionList[i].Remove)
 				{
 					return actionList[i];
 				}
