@@ -203,11 +203,11 @@ namespace Battle.UI
         /// </summary>
         private static int PrioritySort(ThumbAvoidanceAgent a, ThumbAvoidanceAgent b)
         {
-            if (a.IsSelect)
+            if (a.IsSelect && !b.IsSelect)
             {
                 return -1;
             }
-            if (b.IsSelect)
+            if (b.IsSelect && !a.IsSelect)
             {
                 return 1;
             }
@@ -351,7 +351,7 @@ namespace Battle.UI
                                 // 画面外にボタンが出てしまう場合は引き返させる
                                 if (!agent.IsInScreenLimit(agentPosition))
                                 {
-                                    agentPosition.x = resultAgentPosition.x + (Mathf.Sign(deltaPosition.x) * collisionWidth);
+                                    agentPosition.x = resultAgentPosition.x - (Mathf.Sign(deltaPosition.x) * collisionWidth);
                                 }
                             }
                         }
@@ -381,7 +381,7 @@ namespace Battle.UI
                                 // 画面外にボタンが出てしまう場合は引き返させる
                                 if (!agent.IsInScreenLimit(agentPosition))
                                 {
-                                    agentPosition.y = resultAgentPosition.y + (Mathf.Sign(deltaPosition.y) * collisionHeight);
+                                    agentPosition.y = resultAgentPosition.y - (Mathf.Sign(deltaPosition.y) * collisionHeight);
                                 }
                             }
                         }
