@@ -71,9 +71,9 @@ namespace Battle.UI {
         {
             if( Menu == this ) { Menu = null; }
 
-            // Same condition as Init, so only menus that created AI items unsubscribe them; this
-            // stops the hero event from calling items after they close.
-            if( HeroModel.IsPlayerGroup() && !Battalion.IsAutoMode )
+            // Every AI item this menu created is unsubscribed, even if auto mode came on while it
+            // was open; this stops the hero event from calling items after they close.
+            if( HeroModel.IsPlayerGroup() )
             {
                 foreach( GameObject item in menuItems )
                 {
