@@ -82,7 +82,7 @@ namespace Battle.UI
 			}
 			
 			num = aCost;
-			for(int i = 0; i < spriteBR.Length; i++)
+			for(int i = spriteBR.Length - 1; i >= 0; i--)
 			{
 				if( i < (spriteBR.Length - len) )
 				{
