@@ -184,10 +184,10 @@ namespace Battle.UI
             if (this.ownerBuilding.ProductingObject != null)
             {
                 // This cast gives null when the building is producing something other than a
-                // weapon, and the next line reads model without a null check.
+                // weapon, so the next line checks model for null.
                 BattleModel.BattleWeaponModel model = this.ownerBuilding.ProductingObject as BattleModel.BattleWeaponModel;
 
-                if (model.WeaponSiegeType == WeaponType)
+                if (model != null && model.WeaponSiegeType == WeaponType)
                 {
                     // The active state is only toggled on a change, so SetActive is not called
                     // every frame.
