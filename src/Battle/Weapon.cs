@@ -59,11 +59,13 @@ namespace Battle
             {
                 BattleUIController.Instance.ChangeLayer(this.weaponThumb.CachedTransform, BattleUIController.BattleUILayer.SelectedThumbnail);
             }
-            // weaponThumb is not null-checked here, so a player weapon must have opened its thumb
-            // before it can be tapped.
+            // The anti display is only shown while the player weapon has an open thumb.
             if (ModelAdaptor.IsPlayerGroup())
             {
-                this.weaponThumb.ShowAnti();
+                if (this.weaponThumb != null)
+                {
+                    this.weaponThumb.ShowAnti();
+                }
                 DisplayObject.IsUnitControl = true;
             }
         }
