@@ -132,11 +132,11 @@ public class BattleBuildingListItem : MonoBehaviour
 			requireResource.GetComponent<UILabelAOE>().FontColor = UILabelAOE.FontColorType.StatusUp;
 		}
 
-		// Icons are only switched on here, never off, so a reused item keeps icons from a higher
-		// previous level; the level must not exceed the icon count.
-		for (int lv = 0; lv < model.Level; ++lv)
+		// Icons up to the level are switched on and the rest off, so a reused item shows only the
+		// current level; the level must not exceed the icon count.
+		for (int lv = 0; lv < levelIcons.Count; ++lv)
 		{
-			levelIcons[lv].SetActive(true);
+			levelIcons[lv].SetActive(lv < model.Level);
 		}
 
 		civIcon.spriteName = DMUtility.CivilizationToIconName(model.CivilizationID);
