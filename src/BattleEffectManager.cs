@@ -664,6 +664,11 @@ public class BattleEffectManager : MonoBehaviour
 			arrowEmitter = CreateEmitter("Effects.unity3d|Effects/Battle/ba003/ba003_prefab");
 		}
 
+		if (arrowEmitter == null)
+		{
+			return;
+		}
+
 		Vector3 p = targetPos - shotPos;
 		// Height difference is dropped so the arc is computed over ground distance alone; the
 		// shell, large crossbow and stone variants keep y and measure the full 3D distance.
@@ -697,6 +702,11 @@ public class BattleEffectManager : MonoBehaviour
 			crossbowEmitter = CreateEmitter("Effects.unity3d|Effects/Battle/ba006/ba006_prefab");
 		}
 
+		if (crossbowEmitter == null)
+		{
+			return;
+		}
+
 		Vector3		p = targetPos - shotPos;
 		p.y = 0.0f;
 		
@@ -715,6 +725,11 @@ public class BattleEffectManager : MonoBehaviour
 		if (axEmitter == null)
 		{
 			axEmitter = CreateEmitter("Effects.unity3d|Effects/Battle/ba007/ba007_prefab");
+		}
+
+		if (axEmitter == null)
+		{
+			return;
 		}
 
 		Vector3 p = targetPos - shotPos;
@@ -741,6 +756,11 @@ public class BattleEffectManager : MonoBehaviour
 			scimitarEmitter = CreateEmitter("Effects.unity3d|Effects/Battle/ba008/ba008_prefab");
 		}
 
+		if (scimitarEmitter == null)
+		{
+			return;
+		}
+
 		Vector3 p = targetPos - shotPos;
 		p.y = 0.0f;
 		
@@ -764,6 +784,11 @@ public class BattleEffectManager : MonoBehaviour
 			shellEmitter = CreateEmitter("Effects.unity3d|Effects/Weapon/we002/we002_a_prefab", "Effects.unity3d|Effects/Weapon/we002/we002_c_prefab");
 		}
 
+		if (shellEmitter == null)
+		{
+			return;
+		}
+
 		// Unlike the arrow variants, y is kept, so distance includes the height difference and the
 		// horizontal direction of force tilts with it.
 		Vector3		p = targetPos - shotPos;
@@ -785,6 +810,11 @@ public class BattleEffectManager : MonoBehaviour
 			largeCrossbowEmitter = CreateEmitter("Effects.unity3d|Effects/Weapon/we003/we003_b_prefab", "Effects.unity3d|Effects/Weapon/we003/we003_c_prefab");
 		}
 
+		if (largeCrossbowEmitter == null)
+		{
+			return;
+		}
+
 		Vector3		p = targetPos - shotPos;
 		
 		float		g		= largeCrossbowEmitter.Gravity * 10;
@@ -804,6 +834,11 @@ public class BattleEffectManager : MonoBehaviour
 			stoneEmitter = CreateEmitter("Effects.unity3d|Effects/Weapon/we004/we004_a_prefab", "Effects.unity3d|Effects/Weapon/we004/we004_b_prefab");
 		}
 
+		if (stoneEmitter == null)
+		{
+			return;
+		}
+
 		Vector3		p = targetPos - shotPos;
 		
 		float		g		= stoneEmitter.Gravity * 10;
@@ -821,6 +856,11 @@ public class BattleEffectManager : MonoBehaviour
 		if (buildingArrowEmitter == null)
 		{
 			buildingArrowEmitter = CreateEmitter("Effects.unity3d|Effects/Weapon/we005/we005_prefab");
+		}
+
+		if (buildingArrowEmitter == null)
+		{
+			return;
 		}
 
 		Vector3 p = targetPos - shotPos;
