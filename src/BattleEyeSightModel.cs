@@ -273,7 +273,8 @@ public class BattleEyeSightModel : MonoBehaviour {
         if (selectBlockDatas.Count == 0) {
             int width = BattleMapModel.EyesightMassWidth;
             int height = BattleMapModel.EyesightMassHeight;
-            GetSelectTargetBlockList(groupId, BlockSize.ExtraSmall, position, ignoreBlockList, garissonPos, selectBlockDatas, width > height ? width : height , 0, randomCount, attackBuildingSearchDistance);
+            blockSize = BlockSize.ExtraSmall;
+            GetSelectTargetBlockList(groupId, blockSize, position, ignoreBlockList, garissonPos, selectBlockDatas, width > height ? width : height , 0, randomCount, attackBuildingSearchDistance);
         }
         // Nothing left to scout, so the unit's own position is returned and no target is recorded.
         if (selectBlockDatas.Count == 0) {
