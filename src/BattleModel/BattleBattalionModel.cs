@@ -645,12 +645,12 @@ namespace BattleModel
         {
             foreach (var buildingDeployable in activeArmy.AvailableBattleBuildings.Values)
             {
-                if (!CanBuildBuilding(buildingDeployable.BuildingType))
+                if (CanBuildBuilding(buildingDeployable.BuildingType))
                 {
-                    return false;
+                    return true;
                 }
             }
-            return true;
+            return false;
         }
 
         /// <summary>
