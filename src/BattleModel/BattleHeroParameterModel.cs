@@ -371,9 +371,8 @@ namespace BattleModel
 
 			slot.buffStatus.Clear();
 
-			// This reads slot.skill without a null check, so the slot's skill must be set when the
-			// squad spawns.
-			HasAllTargetSkill = slot.skill.ContainsAllTargetSkill;
+			// A slot without a skill has no all-target skill.
+			HasAllTargetSkill = slot.skill != null && slot.skill.ContainsAllTargetSkill;
 
 			HeroThumbBundleFile = DMUtility.HeroThumbnailToAssetBundleFIle(HeroGraphicName, false);
 			HeroThumbBundleName = DMUtility.HeroThumbnailToAssetBundle(HeroGraphicName, false);
