@@ -48,7 +48,7 @@ namespace BattleModel
 
         /// <summary>
         /// Pending respawn countdowns in seconds, one per removed field; a static list that
-        /// Initialize leaves as it is.
+        /// Initialize clears.
         /// </summary>
         static private List<float> productionList = new List<float>();
         static private List<Candiate> candiateList;
@@ -96,6 +96,7 @@ namespace BattleModel
         static public void Initialize()
         {
             resourceLands.Clear();
+            productionList.Clear();
             // The list is both cleared and replaced; the cleared one is never used again.
             if(candiateList !=null)
             {
