@@ -546,8 +546,8 @@ public partial class BattlePreparationScreen : UISceneNode, ISleeper
 		}
 
 		/// <summary>
-		/// Only the success path increments count. Error callbacks are passed on directly, so after
-		/// an error isDone stays false.
+		/// Every server outcome increments count. Error callbacks are wrapped, so after an error
+		/// isDone also becomes true.
 		/// </summary>
 		public void Process()
 		{
@@ -564,7 +564,27 @@ public partial class BattlePreparationScreen : UISceneNode, ISleeper
 				// before count is incremented.
 				onResponse(obj: true);
 				count++;
-			}, onNotEnoughError, onRevengeBattleStartError, onTimeoutError, onRestrictedBattleError, onNotInAllianceError);
+			}, delegate
+			{
+				count++;
+				onNotEnoughError();
+			}, delegate
+			{
+				count++;
+				onRevengeBattleStartError();
+			}, delegate
+			{
+				count++;
+				onTimeoutError();
+			}, delegate
+			{
+				count++;
+				onRestrictedBattleError();
+			}, delegate
+			{
+				count++;
+				onNotInAllianceError();
+			});
 		}
 	}
 
