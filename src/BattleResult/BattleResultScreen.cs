@@ -175,13 +175,14 @@ namespace BattleResult
                             aoe.FontSize = UILabelAOE.FontSizeType.BattleLarge;
                         }
 
-                        if (label.GetComponent<UILocalizeAOE>() == null)
+                        var localize = label.GetComponent<UILocalizeAOE>();
+                        if (localize == null)
                         {
-                            var aoe = label.gameObject.AddComponent<UILocalizeAOE>();
-                            // A rob battle uses its own win header key; otherwise the plain
-                            // victory title is used.
-                            aoe.Key = (BattleCondition.IsRob) ? "ROB_WIN_RESULT_HEADER" : "BATTLE_RESULT_VICTORY_TITLE";
+                            localize = label.gameObject.AddComponent<UILocalizeAOE>();
                         }
+                        // A rob battle uses its own win header key; otherwise the plain
+                        // victory title is used.
+                        localize.Key = (BattleCondition.IsRob) ? "ROB_WIN_RESULT_HEADER" : "BATTLE_RESULT_VICTORY_TITLE";
                     }
                 }
             }
@@ -644,7 +645,7 @@ namespace BattleResult
         private void OnCompleteDisplayAllianceResult()
         {
             this.Status = BasicUIState.Active;
-            this.SetupButton(NextButtonKey, this.OnWorldMapButtonPressed);
+            this.SetupButton(NextButtonKey, this.OnScreenTapped);
         }
 
         private void OnCompleteShowAllianceResult()
