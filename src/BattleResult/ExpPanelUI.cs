@@ -215,9 +215,12 @@ namespace BattleResult
             levelUpHeroQueue = new Queue<HeroLevelUpParam>();
             levelUpHeroDict = new Dictionary<int, HeroLevelUpParam>();
 
-            // This has no null check, although SetRewardExp and CheckHeroLevelUp allow HeroResults
-            // to be null.
+            // HeroResults may be null, as SetRewardExp and CheckHeroLevelUp also allow.
             var heroResults = results.HeroResults;
+            if (heroResults == null)
+            {
+                return;
+            }
 
             for (var i = 0; i < heroResults.Length; i++)
             {
