@@ -39,8 +39,10 @@ namespace BattleResult
 		public void Stop()
 		{
 			blinkEffect.Stop();
-			// frameEffect is not null-checked here, unlike in Blink and OnEffectFinished.
-			frameEffect.Stop();
+			// frameEffect is optional, as in Blink and OnEffectFinished.
+			if (frameEffect != null) {
+				frameEffect.Stop();
+			}
 			gameObject.SetActive(false);
 		}
 
