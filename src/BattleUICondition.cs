@@ -331,6 +331,7 @@ public class BattleUICondition : MonoBehaviour
         }
         state = State.Skip;
 
+        var reportAchieve = clearIndex != -1 && (clearAnimation == null || clearAnimation.totalElapsedTime < checkDuration);
         if (showConditionAnimation != null)
         {
             showConditionAnimation.destroy();
@@ -345,8 +346,8 @@ public class BattleUICondition : MonoBehaviour
         Fade.Instance.FadeOut(fadein =>
         {
             // The clear effect may have been cut off before its check-mark tween reported the
-            // achievement, so it is reported here.
-            Battle.BattleConditionCountManager.Instance.OnWinConditionAchieved();
+            // achievement, so it is reported here in that case only.
+            if (reportAchieve) Battle.BattleConditionCountManager.Instance.OnWinConditionAchieved();
             TargetEffectCtrl.Instance.CreateLoseTargetEffect(BattleWinLoseConditionModel.LoseConditions);
             TargetEffectCtrl.Instance.CreateWinTargetEffect(BattleWinLoseConditionModel.GetCurrentWinCondition());
 
