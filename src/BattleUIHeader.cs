@@ -673,7 +673,7 @@ public class BattleUIHeader : MonoBehaviour
 		UISprite pinchSprite = isPlayer ? playerPinchGauge : enemyPinchGauge;
 
 		//ピンチゲージがON、もしくはHPが25%より多ければ処理を戻す
-		if (pinchSprite.enabled || progressBar.value > 0.25f)
+		if (pinchSprite.enabled || (isPlayer ? prevPlayerHP : prevEnemyHP) > 0.25f)
 		{
 			return;
 		}
