@@ -26,6 +26,7 @@ namespace BehaviorDesigner.AoE {
 		}
 
 		public override void OnStart ( ) {
+			base.OnStart ( );
 			// ブランチ切り替え先のBehaviorのGroup番号を取得する為、Behaviorを取得しておく
 			// Behaviorが指定されていなかったら、自分自身に設定されているBehaviorを指定する
 			if ( this.behavior == null ) {
