@@ -162,11 +162,10 @@ namespace BehaviorDesigner.AoE
 			}
 			float distanceCheck = this.EnemySearchDistance;
 			if (distanceCheck < 0) { distanceCheck = float.MaxValue; }
-			// Candidates come from the base model's AttackTargets, not the executor's. Those must
-			// be filled first, or nothing survives.
-			List<BattleModel.BattleBasicModel> results = this.DistanceBaseModel.AttackTargets.FindAll(target =>
+			// Candidates come from the executor's AttackTargets and are measured from the base model.
+			List<BattleModel.BattleBasicModel> results = battleModel.AttackTargets.FindAll(target =>
 			{
-				return target.CheckDistance(battleModel, distanceCheck);
+				return target.CheckDistance(this.DistanceBaseModel, distanceCheck);
 			});
 
 			battleModel.AttackTargets.Clear();
