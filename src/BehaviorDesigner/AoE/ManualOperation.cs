@@ -38,7 +38,7 @@ namespace BehaviorDesigner.AoE
 
 		public override TaskStatus OnUpdate()
 		{
-			if(aoePath == null)
+			if(aoePath == null || movableUnit == null)
 			{
 				return TaskStatus.Failure;
 			}
