@@ -366,9 +366,9 @@ namespace BehaviorDesigner.AoE
 		
 		protected override Vector3 TargetPosition { get { return this.targetPosition; } }
 		/// <summary>
-		/// The field is already squared in OnStart, and the base class squares it again.
+		/// The field is squared in OnStart, so its root is returned for the base class to square.
 		/// </summary>
-		protected override int TargetDeadEndDistance { get { return this.deadEndDistanceSqr; } }
+		protected override int TargetDeadEndDistance { get { return Mathf.RoundToInt(Mathf.Sqrt(this.deadEndDistanceSqr)); } }
 		protected override float DestinationOverlap { get { return 30f; } }
 
 		public override void OnStart()
@@ -435,7 +435,7 @@ namespace BehaviorDesigner.AoE
 		private int deadEndDistanceSqr;
 
 		protected override Vector3 TargetPosition { get { return this.targetPosition; } }
-		protected override int TargetDeadEndDistance { get { return this.deadEndDistanceSqr; } }
+		protected override int TargetDeadEndDistance { get { return Mathf.RoundToInt(Mathf.Sqrt(this.deadEndDistanceSqr)); } }
 		protected override float DestinationOverlap { get { return 40; } }
 
 		public override void OnStart()
