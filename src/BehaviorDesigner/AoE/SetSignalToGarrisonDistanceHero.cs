@@ -153,6 +153,10 @@ namespace BehaviorDesigner.AoE
 					// A hero already holding the signal uses up one slot, even if it is not
 					// sortying.
 					sendCount--;
+					if ( sendCount != 0 )
+					{
+						continue;
+					}
 				}
 
 				// Checked after the decrement and before the sortie filter, so the scan stops as
