@@ -207,6 +207,7 @@ public class BuildingListCell : JITContentCell
 		{
 			saleTimeLabel.text = TimeFormat.RemainTime(param.DiscountedPeriod);
 			saleTextLabel.text = DMUtility.GetDicMappedString("CITY_LIST_BUILDING_REMINING_TIME");
+			saleTimeArea.SetActive(true);
 		}
 
 		resourceIcon.gameObject.SetActive(false);
