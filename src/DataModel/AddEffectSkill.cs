@@ -104,7 +104,7 @@ namespace DataModel
         private Dictionary<SkillStateChangeTarget, AddEffectSkill> skills = new Dictionary<SkillStateChangeTarget, AddEffectSkill>();
 
         /// <summary>
-        /// Keeps one effect per target. A new effect replaces the stored one only when its
+        /// Keeps one effect per target. A new effect replaces a still valid stored one only when its
         /// AddEffectValue is strictly higher, so an equal or weaker value is dropped even if it
         /// would last longer.
         /// </summary>
@@ -129,7 +129,7 @@ namespace DataModel
                 {
                     return;
                 }
-                if (skill.AddEffectValue < addEffectValue)
+                if (!skill.IsValid || skill.AddEffectValue < addEffectValue)
                 {
                     this.skills[target] = new AddEffectSkill(target, effectType, rate, addEffectValue, addEffectTime, timeLimit, infinity, targetTypes);
                 }
