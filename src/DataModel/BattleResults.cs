@@ -38,9 +38,9 @@ namespace DataModel
         public int AfterRank { get { return this.rank.after; } }
         public int BeforeRank { get { return this.rank.before; } }
         /// <summary>
-        /// Reports a rise in rank, not in level.
+        /// Reports a rise in level, not in rank.
         /// </summary>
-        public bool IsLevelUp { get { return this.rank.didIncrease; } }
+        public bool IsLevelUp { get { return this.level.didIncrease; } }
     }
 
     public class BattleResults
