@@ -77,13 +77,15 @@ namespace DataModel
 
 
         /// <summary>
-        /// IsRob and IsRevenge are not reset here, so a reused instance keeps their previous
-        /// values.
+        /// IsRob and IsRevenge are reset here as well, so a reused instance does not keep their
+        /// previous values.
         /// </summary>
         public void Initialize()
         {
             IsTutorial = false;
             IsCampaign = false;
+            IsRob = false;
+            IsRevenge = false;
             Map = null;
             MapObjectPlacement = new Dictionary<int, List<object>>();
             MyArmy = null;
