@@ -179,10 +179,10 @@ namespace DataModel
                     if (buff.IsDebuff)
                     {
                         // An unforced Invalid leaves infinite debuffs running. For timed ones
-                        // Invalid already calls onBuffRemove, so the call below reports them a
-                        // second time; infinite ones are reported once.
+                        // Invalid already calls onBuffRemove, so the call below skips them;
+                        // infinite ones stay running and are not reported.
                         buff.Invalid(false);
-                        if (onBuffRemove != null)
+                        if (onBuffRemove != null && !buff.IsInfinity && buff.TimeLimit > 0)
                         {
                             onBuffRemove(buff);
                         }
@@ -322,7 +322,7 @@ namespace DataModel
                 for (int i = 0, count = list.Count; i < count; i++)
                 {
                     Buff buff = list[i];
-                    if (buff.UserModelKey == addBuff.UserModelKey)
+                    if (buff.UserModelKey == addBuff.UserModelKey && buff.TimeLimit > 0)
                     {
                         buff.Invalid(isForce: true);
                     }
