@@ -106,7 +106,7 @@ namespace DataModel
 
 		public bool IsPromotionCountIncrease
 		{
-			get { return promotionCounter.didIncrease; }
+			get { return promotionCounter != null && promotionCounter.didIncrease; }
 		}
 
 		public bool IsDecrease
@@ -123,7 +123,7 @@ namespace DataModel
 		{
 			get { return !IsTopClass && (
 				(tierMasterId.didIncrease && upperMaster.tier_type == currentMaster.tier_type && currentMaster.promotion_point <= AfterPoint) ||
-				(promotionCounter.didIncrease && 
+				(IsPromotionCountIncrease && 
 				 currentMaster.promotion_point <= AfterPoint && 
 				 upperMaster.tier_type == currentMaster.tier_type && 
 				 !(RequiredConsecutiveCount > AfterConsecutiveCount))); }
@@ -137,7 +137,7 @@ namespace DataModel
 		{
 			get { return !IsTopClass && (
 				(tierMasterId.didIncrease && upperMaster.tier_type != currentMaster.tier_type && currentMaster.promotion_point <= AfterPoint) ||
-				(promotionCounter.didIncrease && 
+				(IsPromotionCountIncrease && 
 				 upperMaster.tier_type != currentMaster.tier_type && 
 				 !(RequiredConsecutiveCount > AfterConsecutiveCount))); }
 		}
