@@ -110,11 +110,12 @@ namespace DataModelImplements
                 {
                     if (pair.Value.Contains(soldier.Key))
                     {
-                        // One order is made for every building type that can train this soldier.
+                        // One order is made, for the first building type that can train this soldier.
                         // The holding count includes soldiers still being trained.
                         BatchTrainingOrder order = new BatchTrainingOrder(soldier.Key, pair.Key, SoldierTemplate[soldier.Key], G.city.GetSoldierCount(soldier.Key) + G.city.GetNumberSoldiersNotReady(soldier.Key)); // createing an order
                         AllOrders[pair.Key].Add(order);                     // pair.key is buildingClassId
                         foundAvailableBuilding = true;
+                        break;
                     }
                 }
                 // If any formation soldier type has no free building, setup stops early and the
@@ -200,6 +201,10 @@ namespace DataModelImplements
                     LinkedListNode<BatchTrainingOrder> currentOrder = orders.First;
                     int currentBuildingIndex = 0;
                     bool flagMoveToNext = false;
+                    while (currentOrder != null && currentOrder.Value.NeedToTrain <= 0)
+                    {
+                        currentOrder = currentOrder.Next;
+                    }
                     int numbersToTrain = currentOrder != null ? currentOrder.Value.NeedToTrain : 0;
                     while (numbersToTrain > 0 && currentBuildingIndex < buildings.Count)
                     {
@@ -248,6 +253,10 @@ namespace DataModelImplements
                         if (flagMoveToNext)
                         {
                             currentOrder = currentOrder.Next;
+                            while (currentOrder != null && currentOrder.Value.NeedToTrain <= 0)
+                            {
+                                currentOrder = currentOrder.Next;
+                            }
                             numbersToTrain = currentOrder != null ? currentOrder.Value.NeedToTrain : 0;
                             flagMoveToNext = false;
                         }
@@ -286,9 +295,9 @@ namespace DataModelImplements
         }
         private Tuple<BatchTrainingError, BatchTrainingBudget> CalculateBudgetByCountFirst()
         {
-            // These are shallow copies. The lists and order objects are the same ones held in
-            // AllOrders and BuildingData, so the sorting, NeedToTrain changes and RemoveAt calls
-            // below change them too.
+            // The order dictionary is a shallow copy. Its lists and order objects are the same ones
+            // held in AllOrders, so the sorting and NeedToTrain changes below change them too. The
+            // building lists are copied, so the RemoveAt calls leave BuildingData intact.
             Dictionary<int, List<BatchTrainingOrder>> copyAllOrders = new Dictionary<int, List<BatchTrainingOrder>>(AllOrders);
             foreach (var pair in copyAllOrders)
             {
@@ -298,7 +307,7 @@ namespace DataModelImplements
                 });
             }
 
-            Dictionary<int, List<IProduceSoldierBuilding>> copyBuildingData = new Dictionary<int, List<IProduceSoldierBuilding>>(BuildingData);
+            Dictionary<int, List<IProduceSoldierBuilding>> copyBuildingData = BuildingData.ToDictionary(kv => kv.Key, kv => new List<IProduceSoldierBuilding>(kv.Value));
 
             BatchTrainingBudget totalBudget = new BatchTrainingBudget();
             foreach (var pair in copyAllOrders)
@@ -347,6 +356,7 @@ namespace DataModelImplements
                                 return b.NeedToTrain.CompareTo(a.NeedToTrain);
                             });
                         }
+                        i = 0;
                     }
                     else
                     {
@@ -384,10 +394,9 @@ namespace DataModelImplements
                     }
                 }
 
-                // Orders are sorted by remaining need in descending order, so the last one has the
-                // smallest need left. A positive value here means buildings ran out before every
+                // Any order with a positive need left here means buildings ran out before every
                 // order was placed.
-                if(orders[orders.Count - 1].NeedToTrain > 0)
+                if(orders.Exists(o => o.NeedToTrain > 0))
                 {
                     return new Tuple<BatchTrainingError, BatchTrainingBudget>(
                         BatchTrainingError.NoAvailableBuilding,
@@ -580,9 +589,8 @@ namespace DataModelImplements
                 // Soldiers still needed to complete the next set, given what is already held.
                 // Example: set of 10, holding 23, so 23 % 10 = 3 and 7 more finish the third set.
                 // If holding is an exact multiple (holding 20), this gives 10, a whole new set. A
-                // set size of zero makes the modulo throw here, before CalcNumbersNeedToTrain can
-                // guard it.
-                this.numberToFormOneSet = this.oneSetNumber - this.HoldingNumber % this.oneSetNumber;
+                // set size of zero gives zero here, and CalcNumbersNeedToTrain guards it.
+                this.numberToFormOneSet = this.oneSetNumber > 0 ? this.oneSetNumber - this.HoldingNumber % this.oneSetNumber : 0;
                 this.NeedToTrain = 0;
 				Sisters.BuildingSoldierTrainingTypeMaster buildingSoldierTrainingTypeMaster = G.buildingMRepos.GetBuildingSoldierTrainingTypeMaster(buildingClassId, soldierId);
 				ResourceSet rs = new ResourceSet(
