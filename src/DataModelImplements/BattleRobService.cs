@@ -385,7 +385,7 @@ namespace DataModelImplements
 			{
 				var orderId = kk.order_id; // 配置番号
 				var hero = BattleRobInfo.battle_rob_info.battle_rob_heroes.heroes.FirstOrDefault(t => t.hero_m_id == kk.hero_id);
-				var heroMaster = new PersonHero(hero.hero_m_id, 0, 0, hero.level, hero.hero_m_id, 0L);
+				var heroMaster = hero != null ? new PersonHero(hero.hero_m_id, 0, 0, hero.level, hero.hero_m_id, 0L) : null;
 				
 				if(heroMaster == null) // ヒーローの配置がなかったら
 				{
