@@ -594,10 +594,10 @@ namespace DataModelImplements
 					if (response != null)
 					{
 						SetSelectMap(G.battleMRepos.GetMap(SelectedMap.id));
-					}
-					foreach (var item in response.objective_statistics)
-					{
-						G.objectiveService.UpdateObjectiveCriteriaTotal(item.ObjectiveGroup, item.TotalValue);
+						foreach (var item in response.objective_statistics)
+						{
+							G.objectiveService.UpdateObjectiveCriteriaTotal(item.ObjectiveGroup, item.TotalValue);
+						}
 					}
 
 					BattleCondition.SetCampaignMode(false);
@@ -934,6 +934,7 @@ namespace DataModelImplements
 				{
 					int perBuildTimeSecond = ProduceSoldierBuilding.GetPeriod(building.BuildingClassId, building.SoldierTypeId);
 					int buildNum = Math.Min(shortage[building.SoldierTypeId], building.NumberNotReady);
+					shortage[building.SoldierTypeId] -= buildNum;
 					// The time skipped never exceeds what the building has left, and it only
 					// covers the soldiers that are still short.
 					long shortenTimeSecond = Math.Min(building.RemainingTimeTotal, perBuildTimeSecond * buildNum);
