@@ -870,7 +870,7 @@ namespace DataModelImplements
             ResourceSet cost = new ResourceSet(0, 0, 0, 0);
             d.SetCosts(cost);
             d.SetExp(0);
-            int min_level = getMergeNextHeroLevel(baseHero, baseHero.Exp);
+            int min_level = getMergeNextHeroLevel(baseHero, 0);
             d.SetLevel(min_level);
 
             return d;
@@ -977,8 +977,8 @@ namespace DataModelImplements
         }
 
         /// <summary>
-        /// Returns the highest level whose level_exp does not exceed the hero's exp plus addExp.
-        /// For example, at level 5 with exp 80 and 50 added, if level 6 needs 100 and level 7 needs
+        /// Returns the highest level whose level_exp does not exceed the hero's total exp plus addExp.
+        /// For example, at level 5 with total exp 80 and 50 added, if level 6 needs 100 and level 7 needs
         /// 150, the result is 6.
         /// </summary>
         public int getMergeNextHeroLevel(IHero baseHero,int addExp)
@@ -988,13 +988,13 @@ namespace DataModelImplements
             }
 
             int now_level = baseHero.Level;
-            // This walks up one level at a time with no level cap, and stops only at the first
-            // level that needs more exp than is available.
+            // This walks up one level at a time with no level cap, and stops at the first level
+            // that needs more exp than is available or past the last defined level.
             while( true )
             {
                 now_level += 1;
                 HeroLevelMaster laterMater = G.unitMRepos.GetHeroLevelMaster(baseHero.levelMaster.hero_m_id, now_level);
-                if (laterMater.level_exp > baseHero.Exp + addExp){
+                if (laterMater == null || laterMater.level_exp > baseHero.TotalExp + addExp){
                     break;
                 }
             }
