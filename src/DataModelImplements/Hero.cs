@@ -66,10 +66,11 @@ namespace DataModelImplements
 			this.EnchantCount = 0;
 			this.CreatedAt = CreatedAt;
 
-			// Unlike the other constructors, a single null here is kept, so the id and the age can
-			// resolve independently.
-			this.personCurrentCivId = personCurrentCivId;
-			this.personCurrentCivAge = personCurrentCivAge;
+			// As in the other constructors, a single null clears both, so the id and the age
+			// resolve together.
+			bool civFixed = personCurrentCivId != null && personCurrentCivAge != null;
+			this.personCurrentCivId = civFixed ? personCurrentCivId : null;
+			this.personCurrentCivAge = civFixed ? personCurrentCivAge : null;
 
 			// これやらないとみんな死ぬ
 			UpdateReferenceToMaster();
