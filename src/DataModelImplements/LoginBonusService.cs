@@ -140,9 +140,9 @@ namespace DataModelImplements
 							lastFetchDate = res.login_bonus_info.last_bonus_aoe_date ?? today;
 							if(res.login_bonus_info.chance_count > 0) {
 								fetchedBonus = new LoginBonus(res.login_bonus_info);
-								// This overwrites the fallback with the server value, which may be
-								// null.
-								lastFetchDate = res.login_bonus_info.last_bonus_aoe_date;
+								// This takes the server value, keeping the fallback when the
+								// server gives none.
+								lastFetchDate = res.login_bonus_info.last_bonus_aoe_date ?? today;
 								
 								// 開封前ボックス更新
 								if (res.rewards.Count != 0) {
