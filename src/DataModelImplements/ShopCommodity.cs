@@ -220,7 +220,7 @@ namespace DataModelImplements
 
 				public bool IsNewcomer {
 						get {
-								return master.newcomer_hours != 0;
+								return master.newcomer_hours.GetValueOrDefault () != 0;
 						}
 				}
 
@@ -269,7 +269,7 @@ namespace DataModelImplements
 
 				public bool IsLimitedSale {
 						get {
-								return master.buying_limit != 0;
+								return master.buying_limit.GetValueOrDefault () != 0;
 						}
 				}
 
@@ -338,7 +338,7 @@ namespace DataModelImplements
 
 				public bool IsOutOfStock {
 						get { 
-								return master.buying_limit != 0 && LimitedRemainingAmount == 0;
+								return master.buying_limit.GetValueOrDefault () != 0 && LimitedRemainingAmount == 0;
 						}
 				}
 
