@@ -210,6 +210,7 @@ namespace DataModelImplements
                             return true;
                         }
                     }
+                    continue;
                 }
 
                 // 共通なので
