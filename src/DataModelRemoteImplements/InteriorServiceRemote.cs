@@ -40,8 +40,8 @@ namespace DataModelRemoteImplements
             
 			// セーブ中の場合、実行中のセーブ処理が終わってから再度セーブすることになるため、
 			//     1回の呼び出しで、複数回セーブされることを防ぐ。
-			if (SaveCallback.Count != 0) {
-				// A pending list means a save is already waiting, so this caller rides on that
+			if (IsSaving) {
+				// A save in flight means a save is already waiting, so this caller rides on that
 				// save instead of sending a second one.
 				SaveCallback.Add(callback);
 				return;
@@ -94,12 +94,13 @@ namespace DataModelRemoteImplements
 					IsSaving = false;
 
 					// This also fires callbacks added while the request was in flight.
-					foreach (var item in SaveCallback) {
+					var callbacks = SaveCallback;
+					// Replaced rather than cleared, so callbacks that save again are queued on a
+					// fresh list for the next save.
+					SaveCallback=new List<Action>();
+					foreach (var item in callbacks) {
 						item();
 					}
-					// Replaced rather than cleared, so the pending count returns to zero and the
-					// next Save sends again.
-					SaveCallback=new List<Action>();
 				},
 				null
 			);
