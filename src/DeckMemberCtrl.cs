@@ -132,6 +132,7 @@ public class DeckMemberCtrl : MonoBehaviour {
 
 	int deckIndex;
 	int memberIndex;
+	string pendingHeroSprite;
 
 	/// <summary>
 	/// Tweens started for this slot; they must be destroyed before Setup adds new ones, or old
@@ -177,6 +178,7 @@ public class DeckMemberCtrl : MonoBehaviour {
 
 		string heroSprite = currentHero.SpriteName;
 		string heroKey = string.Format("{0}|{1}", DMUtility.HeroSpriteToAssetBundle(heroSprite), heroSprite);
+		pendingHeroSprite = heroSprite;
 
 		// When the texture is not yet loaded the assignment happens later in the callback, so the
 		// portrait may show the previous texture until loading finishes.
@@ -186,6 +188,9 @@ public class DeckMemberCtrl : MonoBehaviour {
 				PriorityEnum.Asynchronous,
 				LifeTimeEnum.OnLevelChange,
 				(type, name) => {
+					if (pendingHeroSprite != heroSprite) {
+						return;
+					}
 					// The key is rebuilt from heroSprite rather than reusing heroKey; both must
 					// stay in the same "bundle|sprite" form.
 					this.heroTexture.mainTexture = ResourceManager.Get<Texture2D>(string.Format("{0}|{1}",
@@ -231,6 +236,9 @@ public class DeckMemberCtrl : MonoBehaviour {
 		if (currentHero.Skill != null) {
 			basicHeroSkillIcon.spriteName = DMUtility.SkillIconName(currentHero.Skill);
 			basicHeroSkillIconFrame.spriteName = DMUtility.SkillIconFrameName(currentHero.Skill);
+		} else {
+			basicHeroSkillIcon.spriteName = string.Empty;
+			basicHeroSkillIconFrame.spriteName = string.Empty;
 		}
 
 		// 兵士
@@ -253,6 +261,9 @@ public class DeckMemberCtrl : MonoBehaviour {
 		if (heroSoldier.GetHero().Skill != null) {
 			detailHeroSkillIcon.spriteName = DMUtility.SkillIconName(currentHero.Skill);
 			detailHeroSkillIconFrame.spriteName = DMUtility.SkillIconFrameName(currentHero.Skill);
+		} else {
+			detailHeroSkillIcon.spriteName = string.Empty;
+			detailHeroSkillIconFrame.spriteName = string.Empty;
 		}
 
 		// 大将レベルの設定
