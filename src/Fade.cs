@@ -148,6 +148,12 @@ public class Fade : MonoBehaviour
         {
             yield return new WaitForEndOfFrame();
 
+            // A fade started in the other direction takes over the overlay.
+            if (targetAlpha != endAlpha)
+            {
+                yield break;
+            }
+
             time += Time.deltaTime;
             // Takes FADE_SPEED seconds in total; e.g. at 30 fps, delta 0.033, it completes in
             // about 24 frames.
