@@ -75,8 +75,7 @@ public class HeaderCivExpButton : MonoBehaviour
     {
         this.isPlay = true;
 
-        // Saved before enlarging; UpdateImmediatery and StopEffect restore this value, so they
-        // depend on an effect having run first.
+        // Saved before enlarging; UpdateImmediatery and StopEffect restore this value once it is set.
         this.stashFontSize = this.labelValue.fontSize;
         if(this.upBarEffect != null)
         {
@@ -145,7 +144,10 @@ public class HeaderCivExpButton : MonoBehaviour
             this.upBarEffect.SetActive(false);
         }
         this.labelAoeValue.FontColor = UILabelAOE.FontColorType.Default;
-        this.labelValue.fontSize = this.stashFontSize;
+        if (this.stashFontSize > 0)
+        {
+            this.labelValue.fontSize = this.stashFontSize;
+        }
     }
 
     public void StopEffect() {
@@ -154,7 +156,9 @@ public class HeaderCivExpButton : MonoBehaviour
             this.upBarEffect.SetActive(false);
         }
         this.labelAoeValue.FontColor = UILabelAOE.FontColorType.Default;
-        this.labelValue.fontSize = this.stashFontSize;
+        if (this.stashFontSize > 0) {
+            this.labelValue.fontSize = this.stashFontSize;
+        }
     }
 
     /// <summary>
