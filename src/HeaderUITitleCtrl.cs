@@ -140,6 +140,7 @@ public class HeaderUITitleCtrl : MonoBehaviour,IStateBase,IState<BasicUIState,He
                 this.tweenPos.PlayReverse();
                 break;
             case BasicUIState.Hidden:
+                this.transform.localPosition = this.posTo;
                 this.gameObject.SetActive(false);
                 break;
         }
@@ -152,6 +153,7 @@ public class HeaderUITitleCtrl : MonoBehaviour,IStateBase,IState<BasicUIState,He
         if (this.changingText)
         {
             this.label.text = this.labelText;
+            this.changingText = false;
             this.Status = BasicUIState.Showing;
         }
         //タイトル表示終来時
