@@ -821,9 +821,13 @@ public class HeroListScreen : UISceneNode, IGuideObjectiveNode
 		this.listCtrl.OnLeftButtonClick();
 		// Reads the centred hero after the controller reacts, so the sell price shown matches the
 		// mode the click entered.
-		IHero sellHero = this.listCtrl.SelectInfo.GetHeroData(lastViewedHeroIndex).Hero;
+		var sellData = this.listCtrl.SelectInfo.GetHeroData(lastViewedHeroIndex);
 		this.heroSellLabelArea.SetActive(this.listCtrl.IsSellSPShow);
-		this.heroSellSP.text = Model.Instance.D.DeckService.GetHeroByID(sellHero.person_hero_id).Price.ToString();
+		if(sellData != null)
+		{
+			IHero sellHero = sellData.Hero;
+			this.heroSellSP.text = Model.Instance.D.DeckService.GetHeroByID(sellHero.person_hero_id).Price.ToString();
+		}
 		BGChange();
 		(circularContent.proto as HeroListProtocol).InitializationHeroListCell();
 		(circularContent.proto as HeroListProtocol).HeroListCellGrayOut(this.listCtrl);
@@ -962,11 +966,18 @@ public class HeroListScreen : UISceneNode, IGuideObjectiveNode
 			
 			// Status最初に見たHero生成
 			var heroData = this.listCtrl.SelectInfo.GetHeroData(lastViewedHeroIndex);
-			HeroTextureLoad(heroData.Hero);
-			ShowStatus(heroData.Hero);
+			if(heroData != null)
+			{
+				HeroTextureLoad(heroData.Hero);
+				ShowStatus(heroData.Hero);
+			}
 			// arrowbutton setbright
 			this.listCtrl.UpdateHeroList();
 			ArrowButtonSetBright();
+		}
+		else
+		{
+			heroEffect = EffectManager.Instance.Get(HeroListEfPaths).GetResource(HeroListEfPaths[0]);
 		}
 		
 		// center title
@@ -1065,9 +1076,8 @@ public class HeroListScreen : UISceneNode, IGuideObjectiveNode
 		lastViewedHeroIndex = centerIndex;
 		
 		ArrowButtonSetBright();
-		// Reached only when heroData is not null unless the index changed to an empty slot, as the
-		// null branch above does not return.
-		HeroTextureLoad(heroData.Hero);
+		// An empty slot has no hero picture to load.
+		if(heroData != null) HeroTextureLoad(heroData.Hero);
 	}
 
 	/// <summary>
