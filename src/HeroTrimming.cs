@@ -60,6 +60,10 @@ public class HeroTrimming : MonoBehaviour
 
     public static Rect Get(string key)
     {
-        return staticData.Get(key).RectFor(cat);
+        HeroTrimmingDatum datum = staticData.Get(key);
+        if (datum == null) {
+            throw new System.Collections.Generic.KeyNotFoundException(key);
+        }
+        return datum.RectFor(cat);
     }
 }
