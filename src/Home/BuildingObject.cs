@@ -558,6 +558,7 @@ namespace Home
             HideProductionGauge();
             HideYesNoUI();
             HideLoadingIcon(true);
+            HideRecoveryIcon();
         }
 
         public override void OnSimpleTap()
@@ -607,7 +608,7 @@ namespace Home
         public override void OnLongTapStart()
         {
             // 解体中のビルドに対しての移動は拒否
-            if (buildData.Status == BuildingStatus.REMOVING || buildData.Status == BuildingStatus.REMOVED)
+            if (buildData != null && (buildData.Status == BuildingStatus.REMOVING || buildData.Status == BuildingStatus.REMOVED))
             {
                 return;
             }
