@@ -114,7 +114,7 @@ namespace Home {
 			if (this.path.IsDeadEnd(this.baseObject.CachedTransform.localPosition, 1f)) {
 				// Random.Range with ints excludes the upper bound, so this picks Harvest, Greeting
 				// or Wait by enum order, never Carry. Reordering Mode changes this.
-				Change(UnityEngine.Random.Range((int)Mode.Greeting, (int)Mode.Carry));
+				Change(UnityEngine.Random.Range((int)Mode.Harvest, (int)Mode.Carry));
 			}
 		}
 		#endregion
