@@ -252,8 +252,10 @@ public class HomeTopUI : MonoBehaviour
 
 		if (pauseStatus) {// 一端止めた
 		} else {//再開
-			// Subscribes on every resume with no matching removal here, so repeated resumes add
-			// the handlers again; OnDestroy removes one copy each.
+			// Removes any earlier copy before subscribing, so repeated resumes keep one handler
+			// each; OnDestroy removes it.
+			Model.Instance.OnResume -= RefreshSoldierNum;
+			Model.Instance.OnResume -= RefreshBuildableNum;
 			Model.Instance.OnResume += RefreshSoldierNum;
 			Model.Instance.OnResume += RefreshBuildableNum;
 		}
@@ -552,7 +554,7 @@ public class HomeTopUI : MonoBehaviour
 			}
 		} else {
 			if( naviText != null ) {
-				naviText.gameObject.SetActive( true );
+				naviText.gameObject.SetActive( false );
 			}
 		}
 	}
