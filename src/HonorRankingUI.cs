@@ -94,6 +94,8 @@ public class HonorRankingUI : UISceneNode
 		cachedForTopRankList.AddRange(rankList);
 		cachedForMyRankListForward.AddRange(myRankList);
 		
+		offsetForForward = -1;
+		offsetForBack = -1;
 		if(myRankList.Count > 0)
 		{
 			// For example, a my list at positions 40 to 49 gives a forward offset of 50 and a back
@@ -207,6 +209,9 @@ public class HonorRankingUI : UISceneNode
 		}
 		else
 		{
+			if(pullDirection != UIPullToRefresh.Direction.Back && offsetForForward < 0)
+				return false;
+			
 			if(pullDirection == UIPullToRefresh.Direction.Back)
 			{
 				//Back은 끝에 왔을때 동작하지 않고, 그 외에는 동작시킴
