@@ -25,11 +25,11 @@ public static class LayerConst
     public static int Invisible = 31;
     
     /// <summary>
-    /// Default and TransparentFX masks are stored as plain numbers, not shifts: 0 and 1, unlike
+    /// Default and TransparentFX masks are shifts like the others:
     /// 1&lt;&lt;0 = 1 and 1&lt;&lt;1 = 2.
     /// </summary>
-    public static int DefaultMask = 0;
-    public static int TransparentFXMask = 1;
+    public static int DefaultMask = 1 << Default;
+    public static int TransparentFXMask = 1 << TransparentFX;
     /// <summary>
     /// Each mask is 1 shifted by its layer; e.g. Building 19 gives 524288.
     /// </summary>
