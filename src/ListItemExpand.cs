@@ -235,7 +235,7 @@ public class ListItemExpand : MonoBehaviour
 		{
 			// clipped is how far the new bottom would fall below the clip area. A negative value
 			// moves the item back up by that much.
-			float clipped = newBounds.min.y - position - listItem.list.clipping.min.y;
+			float clipped = newBounds.min.y + position - listItem.list.clipping.min.y;
 
 			if (clipped < 0f)
 			{
