@@ -37,12 +37,16 @@ public static class LoadTextureHelper
             }
         }
 
-        // Unlike LoadAtlasHelper, the request is made even when loadPaths is empty, and the
-        // callback runs on each completion, not once for the batch.
+        // Unlike LoadAtlasHelper, the request is made even when loadPaths is empty; the
+        // callback runs once, after the last completion of the batch.
+        int remaining = loadPaths.Count;
         ResourceManager.AddLoadRequest<Texture2D>(loadPaths, PriorityEnum.Asynchronous, LifeTimeEnum.OnLevelChange,
             (type, name) =>
             {
-                callback();
+                if (--remaining <= 0)
+                {
+                    callback();
+                }
             });
     }
 
