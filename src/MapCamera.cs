@@ -452,7 +452,7 @@ public class MapCamera : MonoBehaviour
 	/// <summary>EasyTouchプロトコル処理ハンドラ</summary>
 	/// <param name="gesture">Gesture.</param>
 	public virtual void HandleEasyTouchOn_PinchIn( Gesture gesture ) {
-		if (CanReceiveInput() == false || isAutoZoom)
+		if (CanReceiveInput() == false || isAutoZoom || (canUpdatePosition && moveCompCallback != null))
 		{
 			return;
 		}
@@ -468,7 +468,7 @@ public class MapCamera : MonoBehaviour
 	/// <summary>EasyTouchプロトコル処理ハンドラ</summary>
 	/// <param name="gesture">Gesture.</param>
 	public virtual void HandleEasyTouchOn_PinchOut( Gesture gesture ) {
-		if (CanReceiveInput() == false || isAutoZoom)
+		if (CanReceiveInput() == false || isAutoZoom || (canUpdatePosition && moveCompCallback != null))
 		{
 			return;
 		}
@@ -665,14 +665,15 @@ public class MapCamera : MonoBehaviour
 		{
 			return;
 		}
-		if (onAutoZoomComplete != null)
-		{
-			// The callback is cleared after it runs so that it fires only once; isAutoZoom is
-			// reset after the call, so a ZoomForTarget call made inside the callback is ignored.
-			onAutoZoomComplete();
-			onAutoZoomComplete = null;
-		}
 		isAutoZoom = false;
+		Action completeCallback = onAutoZoomComplete;
+		onAutoZoomComplete = null;
+		if (completeCallback != null)
+		{
+			// The callback is cleared before it runs so that it fires only once; isAutoZoom is
+			// reset before the call, so a ZoomForTarget call made inside the callback starts a new zoom.
+			completeCallback();
+		}
 	}
 
 	/// <summary>StandardEaseement_IOS7 イージング</summary>
