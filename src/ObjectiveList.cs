@@ -185,6 +185,10 @@ public class ObjectiveList : UISceneNode
     {
         this.isInit = true;
 
+        extendIndex[TabMode.Event] = null;
+        extendIndex[TabMode.Achieved] = null;
+        extendIndex[TabMode.Unachieved] = null;
+
         this.achieved = cleared;
         this.mode = mode;
 
@@ -270,7 +274,7 @@ public class ObjectiveList : UISceneNode
             int count = this.achieved.Count, addIndex = 0;
             for (int i = 0; i < count; ++i)
             {
-                addIndex = (0 < i) ? i + 1 : 0;
+                addIndex = i + modeIndex.Count;
 
                 if (achieved[i].IsEvent)
                 {
