@@ -105,9 +105,9 @@ public class PopupBuilding : MonoBehaviour {
 
     void OnWholeClicked() {
         // A tap on the popup toggles between the cancel image with cancel enabled and the data
-        // icon with cancel disabled. The comparison uses the atlas name "CommonAtlas", not the
-        // resource path.
-        if (spriteType.atlas.name != "CommonAtlas"
+        // icon with cancel disabled. The comparison uses the loaded common atlas itself, not its
+        // name or resource path.
+        if (spriteType.atlas != commonAtlas
              ||spriteType.spriteName != "btn-cancel") {
             spriteType.atlas = commonAtlas;
             spriteType.spriteName = "btn-cancel";
