@@ -95,12 +95,15 @@ public class Profile : UISceneNode
         }
 
 		// The profile and the avatar texture are loaded behind the loading indicator first. The
-		// screen is added only when that command reports done, and Setup then gets the person and
-		// alliance captured here.
+		// screen is added only when that command reports done with a person loaded, and Setup then
+		// gets the person and alliance captured here.
 		UISceneManager.Instance.ProcessLoadingIndicatorCommand(new LoadCommand(personId, (loadPerson, loadAlliance) => {
 			person = loadPerson;
 			alliance = loadAlliance;
 		}), () => {
+			if (person == null) {
+				return;
+			}
 			UISceneManager.Instance.AddScreen("Prefabs/Profile/Profile", transition, Daughters.CategoryEnum.Profile,
 				(GameObject go) => {
 					go.GetComponent<Profile>().Setup(person, alliance, mode, isSubRoot, callback, revengeInfo);
