@@ -57,7 +57,7 @@ public class SNSScreenCapture
 
         // CaptureScreenshot writes the file asynchronously, so it can still be missing when
         // finisher runs.
-        UnityEngine.Application.CaptureScreenshot(path); // file カメラじゃ駄目です
+        UnityEngine.Application.CaptureScreenshot(UnityEngine.Application.isMobilePlatform ? fileName : path); // file カメラじゃ駄目です
 
         if (finisher != null)
         {

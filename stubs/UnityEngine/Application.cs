@@ -40,6 +40,11 @@ namespace UnityEngine
             internal set { dataPath = value; }
         }
 
+        public static bool isMobilePlatform
+        {
+            get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; }
+        }
+
         /// <summary>The player the game runs as: the host may name it before the first scene, else the host's system.</summary>
         public static RuntimePlatform platform
         {
