@@ -33,8 +33,13 @@ public static class SecretBoxUIHelper
 
         var heroTextures = new List<Texture2D>();
         // Loads run in parallel and may finish in any order, so textures are collected in
-        // completion order rather than hero order. If numHeroes is 0, the loop never runs and the
-        // draw is never requested.
+        // completion order rather than hero order. If numHeroes is 0, the draw is requested at
+        // once with no portraits.
+        if (numHeroes <= 0)
+        {
+            Use(secretBox, heroTextures, noLongerAvailableCallback);
+            return;
+        }
         for(var i=0; i<numHeroes; ++i)
         {
             var hero = heroes[i];
