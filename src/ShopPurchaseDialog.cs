@@ -95,6 +95,8 @@ public class ShopPurchaseDialog : UISceneNode
             contentNameLabel1.text = pack[0].CommodityName;
             contentValueLabel1.text = GetAmountFormatByPack(pack[0]);
             contentBottomLine1.SetActive(true);
+            contentContainer2.SetActive(false);
+            contentBottomLine2.SetActive(false);
             if (pack.Count > 1)
             {
                 contentContainer2.SetActive(true);
