@@ -147,9 +147,8 @@ public class SoldierListItem: JITContentCell
         description.GetComponent<UILabelAOE>().FontColor = UILabelAOE.FontColorType.DarkBrown;
 		costLabel.text = DMUtility.UINumberFormatter(soldier.ProductionCost);
         
-		// Reads RequiredTechnology.Level without a null check, while CheckCivCharge does test
-		// RequiredTechnology for null.
-		SetSoldierLevel(soldier.RequiredTechnology.Level);
+		// A soldier type without a required technology shows level 1, as PrepUpperHalf draws it.
+		SetSoldierLevel(soldier.RequiredTechnology != null ? soldier.RequiredTechnology.Level : 1);
 		
 		// Runs after the description is set, because it may overwrite that text with the
 		// unique-soldier warning.
