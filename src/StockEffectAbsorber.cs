@@ -66,12 +66,16 @@ public class StockEffectAbsorber : MonoBehaviour
 			if (useEasing)
 			{
 				particles[i].position = Vector3.Lerp(particles[i].position, absorberPos, Time.deltaTime * GoTweenUtils.easeFunctionForType(easeType).Invoke(elapsedTime, 0, movePower, 1));
-				elapsedTime += Time.deltaTime;
 			}else {
 				particles[i].position = Vector3.Lerp(particles[i].position, absorberPos, Time.deltaTime*movePower);
 			}
 							
 			particles[i].position += (absorberPos - particles[i].position).normalized * Time.deltaTime * moveFixed;
+		}
+		
+		if (useEasing && particleArrayCount > 0)
+		{
+			elapsedTime += Time.deltaTime;
 		}
 		
 		subEffect.SetParticles(particles, particleArrayCount);
