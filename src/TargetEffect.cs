@@ -116,7 +116,7 @@ public class TargetEffect : MonoBehaviour
 
     private void Update()
     {
-        if (isHero)
+        if (isHero && effect != null)
         {
             // For heroes the effect stays upright in world space each frame. This needs an effect:
             // calling it after Delete would throw.
