@@ -167,9 +167,8 @@ public class TechnologyMasterDataSqlite : ITechnologyMasterRepository
 	}
 
 	/// <summary>
-	/// Reads from the cached array, so setting effect_rate changes the shared cached row. A later
-	/// call for another civilization or age overwrites the rate on the same object, and earlier
-	/// results then see the new value.
+	/// Returns copies of the cached rows carrying this civilization and age's effect_rate, so the
+	/// cached rows and results for other civilizations or ages keep their own rate.
 	/// </summary>
 	public IEnumerable<CivilizationBattleSoldierStrengthenMaster> GetCivilizationBattleSoldierStrengthenMaster(int civ, int age, SoldierCategory soldierCategory)
 	{
@@ -183,8 +182,7 @@ public class TechnologyMasterDataSqlite : ITechnologyMasterRepository
 
 			foreach (var effMaster in effMasters)
 			{
-				effMaster.effect_rate = effAllMaster.effect_rate;
-				list.Add(effMaster);
+				list.Add(new CivilizationBattleSoldierStrengthenMaster(effMaster.effect_id, effMaster.soldier_category, effMaster.ability_type, effAllMaster.effect_rate));
 			}
 		}
 
@@ -192,8 +190,8 @@ public class TechnologyMasterDataSqlite : ITechnologyMasterRepository
 	}
 
 	/// <summary>
-	/// Same as above without the category filter; it also overwrites effect_rate on the cached
-	/// rows.
+	/// Same as above without the category filter; effect_rate is set only on the returned
+	/// copies.
 	/// </summary>
 	public IEnumerable<CivilizationBattleSoldierStrengthenMaster> GetAllCivilizationBattleSoldierStrengthenMaster(int civ, int age)
 	{
@@ -207,8 +205,7 @@ public class TechnologyMasterDataSqlite : ITechnologyMasterRepository
 
 			foreach (var effMaster in effMasters)
 			{
-				effMaster.effect_rate = effAllMaster.effect_rate;
-				list.Add(effMaster);
+				list.Add(new CivilizationBattleSoldierStrengthenMaster(effMaster.effect_id, effMaster.soldier_category, effMaster.ability_type, effAllMaster.effect_rate));
 			}
 		}
 
