@@ -31,9 +31,8 @@ public class UIDoubleSprite : UIBasicSprite
                 RemoveFromPanel();
 
                 mAtlasA = value;
-                // Runs before the null check below, so assigning a null atlas throws here rather
-                // than clearing the sprite.
-                mMaterial.SetTexture("_TexA", value.texture);
+                // A null atlas clears the material's texture.
+                mMaterial.SetTexture("_TexA", value != null ? value.texture : null);
                 mSpriteASet = false;
                 mSpriteA = null;
 
@@ -104,9 +103,8 @@ public class UIDoubleSprite : UIBasicSprite
                 RemoveFromPanel();
 
                 mAtlasB = value;
-                // Same order as atlasA: the texture is set before any null check, so a null atlas
-                // throws.
-                mMaterial.SetTexture("_TexB", value.texture);
+                // Same as atlasA: a null atlas clears the material's texture.
+                mMaterial.SetTexture("_TexB", value != null ? value.texture : null);
                 mSpriteBSet = false;
                 mSpriteB = null;
 
@@ -380,10 +378,13 @@ public class UIDoubleSprite : UIBasicSprite
 
                 // Corner colours give per-corner (0,0), (0,1), (1,1), (1,0) in red and green in
                 // vertex order, which the shader can use as a 0..1 position inside the quad.
-                cols.Add(new Color32(0, 0, 0, 255));
-                cols.Add(new Color32(0, 255, 0, 255));
-                cols.Add(new Color32(255, 255, 0, 255));
-                cols.Add(new Color32(255, 0, 0, 255));
+                if (mSpriteA != null)
+                {
+                    cols.Add(new Color32(0, 0, 0, 255));
+                    cols.Add(new Color32(0, 255, 0, 255));
+                    cols.Add(new Color32(255, 255, 0, 255));
+                    cols.Add(new Color32(255, 0, 0, 255));
+                }
             }
         }
 
