@@ -40,8 +40,18 @@ public class UIHomeScene : UISceneNode, ISleeper
             UISceneManager.Instance.ResourcesUI.SetEnable(false, false);
             // The resources UI is disabled again every time it finishes showing, so it stays
             // disabled while this scene is active.
-            UISceneManager.Instance.ResourcesUI.onFinishShowing += () => UISceneManager.Instance.ResourcesUI.SetEnable(false, false);
+            UISceneManager.Instance.ResourcesUI.onFinishShowing += DisableResourcesUI;
         }
+    }
+
+    private void DisableResourcesUI()
+    {
+        if (this == null)
+        {
+            UISceneManager.Instance.ResourcesUI.onFinishShowing -= DisableResourcesUI;
+            return;
+        }
+        UISceneManager.Instance.ResourcesUI.SetEnable(false, false);
     }
 
     void Start()
