@@ -1049,6 +1049,7 @@ public class UISceneManager
 	{
         bool isForcedExit = false;
         WaitForEndOfFrame weof = new WaitForEndOfFrame();
+        GameObject indicator = kurukuru;
 
         while( true )
         {
@@ -1074,10 +1075,13 @@ public class UISceneManager
         }
 
         // This needs the indicator object that ProcessLoadingIndicatorCommand showed.
-        kurukuru.GetComponent<LoadingIndicator>().Hide();
-        kurukuru = null;
-        loadingIndicatorCmd = null;
-        State &= ~StateEnum.KuruKuru;
+        indicator.GetComponent<LoadingIndicator>().Hide();
+        if (kurukuru == indicator)
+        {
+            kurukuru = null;
+            loadingIndicatorCmd = null;
+            State &= ~StateEnum.KuruKuru;
+        }
 
         // The callback runs only when the command finished by itself.
         if( !isForcedExit && onDone != null ) { onDone(); }
