@@ -45,9 +45,9 @@ public class UISpriteMask : UISprite
 		}
 		set
 		{
-			// The setter reads customMaterial directly, so it must be assigned before a mask is
-			// set.
-			if (value != customMaterial.GetTexture("_Mask"))
+			// The setter goes through CustomMaterial, so the material is loaded on first use
+			// outside the editor.
+			if (value != CustomMaterial.GetTexture("_Mask"))
 			{
 				CustomMaterial.SetTexture("_Mask", value);
 			}
