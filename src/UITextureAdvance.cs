@@ -74,7 +74,7 @@ public class UITextureAdvance : UITexture
 				HeroTrimming.SelectCategory(category.ToString());
 				Rect clip = HeroTrimming.Get(key);
 				UITexture texture = this;
-				if(texture != null)
+				if(texture != null && texture.mainTexture != null)
 				{
 	                this.clipLeft = (int)clip.xMin;
 	                this.clipRight = (int)clip.xMax;
@@ -188,8 +188,9 @@ public class UITextureAdvanceMask : UITextureAdvance
 		}
 	}
 
-	void OnEnabled()
+	protected override void OnEnable()
 	{
+		base.OnEnable();
 		// Synchronous load so the following Get can return the material immediately.
 		ResourceManager.AddLoadRequest<Material>(
             "UI/Material/TwoTextureMask",

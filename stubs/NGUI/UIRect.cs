@@ -177,6 +177,10 @@ public abstract class UIRect : MonoBehaviour
 
     protected abstract void OnAnchor();
 
+    protected virtual void OnEnable()
+    {
+    }
+
     protected virtual void OnStart()
     {
     }
