@@ -26,9 +26,8 @@ public class UITextureBackground : UITexture
             return;
         }
         aspectRatio = (float)texWidth / (float)texHeight;
-        // Width and height stay 0 until the root's onChange fires; Compute called in OnStart
-        // therefore divides 0 by 0 and gets NaN, so the comparison is false and the width branch
-        // is taken first.
+        // Width and height are read from the root widget in OnStart and refreshed whenever the
+        // root's onChange fires.
         float aspectRatioBox = width / height; ;
         // Box narrower than the texture (e.g. 4:3 box vs 1024/680 ≈ 1.51): fit height to the root
         // and let width follow the ratio, overflowing left and right.
@@ -76,6 +75,8 @@ public class UITextureBackground : UITexture
                 height = widget.height;
                 Compute();
             };
+            width = widget.width;
+            height = widget.height;
             Compute();
         }
         else
