@@ -52,8 +52,9 @@ public class VerticalRoundListItem : VerticalListItem
 	#region 公開メソッド
 	// 再帰的な接続参照しているアイテムの横位置を調整する
 	public void InvokeAdjustXPos () {
-		SetPrevXPosRecursively (mHrzntlPos);
-		SetNextXPosRecursively (mHrzntlPos);
+		float raw = (0 < mHrzntlPos && mHrzntlPos < 1) ? mHrzntlPos * 0.5f + delay : mHrzntlPos;
+		SetPrevXPosRecursively (raw);
+		SetNextXPosRecursively (raw);
 	}
 	void SetPrevXPosRecursively (float xpos) {
 		if (prev == null) return;
