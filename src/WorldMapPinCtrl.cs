@@ -752,12 +752,13 @@ public class WorldMapPinCtrl : MonoBehaviour
         }
         if (this.currentRivalPinAnim.Count > 0)
         {
-            foreach (GoTween tween in this.currentRivalPinAnim)
+            IList<GoTween> rivalAnim = this.currentRivalPinAnim;
+            this.currentRivalPinAnim = new List<GoTween>();
+            foreach (GoTween tween in rivalAnim)
             {
                 tween.complete();
                 tween.destroy();
             }
-            this.currentRivalPinAnim.Clear();
         }
 
         if (this.currentScenarioPinAnim.Count > 0)
