@@ -101,7 +101,7 @@ public class WorldMapTierDialog : UISceneNode {
         // Reversed subtraction makes rate negative above the demotion point, so the negated offset
         // below grows the bar.
         float myPointDiff = tierInfo.DemotionPoint - tierInfo.CurrentPoint;
-        var rate = myPointDiff / pointDiff;
+        var rate = pointDiff != 0 ? myPointDiff / pointDiff : 0f;
         // The bottom class starts the bar at 56 instead of MinBarLength because there is no
         // demotion segment on the left.
         int minLength = tierInfo.IsBottomClass ? 56 : MinBarLength;
@@ -111,7 +111,7 @@ public class WorldMapTierDialog : UISceneNode {
         // whatever its width.
         pos.x = -minLength;
         bar.transform.localPosition = pos;
-        bar.width = (int)(minLength + offset);
+        bar.width = (int)Mathf.Min(minLength + offset, MaxBarLength);
     }
 
     void SetupTiers() {
