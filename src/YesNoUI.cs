@@ -58,15 +58,15 @@ public class YesNoUI : MonoBehaviour {
     {
         if (distance == ButtonDistance.far)
         {
-            // Only x comes from the constant; y and z are copied from the world position into the
-            // local position, and the no button mirrors the yes button on the left.
-            yesButton.transform.localPosition = new Vector3(YES_NO_BUTTON_DISTANCE_FAR, yesButton.transform.position.y, yesButton.transform.position.z);
-            noButton.transform.localPosition = new Vector3(-1 * YES_NO_BUTTON_DISTANCE_FAR, noButton.transform.position.y, noButton.transform.position.z);
+            // Only x comes from the constant; y and z are kept from the current local position,
+            // and the no button mirrors the yes button on the left.
+            yesButton.transform.localPosition = new Vector3(YES_NO_BUTTON_DISTANCE_FAR, yesButton.transform.localPosition.y, yesButton.transform.localPosition.z);
+            noButton.transform.localPosition = new Vector3(-1 * YES_NO_BUTTON_DISTANCE_FAR, noButton.transform.localPosition.y, noButton.transform.localPosition.z);
         }
         else
         {
-            yesButton.transform.localPosition = new Vector3(YES_NO_BUTTON_DISTANCE_NORMAL, yesButton.transform.position.y, yesButton.transform.position.z);
-            noButton.transform.localPosition = new Vector3(-1 * YES_NO_BUTTON_DISTANCE_NORMAL, noButton.transform.position.y, noButton.transform.position.z);
+            yesButton.transform.localPosition = new Vector3(YES_NO_BUTTON_DISTANCE_NORMAL, yesButton.transform.localPosition.y, yesButton.transform.localPosition.z);
+            noButton.transform.localPosition = new Vector3(-1 * YES_NO_BUTTON_DISTANCE_NORMAL, noButton.transform.localPosition.y, noButton.transform.localPosition.z);
         }
     }
 }
