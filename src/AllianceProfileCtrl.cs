@@ -500,12 +500,8 @@ public class AllianceProfileCtrl : BasicAllianceWidget
 
 	private void EnableInputLabel(bool flg)
 	{
-		if (flg)
-		{
-			// Sound is only muted when editing starts; nothing here turns it back on when editing
-			// ends.
-			SoundManager.CanPlaySound = !flg;
-		}
+		// Sound is muted while the name is edited and comes back when editing ends.
+		SoundManager.CanPlaySound = !flg;
 
 		aoeNameInput.gameObject.SetActive(flg);
 		aoeNameInput.GetComponent<BoxCollider>().enabled = flg;
