@@ -162,7 +162,10 @@ namespace Home
 			ChangeState(Status.LoadFiles);
 
 			// An existing HomeLoader is reused. A new one is added only if none is attached.
-			homeLoader = GetComponent<HomeLoader>() ?? gameObject.AddComponent<HomeLoader>();
+			homeLoader = GetComponent<HomeLoader>();
+			if(homeLoader == null){
+				homeLoader = gameObject.AddComponent<HomeLoader>();
+			}
 			homeLoader.LoadHomeBegin(PreStart);
 			if(Model.Instance.D.PlayerService.IsReadyTechnologyTutorial){
 				Model.Instance.D.PersonData.TechnologyTutorialProgress = TechnologyTutorialProgress.Started;
