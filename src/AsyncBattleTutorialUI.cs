@@ -137,11 +137,15 @@ public class AsyncBattleTutorialUI : UISceneNode
 		// key, adding the components when the prefab lacks them.
 		foreach (var label in uiLabels)
 		{
-			UILabelAOE uILabel = label.GetComponent<UILabelAOE>() ?? label.gameObject.AddComponent<UILabelAOE>();
+			UILabelAOE uILabel = label.GetComponent<UILabelAOE>();
+			if (uILabel == null)
+				uILabel = label.gameObject.AddComponent<UILabelAOE>();
 			uILabel.useDLFont = true;
 			uILabel.FontSize = UILabelAOE.FontSizeType.BattleLarge;
 
-			UILocalizeAOE uiLocalizeAOE = label.GetComponent<UILocalizeAOE>() ?? label.gameObject.AddComponent<UILocalizeAOE>();
+			UILocalizeAOE uiLocalizeAOE = label.GetComponent<UILocalizeAOE>();
+			if (uiLocalizeAOE == null)
+				uiLocalizeAOE = label.gameObject.AddComponent<UILocalizeAOE>();
 			uiLocalizeAOE.Key = "CONQUEST_UNLOCK_TITLE";
 		}
 
