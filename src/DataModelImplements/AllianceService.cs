@@ -1605,8 +1605,7 @@ namespace DataModelImplements {
 			foreach (BattleDeckDetail detail in RevengeInfo.alliance_revenge.rival_deck_heroes.deck_details){
 				int orderId = detail.order_id;
 				BattleHero bh = RevengeInfo.alliance_revenge.rival_heroes.heroes.FirstOrDefault (t => t.hero_m_id == detail.hero_id);
-				// Throws if no hero in the rival list matches hero_id, because bh would be null.
-				PersonHero ph = new PersonHero ((long)bh.hero_m_id, 0,0,bh.level,bh.hero_m_id,0L);
+				PersonHero ph = bh != null ? new PersonHero ((long)bh.hero_m_id, 0,0,bh.level,bh.hero_m_id,0L) : null;
 				if (ph == null) {
 					heros [orderId] = null;
 					counts [orderId] = 0;
