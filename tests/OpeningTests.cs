@@ -132,6 +132,21 @@ public class OpeningTests : IDisposable
     }
 
     [Fact]
+    public void ASaveAskedDuringTheTutorialWaitsAndGoesWithTheTutorialsEnd()
+    {
+        LoadMasterData();
+        CreateAccount("Alice");
+        bool saved = false;
+        G.interiorServiceRemote.Save(() => saved = true);
+        Assert.False(saved);
+
+        bool ended = false;
+        Model.Instance.TutorialModel.EndTutorial(rewards => ended = true);
+        TestHost.RunFrames(() => ended);
+        Assert.True(saved);
+    }
+
+    [Fact]
     public void InformationsAreReadAndTheMaintenanceNoticeCarriesItsTimesUntilRead()
     {
         LoadMasterData();
