@@ -119,6 +119,23 @@ public class ShopTests : IDisposable
         Assert.Equal(1, G.rewardService.GetCountNotOpenedList());
     }
 
+    [Fact]
+    public void TheObjectiveListShownAgainOnceAllAreAchievedHasNoRowLeftInTheUnachievedTab()
+    {
+        TestHost.LogIn(listener, TutorialCleared);
+        var go = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/Objective/ObjectiveList"));
+        var list = go.GetComponent<ObjectiveList>();
+        var both = new List<PersonObjective> { new PersonObjective(1), new PersonObjective(2) };
+        // The guide objective and the regular one, each under its heading.
+        list.InitObjectiveLists(both, new List<PersonObjective>());
+        Assert.Equal(4, list.ListCount);
+
+        // The pooled screen is set up again after both are achieved.
+        list.InitObjectiveLists(new List<PersonObjective>(), both);
+        Assert.Equal(0, list.ListCount);
+        UnityEngine.Object.Destroy(go);
+    }
+
     static string Reward(long id, int type, int amount)
     {
         return "{ \"id\": " + id + ", \"game_element_type\": " + type + ", \"element_m_id\": 0, \"amount\": " + amount
