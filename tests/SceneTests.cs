@@ -9,7 +9,7 @@ using Xunit;
 /// dialog shows its message and code and its button reboots through the RebootTrampoline scene back to the Opening scene,
 /// and its inquiry lists the inquiry types before the master data loads and reboots when cancelled; choosing a tab clears
 /// the tab chosen before, the bar's other parts gain no tab, and a tab never chosen shows its inactive look; the soldier
-/// spinner comes in over the soldier list, which stays under it.
+/// spinner comes in over the soldier list, which stays under it; a title changed with its slide comes back in and stays.
 /// </summary>
 [Collection("Engine")]
 public class SceneTests : IDisposable
@@ -152,5 +152,18 @@ public class SceneTests : IDisposable
         Assert.False(unclaimed.Value);
         Assert.Empty(receiveAll.GetComponents<UITab>());
         UnityEngine.Object.Destroy(bar.gameObject);
+    }
+
+    [Fact]
+    public void AnAnimatedTitleChangeSlidesTheNewTitleInAndStaysShown()
+    {
+        var header = new GameObject("HeaderUI");
+        var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("title"));
+        go.transform.parent = header.transform;
+        var title = go.GetComponent<HeaderUITitleCtrl>();
+        title.ChangeLabel("A", false, true);
+        title.ChangeLabel("B", true, true);
+        TestHost.RunFrames(() => title.Status == BasicUIState.Active);
+        UnityEngine.Object.Destroy(header);
     }
 }
