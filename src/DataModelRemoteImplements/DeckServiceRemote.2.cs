@@ -1,8 +1,0 @@
-using Sisters;
-using DataModelRemote;
-using DataModelImplements;
-using MiniJSON;
-
-namespace DataModelRemoteImplements
-{
-}
