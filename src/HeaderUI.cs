@@ -419,30 +419,30 @@ public class HeaderUI : SkippedUpdateBehaviour, IStateBase, IState<BasicUIState,
             if (current.IsPlay)
             {
                 int vol = 0;
-                int num = 0; 
+                int shownVol = 0; 
                 switch (current.Type)
                 {
                     case HeaderUI.RefreshType.Food:
                         // Convert.ToInt32 requires the label to hold a plain integer; any
                         // formatting added to these labels would make this throw.
-                        num = (current.IsProgressOnly ? Convert.ToInt32(this.labelFood.text) : ((int)current.CompVol));
-                        vol = Model.Instance.D.City.Player.Food - num;
+                        shownVol = (current.IsProgressOnly ? Convert.ToInt32(this.labelFood.text) : ((int)current.CompVol));
+                        vol = Model.Instance.D.City.Player.Food - shownVol;
                         break;
                     case HeaderUI.RefreshType.Wood:
-                        num = (current.IsProgressOnly ? Convert.ToInt32(this.labelWood.text) : ((int)current.CompVol));
-                        vol = Model.Instance.D.City.Player.Wood - num;
+                        shownVol = (current.IsProgressOnly ? Convert.ToInt32(this.labelWood.text) : ((int)current.CompVol));
+                        vol = Model.Instance.D.City.Player.Wood - shownVol;
                         break;
                     case HeaderUI.RefreshType.Stone:
-                        num = (current.IsProgressOnly ? Convert.ToInt32(this.labelStone.text) : ((int)current.CompVol));
-                        vol = Model.Instance.D.City.Player.Stone - num;
+                        shownVol = (current.IsProgressOnly ? Convert.ToInt32(this.labelStone.text) : ((int)current.CompVol));
+                        vol = Model.Instance.D.City.Player.Stone - shownVol;
                         break;
                     case HeaderUI.RefreshType.Gold:
-                        num = (current.IsProgressOnly ? Convert.ToInt32(this.labelGold.text) : ((int)current.CompVol));
-                        vol = Model.Instance.D.City.Player.Gold - num;
+                        shownVol = (current.IsProgressOnly ? Convert.ToInt32(this.labelGold.text) : ((int)current.CompVol));
+                        vol = Model.Instance.D.City.Player.Gold - shownVol;
                         break;
                     case HeaderUI.RefreshType.Gem:
-                        num = (current.IsProgressOnly ? Convert.ToInt32(this.labelGem.text) : ((int)current.CompVol));
-                        vol = Model.Instance.D.PlayerService.VirtualMoney - num;
+                        shownVol = (current.IsProgressOnly ? Convert.ToInt32(this.labelGem.text) : ((int)current.CompVol));
+                        vol = Model.Instance.D.PlayerService.VirtualMoney - shownVol;
                         break;
                 }
                 if (vol != 0 || isAbsolute)
@@ -468,33 +468,33 @@ public class HeaderUI : SkippedUpdateBehaviour, IStateBase, IState<BasicUIState,
         {
             this.RefreshAnimComplete(false);
             HeaderResourceButton headerResourceButton = this.resourceButtons[0];
-            int num = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelFood.text);
+            int shownFood = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelFood.text);
             headerResourceButton = this.resourceButtons[1];
-            int num2 = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelWood.text);
+            int shownWood = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelWood.text);
             headerResourceButton = this.resourceButtons[2];
-            int num3 = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelStone.text);
+            int shownStone = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelStone.text);
             headerResourceButton = this.resourceButtons[3];
-            int num4 = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelGold.text);
+            int shownGold = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelGold.text);
             ResourceSet capacity = Model.Instance.D.City.Capacity;
-            float num5 = (float)num / (float)capacity.Food;
-            float num6 = (float)num2 / (float)capacity.Wood;
-            float num7 = (float)num3 / (float)capacity.Stone;
-            float num8 = (float)num4 / (float)capacity.Gold;
-            if (num5 != this.progressFood.value)
+            float foodRate = (float)shownFood / (float)capacity.Food;
+            float woodRate = (float)shownWood / (float)capacity.Wood;
+            float stoneRate = (float)shownStone / (float)capacity.Stone;
+            float goldRate = (float)shownGold / (float)capacity.Gold;
+            if (foodRate != this.progressFood.value)
             {
-                this.RequestRefreshLabels(HeaderUI.RefreshType.Food, num5 - this.progressFood.value, true);
+                this.RequestRefreshLabels(HeaderUI.RefreshType.Food, foodRate - this.progressFood.value, true);
             }
-            if (num6 != this.progressWood.value)
+            if (woodRate != this.progressWood.value)
             {
-                this.RequestRefreshLabels(HeaderUI.RefreshType.Wood, num6 - this.progressWood.value, true);
+                this.RequestRefreshLabels(HeaderUI.RefreshType.Wood, woodRate - this.progressWood.value, true);
             }
-            if (num7 != this.progressStone.value)
+            if (stoneRate != this.progressStone.value)
             {
-                this.RequestRefreshLabels(HeaderUI.RefreshType.Stone, num7 - this.progressStone.value, true);
+                this.RequestRefreshLabels(HeaderUI.RefreshType.Stone, stoneRate - this.progressStone.value, true);
             }
-            if (num8 != this.progressGold.value)
+            if (goldRate != this.progressGold.value)
             {
-                this.RequestRefreshLabels(HeaderUI.RefreshType.Gold, num8 - this.progressGold.value, true);
+                this.RequestRefreshLabels(HeaderUI.RefreshType.Gold, goldRate - this.progressGold.value, true);
             }
             while (0 < this.civExpGainedList.Count)
             {
@@ -531,34 +531,34 @@ public class HeaderUI : SkippedUpdateBehaviour, IStateBase, IState<BasicUIState,
             int gold = Model.Instance.D.City.Player.Gold;
             int virtualMoney = Model.Instance.D.PlayerService.VirtualMoney;
             HeaderResourceButton headerResourceButton = this.resourceButtons[0];
-            int num = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelFood.text);
+            int shownFood = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelFood.text);
             headerResourceButton = this.resourceButtons[1];
-            int num2 = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelWood.text);
+            int shownWood = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelWood.text);
             headerResourceButton = this.resourceButtons[2];
-            int num3 = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelStone.text);
+            int shownStone = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelStone.text);
             headerResourceButton = this.resourceButtons[3];
-            int num4 = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelGold.text);
+            int shownGold = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelGold.text);
             headerResourceButton = this.resourceButtons[4];
-            int num5 = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelGem.text);
-            if (num != food)
+            int shownGem = (headerResourceButton.IsPlay && !headerResourceButton.IsProgressOnly) ? ((int)headerResourceButton.CompVol) : Convert.ToInt32(this.labelGem.text);
+            if (shownFood != food)
             {
-                this.RequestRefreshLabels(HeaderUI.RefreshType.Food, (float)(food - num), false);
+                this.RequestRefreshLabels(HeaderUI.RefreshType.Food, (float)(food - shownFood), false);
             }
-            if (num2 != wood)
+            if (shownWood != wood)
             {
-                this.RequestRefreshLabels(HeaderUI.RefreshType.Wood, (float)(wood - num2), false);
+                this.RequestRefreshLabels(HeaderUI.RefreshType.Wood, (float)(wood - shownWood), false);
             }
-            if (num3 != stone)
+            if (shownStone != stone)
             {
-                this.RequestRefreshLabels(HeaderUI.RefreshType.Stone, (float)(stone - num3), false);
+                this.RequestRefreshLabels(HeaderUI.RefreshType.Stone, (float)(stone - shownStone), false);
             }
-            if (num4 != gold)
+            if (shownGold != gold)
             {
-                this.RequestRefreshLabels(HeaderUI.RefreshType.Gold, (float)(gold - num4), false);
+                this.RequestRefreshLabels(HeaderUI.RefreshType.Gold, (float)(gold - shownGold), false);
             }
-            if (num5 != virtualMoney)
+            if (shownGem != virtualMoney)
             {
-                this.RequestRefreshLabels(HeaderUI.RefreshType.Gem, (float)(virtualMoney - num5), false);
+                this.RequestRefreshLabels(HeaderUI.RefreshType.Gem, (float)(virtualMoney - shownGem), false);
             }
             while (0 < this.civExpGainedList.Count)
             {
@@ -751,10 +751,8 @@ public class HeaderUI : SkippedUpdateBehaviour, IStateBase, IState<BasicUIState,
 
     private void OnTweenUpdate(AbstractGoTween tween)
     {
-        int num = 0;
-        int num2 = 1;
-        float num3 = Mathf.Lerp((float)num, (float)num2, tween.totalElapsedTime / tween.totalDuration);
-        this.civAura.drawCall.dynamicMaterial.SetFloat("_Progress", num3);
+        float progress = Mathf.Lerp(0f, 1f, tween.totalElapsedTime / tween.totalDuration);
+        this.civAura.drawCall.dynamicMaterial.SetFloat("_Progress", progress);
     }
 
     /// <summary>
@@ -880,34 +878,34 @@ public class HeaderUI : SkippedUpdateBehaviour, IStateBase, IState<BasicUIState,
     /// </summary>
     private AbstractGoTween SetCivEffect()
     {
-        float num = 1f / (float)Application.targetFrameRate;
+        float frameTime = 1f / (float)Application.targetFrameRate;
         GoTweenFlow goTweenFlow = new GoTweenFlow(new GoTweenCollectionConfig().setId(UIAnimationUtil.AnimationId));
         goTweenFlow.autoRemoveOnComplete = true;
-        float num2 = num * 30f;
-        goTweenFlow.insert(num2, UIAnimationUtil.AlphaTo(this.spCivEfFrontShine, 0.64f, num * 11f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2, UIAnimationUtil.ScaleTo(this.spCivEfFrontShine, Vector3.one, num * 11f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2, UIAnimationUtil.AlphaTo(this.spCivEfBackShine1, 1f, num * 11f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2, UIAnimationUtil.ScaleTo(this.spCivEfBackShine1, new Vector3(1.73f, 1.74f, 1f), num * 11f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2, UIAnimationUtil.RotationTo(this.spCivEfBackShine1, new Vector3(0f, 0f, 568.9f), num * 91f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2, UIAnimationUtil.AlphaTo(this.spCivEfBackShine2, 1f, num * 11f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2, UIAnimationUtil.ScaleTo(this.spCivEfBackShine2, new Vector3(1.73f, 1.74f, 1f), num * 11f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2, UIAnimationUtil.RotationTo(this.spCivEfBackShine2, new Vector3(0f, 0f, -484f), num * 91f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2, UIAnimationUtil.AlphaTo(this.spCivEfBackShine3, 1f, num * 11f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2, UIAnimationUtil.ScaleTo(this.spCivEfBackShine3, new Vector3(2.42f, 2.42f, 1f), num * 9f, 0f, GoEaseType.Linear, null));
+        float introDelay = frameTime * 30f;
+        goTweenFlow.insert(introDelay, UIAnimationUtil.AlphaTo(this.spCivEfFrontShine, 0.64f, frameTime * 11f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay, UIAnimationUtil.ScaleTo(this.spCivEfFrontShine, Vector3.one, frameTime * 11f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay, UIAnimationUtil.AlphaTo(this.spCivEfBackShine1, 1f, frameTime * 11f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay, UIAnimationUtil.ScaleTo(this.spCivEfBackShine1, new Vector3(1.73f, 1.74f, 1f), frameTime * 11f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay, UIAnimationUtil.RotationTo(this.spCivEfBackShine1, new Vector3(0f, 0f, 568.9f), frameTime * 91f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay, UIAnimationUtil.AlphaTo(this.spCivEfBackShine2, 1f, frameTime * 11f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay, UIAnimationUtil.ScaleTo(this.spCivEfBackShine2, new Vector3(1.73f, 1.74f, 1f), frameTime * 11f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay, UIAnimationUtil.RotationTo(this.spCivEfBackShine2, new Vector3(0f, 0f, -484f), frameTime * 91f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay, UIAnimationUtil.AlphaTo(this.spCivEfBackShine3, 1f, frameTime * 11f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay, UIAnimationUtil.ScaleTo(this.spCivEfBackShine3, new Vector3(2.42f, 2.42f, 1f), frameTime * 9f, 0f, GoEaseType.Linear, null));
         // Back shines 3 and 4 pulse through chained scale steps of 9, 4, 14 and 50 frames. Each
         // starts where the previous ends, at offsets 0, 9, 13 and 27.
-        goTweenFlow.insert(num2 + num * 9f, UIAnimationUtil.ScaleTo(this.spCivEfBackShine3, new Vector3(2.15f, 2.15f, 1f), num * 4f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2 + num * 13f, UIAnimationUtil.ScaleTo(this.spCivEfBackShine3, new Vector3(1.85f, 1.86f, 1f), num * 14f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2 + num * 27f, UIAnimationUtil.ScaleTo(this.spCivEfBackShine3, new Vector3(1.68f, 1.67f, 1f), num * 50f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2, UIAnimationUtil.RotationTo(this.spCivEfBackShine3, new Vector3(0f, 0f, -717f), num * 91f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2, UIAnimationUtil.AlphaTo(this.spCivEfBackShine4, 1f, num * 11f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2, UIAnimationUtil.ScaleTo(this.spCivEfBackShine4, new Vector3(2.41f, 2.41f, 1f), num * 9f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2 + num * 9f, UIAnimationUtil.ScaleTo(this.spCivEfBackShine4, new Vector3(2.15f, 2.15f, 1f), num * 4f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2 + num * 13f, UIAnimationUtil.ScaleTo(this.spCivEfBackShine4, new Vector3(1.85f, 1.85f, 1f), num * 14f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(num2 + num * 27f, UIAnimationUtil.ScaleTo(this.spCivEfBackShine4, new Vector3(1.66f, 1.66f, 1f), num * 50f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay + frameTime * 9f, UIAnimationUtil.ScaleTo(this.spCivEfBackShine3, new Vector3(2.15f, 2.15f, 1f), frameTime * 4f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay + frameTime * 13f, UIAnimationUtil.ScaleTo(this.spCivEfBackShine3, new Vector3(1.85f, 1.86f, 1f), frameTime * 14f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay + frameTime * 27f, UIAnimationUtil.ScaleTo(this.spCivEfBackShine3, new Vector3(1.68f, 1.67f, 1f), frameTime * 50f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay, UIAnimationUtil.RotationTo(this.spCivEfBackShine3, new Vector3(0f, 0f, -717f), frameTime * 91f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay, UIAnimationUtil.AlphaTo(this.spCivEfBackShine4, 1f, frameTime * 11f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay, UIAnimationUtil.ScaleTo(this.spCivEfBackShine4, new Vector3(2.41f, 2.41f, 1f), frameTime * 9f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay + frameTime * 9f, UIAnimationUtil.ScaleTo(this.spCivEfBackShine4, new Vector3(2.15f, 2.15f, 1f), frameTime * 4f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay + frameTime * 13f, UIAnimationUtil.ScaleTo(this.spCivEfBackShine4, new Vector3(1.85f, 1.85f, 1f), frameTime * 14f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(introDelay + frameTime * 27f, UIAnimationUtil.ScaleTo(this.spCivEfBackShine4, new Vector3(1.66f, 1.66f, 1f), frameTime * 50f, 0f, GoEaseType.Linear, null));
         // This last rotation's completion starts the endless loop. InitLoopCivEffect resets the
         // tracked tweens and snaps the sprites to their loop pose before the loop begins.
-        goTweenFlow.insert(num2, UIAnimationUtil.RotationTo(this.spCivEfBackShine4, new Vector3(0f, 0f, -719.82f), num * 91f, 0f, GoEaseType.Linear, new Action(this.InitLoopCivEffect)));
+        goTweenFlow.insert(introDelay, UIAnimationUtil.RotationTo(this.spCivEfBackShine4, new Vector3(0f, 0f, -719.82f), frameTime * 91f, 0f, GoEaseType.Linear, new Action(this.InitLoopCivEffect)));
         goTweenFlow.play();
         return goTweenFlow;
     }
@@ -918,15 +916,15 @@ public class HeaderUI : SkippedUpdateBehaviour, IStateBase, IState<BasicUIState,
     /// </summary>
     private AbstractGoTween SetCivEffectLoop()
     {
-        float num = 1f / (float)Application.targetFrameRate;
+        float frameTime = 1f / (float)Application.targetFrameRate;
         GoTweenCollectionConfig goTweenCollectionConfig = new GoTweenCollectionConfig().setId(UIAnimationUtil.AnimationId).setIterations(-1, GoLoopType.RestartFromBeginning);
         GoTweenFlow goTweenFlow = new GoTweenFlow(goTweenCollectionConfig);
-        goTweenFlow.insert(0f, UIAnimationUtil.AlphaTo(this.spCivEfFrontShine, 0.64f, num * 11f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(0f, UIAnimationUtil.ScaleTo(this.spCivEfFrontShine, Vector3.one, num * 11f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(0f, UIAnimationUtil.RotationTo(this.spCivEfBackShine1, new Vector3(0f, 0f, 568.9f), num * 91f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(0f, UIAnimationUtil.RotationTo(this.spCivEfBackShine2, new Vector3(0f, 0f, -484f), num * 91f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(0f, UIAnimationUtil.RotationTo(this.spCivEfBackShine3, new Vector3(0f, 0f, -717f), num * 91f, 0f, GoEaseType.Linear, null));
-        goTweenFlow.insert(0f, UIAnimationUtil.RotationTo(this.spCivEfBackShine4, new Vector3(0f, 0f, -719.82f), num * 91f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(0f, UIAnimationUtil.AlphaTo(this.spCivEfFrontShine, 0.64f, frameTime * 11f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(0f, UIAnimationUtil.ScaleTo(this.spCivEfFrontShine, Vector3.one, frameTime * 11f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(0f, UIAnimationUtil.RotationTo(this.spCivEfBackShine1, new Vector3(0f, 0f, 568.9f), frameTime * 91f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(0f, UIAnimationUtil.RotationTo(this.spCivEfBackShine2, new Vector3(0f, 0f, -484f), frameTime * 91f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(0f, UIAnimationUtil.RotationTo(this.spCivEfBackShine3, new Vector3(0f, 0f, -717f), frameTime * 91f, 0f, GoEaseType.Linear, null));
+        goTweenFlow.insert(0f, UIAnimationUtil.RotationTo(this.spCivEfBackShine4, new Vector3(0f, 0f, -719.82f), frameTime * 91f, 0f, GoEaseType.Linear, null));
         goTweenFlow.play();
         return goTweenFlow;
     }
