@@ -4,7 +4,7 @@ using Sisters;
 using Xunit;
 
 /// <summary>
-/// The home city (job 4) and soldier training (job 5) through the city of a login reply, as DataModelComposition
+/// The home city and soldier training through the city of a login reply, as DataModelComposition
 /// builds it over the shipped master data.
 /// </summary>
 public class CityTests : System.IDisposable

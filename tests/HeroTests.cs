@@ -8,7 +8,7 @@ using Sisters;
 using Xunit;
 
 /// <summary>
-/// Heroes, decks and the secret box (jobs 6, 7 and 16) through the services as the game builds them: the shipped master
+/// Heroes, decks and the secret box through the services as the game builds them: the shipped master
 /// data loaded as SqliteMasterLoader loads it, and a login reply applied by DataModelComposition.
 /// </summary>
 public class HeroTests : System.IDisposable

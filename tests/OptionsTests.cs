@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The options, the SNS share and the help's inquiry (jobs 23, 24 and 25) through the services as the program joins them,
+/// The options, the SNS share and the help's inquiry through the services as the program joins them,
 /// with the player logged in and each call answered on loopback port 5000.
 /// </summary>
 public class OptionsTests : IDisposable

@@ -8,7 +8,7 @@ using Mono.Data.Sqlite;
 using Xunit;
 
 /// <summary>
-/// The shop, the objectives and the reward inbox (jobs 15, 17 and 18) through the services as the program joins them:
+/// The shop, the objectives and the reward inbox through the services as the program joins them:
 /// the shipped master data, a player logged in as Model logs in, and each call answered on loopback port 5000.
 /// </summary>
 public class ShopTests : IDisposable

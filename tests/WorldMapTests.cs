@@ -8,7 +8,7 @@ using Sisters;
 using Xunit;
 
 /// <summary>
-/// The world map, the battle preparation and the battle result (jobs 8, 9 and 11): the services of a player logged in as
+/// The world map, the battle preparation and the battle result: the services of a player logged in as
 /// Model logs in, over the shipped master data, their calls going over HTTP to loopback port 5000 as Model connects
 /// them, answered there as the server stand-in answers.
 /// </summary>
