@@ -126,44 +126,44 @@ namespace Battle.UI
 					// Digits fill spNums from the right end: limit first (lowest digit first),
 					// then a slash, then the remaining count. For example, limit 12 with 3
 					// remaining gives slots ...,"3","/","1","2".
-					int num = 1;
+					int slotFromRight = 1;
 					int limit = param.SkillCountLimit;
 					while (limit != 0)
 					{
-						spNums[spNums.Length - num].spriteName = string.Format("txt-num-{0}", (limit % 10));
-						spNums[spNums.Length - num].gameObject.SetActive(true);
+						spNums[spNums.Length - slotFromRight].spriteName = string.Format("txt-num-{0}", (limit % 10));
+						spNums[spNums.Length - slotFromRight].gameObject.SetActive(true);
 						limit /= 10;
-						num++;
+						slotFromRight++;
 					}
 
-					spNums[spNums.Length - num].spriteName = Slash;
-					spNums[spNums.Length - num].gameObject.SetActive(true);
-					num++;
+					spNums[spNums.Length - slotFromRight].spriteName = Slash;
+					spNums[spNums.Length - slotFromRight].gameObject.SetActive(true);
+					slotFromRight++;
 
 					// A remaining count of 0 would skip the loop below and show nothing, so a
 					// single "0" digit is written explicitly.
 					if(param.SkillRemainCount == 0)
 					{
-						spNums[spNums.Length - num].spriteName = string.Format("txt-num-{0}", 0);
-						spNums[spNums.Length - num].gameObject.SetActive(true);
-						num++;
+						spNums[spNums.Length - slotFromRight].spriteName = string.Format("txt-num-{0}", 0);
+						spNums[spNums.Length - slotFromRight].gameObject.SetActive(true);
+						slotFromRight++;
 					}
 					else
 					{
 						limit = param.SkillRemainCount;
 						while (limit != 0)
 						{
-							spNums[spNums.Length - num].spriteName = string.Format("txt-num-{0}", (limit % 10));
-							spNums[spNums.Length - num].gameObject.SetActive(true);
+							spNums[spNums.Length - slotFromRight].spriteName = string.Format("txt-num-{0}", (limit % 10));
+							spNums[spNums.Length - slotFromRight].gameObject.SetActive(true);
 							limit /= 10;
-							num++;
+							slotFromRight++;
 						}
 					}
 					
 					// Every slot to the left of the last written one is hidden, so digits from a
 					// longer earlier value never stay visible. spNums must hold all digits plus
 					// the slash, or the indexing goes negative.
-					for (int count = (spNums.Length - num); count >= 0; count--)
+					for (int count = (spNums.Length - slotFromRight); count >= 0; count--)
 					{
 						spNums[count].gameObject.SetActive(false);
 					}
