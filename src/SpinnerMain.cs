@@ -466,30 +466,30 @@ public class SoldierForTrainSpinner : ISoldierCountSpinner
     /// <param name="soldierCost"></param>
     private int GetTrainableSoldierNumber(int maxTrain, ResourceSet soldierCost)
     {
-        int num = maxTrain;
+        int trainable = maxTrain;
 
         IPlayerService playerService = Model.Instance.D.PlayerService;
 
         if (soldierCost.Food > 0)
         {
-            num = System.Math.Min(num, playerService.Food / soldierCost.Food);
+            trainable = System.Math.Min(trainable, playerService.Food / soldierCost.Food);
         }
 
         if (soldierCost.Wood > 0)
         {
-            num = System.Math.Min(num, playerService.Wood / soldierCost.Wood);
+            trainable = System.Math.Min(trainable, playerService.Wood / soldierCost.Wood);
         }
 
         if (soldierCost.Gold > 0)
         {
-            num = System.Math.Min(num, playerService.Gold / soldierCost.Gold);
+            trainable = System.Math.Min(trainable, playerService.Gold / soldierCost.Gold);
         }
 
         if (soldierCost.Stone > 0)
         {
-            num = System.Math.Min(num, playerService.Stone / soldierCost.Stone);
+            trainable = System.Math.Min(trainable, playerService.Stone / soldierCost.Stone);
         }
 
-        return num;
+        return trainable;
     }
 }
