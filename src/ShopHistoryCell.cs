@@ -70,13 +70,13 @@ public class ShopHistoryCell : MonoBehaviour
         usePlaceLabel.text = log.Title;
         // Rows for gems removed by GM get a different title from ordinary spending.
         var title = Model.Instance.D.UIDicMapping.Get(log.IsDeletionByGM ? "SHOP_LOG_REMOVED" : "SHOP_LOG_USE");
-        var num = string.Format("{0} {1}", log.Money, Model.Instance.D.UIDicMapping.Get("SHOP_LOG_GEM"));
+        var usedText = string.Format("{0} {1}", log.Money, Model.Instance.D.UIDicMapping.Get("SHOP_LOG_GEM"));
 
         // With both parts present the breakdown reads "(Paid: 30 gem + Free: 20 gem)". With one
         // part only it shows that part alone, and with neither part there is no parenthesis.
         if (log.PaymentMoney > 0 && log.FreeMoney > 0)
         {
-            num += string.Format("({0}: {1} {2} + {3}: {4} {2})", Model.Instance.D.UIDicMapping.Get("SHOP_LOG_PAID"),
+            usedText += string.Format("({0}: {1} {2} + {3}: {4} {2})", Model.Instance.D.UIDicMapping.Get("SHOP_LOG_PAID"),
                                     log.PaymentMoney, Model.Instance.D.UIDicMapping.Get("SHOP_LOG_GEM"),
                                     Model.Instance.D.UIDicMapping.Get("SHOP_LOG_FREE"), log.FreeMoney);
         }
@@ -84,17 +84,17 @@ public class ShopHistoryCell : MonoBehaviour
         {
             if (log.PaymentMoney > 0)
             {
-                num += string.Format("({0}: {1} {2})", Model.Instance.D.UIDicMapping.Get("SHOP_LOG_PAID"), 
+                usedText += string.Format("({0}: {1} {2})", Model.Instance.D.UIDicMapping.Get("SHOP_LOG_PAID"), 
                                         log.PaymentMoney, Model.Instance.D.UIDicMapping.Get("SHOP_LOG_GEM"));
             }
             if (log.FreeMoney > 0)
             {
-                num += string.Format("({0}: {1} {2})", Model.Instance.D.UIDicMapping.Get("SHOP_LOG_FREE"), 
+                usedText += string.Format("({0}: {1} {2})", Model.Instance.D.UIDicMapping.Get("SHOP_LOG_FREE"), 
                                         log.FreeMoney, Model.Instance.D.UIDicMapping.Get("SHOP_LOG_GEM"));
             }
         }
         useNumTitleLabel.text = title;
-        useNumLabel.text = num;
+        useNumLabel.text = usedText;
         date.text = new LocalDateTime(log.ConsumedAt).ToString();
     }
 
