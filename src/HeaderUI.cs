@@ -362,7 +362,7 @@ public class HeaderUI : SkippedUpdateBehaviour, IStateBase, IState<BasicUIState,
     /// </summary>
     public void ResourceMaxEffectJudgePlay(HeaderUI.RefreshType type)
     {
-        bool flag = this.resourceButtons[(int)type].ResourceMaxEffectJudgePlay();
+        this.resourceButtons[(int)type].ResourceMaxEffectJudgePlay();
         foreach (HeaderResourceButton current in this.resourceButtons)
         {
             if (current.Type != type)
@@ -714,9 +714,9 @@ public class HeaderUI : SkippedUpdateBehaviour, IStateBase, IState<BasicUIState,
     private void CanEnvoleAge()
     {
         IncreaseAgeStatus increaseAgeStatus = Model.Instance.D.City.PlayerCivilization.CurrentCivilization.GetIncreaseAgeStatus();
-        bool flag = increaseAgeStatus == IncreaseAgeStatus.NONE || increaseAgeStatus == IncreaseAgeStatus.RESOURCE_SHORTAGE;
+        bool showEffect = increaseAgeStatus == IncreaseAgeStatus.NONE || increaseAgeStatus == IncreaseAgeStatus.RESOURCE_SHORTAGE;
         this.CheckTween();
-        if (flag)
+        if (showEffect)
         {
             if (this.isEnvolveAgeState)
             {
