@@ -338,9 +338,9 @@ public partial class BattlePreparationScreen : UISceneNode, ISleeper
 		GameObject dialogObj = ResourceManager.Spawn("Prefabs/PreBattle/PreBattleDetailDialog", base.transform, Daughters.CategoryEnum.PreBattle, true);
 		// Takes the first registered base of each side. SetMapObject must have registered them,
 		// otherwise indexing [0] throws.
-		Battle.BattleMapObjectPlacement item = Battle.BattleMapObjectPlacement.GetList(Battle.BattleMapObjectPlacement.MapObjectType.PlayerBase)[0];
-		Battle.BattleMapObjectPlacement item2 = Battle.BattleMapObjectPlacement.GetList(Battle.BattleMapObjectPlacement.MapObjectType.EnemyBase)[0];
-		dialogObj.GetComponent<PreBattleDetailDialog>().SetDialogData(mapMaster.Description, rewards, "SKIRMIISH_BATTLE_REWARD", mapMaster.map_data, item.Position, item2.Position, delegate
+		Battle.BattleMapObjectPlacement playerBase = Battle.BattleMapObjectPlacement.GetList(Battle.BattleMapObjectPlacement.MapObjectType.PlayerBase)[0];
+		Battle.BattleMapObjectPlacement enemyBase = Battle.BattleMapObjectPlacement.GetList(Battle.BattleMapObjectPlacement.MapObjectType.EnemyBase)[0];
+		dialogObj.GetComponent<PreBattleDetailDialog>().SetDialogData(mapMaster.Description, rewards, "SKIRMIISH_BATTLE_REWARD", mapMaster.map_data, playerBase.Position, enemyBase.Position, delegate
 		{
 			ResourceManager.Unspawn(dialogObj);
 		});
