@@ -1615,20 +1615,20 @@ namespace DataModelImplements
                     strengthen_rate_total.Add(master.soldier_category, new Dictionary<SoldierAbilityType, int>());
                 }
 
-                Dictionary<SoldierAbilityType, int> hoge = strengthen_rate_total[master.soldier_category];
+                Dictionary<SoldierAbilityType, int> categoryRates = strengthen_rate_total[master.soldier_category];
 
-                if( !hoge.ContainsKey(master.ability_type) ) {
+                if( !categoryRates.ContainsKey(master.ability_type) ) {
                    
-                    hoge.Add(master.ability_type,0);
+                    categoryRates.Add(master.ability_type,0);
                 }
-                hoge[master.ability_type] += master.effect_rate;
+                categoryRates[master.ability_type] += master.effect_rate;
             }
 
             List<DeckTechPassiveEffect> retList = new List<DeckTechPassiveEffect>();
 
-            foreach( KeyValuePair<SoldierCategory, Dictionary<SoldierAbilityType, int>> hoge in strengthen_rate_total ) {
-                foreach( KeyValuePair<SoldierAbilityType, int> abi in hoge.Value ) {
-                    retList.Add( new DeckTechPassiveEffect(DeckPassiveSource.Technology, abi.Key , hoge.Key, Permillion.ToRate(abi.Value) ) );
+            foreach( KeyValuePair<SoldierCategory, Dictionary<SoldierAbilityType, int>> categoryTotal in strengthen_rate_total ) {
+                foreach( KeyValuePair<SoldierAbilityType, int> abi in categoryTotal.Value ) {
+                    retList.Add( new DeckTechPassiveEffect(DeckPassiveSource.Technology, abi.Key , categoryTotal.Key, Permillion.ToRate(abi.Value) ) );
                 }
             }
             retList.Sort();
