@@ -65,9 +65,9 @@ public class HomeArmyHouseDetailParts : HomeBuildingDetailPartsBase
 	{
 		// With no next-level capacity (max level) the new value equals the current one, so the
 		// change arrow shows no difference.
-		int num = base.TargetObject.BuildData.SoldierCapacity;
-		int num2 = (!base.TargetObject.BuildData.NextLevelSoldierCapacity.HasValue) ? num : base.TargetObject.BuildData.NextLevelSoldierCapacity.Value;
-		this.levelUpUnitCapatityInfo.Setup(num.ToString(), num2.ToString(), num.CompareTo(num2), true, false);
+		int capacity = base.TargetObject.BuildData.SoldierCapacity;
+		int nextCapacity = (!base.TargetObject.BuildData.NextLevelSoldierCapacity.HasValue) ? capacity : base.TargetObject.BuildData.NextLevelSoldierCapacity.Value;
+		this.levelUpUnitCapatityInfo.Setup(capacity.ToString(), nextCapacity.ToString(), capacity.CompareTo(nextCapacity), true, false);
 		this.SetCommonLevelUpInfo(this.levelUpInfo);
 		this.SetBuildingLevelLabel(this.levelLabel, this.maxLevelLabel);
 		this.SetBuildingThumbLight();
