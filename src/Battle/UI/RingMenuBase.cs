@@ -105,7 +105,7 @@ namespace Battle.UI
 			return ownerModel == model;
 		}
 
-		protected GameObject AddItem(string itemResourceName, int num)
+		protected GameObject AddItem(string itemResourceName, int index)
 		{
 			// If the prefab is not already cached, it is loaded synchronously so that Spawn below
 			// can succeed in the same frame.
@@ -116,8 +116,8 @@ namespace Battle.UI
 			GameObject itemObject = ResourceManager.Spawn(itemResourceName, transform, CategoryEnum.Default, true);
 			if (itemObject != null)
 			{
-				menuItems[num] = itemObject;
-				itemObject.transform.localPosition = ITEM_POSITION[num];
+				menuItems[index] = itemObject;
+				itemObject.transform.localPosition = ITEM_POSITION[index];
 			}
 			return itemObject;
 		}

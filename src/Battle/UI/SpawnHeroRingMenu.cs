@@ -73,7 +73,7 @@ namespace Battle.UI
 		/// </summary>
 		private void ShowItems()
 		{
-			int num = 0;
+			int index = 0;
 			// Null heroes are skipped without using a slot, so the slot order is packed and does
 			// not match the hero index. More than seven heroes, or six on a frontline base, would
 			// overrun the ring or collide with the demolition slot.
@@ -86,8 +86,8 @@ namespace Battle.UI
 				{
 					continue;
 				}
-				GameObject itemObject = AddItem("Prefabs/SceneBattle/UI/RingMenu/BattleSpawnHeroRingMenuItem", num);
-				num++;
+				GameObject itemObject = AddItem("Prefabs/SceneBattle/UI/RingMenu/BattleSpawnHeroRingMenuItem", index);
+				index++;
 				SpawnHeroRingMenuItem spawnHeroItem = itemObject.GetComponent<SpawnHeroRingMenuItem>();
 				spawnHeroItem.Init(this, model.ModelKey, building);
 			}

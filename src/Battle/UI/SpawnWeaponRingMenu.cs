@@ -79,14 +79,14 @@ namespace Battle.UI
 		/// </summary>
 		private void ShowItems()
 		{
-			int num = 0;
+			int index = 0;
 			// Weapon items are placed in list order. Destruct always claims the last slot, so more
 			// than six weapons would overwrite or go past the ring.
 			IList<WeaponSiegeDeployable> weaponList = BattleCondition.MyArmy.AvailableWeaponSieges;
 			for (int i = 0; i < weaponList.Count; i++)
 			{
-				GameObject itemObject = AddItem("Prefabs/SceneBattle/UI/RingMenu/BattleSpawnWeaponRingMenuItem", num);
-				num++;
+				GameObject itemObject = AddItem("Prefabs/SceneBattle/UI/RingMenu/BattleSpawnWeaponRingMenuItem", index);
+				index++;
 				SpawnWeaponRingMenuItem spawnWeaponItem = itemObject.GetComponent<SpawnWeaponRingMenuItem>();
 				spawnWeaponItem.Init(this, i, ownerModel as BattleBuildingModel);
 			}
