@@ -308,8 +308,8 @@ public partial class BattlePreparationScreen : UISceneNode, ISleeper
 			return;
 		}
 		IBattleRobService battleRobService = Model.Instance.D.BattleRobService;
-		int num = battleRobService.RemainingTime();
-		battleRobRemainingLabel.text = TimeFormat.RemainTime(num);
+		int remainingTime = battleRobService.RemainingTime();
+		battleRobRemainingLabel.text = TimeFormat.RemainTime(remainingTime);
 		// The raid ends when there is no active raid left or when time runs out. Either case falls
 		// through to the expiry handling below.
 		if (battleRobService.HasBattleRob() && !battleRobService.IsTimeUp())
