@@ -85,7 +85,7 @@ public class AgeAdvancedEffect : MonoBehaviour
 		// max age: exactly one civilization at maxAge means it is this one. Age 1 never qualifies.
 		if (maxAge > 1 && this.civilization.Age == maxAge)
 		{
-			int num = 0;
+			int atMaxAge = 0;
 			using (IEnumerator<ICivilization> enumerator = Model.Instance.D.City.PlayerCivilization.GetPlayerCivilizationList(CivilizationSortType.NO_SORT).GetEnumerator())
 			{
 				while (enumerator.MoveNext())
@@ -93,13 +93,13 @@ public class AgeAdvancedEffect : MonoBehaviour
 					ICivilization current = enumerator.Current;
 					if (current.Age == maxAge)
 					{
-						num++;
+						atMaxAge++;
 					}
 				}
 			}
-			// Example: maxAge 3 and two civilizations at age 3 gives num 2, so no unlock dialogs
+			// Example: maxAge 3 and two civilizations at age 3 gives atMaxAge 2, so no unlock dialogs
 			// appear.
-			this.showTechnologyUnlock |= (num == 1);
+			this.showTechnologyUnlock |= (atMaxAge == 1);
 		}
 		this.titleLabel.text = DMUtility.GetDicMappedString("AGE_EVOLVE_TITLE") + " " + DMUtility.AgeToRomanNum(this.civilization.Age);
 		string dicMappedString = DMUtility.GetDicMappedString("AGE_EVOLVE_TEXT");
