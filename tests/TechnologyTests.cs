@@ -8,7 +8,7 @@ using Xunit;
 
 /// <summary>
 /// The technology tree and the civilization of a player whose login the game applies, over the shipped master data:
-/// the player holds a civilization point and the resources of the second age.
+/// the player holds a civilization point and the resources of the second age; the first age's advance effect closes on a tap.
 /// </summary>
 public class TechnologyTests : System.IDisposable
 {
@@ -96,5 +96,26 @@ public class TechnologyTests : System.IDisposable
         Assert.Equal(2, civilizations.CurrentCivilization.CivilizationID);
         Assert.Equal(CommandCode.change_civilization, G.commandQueue.GetLastCommand().code);
         Assert.Equal(ChangeCivilizationStatus.MONEY_NOT_ENOUGH, civilizations.GetChangeCivilizationStatus(1));
+    }
+
+    [Fact]
+    public void TheAgeAdvanceEffectOfTheFirstAgeClosesOnATap()
+    {
+        if (Model.Instance == null)
+        {
+            new GameObject("Model").AddComponent<Model>();
+        }
+        // The development tool's key spawns the effect once the civilization's background has loaded; the first age
+        // has no earlier one to compare and brings no technology, so nothing fades in.
+        var tool = Engine.AddObject("AgeAdvanceEffectTest", typeof(AgeAdvanceEffectTest));
+        Engine.PressKey(KeyCode.S);
+        TestHost.RunFrames(() => AgeAdvancedEffect.Instance != null);
+        var effect = AgeAdvancedEffect.Instance.gameObject;
+
+        UICamera.Notify(effect, "OnClick", null);
+
+        Assert.Null(AgeAdvancedEffect.Instance);
+        Assert.False(effect.activeInHierarchy);
+        Object.Destroy(tool);
     }
 }
