@@ -163,6 +163,40 @@ public class SocialTests
     }
 
     [Fact]
+    public void APostTooLongForTheBoardShowsItsErrorAndLeavesTheBoardFree()
+    {
+        using (ServicesTests.LoadMasterData())
+        using (var listener = TestHost.Listen())
+        {
+            string me = "{\"id\":7,\"name\":\"p\",\"icon_hero_m_id\":1}", alliance = "{\"id\":4,\"name\":\"t\",\"level\":1,\"master_person\":" + me + ",\"emblems\":[]}",
+                members = "[{\"person\":" + me + ",\"joined_at\":0}]";
+            ApplyLogin(alliance, members);
+            // The board opens on the alliance's info and a page with no posts.
+            TestHost.ServeOnce(listener, Reply("\"alliance\":" + alliance + ",\"member_list\":" + members + ",\"join_application_list\":[],\"objective_statistics\":[]"), APIConfig.responseCommonKey)
+                .ContinueWith(t => TestHost.ServeOnce(listener, Reply("\"assist_list\":[],\"message_list\":[]"), APIConfig.responseCommonKey).Result);
+            Resources.PrefabComponents = path => path == ResType.ALLIANCE_BBS_PREFAB ? new[] { typeof(AllianceBbsCtrl) }
+                : path.EndsWith("/LoadingIndicator", StringComparison.Ordinal) ? new[] { typeof(LoadingIndicator) }
+                : path.EndsWith("/CommonDialog", StringComparison.Ordinal) ? new[] { typeof(UICommonDialog) } : null;
+            // The engine destroys at a frame's end: a frame before and after keeps the game objects of the tests on either side out of this one.
+            Engine.Frame();
+            InGame(() =>
+            {
+                BasicAllianceListUI.ShowBbsBoard();
+                TestHost.RunFrames(() => UISceneManager.Instance.Current is AllianceBbsCtrl && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+                var board = (AllianceBbsCtrl)UISceneManager.Instance.Current;
+                board.OnCommentButtonClick();
+                board.transform.Find("commentInput").GetComponent<UIInputAOE>().value = new string('a', 141);
+                board.OnCommentSubmit();
+                // The post is over the board's 140 characters: its error shows, and its OK gives the board back.
+                TestHost.RunFrames(() => UISceneManager.Instance.Current is UICommonDialog && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+                ((UICommonDialog)UISceneManager.Instance.Current).OnButton0Click();
+                TestHost.RunFrames(() => UISceneManager.Instance.Current == board && UISceneManager.Instance.State == UISceneManager.StateEnum.Idle);
+            });
+            Engine.Frame();
+        }
+    }
+
+    [Fact]
     public void APullPastTheHeadOfTheOwnRanksShowsTheRankAboveTheFirstRowAboveIt()
     {
         using (ServicesTests.LoadMasterData())
