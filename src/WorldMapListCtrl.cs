@@ -99,7 +99,10 @@ public class WorldMapListCtrl : WorldMapListView
 	{
 		if (!this.isCategory)
 		{
-			this.CategoryView(null);
+			// A shown list builds its category rows only once it has slid out, so the row is
+			// chosen then.
+			this.CategoryView(() => this.SetCurrentCell(category));
+			return;
 		}
 
 		this.currItems[currentSelectedIndex].Controller.SetSelected(false);
