@@ -124,15 +124,15 @@ public class DetailDialog : UISceneNode {
         };
         public ButtonAnchor Bottom = new ButtonAnchor {
             AnchorTarget = NGUIToolsAOE.AnchorValue.Bottom,
-            Mergin = 74,
+            Mergin = 24,
         };
         /// <summary>
-        /// Top is anchored to the Bottom edge on purpose: with Bottom at margin 74 and Top at 24,
+        /// Top is anchored to the Bottom edge on purpose: with Bottom at margin 24 and Top at 74,
         /// both measured from the dialog's bottom, the button strip is a 50 pixel high band.
         /// </summary>
         public ButtonAnchor Top = new ButtonAnchor {
             AnchorTarget = NGUIToolsAOE.AnchorValue.Bottom,
-            Mergin = 24,
+            Mergin = 74,
         };
     }
 

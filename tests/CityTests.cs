@@ -163,4 +163,14 @@ public class CityTests : System.IDisposable
         Assert.Equal(5, city.GetProduceSoldierBuilding(barracks.BuildingId).NumberNotReady);
         Assert.Equal(CommandCode.produce_soldier_start_training, G.commandQueue.GetLastCommand().code);
     }
+
+    [Fact]
+    public void ABuildingsDetailDialogHasItsButtonStripAboveTheDialogsBottom()
+    {
+        var go = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/SceneHome/UI/DetailDialog/DetailDialog"));
+        var parts = go.GetComponent<DetailDialog>().Setup<HomeResourceDetailParts>();
+        var strip = parts.buttonArea.GetComponent<UIWidget>();
+        Assert.Equal(50, strip.height);
+        UnityEngine.Object.Destroy(go);
+    }
 }
