@@ -96,6 +96,8 @@ public class ObjectiveDetails : UISceneNode
                     case GameElementType.money:
                     case GameElementType.civilization_point:
                     case GameElementType.item:
+                    case GameElementType.alliance_point:
+                    case GameElementType.shop_pack:
                     case GameElementType.person_title:
                     {
                         spriteRewards[i].atlas = LoadAtlasHelper.Get("Prefabs/Atlas/ui-ItemAtlas", Daughters.CategoryEnum.Objective);
@@ -104,8 +106,20 @@ public class ObjectiveDetails : UISceneNode
                     case GameElementType.hero:
                     {
                         // Hero rewards draw from the thumbnail atlas keyed by the reward graphic,
-                        // all other types from the shared item atlas.
+                        // buildings and emblems from their own atlases once loaded, all other types
+                        // from the shared item atlas.
                         spriteRewards[i].atlas = LoadThumbnailHelper.Get(obj.Graphic, Daughters.CategoryEnum.Objective);
+                        break;
+                    }
+                    case GameElementType.building:
+                    {
+                        string path = DMUtility.GetRewardBuildingBundlePath(obj.ElementMId);
+                        LoadAtlasHelper.Load(path, () => spriteRewards[index].atlas = LoadAtlasHelper.Get(path, Daughters.CategoryEnum.Objective));
+                        break;
+                    }
+                    case GameElementType.alliance_emblem:
+                    {
+                        LoadAtlasHelper.Load("Prefabs/Atlas/ui-EmblemAtlas", () => spriteRewards[index].atlas = LoadAtlasHelper.Get("Prefabs/Atlas/ui-EmblemAtlas", Daughters.CategoryEnum.Objective));
                         break;
                     }
                     default:

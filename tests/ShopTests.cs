@@ -136,6 +136,23 @@ public class ShopTests : IDisposable
         UnityEngine.Object.Destroy(go);
     }
 
+    [Fact]
+    public void AnObjectivesDetailsWithABuildingRewardShowEveryRewardAndHideTheSlotsPastThem()
+    {
+        TestHost.LogIn(listener, TutorialCleared);
+        using (var cmd = conn.CreateCommand())
+        {
+            // The second objective rewards a farm too, after its gems and materials.
+            cmd.CommandText = "INSERT INTO objective_reward_pack_m VALUES (2, 3, 20, 2, 1, 0)";
+            cmd.ExecuteNonQuery();
+        }
+        var go = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/Objective/ObjectiveDetails"));
+        go.GetComponent<ObjectiveDetails>().SetUp(new PersonObjective(2));
+        Assert.True(go.transform.Find("goRewards 2").gameObject.activeSelf);
+        Assert.False(go.transform.Find("goRewards 3").gameObject.activeSelf);
+        UnityEngine.Object.Destroy(go);
+    }
+
     static string Reward(long id, int type, int amount)
     {
         return "{ \"id\": " + id + ", \"game_element_type\": " + type + ", \"element_m_id\": 0, \"amount\": " + amount
