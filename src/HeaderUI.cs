@@ -239,11 +239,11 @@ public class HeaderUI : SkippedUpdateBehaviour, IStateBase, IState<BasicUIState,
             case BasicUIState.Showing:
                 // Buttons stay disabled but not grayed while the header moves.
                 this.SetEnable(false, false);
-                // The anchor is dropped so NGUI does not pull the widget back while it slides.
-                // OnEnable re-applies it.
+                // Activated first, as OnEnable re-applies the anchor and reads the resting spot;
+                // the anchor is then dropped so NGUI does not pull the widget back while it slides.
+                base.gameObject.SetActive(true);
                 NGUIToolsAOE.RemoveAnchor(this.wgx);
                 this.wgx.transform.localPosition = this.hiddenPos;
-                base.gameObject.SetActive(true);
                 this.wgx.transform.localPositionTo(this.DurationApparition, this.origPos, delegate
                 {
                     this.Status = BasicUIState.Active;

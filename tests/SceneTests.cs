@@ -9,7 +9,8 @@ using Xunit;
 /// dialog shows its message and code and its button reboots through the RebootTrampoline scene back to the Opening scene,
 /// and its inquiry lists the inquiry types before the master data loads and reboots when cancelled; choosing a tab clears
 /// the tab chosen before, the bar's other parts gain no tab, and a tab never chosen shows its inactive look; the soldier
-/// spinner comes in over the soldier list, which stays under it; a title changed with its slide comes back in and stays.
+/// spinner comes in over the soldier list, which stays under it; a title changed with its slide comes back in and stays;
+/// the header shown again slides down from above its resting spot.
 /// </summary>
 [Collection("Engine")]
 public class SceneTests : IDisposable
@@ -165,5 +166,16 @@ public class SceneTests : IDisposable
         title.ChangeLabel("B", true, true);
         TestHost.RunFrames(() => title.Status == BasicUIState.Active);
         UnityEngine.Object.Destroy(header);
+    }
+
+    [Fact]
+    public void TheHeaderShownAgainSlidesDownFromAboveItsRestingSpot()
+    {
+        HeaderUI header = UISceneManager.Instance.ResourcesUI;
+        Transform widget = header.GetComponentInChildren<UIWidget>().transform;
+        header.Status = BasicUIState.Showing;
+        float start = widget.localPosition.y;
+        TestHost.RunFrames(() => header.Status == BasicUIState.Active);
+        Assert.True(start > widget.localPosition.y);
     }
 }
