@@ -70,12 +70,25 @@ public class ObjectiveCell : MonoBehaviour {
 					case GameElementType.money:
 					case GameElementType.civilization_point:
 					case GameElementType.item:
+					case GameElementType.alliance_point:
+					case GameElementType.shop_pack:
 					case GameElementType.person_title:
 						spriteRewards[i].atlas = LoadAtlasHelper.Get("Prefabs/Atlas/ui-ItemAtlas", CategoryEnum.Objective);
 						break;
 					case GameElementType.hero:
 						spriteRewards[i].atlas = LoadThumbnailHelper.Get(reward.Graphic, CategoryEnum.Objective);
 						break;
+					case GameElementType.building: {
+						int slot = i;
+						string path = DMUtility.GetRewardBuildingBundlePath(reward.ElementMId);
+						LoadAtlasHelper.Load(path, () => spriteRewards[slot].atlas = LoadAtlasHelper.Get(path, CategoryEnum.Objective));
+						break;
+					}
+					case GameElementType.alliance_emblem: {
+						int slot = i;
+						LoadAtlasHelper.Load("Prefabs/Atlas/ui-EmblemAtlas", () => spriteRewards[slot].atlas = LoadAtlasHelper.Get("Prefabs/Atlas/ui-EmblemAtlas", CategoryEnum.Objective));
+						break;
+					}
 					default:
 						throw new UnityException("unhandled game element type in objective rewards");
 				}

@@ -137,7 +137,7 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
-    public void AnObjectivesDetailsWithABuildingRewardShowEveryRewardAndHideTheSlotsPastThem()
+    public void AnObjectiveWithABuildingRewardShowsItInItsRowAndItsDetailsAndHidesTheSlotsPastThem()
     {
         TestHost.LogIn(listener, TutorialCleared);
         using (var cmd = conn.CreateCommand())
@@ -150,6 +150,10 @@ public class ShopTests : IDisposable
         go.GetComponent<ObjectiveDetails>().SetUp(new PersonObjective(2));
         Assert.True(go.transform.Find("goRewards 2").gameObject.activeSelf);
         Assert.False(go.transform.Find("goRewards 3").gameObject.activeSelf);
+        UnityEngine.Object.Destroy(go);
+        go = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/Objective/ObjectiveCell"));
+        go.GetComponent<ObjectiveCell>().Setup(new PersonObjective(2));
+        Assert.True(go.transform.Find("goRewards 0").gameObject.activeSelf);
         UnityEngine.Object.Destroy(go);
     }
 
