@@ -107,6 +107,21 @@ public class CityTests : System.IDisposable
     }
 
     [Fact]
+    public void ATrainingRefusedOverTheLimitLeavesNoSoldiersToCountOff()
+    {
+        ICity city = G.composition.City;
+        city.Build(3, 10, 10);
+        IBuilding barracks = city.GetBuilding(10, 10);
+        clock.Now += barracks.PeriodBuild;
+        var training = city.GetProduceSoldierBuilding(barracks.BuildingId);
+
+        Assert.Throws<System.Exception>(() => training.StartTraining(1, 100));
+        // The home counts off the finished soldiers, as BuildingObject.UpdateProduceSoldierRemainingNumber does.
+        training.DecrementNumber();
+        Assert.NotEqual(CommandCode.produce_soldier_training_counter, G.commandQueue.GetLastCommand().code);
+    }
+
+    [Fact]
     public void HeldSoldiersThatNoFinishedBuildingTrainsAreListedOnceUnderTheirGroup()
     {
         TestHost.Compose(ServicesTests.Login.Replace(@"""soldiers"": []", @"""soldiers"": [{ ""soldier_m_id"": 1, ""amount"": 20 }]"));

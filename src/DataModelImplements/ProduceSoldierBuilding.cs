@@ -521,9 +521,14 @@ namespace DataModelImplements
                 throw new Exception("invalid soldierTypeId");
             }
 
-            // These fields are written before the over-limit check. If that check throws, Data is
-            // already changed, but no resources have been taken and no command has been queued.
+            // The soldier type is written before the over-limit check, as MaxNumberTraining prices
+            // the new type. The batch's other fields are written only once the check has passed.
             SoldierTypeId = soldierTypeId;
+
+            if (number > MaxNumberTraining)
+            {
+                throw new Exception("over limit");
+            }
 
             var cost = GetCost(soldierTypeId);
             SetProduceCost(cost);
@@ -536,14 +541,7 @@ namespace DataModelImplements
 
             if (!G.playerService.IsTutorialClear)
             {
-                // The tutorial flag is set before MaxNumberTraining is read, and that getter also
-                // skips its limits while the tutorial is not cleared.
                 this.isDuringTutorialTraining = true;
-            }
-
-            if (number > MaxNumberTraining)
-            {
-                throw new Exception("over limit");
             }
 
             // The multiplication is done in int and widened only afterwards.
