@@ -47,6 +47,17 @@ public class HeroTests : System.IDisposable
     }
 
     [Fact]
+    public void AHeroAtItsLevelCapCountsItsExperienceFromTheStartOfItsLevel()
+    {
+        LogIn(ServicesTests.Login.Replace(@"""exp"": 0, ""level_cap_up_count"": 0, ""level"": 1, ""hero_m_id"": 1", @"""exp"": 400, ""level_cap_up_count"": 0, ""level"": 3, ""hero_m_id"": 1"));
+        IHero hero = G.composition.DeckService.GetHeroByID(11);
+
+        // At level 3, its cap, 400 is 100 into the level (300 to 600).
+        Assert.Equal(100, hero.Exp);
+        Assert.Equal(150, G.composition.DeckService.GetEnchantHeroExpAndLevel(hero, 50).HeroExp);
+    }
+
+    [Fact]
     public void AnEditedDeckIsSavedWithTheHeroLeftOutAndIsNoLongerChanged()
     {
         using (var listener = TestHost.Listen())

@@ -143,12 +143,11 @@ namespace DataModelImplements
 		{
 			get
 			{
-				// At the level cap this gives the experience still missing to the next threshold,
-				// not the experience gained in the level. Example: level_exp 1000, NextLevelExp
-				// 1500, TotalExp 1200 gives 300 at cap and 200 otherwise.
+				// At the level cap, as below it, this is the experience gained in the level.
+				// Example: level_exp 1000, TotalExp 1200 gives 200.
 				if (Level == CurrentLevelCap)
 				{
-					return levelMaster.NextLevelExp - TotalExp;
+					return TotalExp - levelMaster.level_exp;
 				}
 				else
 				{
