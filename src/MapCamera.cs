@@ -205,9 +205,13 @@ public class MapCamera : MonoBehaviour
 		//ズーム中に移動が走ったときオフセットがリセットされるので戻しを行う
 		cameraOffset = targetPosition - target;
 		// Setting start and target to the same distance keeps UpdatePosition from changing the
-		// zoom during a move that does not zoom.
-		autoZoomStartDistance = CameraDistance;
-		autoZoomTargetDistance = CameraDistance;
+		// zoom during a move that does not zoom. A running ZoomForTarget keeps its own, so it
+		// still ends at its target.
+		if (!isAutoZoom)
+		{
+			autoZoomStartDistance = CameraDistance;
+			autoZoomTargetDistance = CameraDistance;
+		}
 
 
 		// isDirect overrides the offset target regardless of isClip, although the parameter docs
