@@ -143,16 +143,9 @@ namespace DataModelImplements
 		{
 			get
 			{
-				// At the level cap, as below it, this is the experience gained in the level.
+				// The experience gained in the level, at the level cap as below it.
 				// Example: level_exp 1000, TotalExp 1200 gives 200.
-				if (Level == CurrentLevelCap)
-				{
-					return TotalExp - levelMaster.level_exp;
-				}
-				else
-				{
-					return TotalExp - levelMaster.level_exp;
-				}
+				return TotalExp - levelMaster.level_exp;
 			}
 		}
 
